@@ -1,0 +1,324 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+
+namespace EVRALIX.Collections.SelectedObjects
+{
+  /// <summary>
+  /// Buckets of folders that share a directory-name hash, kept in ascending HashCode order with at
+  /// most one bucket per hash, so lookups can binary-search by hash and then search by name inside
+  /// one bucket.
+  /// </summary>
+  public class FolderObjectCollection : IEnumerable<FolderObjectHashList>, IDisposable
+  {
+    private FolderObjectAddedHandler FolderObjectAdded;
+    private FolderObjectRemovedHandler FolderObjectRemoved;
+    private FolderObjectChangedHandler FolderObjectChanged;
+    private List<FolderObjectHashList> _list;
+    private bool disposedValue;
+
+    public event FolderObjectAddedHandler FolderObjectAddedEvent
+    {
+      add
+      {
+        FolderObjectAddedHandler objectAddedHandler = this.FolderObjectAdded;
+        FolderObjectAddedHandler comparand;
+        do
+        {
+          comparand = objectAddedHandler;
+          FolderObjectAddedHandler objectAddedHandler1 = (FolderObjectAddedHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
+          // If another thread changed the field between the read and this swap, CompareExchange
+          // returns the newer value and the loop retries on it, so no concurrent subscription is
+          // lost.
+          objectAddedHandler = Interlocked.CompareExchange<FolderObjectAddedHandler>(ref this.FolderObjectAdded, objectAddedHandler1, comparand);
+        }
+        while (objectAddedHandler != comparand);
+      }
+      remove
+      {
+        FolderObjectAddedHandler objectAddedHandler = this.FolderObjectAdded;
+        FolderObjectAddedHandler comparand;
+        do
+        {
+          comparand = objectAddedHandler;
+          FolderObjectAddedHandler objectAddedHandler1 = (FolderObjectAddedHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
+          // This uses the same retry loop as the add accessor, so a concurrent add or remove is
+          // not overwritten.
+          objectAddedHandler = Interlocked.CompareExchange<FolderObjectAddedHandler>(ref this.FolderObjectAdded, objectAddedHandler1, comparand);
+        }
+        while (objectAddedHandler != comparand);
+      }
+    }
+
+    private void OnFolderObjectAdded(FolderObjectArgs e)
+    {
+      // Reading the field once into a local means the null check and the call use the same
+      // delegate, even if the last handler unsubscribes in between.
+      FolderObjectAddedHandler objectAdded = this.FolderObjectAdded;
+      if (objectAdded == null)
+        return;
+      objectAdded((object) this, e);
+    }
+
+    public event FolderObjectRemovedHandler FolderObjectRemovedEvent
+    {
+      add
+      {
+        FolderObjectRemovedHandler objectRemovedHandler = this.FolderObjectRemoved;
+        FolderObjectRemovedHandler comparand;
+        do
+        {
+          comparand = objectRemovedHandler;
+          FolderObjectRemovedHandler objectRemovedHandler1 = (FolderObjectRemovedHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
+          objectRemovedHandler = Interlocked.CompareExchange<FolderObjectRemovedHandler>(ref this.FolderObjectRemoved, objectRemovedHandler1, comparand);
+        }
+        while (objectRemovedHandler != comparand);
+      }
+      remove
+      {
+        FolderObjectRemovedHandler objectRemovedHandler = this.FolderObjectRemoved;
+        FolderObjectRemovedHandler comparand;
+        do
+        {
+          comparand = objectRemovedHandler;
+          FolderObjectRemovedHandler objectRemovedHandler1 = (FolderObjectRemovedHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
+          objectRemovedHandler = Interlocked.CompareExchange<FolderObjectRemovedHandler>(ref this.FolderObjectRemoved, objectRemovedHandler1, comparand);
+        }
+        while (objectRemovedHandler != comparand);
+      }
+    }
+
+    private void OnFolderObjectRemoved(FolderObjectArgs e)
+    {
+      FolderObjectRemovedHandler objectRemoved = this.FolderObjectRemoved;
+      if (objectRemoved == null)
+        return;
+      objectRemoved((object) this, e);
+    }
+
+    public event FolderObjectChangedHandler FolderObjectChangedEvent
+    {
+      add
+      {
+        FolderObjectChangedHandler objectChangedHandler = this.FolderObjectChanged;
+        FolderObjectChangedHandler comparand;
+        do
+        {
+          comparand = objectChangedHandler;
+          FolderObjectChangedHandler objectChangedHandler1 = (FolderObjectChangedHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
+          objectChangedHandler = Interlocked.CompareExchange<FolderObjectChangedHandler>(ref this.FolderObjectChanged, objectChangedHandler1, comparand);
+        }
+        while (objectChangedHandler != comparand);
+      }
+      remove
+      {
+        FolderObjectChangedHandler objectChangedHandler = this.FolderObjectChanged;
+        FolderObjectChangedHandler comparand;
+        do
+        {
+          comparand = objectChangedHandler;
+          FolderObjectChangedHandler objectChangedHandler1 = (FolderObjectChangedHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
+          objectChangedHandler = Interlocked.CompareExchange<FolderObjectChangedHandler>(ref this.FolderObjectChanged, objectChangedHandler1, comparand);
+        }
+        while (objectChangedHandler != comparand);
+      }
+    }
+
+    private void OnFolderObjectChanged(FolderObjectArgs e)
+    {
+      FolderObjectChangedHandler objectChanged = this.FolderObjectChanged;
+      if (objectChanged == null)
+        return;
+      objectChanged((object) this, e);
+    }
+
+    public FolderObjectHashList this[int index]
+    {
+      get
+      {
+        return this._list[index];
+      }
+      // The assigned bucket must keep ascending HashCode order and must not duplicate a
+      // neighbour's hash, or the binary searches in Add, FindByPath and RemoveByPath will miss
+      // entries.
+      set
+      {
+        this._list[index] = value;
+      }
+    }
+
+    public int Count
+    {
+      get
+      {
+        return this._list.Count;
+      }
+    }
+
+    public int Capacity
+    {
+      get
+      {
+        return this._list.Capacity;
+      }
+      set
+      {
+        this._list.Capacity = value;
+      }
+    }
+
+    public FolderObjectCollection()
+    {
+      this._list = new List<FolderObjectHashList>();
+    }
+
+    public void Add(FolderObject fo)
+    {
+      int fdHashCode = StringCasedCompare.GetHashCode(fo.DirectoryName);
+      int count = this.Count;
+      int index1 = 0;
+      int num = count;
+      // This is a lower-bound search that stops at the first bucket whose HashCode is at least the
+      // target. For example, with hashes [3, 7, 9], a target of 8 ends at index 2, and a target of
+      // 7 ends at index 1.
+      while (index1 < num)
+      {
+        // Halving the gap instead of computing (index1 + num) / 2 keeps the sum from overflowing
+        // int.
+        int index2 = index1 + (num - index1) / 2;
+        if (this[index2].HashCode < fdHashCode)
+          index1 = index2 + 1;
+        else
+          num = index2;
+      }
+      // A bucket with this hash already exists, so the folder joins that bucket instead of
+      // starting a new one.
+      if (index1 < count && this[index1].HashCode == fdHashCode)
+      {
+        // When the folder is already present in the bucket, nothing changes and no Added event is
+        // raised.
+        if (!this[index1].AddIfAbsent(fo))
+          return;
+        this.OnFolderObjectAdded(new FolderObjectArgs(fo));
+      }
+      else
+      {
+        FolderObjectHashList folderObjectHashList = new FolderObjectHashList(fo);
+        // Inserting at the lower-bound index keeps the list sorted. An index equal to Count means
+        // the new hash is larger than every existing one.
+        if (index1 >= count)
+          this._list.Add(folderObjectHashList);
+        else
+          this._list.Insert(index1, folderObjectHashList);
+        this.OnFolderObjectAdded(new FolderObjectArgs(fo));
+      }
+    }
+
+    public FolderObject FindByPath(string filePath)
+    {
+      int fdHashCode = StringCasedCompare.GetHashCode(filePath);
+      int count = this.Count;
+      int index1 = 0;
+      int num = count;
+      while (index1 < num)
+      {
+        int index2 = index1 + (num - index1) / 2;
+        if (this[index2].HashCode < fdHashCode)
+          index1 = index2 + 1;
+        else
+          num = index2;
+      }
+      // Returns null when no bucket has this hash or when the bucket holds no matching name.
+      return index1 < count && this[index1].HashCode == fdHashCode ? this[index1].FindByName(filePath) : (FolderObject) null;
+    }
+
+    public FolderObject AddFromDirectory(FolderObject folderObject, DirectoryInfo directory)
+    {
+      // The new folder is created with a null third argument and then goes through Add, so
+      // duplicate handling and the Added event follow Add's rules.
+      FolderObject fo = new FolderObject(folderObject, directory, null);
+      this.Add(fo);
+      return fo;
+    }
+
+    public void ClearAll()
+    {
+      // Each bucket is emptied before the list itself is dropped. No Removed events are raised for
+      // the cleared folders.
+      foreach (FolderObjectHashList objectHashList in this._list)
+        objectHashList.Clear();
+      this._list.Clear();
+    }
+
+    public bool RemoveByPath(string fileName)
+    {
+      int fdHashCode = StringCasedCompare.GetHashCode(fileName);
+      int count = this.Count;
+      int index1 = 0;
+      int num = count;
+      while (index1 < num)
+      {
+        int index2 = index1 + (num - index1) / 2;
+        if (this[index2].HashCode < fdHashCode)
+          index1 = index2 + 1;
+        else
+          num = index2;
+      }
+      // Returns false without raising an event when no bucket has this hash.
+      if (index1 >= count || this[index1].HashCode != fdHashCode)
+        return false;
+      FolderObject fo = this[index1].RemoveByName(fileName);
+      if (fo == null)
+        return false;
+      // The Removed event is raised only after a folder has actually been taken out of its bucket.
+      this.OnFolderObjectRemoved(new FolderObjectArgs(fo));
+      return true;
+    }
+
+    public IEnumerator<FolderObjectHashList> GetEnumerator()
+    {
+      return (IEnumerator<FolderObjectHashList>) this._list.GetEnumerator();
+    }
+
+    IEnumerator IEnumerable.GetEnumerator()
+    {
+      return (IEnumerator) this._list.GetEnumerator();
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+      // The disposedValue flag makes any later call to Dispose a no-op.
+      if (!this.disposedValue)
+      {
+        if (disposing)
+        {
+          // The handlers are taken as a snapshot of the invocation list, so each one is
+          // unsubscribed through the thread-safe remove accessor while the loop runs over a fixed
+          // array.
+          Delegate[] invocationList1 = this.FolderObjectAdded != null ? this.FolderObjectAdded.GetInvocationList() : (Delegate[]) null;
+          if (invocationList1 != null)
+          {
+            for (int index = 0; index < invocationList1.Length; ++index)
+              this.FolderObjectAddedEvent -= (FolderObjectAddedHandler) invocationList1[index];
+          }
+          Delegate[] invocationList2 = this.FolderObjectRemoved != null ? this.FolderObjectRemoved.GetInvocationList() : (Delegate[]) null;
+          if (invocationList2 != null)
+          {
+            for (int index = 0; index < invocationList2.Length; ++index)
+              this.FolderObjectRemovedEvent -= (FolderObjectRemovedHandler) invocationList2[index];
+          }
+          this.ClearAll();
+        }
+        this.disposedValue = true;
+      }
+    }
+
+    public void Dispose()
+    {
+      this.Dispose(true);
+      GC.SuppressFinalize((object) this);
+    }
+  }
+}

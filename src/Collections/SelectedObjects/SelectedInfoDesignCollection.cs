@@ -1,0 +1,13 @@
+using System.Runtime.Serialization.Formatters.Binary;
+using EVRALIX;
+using EVRALIX.Knowledge;
+
+namespace EVRALIX.Collections.SelectedObjects
+{
+    /// <summary>
+    /// Has no members here and is not used by the other collections shown.
+    /// </summary>
+    class SelectedInfoDesignCollection
+    {
+    }
+}

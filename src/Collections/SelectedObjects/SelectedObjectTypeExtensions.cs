@@ -1,0 +1,20 @@
+using EVRALIX.Enums;
+
+namespace EVRALIX.Collections.SelectedObjects
+{
+	internal static class SelectedObjectTypeExtensions
+	{
+		public static string GetGridTitle(this SelectedObjectType e)
+		{
+			// Reads the attribute on the enum member itself; values without a named member make
+			// GetField return null.
+			GridTitleAttribute[] array = (GridTitleAttribute[])e.GetType().GetField(e.ToString()).GetCustomAttributes(typeof(GridTitleAttribute), false);
+			if (array.Length == 0)
+			{
+				// Members without a GridTitle yield an empty title.
+				return "";
+			}
+			return array[0].Title;
+		}
+	}
+}

@@ -1,0 +1,615 @@
+using System;
+using System.Text;
+using System.Xml;
+using EVRALIX.Xml;
+
+namespace EVRALIX.DataConverters.DASH
+{
+    public class PathDecision : PathNode
+    {
+        private string _fieldPath;
+        private DecisionOperator _operator;
+        private string _mask;
+        private string _value;
+        public override PathType PathType
+        {
+            get
+            {
+                return PathType.PathIsDecision;
+            }
+        }
+        public string FieldPath
+        {
+            get
+            {
+                return _fieldPath;
+            }
+            set
+            {
+                _fieldPath = value;
+            }
+        }
+        public string Mask
+        {
+            get
+            {
+                return _mask;
+            }
+            set
+            {
+                _mask = value;
+            }
+        }
+        public DecisionOperator Operator
+        {
+            get
+            {
+                return _operator;
+            }
+            set
+            {
+                _operator = value;
+            }
+        }
+        public string Value
+        {
+            get
+            {
+                return _value;
+            }
+            set
+            {
+                _value = value;
+            }
+        }
+        private string OriginalFieldPath;
+        private string OriginalMask;
+        private string OriginalValue;
+        private DecisionOperator OriginalOperator;
+        public override bool HasChanged
+        {
+            get
+            {
+                // The node counts as edited when the next node id or any of field path, operator,
+                // mask or value differs from the snapshot taken by SaveOriginalValues. Strings
+                // compare by exact characters, so a case change counts.
+                bool flag = _nextNodeID != OriginalNextNodeID;
+                bool result;
+                if (!flag)
+                {
+                    bool flag2 = _fieldPath != OriginalFieldPath;
+                    if (!flag2)
+                    {
+                        bool flag3 = _operator != OriginalOperator;
+                        if (!flag3)
+                        {
+                            bool flag4 = _mask != OriginalMask;
+                            if (!flag4)
+                            {
+                                result = (_value != OriginalValue);
+                                return result;
+                            }
+                        }
+                    }
+                }
+                result = true;
+                return result;
+            }
+        }
+        public PathDecision()
+        {
+            _pathType = PathType.PathIsDecision;
+            _operator = DecisionOperator.DEFAULT;
+            _fieldPath = string.Empty;
+            _mask = string.Empty;
+            _value = string.Empty;
+            // Every constructor leaves the snapshot empty with the DEFAULT operator. A node built
+            // with a non-empty field path, mask or value, or any other operator, therefore reports
+            // HasChanged until SaveOriginalValues is called.
+            OriginalFieldPath = (this.OriginalMask = (this.OriginalValue = string.Empty));
+            OriginalOperator = DecisionOperator.DEFAULT;
+        }
+        public PathDecision(string fieldPath, string mask, DecisionOperator oper, string val) : base(PathType.PathIsDecision)
+        {
+            _fieldPath = fieldPath;
+            _mask = mask;
+            _operator = oper;
+            _value = val;
+            OriginalFieldPath = (this.OriginalMask = (this.OriginalValue = string.Empty));
+            OriginalOperator = DecisionOperator.DEFAULT;
+        }
+        public PathDecision(string fieldPath, string mask, DecisionOperator oper, string val, Guid thisNodeID) : base(PathType.PathIsDecision, thisNodeID)
+        {
+            _fieldPath = fieldPath;
+            _mask = mask;
+            _operator = oper;
+            _value = val;
+            OriginalFieldPath = (this.OriginalMask = (this.OriginalValue = string.Empty));
+            OriginalOperator = DecisionOperator.DEFAULT;
+        }
+        /// <summary>
+        /// Takes the baseline that HasChanged compares against. Call it after loading or saving,
+        /// not before edits.
+        /// </summary>
+        public override void SaveOriginalValues()
+        {
+            base.SaveOriginalValues();
+            this.OriginalFieldPath = this._fieldPath;
+            this.OriginalMask = this._mask;
+            this.OriginalOperator = this._operator;
+            this.OriginalValue = this._value;
+        }
+        /// <summary>
+        /// Writes the current values, then the snapshot, so a reloaded node still knows what it was
+        /// compared with. Mask is left out when blank and OriginalNextNodeID when it is Guid.Empty.
+        /// The next node id is written as the element text, not as an attribute.
+        /// </summary>
+        public override void WriteXml(XmlWriter studioWriter)
+        {
+            studioWriter.WriteStartElement("PathDecision");
+            studioWriter.WriteAttributeString("Operator", DecisionOperatorClass.GetStringValue(_operator));
+            studioWriter.WriteAttributeString("FieldPath", _fieldPath);
+            bool flag = !string.IsNullOrWhiteSpace(_mask);
+            if (flag)
+            {
+                studioWriter.WriteAttributeString("Mask", _mask);
+            }
+            studioWriter.WriteAttributeString("Value", _value);
+            bool flag2 = OriginalNextNodeID != Guid.Empty;
+            if (flag2)
+            {
+                studioWriter.WriteAttributeString("OriginalNextNodeID", OriginalNextNodeID.ToString());
+            }
+            studioWriter.WriteAttributeString("OriginalOperator", DecisionOperatorClass.GetStringValue(OriginalOperator));
+            studioWriter.WriteAttributeString("OriginalFieldPath", OriginalFieldPath);
+            studioWriter.WriteAttributeString("OriginalMask", OriginalMask);
+            studioWriter.WriteAttributeString("OriginalValue", OriginalValue);
+            studioWriter.WriteString(_nextNodeID.ToString());
+            studioWriter.WriteEndElement();
+        }
+        /// <summary>
+        /// Renders a one-line summary for a tree view. The indent of two spaces per level is added
+        /// after the "Decision" label, and the mask appears only when it is not blank.
+        /// </summary>
+        public override void AppendTreeText(StringBuilder buffer, int tabs)
+        {
+            buffer.Append("Decision");
+            bool flag = tabs > 0;
+            if (flag)
+            {
+                buffer.Append(new string(' ', tabs * 2));
+            }
+            buffer.AppendFormat("Operator = {0}, FieldPath = {1}", DecisionOperatorClass.GetStringValue(_operator), _fieldPath);
+            bool flag2 = !string.IsNullOrWhiteSpace(_mask);
+            if (flag2)
+            {
+                buffer.AppendFormat(", Mask = {0}", _mask);
+            }
+            buffer.AppendFormat("Value = {0}", _value);
+            buffer.AppendFormat("Next = " + NextNodeID.ToString());
+        }
+        /// <summary>
+        /// Sets the path type before the base reader runs, so anything the base does with it while
+        /// reading sees a decision.
+        /// </summary>
+        public override void InitializeReader(MlReader studioReader)
+        {
+            _pathType = PathType.PathIsDecision;
+            base.InitializeReader(studioReader);
+        }
+        /// <summary>
+        /// Attribute names match in any case, and unknown names are ignored. An operator text that
+        /// does not parse leaves the current operator unchanged instead of resetting it to DEFAULT.
+        /// </summary>
+        public override void ScanAttributes(string name, string value)
+        {
+            DecisionOperator oper = DecisionOperator.DEFAULT;
+            string text = name.ToLower();
+            switch (text)
+            {
+                case "mask":
+                    _mask = value;
+                    break;
+                case "operator":
+                    oper = DecisionOperator.DEFAULT;
+                    bool flag = DecisionOperatorClass.TryParseDecisionOperator(value, ref oper);
+                    if (flag)
+                    {
+                        _operator = oper;
+                    }
+                    break;
+                case "fieldpath":
+                    _fieldPath = value;
+                    break;
+                case "value":
+                    _value = value;
+                    break;
+                // The "nextnodeid" attribute fills the snapshot's next node id, not the live one.
+                case "nextnodeid":
+                    Guid nextNodeID;
+                    bool flag2 = Guid.TryParse(value, out nextNodeID);
+                    if (flag2)
+                    {
+                        OriginalNextNodeID = nextNodeID;
+                    }
+                    break;
+                case "originaloperator":
+                    oper = DecisionOperator.DEFAULT;
+                    bool flag3 = DecisionOperatorClass.TryParseDecisionOperator(value, ref oper);
+                    if (flag3)
+                    {
+                        OriginalOperator = oper;
+                    }
+                    break;
+                case "originalfieldpath":
+                    OriginalFieldPath = value;
+                    break;
+                case "originalmask":
+                    OriginalMask = value;
+                    break;
+                case "originalvalue":
+                    OriginalValue = value;
+                    break;
+            }
+        }
+        /// <summary>
+        /// Appends the decision in rule text form. A blank field path, mask or value is skipped
+        /// entirely.
+        /// </summary>
+        public void AppendTo(StringBuilder xmlStream)
+        {
+            bool flag = !string.IsNullOrWhiteSpace(FieldPath);
+            if (flag)
+            {
+                xmlStream.AppendFormat("field=\"{0}\"", FieldPath);
+            }
+            bool flag2 = !string.IsNullOrWhiteSpace(Mask);
+            if (flag2)
+            {
+                bool flag3 = xmlStream.Length > 0;
+                if (flag3)
+                {
+                    xmlStream.Append("r");
+                }
+                xmlStream.AppendFormat("field=\"{0}\"", Mask);
+            }
+            switch (Operator)
+            {
+                case DecisionOperator.EQ:
+                    xmlStream.Append("eq=");
+                    break;
+                case DecisionOperator.LT:
+                    xmlStream.Append("lt=");
+                    break;
+                case DecisionOperator.GT:
+                    xmlStream.Append("gt=");
+                    break;
+                case DecisionOperator.LE:
+                    xmlStream.Append("le=");
+                    break;
+                case DecisionOperator.GE:
+                    xmlStream.Append("ge=");
+                    break;
+                case DecisionOperator.NE:
+                    xmlStream.Append("eq=");
+                    break;
+                // EXISTS returns straight after its marker, so the value is never written for it.
+                case DecisionOperator.EXISTS:
+                    xmlStream.Append("exists=");
+                    return;
+                case DecisionOperator.EXPRESSION:
+                    xmlStream.Append("exp=");
+                    break;
+            }
+            bool flag4 = !string.IsNullOrWhiteSpace(Value);
+            if (flag4)
+            {
+                bool flag5 = xmlStream.Length > 0;
+                if (flag5)
+                {
+                    xmlStream.Append(" ");
+                }
+                xmlStream.AppendFormat("field=\"{0}\"", Value);
+            }
+        }
+        /// <summary>
+        /// Builds a decision from one rule text line. It returns null for a blank line, or when the
+        /// fields run out before the one a form needs has been read.
+        /// </summary>
+        public static PathDecision Parse(char unitTerminator, string inLine, string inLineNextElement)
+        {
+            bool flag = string.IsNullOrWhiteSpace(inLine);
+            if (flag)
+            {
+                return null;
+            }
+            StringBuilder stringBuilder = new StringBuilder(inLine.Length);
+            string text = string.Empty;
+            int start = 0;
+            int length = inLine.Length - 1;
+            GetNextField(stringBuilder, inLine, ref start, length);
+            string o = string.Empty;
+            DecisionOperator oper = DecisionOperator.DEFAULT;
+            string text3 = string.Empty;
+            bool flag2 = start >= length;
+            if (flag2)
+            {
+                return null;
+            }
+            string text4 = stringBuilder.ToString();
+            string text5 = text4.ToLower();
+            // The first field "default", in any case, makes an unconditional decision. Its field
+            // path and mask are empty and its value is taken from inLineNextElement rather than
+            // from this line.
+            bool flag3 = text5 == "default";
+            if (flag3)
+            {
+                oper = DecisionOperator.DEFAULT;
+                text3 = inLineNextElement;
+                return new PathDecision(text, o, oper, text3);
+            }
+            text = text4;
+            GetNextField(stringBuilder, inLine, ref start, length);
+            bool flag4 = start >= length;
+            if (flag4)
+            {
+                return null;
+            }
+            text4 = stringBuilder.ToString();
+            text5 = text4.ToLower();
+            bool flag5 = text4 == "exists";
+            if (flag5)
+            {
+                start = length;
+                GetNextField(stringBuilder, inLine, ref start, length);
+                length = inLine.Length - 1;
+                bool flag6 = start >= length;
+                if (flag6)
+                {
+                    return null;
+                }
+                o = stringBuilder.ToString();
+                GetNextField(stringBuilder, inLine, ref start, length);
+                bool flag7 = start >= length;
+                if (flag7)
+                {
+                    return null;
+                }
+                text4 = o;
+                text5 = text4.ToLower();
+            }
+            // For any operator word not listed here, oper stays DEFAULT, and the following field
+            // is still read as the value.
+            switch (text5)
+            {
+                // EXISTS takes no value, so text3 stays empty and nothing more is read.
+                case "exists":
+                    oper = DecisionOperator.EXISTS;
+                    return new PathDecision(text, o, oper, text3);
+                case "eq":
+                    oper = DecisionOperator.EQ;
+                    break;
+                case "lt":
+                    oper = DecisionOperator.LT;
+                    break;
+                case "gt":
+                    oper = DecisionOperator.GT;
+                    break;
+                case "le":
+                    oper = DecisionOperator.LE;
+                    break;
+                case "ge":
+                    oper = DecisionOperator.GE;
+                    break;
+                case "ne":
+                    oper = DecisionOperator.NE;
+                    break;
+            }
+            // The value is the field after the operator word. For "Amount gt 5" this gives field
+            // path "Amount", operator GT and value "5".
+            GetNextField(stringBuilder, inLine, ref start, length);
+            text3 = stringBuilder.ToString();
+            return new PathDecision(text, o, oper, text3);
+        }
+        /// <summary>
+        /// Reads one field of name, from start up to but not including end, into buffer (cleared
+        /// first) and moves start past what was consumed. Space, '=' and '&lt;' act as separators.
+        /// Once a separator has been seen, the first non-separator character ends the field and
+        /// start is left on it, so the next call begins there.
+        /// </summary>
+        private static void GetNextField(StringBuilder buffer, string name, ref int start, int end)
+        {
+            buffer.Clear();
+            bool flag = false;
+            bool separatorSeen = false;
+            char c = ' ';
+            for (int i = start; i < end; i++)
+            {
+                bool flag2 = separatorSeen && name[i] != ' ' && name[i] != '=' && name[i] != '<';
+                if (flag2)
+                {
+                    start = i;
+                    return;
+                }
+                bool flag3 = name[i] == ' ' || name[i] == '=' || name[i] == '<';
+                if (flag3)
+                {
+                    if (flag)
+                    {
+                        start = i;
+                        return;
+                    }
+                    flag = true;
+                    separatorSeen = true;
+                }
+                else if (name[i] == '\'')
+                {
+                    if (!flag)
+                    {
+                        while (i < name.Length && name[i] == '\'')
+                        {
+                            buffer.Append('\'');
+                            i++;
+                        }
+                    }
+                    start = i;
+                    return;
+                }
+                else if (name[i] == ' ')
+                {
+                    if (!flag)
+                    {
+                        continue;
+                    }
+                    if (c == ' ')
+                    {
+                        while (i < name.Length && name[i] == ' ')
+                        {
+                            i++;
+                        }
+                        start = i;
+                        return;
+                    }
+                }
+                else if (name[i] == '[')
+                {
+                    if (flag)
+                    {
+                        if (c == '[')
+                        {
+                            start = i + 1;
+                            return;
+                        }
+                        if (c == ' ')
+                        {
+                            start = i;
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        c = '[';
+                        flag = true;
+                        continue;
+                    }
+                }
+                else if (name[i] == '\\')
+                {
+                    if (flag)
+                    {
+                        if (c == '\\')
+                        {
+                            buffer.Append(name[i]);
+                            start = i + 1;
+                            return;
+                        }
+                        if (c == ' ')
+                        {
+                            start = i;
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        buffer.Append(name[i]);
+                        c = '\\';
+                        flag = true;
+                        continue;
+                    }
+                }
+                buffer.Append(name[i]);
+                bool flag16 = !flag;
+                if (flag16)
+                {
+                    flag = true;
+                }
+            }
+            // When the field ends at end while still inside a backslash or bracket, the opener is
+            // appended again, unless it is already the last character, so the field always ends
+            // with it.
+            bool flag17 = c == '\\';
+            if (flag17)
+            {
+                bool flag18 = buffer[buffer.Length - 1] != c;
+                if (flag18)
+                {
+                    buffer.Append(c);
+                    return;
+                }
+            }
+            bool flag19 = c == '[';
+            if (flag19)
+            {
+                bool flag20 = buffer[buffer.Length - 1] != c;
+                if (flag20)
+                {
+                    buffer.Append(c);
+                }
+            }
+        }
+        /// <summary>
+        /// Builds a new node with the current field path, mask, operator and value, and passes
+        /// NextNodeID to the constructor that takes a node id. The snapshot is not copied, so the
+        /// copy starts from an empty baseline.
+        /// </summary>
+        public override PathNode Clone()
+        {
+            return new PathDecision(FieldPath, Mask, Operator, Value, NextNodeID);
+        }
+        /// <summary>
+        /// Readable form of the decision. The DEFAULT operator gives "Unconditional", EXISTS gives
+        /// "&lt;field&gt; exists" and EXPRESSION gives the value alone.
+        /// </summary>
+        public override string ToString()
+        {
+            bool flag = Operator == DecisionOperator.DEFAULT;
+            if (flag)
+            {
+                return "Unconditional";
+            }
+            string text = string.Empty;
+            switch (Operator)
+            {
+                case DecisionOperator.EQ:
+                    text = "=";
+                    break;
+                case DecisionOperator.LT:
+                    text = "<";
+                    break;
+                case DecisionOperator.GT:
+                    text = ">";
+                    break;
+                case DecisionOperator.LE:
+                    text = "<=";
+                    break;
+                case DecisionOperator.GE:
+                    text = ">=";
+                    break;
+                case DecisionOperator.NE:
+                    text = "<>";
+                    break;
+                case DecisionOperator.EXISTS:
+                    return FieldPath + " exists";
+                case DecisionOperator.EXPRESSION:
+                    return Value;
+                default:
+                    text = "Unconditional";
+                    break;
+            }
+            // Field path "Total", operator GE and value "10" give "Total >= '10'". With mask "M"
+            // the result is "Total M >= '10'".
+            bool flag2 = string.IsNullOrWhiteSpace(Mask);
+            if (flag2)
+            {
+                return string.Format("{0} {1} '{2}'", FieldPath, text, Value);
+            }
+            return string.Format("{0} {1} {2} '{3}'", new object[]
+            {
+                FieldPath,
+                Mask,
+                text,
+                Value
+            });
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Windows;
+using System.Windows.Forms;
+using System.Drawing;						// For Color
+using System.Runtime.Remoting;
+using System.Xml.XPath;
+
+
+
+using EVRALIXCommon;							// For converters using EVRALIXCommon
+using Common				= EVRALIX.Common;
+using GC					= EVRALIX.Common.GlobalConstants;
+using UV					= BNCommon.UtilityLib.UtilityMethods;
+using SU					= EVRALIX.StringUtilities.MiscStaticClasses;
+using I						= BNCommon.BNClientLib.Interfaces;
+using BNCL					= BNCommon.BNClientLib;		// For EDVClient and CommonClient and Columns
+using Procedure				= BNCommon.BNClientLib.Data;	// For Procedure classes Step, SubStep, Connector etc..
+using O2S.Components.PDFView4NET;
+using Telerik.WinControls.UI;
+using EVRALIX.Common;
+using EVRALIX.Enums;
+using EVRALIX.Extensions;
+using EVRALIX.MiscStaticClasses;
+using EVRALIX.Messaging;
+using EDVClient = BNCommon.BNClientLib.EDVControl;
+using Telerik.WinControls;
+using EVRALIX.ApplicationMessages;
+using Telerik.WinControls.UI.Docking;
+
+namespace EVRALIX.DataConverters.DependencyMatrix
+{
+    /// <summary>
+    /// The type is byte with explicit values 0 to 2, so stored numbers stay fixed if the members
+    /// are reordered. NoIndication (0) is the default.
+    /// </summary>
+    public enum BackGroundColorType : byte
+    {
+        [StringValue("NoIndication"), DisplayValue("No Indication")]NoIndication = 0,
+        [StringValue("IndicatesFaultDetected"), DisplayValue("Indicates Fault Detected")]IndicatesFaultDetected = 1,
+        [StringValue("IndicatesFaultProven"), DisplayValue("Indicates Fault Proven")]IndicatesFaultProven = 2
+    }
+
+    /// <summary>
+    /// The members have no StringValue, so this type is not meant to be parsed from or written to
+    /// metadata. Empty (0) is the default for a cell that has not been set.
+    /// </summary>
+    enum DependencyCellType
+    {
+        Empty,
+        Dependent,
+        Independent
+    }
+
+    public enum MatrixOrientation
+    {
+        /// <summary>
+        /// FailuresOnTop is first and is therefore the default (0) orientation.
+        /// </summary>
+        [StringValue("FailuresOnTop"), DisplayValue("Failures in columns/Tests in rows")]FailuresOnTop,
+        [StringValue("TestsOnTop"), DisplayValue("Tests in columns/Failures in rows")]TestsOnTop
+    }
+    public enum SymbolDisplayType : byte
+    {
+        /// <summary>
+        /// The StringValue tokens are shorter than the member names ("OnlyDetected" for
+        /// ShowOnlyDetectedSymbols), so parsing has to go through the StringValue.
+        /// </summary>
+        [StringValue("OnlyDetected"), DisplayValue("Show Only Detected Symbols")]ShowOnlyDetectedSymbols,
+        [StringValue("OnlyProven"), DisplayValue("Show Only Proven Symbols")]ShowOnlyProvenSymbols,
+        [StringValue("Both"), DisplayValue("Show Both Detected And Proven Symbols")]ShowBothDetectedAndProvenSymbols
+    }
+
+    public delegate void WorksheetChangeEventHandler (object obj, WorksheetChangeEventArgs args);
+
+
+    public enum DependencyType
+    {
+        [StringValue("FailureModes"), DisplayValue("Failure Modes")]FailureModes,
+        [StringValue("Functions"), DisplayValue("Functions")]Functions
+    }
+
+    enum SelectionType
+    {
+        /// <summary>
+        /// Everything is first and is therefore the default (0) selection.
+        /// </summary>
+        [StringValue("Everything"), DisplayValue("Everything")]Everything,
+        [StringValue("SelectionSet"), DisplayValue("Selection Set")]SelectionSet,
+        [StringValue("CombinationSubset"), DisplayValue("Combination Subset")]CombinationSubset
+    }
+
+
+
+}

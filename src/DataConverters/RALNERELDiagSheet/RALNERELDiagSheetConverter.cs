@@ -1,0 +1,71 @@
+using System;
+using System.Windows;
+using System.Xml.XPath;
+
+using UV = BNCommon.UtilityLib.UtilityMethods;
+using SU = EVRALIX.StringUtilities.MiscStaticClasses;
+using I = BNCommon.BNClientLib.Interfaces;
+using EDVClient = BNCommon.BNClientLib.EDVControl;
+using EVRALIX.Common;
+using EVRALIX.Enums;
+using EVRALIX.Messaging;
+
+namespace EVRALIX.DataConverters.RALNERELDiagSheet
+{
+	/// <summary>
+	/// All of the enum strings that have been defined for use by the dropdown metadata fields
+	/// </summary>
+
+	public enum ProcedureTitleSource
+	{
+		/// <summary>
+		/// Each StringValue is the token stored in the metadata field, and each DisplayValue is the
+		/// text shown in the dropdown. Renaming a StringValue breaks metadata that was saved with
+		/// the old token.
+		/// </summary>
+		[StringValue("DesignName"),DisplayValue("Design Name")]DesignName, 
+		[StringValue("DesignAttribute"),DisplayValue("Design Attribute")]DesignAttribute, 
+		[StringValue("ExplicitlyDefined"),DisplayValue("Explicitly Defined")]ExplicitlyDefined,
+        [StringValue("ProcedureTestName"),DisplayValue("Procedure Test Name")]ProcedureTestName,
+        [StringValue("ProcedureTestPrompt"),DisplayValue("Procedure Test Prompt")]ProcedureTestPrompt,
+        [StringValue("ProcedureTestAttribute"),DisplayValue("Procedure Test Attribute")]ProcedureTestAttribute
+	}
+
+	public enum TestStepFormat
+	{
+		[StringValue("TestDescription"),DisplayValue("Test Description")]TestDescription, 
+		[StringValue("NumberedStepPrompts"),DisplayValue("Numbered Step Prompts")]NumberedStepPrompts, 
+		[StringValue("NumberedStepLabels"),DisplayValue("Numbered Step Labels")]NumberedStepLabels,
+		/// <summary>
+		/// The display text contains " - " but the StringValue has none, so the stored token and
+		/// the shown label differ.
+		/// </summary>
+		[StringValue("StepLabelStepPrompts"),DisplayValue("Step Label - Step Prompts")]StepLabelStepPrompts
+	}
+
+	public enum TestLimitDescription
+	{
+		[StringValue("None"),DisplayValue("None")]						None,
+		[StringValue("DerivedFromLimits"),DisplayValue("Derived From Limits")]	DerivedFromLimits,
+        [StringValue("TestName"), DisplayValue("Test Name")]			            TestName,
+		[StringValue("TestPrompt"),DisplayValue("Test Prompt")]					    TestPrompt,
+        [StringValue("TestAttribute"), DisplayValue("Test Attribute")]			    TestAttribute,
+        /// <summary>
+        /// The StringValue stays "TestDescription", but the dropdown shows "Test Description With
+        /// Steps". Saved metadata keeps the short token, so renaming the display text does not
+        /// break old settings.
+        /// </summary>
+        [StringValue("TestDescription"), DisplayValue("Test Description With Steps")]     TestDescription,
+	}
+
+	public enum RequiredResourcesSource
+	{
+		[StringValue("DesignAttribute"),DisplayValue("Design Attribute")]DesignAttribute,
+        [StringValue("AllTestResources"), DisplayValue("All Test Resources")] AllTestResources,
+		/// <summary>
+		/// ExplicitlyDefined here and in ProcedureTitleSource use the same token. They are separate
+		/// enum types, though, so the integer values are not interchangeable.
+		/// </summary>
+		[StringValue("ExplicitlyDefined")	,DisplayValue("Explicitly Defined")]ExplicitlyDefined
+	}
+}

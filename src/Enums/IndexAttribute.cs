@@ -1,0 +1,26 @@
+using System;
+using EVRALIX.Design.Interfaces;
+using EVRALIX.Enums;
+using EVRALIX.Design.Tools;
+using EVRALIX.Design.Design;
+
+namespace EVRALIX.Enums
+{
+    /// <summary>
+    /// Applies once per enum or field; a second IndexAttribute on the same target is a compile
+    /// error.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Enum | AttributeTargets.Field, AllowMultiple = false)]
+    class IndexAttribute : Attribute
+    {
+        /// <summary>
+        /// Protected setter lets subclasses adjust the index; outside code can only read it.
+        /// </summary>
+        public int Index { get; protected set; }
+        public IndexAttribute(int index)
+        {
+            Index = index;
+        }
+    }
+
+}

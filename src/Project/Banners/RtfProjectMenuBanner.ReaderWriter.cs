@@ -1,0 +1,124 @@
+#pragma warning disable
+using EVRALIX.Serialization;
+using EVRALIX.Xml;
+namespace EVRALIX.Project.Banners;
+public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, IXmlReaderPreProcess
+{
+    /// <summary>
+    /// This version number is written ahead of the banner's fields in the binary file.
+    /// </summary>
+    private static readonly short FILEVER = 25;
+    public void MarkUpdateRequired()
+    {
+        _updateRequired = false;
+    }
+    public RtfProjectMenuBanner()
+    {
+        // Both constructors start from the same defaults. The overload then replaces only the
+        // position.
+        InitializeDefaults();
+    }
+    public RtfProjectMenuBanner(BannerPosition position)
+    {
+        InitializeDefaults();
+        _position = position;
+    }
+    public void InitializeDefaults()
+    {
+        _visibile = false;
+        _updateRequired = false;
+        _position = BannerPosition.Document;
+        _rtf = string.Empty;
+        _height = 25;
+    }
+    public void Refresh()
+    {
+        ClearStateChangedHandlers(true);
+        ObjectReleaser.Release(this);
+    }
+    public void ClearStateChangedHandlers(bool postOnlyIfZero)
+    {
+        if (!postOnlyIfZero)
+        {
+            return;
+        }
+        if (UpdateStateChanged == null)
+        {
+            return;
+        }
+        // This loops over a snapshot of the handlers, so removing them one by one does not disturb
+        // the loop.
+        System.Delegate[] handlers = UpdateStateChanged.GetInvocationList();
+        for (int i = 0; i < handlers.Length; i++)
+        {
+            StateChanged -= (System.EventHandler)handlers[i];
+        }
+    }
+    public void Read(ProjectReader reader)
+    {
+        // Fields are read in the same order Write stores them: version, text, visibility, height,
+        // position. Changing either method alone breaks every saved file.
+        Holder083.ReadVersion(reader);
+        _rtf = Holder523.ReadString(reader);
+        _visibile = BoolReader.ReadBoolean(reader);
+        _height = Holder070.ReadInt32(reader);
+        // Position is stored as a single byte, so its values must stay within 0 to 255 to
+        // round-trip.
+        _position = (BannerPosition)Holder076.ReadByte(reader);
+    }
+    public int Write(ProjectWriter writer)
+    {
+        int start;
+        // The version is written first so that Read can consume it before the fields.
+        VersionWriter.WriteVersion(writer, FILEVER);
+        start = Holder524.WriteString(writer, _rtf);
+        BoolWriter.WriteBoolean(writer, _visibile);
+        IntWriter.WriteInt32(writer, _height);
+        ByteWriter.WriteByte(writer, (byte)_position);
+        return (sizeof(short) * 2) + start;
+    }
+    /// <summary>
+    /// This runs before the child elements are imported, so visibility comes from the VISIBLE
+    /// attribute on the banner element itself.
+    /// </summary>
+    public void InitializeReader(EVRALIX.Xml.MlReader reader)
+    {
+        _visibile = Holder335.ReadBoolean(reader, "VISIBLE");
+    }
+    /// <summary>
+    /// Returning false tells the caller that this node is not one of the banner's nodes.
+    /// </summary>
+    bool EVRALIX.Xml.IXmlReader.Import(EVRALIX.Xml.MlReader reader, string NodeName)
+    {
+        switch (NodeName)
+        {
+            case "POSITION":
+                _position = BannerPositionClass.ParsePosition(XmlStringReader2.ReadString(reader, NodeName));
+                break;
+            case "HEIGHT":
+                _height = XmlIntReader.ReadInt32(reader, NodeName);
+                break;
+            case "RIFFDATA":
+                _rtf = XmlStringReader2.ReadString(reader, NodeName);
+                break;
+            default:
+                return false;
+        }
+        return true;
+    }
+    public void WriteXml(System.Xml.XmlWriter writer, string nodeName)
+    {
+        XmlElementWriter.StartElement(writer, nodeName);
+        // A banner with empty text is saved as an empty element. On load, the loaded fields then
+        // keep their defaults.
+        if (_rtf.Length > 0)
+        {
+            writer.WriteElementString("POSITION", BannerPositionExtensions.GetStringValue(_position));
+            XmlAttributeWriter.WriteAttribute(writer, ("VISIBLE"), _visibile.ToString());
+            writer.WriteElementString(("HEIGHT"), _height + string.Empty);
+            writer.WriteElementString(("RIFFDATA"), _rtf);
+        }
+        XmlEndWriter.EndElement(writer);
+    }
+}
+#pragma warning restore

@@ -1,0 +1,191 @@
+namespace EVRALIX.Project.Controls
+{
+    partial class OpenWorkbenchDiagnosticDialog
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.PictureBox_ThumbnailImage = new System.Windows.Forms.PictureBox();
+            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.label1 = new System.Windows.Forms.Label();
+            this.Label_Name = new System.Windows.Forms.Label();
+            this.TextBox_Description = new System.Windows.Forms.TextBox();
+            this.Label_Publisher = new System.Windows.Forms.Label();
+            this.label3 = new System.Windows.Forms.Label();
+            this.Label_PublishedOn = new System.Windows.Forms.Label();
+            this.label5 = new System.Windows.Forms.Label();
+            this.Label_Revision = new System.Windows.Forms.Label();
+            this.label7 = new System.Windows.Forms.Label();
+            ((System.ComponentModel.ISupportInitialize)(this.PictureBox_ThumbnailImage)).BeginInit();
+            this.groupBox1.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // PictureBox_ThumbnailImage
+            // 
+            this.PictureBox_ThumbnailImage.Location = new System.Drawing.Point(49, 50);
+            this.PictureBox_ThumbnailImage.Name = "PictureBox_ThumbnailImage";
+            this.PictureBox_ThumbnailImage.Size = new System.Drawing.Size(109, 12);
+            this.PictureBox_ThumbnailImage.TabIndex = 0;
+            this.PictureBox_ThumbnailImage.TabStop = false;
+            // 
+            // groupBox1
+            // 
+            this.groupBox1.AutoSize = true;
+            this.groupBox1.Controls.Add(this.PictureBox_ThumbnailImage);
+            this.groupBox1.Location = new System.Drawing.Point(33, 22);
+            this.groupBox1.Margin = new System.Windows.Forms.Padding(33, 22, 18, 18);
+            this.groupBox1.Name = "groupBox1";
+            this.groupBox1.Size = new System.Drawing.Size(195, 105);
+            this.groupBox1.TabIndex = 11;
+            this.groupBox1.TabStop = false;
+            this.groupBox1.Text = "Thumbnail:";
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(55, 370);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(93, 55);
+            this.label1.TabIndex = 12;
+            this.label1.Text = "Name:";
+            // 
+            // Label_Name
+            // 
+            this.Label_Name.AutoSize = true;
+            this.Label_Name.Location = new System.Drawing.Point(68, 370);
+            this.Label_Name.Name = "Label_Name";
+            this.Label_Name.Size = new System.Drawing.Size(58, 55);
+            this.Label_Name.TabIndex = 13;
+            this.Label_Name.Text = "------";
+            // 
+            // TextBox_Description
+            // 
+            this.TextBox_Description.Location = new System.Drawing.Point(33, 421);
+            this.TextBox_Description.Multiline = true;
+            this.TextBox_Description.Name = "TextBox_Description";
+            this.TextBox_Description.ReadOnly = true;
+            this.TextBox_Description.ScrollBars = System.Windows.Forms.ScrollBars.Both;
+            this.TextBox_Description.Size = new System.Drawing.Size(195, 354);
+            this.TextBox_Description.TabIndex = 5;
+            // 
+            // Label_Publisher
+            // 
+            this.Label_Publisher.AutoSize = true;
+            this.Label_Publisher.Location = new System.Drawing.Point(308, 446);
+            this.Label_Publisher.Name = "Label_Publisher";
+            this.Label_Publisher.Size = new System.Drawing.Size(58, 55);
+            this.Label_Publisher.TabIndex = 15;
+            this.Label_Publisher.Text = "------";
+            // 
+            // label3
+            // 
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(55, 446);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(323, 55);
+            this.label3.TabIndex = 14;
+            this.label3.Text = "Generated By:";
+            // 
+            // Label_PublishedOn
+            // 
+            this.Label_PublishedOn.AutoSize = true;
+            this.Label_PublishedOn.Location = new System.Drawing.Point(311, 195);
+            this.Label_PublishedOn.Name = "Label_PublishedOn";
+            this.Label_PublishedOn.Size = new System.Drawing.Size(58, 55);
+            this.Label_PublishedOn.TabIndex = 17;
+            this.Label_PublishedOn.Text = "------";
+            // 
+            // label5
+            // 
+            this.label5.AutoSize = true;
+            this.label5.Location = new System.Drawing.Point(55, 195);
+            this.label5.Name = "label5";
+            this.label5.Size = new System.Drawing.Size(171, 55);
+            this.label5.TabIndex = 16;
+            this.label5.Text = "Generated On:";
+            // 
+            // Label_Revision
+            // 
+            this.Label_Revision.AutoSize = true;
+            this.Label_Revision.Location = new System.Drawing.Point(232, 447);
+            this.Label_Revision.Name = "Label_Revision";
+            this.Label_Revision.Size = new System.Drawing.Size(58, 55);
+            this.Label_Revision.TabIndex = 19;
+            this.Label_Revision.Text = "------";
+            // 
+            // label7
+            // 
+            this.label7.AutoSize = true;
+            this.label7.Location = new System.Drawing.Point(55, 447);
+            this.label7.Name = "label7";
+            this.label7.Size = new System.Drawing.Size(279, 55);
+            this.label7.TabIndex = 18;
+            this.label7.Text = "Source Revision:";
+            // 
+            // OpenWorkbenchDiagnosticDialog
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(4F, 16F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.Label_Revision);
+            this.Controls.Add(this.label7);
+            this.Controls.Add(this.Label_PublishedOn);
+            this.Controls.Add(this.label5);
+            this.Controls.Add(this.Label_Publisher);
+            this.Controls.Add(this.label3);
+            this.Controls.Add(this.TextBox_Description);
+            this.Controls.Add(this.Label_Name);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.groupBox1);
+            this.DefaultButtonText = "Open";
+            this.DialogTitle = "Open System Diagnostics";
+            this.FileFilterList = new string[] {
+        "Workbench Diagnostic (*.wbtdiagx)|*.wbtdiagx"};
+            this.Name = "OpenWorkbenchDiagnosticDialog";
+            this.Size = new System.Drawing.Size(290, 448);
+            this.EventFileNameChanged += new EVRALIX.FileDialogExtenders.FileDialogControlBase.PathChangedEventHandler(this.OpenSysDiagnostics_EventFileNameChanged);
+            this.Resize += new System.EventHandler(this.OpenSysDiagnostics_Resize);
+            ((System.ComponentModel.ISupportInitialize)(this.PictureBox_ThumbnailImage)).EndInit();
+            this.groupBox1.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+
+        private System.Windows.Forms.PictureBox PictureBox_ThumbnailImage;
+        private System.Windows.Forms.GroupBox groupBox1;
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label Label_Name;
+        private System.Windows.Forms.TextBox TextBox_Description;
+        private System.Windows.Forms.Label Label_Publisher;
+        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label Label_PublishedOn;
+        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label Label_Revision;
+        private System.Windows.Forms.Label label7;
+    }
+}

@@ -1,0 +1,29 @@
+using System.Linq;
+using EVRALIX.Enums;
+
+namespace EVRALIX.Project.Design
+{
+    internal static class FlagTypeExtensions
+    {
+        // methods
+        public static string GetStringValue(this FlagType value)
+        {
+            // Looks up the enum field of the same name and reads its StringValueAttribute; a value
+            // with no such attribute gives an empty string.
+            StringValueAttribute attribute = value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(StringValueAttribute), true).SingleOrDefault() as StringValueAttribute;
+            return ((attribute == null) ? "" : attribute.StringValue);
+        }
+        
+        public static bool IsNone(this FlagType flagToCheck)
+        {
+            // True only when every bit of Cutset is set in the value.
+            return ((flagToCheck & FlagType.Cutset) == FlagType.Cutset);
+        }
+        
+        public static bool IsFlagTwoSet(this FlagType flagToCheck)
+        {
+            // True only when every bit of Loop is set in the value.
+            return ((flagToCheck & FlagType.Loop) == FlagType.Loop);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EVRALIX.Project.Diagnostics
+{
+    /// <summary>
+    /// Place Holder
+    /// </summary>
+    class EquivalentTests
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using EVRALIX;
+using EVRALIX.Enums;
+using EVRALIX.Telerik;
+
+namespace EVRALIX.Project.Info
+{
+    /// <summary>
+    /// Selects how an info panel is used: as a standard panel or for guided troubleshooting.
+    /// </summary>
+    public enum InfoPanelUsage : byte
+    {
+        [StringValue("Standard")]
+        [DisplayValue("Standard Info Panel")]
+        Standard = 0,
+
+        [StringValue("GuidedTroubleshooting")]
+        [DisplayValue("Guided Troubleshooting")]
+        GuidedTroubleshooting = 1
+    }
+}

@@ -1,0 +1,30 @@
+using System.Reflection;
+
+using EVRALIX.Enums;
+
+namespace EVRALIX.Project.Instructions
+{
+    /// <summary>
+    /// Extension methods for the type of remediation being used for the item.
+    /// </summary>
+    internal static class RemediationTypeExtensions
+    {
+        /// <summary>
+        /// Gets the value from the DisplayValueAttribute.
+        /// </summary>
+        /// <param name="remediation">This object instance.</param>
+        /// <returns>The value of the DisplayValueAttribute.</returns>
+        public static string GetValue(this RemediationType remediation)
+        {
+            // The enum member is looked up by its name; a value with no named member returns null
+            // from GetField.
+            var valueAttributes = (DisplayValueAttribute[])remediation.GetType().GetField(remediation.ToString()).GetCustomAttributes(typeof(DisplayValueAttribute), false);
+            if (valueAttributes.Length == 0)
+            {
+                // A member without DisplayValueAttribute is written to XML as an empty string.
+                return "";
+            }
+            return valueAttributes[0].Value;
+        }
+    }
+}

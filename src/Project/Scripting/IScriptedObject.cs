@@ -1,0 +1,19 @@
+using EVRALIX;
+using EVRALIX.Telerik;
+
+namespace EVRALIX.Project.Scripting
+{
+    /// <summary>
+    /// An object that has an ID, a name, a description and its own collection of scripts.
+    /// </summary>
+    public interface IScriptedObject
+    {
+        int ID { get; }
+
+        string Name { get; }
+
+        string Description { get; }
+
+        ScriptedObjectObjectScriptCollection Scripts { get; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using EVRALIX;
+using EVRALIX.Enums;
+using EVRALIX.Telerik;
+
+namespace EVRALIX.Project.Subsets
+{
+    /// <summary>
+    /// Whether a selection set is built from explicit picks or from attribute values.
+    /// </summary>
+    public enum SelectionSetCompileType : byte
+    {
+        [StringValue("ExplicitSelection")]
+        [DisplayValue("Explicit Selection")]
+        ExplicitSelection = 0,
+
+        [StringValue("AttributeBased")]
+        [DisplayValue("Attribute Based")]
+        AttributeBased = 1
+    }
+}

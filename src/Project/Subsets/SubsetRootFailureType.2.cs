@@ -1,0 +1,20 @@
+using EVRALIX;
+using EVRALIX.Enums;
+using EVRALIX.Telerik;
+
+namespace EVRALIX.Project.Subsets
+{
+    /// <summary>
+    /// Whether a subset's root failures are functions or failure modes.
+    /// </summary>
+    public enum SubsetRootFailureType : byte
+    {
+        [StringValue("Function")]
+        [DisplayValue("Function")]
+        Function = 0,
+
+        [StringValue("FailureMode")]
+        [DisplayValue("Failure Mode")]
+        FailureMode = 1
+    }
+}

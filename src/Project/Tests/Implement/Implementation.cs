@@ -1,0 +1,210 @@
+using System.Xml;
+using System.Xml.Serialization;
+using EVRALIX.Collections;
+using EVRALIX.IDReferences;
+using ProjectIDs;
+using ProjectLoader;
+using EVRALIX.Enums;
+using EVRALIX.Xml;
+using EVRALIX.Serialization;
+using EVRALIX.Project.Views;
+
+namespace EVRALIX.Project.Tests.Implement
+{
+    /// <summary>
+    /// One test step's implementation, read and written both as XML elements and in the versioned
+    /// binary project format.
+    /// </summary>
+    public class Implementation : IXmlReader, IDSISerializer
+    {
+        public SortedIntList MeasurementIDs { get; set; }
+
+        public SortedIntList StimulusIDs { get; set; }
+
+        public LimitSetCollection LimitSets { get; set; }
+
+        public SortedIntList ResourceIDs { get; set; }
+
+        public ConditionMatchCollection ConditionIDs { get; set; }
+
+        public OperationCollection Substeps { get; set; }
+
+        /// <summary>
+        /// Binary format version written first by Write; Read branches on it, so raise it when the
+        /// field layout changes.
+        /// </summary>
+        private static readonly short FILEVER = (short)3;
+
+        public Implementation()
+        {
+            MeasurementIDs = new SortedIntList();
+            StimulusIDs = new SortedIntList();
+            LimitSets = new LimitSetCollection();
+            ResourceIDs = new SortedIntList();
+            ConditionIDs = new ConditionMatchCollection();
+            Substeps = new OperationCollection();
+        }
+
+        /// <summary>
+        /// Handles one child element named End and returns true if it was consumed; false lets the
+        /// caller deal with unknown elements.
+        /// </summary>
+        public bool Import(MlReader reader, string End)
+        {
+            string sMeasID;
+            LimitSet val;
+            string sStim;
+            string sRes;
+            ConditionType Which;
+            ConditionMatch val2;
+            Operation o;
+
+            if (End == "MeasurementIDs")
+            {
+                sMeasID = reader.ReadContents(End);
+                // Text IDs are resolved to integer IDs through the loader's lookup tables before
+                // being stored.
+                MeasurementIDs.Add(loader.SortedMeasurementIDs.GetSortedMeasurementIDsById(sMeasID, null));
+                return true;
+            }
+
+            if (End == "StimulusIDs")
+            {
+                sStim = reader.ReadContents(End);
+                StimulusIDs.Add(loader.SortedStimuliIDs.GetSortedStimuliIDsById(sStim, null));
+                return true;
+            }
+
+            if (End == "LimitSets")
+            {
+                val = reader.ReadClassData<LimitSet>(End);
+                // A limit set or operation that could not be read is skipped rather than added as
+                // null.
+                if (val != null)
+                {
+                    LimitSets.Add(val);
+                }
+
+                return true;
+            }
+
+            if (End == "ResourceIDs")
+            {
+                sRes = reader.ReadContents(End);
+                ResourceIDs.Add(loader.SortedResourceIDs.GetSortedResourceIDsById(sRes, null));
+                return true;
+            }
+
+            if (End == "Conditions")
+            {
+                Which = default(ConditionType);
+                // The Condition attribute must be read before ReadInt moves past the element; an
+                // absent or unparsable value falls back to the default ConditionType.
+                if (reader.subtreereader().HasAttributes)
+                {
+                    while (reader.subtreereader().MoveToNextAttribute())
+                    {
+                        if (reader.subtreereader().Name == "Condition")
+                        {
+                            if (!ConditionTypeClass.TryParseConditionType(reader.subtreereader().Value, out Which))
+                            {
+                                Which = default(ConditionType);
+                            }
+                        }
+                    }
+
+                    // Returns the reader from the attributes to the element so its content can be
+                    // read.
+                    reader.subtreereader().MoveToElement();
+                }
+
+                val2 = new ConditionMatch(Which, reader.ReadInt(End));
+                ConditionIDs.Add(val2);
+                return true;
+            }
+
+            if (End == "Operation")
+            {
+                o = reader.ReadClassData<Operation>(End);
+                if (o != null)
+                {
+                    Substeps.Add(o);
+                }
+
+                return true;
+            }
+
+            return false;
+        }
+
+        public void Write(XmlWriter Writer)
+        {
+            // Element names here match the names Import accepts, so written XML reads back through
+            // Import.
+            Writer.WriteStartElement("StudyDescription");
+
+            foreach (int Value in MeasurementIDs)
+            {
+                Writer.WriteElementString("MeasurementIDs", Value.ToString());
+            }
+
+            foreach (int Value2 in StimulusIDs)
+            {
+                Writer.WriteElementString("StimulusIDs", Value2.ToString());
+            }
+
+            foreach (LimitSet limitSet in LimitSets)
+            {
+                limitSet.WriteXml(Writer);
+            }
+
+            foreach (int Value3 in ResourceIDs)
+            {
+                Writer.WriteElementString("ResourceIDs", Value3.ToString());
+            }
+
+            foreach (ConditionMatch conditionMatch in ConditionIDs)
+            {
+                conditionMatch.WriteXml(Writer);
+            }
+
+            foreach (Operation operation in Substeps)
+            {
+                operation.WriteXml(Writer);
+            }
+
+            Writer.WriteEndElement();
+        }
+
+        public void Read(ProjectReader reader)
+        {
+            // Versions 2 and below hold only measurement IDs and limit sets; the other lists stay
+            // as constructed, empty.
+            short fileVer = reader.ReadInt16();
+            readHelper.ReadSortedIntList_Fixed(MeasurementIDs, reader);
+            // Read order must mirror Write: measurements, limit sets, stimuli, conditions,
+            // resources, substeps.
+            reader.ReadClassData(LimitSets);
+            if (fileVer > 2)
+            {
+                readHelper.ReadSortedIntList_Fixed(StimulusIDs, reader);
+                reader.ReadClassData(ConditionIDs);
+                readHelper.ReadSortedIntList_Fixed(ResourceIDs, reader);
+                reader.ReadClassData(Substeps);
+            }
+        }
+
+        public int Write(ProjectWriter writer)
+        {
+            int num = 0;
+            writer.Write(FILEVER);
+            num += writeHelper.Write(MeasurementIDs, writer);
+            num += writer.Write(LimitSets);
+            num += writeHelper.Write(StimulusIDs, writer);
+            num += writer.Write(ConditionIDs);
+            num += writeHelper.Write(ResourceIDs, writer);
+            // Adds 2 for the Int16 version written first, which is not counted in num.
+            return 2 + (num + writer.Write(Substeps));
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using EVRALIX.Enums;
+
+namespace EVRALIX.Project.Tests.Results
+{
+   /// <summary>
+   /// Indicates the overall outcome of a test results comparison to limits.
+   /// </summary>
+   public enum Result : byte
+   {
+      /// <summary>
+      /// Pass is zero, so a Result that was never set reads as Pass, not Unknown.
+      /// </summary>
+      [StringValue("Pass")]
+      [DisplayValue("Pass")]
+      Pass,
+      [StringValue("Fail")]
+      [DisplayValue("Fail")]
+      Fail,
+      [StringValue("Aborted")]
+      [DisplayValue("Aborted")]
+      Aborted,
+      /// <summary>
+      /// Unknown is distinct from Aborted, which marks a test that was started.
+      /// </summary>
+      [StringValue("Unknown")]
+      [DisplayValue("Unknown")]
+      Unknown,
+      [StringValue("Skip")]
+      [DisplayValue("Skip")]
+      Skip
+   }
+}

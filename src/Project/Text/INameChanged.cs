@@ -1,0 +1,21 @@
+using System;
+
+namespace EVRALIX.Project.Text
+{
+   /// <summary>
+   /// Interface to support noatification of a name change.
+   /// </summary>
+   /// The change can apply to any targeted object.
+   public interface INameChanged
+   {
+      /// <summary>
+      /// Event raised when the target name changes.
+      /// </summary>
+      event EventHandler NameChanged3;
+
+      /// <summary>
+      /// Get the name of the target.
+      /// </summary>
+      string Name { get; }
+   }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Xml;
+
+namespace EVRALIX.Project.Types
+{
+    #region Classes
+    /// <summary>
+    /// Base for typed values that can convert to double and write themselves as XML.
+    /// </summary>
+    public abstract class Value
+    {
+        public abstract ValueType ValueType { get; }
+
+        #region Methods
+
+        public abstract double AsDouble();
+
+        #endregion
+
+        #region Accessors
+        public abstract object AttrValue { get; }
+        #endregion
+
+        #region Serialization
+        public abstract void WriteXml(XmlWriter writer);
+
+        /// <summary>
+        /// The overload takes the element name to write under.
+        /// </summary>
+        public abstract void WriteXml(XmlWriter writer, string name);
+        #endregion
+    }
+    #endregion
+    
+}

@@ -1,0 +1,447 @@
+using System;
+using System.Xml;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+using EVRALIX.Project.Diagnostics;
+using EVRALIX.Workbench;
+using EVRALIX.Xml;
+
+namespace EVRALIX.Project.Views
+{
+    /// <summary>
+    /// Views are kept in a flat list; nesting comes only from each view's Parent, and siblings
+    /// share a parent and a Level.
+    /// </summary>
+    public sealed class ProjectViewCollection : IDisposable, IEnumerable
+    {
+        #region Events, Methods and Properties //
+        private List<ProjectView> projectViews;
+
+        private bool updateRequired;
+        public bool UpdateRequired
+        {
+            get { return updateRequired; }
+            // The setter raises StateChanged on every assignment, even when the value is
+            // unchanged.
+            set
+            {
+                updateRequired = value;
+                OnUpdateStateChanged(EventArgs.Empty);
+            }
+        }
+
+        // StateChanged //
+
+        public event EventHandler StateChanged;
+
+        private void OnUpdateStateChanged(EventArgs e) { if (this.StateChanged != null) this.StateChanged(this, e); }
+
+        // CollectionModified //
+
+        public event EventHandler CollectionModified;
+
+        private void OnCollectionChanged(EventArgs e) { if (this.CollectionModified != null) this.CollectionModified(this, e); }
+
+        // ViewListUpdated //
+
+        public event EventHandler ViewListUpdated;
+
+        private void OnViewListChanged(object sender, EventArgs e) { if (this.ViewListUpdated != null) this.ViewListUpdated(this, e); }
+
+        // Dispose //
+
+        public void Dispose() { DisposeViews(true); GC.SuppressFinalize(this); }
+
+        /// <summary>
+        /// Handlers are cleared before the views are disposed, so nothing a view raises while being
+        /// disposed reaches outside subscribers.
+        /// </summary>
+        public void DisposeViews(bool disposing)
+        {
+            if (disposing)
+            {
+                StateChanged = null;
+                CollectionModified = null;
+
+                foreach (ProjectView view in projectViews)
+                {
+                    view.Dispose();
+                }
+
+                projectViews.Clear();
+            }
+        }
+
+        // View(s) //
+
+        public void InitializeViews()
+        {
+            // The field is written directly so that resetting the flag raises no StateChanged.
+            this.updateRequired = false;
+
+            for (int n = projectViews.Count - 1; n >= 0; n--)
+            {
+                projectViews[n].MarkUpdateRequired();
+            }
+        }
+
+        public ProjectViewCollection()
+        {
+            this.projectViews = new List<ProjectView>();
+
+            InitializeViews();
+        }
+
+        public ProjectView this[int index] { get { return projectViews[index]; } }
+
+        public ProjectView ReadView(MlReader reader, string nodeName)
+        {
+            // ParentID can only be resolved against views already read. A parent that appears
+            // later leaves Parent null until SetParentProjects runs.
+            ProjectView view = reader.ReadClassData<ProjectView>(nodeName);
+
+            AddView(view, false);
+
+            return view;
+        }
+
+        private void View_UpdateStateChanged(object sender, EventArgs e)
+        {
+            this.UpdateRequired = true;
+        }
+
+        public void WriteViews(XmlWriter writer)
+        {
+            for (int n = 0; n < projectViews.Count; n++)
+            {
+                projectViews[n].WriteXml(writer);
+            }
+        }
+
+        // Views //
+
+        public int Capacity { get { return projectViews.Capacity; } set { projectViews.Capacity = value; } }
+
+        public int Count { get { return projectViews.Count; } }
+
+        public void Add(ProjectView view)
+        {
+            AddView(view, true);
+        }
+
+        public void AddView(ProjectView view, bool notify)
+        {
+            List<ProjectView> list = projectViews;
+
+            list.Add(view);
+
+            ProjectView parent = view.Parent;
+
+            // An existing Parent is kept. Otherwise the parent is looked up by ParentID and
+            // becomes null when no view has that id.
+            if (parent == null)
+                view.Parent = FindById(view.ParentID);
+
+            view.StateChanged += new EventHandler(View_UpdateStateChanged);
+            view.ViewsChanged += new EventHandler(view_ViewListChanged);
+
+            if (notify)
+            {
+                OnCollectionChanged(EventArgs.Empty);
+
+                this.UpdateRequired = true;
+            }
+        }
+
+        void view_ViewListChanged(object sender, EventArgs e)
+        {
+            OnViewListChanged(sender, e);
+        }
+
+        public bool Remove(ProjectView view)
+        {
+            view.Parent = null;
+
+            bool flag = projectViews.Remove(view);
+
+            view.StateChanged -= new EventHandler(View_UpdateStateChanged);
+
+            OnCollectionChanged(EventArgs.Empty);
+
+            this.UpdateRequired = true;
+
+            return flag;
+        }
+
+        public void RemoveAt(int index)
+        {
+            ProjectView view = projectViews[index];
+
+            view.Parent = null;
+
+            projectViews.RemoveAt(index);
+
+            view.StateChanged -= new EventHandler(View_UpdateStateChanged);
+
+            OnCollectionChanged(EventArgs.Empty);
+
+            this.UpdateRequired = true;
+        }
+
+        public ProjectView FindById(int ID)
+        {
+            // The search runs from the end, so with duplicate ids or names the last match wins.
+            for (int n = projectViews.Count - 1; n >= 0; n--)
+            {
+                if (projectViews[n].ID == ID) return projectViews[n];
+            }
+
+            return null;
+        }
+
+        public ProjectView FindByName(string name)
+        {
+            for (int n = projectViews.Count - 1; n >= 0; n--)
+            {
+                if (projectViews[n].Name == name) return projectViews[n];
+            }
+
+            return null;
+        }
+
+        // Parents //
+
+        internal void SetParentProjects(WorkbenchDiagnostic diagnostic)
+        {
+            // All parents are linked in a first pass because the levels in the second pass are
+            // computed only after every Parent is set.
+            for (int x = projectViews.Count - 1; x >= 0; x--)
+            {
+                ProjectView v = projectViews[x];
+                ProjectView p = FindById(projectViews[x].ParentID);
+
+                new Action(
+                    () =>
+                    {
+                        v.Parent = p;
+                    })();
+
+                projectViews[x].ParentDiagnostic = diagnostic;
+            }
+
+            for (int x = projectViews.Count - 1; x >= 0; x--)
+            {
+                projectViews[x].RecalculateLevel();
+            }
+
+            // Sorting comes after the levels are recalculated, because the order is by Level and
+            // then by SortPosition.
+            SortByLevel();
+        }
+
+        public int IndexOf(ProjectView view)
+        {
+            return projectViews.IndexOf(view);
+        }
+
+        public void Insert(int index, ProjectView view)
+        {
+            projectViews.Insert(index, view);
+
+            // Every view is renumbered to its list index across all levels, so SortPosition stays
+            // unique after an insert.
+            RenumberSortPositions();
+
+            view.StateChanged += new EventHandler(View_UpdateStateChanged);
+
+            new Action(
+            () =>
+            {
+                OnCollectionChanged(EventArgs.Empty);
+            })();
+
+            UpdateRequired = true;
+        }
+
+        public void RenumberSortPositions()
+        {
+            int count = Count;
+
+            for (int x = 0; x < count; x++)
+            {
+                this[x].SortPosition = x;
+            }
+        }
+
+        private ProjectViewCollection GetSubList(ProjectView parent)
+        {
+            // The temporary list subscribes to the views through AddView and raises nothing,
+            // because notify is false.
+            ProjectViewCollection list = new ProjectViewCollection();
+
+            for (int n = 0; n < Count; n++)
+            {
+                if (this[n].Parent == parent)
+                {
+                    list.AddView(this[n], false);
+                }
+            }
+
+            // The sublist is sorted, so a sibling's SortPosition is its index only while siblings
+            // are numbered 0..count-1.
+            list.SortByLevel();
+
+            return list;
+        }
+
+        public void SortByLevel()
+        {
+            // List.Sort is not stable. Views with the same Level and SortPosition can end up in
+            // any order.
+            projectViews.Sort(SortByLevelPosition);
+        }
+
+        private int SortByLevelPosition(ProjectView view1, ProjectView view2)
+        {
+            int n = view1.Level;
+
+            int m = n.CompareTo(view2.Level);
+
+            if (m == 0)
+            {
+                n = view1.SortPosition;
+                m = n.CompareTo(view2.SortPosition);
+            }
+
+            return m;
+        }
+
+        public void SortAllByPosition()
+        {
+            projectViews.Sort(SortByPosition);
+        }
+
+        private int SortByPosition(ProjectView view1, ProjectView view2)
+        {
+            int n = view1.SortPosition;
+            return n.CompareTo(view2.SortPosition);
+        }
+
+        public void MoveUp(ProjectView view)
+        {
+            // The loop runs once and allows the early returns. SortPosition is used as an index
+            // into the sibling list. For example, a view at position 2 swaps with its sibling at
+            // index 1: that sibling goes to 2 and the view goes to 1.
+            for (; ; )
+            {
+                if (view == null) return;
+
+                if (view.SortPosition == 0) return;
+
+                ProjectViewCollection list = GetSubList(view.Parent);
+
+                int n = view.SortPosition;
+
+                ProjectView v1 = list[n - 1];
+
+                int tmp = v1.SortPosition;
+                v1.SortPosition = ++tmp;
+
+                ProjectView v2 = list[n];
+
+                tmp = v2.SortPosition;
+                v2.SortPosition = --tmp;
+
+                break;
+            }
+
+            // The whole list is re-sorted so the swapped positions take effect in the flat order.
+            SortByLevel();
+
+            new Action(
+            () =>
+            {
+                OnCollectionChanged(EventArgs.Empty);
+            })();
+
+            UpdateRequired = true;
+        }
+
+        public void MoveDown(ProjectView view)
+        {
+            for (; ; )
+            {
+                if (view == null) return;
+
+                ProjectViewCollection list = GetSubList(view.Parent);
+
+                // The last sibling, at position Count - 1, cannot move down.
+                if (view.SortPosition == list.Count - 1) return;
+
+                int n = view.SortPosition;
+
+                ProjectView v1 = list[n];
+
+                int tmp = v1.SortPosition;
+                v1.SortPosition = ++tmp;
+
+                ProjectView v2 = list[n + 1];
+
+                tmp = v2.SortPosition;
+                v2.SortPosition = --tmp;
+
+                break;
+            }
+
+            SortByLevel();
+
+            new Action(
+            () =>
+            {
+                OnCollectionChanged(EventArgs.Empty);
+            })();
+
+            UpdateRequired = true;
+        }
+
+        // Remove //
+
+        public void RemoveChild(int index, ProjectView parent)
+        {
+            // Removal and renumbering act on a new sublist of the parent's children.
+            ProjectViewCollection list = GetSubList(parent);
+
+            list[index].StateChanged -= new EventHandler(View_UpdateStateChanged);
+
+            list.RemoveAt(index);
+
+            int n = list.Count;
+
+            // Only the siblings after the removed one are renumbered. With four siblings and index
+            // 1 removed, the remaining ones at indexes 1 and 2 get positions 1 and 2, so positions
+            // stay contiguous.
+            for (int x = index; x < n; x++)
+            {
+                list[x].SortPosition = x;
+            }
+
+            list.OnCollectionChanged(EventArgs.Empty);
+
+            list.UpdateRequired = true;
+        }
+
+        public System.Collections.IEnumerator GetViewEnumerator()
+        {
+            return projectViews.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator IEnumerable.GetEnumerator()
+        {
+            return projectViews.GetEnumerator();
+        }
+
+        #endregion //
+    }
+}

@@ -1,0 +1,20 @@
+using EVRALIX.Enums;
+
+namespace EVRALIX.Project.Views
+{
+    /// <summary>
+    /// Display states for a view. Zero is Visible, not Default, so a value that has not been set
+    /// reads as Visible.
+    /// </summary>
+    public enum ViewDisplayType : int
+    {
+        [StringValue("Visible"),Description("Visible")]  
+        Visible = 0,
+        [StringValue("Default"),Description("Default")]    
+        Default = 1,
+        [StringValue("Hidden"), Description("Hidden")]    
+        Hidden = 2,
+        [StringValue("WithSuspects"), Description("With Suspects")]
+        WithSuspects = 3
+    }
+}

@@ -1,0 +1,21 @@
+using EVRALIX.Projects;
+using TXTextControl;
+using System.Windows.Forms;
+using System.Xml;
+using TX = TXTextControl;
+using EVRALIX.Win32Graphics;
+using EVRALIX.Drawing;
+
+namespace EVRALIX.Reports
+{
+    /// <summary>
+    /// A report object that can build its table into a TX Text Control and write itself out as XML.
+    /// </summary>
+    interface IDocumentObject
+    {
+        void BuildListTable(TextControl tx);
+
+        void SerializeObject(XmlWriter xws);
+
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+using System.Drawing;
+using System.Xml;
+
+using TXTextControl;
+
+using EVRALIX.Xml;
+
+namespace EVRALIX.Reports
+{
+    /// <summary>
+    /// A styled piece of text in a report, drawn into the document as a text field and saved as a
+    /// single XML element.
+    /// </summary>
+    internal class TextObject: IDocumentObject, IXmlReader
+    {
+        public string Text { get; set; }
+        public FontStyle TextStyle { get; set; }
+        public float PointSize { get; set; }
+        public HorizontalAlignment Alignment { get; set; }
+        public string FontName { get; set; }
+        public Color TextColor { get; set; }
+
+        public TextObject()
+        {
+            // These defaults match the values Export leaves out, so a fully default object writes
+            // no attributes and reads back unchanged.
+            Initialize(string.Empty, FontStyle.Regular, 11f, ColorFactory.qio(), HorizontalAlignment.Left, "Arial");
+        }
+
+        public TextObject(string text, FontStyle fontStyle, float pointSize, HorizontalAlignment alignment = HorizontalAlignment.Left, string fontName = "Arial")
+        {
+            Initialize(text, fontStyle, pointSize, ColorFactory.qio(), alignment, fontName);
+        }
+
+        public TextObject(string text, FontStyle fontStyle, float pointSize, Color textColor, HorizontalAlignment alignment = HorizontalAlignment.Left, string fontName = "Arial")
+        {
+            Initialize(text, fontStyle, pointSize, textColor, alignment, fontName);
+        }
+
+        private void Initialize(string text, FontStyle fontStyle, float pointSize, Color textColor, HorizontalAlignment alignment, string fontName)
+        {
+            Text = text;
+            Alignment = alignment;
+            PointSize = pointSize;
+            TextColor = textColor;
+            FontName = fontName;
+            TextStyle = fontStyle;
+        }
+
+        public void BuildListTable(TextControl textControl)
+        {
+            if (string.IsNullOrEmpty(Text))
+                return;
+
+            // Empty or null text inserts nothing, so the caret and the document stay as they were.
+            TextField textField = new TextField(Text);
+
+            textControl.TextFields.Add(textField);
+            // The selection is placed over the new field's text so the formatting below applies
+            // only to it.
+            textControl.Selection.Start = textField.Start - 1;
+            textControl.Selection.Length = textField.Length;
+            textControl.Selection.Bold = EnumExtensions.ipn(TextStyle, FontStyle.Bold);
+            textControl.Selection.Italic = EnumExtensions.ipn(TextStyle, FontStyle.Italic);
+            textControl.Selection.Strikeout = EnumExtensions.ipn(TextStyle, FontStyle.Strikeout);
+            textControl.Selection.Underline = EnumExtensions.ipn(TextStyle, FontStyle.Underline) ? FontUnderlineStyle.Single : FontUnderlineStyle.None;
+            textControl.Selection.FontName = FontName;
+            // The control takes font size in twips, so the point size is converted first.
+            textControl.Selection.FontSize = GraphicUtil.PointToTwips(PointSize);
+            textControl.Selection.ForeColor = TextColor;
+            textControl.Selection.ParagraphFormat.Alignment = HorizontalAlignmentExtensions.ipo(Alignment);
+            // Collapsing the selection and moving past the field makes later inserts follow the
+            // text without inheriting its selection.
+            textControl.Selection.Length = 0;
+            textControl.Selection.Start = textField.Start + textField.Length;
+        }
+
+        #region IXmlReader Interface
+        public bool Import(MlReader reader, string name)
+        {
+            switch (name)
+            {
+                case "Text":
+                    // Text is unescaped on read to match the escaping applied in Export.
+                    Text = XmlString.EscapeText(reader.ReadString(name));
+                    break;
+                case "TextStyle":
+                    // Enum.Parse throws on a name it doesn't know, so a bad TextStyle or Alignment
+                    // value stops the import.
+                    TextStyle = (FontStyle)Enum.Parse(typeof(FontStyle), reader.ReadString(name));
+                    break;
+                case "PointSize":
+                    PointSize = reader.ReadFloat(name);
+                    break;
+                case "Alignment":
+                    Alignment = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), reader.ReadString(name));
+                    break;
+                case "FontName":
+                    FontName = (reader.ReadString(name));
+                    break;
+                case "TextColor":
+                    // Colour is stored as a packed ARGB integer, the same form ToArgb writes in
+                    // Export.
+                    TextColor = Color.FromArgb(reader.ReadInt(name));
+                    break;
+                default:
+                    return false;
+            }
+            return true;
+        }
+
+        public void Export(XmlWriter writer)
+        {
+            writer.WriteStartElement("TextObject");
+            if(!string.IsNullOrEmpty(Text))
+            {
+                writer.WriteAttributeString("Text", XmlString.EscapeAttributeValue(Text));
+            }
+            if (TextStyle != FontStyle.Regular)
+            {
+                writer.WriteAttributeString("TextStyle", TextStyle.ToString());
+            }
+            // Each attribute is written only when it differs from the constructor default, so a
+            // missing attribute on import keeps that default.
+            if (PointSize != 11f)
+            {
+                writer.WriteAttributeString("PointSize", PointSize.ToString());
+            }
+            if (Alignment != HorizontalAlignment.Left)
+            {
+                writer.WriteAttributeString("Alignment", Alignment.ToString());
+            }
+            if (FontName != "Arial")
+            {
+                writer.WriteAttributeString("FontName", FontName.ToString());
+            }
+            // Compared with the factory colour used by the constructors; equal colours write no
+            // attribute.
+            if(ColorFactory.qio() != TextColor)
+            {
+                writer.WriteAttributeString("TextColor", TextColor.ToArgb().ToString());
+            }
+            writer.WriteEndElement();
+        }
+        #endregion //IXmlReader Interface
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using EVRALIX.Configuration;
+using EVRALIX.Enums;
+
+namespace EVRALIX.Workbench.Configuration
+{
+    /// <summary>
+    /// Marked as flags, but Level3 equals Level1 | Level2, and Level0 is zero.
+    /// </summary>
+    [Flags]
+    enum ConfigurationLevel : int
+    {
+        Level0 = 0,
+        Level1 = 1,
+        Level2 = 2,
+        Level3 = 3
+    }
+}

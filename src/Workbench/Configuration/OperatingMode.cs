@@ -1,0 +1,39 @@
+using EVRALIX.Collections;
+using EVRALIX.Enums;
+using EVRALIX.Data;
+using EVRALIX.Workbench.Defaults;
+using EVRALIX.WinControls;
+
+namespace EVRALIX.Workbench.Configuration
+{
+	/// <summary>
+	/// Operatiing mode enumeration.
+	/// </summary>
+	public enum OperatingMode : int
+	{
+		/// <summary>
+		/// Not set.
+		/// </summary>
+		None = 0,
+
+		/// <summary>
+		/// Interactive mode.
+		/// </summary>
+		Interactive = 1,
+
+		/// <summary>
+		/// Guided mode.
+		/// </summary>
+		Guided = 2,
+
+		/// <summary>
+		/// Monitor mode.
+		/// </summary>
+		Monitor = 3,
+
+		/// <summary>
+		/// Custom mode.
+		/// </summary>
+		Custom = 4,
+	}
+}

@@ -1,0 +1,259 @@
+#nullable disable
+using EVRALIX.Project.Configuration;
+using EVRALIX.Project.Events;
+using EVRALIX.Serialization;
+using System;
+using System.Threading;
+
+namespace EVRALIX.Workbench.Configuration
+{
+  public class SecurityRight : IDSISerializer
+  {
+    private ushort _rightID;
+    private bool _allowed;
+    private bool _updateRequired;
+    private EventHandler UpdateStateChanged;
+    private SecurityRightValueChangedHandler SecurityRightValueChanged;
+    private static readonly short FILEVER = (short) ResourceArrays.GetInt32Element(5);
+
+    public event EventHandler StateChanged
+    {
+      add
+      {
+        EventHandler eventHandler1 = this.UpdateStateChanged;
+        EventHandler eventHandler2;
+        do
+        {
+          EventHandler eventHandler3 = eventHandler1;
+          // Lock-free add: retry until no other thread replaced the delegate between the read and
+          // the swap.
+          eventHandler2 = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, eventHandler3 + value, eventHandler3);
+          eventHandler1 = eventHandler2;
+        }
+        while (eventHandler1 != eventHandler2);
+      }
+      remove
+      {
+        EventHandler eventHandler1 = this.UpdateStateChanged;
+        EventHandler eventHandler2;
+        do
+        {
+          EventHandler eventHandler3 = eventHandler1;
+          // Same retry loop as add, removing the handler instead.
+          eventHandler2 = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, eventHandler3 - value, eventHandler3);
+          eventHandler1 = eventHandler2;
+        }
+        while (eventHandler1 != eventHandler2);
+      }
+    }
+
+    private void OnUpdateStateChanged(EventArgs e)
+    {
+      if (this.UpdateStateChanged == null)
+        return;
+      // Raised with the sender set to this right.
+      this.UpdateStateChanged((object) this, e);
+    }
+
+    public event SecurityRightValueChangedHandler RightValueChanged
+    {
+      add
+      {
+        SecurityRightValueChangedHandler valueChangedHandler1 = this.SecurityRightValueChanged;
+        SecurityRightValueChangedHandler valueChangedHandler2;
+        do
+        {
+          SecurityRightValueChangedHandler valueChangedHandler3 = valueChangedHandler1;
+          // Same lock-free compare-and-swap loop as StateChanged.
+          valueChangedHandler2 = Interlocked.CompareExchange<SecurityRightValueChangedHandler>(ref this.SecurityRightValueChanged, valueChangedHandler3 + value, valueChangedHandler3);
+          valueChangedHandler1 = valueChangedHandler2;
+        }
+        while (valueChangedHandler1 != valueChangedHandler2);
+      }
+      remove
+      {
+        SecurityRightValueChangedHandler valueChangedHandler1 = this.SecurityRightValueChanged;
+        SecurityRightValueChangedHandler valueChangedHandler2;
+        do
+        {
+          SecurityRightValueChangedHandler valueChangedHandler3 = valueChangedHandler1;
+          valueChangedHandler2 = Interlocked.CompareExchange<SecurityRightValueChangedHandler>(ref this.SecurityRightValueChanged, valueChangedHandler3 - value, valueChangedHandler3);
+          valueChangedHandler1 = valueChangedHandler2;
+        }
+        while (valueChangedHandler1 != valueChangedHandler2);
+      }
+    }
+
+    private void OnSecurityRightValueChanged(SecurityRightValueChangedArgs e)
+    {
+      if (this.SecurityRightValueChanged == null)
+        return;
+      this.SecurityRightValueChanged((object) this, e);
+    }
+
+    public ushort RightID => this._rightID;
+
+    public bool Allowed => this._allowed;
+
+    /// <summary>
+    /// Boxes the allowed flag so callers can treat every right value as an object.
+    /// </summary>
+    public object Value => (object) this._allowed;
+
+    public string DisplayValue
+    {
+      get
+      {
+        // Casts the identifier into the enum of its category; an identifier outside every range
+        // shows as an empty string.
+        switch (this.SecurityType)
+        {
+          case RightsType.Project:
+            return EnumDisplayProvider.GetDisplayText((Enum) (ProjectRights) this._rightID);
+          case RightsType.Menu:
+            return EnumDisplayProvider.GetDisplayText((Enum) (MenuRights) this._rightID);
+          case RightsType.Toolbar:
+            return EnumDisplayProvider.GetDisplayText((Enum) (ToolbarRights) this._rightID);
+          case RightsType.View:
+            return EnumDisplayProvider.GetDisplayText((Enum) (ViewRights) this._rightID);
+          case RightsType.Panel:
+            return EnumDisplayProvider.GetDisplayText((Enum) (PanelRights) this._rightID);
+          case RightsType.Database:
+            return EnumDisplayProvider.GetDisplayText((Enum) (DatabaseRights) this._rightID);
+          default:
+            return "";
+        }
+      }
+    }
+
+    public RightsType SecurityType => SecurityRight.GetSecurityType((int) this._rightID);
+
+    /// <summary>
+    /// Each category owns a block of 100 identifiers, e.g. 305 is View and 600 or above is Unknown.
+    /// </summary>
+    public static RightsType GetSecurityType(int rightID)
+    {
+      if (rightID >= 0 && rightID < 100)
+        return RightsType.Project;
+      if (rightID >= 100 && rightID < 200)
+        return RightsType.Menu;
+      if (rightID >= 200 && rightID < 300)
+        return RightsType.Toolbar;
+      if (rightID >= 300 && rightID < 400)
+        return RightsType.View;
+      if (rightID >= 400 && rightID < 500)
+        return RightsType.Panel;
+      // Negative input also falls through to Unknown.
+      return rightID >= 500 && rightID < 600 ? RightsType.Database : RightsType.Unknown;
+    }
+
+    public bool UpdateRequired
+    {
+      get => this._updateRequired;
+      // Raises StateChanged on every set, even when the value is unchanged.
+      set
+      {
+        this._updateRequired = value;
+        this.OnUpdateStateChanged(EventArgs.Empty);
+      }
+    }
+
+    /// <summary>
+    /// Clears the flag without raising StateChanged, unlike the setter.
+    /// </summary>
+    public void ClearUpdateRequired() => this._updateRequired = false;
+
+    public SecurityRight()
+    {
+      this._rightID = (ushort) 0;
+      this._allowed = false;
+    }
+
+    public SecurityRight(ushort rightID, bool allowed)
+    {
+      this._rightID = rightID;
+      this._allowed = allowed;
+    }
+
+    public void Reset()
+    {
+      // Drops all subscribers so this right no longer keeps their targets alive.
+      this.DetachHandlers(true);
+      GC.SuppressFinalize((object) this);
+    }
+
+    public void DetachHandlers(bool b)
+    {
+      if (!b)
+        return;
+      EventHandler eventHandler = this.UpdateStateChanged;
+      if (eventHandler != null)
+      {
+        // Removes each delegate in the invocation list one at a time through the event accessor.
+        foreach (EventHandler del in (Delegate[]) eventHandler.GetInvocationList())
+          this.StateChanged -= del;
+      }
+      SecurityRightValueChangedHandler valueChangedHandler = this.SecurityRightValueChanged;
+      if (valueChangedHandler != null)
+      {
+        foreach (SecurityRightValueChangedHandler del in (Delegate[]) valueChangedHandler.GetInvocationList())
+          this.RightValueChanged -= del;
+      }
+    }
+
+    /// <summary>
+    /// Field order must match Write: version, identifier, then allowed flag.
+    /// </summary>
+    public void Read(ProjectReader readXml)
+    {
+      Holder083.ReadVersion(readXml);
+      this._rightID = Holder021.ReadUInt16(readXml);
+      this._allowed = BoolReader.ReadBoolean(readXml);
+    }
+
+    public int Write(ProjectWriter writeXml)
+    {
+      // Writes the version first so Read can consume it before the data fields.
+      VersionWriter.WriteVersion(writeXml, SecurityRight.FILEVER);
+      EntityTypeWriter.WriteUInt16(writeXml, this._rightID);
+      BoolWriter.WriteBoolean(writeXml, this._allowed);
+      return ResourceArrays.GetInt32Element(22);
+    }
+
+    /// <summary>
+    /// The copy carries no event subscribers and no UpdateRequired state.
+    /// </summary>
+    public SecurityRight Clone() => new SecurityRight(this._rightID, this._allowed);
+
+    /// <summary>
+    /// Builds a right whose allowed flag is the declared default for its enum member.
+    /// </summary>
+    public static SecurityRight FromRightId(ushort rightID)
+    {
+      bool allowed = false;
+      // An identifier outside every category range stays not allowed.
+      switch (SecurityRight.GetSecurityType((int) rightID))
+      {
+        case RightsType.Project:
+          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (ProjectRights) rightID);
+          break;
+        case RightsType.Menu:
+          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (MenuRights) rightID);
+          break;
+        case RightsType.Toolbar:
+          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (ToolbarRights) rightID);
+          break;
+        case RightsType.View:
+          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (ViewRights) rightID);
+          break;
+        case RightsType.Panel:
+          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (PanelRights) rightID);
+          break;
+        case RightsType.Database:
+          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (DatabaseRights) rightID);
+          break;
+      }
+      return new SecurityRight(rightID, allowed);
+    }
+  }
+}

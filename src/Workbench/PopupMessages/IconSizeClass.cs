@@ -1,0 +1,34 @@
+using System;
+
+namespace EVRALIX.Workbench.PopupMessages
+{
+    internal class IconSizeClass
+    {
+        public static IconSize Parse(string isText)
+        {
+            foreach (IconSize item in Enum.GetValues(typeof(IconSize)))
+            {
+                if (item.GetStringValue() == isText)
+                    return item;
+            }
+            // Unknown text, including null, falls back to Medium; if two members share a string
+            // value, the first in Enum.GetValues order wins.
+            return IconSize.Medium;
+        }
+
+        public static bool TryParse(string isText, out IconSize value)
+        {
+            foreach (IconSize item in Enum.GetValues(typeof(IconSize)))
+            {
+                if (item.GetStringValue() == isText)
+                {
+                    value = item;
+                    return true;
+                }
+            }
+            // The out value is Medium on failure, matching Parse's fallback.
+            value = IconSize.Medium;
+            return false;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using EVRALIX.Enums;
+
+namespace EVRALIX.Workbench.PopupMessages
+{
+	/// <summary>
+	/// Popup message display style enumeration.
+	/// </summary>
+	public enum MessageDisplayStyle
+	{
+		/// <summary>
+		/// Display both caption and text.
+		/// </summary>
+		[StringValue("CaptionAndText")]
+		[DisplayValue("Display both caption and text.")]
+		CaptionAndText = 0,
+
+		/// <summary>
+		/// Display caption only.
+		/// </summary>
+		[StringValue("CaptionOnly")]
+		[DisplayValue("Display caption only.")]
+		CaptionOnly = 1,
+
+		/// <summary>
+		/// Display text only.
+		/// </summary>
+		[StringValue("TextOnly")]
+		[DisplayValue("Display text only.")]
+		TextOnly = 2,
+	}
+}

@@ -1,0 +1,67 @@
+namespace EVRALIX.Workbench.PopupMessages
+{
+    using System;
+
+    using EVRALIX.Enums;
+
+    /// <summary>
+    /// Numeric values are grouped in bands (0-5 general, 20-23 actions, 100-110 hazards), so new
+    /// members should stay in their band; Index is a separate display order and does not follow the
+    /// numeric value.
+    /// </summary>
+    public enum MessageIcon
+    {
+        /// <summary>
+        /// None and Custom carry Index -1, which sets them apart from the icons with an Index of 0
+        /// or above.
+        /// </summary>
+        [StringValue("None"), DisplayValue("None"), Index(-1)]
+        None = 0,
+        [StringValue("Custom"), DisplayValue("Custom Icon"), Index(-1)]
+        Custom = 1,
+        [StringValue("Information"), DisplayValue("Information Icon"), Index(0)]
+        Information = 2,
+        [StringValue("Important"), DisplayValue("Important Icon"), Index(1)]
+        Important = 3,
+        [StringValue("Error"), DisplayValue("Error Icon"), Index(2)]
+        Error = 4,
+        [StringValue("Caution"), DisplayValue("Caution"), Index(3)]
+        Caution = 5,
+
+        [StringValue("Repair"), DisplayValue("Repair Icon"), Index(4)]
+        Repair = 20,
+        [StringValue("Gear"), DisplayValue("Gear Icon"), Index(5)]
+        Gear = 21,
+        /// <summary>
+        /// Check and Cancel take Index 17 and 18, after the hazard icons, even though their numeric
+        /// values sit in the action band.
+        /// </summary>
+        [StringValue("Check"), DisplayValue("Check Icon"), Index(17)]
+        Check = 22,
+        [StringValue("Cancel"), DisplayValue("Cancel Icon"), Index(18)]
+        Cancel = 23,
+
+        [StringValue("ElectricalShock"), DisplayValue("Electrical Shock Icon"), Index(6)]
+        ElectricalShock = 100,
+        [StringValue("ElectricalDanger"), DisplayValue("Electrical Danger Icon"), Index(7)]
+        ElectricalDanger = 101,
+        [StringValue("Irritant"), DisplayValue("Irritant Icon"), Index(8)]
+        Irritant = 102,
+        [StringValue("CorrosionHazard"), DisplayValue("Corrosion Hazard Icon"), Index(9)]
+        CorrosionHazard = 103,
+        [StringValue("CrushingHazard"), DisplayValue("Crushing Hazard Icon"), Index(10)]
+        CrushingHazard = 104,
+        [StringValue("HotSurface"), DisplayValue("Hot Surface Icon"), Index(11)]
+        HotSurface = 105,
+        [StringValue("Flammable"), DisplayValue("Flammable Icon"), Index(12)]
+        Flammable = 106,
+        [StringValue("IonizingRadiation"), DisplayValue("Ionizing Radiation Icon"), Index(13)]
+        IonizingRadiation = 107,
+        [StringValue("Laser"), DisplayValue("Laser Icon"), Index(14)]
+        Laser = 108,
+        [StringValue("Toxic"), DisplayValue("Toxic Icon"), Index(15)]
+        Toxic = 109,
+        [StringValue("Biohazard"), DisplayValue("Biohazard Icon"), Index(16)]
+        Biohazard = 110,
+    }
+}
