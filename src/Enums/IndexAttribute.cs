@@ -1,8 +1,5 @@
 using System;
-using EVRALIX.Design.Interfaces;
 using EVRALIX.Enums;
-using EVRALIX.Design.Tools;
-using EVRALIX.Design.Design;
 
 namespace EVRALIX.Enums
 {

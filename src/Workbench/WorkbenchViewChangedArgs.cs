@@ -1,11 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using Telerik.WinControls;
-using Telerik.WinControls.UI;
 
-using EVRALIX.Workbench.Handlers;
-using EVRALIX.TXTextControl;
 using EVRALIX.Project.References;
 
 namespace EVRALIX.Workbench

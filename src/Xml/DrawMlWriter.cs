@@ -1,6 +1,5 @@
 using System.Xml;
 
-using EVRALIX.Main;
 using EVRALIX.Project;
 using EVRALIX.Draw;
 using EVRALIX.Project.Diagnostics;

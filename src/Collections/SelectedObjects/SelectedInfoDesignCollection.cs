@@ -1,6 +1,5 @@
 using System.Runtime.Serialization.Formatters.Binary;
 using EVRALIX;
-using EVRALIX.Knowledge;
 
 namespace EVRALIX.Collections.SelectedObjects
 {

@@ -1,11 +1,3 @@
-using DNV.Numerics.NonlinearEquations;
-using EVRALIX.Assemblies;
-using EVRALIX.FailureTree;
-using EVRALIX.FaultTree;
-using EVRALIX.FaultTree.Base;
-using EVRALIX.Project.Base;
-using EVRALIX.Project.Graphs;
-using EVRALIX.Project.RunningActions;
 
 namespace EVRALIX.Project.Diagnostics
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using EVRALIX.Collections;
-using EVRALIX.Serialization;
 
 namespace EVRALIX.Project.IDs
 {

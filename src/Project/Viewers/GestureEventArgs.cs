@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Viewers;
-using Telerik.WinControls.UI;
 
 #endregion
 

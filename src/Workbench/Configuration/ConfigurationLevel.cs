@@ -1,5 +1,4 @@
 using System;
-using EVRALIX.Configuration;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Workbench.Configuration

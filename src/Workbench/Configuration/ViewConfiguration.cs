@@ -1,6 +1,5 @@
 using System;
 
-using EVRALIX.Workbench.Controls;
 
 namespace EVRALIX.Workbench.Configuration
 {
