@@ -104,6 +104,31 @@ namespace EVRALIX.Xml
         public bool ReadClass(string endNode, Import import, string error) => ReadClassDataWithCallBack(import, endNode, error);
         public bool ImportNode(Import2 import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
 
+        public bool ImportElement(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ImportElements(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ImportNodes(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool CheckChild(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool IterateEach(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ReadArray(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ReadDataCollection(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ReadLists(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ReadMany(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ReadClassDataList<T>(Import import, string endNode, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ReadNodeItems(string endNode, Import import, string error) => ReadClassDataWithCallBack(import, endNode, error);
+        public bool ReadNodeArray(string endNode, Import import) => ReadClassDataWithCallBack(import, endNode, null);
+
+        /// <summary>Moves to the next start tag other than <paramref name="name"/> (or, with an empty name, to the next end tag) and gives its name.</summary>
+        public bool ReadElement(string name, ref string tag)
+        {
+            while (xr.Read())
+                if (xr.NodeType == XmlNodeType.Element && (name.Length == 0 || xr.Name != name) || xr.NodeType == XmlNodeType.EndElement && name.Length == 0)
+                {
+                    tag = xr.Name;
+                    return true;
+                }
+            return false;
+        }
+
         bool StartElement()
         {
             if (xr.NodeType == XmlNodeType.Attribute) xr.MoveToElement();
@@ -151,6 +176,8 @@ namespace EVRALIX.Xml
         public bool Create(string root, string version) => HasProjectRootNode(root, version);
         public bool HaveReadThisClassBefore(string root, string version) => HasProjectRootNode(root, version);
         public bool ReadStartClass(string root) => HasProjectRootNode(root, null);
+        public bool Exists(string root, string version) => HasProjectRootNode(root, version);
+        public bool HasClassType(string root, string context) => HasProjectRootNode(root, null);
         public bool IsStartElement() => xr.IsStartElement();
         /// <summary>Name may be a path: its last part is compared.</summary>
         public bool IsStartElement(string name) => xr.IsStartElement(name.Substring(name.LastIndexOf('/') + 1));
@@ -283,6 +310,7 @@ namespace EVRALIX.Xml
         public string ReadLine(string name, object unused) => ReadString(name);
         public string ReplaceParameter(string name) => ReadString(name);
         public string DecodeEventString(string name) => ReadString(name);
+        public string LookAheadValue(string name) => ReadString(name);
         /// <summary>The element's text as written (the tree writes these values as plain text).</summary>
         public string DecryptSimple(string name) => ReadString(name);
 
@@ -367,6 +395,14 @@ namespace EVRALIX.Xml
         public Guid GetGuid(string name) => new Guid(ReadString(name).Trim());
         public byte[] ReadBase64Tag(string name) => Convert.FromBase64String(ReadString(name));
 
+        /// <summary>A list of values separated by commas or white space, as an array of <paramref name="type"/>.</summary>
+        public Array ReadEnumerable(string name, Type type)
+        {
+            string[] parts = ReadString(name).Split(new[] { ',', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Array values = Array.CreateInstance(type, parts.Length);
+            for (int i = 0; i < parts.Length; i++) values.SetValue(Convert.ChangeType(parts[i], type, CultureInfo.InvariantCulture), i);
+            return values;
+        }
         public object ReadEnum(string name, Type type) => Enum.Parse(type, ReadString(name).Trim(), true);
         public object readEnum(string name, Type type) => ReadEnum(name, type);
         public object GetParameterAs(string name, Type type) => Convert.ChangeType(ReadString(name), type, CultureInfo.InvariantCulture);
@@ -414,6 +450,8 @@ namespace EVRALIX.Xml
         public int ReadIntAttr(string name) => GetAttribute(name, 0);
         public bool GetAttributeBoolValue(string name) => ParseBool(GetAttribute(name));
         public bool ReadBooleanAttribute(string name) => GetAttributeBoolValue(name);
+        /// <summary>Attribute written as an ARGB number; Color.Empty when absent.</summary>
+        public Color ReadColorData(string name) { string s = xr.GetAttribute(name); return string.IsNullOrEmpty(s) ? Color.Empty : Color.FromArgb(ParseInt(s)); }
         public string ReadAttributeValue() => xr.ReadAttributeValue() ? xr.Value : null;
 
         public bool NodeMatch(string nodeName, string name) => string.Equals(nodeName, name, StringComparison.Ordinal);

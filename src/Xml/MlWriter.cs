@@ -27,6 +27,15 @@ namespace EVRALIX.Xml
         }
         public static void WriteEndElement(XmlWriter writer, RectangleF rectangle) => writer.WriteEndElement();
 
+        /// <summary>Empty element <paramref name="name"/> with attributes X and Y (MlReader.ReadPoint).</summary>
+        public static void WritePoint(this XmlWriter writer, PointF point, string name)
+        {
+            writer.WriteStartElement(name);
+            writer.WriteAttributeString("X", point.X.ToString(CultureInfo.InvariantCulture));
+            writer.WriteAttributeString("Y", point.Y.ToString(CultureInfo.InvariantCulture));
+            writer.WriteEndElement();
+        }
+
         /// <summary>Written as plain element text, which MlReader.ReadString reads back.</summary>
         public static void WriteUserEncoded(this XmlWriter writer, string name, string value) => WriteElementString(writer, name, value);
     }
