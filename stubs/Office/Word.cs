@@ -1,6 +1,6 @@
 // Stands in for the Word automation (COM interop) types the MSWordReports converter uses, under the names the
 // converter files give them (application, documents, ranges, sections, headers/footers, bookmarks, selection and
-// the Wd* enums); documents are real .docx packages held in memory and edited through DocumentFormat.OpenXml.
+// the Wd* enums; ITextContent and the font types also serve src/Project/TRD); documents are real .docx packages held in memory and edited through DocumentFormat.OpenXml.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -11,6 +11,235 @@ using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using EVRALIX.DataConverters.MSWordReports.TRDEngine;
+
+namespace EVRALIX
+{
+    using EVRALIX.DataConverters.MSWordReports;
+    using EVRALIX.Project.TRD;
+
+    /// <summary>A range: a whole story (document body, header or footer) or the content of a bookmark.</summary>
+    public class ITextContent
+    {
+        private readonly FieldCollection _doc;
+        private readonly OpenXmlElement _anchor;
+        private readonly OpenXmlPart _part;
+
+        internal ITextContent(FieldCollection doc, OpenXmlElement anchor, OpenXmlPart part) { _doc = doc; _anchor = anchor; _part = part; }
+
+        public RangeSection Owner => _doc.App;
+        public FieldCollection Root => _doc;
+        public SectionList Children => _doc.Items;
+
+        private BookmarkStart Bookmark => _anchor as BookmarkStart;
+
+        /// <summary>The elements the range holds: a story's blocks (the closing section properties left out), or
+        /// what lies between a bookmark's start and its end.</summary>
+        private List<OpenXmlElement> Content()
+        {
+            if (Bookmark == null)
+                return _anchor.ChildElements.Where(e => !(e is SectionProperties)).ToList();
+            return Bookmark.ElementsAfter().TakeWhile(e => !(e is BookmarkEnd end && end.Id?.Value == Bookmark.Id?.Value)).ToList();
+        }
+
+        public string Text
+        {
+            get => string.Concat(Content().Select(e => e.InnerText));
+            set
+            {
+                Flush();
+                Run run = new Run(new Text(value ?? string.Empty) { Space = SpaceProcessingModeValues.Preserve });
+                if (Bookmark != null)
+                    Bookmark.InsertAfterSelf(run);
+                else
+                    AddBlock(new Paragraph(run));
+            }
+        }
+
+        /// <summary>Adds a block after the range: a story's end (before its closing section properties), or after
+        /// the paragraph that holds the bookmark.</summary>
+        private void AddBlock(OpenXmlElement block)
+        {
+            if (Bookmark != null)
+                (Bookmark.Ancestors<Paragraph>().FirstOrDefault() ?? (OpenXmlElement)Bookmark).InsertAfterSelf(block);
+            else if (_anchor.LastChild is SectionProperties last)
+                last.InsertBeforeSelf(block);
+            else
+                _anchor.AppendChild(block);
+        }
+
+        /// <summary>Adds text at the end of the range.</summary>
+        public void AppendText(string text)
+        {
+            Run run = new Run(new Text(text ?? string.Empty) { Space = SpaceProcessingModeValues.Preserve });
+            if (Bookmark != null)
+                (Content().LastOrDefault() ?? Bookmark).InsertAfterSelf(run);
+            else if (_anchor.ChildElements.LastOrDefault(e => e is Paragraph) is Paragraph last)
+                last.AppendChild(run);
+            else
+                AddBlock(new Paragraph(run));
+        }
+
+        /// <summary>The font of the range's text.</summary>
+        public FontData Parent => new FontData(Content().SelectMany(e => e is Run r ? new[] { r } : e.Descendants<Run>()).ToList());
+
+        public void InsertParagraphAfter() => AddBlock(new Paragraph());
+
+        /// <summary>Inserts a break at the end of the range; with no kind given, a page break. A section break closes the
+        /// current section with a copy of the document's last section properties, so both keep the same page setup and
+        /// the new section shows the previous headers and footers until unlinked.</summary>
+        public void InsertSectionBreak(ref object kind)
+        {
+            SlotKind slot = kind is SlotKind k ? k : SlotKind.Page;
+            if (slot == SlotKind.Page || slot == SlotKind.Column || slot == SlotKind.Text_wrap || slot == SlotKind.None)
+            {
+                BreakValues type = slot == SlotKind.Column ? BreakValues.Column : slot == SlotKind.Text_wrap ? BreakValues.TextWrapping : BreakValues.Page;
+                AddBlock(new Paragraph(new Run(new Break { Type = type })));
+                return;
+            }
+            SectionProperties last = _doc.Body.Elements<SectionProperties>().Last();
+            AddBlock(new Paragraph(new ParagraphProperties(last.CloneNode(true))));
+            last.RemoveAllChildren<HeaderReference>();
+            last.RemoveAllChildren<FooterReference>();
+            last.RemoveAllChildren<SectionType>();
+            last.InsertAt(new SectionType
+            {
+                Val = slot == SlotKind.Continuous ? SectionMarkValues.Continuous : slot == SlotKind.Even_page ? SectionMarkValues.EvenPage
+                    : slot == SlotKind.Odd_page ? SectionMarkValues.OddPage : SectionMarkValues.NextPage
+            }, last.Elements<HeaderFooterReferenceType>().Count());
+        }
+
+        /// <summary>Copies the range's content to the clipboard (bookmark content is copied as one paragraph).</summary>
+        public void Commit()
+        {
+            List<OpenXmlElement> content = Content().Select(e => e.CloneNode(true)).ToList();
+            RangeSection.Clipboard = Bookmark == null ? content : new List<OpenXmlElement> { new Paragraph(content.OfType<Run>()) };
+            RangeSection.ClipboardSource = _part;
+        }
+
+        /// <summary>Deletes the range's content.</summary>
+        public void Flush()
+        {
+            foreach (OpenXmlElement e in Content())
+                e.Remove();
+        }
+
+        /// <summary>Pastes the clipboard over the range, bringing along the parts (images, headers ...) its content refers to.</summary>
+        public void Rollback()
+        {
+            Flush();
+            Paste(this);
+        }
+
+        internal static void Paste(ITextContent at)
+        {
+            foreach (OpenXmlElement block in RangeSection.Clipboard)
+            {
+                OpenXmlElement copy = block.CloneNode(true);
+                Relink(copy, RangeSection.ClipboardSource, at._part);
+                at.AddBlock(copy);
+            }
+        }
+
+        private const string RelationshipNs = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+
+        private static void Relink(OpenXmlElement root, OpenXmlPart from, OpenXmlPart to)
+        {
+            if (from == null || from == to)
+                return;
+            foreach (OpenXmlElement e in new[] { root }.Concat(root.Descendants()).ToList())
+                foreach (OpenXmlAttribute a in e.GetAttributes().Where(a => a.NamespaceUri == RelationshipNs))
+                {
+                    string id = null;
+                    IdPartPair pair = from.Parts.FirstOrDefault(p => p.RelationshipId == a.Value);
+                    if (pair.OpenXmlPart != null)
+                        id = to.GetIdOfPart(to.AddPart(pair.OpenXmlPart));
+                    else if (from.HyperlinkRelationships.FirstOrDefault(r => r.Id == a.Value) is HyperlinkRelationship link)
+                        id = to.AddHyperlinkRelationship(link.Uri, link.IsExternal).Id;
+                    if (id != null)
+                        e.SetAttribute(new OpenXmlAttribute(a.Prefix, a.LocalName, a.NamespaceUri, id));
+                }
+        }
+    }
+}
+
+namespace EVRALIX.Project.TRD
+{
+    /// <summary>Underline kinds (Word's WdUnderline values).</summary>
+    public enum CodeKind { u_none = 0, u_single = 1 }
+
+    /// <summary>Colours (Word's WdColor values).</summary>
+    public enum ColorValue { BC_AUTO = -16777216, BC_RED = 255 }
+
+    /// <summary>The font of a range: read from its first run, written to all its runs.</summary>
+    public class FontData
+    {
+        private readonly List<Run> _runs;
+
+        internal FontData(List<Run> runs) { _runs = runs; }
+
+        private RunProperties First => _runs.FirstOrDefault()?.RunProperties ?? new RunProperties();
+
+        private void Set(Func<OpenXmlElement> make, Action<RunProperties> remove)
+        {
+            foreach (Run run in _runs)
+            {
+                RunProperties props = run.RunProperties ?? run.PrependChild(new RunProperties());
+                remove(props);
+                OpenXmlElement e = make();
+                if (e != null)
+                    props.AppendChild(e);
+            }
+        }
+
+        public string FaceName
+        {
+            get => First.RunFonts?.Ascii?.Value;
+            set => Set(() => new RunFonts { Ascii = value, HighAnsi = value, ComplexScript = value }, p => p.RemoveAllChildren<RunFonts>());
+        }
+
+        /// <summary>Size in points.</summary>
+        public float Size
+        {
+            get => First.FontSize?.Val != null ? float.Parse(First.FontSize.Val.Value) / 2 : 0;
+            set => Set(() => new FontSize { Val = ((int)Math.Round(value * 2)).ToString() }, p => p.RemoveAllChildren<FontSize>());
+        }
+
+        public bool Bold
+        {
+            get => First.Bold != null && (First.Bold.Val == null || First.Bold.Val.Value);
+            set => Set(() => value ? new Bold() : null, p => p.RemoveAllChildren<Bold>());
+        }
+
+        public bool Italic
+        {
+            get => First.Italic != null && (First.Italic.Val == null || First.Italic.Val.Value);
+            set => Set(() => value ? new Italic() : null, p => p.RemoveAllChildren<Italic>());
+        }
+
+        public CodeKind Underline
+        {
+            get => First.Underline?.Val != null && First.Underline.Val.Value != UnderlineValues.None ? CodeKind.u_single : CodeKind.u_none;
+            set => Set(() => value == CodeKind.u_none ? null : new Underline { Val = UnderlineValues.Single, Color = ToHex(UnderlineColor) },
+                p => p.RemoveAllChildren<Underline>());
+        }
+
+        public ColorValue UnderlineColor
+        {
+            get => First.Underline?.Color?.Value is string hex && hex != "auto"
+                ? (ColorValue)(Convert.ToInt32(hex.Substring(4, 2) + hex.Substring(2, 2) + hex.Substring(0, 2), 16)) : ColorValue.BC_AUTO;
+            set
+            {
+                foreach (Run run in _runs)
+                    if (run.RunProperties?.Underline is Underline u)
+                        u.Color = ToHex(value);
+            }
+        }
+
+        /// <summary>Word colours are 0x00BBGGRR; WordprocessingML wants RRGGBB.</summary>
+        private static string ToHex(ColorValue c) =>
+            c == ColorValue.BC_AUTO ? "auto" : ((int)c & 0xFF).ToString("X2") + (((int)c >> 8) & 0xFF).ToString("X2") + (((int)c >> 16) & 0xFF).ToString("X2");
+    }
+}
 
 namespace EVRALIX.DataConverters.MSWordReports.TRDEngine
 {
@@ -349,135 +578,6 @@ namespace EVRALIX.DataConverters.MSWordReports
         public string Name => _start.Name;
 
         public ITextContent Container => new ITextContent(_doc, _start, _doc.Main);
-    }
-
-    /// <summary>A range: a whole story (document body, header or footer) or the content of a bookmark.</summary>
-    public class ITextContent
-    {
-        private readonly FieldCollection _doc;
-        private readonly OpenXmlElement _anchor;
-        private readonly OpenXmlPart _part;
-
-        internal ITextContent(FieldCollection doc, OpenXmlElement anchor, OpenXmlPart part) { _doc = doc; _anchor = anchor; _part = part; }
-
-        public RangeSection Owner => _doc.App;
-        public FieldCollection Root => _doc;
-        public SectionList Children => _doc.Items;
-
-        private BookmarkStart Bookmark => _anchor as BookmarkStart;
-
-        /// <summary>The elements the range holds: a story's blocks (the closing section properties left out), or
-        /// what lies between a bookmark's start and its end.</summary>
-        private List<OpenXmlElement> Content()
-        {
-            if (Bookmark == null)
-                return _anchor.ChildElements.Where(e => !(e is SectionProperties)).ToList();
-            return Bookmark.ElementsAfter().TakeWhile(e => !(e is BookmarkEnd end && end.Id?.Value == Bookmark.Id?.Value)).ToList();
-        }
-
-        public string Text
-        {
-            get => string.Concat(Content().Select(e => e.InnerText));
-            set
-            {
-                Flush();
-                Run run = new Run(new Text(value ?? string.Empty) { Space = SpaceProcessingModeValues.Preserve });
-                if (Bookmark != null)
-                    Bookmark.InsertAfterSelf(run);
-                else
-                    AddBlock(new Paragraph(run));
-            }
-        }
-
-        /// <summary>Adds a block after the range: a story's end (before its closing section properties), or after
-        /// the paragraph that holds the bookmark.</summary>
-        private void AddBlock(OpenXmlElement block)
-        {
-            if (Bookmark != null)
-                (Bookmark.Ancestors<Paragraph>().FirstOrDefault() ?? (OpenXmlElement)Bookmark).InsertAfterSelf(block);
-            else if (_anchor.LastChild is SectionProperties last)
-                last.InsertBeforeSelf(block);
-            else
-                _anchor.AppendChild(block);
-        }
-
-        public void InsertParagraphAfter() => AddBlock(new Paragraph());
-
-        /// <summary>Inserts a break at the end of the range; with no kind given, a page break. A section break closes the
-        /// current section with a copy of the document's last section properties, so both keep the same page setup and
-        /// the new section shows the previous headers and footers until unlinked.</summary>
-        public void InsertSectionBreak(ref object kind)
-        {
-            SlotKind slot = kind is SlotKind k ? k : SlotKind.Page;
-            if (slot == SlotKind.Page || slot == SlotKind.Column || slot == SlotKind.Text_wrap || slot == SlotKind.None)
-            {
-                BreakValues type = slot == SlotKind.Column ? BreakValues.Column : slot == SlotKind.Text_wrap ? BreakValues.TextWrapping : BreakValues.Page;
-                AddBlock(new Paragraph(new Run(new Break { Type = type })));
-                return;
-            }
-            SectionProperties last = _doc.Body.Elements<SectionProperties>().Last();
-            AddBlock(new Paragraph(new ParagraphProperties(last.CloneNode(true))));
-            last.RemoveAllChildren<HeaderReference>();
-            last.RemoveAllChildren<FooterReference>();
-            last.RemoveAllChildren<SectionType>();
-            last.InsertAt(new SectionType
-            {
-                Val = slot == SlotKind.Continuous ? SectionMarkValues.Continuous : slot == SlotKind.Even_page ? SectionMarkValues.EvenPage
-                    : slot == SlotKind.Odd_page ? SectionMarkValues.OddPage : SectionMarkValues.NextPage
-            }, last.Elements<HeaderFooterReferenceType>().Count());
-        }
-
-        /// <summary>Copies the range's content to the clipboard (bookmark content is copied as one paragraph).</summary>
-        public void Commit()
-        {
-            List<OpenXmlElement> content = Content().Select(e => e.CloneNode(true)).ToList();
-            RangeSection.Clipboard = Bookmark == null ? content : new List<OpenXmlElement> { new Paragraph(content.OfType<Run>()) };
-            RangeSection.ClipboardSource = _part;
-        }
-
-        /// <summary>Deletes the range's content.</summary>
-        public void Flush()
-        {
-            foreach (OpenXmlElement e in Content())
-                e.Remove();
-        }
-
-        /// <summary>Pastes the clipboard over the range, bringing along the parts (images, headers ...) its content refers to.</summary>
-        public void Rollback()
-        {
-            Flush();
-            Paste(this);
-        }
-
-        internal static void Paste(ITextContent at)
-        {
-            foreach (OpenXmlElement block in RangeSection.Clipboard)
-            {
-                OpenXmlElement copy = block.CloneNode(true);
-                Relink(copy, RangeSection.ClipboardSource, at._part);
-                at.AddBlock(copy);
-            }
-        }
-
-        private const string RelationshipNs = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
-
-        private static void Relink(OpenXmlElement root, OpenXmlPart from, OpenXmlPart to)
-        {
-            if (from == null || from == to)
-                return;
-            foreach (OpenXmlElement e in new[] { root }.Concat(root.Descendants()).ToList())
-                foreach (OpenXmlAttribute a in e.GetAttributes().Where(a => a.NamespaceUri == RelationshipNs))
-                {
-                    string id = null;
-                    IdPartPair pair = from.Parts.FirstOrDefault(p => p.RelationshipId == a.Value);
-                    if (pair.OpenXmlPart != null)
-                        id = to.GetIdOfPart(to.AddPart(pair.OpenXmlPart));
-                    else if (from.HyperlinkRelationships.FirstOrDefault(r => r.Id == a.Value) is HyperlinkRelationship link)
-                        id = to.AddHyperlinkRelationship(link.Uri, link.IsExternal).Id;
-                    if (id != null)
-                        e.SetAttribute(new OpenXmlAttribute(a.Prefix, a.LocalName, a.NamespaceUri, id));
-                }
-        }
     }
 
     /// <summary>The selection: an insertion point at the end of the active document.</summary>
