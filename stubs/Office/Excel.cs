@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Drawing;
 using ClosedXML.Excel;
 
 namespace EVRALIX.DataConverters
@@ -33,8 +32,6 @@ namespace EVRALIX.DataConverters
 
         /// <summary>The workbook's worksheets.</summary>
         public WorkbenchSheets PrimaryWorksheetValue { get; }
-
-        public void SaveAs(string fileName) => Book.SaveAs(fileName);
     }
 
     /// <summary>The worksheets of a workbook.</summary>
@@ -82,31 +79,6 @@ namespace EVRALIX.DataConverters
 
         /// <summary>Merges the cells of the range; the argument (merge across) is ignored.</summary>
         public void Apply(object across) => _range.Merge();
-
-        public Color FillColor { set => _range.Style.Fill.BackgroundColor = XLColor.FromColor(value); }
-        public double FontSize { set => _range.Style.Font.FontSize = value; }
-        public bool Bold { set => _range.Style.Font.Bold = value; }
-        public bool WrapText { set => _range.Style.Alignment.WrapText = value; }
-
-        public StyleCode HorizontalAlignment
-        {
-            set => _range.Style.Alignment.Horizontal = value == StyleCode.xlHAlignCenter ? XLAlignmentHorizontalValues.Center
-                : value == StyleCode.xlHAlignLeft ? XLAlignmentHorizontalValues.Left
-                : value == StyleCode.xlHAlignRight ? XLAlignmentHorizontalValues.Right : XLAlignmentHorizontalValues.General;
-        }
-
-        public PositionCode VerticalAlignment
-        {
-            set => _range.Style.Alignment.Vertical = value == PositionCode.xlVAlignCenter ? XLAlignmentVerticalValues.Center
-                : value == PositionCode.xlVAlignTop ? XLAlignmentVerticalValues.Top : XLAlignmentVerticalValues.Bottom;
-        }
-
-        /// <summary>Draws a thin border round every cell of the range.</summary>
-        public void SetBorder()
-        {
-            _range.Style.Border.OutsideBorder = XLBorderStyleValues.Thin;
-            _range.Style.Border.InsideBorder = XLBorderStyleValues.Thin;
-        }
 
         public IEnumerator GetEnumerator()
         {

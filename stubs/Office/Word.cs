@@ -3,8 +3,6 @@
 // the Wd* enums; ITextContent and the font types also serve src/Project/TRD); documents are real .docx packages held in memory and edited through DocumentFormat.OpenXml.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using DocumentFormat.OpenXml;
@@ -264,7 +262,6 @@ namespace EVRALIX.DataConverters.MSWordReports
     /// <summary>The Word application: its documents, the active one and the selection in it.</summary>
     public class RangeSection
     {
-        private bool _visible;
 
         public RangeSection()
         {
@@ -274,24 +271,7 @@ namespace EVRALIX.DataConverters.MSWordReports
 
         public bool ScreenUpdating { get; set; }
 
-        /// <summary>Making the application visible shows the open documents: each one not yet saved is written to a
-        /// .docx in the temporary folder and handed to the system's viewer for that file type, if it has one.</summary>
-        public bool Visible
-        {
-            get => _visible;
-            set
-            {
-                _visible = value;
-                if (!value)
-                    return;
-                foreach (FieldCollection doc in Documents.List.Where(d => d.FileName == null))
-                {
-                    doc.SaveAs(Path.Combine(Path.GetTempPath(), "Report" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".docx"));
-                    try { Process.Start(new ProcessStartInfo(doc.FileName) { UseShellExecute = true }); }
-                    catch (Win32Exception) { }
-                }
-            }
-        }
+        public bool Visible { get; set; }
 
         public IItemCollection2 Documents { get; }
         public IItemCollection2 Items => Documents;
