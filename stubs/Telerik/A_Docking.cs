@@ -103,7 +103,7 @@ namespace Telerik.WinControls.UI
     }
 
     /// <summary>Lays its split panels out in a row (Orientation.Vertical) or a column (Horizontal), with
-    /// SplitterWidth between them; dragging a splitter that is not Fixed gives the panel before it an absolute size.</summary>
+    /// SplitterWidth between them (when all are absolute, the last takes what is left); dragging a splitter that is not Fixed gives the panel before it an absolute size.</summary>
     public class RadSplitContainer : SplitPanel
     {
         private readonly List<SplitterElement> splitters = new List<SplitterElement>();
@@ -159,7 +159,8 @@ namespace Telerik.WinControls.UI
 
             bool row = this.orientation == Orientation.Vertical;
             Rectangle area = this.DisplayRectangle;
-            Func<SplitPanel, bool> isFixed = p => p.SizeInfo.SizeMode == SplitPanelSizeMode.Absolute && p != panels[panels.Count - 1];
+            bool allFixed = panels.All(p => p.SizeInfo.SizeMode == SplitPanelSizeMode.Absolute);
+            Func<SplitPanel, bool> isFixed = p => p.SizeInfo.SizeMode == SplitPanelSizeMode.Absolute && !(allFixed && p == panels[panels.Count - 1]);
             int free = this.Length(area.Size) - this.splitterWidth * (panels.Count - 1) - panels.Where(isFixed).Sum(p => this.Length(p.SizeInfo.AbsoluteSize));
             int weights = Math.Max(1, panels.Where(p => !isFixed(p)).Sum(p => Math.Max(1, this.Length(p.SizeInfo.PreferredSize))));
             int position = row ? area.Left : area.Top;
