@@ -324,10 +324,6 @@ namespace Telerik.WinControls.UI.Docking
     /// <summary>A window of a RadDock, shown in a tab strip that is docked, a document, or floating.</summary>
     public class DockWindow : Panel
     {
-        public DockWindow()
-        {
-        }
-
         public event PropertyChangedEventHandler PropertyChanged;
 
         public DockState DockState { get; private set; } = DockState.Hidden;
