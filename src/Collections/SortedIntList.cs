@@ -10,7 +10,7 @@ namespace EVRALIX.Collections
     /// <see cref="CollectionChanged"/>. Only AddExpand and ImportWithoutUpdate append as-is (fast
     /// import); MakeStrict restores the order afterwards.
     /// </summary>
-    public class SortedIntList : IEnumerable<int>, IDSISerializer
+    public class SortedIntList : IEnumerable<int>, IDSISerializer, IDisposable
     {
         private readonly List<int> items;
 
@@ -32,6 +32,7 @@ namespace EVRALIX.Collections
         }
 
         public int ValueAtIndex(int index) => items[index];
+        public int GetItem(int index) => items[index];
 
         public IEnumerator<int> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
@@ -50,6 +51,7 @@ namespace EVRALIX.Collections
         public bool AddUniqueItem(int value) => Add(value);
         public bool AddSortedUnique(int value) => Add(value);
         public bool Set(int value) => Add(value);
+        public bool Insert(int value) => Add(value);
 
         public void AddRange(IEnumerable<int> values)
         {
@@ -141,6 +143,13 @@ namespace EVRALIX.Collections
         }
 
         public void TrimExcess() => items.TrimExcess();
+
+        /// <summary>Drops the values and the subscribers.</summary>
+        public void Dispose()
+        {
+            items.Clear();
+            CollectionChanged = null;
+        }
 
         public override bool Equals(object obj)
         {

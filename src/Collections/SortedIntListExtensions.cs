@@ -2,6 +2,11 @@ namespace EVRALIX.Collections
 {
     internal static class SortedIntListExtensions
     {
+        public static SortedIntList CreateSortedIntList() => new SortedIntList();
+        public static bool Add(SortedIntList list, int value) => list.Add(value);
+        public static void AddHandler(SortedIntList list, System.EventHandler handler) => list.CollectionChanged += handler;
+        public static void RemoveHandler(SortedIntList list, System.EventHandler handler) => list.CollectionChanged -= handler;
+
         public static void WriteIntList(this SortedIntList list, System.Xml.XmlWriter writer, string elementName)
         {
             foreach (int item in list)

@@ -21,8 +21,8 @@ namespace EVRALIX.Serialization
         public Encoding TextEncoding { get; set; }
         public Stream BaseStream => br.BaseStream;
         public ProjectReader Source => this;
-        /// <summary>The reader of the enclosing stream when this one reads an embedded block.</summary>
-        public ProjectReader Parent { get; private set; }
+        /// <summary>The object being loaded into (the owning diagnostic), for sections that need more than the reader.</summary>
+        public object Parent { get; set; }
         /// <summary>The last version short read by ReadVersion / ReadFileVersion.</summary>
         public short Version { get; private set; }
         public short FileVersion => Version;
@@ -120,7 +120,7 @@ namespace EVRALIX.Serialization
         }
 
         /// <summary>Fills the list (after clearing it) with what WriteList wrote; false when a null list was written.</summary>
-        public bool ReadList<T>(List<T> list) where T : IDSISerializer, new()
+        public bool ReadList<T>(ICollection<T> list) where T : IDSISerializer, new()
         {
             int count = ReadInt32();
             list.Clear();
@@ -144,7 +144,7 @@ namespace EVRALIX.Serialization
             return ReadEmbeddedList(list) ? list : null;
         }
 
-        public bool ReadEmbeddedList<T>(List<T> list) where T : IDSIEmbeddedSerializer, new()
+        public bool ReadEmbeddedList<T>(ICollection<T> list) where T : IDSIEmbeddedSerializer, new()
         {
             int count = ReadInt32();
             list.Clear();
@@ -162,7 +162,7 @@ namespace EVRALIX.Serialization
         public ProjectReader ReadEmbeddedData()
         {
             byte[] block = ReadBytes() ?? new byte[0];
-            return new ProjectReader(new MemoryStream(block, false), TextEncoding) { Parent = this, Version = Version };
+            return new ProjectReader(new MemoryStream(block, false), TextEncoding) { Parent = Parent, Version = Version };
         }
 
         #endregion

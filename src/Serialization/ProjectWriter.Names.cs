@@ -40,6 +40,7 @@ namespace EVRALIX.Serialization
                 case SortedIntList v: return Write(v);
                 case IDSISerializer v: return WriteObject(v);
                 case IDSIEmbeddedSerializer v: return WriteEmbeddedObject(v);
+                case Enum v: return WriteAny(Convert.ChangeType(v, Enum.GetUnderlyingType(v.GetType())));
             }
             if (typeof(T) == typeof(string)) return Write((string)null);
             if (typeof(T) == typeof(byte[])) return Write((byte[])null);
@@ -49,6 +50,9 @@ namespace EVRALIX.Serialization
             throw new NotSupportedException("ProjectWriter cannot write " + typeof(T).Name);
         }
 
+        public int Write(object value) => WriteAny(value);
+        /// <summary>A field tag byte, then the value; read back as ReadByte then the value's Read.</summary>
+        public int Write<T>(int tag, T value) => Write((byte)tag) + WriteAny(value);
         public static int Write<T>(ProjectWriter writer, T value) => writer.WriteAny(value);
         public static int BinaryWrite(ProjectWriter writer, string value) => writer.Write(value);
         public static int WriteObject(ProjectWriter writer, IDSISerializer value) => writer.WriteObject(value);

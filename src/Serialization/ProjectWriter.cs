@@ -31,9 +31,8 @@ namespace EVRALIX.Serialization
         public Encoding TextEncoding { get; set; }
         public Stream BaseStream => bw.BaseStream;
         public BinaryWriter Destination => bw;
-        /// <summary>The writer whose embedded block this writer fills, or null.</summary>
-        public ProjectWriter Parent { get; private set; }
-        /// <summary>The object being saved, for sections that need more than the writer.</summary>
+        /// <summary>The objects being saved (the owning diagnostic), for sections that need more than the writer.</summary>
+        public object Parent { get; set; }
         public object SourceObject { get; set; }
         public short CodeVersion { get; set; }
 
@@ -142,7 +141,7 @@ namespace EVRALIX.Serialization
         public int Write(SortedIntList value) => SortedIntList.Write(this, value);
 
         /// <summary>The item count (-1 for null), then each item as by WriteObject.</summary>
-        public int WriteList<T>(List<T> list) where T : IDSISerializer
+        public int WriteList<T>(ICollection<T> list) where T : IDSISerializer
         {
             if (list == null)
                 return Write(-1);
@@ -162,7 +161,7 @@ namespace EVRALIX.Serialization
             return size;
         }
 
-        public int WriteEmbeddedList<T>(List<T> list) where T : IDSIEmbeddedSerializer
+        public int WriteEmbeddedList<T>(ICollection<T> list) where T : IDSIEmbeddedSerializer
         {
             if (list == null)
                 return Write(-1);
@@ -180,7 +179,7 @@ namespace EVRALIX.Serialization
         {
             using (MemoryStream block = new MemoryStream())
             {
-                ProjectWriter inner = new ProjectWriter(block, TextEncoding) { Parent = this, SourceObject = SourceObject, CodeVersion = CodeVersion };
+                ProjectWriter inner = new ProjectWriter(block, TextEncoding) { Parent = Parent, SourceObject = SourceObject, CodeVersion = CodeVersion };
                 data(inner);
                 inner.bw.Flush();
                 return Write(block.ToArray());
