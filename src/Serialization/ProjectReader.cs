@@ -23,9 +23,9 @@ namespace EVRALIX.Serialization
         public ProjectReader Source => this;
         /// <summary>The object being loaded into (the owning diagnostic), for sections that need more than the reader.</summary>
         public object Parent { get; set; }
-        /// <summary>The last version short read by ReadVersion / ReadFileVersion.</summary>
-        public short Version { get; private set; }
-        public short FileVersion => Version;
+        /// <summary>Reads the version short a Write put first (callers take it as a property).</summary>
+        public short Version => ReadVersion();
+        public short FileVersion => ReadVersion();
 
         #region Primitives
 
@@ -70,8 +70,7 @@ namespace EVRALIX.Serialization
         public Color ReadColor() => Color.FromArgb(ReadInt32());
         public DateTime ReadDateTime() => DateTime.FromBinary(ReadInt64());
 
-        /// <summary>Reads a version short and keeps it as <see cref="Version"/>.</summary>
-        public short ReadVersion() => Version = ReadInt16();
+        public short ReadVersion() => ReadInt16();
 
         #endregion
 
@@ -162,7 +161,7 @@ namespace EVRALIX.Serialization
         public ProjectReader ReadEmbeddedData()
         {
             byte[] block = ReadBytes() ?? new byte[0];
-            return new ProjectReader(new MemoryStream(block, false), TextEncoding) { Parent = Parent, Version = Version };
+            return new ProjectReader(new MemoryStream(block, false), TextEncoding) { Parent = Parent };
         }
 
         #endregion
