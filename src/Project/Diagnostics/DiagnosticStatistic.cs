@@ -1,5 +1,4 @@
 using System;
-using EVRALIX.DGML;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using EVRALIX.Xml;
 using System.Xml;
 using System.Xml.Serialization;
-using EVRALIX.Communication;
 
 namespace EVRALIX.Project.Design.nets
 {
