@@ -111,12 +111,13 @@ namespace O2S.Components.PDFView4NET
             for (int i = string.IsNullOrEmpty(text) ? -1 : s.IndexOf(text, StringComparison.OrdinalIgnoreCase); i >= 0; i = s.IndexOf(text, i + text.Length, StringComparison.OrdinalIgnoreCase))
             {
                 var runs = new List<PDFTextRun>();
+                double baseline = double.NaN;
                 foreach (var letter in letters.Skip(i).Take(text.Length).Where(l => l != null).Distinct())
                 {
                     var r = letter.GlyphRectangle;
-                    var last = runs.LastOrDefault();
-                    if (last != null && Math.Abs(last.Bottom - r.Bottom) < 1) last.Add(letter.Value, r.Right, r.Top);
+                    if (Math.Abs(letter.StartBaseLine.Y - baseline) < 1) runs[runs.Count - 1].Add(letter.Value, r.Bottom, r.Right, r.Top);
                     else runs.Add(new PDFTextRun(letter.Value, r.Left, r.Bottom, r.Right, r.Top));
+                    baseline = letter.StartBaseLine.Y;
                 }
                 results.Add(new PDFSearchTextResult(s.Substring(i, text.Length), Index, runs));
             }
@@ -342,14 +343,15 @@ namespace O2S.Components.PDFView4NET.Text
         }
 
         public string Text { get; private set; }
-        public PDFPoint BottomLeft { get; }
+        public PDFPoint BottomLeft { get; private set; }
         internal double Bottom => BottomLeft.Y;
         internal double Right { get; private set; }
         internal double Top { get; private set; }
 
-        internal void Add(string text, double right, double top)
+        internal void Add(string text, double bottom, double right, double top)
         {
             Text += text;
+            BottomLeft = new PDFPoint(BottomLeft.X, Math.Min(BottomLeft.Y, bottom));
             Right = Math.Max(Right, right);
             Top = Math.Max(Top, top);
         }

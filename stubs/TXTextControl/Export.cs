@@ -11,6 +11,7 @@ using System.Text.RegularExpressions;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using PdfSharp.Drawing;
+using PdfSharp.Fonts;
 using PdfSharp.Pdf;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
@@ -201,6 +202,7 @@ namespace TXTextControl
         #region PDF
         public static byte[] Pdf(TextControl tx, string title)
         {
+            SystemFonts.Register();
             var pdf = new PdfDocument();
             if (title != null) pdf.Info.Title = title;
             new PdfLayout(pdf, tx).Write(tx.Blocks);
@@ -209,6 +211,46 @@ namespace TXTextControl
                 pdf.Save(ms, false);
                 return ms.ToArray();
             }
+        }
+
+        /// <summary>TrueType files of the system's font folders for PDFsharp, which finds none itself under Mono: a family
+        /// missing here falls back to Arial, Liberation Sans or DejaVu Sans, with bold and italic simulated if need be.</summary>
+        sealed class SystemFonts : IFontResolver
+        {
+            readonly Dictionary<string, string> files = new Dictionary<string, string>();
+
+            SystemFonts()
+            {
+                string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                foreach (var dir in new[] { Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "/usr/share/fonts", "/usr/local/share/fonts", Path.Combine(home, ".fonts"), Path.Combine(home, ".local/share/fonts") })
+                    if (dir.Length > 0 && Directory.Exists(dir))
+                        foreach (var file in Directory.EnumerateFiles(dir, "*.ttf", SearchOption.AllDirectories))
+                        {
+                            string name = Path.GetFileNameWithoutExtension(file).ToLowerInvariant();
+                            if (!files.ContainsKey(name)) files[name] = file;
+                        }
+            }
+
+            internal static void Register()
+            {
+                if (GlobalFontSettings.FallbackFontResolver == null) GlobalFontSettings.FallbackFontResolver = new SystemFonts();
+            }
+
+            public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic)
+            {
+                string style = bold ? italic ? "bi" : "bd" : italic ? "i" : "";
+                string dash = bold ? italic ? "-bolditalic|-boldoblique" : "-bold" : italic ? "-italic|-oblique" : "|-regular|-book";
+                foreach (var family in new[] { familyName, "arial", "liberationsans", "dejavusans" }.Select(f => f.Replace(" ", "").ToLowerInvariant()))
+                {
+                    foreach (var name in dash.Split('|').Select(d => family + d).Concat(new[] { family + style }))
+                        if (files.TryGetValue(name, out var path)) return new FontResolverInfo(path);
+                    if (files.TryGetValue(family, out var plain) || files.TryGetValue(family + "-regular", out plain)) return new FontResolverInfo(plain, bold, italic);
+                }
+                var any = files.Values.FirstOrDefault();
+                return any == null ? null : new FontResolverInfo(any, bold, italic);
+            }
+
+            public byte[] GetFont(string faceName) => File.ReadAllBytes(faceName);
         }
 
         sealed class PdfLayout

@@ -259,6 +259,13 @@ namespace TXTextControl
 
         public new void Clear() => Load(string.Empty, StringStreamType.PlainText);
 
+        /// <summary>A null region repaints the whole control (Mono's Control.Invalidate does not take null).</summary>
+        public new void Invalidate(Region region)
+        {
+            if (region == null) base.Invalidate();
+            else base.Invalidate(region);
+        }
+
         public override void Refresh()
         {
             Sync();
