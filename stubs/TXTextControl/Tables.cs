@@ -125,7 +125,7 @@ namespace TXTextControl
             Row = row;
         }
 
-        public TableCellFormat CellFormat { get; } = new TableCellFormat(null);
+        public TableCellFormat CellFormat { get; internal set; } = new TableCellFormat(null);
 
         public string Text
         {
@@ -159,6 +159,8 @@ namespace TXTextControl
         {
             this.cells = cells;
         }
+
+        internal TableCellFormat Copy() => (TableCellFormat)MemberwiseClone();
 
         void Each(Action<TableCellFormat> set)
         {
@@ -264,27 +266,12 @@ namespace TXTextControl
                 for (int c = 0; c < row.CellList.Count; c++)
                 {
                     row.CellList[c].Span = model.CellList[c].Span;
-                    CopyFormat(model.CellList[c].CellFormat, row.CellList[c].CellFormat);
+                    row.CellList[c].CellFormat = model.CellList[c].CellFormat.Copy();
                 }
                 table.RowList.Insert(position == TableAddPosition.After ? i + 1 : i, row);
             }
             table.Owner.Changed();
             return true;
-        }
-
-        static void CopyFormat(TableCellFormat from, TableCellFormat to)
-        {
-            to.VerticalAlignment = from.VerticalAlignment;
-            to.TopBorderWidth = from.TopBorderWidth;
-            to.BottomBorderWidth = from.BottomBorderWidth;
-            to.LeftBorderWidth = from.LeftBorderWidth;
-            to.RightBorderWidth = from.RightBorderWidth;
-            to.LeftTextDistance = from.LeftTextDistance;
-            to.RightTextDistance = from.RightTextDistance;
-            to.TopTextDistance = from.TopTextDistance;
-            to.BottomTextDistance = from.BottomTextDistance;
-            to.Width = from.Width;
-            to.BackColor = from.BackColor;
         }
 
         public IEnumerator<TableRow> GetEnumerator() => table.RowList.GetEnumerator();
