@@ -339,12 +339,12 @@ namespace EVRALIX.Project
 			// marked used and as a detection test.
 			for (int i = Items.Count; --i >= 0;)
 			{
-				Design.Item item = Items[i];
+				Design.Item item = Items.List[i];
 				item.InScope = false;
 
-				for (int j = Items[i].Objects.Count; --j >= 0;)
+				for (int j = Items.List[i].Objects.Count; --j >= 0;)
 				{
-					Design.ItemObject io = Items[i].Objects[j];
+					Design.ItemObject io = Items.List[i].Objects[j];
 					io.InScope = false;
 				}
 			}

@@ -264,9 +264,9 @@ namespace EVRALIX.Project
             i = Functions.Count;
             while (--i >= 0)
             {
-                if (Functions[i].Parent_IDs.Contains(functionID))
+                if (Functions.List[i].Parent_IDs.Contains(functionID))
                 {
-                    AddFunctionIDs(Functions[i], functionID, false, true);
+                    AddFunctionIDs(Functions.List[i], functionID, false, true);
                 }
             }
         }

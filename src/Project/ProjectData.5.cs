@@ -75,13 +75,13 @@ namespace EVRALIX.Project
 			while (m < M)
 			{
 				int mid = m + (M - m) / 2;
-				if (Objects[mid].ID < ID)
+				if (Objects.List[mid].ID < ID)
 					m = mid + 1;
 				else
 					M = mid;
 			}
-			if (m < Objects.Count && Objects[m].ID == ID)
-				return Objects[m].ParentItem;
+			if (m < Objects.Count && Objects.List[m].ID == ID)
+				return Objects.List[m].ParentItem;
 			return null;
 		}
 
@@ -296,7 +296,7 @@ namespace EVRALIX.Project
 			// links; break adds each function at most once.
 			for (int i = Functions.Count - 1; i >= 0; i--)
 			{
-				Function f = Functions[i];
+				Function f = Functions.List[i];
 				for (int j = f.FailureMode_IDs.Count - 1; j >= 0; j--)
 				{
 					int failmodeID = f.FailureMode_IDs[j];
@@ -327,7 +327,7 @@ namespace EVRALIX.Project
 
 			for(int i = 0; i < item.Functions.Count; i++)
 			{
-				result.Add(item.Functions[i].ID);
+				result.Add(item.Functions.List[i].ID);
 			}
 			return result;
 		}

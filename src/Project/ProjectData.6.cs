@@ -37,7 +37,7 @@ namespace EVRALIX.Project
         SortedIIDList<FailureMode> failureModes = ((Item) fobject).FailureModes;
         int count = failureModes.Count;
         for (int index = 0; index < count; ++index)
-          failureModeIds.Add(failureModes[index].ID);
+          failureModeIds.Add(failureModes.List[index].ID);
       }
       return failureModeIds;
     }

@@ -417,7 +417,7 @@ namespace EVRALIX.Project
             // appear later in the stream than its child.
             for (int i = 0; i < itemCount; i += 1)
             {
-                var item = Items[i];
+                var item = Items.List[i];
                 item.ParentItemObject = FindItemObject(item.Parent_Item_ID, item.Parent_Object_ID);
             }
 

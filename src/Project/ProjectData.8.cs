@@ -101,7 +101,7 @@ namespace EVRALIX.Project
 
                 for (int i = 0; i < count; i++)
                 {
-                    EVRALIX.Project.Diagnostics.DiagnosticStep ds = dos[i];
+                    EVRALIX.Project.Diagnostics.DiagnosticStep ds = dos.List[i];
                     filesize += EVRALIX.Project.Diagnostics.ProjectWriterExtensions.WriteEmbeddedFormat(writer, ds);
                 }
             }
@@ -139,7 +139,7 @@ namespace EVRALIX.Project
 
             for (int i = 0; i < count; i++)
             {
-                EVRALIX.Project.Diagnostics.DiagnosticStep ds = dos[i];
+                EVRALIX.Project.Diagnostics.DiagnosticStep ds = dos.List[i];
                 // The WriteData delegate passes only the writer, so the current step travels in
                 // this field. WriteEmbeddedFaultGroupStep and
                 // WriteEmbeddedMaintenanceActionCollection both read it, so it must be set before

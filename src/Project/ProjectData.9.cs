@@ -34,7 +34,7 @@ namespace EVRALIX.Project
       int count = list.Count;
       writer.Write(count);
       for (int i = 0; i < count; i++)
-        size += writer.WriteEmbeddedObject(list[i]);
+        size += writer.WriteEmbeddedObject(list.List[i]);
       return 4 + size;
     }
 

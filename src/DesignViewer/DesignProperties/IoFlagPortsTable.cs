@@ -49,7 +49,7 @@ namespace DesignViewer.DesignProperties
 					{
 						// The lookup result is cast with "as", so a port whose net entry is not a
 						// Net shows an empty net name instead of throwing.
-						net = ProjectData.project.Nets[ports[index].NetID] as Net;
+						net = ProjectData.project.Nets[ports.List[index].NetID] as Net;
 						netName = "";
 
 						if (net != null)
@@ -57,7 +57,7 @@ namespace DesignViewer.DesignProperties
 							netName = net.Name.ToSafeString();
 						}
 
-						portName = ports[index].Name.ToSafeString();
+						portName = ports.List[index].Name.ToSafeString();
 
 						// Values go in column order PortName then NetName, matching the table
 						// columns added in the constructor.

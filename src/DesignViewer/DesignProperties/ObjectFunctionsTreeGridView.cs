@@ -42,7 +42,7 @@ namespace DesignViewer.DesignProperties
 
                 for (int i=0; i<functions.Count; i++)
                 {
-                    Function Func = functions[i];
+                    Function Func = functions.List[i];
 
                     double FP = Func.RelativeFailProb;
 

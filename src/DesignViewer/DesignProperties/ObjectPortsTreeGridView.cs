@@ -92,7 +92,7 @@ namespace DesignViewer.DesignProperties
 
                     for(i = 0; i < portCount; i++)
                     {
-                        port = ports[i];
+                        port = ports.List[i];
 
                         // Null entries in the list are skipped and get no row.
                         if(port != null)

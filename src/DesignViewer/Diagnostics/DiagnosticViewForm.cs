@@ -946,7 +946,7 @@ namespace DesignViewer.Diagnostics
             ProjectData project = Controller != null ? Controller.Design : null;
             if ((project == null) || (project.Items.Count == 0))
                 return;
-            Item item = project.Items[0];
+            Item item = project.Items.List[0];
             if (item.Attributes.GetTemplate("RES_TIME") != null)
                 hasCost = true;
             else

@@ -151,7 +151,7 @@ namespace DesignViewer.Diagnostics
 			// Cost and time availability is judged only from the first item's attributes. If that
 			// item lacks costsum or testtimesum, the matching menu entry is removed for the whole
 			// grid, even if later items have it.
-			Item procedure = Design.Items[0];
+			Item procedure = Design.Items.List[0];
 			if (procedure.Attributes.Find("costsum") != null) hasCost = true;
 			else ContextMenu_FaultGroups.Items.Remove(MenuItem_ShowCost);
 			Attr testAttribute = procedure.Attributes.Find("testtimesum");

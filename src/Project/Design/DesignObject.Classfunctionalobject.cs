@@ -94,7 +94,7 @@ namespace EVRALIX.Project.Design {
             // Walks ports from last to first, so with several accented ports the lowest-indexed
             // one wins.
             while (--count >= 0) {
-                Port port = Ports[count];
+                Port port = Ports.List[count];
 
                 if (port.IsAccented)
                     accentedPort = port;
@@ -169,7 +169,7 @@ namespace EVRALIX.Project.Design {
             writer.Write(EmbeddedFILEVER);
 
             // + Write the ports
-            bytesWritten += writer.Write(Ports);
+            bytesWritten += Ports.Write(writer);
 
             // + Write the description
             bytesWritten += writer.Write(Description);

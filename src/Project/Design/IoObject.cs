@@ -117,7 +117,7 @@ namespace EVRALIX.Project.Design {
                 // nothing, so an object with no ports is Hardware only.
                 FlagType flagType = EVRALIX.Project.Design.FunctionalObject.FlagType.Hardware;
                 for (int i2 = 0; i2 < Ports.Count; i2++) {
-                    switch (Ports[i2].PortType) {
+                    switch (Ports.List[i2].PortType) {
                         case PortType.Input:
                         case PortType.Control:
                             flagType |= EVRALIX.Project.Design.FunctionalObject.FlagType.Actuator;

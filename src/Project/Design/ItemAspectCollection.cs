@@ -74,9 +74,9 @@ namespace EVRALIX.Project.Design
             if (!disposeItems) return;
             // Detaching each handler through the public event empties the invocation list, so no
             // subscriber is raised by later state changes. Items are then disposed and the list
-            // cleared without raising ItemsChanged or StateChanged.
+            // cleared without raising AspectChanged or StateChanged.
             if (UpdateStateChanged != null) { Delegate[] handlers = UpdateStateChanged.GetInvocationList(); for (int i = 0; i < handlers.Length; i++) { this.StateChanged -= (EventHandler)handlers[i]; } }
-            if (CollectionChanged != null) { Delegate[] handlers = CollectionChanged.GetInvocationList(); for (int i = 0; i < handlers.Length; i++) { this.ItemsChanged -= (EventHandler)handlers[i]; } }
+            if (CollectionChanged != null) { Delegate[] handlers = CollectionChanged.GetInvocationList(); for (int i = 0; i < handlers.Length; i++) { this.AspectChanged -= (EventHandler)handlers[i]; } }
             foreach (ItemAspect itemAspect in this.List) { itemAspect.Dispose(); }
             this.List.Clear();
         }
@@ -86,7 +86,7 @@ namespace EVRALIX.Project.Design
 
         /// <summary>
         /// Returns false for any other element name so the caller can offer the element elsewhere.
-        /// Imported items are listened to, but loading neither raises ItemsChanged nor sets
+        /// Imported items are listened to, but loading neither raises AspectChanged nor sets
         /// UpdateRequired.
         /// </summary>
         public bool Import(MlReader mlReader, string currElementName)
@@ -233,7 +233,7 @@ namespace EVRALIX.Project.Design
         /// <summary>
         /// Raised whenever the items of the collection change.
         /// </summary>
-        public event EventHandler ItemsChanged { add { EventHandler handler; EventHandler oldHandler; do { oldHandler = this.CollectionChanged; handler = (EventHandler)Delegate.Combine(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, handler, oldHandler) != oldHandler); } remove { EventHandler handler; EventHandler oldHandler; do { oldHandler = this.CollectionChanged; handler = (EventHandler)Delegate.Remove(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, handler, oldHandler) != oldHandler); } }
+        public event EventHandler AspectChanged { add { EventHandler handler; EventHandler oldHandler; do { oldHandler = this.CollectionChanged; handler = (EventHandler)Delegate.Combine(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, handler, oldHandler) != oldHandler); } remove { EventHandler handler; EventHandler oldHandler; do { oldHandler = this.CollectionChanged; handler = (EventHandler)Delegate.Remove(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, handler, oldHandler) != oldHandler); } }
 
         private void OnCollectionChanged(EventArgs e)
         {

@@ -370,7 +370,7 @@ namespace EVRALIX.Project.Design
         private void SetParents()
         {
             for (int portIndex = 0; portIndex < Ports.Count; ++portIndex)
-                Ports[portIndex].ParentObject = this;
+                Ports.List[portIndex].ParentObject = this;
         }
     }
 }

@@ -128,7 +128,7 @@ namespace EVRALIX.Project.Info
                 // Moving to another design selects its first item by default; an empty design
                 // keeps the previous infoObject.
                 if (_design != null && _design.Items.Count > 0)
-                    infoObject = _design.Items[0];
+                    infoObject = _design.Items.List[0];
                 fgTreeGridView.SetDesign(this.InfoDesign as FaultGroupInfoDesign, this.Design);
             }
         }
@@ -163,7 +163,7 @@ namespace EVRALIX.Project.Info
                 infoObject = null;
 
             else if (_design.Items.Count > 0)
-                infoObject = _design.Items[0];
+                infoObject = _design.Items.List[0];
 
             else
                 infoObject = null;

@@ -1166,7 +1166,7 @@ namespace EVRALIX.Project.Viewers
 					bool foundPort = false;
 					for( var j = ports.Count; j-- > 0; )
 					{
-						Port port = ports[j];
+						Port port = ports.List[j];
 
 						if( !foundPort )
 						{
