@@ -1,0 +1,170 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing.Text;
+using System.Windows.Forms;
+
+namespace EVRALIX.Controls
+{
+    public delegate void NodeEventHandler(TreeControl tc, NodeEventArgs e);
+
+    public enum LineBoxVisibility { Nowhere, Everywhere }
+
+    public enum CheckStates { None, TwoStateCheck }
+
+    public class NodeEventArgs : EventArgs
+    {
+        public NodeEventArgs(Node node) { Node = node; }
+
+        public Node Node { get; private set; }
+    }
+
+    /// <summary>
+    /// A tree view whose nodes are Nodes, with check boxes, check events and the checked nodes.
+    /// </summary>
+    public class TreeControl : TreeView
+    {
+        private CheckStates checkStates;
+
+        public new NodeCollection Nodes { get { return new NodeCollection(base.Nodes, this); } }
+
+        public LineBoxVisibility BoxVisibility
+        {
+            get { return ShowPlusMinus ? LineBoxVisibility.Everywhere : LineBoxVisibility.Nowhere; }
+            set { ShowPlusMinus = value == LineBoxVisibility.Everywhere; }
+        }
+
+        public LineBoxVisibility LineVisibility
+        {
+            get { return ShowLines ? LineBoxVisibility.Everywhere : LineBoxVisibility.Nowhere; }
+            set { ShowLines = value == LineBoxVisibility.Everywhere; }
+        }
+
+        public CheckStates CheckStates
+        {
+            get { return checkStates; }
+            set { checkStates = value; CheckBoxes = value == CheckStates.TwoStateCheck; }
+        }
+
+        /// <summary>
+        /// Kept for the designer code; the native tree draws its own text.
+        /// </summary>
+        public TextRenderingHint TextRenderingHint { get; set; }
+
+        /// <summary>
+        /// The checked nodes at every depth, parents before their children.
+        /// </summary>
+        public List<Node> CheckedNodes
+        {
+            get
+            {
+                List<Node> result = new List<Node>();
+                AddChecked(base.Nodes, result);
+                return result;
+            }
+        }
+
+        private static void AddChecked(TreeNodeCollection nodes, List<Node> result)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                Node n = node as Node;
+                if (n != null && n.Checked) result.Add(n);
+                AddChecked(node.Nodes, result);
+            }
+        }
+
+        public new event NodeEventHandler AfterCheck;
+
+        public event EventHandler AfterSelectionChanged;
+
+        protected override void OnAfterCheck(TreeViewEventArgs e)
+        {
+            base.OnAfterCheck(e);
+            if (AfterCheck != null) AfterCheck(this, new NodeEventArgs(e.Node as Node));
+        }
+
+        protected override void OnAfterSelect(TreeViewEventArgs e)
+        {
+            base.OnAfterSelect(e);
+            if (AfterSelectionChanged != null) AfterSelectionChanged(this, EventArgs.Empty);
+        }
+
+        public static string GetText(Node node) { return node.Text; }
+
+        public static object GetTag(Node node) { return node.Tag; }
+
+        public static bool IsChecked(Node node) { return node.Checked; }
+    }
+
+    public class Node : TreeNode
+    {
+        public Node() { }
+
+        public Node(string text) : base(text) { }
+
+        public new Node Parent { get { return base.Parent as Node; } }
+
+        public new NodeCollection Nodes { get { return new NodeCollection(base.Nodes, TreeView as TreeControl); } }
+
+        public string Content { get { return Text; } set { Text = value; } }
+
+        public bool IsChecked { get { return Checked; } set { Checked = value; } }
+
+        /// <summary>
+        /// Kept for the designer code; nodes are not saved.
+        /// </summary>
+        public bool AutoSave { get; set; }
+    }
+
+    /// <summary>
+    /// A view of one level of a tree that hands out its nodes as Node.
+    /// </summary>
+    public class NodeCollection : IEnumerable<Node>
+    {
+        private readonly TreeNodeCollection nodes;
+
+        public NodeCollection(TreeNodeCollection nodes, TreeControl treeControl)
+        {
+            this.nodes = nodes;
+            TreeControl = treeControl;
+        }
+
+        public TreeControl TreeControl { get; private set; }
+
+        public int Count { get { return nodes.Count; } }
+
+        public Node this[int index] { get { return nodes[index] as Node; } }
+
+        public void Add(Node node) { nodes.Add(node); }
+
+        public void Insert(int index, Node node) { nodes.Insert(index, node); }
+
+        public void Remove(Node node) { nodes.Remove(node); }
+
+        public void Clear() { nodes.Clear(); }
+
+        /// <summary>
+        /// Redraws the tree after a batch of changes.
+        /// </summary>
+        public void Update()
+        {
+            if (TreeControl != null) TreeControl.Invalidate();
+        }
+
+        public IEnumerator<Node> GetEnumerator()
+        {
+            foreach (TreeNode node in nodes) yield return node as Node;
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    /// <summary>
+    /// A list of selected nodes.
+    /// </summary>
+    public class SelectedNodeCollection : CollectionBase
+    {
+        public Node this[int index] { get { return (Node)List[index]; } }
+    }
+}
