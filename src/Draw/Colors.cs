@@ -9,16 +9,6 @@ using EVRALIX.Project.Diagnostics;
 
 namespace EVRALIX.Draw
 {
-    internal class DisplayValueAttribute : Attribute
-    {
-        public string DisplayValue { get; protected set; }
-
-        public DisplayValueAttribute(string s)
-        {
-            DisplayValue = s;
-        }
-    }
-
     internal class ColorValueAttribute : Attribute
     {
         public Color ColorValue { get; protected set; }

@@ -78,7 +78,7 @@ namespace EVRALIX.Project.Instructions
         protected string instructionFile;
         [EVRALIXParameter(300, DisplayName = "Instruction File", Description = "The Instruction File", ParameterCategory = ParameterCategory.General)]
         [TypeConverter(typeof(FileSelectorConverter))]
-        [EditorWithStyle(EditType.FileSelect, null, FileDialogModes.SingleFile)]
+        [EditorWithStyle(EVRALIX.Attributes.EditType.FileSelect, null, FileDialogModes.SingleFile)]
         public string InstructionFile
         {
             get { return instructionFile; }
