@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using EVRALIX.DataConverters;
+using EVRALIX.Enums;
 using EVRALIX.Project.Diagnostics;
 
 #pragma warning disable CA1062

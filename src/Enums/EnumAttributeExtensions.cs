@@ -23,12 +23,12 @@ namespace EVRALIX.Enums
         /// <summary>
         /// The member's text of attribute A, or "" when it has none.
         /// </summary>
-        public static string GetText<A>(this Enum value) where A : EnumTextAttribute =>
+        public static string GetAttributeText<A>(this Enum value) where A : EnumTextAttribute =>
             value.GetAttribute<A>()?.Value ?? "";
 
-        public static string GetStringValue(this Enum value) => value.GetText<StringValueAttribute>();
-        public static string GetDisplayValue(this Enum value) => value.GetText<DisplayValueAttribute>();
-        public static string GetDescription(this Enum value) => value.GetText<DescriptionAttribute>();
+        public static string GetStringValue(this Enum value) => value.GetAttributeText<StringValueAttribute>();
+        public static string GetDisplayValue(this Enum value) => value.GetAttributeText<DisplayValueAttribute>();
+        public static string GetDescription(this Enum value) => value.GetAttributeText<DescriptionAttribute>();
 
         /// <summary>
         /// The first member, in declaration order, whose text of attribute A equals text exactly.
@@ -37,7 +37,7 @@ namespace EVRALIX.Enums
         {
             foreach (T item in Enum.GetValues(typeof(T)))
             {
-                if (item.GetText<A>() == text)
+                if (item.GetAttributeText<A>() == text)
                 {
                     value = item;
                     return true;

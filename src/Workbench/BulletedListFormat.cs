@@ -69,3 +69,23 @@ namespace EVRALIX.Workbench
 		}
 	}
 }
+
+namespace EVRALIX.Workbench.Defaults
+{
+    internal static class BulletedListFormatExtensions
+    {
+        public static string GetStringValue(this BulletedListFormat format) => format.GetAttributeText<StringValueAttribute>();
+    }
+
+    internal static class BulletedListFormatClass
+    {
+        /// <summary>
+        /// Unknown text gives None.
+        /// </summary>
+        public static BulletedListFormat ParseStringValue(string text)
+        {
+            EnumAttributeExtensions.TryParseStringValue(text, out BulletedListFormat format);
+            return format;
+        }
+    }
+}

@@ -1,3 +1,5 @@
+using EVRALIX.Enums;
+
 namespace EVRALIX.Draw.Shapes
 {
     /// <summary>

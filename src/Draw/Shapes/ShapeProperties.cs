@@ -1,4 +1,5 @@
 using System;
+using EVRALIX.Enums;
 
 namespace EVRALIX.Draw.Shapes
 {

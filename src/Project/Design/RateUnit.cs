@@ -43,6 +43,8 @@ namespace EVRALIX.Project.Design
             // to PerSecond, so a failed parse cannot be told apart from a real "per second".
             return RateUnit.PerSecond; 
         }
+
+        public static RateUnit GetFromName(String s) => FromString(s);
     }
     #endregion
 

@@ -45,6 +45,8 @@ namespace EVRALIX.Project.Diagnostics
 			return DiagProcType.Unknown;
 		}
 
+		public static DiagProcType ParseProcedureType(string s) => ParseDiagProcType(s);
+
 		public DiagProcTypeClass()
 		{
 		}

@@ -29,3 +29,23 @@ namespace EVRALIX.Project.Overlays
         LineArrow = 6
     }
 }
+
+namespace EVRALIX.Project.Overlays
+{
+    internal static class LeaderEndShapeExtensions
+    {
+        public static string GetStringValue(this LeaderEndShape shape) => shape.GetAttributeText<StringValueAttribute>();
+    }
+
+    internal static class LeaderEndShapeClass
+    {
+        /// <summary>
+        /// Unknown text gives None.
+        /// </summary>
+        public static LeaderEndShape FromStringValue(string text)
+        {
+            EnumAttributeExtensions.TryParseStringValue(text, out LeaderEndShape shape);
+            return shape;
+        }
+    }
+}

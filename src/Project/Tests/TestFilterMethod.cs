@@ -31,3 +31,23 @@ namespace EVRALIX.Project.Tests
         PerformedTests = 4
     }
 }
+
+namespace EVRALIX.Project.Tests
+{
+    internal static class TestFilterMethodExtensions
+    {
+        public static string GetStringValue(this TestFilterMethod method) => method.GetAttributeText<StringValueAttribute>();
+    }
+
+    internal static class TestFilterMethodClass
+    {
+        /// <summary>
+        /// Unknown text gives AllTests.
+        /// </summary>
+        public static TestFilterMethod FromStringValue(string text)
+        {
+            EnumAttributeExtensions.TryParseStringValue(text, out TestFilterMethod method);
+            return method;
+        }
+    }
+}

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using EVRALIX.Project.Scripting;
 
 using EVRALIX.Project.Views;
+using EVRALIX.Enums;
 namespace EVRALIX.Workbench.Configuration 
 {
     internal partial class EditStartupConfiguration : UserControl

@@ -25,3 +25,28 @@ namespace EVRALIX.Workbench.Reports
         Html = 3,
     }
 }
+
+namespace EVRALIX.Workbench.Reports
+{
+    using EVRALIX.Enums;
+
+    internal static class ReportFormatExtensions
+    {
+        /// <summary>
+        /// The text stored in session report options, read back by ReportFormatClass.Parse.
+        /// </summary>
+        public static string GetText(this ReportFormat format) => format.GetAttributeText<StringValueAttribute>();
+    }
+
+    internal static class ReportFormatClass
+    {
+        /// <summary>
+        /// Unknown text gives PDF.
+        /// </summary>
+        public static ReportFormat Parse(string text)
+        {
+            EnumAttributeExtensions.TryParseStringValue(text, out ReportFormat format);
+            return format;
+        }
+    }
+}

@@ -32,6 +32,10 @@ namespace EVRALIX.Project.Tests.Implement
             return v[0].Value;
         }
 
+        public static string GetEnumDisplay(ComparisonOperator iVal) => getDispVal(iVal);
+
+        public static bool TryGetEnumDisplay(string iStr, out ComparisonOperator iVal) => EnumAttributeExtensions.TryParseDisplayValue(iStr, out iVal);
+
         public static bool strToEnum(string iStr, out ComparisonOperator iVal)
         {
             // Returns the first member whose string value matches exactly; matching is

@@ -50,5 +50,7 @@ namespace EVRALIX.Project.Tests.Implement
             item = default(LimitCombine);
             return false;
         }
+
+        public static bool TryParse(string stringValue, out LimitCombine item) => TryGetEnumTag(stringValue, out item);
     }
 }
