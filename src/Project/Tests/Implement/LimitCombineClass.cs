@@ -51,6 +51,8 @@ namespace EVRALIX.Project.Tests.Implement
             return false;
         }
 
+        public static string TryConvert(this LimitCombine enumValue) => GetEnumTag(enumValue);
+
         public static bool TryParse(string stringValue, out LimitCombine item) => TryGetEnumTag(stringValue, out item);
     }
 }
