@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using EVRALIX.DataConverters;
+using EVRALIX.Enums;
 using EVRALIX.Project.Diagnostics;
 
 #pragma warning disable CA1062
@@ -9,16 +10,6 @@ using EVRALIX.Project.Diagnostics;
 
 namespace EVRALIX.Draw
 {
-    internal class DisplayValueAttribute : Attribute
-    {
-        public string DisplayValue { get; protected set; }
-
-        public DisplayValueAttribute(string s)
-        {
-            DisplayValue = s;
-        }
-    }
-
     internal class ColorValueAttribute : Attribute
     {
         public Color ColorValue { get; protected set; }

@@ -50,5 +50,9 @@ namespace EVRALIX.Project.Tests.Implement
             item = default(LimitCombine);
             return false;
         }
+
+        public static string TryConvert(this LimitCombine enumValue) => GetEnumTag(enumValue);
+
+        public static bool TryParse(string stringValue, out LimitCombine item) => TryGetEnumTag(stringValue, out item);
     }
 }
