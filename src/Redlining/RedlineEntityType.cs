@@ -1,12 +1,7 @@
 using System.Windows.Forms;
-using Telerik.WinControls.Data;
 using Telerik.WinControls.UI;
-using EVRALIX.ConsoleControl;
-using EVRALIX.Logging;
 using EVRALIX.Projects;
 using Telerik.WinControls;
-using EVRALIX.Windows.Editors;
-using EVRALIX.Designs;
 
 namespace EVRALIX.Redlining
 {

@@ -1,6 +1,3 @@
-using EVRALIX.Common;
-using EVRALIX.Common.XMLReadersWriters;
-using EVRALIX.Common.XMLReadersWriters.Workbench;
 
 namespace EVRALIX.Redlining
 {

@@ -1,13 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Telerik.WinControls.Data;
 using Telerik.WinControls.UI;
-using EVRALIX.ConsoleControl;
-using EVRALIX.Logging;
 using EVRALIX.Projects;
 using Telerik.WinControls;
-using EVRALIX.Windows.Editors;
-using EVRALIX.Designs;
 
 namespace EVRALIX.Redlining
 {

@@ -3,8 +3,6 @@ using TXTextControl;
 using System.Windows.Forms;
 using System.Xml;
 using TX = TXTextControl;
-using EVRALIX.Win32Graphics;
-using EVRALIX.Drawing;
 
 namespace EVRALIX.Reports
 {

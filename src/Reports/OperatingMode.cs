@@ -3,8 +3,6 @@ using EVRALIX.Projects;
 using TXTextControl;
 using System.Windows.Forms;
 using TX = TXTextControl;
-using EVRALIX.Win32Graphics;
-using EVRALIX.Drawing;
 
 namespace EVRALIX.Reports
 {

@@ -2,8 +2,6 @@ using EVRALIX.Projects;
 using TXTextControl;
 using System.Windows.Forms;
 using TX = TXTextControl;
-using EVRALIX.Win32Graphics;
-using EVRALIX.Drawing;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Reports

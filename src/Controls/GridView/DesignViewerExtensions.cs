@@ -2,7 +2,6 @@ using EVRALIX.Enums;
 
 namespace EVRALIX.Controls.GridView
 {
-    using Extensions;
     using System.Reflection;
     using System.Runtime.CompilerServices;
 

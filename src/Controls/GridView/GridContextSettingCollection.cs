@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace EVRALIX.Controls.GridView
 {
-    using TreeView;
 
     /// <summary>
     /// Visibility settings for the columns of one content type, shown in the tree as one group node

@@ -1,5 +1,4 @@
 using EVRALIX;
-using EVRALIX.Telerik;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Info

@@ -1,6 +1,5 @@
 using System;
 using EVRALIX;
-using EVRALIX.Telerik;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Overlays

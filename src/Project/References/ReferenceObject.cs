@@ -1,5 +1,4 @@
 using EVRALIX;
-using EVRALIX.Telerik;
 using EVRALIX.Enums;
 using EVRALIX.Project;
 using EVRALIX.Project.Overlays;

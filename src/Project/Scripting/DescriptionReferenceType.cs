@@ -1,6 +1,5 @@
 using EVRALIX;
 using EVRALIX.Enums;
-using EVRALIX.Telerik;
 
 namespace EVRALIX.Project.Scripting
 {

@@ -1,7 +1,6 @@
 using System;
 using EVRALIX;
 using EVRALIX.Enums;
-using EVRALIX.Telerik;
 
 namespace EVRALIX.Project.Subsets
 {

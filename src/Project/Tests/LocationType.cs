@@ -1,7 +1,6 @@
 using System.Data.SqlTypes;
 using EVRALIX;
 using EVRALIX.Project;
-using EVRALIX.Telerik;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Tests

@@ -1,4 +1,3 @@
-using EVRALIX.Telerik;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Tests

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using EVRALIX.ComponentModel;
-using EVRALIX.Data;
 using EVRALIX.DataConverters;
 using EVRALIX.Enums;
 

@@ -1,8 +1,6 @@
 using EVRALIX.Collections;
 using EVRALIX.Enums;
-using EVRALIX.Data;
 using EVRALIX.Workbench.Defaults;
-using EVRALIX.WinControls;
 
 namespace EVRALIX.Workbench.Configuration
 {

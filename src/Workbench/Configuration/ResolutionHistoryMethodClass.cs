@@ -1,4 +1,3 @@
-using EVRALIX.DA;
 using EVRALIX.Enums;
 using System;
 using System.Linq;

@@ -1,5 +1,4 @@
 using EVRALIX.Enums;
-using EVRALIX.Drawing;
 
 
 namespace EVRALIX.Workbench.PopupMessages

@@ -1,4 +1,3 @@
-using EVRALIX.Distribution;
 using EVRALIX.Enums;
 using System;
 

@@ -1,6 +1,4 @@
 using EVRALIX.Enums;
-using EVRALIX.Project.Items;
-using EVRALIX.Project.FailureModes;
 
 namespace EVRALIX.Project.Types.Prerequisites
 {
