@@ -23,7 +23,12 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
         [StringValue("ExplicitlyDefined")]
         [DisplayValue("Explicitly Defined")]
-        ExplicitlyDefined
+        ExplicitlyDefined,
+        [StringValue("PD_AUTHORED_BY")][DisplayValue("Defined in Data: PD_AUTHORED_BY")]PD_AUTHORED_BY,
+        [StringValue("POD_AUTHOR_NAME")][DisplayValue("Defined in Data: POD_AUTHOR_NAME")]POD_AUTHOR_NAME,
+        [StringValue("POD_INVALID_TO_NAME")][DisplayValue("Defined in Data: POD_INVALID_TO_NAME")]POD_INVALID_TO_NAME,
+        [StringValue("Blank")][DisplayValue("Leave Blank")]Blank,
+        [StringValue("None"), DisplayValue("None")]None
 
     }
 
@@ -51,7 +56,16 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
         [StringValue("ExplicitlyDefined")]
         [DisplayValue("Explicitly Defined")]
-        ExplicitlyDefined
+        ExplicitlyDefined,
+        [StringValue("PD_CONDITION")][DisplayValue("Defined in Data: PD_CONDITION")]PD_CONDITION,
+        [StringValue("POD_STATEMENT")][DisplayValue("Defined in Data: POD_STATEMENT")]POD_STATEMENT,
+        [StringValue("POD_CHANGED_VALUE")][DisplayValue("Defined in Data: POD_CHANGED_VALUE")]POD_CHANGED_VALUE,
+        [StringValue("EDR_FC1_POSSIBVAL")][DisplayValue("Defined in Data: EDR_FC1_POSSIBVAL")]EDR_FC1_POSSIBVAL,
+        [StringValue("EDR_FC2_POSSIBVAL")][DisplayValue("Defined in Data: EDR_FC2_POSSIBVAL")]EDR_FC2_POSSIBVAL,
+        [StringValue("Blank")][DisplayValue("Leave Blank")]Blank,
+        [StringValue("None"), DisplayValue("None")]None,
+        [StringValue("TestConditions"), DisplayValue("TestConditions")]TestConditions,
+        [StringValue("TestAttribute"), DisplayValue("TestAttribute")]TestAttribute
     }
 
     /// <summary>
@@ -82,7 +96,13 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
         [StringValue("ExplicitlyDefined")]
         [DisplayValue("Explicitly Defined")]
-        ExplicitlyDefined
+        ExplicitlyDefined,
+        [StringValue("FC2")][DisplayValue("Defined in Data: FC2")]FC2,
+        [StringValue("FC1")][DisplayValue("Defined in Data: FC1")]FC1,
+        [StringValue("CASE_FC")][DisplayValue("Defined in Data: CASE_FC")]CASE_FC,
+        [StringValue("EDR_FC2")][DisplayValue("Defined in Data: EDR_FC2")]EDR_FC2,
+        [StringValue("Blank")][DisplayValue("Leave Blank")]Blank,
+        [StringValue("None"), DisplayValue("None")]None
     }
 
     /// <summary>
@@ -104,7 +124,12 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
         [StringValue("ExplicitlyDefined")]
         [DisplayValue("Explicitly Defined")]
-        ExplicitlyDefined
+        ExplicitlyDefined,
+        [StringValue("PD_TASK")][DisplayValue("Defined in Data: PD_TASK")]PD_TASK,
+        [StringValue("POD_NUMBER")][DisplayValue("Defined in Data: POD_NUMBER")]POD_NUMBER,
+        [StringValue("POD_QUERY_COUNT")][DisplayValue("Defined in Data: POD_QUERY_COUNT")]POD_QUERY_COUNT,
+        [StringValue("Blank")][DisplayValue("Leave Blank")]Blank,
+        [StringValue("None"), DisplayValue("None")]None
     }
 
     /// <summary>
@@ -122,7 +147,10 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
         [StringValue("TestAttribute")]
         [DisplayValue("Test Attribute")]
-        TestAttribute
+        TestAttribute,
+        [StringValue("PD_IT_COND_PROMPT")][DisplayValue("Defined in Data: PD_IT_COND_PROMPT")]PD_IT_COND_PROMPT,
+        [StringValue("EDR_IT_COND_PROMPT")][DisplayValue("Defined in Data: EDR_IT_COND_PROMPT")]EDR_IT_COND_PROMPT,
+        [StringValue("Name"), DisplayValue("Name")]Name
     }
 
     /// <summary>
@@ -136,6 +164,9 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
         [StringValue("OutcomeDescField")]
         [DisplayValue("Outcome Description Field")]
-        OutcomeDescField
+        OutcomeDescField,
+        [StringValue("EDR_OUTCOME_PROMPT")][DisplayValue("Defined in Data: EDR_OUTCOME_PROMPT")]EDR_OUTCOME_PROMPT,
+        [StringValue("PD_OUTCOME_PROMPT")][DisplayValue("Defined in Data: PD_OUTCOME_PROMPT")]PD_OUTCOME_PROMPT,
+        [StringValue("PassFail"), DisplayValue("PassFail")]PassFail
     }
 }

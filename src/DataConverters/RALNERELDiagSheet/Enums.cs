@@ -4,39 +4,6 @@ using EVRALIX.Enums;
 
 namespace EVRALIX.DataConverters.RALNERELDiagSheet
 {
-    /// <summary>
-    /// Member order fixes the ordinals 0..6. The parser below accepts "0", "1" and "2" for the
-    /// first three members, but "18", "20" and "22" for the next three. Reordering members changes
-    /// the ordinals but not those accepted numbers.
-    /// </summary>
-    enum ProcedureTitleSource : int
-    { 
-        /// <summary>
-        /// StringValue is the stored text and DisplayValue is the text shown for the choice. The
-        /// parser matches the member name, which here equals the StringValue.
-        /// </summary>
-        [StringValue("PD_TITLE")]
-        [DisplayValue("Defined in Data: PD_TITLE")]
-        PD_TITLE,
-        [StringValue("POD_PROCEDURE_NAME")]
-        [DisplayValue("Defined in Data: POD_PROCEDURE_NAME")]
-        POD_PROCEDURE_NAME,
-        [StringValue("POD_QUERY")]
-        [DisplayValue("Defined in Data: POD_QUERY")]
-        POD_QUERY,
-        [StringValue("FC2_EXECTI_SHORTDESC")]
-        [DisplayValue("Defined in Data: FC2_EXECTI_SHORTDESC")]
-        FC2_EXECTI_SHORTDESC,
-        [StringValue("FC1_EXECTI_SHORTDESC")]
-        [DisplayValue("Defined in Data: FC1_EXECTI_SHORTDESC")]
-        FC1_EXECTI_SHORTDESC,
-        [StringValue("FC_SHORTDESC")]
-        [DisplayValue("Defined in Data: FC_SHORTDESC")]
-        FC_SHORTDESC,
-        [StringValue("Blank")]
-        [DisplayValue("Leave Blank")]
-        Blank
-    }
 
     /// <summary>
     /// Turns stored text into a ProcedureTitleSource and gives each member's stored and display
@@ -107,24 +74,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         }
     }
 
-    /// <summary>
-    /// Ordinals run 0..3 with Blank as 3. The parser has no numeric text for Blank.
-    /// </summary>
-    enum ProcedureAuthorSource : int
-    { 
-        [StringValue("PD_AUTHORED_BY")]
-        [DisplayValue("Defined in Data: PD_AUTHORED_BY")]
-        PD_AUTHORED_BY,
-        [StringValue("POD_AUTHOR_NAME")]
-        [DisplayValue("Defined in Data: POD_AUTHOR_NAME")]
-        POD_AUTHOR_NAME,
-        [StringValue("POD_INVALID_TO_NAME")]
-        [DisplayValue("Defined in Data: POD_INVALID_TO_NAME")]
-        POD_INVALID_TO_NAME,
-        [StringValue("Blank")]
-        [DisplayValue("Leave Blank")]
-        Blank
-    }
 
     static class ProcedureAuthorSourceClass
     {
@@ -175,27 +124,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         }
     }
 
-    /// <summary>
-    /// Ordinals run 0..4. EDR_FC2 is ordinal 3 but is parsed only from its name or "18".
-    /// </summary>
-    enum ProcedureFCSource : int
-    { 
-        [StringValue("FC2")]
-        [DisplayValue("Defined in Data: FC2")]
-        FC2,
-        [StringValue("FC1")]
-        [DisplayValue("Defined in Data: FC1")]
-        FC1,
-        [StringValue("CASE_FC")]
-        [DisplayValue("Defined in Data: CASE_FC")]
-        CASE_FC,
-        [StringValue("EDR_FC2")]
-        [DisplayValue("Defined in Data: EDR_FC2")]
-        EDR_FC2,
-        [StringValue("Blank")]
-        [DisplayValue("Leave Blank")]
-        Blank
-    }
 
     static class ProcedureFCSourceClass
     {
@@ -249,25 +177,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         }
     }
 
-    /// <summary>
-    /// Ordinals run 0..3, with Blank as the last member.
-    /// </summary>
-    enum ProcedureTaskSource : int
-    { 
-        [StringValue("PD_TASK")]
-        [DisplayValue("Defined in Data: PD_TASK")]
-        PD_TASK,
-        [StringValue("POD_NUMBER")]
-        [DisplayValue("Defined in Data: POD_NUMBER")]
-        POD_NUMBER,
-        [StringValue("POD_QUERY_COUNT")]
-        [DisplayValue("Defined in Data: POD_QUERY_COUNT")]
-        POD_QUERY_COUNT,
-        [StringValue("Blank")]
-        [DisplayValue("Leave Blank")]
-        Blank
-
-    }
 
     static class ProcedureTaskSourceClass
     {
@@ -317,31 +226,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         }
     }
 
-    /// <summary>
-    /// EDR_FC1_POSSIBVAL and EDR_FC2_POSSIBVAL are ordinals 3 and 4. The parser reads them from
-    /// "18" and "20" instead.
-    /// </summary>
-    enum ProcedureConditionSource : int
-    { 
-        [StringValue("PD_CONDITION")]
-        [DisplayValue("Defined in Data: PD_CONDITION")]
-        PD_CONDITION,
-        [StringValue("POD_STATEMENT")]
-        [DisplayValue("Defined in Data: POD_STATEMENT")]
-        POD_STATEMENT,
-        [StringValue("POD_CHANGED_VALUE")]
-        [DisplayValue("Defined in Data: POD_CHANGED_VALUE")]
-        POD_CHANGED_VALUE,
-        [StringValue("EDR_FC1_POSSIBVAL")]
-        [DisplayValue("Defined in Data: EDR_FC1_POSSIBVAL")]
-        EDR_FC1_POSSIBVAL,
-        [StringValue("EDR_FC2_POSSIBVAL")]
-        [DisplayValue("Defined in Data: EDR_FC2_POSSIBVAL")]
-        EDR_FC2_POSSIBVAL,
-        [StringValue("Blank")]
-        [DisplayValue("Leave Blank")]
-        Blank
-    }
 
     static class ProcedureConditionSourceClass
     {
@@ -393,18 +277,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         }
     }
 
-    /// <summary>
-    /// Only two members: PD_REQ_RESOURCES is 0 and Blank is 1.
-    /// </summary>
-    enum RequiredResourcesSource : int
-    { 
-        [StringValue("PD_REQ_RESOURCES")]
-        [DisplayValue("Defined in Data: PD_REQ_RESOURCES")]
-        PD_REQ_RESOURCES,
-        [StringValue("Blank")]
-        [DisplayValue("Leave Blank")]
-        Blank
-    }
 
     static class RequiredResourcesSourceClass
     {
@@ -447,18 +319,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         }
     }
 
-    /// <summary>
-    /// No Blank member: PD_IT_COND_PROMPT is 0 and EDR_IT_COND_PROMPT is 1.
-    /// </summary>
-    enum IsolationTestPromptSource : int
-    { 
-        [StringValue("PD_IT_COND_PROMPT")]
-        [DisplayValue("Defined in Data: PD_IT_COND_PROMPT")]
-        PD_IT_COND_PROMPT,
-        [StringValue("EDR_IT_COND_PROMPT")]
-        [DisplayValue("Defined in Data: EDR_IT_COND_PROMPT")]
-        EDR_IT_COND_PROMPT
-    }
 
     static class IsolationTestPromptSourceClass
     {
@@ -500,18 +360,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         }
     }
 
-    /// <summary>
-    /// EDR_OUTCOME_PROMPT is first, so it is both ordinal 0 and the fallback of the parser.
-    /// </summary>
-    enum OutcomePromptType : int
-    { 
-        [StringValue("EDR_OUTCOME_PROMPT")]
-        [DisplayValue("Defined in Data: EDR_OUTCOME_PROMPT")]
-        EDR_OUTCOME_PROMPT,
-        [StringValue("PD_OUTCOME_PROMPT")]
-        [DisplayValue("Defined in Data: PD_OUTCOME_PROMPT")]
-        PD_OUTCOME_PROMPT
-    }
 
     static class OutcomePromptTypeClass
     {
@@ -552,26 +400,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         }
     }
 
-    /// <summary>
-    /// StringValue and DisplayValue differ for OLD and LIST. The stored text is a phrase such as
-    /// "Old Style List", while the parser expects the member name or ordinal.
-    /// </summary>
-    enum TestStepFormat : int
-    { 
-        /// <summary>
-        /// OLD is shown as not for use, yet it is ordinal 0 and the parser's fallback. Failed or
-        /// default parses therefore land on it.
-        /// </summary>
-        [StringValue("Old Style List/Chart")]
-        [DisplayValue("Do Not Use, Format Only")]
-        OLD,
-        [StringValue("Old Style List")]
-        [DisplayValue("Old Style List")]
-        LIST,
-        [StringValue("New Style List/Chart")]
-        [DisplayValue("New Style List/Chart")]
-        NEW
-    }
 
     static class TestStepFormatClass
     {

@@ -28,7 +28,15 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 		[StringValue("ExplicitlyDefined"),DisplayValue("Explicitly Defined")]ExplicitlyDefined,
         [StringValue("ProcedureTestName"),DisplayValue("Procedure Test Name")]ProcedureTestName,
         [StringValue("ProcedureTestPrompt"),DisplayValue("Procedure Test Prompt")]ProcedureTestPrompt,
-        [StringValue("ProcedureTestAttribute"),DisplayValue("Procedure Test Attribute")]ProcedureTestAttribute
+        [StringValue("ProcedureTestAttribute"),DisplayValue("Procedure Test Attribute")]ProcedureTestAttribute,
+		[StringValue("PD_TITLE")][DisplayValue("Defined in Data: PD_TITLE")]PD_TITLE,
+		[StringValue("POD_PROCEDURE_NAME")][DisplayValue("Defined in Data: POD_PROCEDURE_NAME")]POD_PROCEDURE_NAME,
+		[StringValue("POD_QUERY")][DisplayValue("Defined in Data: POD_QUERY")]POD_QUERY,
+		[StringValue("FC2_EXECTI_SHORTDESC")][DisplayValue("Defined in Data: FC2_EXECTI_SHORTDESC")]FC2_EXECTI_SHORTDESC,
+		[StringValue("FC1_EXECTI_SHORTDESC")][DisplayValue("Defined in Data: FC1_EXECTI_SHORTDESC")]FC1_EXECTI_SHORTDESC,
+		[StringValue("FC_SHORTDESC")][DisplayValue("Defined in Data: FC_SHORTDESC")]FC_SHORTDESC,
+		[StringValue("Blank")][DisplayValue("Leave Blank")]Blank,
+		[StringValue("DiagnosticProcedureTitle"), DisplayValue("DiagnosticProcedureTitle")]DiagnosticProcedureTitle
 	}
 
 	public enum TestStepFormat
@@ -40,7 +48,14 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 		/// The display text contains " - " but the StringValue has none, so the stored token and
 		/// the shown label differ.
 		/// </summary>
-		[StringValue("StepLabelStepPrompts"),DisplayValue("Step Label - Step Prompts")]StepLabelStepPrompts
+		[StringValue("StepLabelStepPrompts"),DisplayValue("Step Label - Step Prompts")]StepLabelStepPrompts,
+		[StringValue("Old Style List/Chart")][DisplayValue("Do Not Use, Format Only")]OLD,
+		[StringValue("Old Style List")][DisplayValue("Old Style List")]LIST,
+		[StringValue("New Style List/Chart")][DisplayValue("New Style List/Chart")]NEW,
+		[StringValue("Detailed"), DisplayValue("Detailed")]Detailed,
+		[StringValue("TsOnly"), DisplayValue("TsOnly")]TsOnly,
+		[StringValue("Expanded"), DisplayValue("Expanded")]Expanded,
+		[StringValue("AlphaNumericNoSubsteps"), DisplayValue("AlphaNumericNoSubsteps")]AlphaNumericNoSubsteps
 	}
 
 	public enum TestLimitDescription
@@ -56,6 +71,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         /// break old settings.
         /// </summary>
         [StringValue("TestDescription"), DisplayValue("Test Description With Steps")]     TestDescription,
+		[StringValue("Range"), DisplayValue("Range")]Range
 	}
 
 	public enum RequiredResourcesSource
@@ -66,6 +82,9 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 		/// ExplicitlyDefined here and in ProcedureTitleSource use the same token. They are separate
 		/// enum types, though, so the integer values are not interchangeable.
 		/// </summary>
-		[StringValue("ExplicitlyDefined")	,DisplayValue("Explicitly Defined")]ExplicitlyDefined
+		[StringValue("ExplicitlyDefined")	,DisplayValue("Explicitly Defined")]ExplicitlyDefined,
+		[StringValue("PD_REQ_RESOURCES")][DisplayValue("Defined in Data: PD_REQ_RESOURCES")]PD_REQ_RESOURCES,
+		[StringValue("Blank")][DisplayValue("Leave Blank")]Blank,
+		[StringValue("None"), DisplayValue("None")]None
 	}
 }
