@@ -37,3 +37,9 @@ internal static partial class EVRALIXStringExtensions
     /// <summary>Trims stored enum text so that names and numbers compare as written.</summary>
     public static string CheckEnum(string s) => (s ?? string.Empty).Trim();
 }
+
+/// <summary>Lets go of an object that is being reset.</summary>
+internal static partial class ObjectReleaser
+{
+    public static void Release(object o) => GC.SuppressFinalize(o);
+}

@@ -12,7 +12,6 @@ using EVRALIX.Project.Diagnostics;
 using EVRALIX.Utilities;
 using EVRALIX.Xml;
 using EVRALIX.Workbench;
-using static EVRALIX.Utilities.Xml.AxonXmlConstants;
 using static EVRALIX.DataConverters.UI.UIDataConverterXmlConstants;
 
 namespace EVRALIX.DataConverters.ATEasyCDN

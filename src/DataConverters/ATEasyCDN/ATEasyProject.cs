@@ -9,6 +9,8 @@ namespace EVRALIX.DataConverters.ATEasyCDN
 	/// </summary>
 	public class ATEasyProject : IXmlReader
 	{
+		public static string ClassName => "Cdn_Project";
+
 		#region Constructor
 		public ATEasyProject()
 		{

@@ -18,6 +18,8 @@ using EVRALIX.Project.Maintenance;
 
 using System.Linq;
 
+using TCondition = EVRALIX.DataConverters.ATEasyCDN.RootFailuresCondition;
+
 namespace EVRALIX.DataConverters.ATEasyCDN
 {
   public class Condition : IXmlReader
@@ -185,6 +187,11 @@ namespace EVRALIX.DataConverters.ATEasyCDN
       xmlWriter.WriteAttributeString("ConditionString", conditionString);
       xmlWriter.WriteAttributeString("Description", description);
       xmlWriter.WriteEndElement();
+    }
+
+    /// <summary>A condition holds no number of its own (the report passes each index), so nothing is kept to reset.</summary>
+    public static void ResetNumber(List<Condition> conditions)
+    {
     }
 
     public string FormatReport(string indent, int index)

@@ -12,6 +12,8 @@ namespace EVRALIX.DataConverters.ATEasyCDN
 {
     public class ConditionSet : IXmlReader
     {
+        public static string ClassName => "ConditionSet";
+
         #region Private Data Members
 
         private string name;

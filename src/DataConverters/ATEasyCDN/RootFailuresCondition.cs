@@ -19,6 +19,22 @@ namespace EVRALIX.DataConverters.ATEasyCDN
 
         [StringValue("Multiple Only")]
         [Description("When Item Has Multiple Failures")]
-        MultipleOnly
+        MultipleOnly,
+
+        [StringValue("Any")]
+        [Description("Any")]
+        Any,
+
+        [StringValue("Startup Plus Operation")]
+        [Description("Startup Plus Operation")]
+        StartupPlusOperation,
+
+        [StringValue("Root Failure Step ID")]
+        [Description("Root Failure Step ID")]
+        RootFailureStepID,
+
+        [StringValue("Root Function Root Failure Step ID")]
+        [Description("Root Function Root Failure Step ID")]
+        RootFunctionRootFailureStepID
     }
 }
