@@ -27,9 +27,11 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         [StringValue("Warning")]
         [DisplayValue("Warning")]
-        Warning
+        Warning,
 
-        
+        [StringValue("PlainText")]
+        [DisplayValue("Plain Text")]
+        PlainText
     }
 
     /// <summary>

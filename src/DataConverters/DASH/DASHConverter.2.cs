@@ -172,23 +172,6 @@ namespace EVRALIX.DataConverters.DASH
 		EXPRESSION,
 	}
 
-	/// <summary>
-	/// All of the enum strings that have been defined for use in
-	/// DASH XML AlertShapes.
-	/// </summary>
-	enum AlertType
-	{
-		// The string values assigned here must exactly match the
-		// XML CDATA strings used in the DASH XML.
-		[StringValue("NotSpecified"),DisplayValue("Not Specified")]
-		NotSpecified,
-		[StringValue("NOTE"),DisplayValue("NOTE")]
-		NOTE,
-		[StringValue("WARNING"),DisplayValue("WARNING")]
-		WARNING,
-		[StringValue("CAUTION"),DisplayValue("CAUTION")]
-		CAUTION,
-	}
 
 	/// <summary>
 	/// All of the enum strings that have been defined for use in
@@ -297,21 +280,6 @@ namespace EVRALIX.DataConverters.DASH
 		ScriptDecision
 	}
 
-	public enum ReturnValue
-	{
-		// The string values assigned here must exactly match the
-		// XML CDATA strings used in the DASH XML.
-		[StringValue("NotSpecified")]
-		NotSpecified,
-		[StringValue("YES")]
-		YES,
-		[StringValue("NO")]
-		NO,
-		[StringValue("ABORT")]
-		ABORT,
-		[StringValue("NONE")]
-		NONE
-	}
 
 	/// <summary>
 	/// This is NOT an enum parsed from DASH.XML, but it is used when we build

@@ -228,6 +228,8 @@ namespace EVRALIX.DataConverters.DASH
         /// are skipped. On reload a skipped one keeps its constructor default, so a value cleared
         /// to empty comes back as the default.
         /// </summary>
+        public void Write(XmlWriter writer) => WriteXml(writer);
+
         public void WriteXml(XmlWriter Xml)
         {
             Xml.WriteStartElement(StringResolver.GetString(99949));
@@ -879,7 +881,7 @@ namespace EVRALIX.DataConverters.DASH
         /// subfunction objects are shared with the source, not cloned. NextID, _prefixIndex and the
         /// diagnostic are not copied, and no change event is raised.
         /// </summary>
-        public void Copy(DASHConverter Design)
+        public void CopyFrom(DASHConverter Design)
         {
             _id = Design._id;
             _name = Design._name;

@@ -23,7 +23,18 @@ namespace EVRALIX.DataConverters.DASH
        /// </summary>
        ItemNameOrNumber,
 
-       Subsystem
+       Subsystem,
+
+       [StringValue("YES")]
+       Pass,
+
+       [StringValue("NO")]
+       Fail,
+
+       [StringValue("ABORT")]
+       Abort,
+
+       NotTestableSubfunction
    }
 
    /// <summary>
