@@ -53,6 +53,9 @@ namespace EVRALIX.DataConverters.DASH
                 return HasLimitedChange;
             }
         }
+
+        /// <summary>Whether the node id or the test instruction differs from the saved values; subclasses add their own fields.</summary>
+        public virtual bool HasLimitedChange => _nodeID != OriginalNodeID || _testInstructions != OriginalTestInstructions;
         #endregion
 
         #region ShapeType
