@@ -14,7 +14,7 @@ namespace EVRALIX.Draw.EMF
             get
             {
 
-                return RecordType.EmrEOF;
+                return RecordType.EMR_HEADER;
             }
         }
         public Rectangle Bounds { get; set; }

@@ -11,6 +11,8 @@ namespace EVRALIX.Draw.EMF
 {
     class EMFImage : IDisposable
     {
+        /// <summary>Turns the header frame (hundredths of a millimetre) into millimetres for AdjustedSize.</summary>
+        public static float ZoomPercent = 0.01f;
         public bool OwnsCurrentPen;
         private Pen currentPen;
         private int disposeCount;

@@ -24,19 +24,9 @@ namespace EVRALIX.Draw.EMF
         public int TypeID { get { return (int)RecordType; } }
 
         /// <summary>
-        /// Standard dispose pattern: subclasses holding GDI resources override Dispose(bool).
-        /// Suppressing finalization avoids a second cleanup.
-        /// </summary>
-        public void Dispose()
-        {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
-
-        /// <summary>
         /// Empty here, since the base record owns nothing to release.
         /// </summary>
-        protected virtual void Dispose(bool disposing)
+        protected override void Dispose(bool disposing)
         {
         }
 
@@ -44,7 +34,13 @@ namespace EVRALIX.Draw.EMF
         /// Replays the record onto the image. Order matters: state records such as the header,
         /// transforms and selected objects affect the drawing records played after them.
         /// </summary>
-        public abstract void Play(EMFImage g);
+        public abstract override void Play(EMFImage g);
+
+        /// <summary>Reads the count bytes left in the record.</summary>
+        protected static byte[] ReadToEnd(EMFReader reader, int count)
+        {
+            return reader.ReadBytes(count);
+        }
 
         #region Factory Method
 
@@ -448,42 +444,5 @@ namespace EVRALIX.Draw.EMF
 
 
 
-    }
-
-
-
-    /// <summary>
-    /// Placeholder for record kinds with no parser. It reads nothing from the reader and keeps only
-    /// the type, so TypeID reports the real kind.
-    /// </summary>
-    internal class EMFUndefinedRecord : EMFRecord
-    {
-        public override RecordType RecordType
-        {
-            get
-            {
-                return _RecordType;
-            }
-        }
-
-        private RecordType _RecordType;
-
-        /// <summary>
-        /// The reader and position are accepted so the factory can call every constructor the same
-        /// way, but neither is used.
-        /// </summary>
-        public EMFUndefinedRecord(RecordType t, EMFReader p, int s)
-        {
-            _RecordType = t;
-        }
-
-        /// <summary>
-        /// Does nothing, so unsupported records are skipped during replay without changing image
-        /// state.
-        /// </summary>
-        public override void Play(EMFImage g)
-        {
-
-        }
     }
 }

@@ -65,7 +65,7 @@ namespace EVRALIX.Draw.EMF
                 dataRead = offText;
             }
 
-            if (!preferedEncoding.Equals(EncodingType.ANSI))
+            if (preferedEncoding.Equals(EncodingType.ANSI))
             {
                 Text = Holder089.ubv(Holder088.ubt(ResourceArrays.GetInt32Element(297)), Holder022.twr(reader, characters));
                 dataRead = dataRead + characters;

@@ -14,7 +14,8 @@ namespace EVRALIX.Draw.EMF
         /// <summary>
         /// Ascii is zero, so an unset EncodingType reads as Ascii.
         /// </summary>
-        Ascii,
-        Unicode,
+        ASCII,
+        ANSI = ASCII,
+        UTF16,
     }
 }

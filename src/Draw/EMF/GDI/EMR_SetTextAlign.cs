@@ -14,6 +14,10 @@ namespace EVRALIX.Draw.EMF.GDI
 			}
 		}
 
+		// TA_* flags of SetTextAlign; Middle and Ignore are the vertical-text (VTA_*) centre and bottom.
+		public const int TextAlignDefault = 0, TextAlignTopEdge = 0, TextAlignUpdateCp = 1, TextAlignRight = 2, TextAlignIgnore = 2,
+			TextAlignCenter = 6, TextAlignMiddle = 6, TextAlignBaseline = 24, TextAlignRtlReading = 256;
+
 		public int TextAlignment
 		{
 			get;

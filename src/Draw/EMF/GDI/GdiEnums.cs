@@ -14,6 +14,7 @@ namespace EVRALIX.Draw.EMF.GDI
     {
         Transparent = 1,
         Opaque = 2,
+        OPAQUE = Opaque,
     }
 
     internal enum CommentType : uint
@@ -32,7 +33,7 @@ namespace EVRALIX.Draw.EMF.GDI
 
     internal enum ICMMode : int
     {
-        Off = 1,
+        ICM_OFF = 1,
         On = 2,
         Query = 3,
         Done_OutsideDC = 4,
@@ -40,22 +41,22 @@ namespace EVRALIX.Draw.EMF.GDI
 
     internal enum MapMode : int
     {
-        Text = 1,
+        MM_TEXT = 1,
         LoMetric = 2,
         HiMetric = 3,
         LoEnglish = 4,
         HiEnglish = 5,
         TWIPS = 6,
-        Isotropic = 7,
+        MM_ISOTROPIC = 7,
         AniIsotropic = 8,
     }
 
     internal enum ModifyWorldTransformMode : int
     {
-        Identity = 1,
-        LeftMultiply = 2,
-        RightMultiply = 3,
-        Set = 4,
+        MWT_IDENTITY = 1,
+        MWT_LEFTMULTIPLY = 2,
+        MWT_RIGHTMULTIPLY = 3,
+        MWT_SETITENTITY = 4,
     }
 
     /// <summary>
@@ -80,7 +81,7 @@ namespace EVRALIX.Draw.EMF.GDI
         OR = 2,
         XOR = 3,
         DIFF = 4,
-        COPY = 5,
+        RGN_COPY = 5,
     }
 
     /// <summary>
@@ -89,32 +90,32 @@ namespace EVRALIX.Draw.EMF.GDI
     /// </summary>
     internal enum StockObject : uint
     {
-        Stock0 = 2147483648u,
-        Stock1 = 2147483649u,
-        Stock2 = 2147483650u,
-        Stock3 = 2147483651u,
-        Stock4 = 2147483652u,
-        Stock5 = 2147483653u,
-        Stock6 = 2147483654u,
-        Stock7 = 2147483655u,
-        Stock8 = 2147483656u,
-        Stock10 = 2147483658u,
-        Stock11 = 2147483659u,
-        Stock12 = 2147483660u,
-        Stock13 = 2147483661u,
-        Stock14 = 2147483662u,
-        Stock15 = 2147483663u,
-        Stock16 = 2147483664u,
-        Stock17 = 2147483665u,
-        Stock18 = 2147483666u,
-        Stock19 = 2147483667u,
+        WHITE_BRUSH = 2147483648u,
+        LTGRAY_BRUSH = 2147483649u,
+        GRAY_BRUSH = 2147483650u,
+        DKGRAY_BRUSH = 2147483651u,
+        BLACK_BRUSH = 2147483652u,
+        NULL_BRUSH = 2147483653u,
+        WHITE_PEN = 2147483654u,
+        BLACK_PEN = 2147483655u,
+        NULL_PEN = 2147483656u,
+        OEM_FIXED_FONT = 2147483658u,
+        ANSI_FIXED_FONT = 2147483659u,
+        ANSI_VAR_FONT = 2147483660u,
+        SYSTEM_FONT = 2147483661u,
+        DEVICE_DEFAULT_FONT = 2147483662u,
+        DEFAULT_PALETTE = 2147483663u,
+        SYSTEM_FIXED_FONT = 2147483664u,
+        DEFAULT_GUI_FONT = 2147483665u,
+        DC_BRUSH = 2147483666u,
+        DC_PEN = 2147483667u,
     }
 
     internal enum StretchMode : int
     {
-        AndScans = 1,
-        OrScans = 2,
-        DeleteScans = 3,
-        HalfTone = 4,
+        STRETCH_ANDSCANS = 1,
+        STRETCH_ORSCANS = 2,
+        STRETCH_DELETESCANS = 3,
+        STRETCH_HALFTONE = 4,
     }
 }

@@ -40,16 +40,21 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
     /// </summary>
     internal enum BrushStyle : int
     {
-        Solid = 0,
-        Null = 1,
-        Hatched = 2,
-        Pattern = 3,
-        Indexed = 4,
-        DibPattern = 5,
-        DibPatternPt = 6,
-        Pattern8x8 = 7,
-        DibPattern8x8 = 8,
-        MonoPattern = 9,
+        BS_SOLID = 0,
+        Solid = BS_SOLID,
+        BS_NULL = 1,
+        Hollow = BS_NULL,
+        BS_HATCHED = 2,
+        BS_PATTERN = 3,
+        Pattern = BS_PATTERN,
+        BS_INDEXED = 4,
+        BS_DIBPATTERN = 5,
+        DibPattern = BS_DIBPATTERN,
+        BS_DIBPATTERNPT = 6,
+        DibPatternPt = BS_DIBPATTERNPT,
+        BS_PATTERN8X8 = 7,
+        BS_DIBPATTERN8X8 = 8,
+        BS_MONOPATTERN = 9,
     }
 
     internal enum ColorUsage : int
@@ -108,12 +113,24 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
         BackwardDiagonal = 3,
         Cross = 4,
         DiagonalCross = 5,
-        SolidColor = 6,
-        DitheredColor = 7,
-        SolidTextColor = 8,
-        DitheredTextColor = 9,
-        SolidBackgroundColor = 10,
-        DitheredBackgroundColor = 11,
+        HS_HORIZONTAL = Horizontal,
+        HS_VERTICAL = Vertical,
+        HS_FDIAGONAL = ForwardDiagonal,
+        HS_BDIAGONAL = BackwardDiagonal,
+        HS_CROSS = Cross,
+        HS_DIAGCROSS = DiagonalCross,
+        HS_SOLIDCLR = 6,
+        Percent05 = HS_SOLIDCLR,
+        HS_DITHEREDCLR = 7,
+        Percent10 = HS_DITHEREDCLR,
+        HS_SOLIDTEXTCLR = 8,
+        Percent20 = HS_SOLIDTEXTCLR,
+        HS_DITHEREDTEXTCLR = 9,
+        Percent25 = HS_DITHEREDTEXTCLR,
+        HS_SOLIDBKCLR = 10,
+        Percent30 = HS_SOLIDBKCLR,
+        HS_DITHEREDBKCLR = 11,
+        Percent40 = HS_DITHEREDBKCLR,
     }
 
     internal enum FamilyFont : byte
@@ -233,13 +250,13 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 
     internal enum FontQuality : byte
     {
-        Default = 0,
-        Draft = 1,
-        Proof = 2,
-        NonAntialiased = 3,
-        Antialiased = 4,
-        ClearType = 5,
-        ClearTypeNatural = 6,
+        DefaultQuality = 0,
+        DraftQuality = 1,
+        ProofQuality = 2,
+        NonAntialiasedQuality = 3,
+        AntiAliasedQuality = 4,
+        ClearTypeQuality = 5,
+        NaturalQuality = 6,
     }
 
     /// <summary>
@@ -306,25 +323,26 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
     internal enum PenStyle : int
     {
         Cosmetic = 0,
-        EndCapRound = 0,
-        JoinRound = 0,
-        Solid = 0,
-        Dash = 1,
-        Dot = 2,
-        DashDot = 3,
-        DashDotDot = 4,
+        PenStyleEndCapRound = 0,
+        PenStyleJoinRound = 0,
+        PenStyleSolid = 0,
+        PS_SOLID = PenStyleSolid,
+        PenStyleDash = 1,
+        PenStyleDot = 2,
+        PenStyleDashDot = 3,
+        PenStyleDashDotDot = 4,
         /// <summary>
         /// Null is a line style value, not a bit, so it must be compared after masking the low bits
         /// rather than combined.
         /// </summary>
-        Null = 5,
-        InsideFrame = 6,
-        UserStyle = 7,
-        Alternate = 8,
-        EndCapSquare = 256,
-        EndCapFlat = 512,
-        JoinBevel = 4096,
-        JoinMiter = 8192,
+        PenStyleNull = 5,
+        PenStyleInsideFrame = 6,
+        PenStyleUserStyle = 7,
+        PenStyleAlternate = 8,
+        PenStyleEndCapSquare = 256,
+        PenStyleEndCapFlat = 512,
+        PenStyleJoinBevel = 4096,
+        PenStyleJoinMiter = 8192,
         /// <summary>
         /// Geometric is the only type bit; when it is clear the pen is Cosmetic.
         /// </summary>

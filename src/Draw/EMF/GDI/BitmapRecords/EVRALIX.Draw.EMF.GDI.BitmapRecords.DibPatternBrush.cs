@@ -53,7 +53,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
         }
 
         /// <summary>Disposes of the record values</summary>
-        protected virtual void Dispose(bool disposing)
+        protected override void Dispose(bool disposing)
         {
             // Setting Bitmap to null afterwards makes a second Dispose call do nothing.
             if (Bitmap != null)
@@ -68,7 +68,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
         /// Sets the current brush
         /// </summary>
         /// <param name="image"></param>
-        public void ApplyBitmapBrush(EMFImage image)
+        public override void Play(EMFImage image)
         {
             // The TextureBrush is built from this record's Bitmap, so the Bitmap has to stay alive
             // as long as the brush is in use.

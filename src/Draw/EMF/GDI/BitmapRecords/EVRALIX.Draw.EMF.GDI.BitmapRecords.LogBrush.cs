@@ -70,14 +70,14 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
         /// <param name="disposing">
         /// True to release both managed and unmanaged resources; false to release only unmanaged resources.
         /// </param>
-        protected virtual void Dispose(bool disposing)
+        protected override void Dispose(bool disposing)
         { }
 
         /// <summary>
         /// Sets the property of this BRushStructure on the image
         /// </summary>
         /// <param name="image">the image</param>
-        public void ApplyLogBrush(EMFImage image)
+        public override void Play(EMFImage image)
         {
             Brush brush = null;
             bool ownsBrush = false;

@@ -122,7 +122,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
         /// On set this function gets called
         /// </summary>
         /// <param name="image"></param>
-        public void ApplyFontSettings(EMFImage image)
+        public override void Play(EMFImage image)
         { 
              // Quality values not listed here leave the current TextRenderingHint unchanged.
              switch (this.Quality)
@@ -187,7 +187,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
         /// <param name="disposing">
         /// True to release both managed and unmanaged resources; false to release only unmanaged resources.
         /// </param>
-        protected virtual void Dispose(bool disposing)
+        protected override void Dispose(bool disposing)
         {
 
             if (this.font != null)

@@ -45,7 +45,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			return (Style & flag) == flag;
 		}
 
-		public void ApplyTo(EMFImage img)
+		public override void Play(EMFImage img)
 		{
 			Pen pen = null;
 			// A null style leaves the current pen null, so later drawing steps have no pen to use.
@@ -134,7 +134,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			GC.SuppressFinalize(this);
 		}
 
-		protected virtual void Dispose(bool disposing)
+		protected override void Dispose(bool disposing)
 		{
 		}
 
@@ -225,7 +225,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			GC.SuppressFinalize(this);
 		}
 
-		protected virtual void Dispose(bool disposing)
+		protected override void Dispose(bool disposing)
 		{
 			Bitmap patternImage = PatternImage;
 			if (patternImage != null)
@@ -235,7 +235,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			}
 		}
 
-		public void ApplyTo(EMFImage img)
+		public override void Play(EMFImage img)
 		{
 			if (Style == PenStyle.PenStyleNull)
 			{

@@ -7,7 +7,7 @@ namespace EVRALIX.Draw.EMF.GDI.SpoolRecords
     internal enum EMRI_RecordType : int
     {
         Metafile = 1,
-        EngineFont = 2,
+        EMRI_ENGINE_FONT = 2,
         DevMode = 3,
         Type1Font = 4,
         PreStartPage = 5,
