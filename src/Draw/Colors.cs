@@ -67,10 +67,15 @@ namespace EVRALIX.Draw
         public static Color DrawingBackground => Color.FromArgb(167, 167, 167);
 
         public static Color RelatedNet => Colors.RelatedNet.ToColor();
+
+        /// <summary>The fill an association has under the mouse (the association default, Gold).</summary>
+        public static Color MouseInside => Colors.Gold.ToColor();
     }
 
     internal static class ColorsExtensions
     {
+        public static Color Black => Colors.Black.ToColor();
+
         public static Color WithAlpha( this Color color, byte alpha)
         {
             return Color.FromArgb(alpha, color.R, color.G, color.B);

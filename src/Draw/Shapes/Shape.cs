@@ -135,6 +135,19 @@ namespace EVRALIX.Draw.Shapes
 
 		protected abstract void CreatePath();
 
+		/// <summary>Turns the shape a quarter turn anticlockwise; shapes that turn by changing their bounds override it.</summary>
+		public virtual void RotateLeft()
+		{
+			if (Orientation != null)
+				Orientation.Rotation = (Orientation.Rotation + 270) % 360;
+		}
+
+		public virtual void RotateRight()
+		{
+			if (Orientation != null)
+				Orientation.Rotation = (Orientation.Rotation + 90) % 360;
+		}
+
 		public void Draw(Graphics g, float scale)
 		{
 			// Keep the caller's transform so it can be restored at the end. Without this, later

@@ -30,7 +30,7 @@ namespace EVRALIX.Draw.Shapes
     internal enum HexOrientation : byte
     {
         [StringValue("Flat")]
-        Flat = 0,
+        PointsSideways = 0,
         [StringValue("Pointy")]
         Pointy = 1,
     }
