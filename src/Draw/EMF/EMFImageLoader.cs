@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
-using EVRALIX.Controls.Label;
 
 namespace EVRALIX.Draw.EMF
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using EVRALIX.Draw.EMF.Entities;
 
 namespace EVRALIX.Draw.EMF.GDI
 {

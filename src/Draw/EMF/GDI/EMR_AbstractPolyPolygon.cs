@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using EVRALIX.Draw.EMF.Entities;
 
 namespace EVRALIX.Draw.EMF.GDI
 {

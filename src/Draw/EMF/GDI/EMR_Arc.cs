@@ -1,5 +1,4 @@
 using System.Drawing;
-using EVRALIX.Draw.EMF.Entities;
 
 namespace EVRALIX.Draw.EMF.GDI
 {

@@ -1,4 +1,3 @@
-using EVRALIX.Draw.EMF.GDI.Enums;
 
 namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 {

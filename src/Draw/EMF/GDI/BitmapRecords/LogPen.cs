@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Drawing2D;
-using EVRALIX.Draw.EMF.GDI.Processing;
 
 namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 {
