@@ -370,7 +370,7 @@ namespace EVRALIX.Draw
         [ColorValue(0xa800a8)] [StringValue("Isolated")] Isolated,
         [ColorValue(0x00beff)] [StringValue("Location")] Location,
         [ColorValue(0x00aaad)] [StringValue("Stimuli")] Stimuli,
-        [ColorValue(0xffd700)] [StringValue("Annotation Object Session")] AnnoObjectSession,
+        [ColorValue(0xffe680)] [StringValue("Annotation Object Session")] AnnoObjectSession,
         [ColorValue(0x555555)] [StringValue("Assembly Grip")] AssemblyGrip,
         [ColorValue(0xff7f50)] [StringValue("Related Net")] RelatedNet,
         [ColorValue(0xfaebd7)] [StringValue("AntiqueWhite")] AntiqueWhite,

@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using EVRALIX.Draw;
+using Xunit;
+
+namespace DesignViewer.Tests
+{
+    /// <summary>EMF parse and replay, and the colour palette (internal types, reached by reflection).</summary>
+    public class DrawTests
+    {
+        static readonly Assembly App = typeof(Scale).Assembly;
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        static object Get(object o, string name) => o.GetType().GetProperty(name, Any).GetValue(o);
+        static object Static(string type, string member, params object[] args)
+        {
+            Type t = App.GetType(type, true);
+            PropertyInfo p = t.GetProperty(member, Any);
+            return p != null ? p.GetValue(null) : t.GetMethod(member, Any).Invoke(null, args);
+        }
+
+        static void Record(BinaryWriter w, int type, params int[] data)
+        {
+            w.Write(type); w.Write(8 + data.Length * 4);
+            foreach (int d in data) w.Write(d);
+        }
+
+        /// <summary>Header (20 x 20 px, frame 20 mm), a red brush selected, a rectangle and EOF.</summary>
+        static byte[] SmallEmf()
+        {
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            Record(w, 1, 0, 0, 19, 19, 0, 0, 2000, 2000, 0x464D4520, 0x10000, 0, 5, 2, 0, 0, 0, 100, 100, 100, 100);
+            Record(w, 39, 1, 0, 0x0000FF, 0);            // EMR_CREATEBRUSHINDIRECT #1: solid, COLORREF red
+            Record(w, 37, 1);                            // EMR_SELECTOBJECT #1
+            Record(w, 43, 2, 2, 18, 18);                 // EMR_RECTANGLE
+            Record(w, 14, 0, 16, 20);                    // EMR_EOF
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void EmfImageParsesRecordsAndDrawsThemToABitmap()
+        {
+            object emf = Activator.CreateInstance(App.GetType("EVRALIX.Draw.EMF.EMFImage", true), Any, null, new object[] { new MemoryStream(SmallEmf()) }, null);
+            Assert.Equal(new SizeF(20f, 20f), (SizeF)Get(Get(emf, "Header"), "AdjustedSize"));
+            Assert.Equal(3, ((System.Collections.ICollection)Get(emf, "Records")).Count);  // header, select, rectangle
+            using (var bmp = new Bitmap(24, 24))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                emf.GetType().GetMethod("PlayRecords").Invoke(emf, new object[] { g });
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 10).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(2, 10).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(21, 21).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void PaletteGivesStateColoursAndParsesNamesAndRgbText()
+        {
+            Type colors = App.GetType("EVRALIX.Draw.Colors", true);
+            Func<string, Color> toColor = n => (Color)Static("EVRALIX.Draw.ColorsExtensions", "ToColor", Enum.Parse(colors, n));
+            Assert.Equal(toColor("Good"), (Color)Static("EVRALIX.Draw.DefaultColors", "Good"));
+            Assert.NotEqual(((Color)Static("EVRALIX.Draw.DefaultColors", "Good")).ToArgb(), ((Color)Static("EVRALIX.Draw.DefaultColors", "PrimarySuspect")).ToArgb());
+            Assert.Equal(Color.FromArgb(0xCC, 0x77, 0x22), (Color)Static("EVRALIX.Draw.ColorsExtensions", "ParseColor", "Ochre"));
+            Assert.Equal("Gold", Static("EVRALIX.Draw.ColorsExtensions", "GetColorName", toColor("Gold")));
+            Assert.Equal("1-2-3", Static("EVRALIX.Draw.ColorsExtensions", "GetColorName", Color.FromArgb(1, 2, 3)));
+            Assert.Equal(Color.FromArgb(1, 2, 3), (Color)Static("EVRALIX.Draw.ColorsExtensions", "ParseColor", "1-2-3"));
+        }
+    }
+}
