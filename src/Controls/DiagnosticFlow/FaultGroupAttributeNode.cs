@@ -77,8 +77,8 @@ namespace EVRALIX.Controls.DiagnosticFlow
       public override string GetDisplayText(NodeLayout nodeLayout, NodeLayoutPaintSettings paintSettings)
       {
          // Text is only built for maintenance-action steps in a loaded design. Any other case
-         // returns null, and PreferredHeight then gives 0.
-         if (nodeLayout?.CurrentStep?.Execution == null || nodeLayout.CurrentStep.Execution.ExecutionKind != ProjectElementType.MaintenanceAction || (paintSettings?.Design == null)) return(null);
+         // returns null, and GetHeight then gives 0.
+         if (nodeLayout?.CurrentStep?.Execution == null || nodeLayout.CurrentStep.Execution.ExecutionKind != ExecutionType.MaintenanceProcedure || (paintSettings?.Design == null)) return(null);
          else
          {
             MaintenanceProcedure maintenanceProcedure = paintSettings.Design.FindMaintenanceProcedureByID(nodeLayout.CurrentStep.Execution.ID);
@@ -101,7 +101,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
          borderWidth = 6;
       }
 
-      public override int PreferredHeight(Graphics graphics, NodeLayout nodeLayout, NodeLayoutPaintSettings paintSettings)
+      public override int GetHeight(Graphics graphics, NodeLayout nodeLayout, NodeLayoutPaintSettings paintSettings)
       {
          int lines = 0;
          string text = GetDisplayText(nodeLayout, paintSettings);
@@ -210,7 +210,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 
 		public override string GetDisplayText(NodeLayout nodeLayout, NodeLayoutPaintSettings paintSettings)
 		{
-			if (nodeLayout?.CurrentStep?.Execution == null || nodeLayout.CurrentStep.Execution.ExecutionKind != ProjectElementType.MaintenanceAction || (paintSettings?.Design == null)) return(null);
+			if (nodeLayout?.CurrentStep?.Execution == null || nodeLayout.CurrentStep.Execution.ExecutionKind != ExecutionType.MaintenanceProcedure || (paintSettings?.Design == null)) return(null);
 			else
 			{
 				ProjectData design                        = paintSettings.Design;
@@ -268,7 +268,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 						AbstractStep priorAbstractStep                         = priorNodeLayout.CurrentStep;
 						DiagnosticStep priorDiagStep                           = (priorAbstractStep != null) ? priorAbstractStep.GetDiagnosticStep() : null;
 						if (priorDiagStep == null) break;
-						if ((priorDiagStep.Execution == null) || (priorDiagStep.Execution.ExecutionKind != ProjectElementType.Test)) break;
+						if ((priorDiagStep.Execution == null) || (priorDiagStep.Execution.ExecutionKind != ExecutionType.Test)) break;
 						Test test                                            = ((TestExecution)priorDiagStep.Execution).Test;
 						TestProcedure procedure                              = (test != null) ? test.Procedure : null;
 						if (procedure == null) break;
@@ -347,7 +347,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
          }
       }
 
-      public override int PreferredHeight(Graphics graphics, NodeLayout nodeLayout, NodeLayoutPaintSettings paintSettings)
+      public override int GetHeight(Graphics graphics, NodeLayout nodeLayout, NodeLayoutPaintSettings paintSettings)
       {
          int lines = 0;
          string text = GetDisplayText(nodeLayout, paintSettings);

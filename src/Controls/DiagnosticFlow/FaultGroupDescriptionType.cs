@@ -5,15 +5,19 @@ namespace EVRALIX.Controls.DiagnosticFlow
 	/// </summary>
 	public enum FaultGroupDescriptionType
     {
-		/// <summary>
-		/// Members are ordered first to fourth label.
-		/// </summary>
-		FirstDescription,
-
-		SecondDescription,
-
-		ThirdDescription,
-
-		FourthDescription
+		None,
+		Expanded,
+		List,
+		Count,
+		Size,
+		Blank,
+		Description,
+		TestName,
+		TestName_Outcome,
+		TestName_Oucome_OutcomeDescription,
+		RepairItemName,
+		RepairAction,
+		RepairOrReplaceAction,
+		FaultAction
     }
 }

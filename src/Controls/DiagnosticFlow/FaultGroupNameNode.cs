@@ -33,7 +33,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
             if (layout.CurrentStep == null)
                 return null;
 
-            if (layout.CurrentStep.Execution.type != ExecutionType.MaintenanceProcedure)
+            if (layout.CurrentStep.Execution.ExecutionKind != ExecutionType.MaintenanceProcedure)
                 return null;
 
             if (settings == null || settings.Design == null)
@@ -89,7 +89,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
         /// <summary>
         /// The height is fixed at the constructor value, even though the text wraps.
         /// </summary>
-        public override int MeasureHeight(Graphics g, NodeLayout layout, NodeLayoutPaintSettings settings)
+        public override int GetHeight(Graphics g, NodeLayout layout, NodeLayoutPaintSettings settings)
         {
             return Height;
         }

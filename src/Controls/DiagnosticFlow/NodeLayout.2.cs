@@ -45,6 +45,10 @@ namespace EVRALIX.Controls.DiagnosticFlow
         /// </summary>
         public virtual float FontSize { get { return 18; } }
 
+        public virtual string FontName { get { return "Segoe UI"; } }
+
+        public virtual float BorderWidth { get { return 2; } }
+
         /// <summary>
         /// Allow the height of this element to stretch based on the text
         /// <para>Override this to enable the fixed height</para>
@@ -107,7 +111,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 
             // The font size is in points and is not scaled by the zoom factors. A new font is made
             // on every call and disposed before returning.
-            Font f = new Font("Segoe UI", FontSize, FontStyle.Regular);
+            Font f = new Font(FontName, FontSize, FontStyle.Regular);
             string drawtext = GetDisplayText(act, settings);
 
             int left = Convert.ToInt32(act.Left * horizontalScale);
@@ -350,7 +354,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
         /// Items are drawn in list order, each one below the previous, starting from the step's
         /// scaled Top.
         /// </summary>
-        public void DrawItems(Graphics graphics, NodeLayout act, NodeLayoutPaintSettings settings, float horizontalScale, float verticalScale)
+        public void Paint(Graphics graphics, NodeLayout act, NodeLayoutPaintSettings settings, float horizontalScale, float verticalScale)
         {
             int currentY = Convert.ToInt32(act.Top * verticalScale);
             NodeLayout priorAct = act.PriorStep;
@@ -381,7 +385,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
         /// Binary search for the first position whose Index is at least item.Index. The list must
         /// already be sorted by Index.
         /// </summary>
-        public void InsertItem(NodeLayoutItem item)
+        public void Add(NodeLayoutItem item)
         {
             int index = item.Index;
             int left = 0;

@@ -60,7 +60,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 		/// </summary>
 		public override string GetDisplayText( NodeLayout node, NodeLayoutPaintSettings paint )
 		{
-			if( node?.CurrentStep?.Execution?.ExecutionKind != StepType.Test )
+			if( node?.CurrentStep?.Execution?.ExecutionKind != ExecutionType.Test )
 				return null;
 			Test test = ( (TestExecution)node.CurrentStep.Execution ).Test;
 			if( test == null )
@@ -107,7 +107,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 		/// The result is the wrapped text height in 96-dpi units, not a width. It is 0 when there
 		/// is no text.
 		/// </summary>
-		public override int CalculateRequiredWidth( Graphics g, NodeLayout node, NodeLayoutPaintSettings paint )
+		public override int GetHeight( Graphics g, NodeLayout node, NodeLayoutPaintSettings paint )
 		{
 			string txt = GetDisplayText( node, paint );
 			if( string.IsNullOrEmpty( txt ) )

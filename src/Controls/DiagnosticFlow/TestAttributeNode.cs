@@ -29,7 +29,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 
 		public override string GetDisplayText( NodeLayout node, NodeLayoutPaintSettings paint )
 		{
-			if( node?.CurrentStep?.Execution?.ExecutionKind != StepType.Test )
+			if( node?.CurrentStep?.Execution?.ExecutionKind != ExecutionType.Test )
 				return null;
 			Test test = ( (TestExecution)node.CurrentStep.Execution ).Test;
 			if( test == null )
@@ -79,7 +79,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 		}
 
 
-		public override int CalculateRequiredWidth( Graphics g, NodeLayout node, NodeLayoutPaintSettings paint )
+		public override int GetHeight( Graphics g, NodeLayout node, NodeLayoutPaintSettings paint )
 		{
 			string txt = GetDisplayText( node, paint );
 			if( string.IsNullOrEmpty( txt ) )

@@ -59,7 +59,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
             // Only test steps have an icon; any other step, or a missing layout or execution,
             // gives no icon.
             if (layout == null || layout.CurrentStep == null || layout.CurrentStep.Execution == null ||
-                layout.CurrentStep.Execution.ExecutionKind != ExecutionType.TEST) return null;
+                layout.CurrentStep.Execution.ExecutionKind != ExecutionType.Test) return null;
 
             Test execution = ((TestExecution) layout.CurrentStep.Execution).Test;
 
@@ -153,7 +153,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
         public override string GetDisplayText(NodeLayout layout, NodeLayoutPaintSettings settings)
         {
             if (layout.CurrentStep == null || layout.CurrentStep.Execution == null ||
-                layout.CurrentStep.Execution.ExecutionKind != ExecutionType.TEST) return null;
+                layout.CurrentStep.Execution.ExecutionKind != ExecutionType.Test) return null;
 
             if (layout.CurrentStep.Execution is TestExecution && ((TestExecution) layout.CurrentStep.Execution).Test != null)
                 return ((TestExecution) layout.CurrentStep.Execution).Test.Name;
@@ -203,7 +203,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
         /// Measures the wrapped height of the display text in layout units, returning a fixed value
         /// when there is no text to wrap.
         /// </summary>
-        public override int __nc52c5cb159fd21bc7eede5ba(Graphics factory, NodeLayout layout,
+        public override int GetHeight(Graphics factory, NodeLayout layout,
             NodeLayoutPaintSettings options)
         {
             string txt = GetDisplayText(layout, options);

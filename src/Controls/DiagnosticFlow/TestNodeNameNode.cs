@@ -36,7 +36,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
         public override string GetDisplayText(NodeLayout layout, NodeLayoutPaintSettings settings)
         {
             if (layout.CurrentStep == null || layout.CurrentStep.Execution == null ||
-                layout.CurrentStep.Execution.ExecutionKind != ExecutionType.TEST) return null;
+                layout.CurrentStep.Execution.ExecutionKind != ExecutionType.Test) return null;
 
             return layout.CurrentStep.Name;
         }
@@ -83,7 +83,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
         /// <summary>
         /// This row never grows with its text, so it always reports its fixed Height.
         /// </summary>
-        public override int __nc52c5cb159fd21bc7eede5ba(Graphics graphics, NodeLayout layout, NodeLayoutPaintSettings settings)
+        public override int GetHeight(Graphics graphics, NodeLayout layout, NodeLayoutPaintSettings settings)
         {
             return Height;
         }

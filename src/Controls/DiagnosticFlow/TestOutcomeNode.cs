@@ -65,7 +65,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
             if (nodeLayout == null ||
                 nodeLayout.CurrentStep == null ||
                 nodeLayout.CurrentStep.Execution == null ||
-                nodeLayout.CurrentStep.Execution.ExecutionKind != StepExecutionType.TestExecution)
+                nodeLayout.CurrentStep.Execution.ExecutionKind != ExecutionType.Test)
             {
                 return null;
             }

@@ -1179,6 +1179,15 @@ namespace EVRALIX.Controls.DiagnosticFlow
         }
 
         /// <summary>
+        /// Lays out the nodes again with the current paint settings and repaints.
+        /// </summary>
+        public void UpdateTree()
+        {
+            LayoutTree();
+            Invalidate();
+        }
+
+        /// <summary>
         /// Lays out the current nodes and resizes the tree.
         /// </summary>
         public void LayoutTree()
