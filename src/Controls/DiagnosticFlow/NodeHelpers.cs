@@ -26,6 +26,11 @@ namespace EVRALIX.Controls.DiagnosticFlow
         public static Color qio() { return Color.Black; }
     }
 
+    internal static class Resources
+    {
+        public const float NodeSelectedPenWidth = 2f;
+    }
+
     internal static class StepDrawingFormat
     {
         public const int DescriptionBandOffset = 4;

@@ -385,7 +385,9 @@ namespace EVRALIX.Controls.DiagnosticFlow
         /// Binary search for the first position whose Index is at least item.Index. The list must
         /// already be sorted by Index.
         /// </summary>
-        public void Add(NodeLayoutItem item)
+        public void Add(NodeLayoutItem item) { InsertItem(item); }
+
+        public void InsertItem(NodeLayoutItem item)
         {
             int index = item.Index;
             int left = 0;

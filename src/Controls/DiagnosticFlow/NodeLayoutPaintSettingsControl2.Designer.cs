@@ -92,7 +92,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
             // 
             // ComboBox_FGDescriptionType
             // 
-            this.ComboBox_FGDescriptionType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.ComboBox_FGDescriptionType.DropDownStyle = Telerik.WinControls.UI.RadDropDownStyle.DropDownList;
             this.ComboBox_FGDescriptionType.Name = "ComboBox_FGDescriptionType";
             this.ComboBox_FGDescriptionType.TabIndex = 1;
             this.ComboBox_FGDescriptionType.SelectedIndexChanged += new System.EventHandler(this.ComboBox_FGDescriptionType_SelectedIndexChanged);
