@@ -15,5 +15,7 @@ namespace EVRALIX.Reports
         Justify = 4,
         Left = 1,
         Right = 2,
+        Default = 5,
+        Far = 6,
     }
 }

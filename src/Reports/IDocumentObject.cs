@@ -13,7 +13,7 @@ namespace EVRALIX.Reports
     {
         void BuildListTable(TextControl tx);
 
-        void SerializeObject(XmlWriter xws);
+        void Write(XmlWriter writer);
 
     }
 }

@@ -29,7 +29,7 @@ namespace EVRALIX.Reports
 
         /// <summary>
         /// Parameters run top, left, bottom, right, the same order WriteXml uses for the
-        /// attributes.
+        /// elements.
         /// </summary>
         public PageMargins(double top, double left, double bottom, double right)
         {
@@ -73,11 +73,11 @@ namespace EVRALIX.Reports
 
         public void WriteXml(System.Xml.XmlWriter writer)
         {
-            writer.WriteStartElement("PageMargins");
-            writer.WriteAttributeString("Top", SetClass.ConvertToString(this.Top));
-            writer.WriteAttributeString("Left", SetClass.ConvertToString(this.Left));
-            writer.WriteAttributeString("Bottom", SetClass.ConvertToString(this.Bottom));
-            writer.WriteAttributeString("Right", SetClass.ConvertToString(this.Right));
+            writer.WriteStartElement("Margins");
+            writer.WriteElementString("Top", this.Top.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+            writer.WriteElementString("Left", this.Left.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+            writer.WriteElementString("Bottom", this.Bottom.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+            writer.WriteElementString("Right", this.Right.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
             writer.WriteEndElement();
         }
 

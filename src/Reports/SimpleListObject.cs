@@ -84,7 +84,7 @@ namespace EVRALIX.Reports
 
             // Clears borders on all rows first; captions and values are then rendered with borders
             // turned off as well.
-            foreach (TableRow row in t.Rows)
+            foreach (TXTextControl.TableRow row in t.Rows)
             {
                 row.CellFormat.BottomBorderWidth = 0;
                 row.CellFormat.TopBorderWidth = 0;
@@ -142,7 +142,7 @@ namespace EVRALIX.Reports
             {
                 // records exists only between InitializeReader and ReaderPostProcessing. Import
                 // must run inside that window.
-                records.AddRange(reader.ReadClassData<ListRecord>(NodeName));
+                records.Add(reader.ReadClassData<ListRecord>(NodeName));
             }
             else
             {
@@ -154,13 +154,13 @@ namespace EVRALIX.Reports
         }
 
         ///<inheritdoc/>
-        public void Export(XmlWriter writer)
+        public void Write(XmlWriter writer)
         {
             //start
-            writer.WriteStartElement("SimpleList");
+            writer.WriteStartElement("SimpleListObject");
 
             //caption width
-            writer.WriteAttributeString("MaxTableWidth", MaxTableWidth.ToString());
+            writer.WriteElementString(Consts.MaxTableWidth, MaxTableWidth.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             //list
             foreach (ListRecord record in ListData)

@@ -150,7 +150,7 @@ namespace EVRALIX.Reports
                     {
                         if (IsTXTextReport(xr))
                         {
-                            report = xr.ReadClassData<TXTextReport>("TXTextReport");
+                            report = xr.ReadClassData<TXTextReport>("Report");
 
                             if (report != null)
                                 report.Filename = FileName;
@@ -183,7 +183,7 @@ namespace EVRALIX.Reports
 
         private static bool IsTXTextReport(MlReader reader)
         {
-            return reader.ElementIs("Report", "TXTextReport");
+            return reader.Reader.MoveToContent() == XmlNodeType.Element && reader.ElementIs(reader.Name, "Report");
         }
 
         /// <summary>
@@ -242,12 +242,12 @@ namespace EVRALIX.Reports
         {
             // The element order here is Name, TableGridLines, Margins, then the objects in list
             // order. Import matches by name, so only the order of the objects matters on reload.
-            writer.StartElement("Report");
+            writer.WriteStartElement("Report");
 
-            writer.WriteString("Name", this.Name);
+            writer.WriteElementString("Name", this.Name);
             // bool.ToString() writes "True" or "False", and this form must be readable by
             // ReadBoolean.
-            writer.WriteString("TableGridLines", this.TableGridLines.ToString());
+            writer.WriteElementString("TableGridLines", this.TableGridLines.ToString());
             this.Margins.WriteXml(writer);
 
             foreach (IDocumentObject documentObject in this.DocumentObjects)
@@ -255,7 +255,7 @@ namespace EVRALIX.Reports
                 documentObject.Write(writer);
             }
 
-            writer.EndElement();
+            writer.WriteEndElement();
         }
 
         #region methods to create TXTextReport  using TextObject and SimpleListObject

@@ -10,7 +10,7 @@ using EVRALIX.Properties;
 namespace EVRALIX.Reports
 {
     /// <summary>
-    /// One table cell value plus its text color. Cell text is written as XML attributes and read
+    /// One table cell value plus its text color. Cell text is written as an XML element (colour as an attribute) and read
     /// back through MlReader.
     /// </summary>
     internal class TableCell: IXmlReaderPreProcess, IXmlReader
@@ -77,7 +77,7 @@ namespace EVRALIX.Reports
             writer.WriteAttributeString(Consts.TextColor, TextColor.ToArgb().ToString());
 
             //value
-            writer.WriteAttributeString(Consts.Value, XmlString.EscapeAttributeValue(Value));
+            writer.WriteElementString(Consts.Value, XmlString.EscapeAttributeValue(Value));
 
             //end
             writer.WriteEndElement();

@@ -108,22 +108,22 @@ namespace EVRALIX.Reports
             writer.WriteStartElement(GetType().Name);
 
             //caption
-            writer.WriteAttributeString(Consts.Caption, Caption);
+            writer.WriteElementString(Consts.Caption, Caption);
 
             //width
-            writer.WriteAttributeString(Consts.Width, Width.ToString());
+            writer.WriteElementString(Consts.Width, Width.ToString());
 
             //save only if needed
             if (Fill)
-                writer.WriteAttributeString("Fill", Fill.ToString());
+                writer.WriteElementString("Fill", Fill.ToString());
 
             //caption alignment
             if (CaptionTextAlign != HorizontalAlignment.Default)
-                writer.WriteAttributeString("CapTextAlign", CaptionTextAlign.ToString());
+                writer.WriteElementString("CapTextAlign", CaptionTextAlign.ToString());
 
             //value alignment
             if (CellValuesTextAlign != HorizontalAlignment.Far)
-                writer.WriteAttributeString("ValTextAlign", CellValuesTextAlign.ToString());
+                writer.WriteElementString("ValTextAlign", CellValuesTextAlign.ToString());
 
             //end
             writer.WriteEndElement();

@@ -55,7 +55,7 @@ namespace EVRALIX.Reports
         {
             // Each Content element read back becomes one column, appended in document order so
             // Index follows file order.
-            if (nm == "Content")
+            if (nm == "TableColumn")
             {
                 Add(reader.ReadClassData<TableColumn>(nm));
                 return true;

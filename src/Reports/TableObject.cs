@@ -7,6 +7,10 @@ namespace EVRALIX.Reports
 {
     internal class TableObject : IDocumentObject, IXmlReader, IXmlReaderPreProcess
     {
+        /// <summary>Left text distance of first-column cells, and what each tree level adds, in twips.</summary>
+        public const int DefaultIndent = 100;
+        public const int IndentationPerLevel = 200;
+
         public bool UseAltRowColors { get; set; }
 
         public TableColumnCollection Columns { get; private set; }
@@ -146,12 +150,10 @@ namespace EVRALIX.Reports
             return true;
         }
 
-        public void WriteElements(XmlWriter writer)
+        public void Write(XmlWriter writer)
         {
-            writer.WriteStartElement(nameof(UseAltRowColors));
-            // The flag is stored as attribute B of an element that then also wraps Columns and
-            // Rows, so these are nested within it.
-            writer.WriteAttributeString("B", UseAltRowColors.ToString());
+            writer.WriteStartElement("TableObject");
+            writer.WriteAttributeString(nameof(UseAltRowColors), UseAltRowColors.ToString());
             Columns.WriteXml(writer);
             Rows.WriteXml(writer);
             writer.WriteEndElement();
@@ -160,7 +162,7 @@ namespace EVRALIX.Reports
         public void InitializeReader(MlReader reader)
         {
             // Read before the child elements are imported.
-            UseAltRowColors = reader.GetBoolean(nameof(UseAltRowColors));
+            UseAltRowColors = reader.ReadBooleanAttribute(nameof(UseAltRowColors));
         }
 
         public TableRow CreateRow()

@@ -26,8 +26,8 @@ namespace EVRALIX.Reports
 
         public void InitializeReader(MlReader reader)
         {
-            SpanRow = reader.ReadBool("SpanRow");
-            TreeLevel = reader.ReadInt("TreeLevel");
+            SpanRow = reader.ReadBooleanAttribute("SpanRow");
+            TreeLevel = reader.GetAttribute("TreeLevel", 0);
         }
 
         public TableCell this[int index] => Cells[index];
@@ -43,7 +43,7 @@ namespace EVRALIX.Reports
         {
             switch (name)
             {
-                case "Cells":
+                case "TableCell":
                     Cells.Add(reader.ReadClassData<TableCell>(name));
                     break;
                 default:

@@ -72,7 +72,7 @@ namespace EVRALIX.Reports
 
         public void WriteXml(XmlWriter writer)
         {
-            writer.WriteStartElement("TableRows");
+            writer.WriteStartElement("Rows");
             // The Count attribute lets the reader size the list before rows are read.
             writer.WriteAttributeString("Count", Count.ToString());
             foreach (TableRow tableRow in list)
@@ -88,7 +88,7 @@ namespace EVRALIX.Reports
         {
             // Only used to preset capacity; a missing or non-positive value leaves the list at its
             // default size.
-            int num = reader.ReadInt("TableRows");
+            int num = reader.GetAttribute("Count", 0);
             if (num > 0)
             {
                 list.Capacity = num;

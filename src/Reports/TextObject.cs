@@ -23,8 +23,8 @@ namespace EVRALIX.Reports
 
         public TextObject()
         {
-            // These defaults match the values Export leaves out, so a fully default object writes
-            // no attributes and reads back unchanged.
+            // These defaults match the values Write leaves out, so a fully default object writes
+            // no child elements and reads back unchanged.
             Initialize(string.Empty, FontStyle.Regular, 11f, ColorFactory.qio(), HorizontalAlignment.Left, "Arial");
         }
 
@@ -110,36 +110,36 @@ namespace EVRALIX.Reports
             return true;
         }
 
-        public void Export(XmlWriter writer)
+        public void Write(XmlWriter writer)
         {
             writer.WriteStartElement("TextObject");
             if(!string.IsNullOrEmpty(Text))
             {
-                writer.WriteAttributeString("Text", XmlString.EscapeAttributeValue(Text));
+                writer.WriteElementString("Text", XmlString.EscapeAttributeValue(Text));
             }
             if (TextStyle != FontStyle.Regular)
             {
-                writer.WriteAttributeString("TextStyle", TextStyle.ToString());
+                writer.WriteElementString("TextStyle", TextStyle.ToString());
             }
-            // Each attribute is written only when it differs from the constructor default, so a
-            // missing attribute on import keeps that default.
+            // Each element is written only when it differs from the constructor default, so a
+            // missing element on import keeps that default.
             if (PointSize != 11f)
             {
-                writer.WriteAttributeString("PointSize", PointSize.ToString());
+                writer.WriteElementString("PointSize", PointSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             if (Alignment != HorizontalAlignment.Left)
             {
-                writer.WriteAttributeString("Alignment", Alignment.ToString());
+                writer.WriteElementString("Alignment", Alignment.ToString());
             }
             if (FontName != "Arial")
             {
-                writer.WriteAttributeString("FontName", FontName.ToString());
+                writer.WriteElementString("FontName", FontName.ToString());
             }
             // Compared with the factory colour used by the constructors; equal colours write no
-            // attribute.
+            // element.
             if(ColorFactory.qio() != TextColor)
             {
-                writer.WriteAttributeString("TextColor", TextColor.ToArgb().ToString());
+                writer.WriteElementString("TextColor", TextColor.ToArgb().ToString());
             }
             writer.WriteEndElement();
         }

@@ -1,0 +1,126 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Xml;
+using EVRALIX.Xml;
+using TXTextControl;
+
+namespace EVRALIX.Reports
+{
+    /// <summary>XML element names of the report objects.</summary>
+    internal static class Consts
+    {
+        public const string Caption = "Caption";
+        public const string Width = "Width";
+        public const string Value = "Value";
+        public const string TextColor = "TextColor";
+        public const string MaxTableWidth = "MaxTableWidth";
+        public const string ListData = "ListData";
+        public const string StringNull = "-";
+    }
+
+    internal static class GraphicUtil
+    {
+        public static int PointToTwips(float points) { return (int)Math.Round(points * 20); }
+        public static int InchesToTwips(float inches) { return (int)Math.Round(inches * 1440); }
+    }
+
+    internal static class HorizontalAlignmentExtensions
+    {
+        /// <summary>The document alignment of a report alignment; Default and Justify give left.</summary>
+        public static TXTextControl.HorizontalAlignment ToDocumentEditorAlignment(HorizontalAlignment alignment)
+        {
+            switch (alignment)
+            {
+                case HorizontalAlignment.Right:
+                case HorizontalAlignment.Far: return TXTextControl.HorizontalAlignment.Right;
+                case HorizontalAlignment.Center: return TXTextControl.HorizontalAlignment.Center;
+                default: return TXTextControl.HorizontalAlignment.Left;
+            }
+        }
+
+        public static TXTextControl.HorizontalAlignment ipo(HorizontalAlignment alignment) { return ToDocumentEditorAlignment(alignment); }
+    }
+
+    internal static class ArgbColors
+    {
+        public static readonly Color Default = Color.Black;
+    }
+
+    internal static class ColorFactory
+    {
+        public static Color qio() { return Color.Black; }
+    }
+
+    /// <summary>Fill of every second table row when alternate row colours are on.</summary>
+    internal static class bas
+    {
+        public static Color sfk() { return Color.FromArgb(235, 235, 235); }
+    }
+
+    internal sealed class InternalSettings
+    {
+        public static readonly InternalSettings Default = new InternalSettings();
+        public string ReportFont { get { return "Arial"; } }
+    }
+
+    internal static class UriHelper
+    {
+        public static string AbsolutePath(Uri uri) { return uri.IsFile ? uri.LocalPath : Uri.UnescapeDataString(uri.AbsolutePath); }
+        public static string UnEscape(Uri uri) { return AbsolutePath(uri); }
+        public static bool IsUNC(string path) { return !string.IsNullOrEmpty(path) && new Uri(Path.GetFullPath(path)).IsUnc; }
+    }
+
+    /// <summary>One caption/value line of a <see cref="SimpleListObject"/>.</summary>
+    internal class ListRecord : IXmlReader
+    {
+        public string Caption { get; set; }
+        public object Value { get; set; }
+        public bool DisplayWhenEmpty { get; set; }
+        public object Tag { get; set; }
+
+        public ListRecord() { Caption = string.Empty; DisplayWhenEmpty = true; }
+
+        public ListRecord(string caption, object value, bool displayWhenEmpty, object tag)
+        {
+            Caption = caption;
+            Value = value;
+            DisplayWhenEmpty = displayWhenEmpty;
+            Tag = tag;
+        }
+
+        public bool Import(MlReader reader, string name)
+        {
+            if (name == Consts.Caption) Caption = XmlString.EscapeText(reader.ReadString(name));
+            else if (name == Consts.Value) Value = XmlString.EscapeText(reader.ReadString(name));
+            else if (name == "DisplayWhenEmpty") DisplayWhenEmpty = reader.ReadBoolean(name);
+            else return false;
+            return true;
+        }
+
+        public void Export(XmlWriter writer)
+        {
+            writer.WriteStartElement(Consts.ListData);
+            writer.WriteElementString(Consts.Caption, XmlString.EscapeAttributeValue(Caption));
+            writer.WriteElementString(Consts.Value, XmlString.EscapeAttributeValue(Value?.ToString()));
+            writer.WriteElementString("DisplayWhenEmpty", DisplayWhenEmpty.ToString());
+            writer.WriteEndElement();
+        }
+    }
+
+    /// <summary>Moves the caret to the end of the document, so the next object follows what is there.</summary>
+    internal class MoveToEnd : IDocumentObject
+    {
+        public void BuildListTable(TextControl tx)
+        {
+            tx.Selection.Length = 0;
+            tx.Selection.Start = tx.Text.Length;
+        }
+
+        public void Write(XmlWriter writer)
+        {
+            writer.WriteStartElement("MoveToEnd");
+            writer.WriteEndElement();
+        }
+    }
+}
