@@ -25,6 +25,9 @@ namespace EVRALIX.Redlining
 		Port = 0x0C,
 		Symbol = 0x0D,
 		AttributeValue = 0x0E,
-		AttributeDefinition = 0x0F
+		AttributeDefinition = 0x0F,
+		DesignComments = 0x10,
+		Module = 0x11,
+		State = 0x12
 	}
 }

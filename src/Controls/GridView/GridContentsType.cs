@@ -5,7 +5,7 @@ namespace EVRALIX.Controls.GridView
     #region Public Enumerations
 
     /// <summary>
-    /// DisplayValue gives the user-facing caption; several members share one caption, so captions
+    /// DisplayValue gives the user-facing caption; singular names the callers use share the value of the plural; several members share one caption, so captions
     /// do not identify a member.
     /// </summary>
     public enum GridContentsType
@@ -86,7 +86,73 @@ namespace EVRALIX.Controls.GridView
         /// Shown as "Fault Groups" despite the member name; the caption is what the user sees.
         /// </summary>
         [DisplayValue("Fault Groups")]
-        MaintenanceProcedures
+        MaintenanceProcedures,
+        AssignedTestGroups,
+        AssignedTests,
+        BitMap,
+        Classes,
+        ComponentContents,
+        CriticalAssemblies,
+        EarlyReport,
+        FaultGroup,
+        FaultGroupChain,
+        FaultGroupImage,
+        FaultGroups,
+        FaultGroupsAsBuilt,
+        FaultOverlay,
+        Faults,
+        FileRefsObjectMap,
+        Files,
+        FunctionDetails,
+        FunctionalRtas2Results,
+        FunctionalRtasResults,
+        Image,
+        NotApplicableTests,
+        Overlays,
+        PackageParts,
+        Packages,
+        Partitions,
+        PortListings,
+        PortRelationships,
+        PrinterConfigs,
+        Properties,
+        ReferenceDocuments,
+        Report,
+        ReportDefinitions,
+        ScreenLayouts,
+        SelectedObjects,
+        Subfunctions,
+        TestCoverageRecords,
+        TestGroupFolders,
+        TestResults,
+        Text,
+        UP_PGC,
+        UP_PGFG,
+        ViewDetailSets,
+        Test = Tests,
+        TestGroup = TestGroups,
+        FailureMode = FailureModes,
+        Function = Functions,
+        Net = Nets,
+        Port = Ports,
+        Object = Objects,
+        IOObject = IoObjects,
+        MaintenanceProcedure = MaintenanceProcedures,
+        Message = Messages,
+        ReportConfiguration = ReportConfigurations,
+        RootFailureFaultGroup = RootFailureFaultGroups,
+        RepairItemFaultGroup = RepairItemFaultGroups,
+        ViewCategory = ViewCategories,
+        ViewDetail = ViewDetails,
+        ViewPanelLayout = ViewPanelLayouts,
+        TestDetail = TestsDetails,
+        TestDetails = TestsDetails,
+        TestResultReference = TestResultReferences,
+        TestResultsReference = TestResultReferences,
+        OverlayReference = OverlayReferences,
+        InfoDesign = InfoDesigns,
+        DocumentReference = DocumentReferences,
+        DependencyMatrixConverter = DependencyMatrixConverters,
     }
     #endregion
 }

@@ -1,21 +1,43 @@
 namespace EVRALIX.Controls.GridView
 {
     /// <summary>
-    /// Twelve positional slots with no meaning of their own.
+    /// The kind of value a grid column holds, which picks its editor. Names that the view settings spell
+    /// differently share one value.
     /// </summary>
     public enum GridDataType
     {
-        Slot01,
-        Slot02,
-        Slot03,
-        Slot04,
-        Slot05,
-        Slot06,
-        Slot07,
-        Slot08,
-        Slot09,
-        Slot10,
-        Slot11,
-        Slot12
+        String,
+        Bool,
+        Int,
+        Float,
+        Decimal,
+        Enum,
+        Date,
+        Time,
+        Unit,
+        List,
+        Selector,
+        ComboBox,
+        Color,
+        Point,
+        Size,
+        Scientific,
+        Object,
+        ObjectWithValuesAndStrings,
+        OblectWithValues,
+        GD_COLLAPSIBLE,
+        GD_LINE,
+        Test,
+        STRING = String,
+        _string = String,
+        Text = String,
+        Boolean = Bool,
+        BOOLEAN = Bool,
+        Integer = Int,
+        Number = Int,
+        Double = Float,
+        Enumeration = Enum,
+        COMBOBOX = ComboBox,
+        Dropdown = ComboBox
     }
 }
