@@ -1,7 +1,4 @@
-using EVRALIX.Common.DataValues;
-using EVRALIX.Common.Utils;
 using EVRALIX.Properties;
-using EVRALIX.Reports.Export;
 using EVRALIX.Xml;
 using System.Collections.Generic;
 using System.Linq;

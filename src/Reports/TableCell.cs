@@ -2,9 +2,6 @@ using EVRALIX.Xml;
 using System.Drawing;
 using TXTextControl;
 using System.Xml;
-using EVRALIX.Reports.Export;
-using EVRALIX.Common.DataValues;
-using EVRALIX.Common.Utils;
 using EVRALIX.Properties;
 
 namespace EVRALIX.Reports

@@ -1,8 +1,6 @@
 using EVRALIX.Xml;
 using System;
-using EVRALIX.Reports.Export;
 using System.Xml;
-using EVRALIX.Common.Utils;
 
 namespace EVRALIX.Reports
 {
