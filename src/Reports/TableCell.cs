@@ -2,15 +2,12 @@ using EVRALIX.Xml;
 using System.Drawing;
 using TXTextControl;
 using System.Xml;
-using EVRALIX.Reports.Export;
-using EVRALIX.Common.DataValues;
-using EVRALIX.Common.Utils;
 using EVRALIX.Properties;
 
 namespace EVRALIX.Reports
 {
     /// <summary>
-    /// One table cell value plus its text color. Cell text is written as XML attributes and read
+    /// One table cell value plus its text color. Cell text is written as an XML element (colour as an attribute) and read
     /// back through MlReader.
     /// </summary>
     internal class TableCell: IXmlReaderPreProcess, IXmlReader
@@ -77,7 +74,7 @@ namespace EVRALIX.Reports
             writer.WriteAttributeString(Consts.TextColor, TextColor.ToArgb().ToString());
 
             //value
-            writer.WriteAttributeString(Consts.Value, XmlString.EscapeAttributeValue(Value));
+            writer.WriteElementString(Consts.Value, XmlString.EscapeAttributeValue(Value));
 
             //end
             writer.WriteEndElement();
