@@ -440,7 +440,7 @@ namespace EVRALIX.Project.Diagnostics
                 case ExecutionType.Test:
 
                     // retrieve test result
-                    testResult = testResults.miu(this);
+                    testResult = testResults.GetTestResult(this);
 
                     // follow the pass path unless the result rules it out
                     if (testResult == null || testResult.Result.HasAlternateOutcome())
@@ -501,7 +501,7 @@ namespace EVRALIX.Project.Diagnostics
                     {
                         foreach (AbstractStep questionStep in subProcedure.DetectionSteps)
                         {
-                            testResult = testResults.miu(questionStep);
+                            testResult = testResults.GetTestResult(questionStep);
 
                             // One failed detection step is enough to mark the sub-procedure as
                             // having detected a failure.
@@ -512,7 +512,7 @@ namespace EVRALIX.Project.Diagnostics
                         }
                     }
 
-                    testResult = testResults.miv(Execution);
+                    testResult = testResults.GetTestResult(Execution);
                     bool procedurePassed = testResult != null && testResult.Result == Result.Pass;
 
                     // if it has been passed, then we need to follow the pass step
@@ -532,7 +532,7 @@ namespace EVRALIX.Project.Diagnostics
                     // follow the detection steps that failed
                     foreach (AbstractStep questionStep in subProcedure.DetectionSteps)
                     {
-                        testResult = testResults.miu(questionStep);
+                        testResult = testResults.GetTestResult(questionStep);
 
                         if (testResult != null && testResult.Result == Result.Fail)
                         {

@@ -1,0 +1,6 @@
+namespace EVRALIX.Project.Diagnostics
+{
+    public class DynamicProcedure : DiagnosticProcedure
+    {
+    }
+}
