@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Telerik.WinControls.Enumerations;
 
 namespace EVRALIX.Project.IDs
 {
@@ -371,5 +370,35 @@ namespace EVRALIX.Project.IDs
                     return null; //No matches could be found
                 }
         }
+
+        public Int32 Add(String xPath, Object data) => GetID(xPath, data);
+        public Int32 Add(Int32 id) => GetID(id.ToString(), null);
+        public Int32 AddString(String xPath, Object data) => GetID(xPath, data);
+        public Int32 GetNewID(String xPath, Object data) => GetID(xPath, data);
+        public Int32 getKey(String xPath, Object data) => GetID(xPath, data);
+        public Int32 lpk(String xPath, Object data) => GetID(xPath, data);
+        public Int32 Lookup(String xPath, Object data) => GetID(xPath, data);
+        public Int32 ObjectIDFor(String xPath, Object data) => GetID(xPath, data);
+        public Int32 ResolvePortID(String xPath, Object data) => GetID(xPath, data);
+        public Int32 GetSortedStepID(String xPath, Object data) => GetID(xPath, data);
+        public Int32 ReceiveOutcomeID(String xPath, Object data) => GetID(xPath, data);
+        public Int32 GetObjectKeyFromXmlInt(String xPath, Object data) => GetID(xPath, data);
+        public Int32 GetIndexOfIDOrNearestLowerID(String xPath, Object data) => GetID(xPath, data);
+        public Int32 GetValueOrDefault(String xPath) => GetID(xPath, null);
+        public Int32 IDList(String xPath) => GetID(xPath, null);
+        public Int32 Binarysearchkey(String xPath) => GetID(xPath, null);
+        public Int32 GetArrayIndex(String xPath) => GetID(xPath, null);
+        public Int32 GetResourceID(String xPath) => GetID(xPath, null);
+        public Int32 SingleMember(String xPath) => GetID(xPath, null);
+        public Int32 GetOldNewOutcomeID(String xPath) => GetID(xPath, null);
+        public Int32 GetOldNewStepID(String xPath) => GetID(xPath, null);
+        public Int32 GetIntID(Int32 id) => Add(id);
+        public Int32 this[String xPath] => GetID(xPath, null);
+        public Int32 IndexOf(String xPath) => GetIndex(xPath);
+
+        /// <summary>
+        /// Ends the counting pass: makes room for the identifiers counted by AddID(String).
+        /// </summary>
+        public void lpk() => RecalculateAllIDS();
     }
 }

@@ -24,8 +24,9 @@ namespace EVRALIX.Project.Maintenance
 		[DisplayValue(Text.LogicEquiv)]											LogicEquiv,						// follow just logic equivelent circuit
 
 		[StringValue(SL.Const.Measurements)]
-		[DisplayValue(Text.Measurements)]										Measurements,					// follow just measurements
-		}
+		[DisplayValue(Text.Measurements)]										Measurements,					// follow just measurements,
+        Abort, ApplyRetest, DoNotDisplay, Independent, MultiFailure, RepairFunctions, RepairItems, Rollup
+    }
 
 		internal static class FaultGroupBehaviorExtensions
 	{

@@ -74,7 +74,8 @@ namespace EVRALIX.Project.Subsets {
         /// </summary>
         [EVRALIX.Enums.StringValue("<-")]
         [EVRALIX.Enums.DisplayValue("←")]
-        RANGE_STOP_START = 7
+        RANGE_STOP_START = 7,
+        Add, Subtract, Intersection
     };
 
     /// <summary>

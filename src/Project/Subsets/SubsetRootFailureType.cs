@@ -23,7 +23,8 @@ namespace EVRALIX.Project.Subsets
 
         [StringValue("selection_set")]
         [DisplayValue("Selection set")]
-        SelectionSet = 2
+        SelectionSet = 2,
+        FailureModes, Initiators
     };
 
     internal static class SubsetRootFailureTypeExtensions {

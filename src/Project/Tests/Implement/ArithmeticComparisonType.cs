@@ -25,7 +25,8 @@ namespace EVRALIX.Project.Tests.Implement
         /// </summary>
         [StringValue("-")]
         [DisplayValue("greater than")]
-        GreaterThan
+        GreaterThan,
+        AlwaysTrue, ArithmeticEqual, ArithmeticLess, EQ, EqualTo, ReferenceMeasurement, WithMeasurement, check_value
     }
     /// <summary>
     /// Internal to EVRALIXProject

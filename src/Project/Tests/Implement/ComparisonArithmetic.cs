@@ -176,7 +176,7 @@ namespace EVRALIX.Project.Tests.Implement
         /// Returns whether the limit passes; pass is true only when value is null or empty, which
         /// also returns false, and false on every other return.
         /// </summary>
-        public override bool Evaluate(string value, out bool pass)
+        public override bool Compare(string value, out bool pass)
         {
             double dblResult;
             pass = true;

@@ -150,7 +150,7 @@ namespace EVRALIX.Project.Tests.Implement
         /// Returns false with isDifferent left true when input is null or empty. isDifferent
         /// becomes false only once input has parsed in the current base.
         /// </summary>
-        public override bool PreviousCompare(string input, out bool isDifferent)
+        public override bool Compare(string input, out bool isDifferent)
         {
             uint inputmask;
             uint comparemask;

@@ -46,7 +46,7 @@ namespace EVRALIX.Project.Tests.Implement
             wri.WriteStartElement("Uut_Comparison_Exists");
             wri.WriteEndElement();
         }
-        public override bool CompareValue(string value, out bool sourceEqual)
+        public override bool Compare(string value, out bool sourceEqual)
         {
             // There is no reference value here, so the result never claims to equal a source.
             sourceEqual = false;

@@ -54,7 +54,7 @@ namespace EVRALIX.Project.Tests.Implement
             wri.WriteStartElement("Uut_Comparison_Expression");
             wri.WriteEndElement();
         }
-        public override bool CompareValue(string value, out bool sourceEqual)
+        public override bool Compare(string value, out bool sourceEqual)
         {
             // With no callback the comparison fails, and sourceEqual stays true.
             sourceEqual = true;

@@ -213,7 +213,7 @@ namespace EVRALIX.Project.Tests.Implement
         /// Returns false with error still true for a null or empty value; unparsable inputs throw.
         /// Error is cleared only after every input has parsed.
         /// </summary>
-        public override bool Evaluate(string value, out bool error)
+        public override bool Compare(string value, out bool error)
         {
             error = true;
 

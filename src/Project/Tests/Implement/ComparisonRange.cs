@@ -157,7 +157,7 @@ namespace EVRALIX.Project.Tests.Implement
         /// either bound fails to parse. SignificantDigits plays no part here, unlike in the
         /// plus-or-minus check.
         /// </summary>
-        public override bool Evaluate(string value, out bool error)
+        public override bool Compare(string value, out bool error)
         {
             error = true;
 

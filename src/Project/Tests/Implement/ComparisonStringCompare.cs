@@ -95,7 +95,7 @@ namespace EVRALIX.Project.Tests.Implement
             wri.WriteEndElement();
         }
 
-        public override bool CompareValue(string value, out bool sourceEqual)
+        public override bool Compare(string value, out bool sourceEqual)
         {
             sourceEqual = true;
             // A null or empty value always fails, whatever the comparison type.

@@ -25,7 +25,8 @@ namespace EVRALIX.Project.Tests.Implement
         /// </summary>
         [StringValue("-")]
         [DisplayValue("inside diameter")]
-        InsideDiameter
+        InsideDiameter,
+        Unspecified, Tolerance, Percentage
     }
     /// <summary>
     /// Internal to EVRALIXProject
