@@ -12,6 +12,7 @@ namespace EVRALIX.Project.Diagnostics
         Separate = 2,
         [StringValue("Omitted")]
         Omitted = 3,
+        DetectionTest, Parallel, ReferToInstructions, Sequential
     }
 
     public enum DiagProcType : byte
@@ -20,6 +21,7 @@ namespace EVRALIX.Project.Diagnostics
         FaultTree = 0,
         [StringValue("Dynamic")]
         Dynamic = 1,
+        Functional, Unknown
     }
 
     /// <summary>
@@ -44,6 +46,7 @@ namespace EVRALIX.Project.Diagnostics
         EndStatic = 6,
         [StringValue("EndSelected")]
         EndSelected = 7,
+        Unknown
     }
 
     public enum DiagSeqType : byte
@@ -54,6 +57,7 @@ namespace EVRALIX.Project.Diagnostics
         FaultGroup = 1,
         [StringValue("End")]
         End = 2,
+        Unknown
     }
 
     public enum DiagnosticMode : byte
@@ -76,6 +80,7 @@ namespace EVRALIX.Project.Diagnostics
         MaintenanceProcedure = 2,
         [StringValue("End")]
         End = 3,
+        FAILURE_RESOLUTION, PROCEDURE_CALL = DiagnosticProcedure, RECOMMENDED_ACTION, Scenario, SpecialProcedure, TEST_EXEC = Test, Unknown
     }
 
     internal enum GuidedSessionState : byte
@@ -101,6 +106,7 @@ namespace EVRALIX.Project.Diagnostics
         Internal = 1,
         [StringValue("External")]
         External = 2,
+        Collection
     }
 
     public enum NextStepType : byte
@@ -109,6 +115,7 @@ namespace EVRALIX.Project.Diagnostics
         TestPassed = 0,
         [StringValue("TestFailed")]
         TestFailed = 1,
+        BASE_COVERAGE, Fail = TestFailed, Failure = TestFailed, IfFail, OUTCOME, Pass = TestPassed
     }
 
     /// <summary>
@@ -120,6 +127,7 @@ namespace EVRALIX.Project.Diagnostics
         Primary = 1,
         [StringValue("Secondary")]
         Secondary = 2,
+        Level1, TSF
     }
 
     /// <summary>
@@ -163,5 +171,6 @@ namespace EVRALIX.Project.Diagnostics
         Delta = 1,
         [StringValue("Unspecified")]
         Unspecified = 2,
+        None, StatusByItem
     }
 }

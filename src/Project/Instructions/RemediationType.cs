@@ -13,5 +13,6 @@ namespace EVRALIX.Project.Instructions
         Repair = 1,
         [StringValue("Adjust")]
         Adjust = 2,
+        NONE
     }
 }

@@ -23,5 +23,6 @@ namespace EVRALIX.Project.Maintenance
         [StringValue("inspect")]
         [DisplayValue("Inspect")]
         Inspect = 3,
+        Fixed, Undetermined
     }
 }

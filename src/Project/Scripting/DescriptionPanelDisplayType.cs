@@ -15,5 +15,6 @@ namespace EVRALIX.Project.Scripting
         [StringValue("InfoPanel")]
         [DisplayValue("Info Panel")]
         InfoPanel = 1,
+        All, Selected
     }
 }

@@ -14,6 +14,7 @@ namespace EVRALIX.Project.Scripting
 
         [StringValue("FaultGroups")]
         [DisplayValue("Fault Groups")]
-        FaultGroups = 1
+        FaultGroups = 1,
+        DescriptionDocument, DescriptionPicture
     }
 }

@@ -13,5 +13,6 @@ namespace EVRALIX.Project.Scripting
         Panel = 1,
         [StringValue("Float")]
         Float = 2,
+        Left, Tabbed
     }
 }

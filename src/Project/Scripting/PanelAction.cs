@@ -19,6 +19,7 @@ namespace EVRALIX.Project.Scripting
 
         [StringValue("Close")]
         [DisplayValue("Close")]
-        Close = 2
+        Close = 2,
+        CloseWindow
     }
 }

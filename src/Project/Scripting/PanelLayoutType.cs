@@ -71,5 +71,6 @@ namespace EVRALIX.Project.Scripting
         [DisplayValue("6 Panels Vertical")]
         [Count(6)]
         Layout_6PV = 11,
+        One
     }
 }

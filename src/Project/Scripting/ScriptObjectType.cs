@@ -37,6 +37,7 @@ namespace EVRALIX.Project.Scripting
 
         [StringValue("Object")]
         [DisplayValue("Object")]
-        Object = 6
+        Object = 6,
+        ActiveCBTRule, FaultGroup, FaultMeasurement, File, ItemObject, MPI, PassiveCBTRule, Procedure, Step, Unknown
     }
 }

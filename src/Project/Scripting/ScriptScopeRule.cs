@@ -32,5 +32,6 @@ namespace EVRALIX.Project.Scripting
         [StringValue("FailingSteps")]
         [DisplayValue("This step and succeeding steps on failing side of this step.")]
         FailingSteps = 5,
+        ALL, None, Off
     }
 }

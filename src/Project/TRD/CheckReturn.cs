@@ -7,6 +7,7 @@ namespace EVRALIX.Project.TRD
     {
         Passed,
         Failed,
-        NotChecked
+        NotChecked,
+        ERROR, NOT_MATCHED, OK
     }
 }

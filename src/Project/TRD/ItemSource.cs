@@ -7,6 +7,7 @@ namespace EVRALIX.Project.TRD
     {
         Catalog = 0,
         Manual = 1,
-        Imported = 2
+        Imported = 2,
+        ENTITY_DATA, FORMULA_DATA, STRING
     }
 }

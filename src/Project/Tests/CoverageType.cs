@@ -10,6 +10,7 @@ namespace EVRALIX.Project.Tests
         [StringValue("Pass")]
         Pass = 0,
         [StringValue("Fail")]
-        Fail = 1
+        Fail = 1,
+        CompleteCoverage, TestFunction
     }
 }

@@ -19,5 +19,6 @@ namespace EVRALIX.Project.Tests
         ItemObject = 2,
         [StringValue("Net_ID")]
         Net = 3,
+        Decision, Path
     }
 }

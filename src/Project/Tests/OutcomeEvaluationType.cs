@@ -14,6 +14,7 @@ namespace EVRALIX.Project.Tests
 
         [StringValue("EvaluateFailOutcomes")]
         [DisplayValue("Evaluate Fail Outcomes")]
-        EvaluateFailOutcomes = 1
+        EvaluateFailOutcomes = 1,
+        Normal
     }
 }

@@ -27,6 +27,7 @@ namespace EVRALIX.Project.Tests
 
         [StringValue("ResetAllTests")]
         [DisplayValue("Reset all tests.")]
-        ResetAllTests = 4
+        ResetAllTests = 4,
+        NoRetest, None, NotApplicable
     }
 }

@@ -44,6 +44,7 @@ namespace EVRALIX.Project.Tests
 
         [StringValue("CommandTest")]
         [DisplayValue("The test is a remote command to a test station.")]
-        CommandTest = 8
+        CommandTest = 8,
+        Go, Simulate
     }
 }

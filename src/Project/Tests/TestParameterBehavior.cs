@@ -20,6 +20,7 @@ namespace EVRALIX.Project.Tests
       /// </summary>
       [StringValue("EnterValues")]
       [DisplayValue("Pass/Fail then Enter Values")]
-      EnterParameterValues
-  }
+      EnterParameterValues,
+        Log, Normal, UseAll
+    }
 }

@@ -25,6 +25,7 @@ namespace EVRALIX.Project.Tests
        ,[StringValue("BIT")] BIT
        ,[StringValue("TemplateBased")] TemplateBased
        ,[StringValue("DiagnosticProc")] DiagnosticProc 
-       ,[StringValue("MultipleOutcome")] MultipleOutcome
+       ,[StringValue("MultipleOutcome")] MultipleOutcome,
+        ComplexText, FailureOutcome, Logging, NumericalValue, Undefined
     }
 }

@@ -16,6 +16,7 @@ namespace EVRALIX.Project.Tests.DiagnosticActions
       /// Every classification except the listed ones is removed.
       /// </summary>
       [StringValue("RemoveAllExcept")]
-      RemoveAllExcept
-   }
+      RemoveAllExcept,
+        ErrorValue, Replace
+    }
 }

@@ -53,6 +53,7 @@ namespace EVRALIX.Project.Tests.Implement
       /// </summary>
       [StringValue("Exists")]
       [DisplayValue("The return value exists (not null).")]
-      Exists
-   }
+      Exists,
+        String
+    }
 }

@@ -16,6 +16,7 @@ namespace EVRALIX.Project.Tests.Implement
 
       [StringValue("postcondition")]
       [DisplayValue("Postcondition")]
-      Postcondition
-   }
+      Postcondition,
+        None, Pass
+    }
 }

@@ -20,6 +20,7 @@ namespace EVRALIX.Project.Tests.Results
       /// </summary>
       [StringValue("TestReferenceID")]
       [Description("Test Reference ID")]
-      TestReferenceID
-   }
+      TestReferenceID,
+        Default, MatchAll
+    }
 }

@@ -24,6 +24,7 @@ namespace EVRALIX.Project.Tests.Results
       /// </summary>
       [StringValue("FileReference")]
       [Description("Referenced in File")]
-      FileReference
-   }
+      FileReference,
+        AtLeast, Exactly
+    }
 }

@@ -6,6 +6,7 @@ namespace EVRALIX.Project.Tests.Results
    enum LimitsType
    {
       Defined,
-      Referenced
-   }
+      Referenced,
+        PdelCriteria
+    }
 }

@@ -23,6 +23,7 @@ namespace EVRALIX.Project.Tests.Results
 
       [StringValue("TestID")]
       [Description("Test ID")]
-      TestID
-   }
+      TestID,
+        AtLeast, Exactly
+    }
 }

@@ -26,6 +26,7 @@ namespace EVRALIX.Project.Tests.Results
       /// </summary>
       [StringValue("ByExension")]
       [Description("Test results are defined by checking data type which is extension to test values data type.")]
-      DefinedFromTestResultByExtension
-   }
+      DefinedFromTestResultByExtension,
+        None
+    }
 }

@@ -27,6 +27,7 @@ namespace EVRALIX.Project.Tests.Results
       Unknown,
       [StringValue("Skip")]
       [DisplayValue("Skip")]
-      Skip
-   }
+      Skip,
+        Failed = Fail, Failed_Marginal, InProcess, NotPerformed, NotTested, Passed = Pass
+    }
 }

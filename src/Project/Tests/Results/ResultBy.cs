@@ -33,6 +33,7 @@ namespace EVRALIX.Project.Tests.Results
       FaultCodes,
       [StringValue("History")]
       [DisplayValue("History")]
-      History
-   }
+      History,
+        Detector, EDI, EIU, FaultCode = FaultCodes, INVALID, Settings
+    }
 }

@@ -20,6 +20,7 @@ namespace EVRALIX.Project.Tests.Results
       /// </summary>
       [StringValue("Location")]
       [DisplayValue("Specified Directory")]
-      Location // reference is a directory location
-   }
+      Location, // reference is a directory location
+        NotSpecified, UnitSerial
+    }
 }

@@ -50,5 +50,6 @@ namespace EVRALIX.Project.Tests.Results
       [StringValue("PassingOutcome")]
       [DisplayValue("Match Passing Outcome")]
       PassingOutcome,
-   }
+        AlphaNumeric, AtOrAbove, AtOrBelow, Between, Exact, LexicalCheckOnly, Unknown
+    }
 }

@@ -47,6 +47,7 @@ namespace EVRALIX.Project.Tests.Results
 
       [StringValue("DataPacket")]
       [Description("Predefined Data Packet")]
-      DataPacket        //  as defined by predefined data packet
-   }
+      DataPacket,        //  as defined by predefined data packet
+        All, AtmlTestResults = Atml, Binary = DataPacket, NA, PdelTestResults = Pdel, ProprietaryProcedure = ProcedureEntry, ATML = Atml, PDEL = Pdel
+    }
 }

@@ -23,6 +23,7 @@ namespace EVRALIX.Project.Tests.Results
       Performed,
 
       [StringValue("NotPerformed")]
-      NotPerformed
-   }
+      NotPerformed,
+        Inconclusive
+    }
 }
