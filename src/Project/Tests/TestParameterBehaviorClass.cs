@@ -1,9 +1,6 @@
 using System;
 using EVRALIX;
 using EVRALIX.Project;
-using EVRALIX.Project.Storage;
-using EVRALIX.Project.Storage.ProjectStorage;
-using EVRALIX.Data;
 using EVRALIX.Reports;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.DataConverters.DASH;

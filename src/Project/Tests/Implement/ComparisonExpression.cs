@@ -25,11 +25,11 @@ namespace EVRALIX.Project.Tests.Implement
         /// Not stored in the binary or XML form, so it is null again after loading until someone
         /// assigns it.
         /// </summary>
-        public ComparisonCallback Compare { get; set; }
+        public ComparisonCallback Callback { get; set; }
 
         public ComparisonExpression()
         {
-            Compare = null;
+            Callback = null;
         }
 
 
@@ -58,9 +58,9 @@ namespace EVRALIX.Project.Tests.Implement
         {
             // With no callback the comparison fails, and sourceEqual stays true.
             sourceEqual = true;
-            if (Compare == null)
+            if (Callback == null)
                 return false;
-            return Compare(value, out sourceEqual);
+            return Callback(value, out sourceEqual);
         }
     }
 

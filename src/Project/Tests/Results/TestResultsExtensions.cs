@@ -1,4 +1,3 @@
-using EVRALIX.Report;
 
 namespace EVRALIX.Project.Tests.Results
 {
