@@ -1,0 +1,25 @@
+namespace EVRALIX.Project.Instructions
+{
+    internal static class MlNames
+    {
+        internal const string EXPECTED_COST = "EXPECTED_COST";
+        internal const string EXPECTED_TIME = "EXPECTED_TIME";
+        internal const string SETUP_ID = "SETUP_ID";
+        internal const string SETUP_IDS = "SETUP_IDS";
+    }
+
+    internal static class MlNamesInstructions
+    {
+        internal const string TEST = "TEST";
+        internal const string TEST_STEP = "TEST_STEP";
+    }
+
+    internal static class XML
+    {
+        internal const string DetailKWD = "DetailKWD";
+        internal const string EditRedlineDataKWD = "EditRedlineDataKWD";
+        internal const string EndKWD = "EndKWD";
+        internal const string StartKWD = "StartKWD";
+        internal const string TypeKWD = "TypeKWD";
+    }
+}

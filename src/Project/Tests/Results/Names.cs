@@ -1,0 +1,60 @@
+namespace EVRALIX.Project.Tests.Results
+{
+    internal static class ProjectConstants
+    {
+        internal const string AttributeName = "AttributeName";
+        internal const string DelimitWithLineFeeds = "DelimitWithLineFeeds";
+        internal const string Description = "Description";
+        internal const string ID = "ID";
+        internal const string IDMatchType = "IDMatchType";
+        internal const string MatchDelimeter = "MatchDelimeter";
+        internal const string Name = "Name";
+        internal const string PROJECTSEPARATOR = "PROJECTSEPARATOR";
+        internal const string TestResultsReference = "TestResultsReference";
+        internal const string Type = "Type";
+        internal const string UseMatchList = "UseMatchList";
+    }
+
+    internal static class ProjectSerializationSupport
+    {
+        internal const int DEFAULT_INT_SIZE = 4;
+        internal const int DEFAULT_SHORT_SIZE = 2;
+    }
+
+    internal static class ResultsConstants
+    {
+        internal const string CLASSIFICATION = "CLASSIFICATION";
+        internal const string COMMENT = "COMMENT";
+        internal const string ENDDATETIME = "ENDDATETIME";
+        internal const string ERRORMESSAGE = "ERRORMESSAGE";
+        internal const string FAILOUTCOMEID = "FAILOUTCOMEID";
+        internal const string LIMITTYPE = "LIMITTYPE";
+        internal const string RESULT = "RESULT";
+        internal const string RESULTBY = "RESULTBY";
+        internal const string RESULTTYPE = "RESULTTYPE";
+        internal const string RESULTVALUE = "RESULTVALUE";
+        internal const string RESULT_NODE = "RESULT_NODE";
+        internal const string STARTDATETIME = "STARTDATETIME";
+        internal const string TESTPARAM1 = "TESTPARAM1";
+        internal const string TESTPARAM2 = "TESTPARAM2";
+        internal const string TESTRESULT_NODE = "TESTRESULT_NODE";
+        internal const string TEST_NODE = "TEST_NODE";
+    }
+
+    internal static class SIZEOF
+    {
+        internal const int BoolSize = 1;
+        internal const int UnsignedShort = 2;
+    }
+
+    internal static class XmlConstants
+    {
+        internal const string LIMITS_TYPE = "LIMITS_TYPE";
+        internal const string PDEL_LIMITS = "PDEL_LIMITS";
+        internal const string PDEL_MULTI_OUTCOME_MATCH_TYPE = "PDEL_MULTI_OUTCOME_MATCH_TYPE";
+        internal const string PDEL_RESULTS_ATTRIBUTE = "PDEL_RESULTS_ATTRIBUTE";
+        internal const string PDEL_RESULTS_EXTENSION = "PDEL_RESULTS_EXTENSION";
+        internal const string PDEL_TEST_RESULTS = "PDEL_TEST_RESULTS";
+        internal const string PDEL_TEST_RESULTS_TYPE = "PDEL_TEST_RESULTS_TYPE";
+    }
+}
