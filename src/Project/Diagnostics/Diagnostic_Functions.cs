@@ -59,6 +59,7 @@ namespace EVRALIX.Project.Diagnostics
         #region Properties
         public int ID { get; set; }
         public abstract ExecutionType ExecutionKind { get; }
+        public ExecutionType type => ExecutionKind;
         public abstract int TestID { get; set; }
         #endregion
 

@@ -24,3 +24,28 @@ namespace EVRALIX.Project.Diagnostics
         internal const string UpstreamInputs = "UpstreamInputs";
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class StringNameExtensions
+    {
+        public static bool Is(this string name, string other) => name == other;
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class StringTable
+    {
+        public static string Lookup(int id) => StringResolver.GetString(id);
+    }
+
+    /// <summary>Step kinds as the diagnosis compares them with an execution's type.</summary>
+    internal static class StepType
+    {
+        internal const ExecutionType Test = ExecutionType.Test;
+        internal const ExecutionType Procedure = ExecutionType.DiagnosticProcedure;
+        internal const ExecutionType Repair = ExecutionType.MaintenanceProcedure;
+        internal const NextStepType reloop = NextStepType.Reloop;
+    }
+}

@@ -102,13 +102,15 @@ namespace EVRALIX.Events
     {
         public PropertyChangedArgs(string propertyName, object oldValue, object newValue)
         {
-            PropertyName = propertyName;
+            PropName = propertyName;
             OldValue = oldValue;
-            NewValue = newValue;
+            Value = newValue;
         }
 
-        public string PropertyName { get; }
+        public string PropName { get; }
         public object OldValue { get; }
-        public object NewValue { get; }
+        public object Value { get; }
+
+        public bool Is(string propertyName) => PropName == propertyName;
     }
 }

@@ -23,3 +23,16 @@ namespace EVRALIX.Project.Instructions
         internal const string TypeKWD = "TypeKWD";
     }
 }
+
+namespace EVRALIX.Project.Instructions
+{
+    using System.Xml;
+
+    internal static class XmlFunctions
+    {
+        public static void WriteStartNode(XmlWriter writer, string name) => writer.WriteStartElement(name);
+        public static void WriteEndNode(XmlWriter writer) => writer.WriteEndElement();
+        public static void WriteScalarAttribute(XmlWriter writer, string name, object value) =>
+            writer.WriteAttributeString(name, System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+    }
+}

@@ -42,3 +42,65 @@ namespace EVRALIX.Project.Maintenance
         internal const string Sel = "Sel";
     }
 }
+
+namespace EVRALIX.Project.Maintenance
+{
+    using System;
+    using System.IO;
+    using EVRALIX.Serialization;
+
+    internal static class ReadAndWriteSupport
+    {
+        /// <summary>Reads the two-byte version that starts a record; a negative one means a damaged stream.</summary>
+        public static short CheckAndThrowFileVersionNumberTwoBytes(ProjectReader reader)
+        {
+            short version = reader.ReadInt16();
+            if (version < 0) throw new InvalidDataException("Bad file version " + version);
+            return version;
+        }
+
+        public static int ReadSerializedInt32(ProjectReader reader) => reader.ReadInt32();
+        public static string ReadSerializedString(ProjectReader reader) => reader.ReadString();
+        public static double ReadSerializedDouble(ProjectReader reader) => reader.ReadDouble();
+        public static int WriteSerializedFileVersionNumberTwoBytes(ProjectWriter writer, short version) => writer.Write(version);
+        public static int WriteSerializedInt32(ProjectWriter writer, int value) => writer.Write(value);
+        public static int WriteSerializedString(ProjectWriter writer, string value) => writer.Write(value);
+        public static int WriteSerializedDouble(ProjectWriter writer, double value) => writer.Write(value);
+    }
+
+    internal static class StringUtil
+    {
+        /// <summary>Compares text with runs of digits taken as numbers, so "R2" sorts before "R10".</summary>
+        public static int partcomp(string a, string b)
+        {
+            a = a ?? ""; b = b ?? "";
+            int i = 0, j = 0;
+            while (i < a.Length && j < b.Length)
+            {
+                if (char.IsDigit(a[i]) && char.IsDigit(b[j]))
+                {
+                    int si = i, sj = j;
+                    while (i < a.Length && char.IsDigit(a[i])) i++;
+                    while (j < b.Length && char.IsDigit(b[j])) j++;
+                    string na = a.Substring(si, i - si).TrimStart('0'), nb = b.Substring(sj, j - sj).TrimStart('0');
+                    int c = na.Length != nb.Length ? na.Length.CompareTo(nb.Length) : string.CompareOrdinal(na, nb);
+                    if (c != 0) return c;
+                }
+                else
+                {
+                    int c = char.ToUpperInvariant(a[i]).CompareTo(char.ToUpperInvariant(b[j]));
+                    if (c != 0) return c;
+                    i++; j++;
+                }
+            }
+            return (a.Length - i).CompareTo(b.Length - j);
+        }
+    }
+
+    internal static class TextUtility
+    {
+        public static TXTextControl.TextControl CreateTextControl() => new TXTextControl.TextControl();
+        public static string GetVisibleTextOnly(TXTextControl.TextControl tx) => tx.Text;
+        public static void Dispose(TXTextControl.TextControl tx) => tx.Dispose();
+    }
+}

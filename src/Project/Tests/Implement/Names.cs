@@ -16,3 +16,16 @@ namespace EVRALIX.Project.Tests.Implement
         internal const string TAG_UNITS = "TAG_UNITS";
     }
 }
+
+namespace EVRALIX.Project.Tests.Implement
+{
+    internal static class StringResources
+    {
+        internal const string Unable_to_compare_no_corresponding_measurement_found = "Unable to compare: no measurement corresponds to {0}.";
+        internal const string Unable_to_compare_the_value_0_for_the_measurement_1 = "Unable to compare the value of measurement {0}: {1}.";
+        internal const string Unable_to_compare_the_comparison_value_0 = "Unable to compare the comparison value {0}.";
+        internal const string An_error_has_occurred_while_validating_measurements_0 = "An error has occurred while validating measurements: {0}";
+        internal const string An_error_has_occurred_while_validating_measurements_1 = "An error has occurred while validating measurements: {0}";
+        internal const string An_error_has_occurred_while_validating_measurements_2 = "An error has occurred while validating measurements: {0}";
+    }
+}

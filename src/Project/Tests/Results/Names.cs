@@ -58,3 +58,48 @@ namespace EVRALIX.Project.Tests.Results
         internal const string PDEL_TEST_RESULTS_TYPE = "PDEL_TEST_RESULTS_TYPE";
     }
 }
+
+namespace EVRALIX.Project.Tests.Results
+{
+    using System;
+    using System.Xml;
+    using EVRALIX.Serialization;
+    using EVRALIX.Xml;
+
+    internal static class ProjectBuilder
+    {
+        /// <summary>No end marker is written, so it adds no bytes.</summary>
+        internal const int ENDTYPE = 0;
+        public static int WriteFileVersion(ProjectWriter writer, short version) => writer.Write(version);
+        public static int WriteInt(ProjectWriter writer, int value) => writer.Write(value);
+        public static int WriteString(ProjectWriter writer, string value) => writer.Write(value ?? "");
+        public static int WriteByte(ProjectWriter writer, byte value) => writer.Write(value);
+        public static int WriteBool(ProjectWriter writer, bool value) => writer.Write(value);
+    }
+
+    internal static class Str
+    {
+        public static bool Identical(string a, string b) => string.Equals(a, b, StringComparison.Ordinal);
+        public static bool NotEmpty(string s) => !string.IsNullOrEmpty(s);
+    }
+
+    internal static class DXmlSerialize
+    {
+        public static string FilenameImport(MlReader reader, string element) => reader.ReadStringData(element);
+        public static void OpenElement(XmlWriter writer, string name) => writer.WriteStartElement(name);
+        public static void WriteElement(XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
+        public static void WriteCDataElement(XmlWriter writer, string value) => writer.WriteCData(value);
+    }
+
+    internal static class XmlBasicObjectReader
+    {
+        public static bool ReadBool(MlReader reader, string name) => reader.ReadBooleanData(name);
+        public static string ReadString(MlReader reader, string name) => reader.ReadStringData(name);
+    }
+
+    internal static class DateTimeEx
+    {
+        /// <summary>Marks an unset time.</summary>
+        public static readonly DateTime Empty = DateTime.MinValue;
+    }
+}

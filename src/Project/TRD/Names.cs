@@ -1,0 +1,22 @@
+namespace EVRALIX.Project.TRD
+{
+    using System;
+    using System.Globalization;
+    using System.Xml;
+    using EVRALIX.Xml;
+
+    internal static class XmlWrite
+    {
+        public static void ElementStart(XmlWriter writer, string name) => writer.WriteStartElement(name);
+        public static void ElementEnd(XmlWriter writer) => writer.WriteEndElement();
+        public static void ElementContent(XmlWriter writer, string name, object value) =>
+            writer.WriteElementString(name, value is DateTime d ? d.ToString("o", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture));
+    }
+
+    internal static class XmlRead
+    {
+        public static string ElementContentAsString(MlReader reader, string name) => reader.ReadStringData(name);
+        public static DateTime ElementContentAsDateTime(MlReader reader, string name) =>
+            DateTime.Parse(reader.ReadStringData(name), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+    }
+}
