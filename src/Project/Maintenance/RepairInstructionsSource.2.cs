@@ -6,22 +6,16 @@ namespace EVRALIX.Project.Maintenance
     /// Where repair instructions come from. This enum uses Description, not DisplayValue, for its
     /// display text.
     /// </summary>
-    internal enum RepairInstructionsSource
-    {
-        [StringValue("DefaultDescriptionSource")]
-        [Description("Default Description Source")]
-        DefaultDescriptionSource = 0,
+    public enum RepairInstructionsSource
+   {
+      /// <summary>
+      /// The StringValue text is what TryParseInstructionStringValue matches, so renaming it
+      /// changes which stored text parses to this member.
+      /// </summary>
+      [StringValue("Link")]
+      [Description("Use link for each TestCable name")]   Link,
 
-        [StringValue("MaintenanceProcedureDescription")]
-        [Description("Maintenance Procedure Description")]
-        MaintenanceProcedureDescription = 1,
-
-        [StringValue("FaultGroupAttribute")]
-        [Description("FaultGroup Attribute")]
-        FaultGroupAttribute = 2,
-
-        [StringValue("RepairItemAttribute")]
-        [Description("Constructed from a composite of repair item repair instructions.")]
-        RepairItemAttribute = 3
-    }
+      [StringValue("Name")]
+      [Description("Use name for each TestCable name")]   Name,
+      }
 }

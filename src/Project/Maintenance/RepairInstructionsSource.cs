@@ -7,18 +7,7 @@ namespace EVRALIX.Project.Maintenance
    //--------------------------------------------------------------------
    // RepairInstructionsSource
    //
-   public enum RepairInstructionsSource
-   {
-      /// <summary>
-      /// The StringValue text is what TryParseInstructionStringValue matches, so renaming it
-      /// changes which stored text parses to this member.
-      /// </summary>
-      [StringValue("Link")]
-      [Description("Use link for each TestCable name")]   Link,
 
-      [StringValue("Name")]
-      [Description("Use name for each TestCable name")]   Name,
-      }
 
       internal static class RepairInstructionsSourceExtensions
    {

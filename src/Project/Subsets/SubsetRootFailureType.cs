@@ -8,24 +8,7 @@ namespace EVRALIX.Project.Subsets
     /// Backed by a byte, so a value cast from a stored byte outside 0 to 2 has no field and yields
     /// empty string codes.
     /// </summary>
-    internal enum SubsetRootFailureType : byte {
-        /// <summary>
-        /// The lowercase codes are what get written to and read from text; changing one breaks
-        /// loading of existing files.
-        /// </summary>
-        [StringValue("root")]
-        [DisplayValue("Root")]
-        Root = 0,
 
-        [StringValue("config")]
-        [DisplayValue("Configuration")]
-        Configuration = 1,
-
-        [StringValue("selection_set")]
-        [DisplayValue("Selection set")]
-        SelectionSet = 2,
-        FailureModes, Initiators
-    };
 
     internal static class SubsetRootFailureTypeExtensions {
         /// <summary>

@@ -5,24 +5,26 @@ namespace EVRALIX.Project.Tests.Implement
    /// <summary>
    /// Identifies the type of return value to apply the arithmetic comparison.
    /// </summary>
-   enum ArithmeticComparisonType
-   {
-      /// <summary>
-      /// This is the zero default, so an unset field reads as Unspecified.
-      /// </summary>
-      [StringValue("Unspecified")]
-      [DisplayValue("<Unspecified>")]
-      Unspecified,
-
-      /// <summary>
-      /// The stored keys are lower case while the member names are capitalised.
-      /// </summary>
-      [StringValue("measurement")]
-      [DisplayValue("Measurement")]
-      Measurement,
-
-      [StringValue("value")]
-      [DisplayValue("Value")]
-      Value
-   }
+    public enum ArithmeticComparisonType
+    {
+        /// <summary>
+        /// Not specified
+        /// </summary>
+        [StringValue("X")]
+        [DisplayValue("not specified")]
+        NotSpecified,
+        /// <summary>
+        /// Less than
+        /// </summary>
+        [StringValue("+")]
+        [DisplayValue("less than")]
+        LessThan,
+        /// <summary>
+        /// Greater than
+        /// </summary>
+        [StringValue("-")]
+        [DisplayValue("greater than")]
+        GreaterThan,
+        AlwaysTrue, ArithmeticEqual, ArithmeticLess, EQ, EqualTo, ReferenceMeasurement, WithMeasurement, check_value
+    }
 }

@@ -6,28 +6,7 @@ namespace EVRALIX.Project.Tests.Implement
     /// <summary>
     /// Specifies the arithmetic comparison for the measurement
     /// </summary>
-    public enum ArithmeticComparisonType
-    {
-        /// <summary>
-        /// Not specified
-        /// </summary>
-        [StringValue("X")]
-        [DisplayValue("not specified")]
-        NotSpecified,
-        /// <summary>
-        /// Less than
-        /// </summary>
-        [StringValue("+")]
-        [DisplayValue("less than")]
-        LessThan,
-        /// <summary>
-        /// Greater than
-        /// </summary>
-        [StringValue("-")]
-        [DisplayValue("greater than")]
-        GreaterThan,
-        AlwaysTrue, ArithmeticEqual, ArithmeticLess, EQ, EqualTo, ReferenceMeasurement, WithMeasurement, check_value
-    }
+
     /// <summary>
     /// Internal to EVRALIXProject
     /// </summary>

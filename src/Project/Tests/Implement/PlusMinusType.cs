@@ -6,28 +6,7 @@ namespace EVRALIX.Project.Tests.Implement
     /// <summary>
     /// Specifies the plus or minus index for the measurement
     /// </summary>
-    public enum PlusMinusType
-    {
-        /// <summary>
-        /// Not specified
-        /// </summary>
-        [StringValue("X")]
-        [DisplayValue("not specified")]
-        NotSpecified,
-        /// <summary>
-        /// Used for measurements that must be greater than zero (such as length)
-        /// </summary>
-        [StringValue("+")]
-        [DisplayValue("outside diameter")]
-        OutsideDiameter,
-        /// <summary>
-        /// Used for measurements that must be less than zero (such as PR Cover)
-        /// </summary>
-        [StringValue("-")]
-        [DisplayValue("inside diameter")]
-        InsideDiameter,
-        Unspecified, Tolerance, Percentage
-    }
+
     /// <summary>
     /// Internal to EVRALIXProject
     /// </summary>
