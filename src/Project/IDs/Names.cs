@@ -13,3 +13,21 @@ namespace EVRALIX.Project.IDs
         internal const string Use = "Use";
     }
 }
+
+namespace EVRALIX.Project.IDs
+{
+    using EVRALIX.Xml;
+
+    internal static class Strings
+    {
+        internal const string Error_DiagnosticIDsImport = "Import Error: Could not read the diagnostic procedure IDs.";
+        internal const string Error_DiagnosticStepID = "Import Error: Could not read a diagnostic step ID.";
+        internal const string Error_DiagnosticOutcomeID = "Import Error: Could not read a diagnostic outcome ID.";
+        internal const string Error_DiagnosticStrategyIDs = "Import Error: Could not read the diagnostic strategy IDs.";
+    }
+
+    internal static class ExtendedDataImporter
+    {
+        public static void SkipNode(MlReader reader, string nodeName) => reader.SkipElement(nodeName);
+    }
+}

@@ -384,6 +384,10 @@ namespace EVRALIX.Project.IDs
         public Int32 ReceiveOutcomeID(String xPath, Object data) => GetID(xPath, data);
         public Int32 GetObjectKeyFromXmlInt(String xPath, Object data) => GetID(xPath, data);
         public Int32 GetIndexOfIDOrNearestLowerID(String xPath, Object data) => GetID(xPath, data);
+        public Int32 GetSortedMeasurementIDsById(String xPath, Object data) => GetID(xPath, data);
+        public Int32 GetSortedStimuliIDsById(String xPath, Object data) => GetID(xPath, data);
+        public Int32 GetSortedResourceIDsById(String xPath, Object data) => GetID(xPath, data);
+        public Int32 lpk(String xPath) => GetID(xPath, null);
         public Int32 GetValueOrDefault(String xPath) => GetID(xPath, null);
         public Int32 IDList(String xPath) => GetID(xPath, null);
         public Int32 Binarysearchkey(String xPath) => GetID(xPath, null);

@@ -13,6 +13,25 @@ namespace EVRALIX.Project.Tests
 
     internal static class ProjectXml
     {
+        internal static class LimitComparison
+        {
+            internal const string ComparisonArithmetic = "ComparisonArithmetic";
+            internal const string Operator = "Operator";
+        }
+
+        internal static class ComparisonArithmetic
+        {
+            internal const string Comparison = "Comparison";
+            internal const string SignificantDigits = "SignificantDigits";
+            internal const string Units = "Units";
+        }
+
+        internal static class Writer
+        {
+            public static void Write(System.Xml.XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
+            public static void WriteCData(System.Xml.XmlWriter writer, string text) => writer.WriteCData(text);
+        }
+
         internal const string Button1IconFileNode = "Button1IconFileNode";
         internal const string Button1TextColorNode = "Button1TextColorNode";
         internal const string Button1TextNode = "Button1TextNode";
@@ -40,5 +59,13 @@ namespace EVRALIX.Project.Tests
         internal const string TestBehaviorNode = "TestBehaviorNode";
         internal const string TestDetailsSection = "TestDetailsSection";
         internal const string TestEvaluationType = "TestEvaluationType";
+    }
+}
+
+namespace EVRALIX.Project.Tests
+{
+    internal static class StringUtilities
+    {
+        public static string UpperCase(string text) => text?.ToUpperInvariant();
     }
 }

@@ -81,7 +81,7 @@ namespace EVRALIX.Project.Tests
         bool ImportDisplayedInput(MlReader reader, string NodeName)
         {
             if (NodeName == "TestDisplayedInputPin")
-                this.Stimuli.Add(ProjectLoader.loader.SortedIoObjectIDs.Add(Convert.ToInt32(reader[NodeName])));
+                this.Stimuli.Add(ProjectLoader.loader.SortedIoObjectIDs.Add(Convert.ToInt32(reader.ReadStringData(NodeName))));
             else
                 return false;
             return true;
@@ -90,7 +90,7 @@ namespace EVRALIX.Project.Tests
         bool ImportDisplayedPath(MlReader reader, string NodeName)
         {
             if (NodeName == "TestDisplayedNetID")
-                this.RelatedNets.Add(ProjectLoader.loader.SortedNetIDs.Add(Convert.ToInt32(reader[NodeName])));
+                this.RelatedNets.Add(ProjectLoader.loader.SortedNetIDs.Add(Convert.ToInt32(reader.ReadStringData(NodeName))));
             else
                 return false;
             return true;

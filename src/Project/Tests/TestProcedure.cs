@@ -294,7 +294,7 @@ namespace EVRALIX.Project.Tests
 			foreach ( EVRALIX.Project.Types.Parameter Parameter in Parameters )
 				Parameter.WriteXml( writer, "Parameter" );
 
-			Implementation.Export( writer );
+			Implementation.Write( writer );
 			// Lowercase "true" or "false" gives the form that XML booleans expect.
 			writer.WriteElementString("ReverseIsolation", ReverseIsolation.ToString().ToLower());
 

@@ -64,14 +64,14 @@ namespace EVRALIX.Project.Tests.Implement
                 sMeasID = reader.ReadContents(End);
                 // Text IDs are resolved to integer IDs through the loader's lookup tables before
                 // being stored.
-                MeasurementIDs.Add(loader.SortedMeasurementIDs.GetSortedMeasurementIDsById(sMeasID, null));
+                MeasurementIDs.Add(ProjectLoader.loader.SortedMeasurementIDs.GetSortedMeasurementIDsById(sMeasID, null));
                 return true;
             }
 
             if (End == "StimulusIDs")
             {
                 sStim = reader.ReadContents(End);
-                StimulusIDs.Add(loader.SortedStimuliIDs.GetSortedStimuliIDsById(sStim, null));
+                StimulusIDs.Add(ProjectLoader.loader.SortedStimuliIDs.GetSortedStimuliIDsById(sStim, null));
                 return true;
             }
 
@@ -91,7 +91,7 @@ namespace EVRALIX.Project.Tests.Implement
             if (End == "ResourceIDs")
             {
                 sRes = reader.ReadContents(End);
-                ResourceIDs.Add(loader.SortedResourceIDs.GetSortedResourceIDsById(sRes, null));
+                ResourceIDs.Add(ProjectLoader.loader.SortedResourceIDs.GetSortedResourceIDsById(sRes, null));
                 return true;
             }
 

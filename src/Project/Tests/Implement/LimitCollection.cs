@@ -11,6 +11,9 @@ namespace EVRALIX.Project.Tests.Implement
     {
         static readonly short FILEVER = 5;
 
+        /// <summary>The element name a limit is written under (Limit.WriteXml).</summary>
+        public const string Prefix = "Limit";
+
         private List<Limit> _list;
         public int Count
         {

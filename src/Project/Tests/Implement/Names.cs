@@ -29,3 +29,56 @@ namespace EVRALIX.Project.Tests.Implement
         internal const string An_error_has_occurred_while_validating_measurements_2 = "An error has occurred while validating measurements: {0}";
     }
 }
+
+namespace EVRALIX.Project.Tests.Implement
+{
+    using System;
+    using System.Diagnostics;
+    using System.Globalization;
+    using EVRALIX.Collections;
+    using EVRALIX.Serialization;
+
+    internal static class XmlValueExtensions
+    {
+        /// <summary>The text a value is written as in the XML design.</summary>
+        public static string EDVConvert(this bool value) => value ? "true" : "false";
+        public static string EDVConvert(this int value) => value.ToString(CultureInfo.InvariantCulture);
+    }
+
+    internal static class Util
+    {
+        public static void TraceError(string message, string source) => Trace.TraceError(source + ": " + message);
+    }
+
+    internal static class MathE
+    {
+        /// <summary>Rounds to the given number of significant digits (none below 1 keeps the value).</summary>
+        public static double RemoveInsignificance(double value, int significantDigits)
+        {
+            if (value == 0 || significantDigits < 1 || double.IsNaN(value) || double.IsInfinity(value)) return value;
+            double scale = Math.Pow(10, Math.Floor(Math.Log10(Math.Abs(value))) + 1 - significantDigits);
+            return Math.Round(value / scale) * scale;
+        }
+    }
+
+    internal static class Common
+    {
+        internal static class Utilities
+        {
+            internal static class Numeric
+            {
+                public static double RoundToSig(double value, int significantDigits) => MathE.RemoveInsignificance(value, significantDigits);
+            }
+        }
+    }
+
+    internal static class readHelper
+    {
+        public static void ReadSortedIntList_Fixed(SortedIntList list, ProjectReader reader) => list.AddRange(SortedIntList.Read(reader));
+    }
+
+    internal static class writeHelper
+    {
+        public static int Write(SortedIntList list, ProjectWriter writer) => writer.Write(list);
+    }
+}
