@@ -16,7 +16,13 @@ namespace EVRALIX.Project.TRD
     internal static class XmlRead
     {
         public static string ElementContentAsString(MlReader reader, string name) => reader.ReadStringData(name);
-        public static DateTime ElementContentAsDateTime(MlReader reader, string name) =>
-            DateTime.Parse(reader.ReadStringData(name), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        /// <summary>Reads a date written as yyyyMMdd (TRDDetails.WriteXml) or in a standard form.</summary>
+        public static DateTime ElementContentAsDateTime(MlReader reader, string name)
+        {
+            string text = reader.ReadStringData(name).Trim();
+            DateTime date;
+            if (DateTime.TryParseExact(text, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) return date;
+            return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        }
     }
 }

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml;
+using EVRALIX.Project.Tests;
+using EVRALIX.Project.TRD;
+using EVRALIX.Serialization;
+using EVRALIX.Xml;
+using Xunit;
+
+namespace DesignViewer.Tests
+{
+    public class ProjectModelTests
+    {
+        static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
+
+        [Fact]
+        public void TestInterpretationsWrittenLikeProjectDataWriteReadBackLikeProjectDataRead()
+        {
+            var list = new List<TestDataInterpretation>
+            {
+                new TestDataInterpretation { ID = 3, Name = "Voltage", Description = "Volts at J1" },
+                new TestDataInterpretation { ID = 9, Name = "Résumé", Description = "" },
+            };
+            var stream = new MemoryStream();
+            int size = new ProjectWriter(stream, Encoding.UTF8).WriteList(list);
+
+            stream.Position = 0;
+            List<TestDataInterpretation> read = new ProjectReader(stream, Encoding.UTF8).ReadList<TestDataInterpretation>();
+            Assert.Equal(new[] { 3, 9 }, read.ConvertAll(i => i.ID));
+            Assert.Equal(new[] { "Voltage", "Résumé" }, read.ConvertAll(i => i.Name));
+            Assert.Equal("Volts at J1", read[0].Description);
+            Assert.Equal(stream.Length, stream.Position);
+            Assert.Equal(stream.Length, size);
+        }
+
+        [Fact]
+        public void TestInterpretationImportsItsDiagMLElementsAndLeavesOthers()
+        {
+            using (MlReader reader = Open("<TestDataInterpretation><ID>4</ID><Name>Ohms</Name><Unknown>x</Unknown><Description>d</Description></TestDataInterpretation>"))
+            {
+                TestDataInterpretation read = reader.ReadClassData<TestDataInterpretation>("TestDataInterpretation");
+                Assert.Equal(4, read.ID);
+                Assert.Equal("Ohms", read.Name);
+                Assert.Equal("d", read.Description);
+            }
+        }
+
+        [Fact]
+        public void TrdDetailsWrittenByWriteXmlReadBackThroughMlReader()
+        {
+            var details = new TRDDetails { TRDNumber = "TRD-7", Revision = "B", Contractor = "A & B", Date = new DateTime(2024, 3, 5, 14, 30, 0) };
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb)) details.WriteXml(w);
+
+            using (MlReader reader = Open(sb.ToString()))
+            {
+                TRDDetails read = reader.ReadClassData<TRDDetails>("TRDDetails");
+                Assert.Equal(new[] { "TRD-7", "B", "A & B" }, new[] { read.TRDNumber, read.Revision, read.Contractor });
+                // The date is written as yyyyMMdd, so the time of day does not come back.
+                Assert.Equal(new DateTime(2024, 3, 5), read.Date);
+            }
+        }
+    }
+}
