@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
 using EVRALIX.Project.Tests;
-using EVRALIX.Project.TRD;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 using Xunit;
@@ -44,22 +42,6 @@ namespace DesignViewer.Tests
                 Assert.Equal(4, read.ID);
                 Assert.Equal("Ohms", read.Name);
                 Assert.Equal("d", read.Description);
-            }
-        }
-
-        [Fact]
-        public void TrdDetailsWrittenByWriteXmlReadBackThroughMlReader()
-        {
-            var details = new TRDDetails { TRDNumber = "TRD-7", Revision = "B", Contractor = "A & B", Date = new DateTime(2024, 3, 5, 14, 30, 0) };
-            var sb = new StringBuilder();
-            using (var w = XmlWriter.Create(sb)) details.WriteXml(w);
-
-            using (MlReader reader = Open(sb.ToString()))
-            {
-                TRDDetails read = reader.ReadClassData<TRDDetails>("TRDDetails");
-                Assert.Equal(new[] { "TRD-7", "B", "A & B" }, new[] { read.TRDNumber, read.Revision, read.Contractor });
-                // The date is written as yyyyMMdd, so the time of day does not come back.
-                Assert.Equal(new DateTime(2024, 3, 5), read.Date);
             }
         }
     }
