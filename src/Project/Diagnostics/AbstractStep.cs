@@ -298,7 +298,7 @@ namespace EVRALIX.Project.Diagnostics
             {
                 case ExecutionType.Test:
                     // find the test and run its scripts for this switch type
-                    Test test = projectData.Tests.mau(Execution);
+                    Test test = projectData.Tests.FindTestByExecution(Execution);
                     if (test != null)
                     {
                         test.Scripts.RemoveByActionType(objectScripts, actionType);
@@ -494,7 +494,7 @@ namespace EVRALIX.Project.Diagnostics
 
                     // get the diagnostic procedure
                     DiagnosticProcedure subProcedure = 
-                        projectData.FirstStrategy.nan(Execution.ID);
+                        projectData.FirstStrategy.FindProcedureById(Execution.ID);
 
                     bool detectionFailed = false;
                     if (subProcedure != null)

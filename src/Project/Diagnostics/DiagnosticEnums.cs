@@ -115,7 +115,7 @@ namespace EVRALIX.Project.Diagnostics
         TestPassed = 0,
         [StringValue("TestFailed")]
         TestFailed = 1,
-        BASE_COVERAGE, Fail = TestFailed, Failure = TestFailed, IfFail, OUTCOME, Pass = TestPassed, Reloop
+        BASE_COVERAGE, Fail = TestFailed, Failure = TestFailed, IfFail, OUTCOME, Pass = TestPassed, Reloop, CompletePass
     }
 
     /// <summary>

@@ -251,6 +251,8 @@ namespace EVRALIX.Project.Diagnostics
 		/// </summary>
 		/// <param name="id">The ID of the diagnostic procedure to look for.</param>
 		/// <returns>Returns the DP with that ID, null if it doesn't exist.</returns>
+		public DiagnosticProcedure FindProcedure(int id) => FindProcedureById(id);
+
 		public DiagnosticProcedure FindProcedureById(int id)
 		{
 			// Because the search runs from the end, the last procedure added wins when IDs are

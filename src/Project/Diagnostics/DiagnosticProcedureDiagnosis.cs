@@ -330,7 +330,7 @@ namespace EVRALIX.Project.Diagnostics
         /// <param name="results">
         /// Test results.
         /// </param>
-        public override void markSuspectAndStatus(TestResults results)
+        public override void CalculateCurrentFaults(TestResults results)
         {
             // The counter is reset before the null check, so a call with no results still leaves
             // it at zero.
@@ -358,7 +358,7 @@ namespace EVRALIX.Project.Diagnostics
                         while (diagnosisEnumerator.MoveNext())
                         {
                             IndependentProcedureDiagnosis independentDiagnosis = diagnosisEnumerator.Current;
-                            independentDiagnosis.markSuspectAndStatus(results);
+                            independentDiagnosis.CalculateCurrentFaults(results);
                             this.SuspectedFailures.AddFaultCodes(independentDiagnosis.SuspectedFailures);
                         }
                     }

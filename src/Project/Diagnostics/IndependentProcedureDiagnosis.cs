@@ -75,7 +75,7 @@ namespace EVRALIX.Project.Diagnostics
             CurrentEntryPoint = true;
         }
 
-        override public void FillSuspectedFailures(TestResults guidedResults)
+        override public void CalculateCurrentFaults(TestResults guidedResults)
         {
             mcount = 0;
             CalculationPending = false;

@@ -49,3 +49,23 @@ namespace EVRALIX.Project.Diagnostics
         internal const NextStepType reloop = NextStepType.Reloop;
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    using EVRALIX.Project.Tests.Results;
+
+    /// <summary>Result values as the diagnosis compares them.</summary>
+    internal static class TestResultStatus
+    {
+        internal const Result PASS = Result.Pass;
+        internal const Result FAIL = Result.Fail;
+    }
+
+    internal static class FrequentEnums
+    {
+        internal static class NextStep
+        {
+            internal const NextStepType CompletePass = NextStepType.CompletePass;
+        }
+    }
+}

@@ -124,7 +124,8 @@ namespace EVRALIX.Project.Diagnostics
     /// Despite the name, this adds the item, keeping the list sorted by ID; it returns true only
     /// when a new entry was inserted. A null item returns false.
     /// </summary>
-    public bool Remove( DiagnosticProcedure item )
+    /// <summary>Inserts the procedure in ID order; one with the same ID is replaced.</summary>
+    public bool Add( DiagnosticProcedure item )
     {
       // this is some sort of insertion sort
 
@@ -220,6 +221,9 @@ namespace EVRALIX.Project.Diagnostics
     {
       return _list.Find(predicate);
     }
+
+    public DiagnosticProcedure FindFirst(Predicate<DiagnosticProcedure> predicate) => Find(predicate);
+    public DiagnosticProcedure Find(int procedureID) => FindById(procedureID);
 
     /// <summary>
     /// Apply an action for every DiagnosticProcedure

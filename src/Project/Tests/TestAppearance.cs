@@ -115,7 +115,7 @@ namespace EVRALIX.Project.Tests
 
         public bool ContainsTest(Test item)
         {
-            return base.Remove(item);
+            return base.Contains(item);
         }
 
         public void ResetOutcomes()
@@ -498,6 +498,32 @@ namespace EVRALIX.Project.Tests
             }
             return tests;
         }//GetTestsWithRelatedNet
+
+        public Test FindByID(int id) => FindTestById(id);
+        public Test FindTestByID(int id) => FindTestById(id);
+        public Test FindTest(int id) => FindTestById(id);
+        public Test FromLegacyID(int id) => FindTestById(id);
+        public Test GetByID(int id) => FindTestById(id);
+        public Test GetById(int id) => FindTestById(id);
+        public Test GetTest(int id) => FindTestById(id);
+        public Test getTest(int id) => FindTestById(id);
+        public Test GetTestByID(int id) => FindTestById(id);
+        public Test LookupTestByID(int id) => FindTestById(id);
+        public Test GetObjectByKey(int id) => FindTestById(id);
+        public Test Search(int id) => FindTestById(id);
+        public Test FindTest(StepExecution execution) => FindTestByExecution(execution);
+        public Test FromLegacyID(StepExecution execution) => FindTestByExecution(execution);
+        public Test FindTestByProcedure(StepExecution execution) => FindTestByExecution(execution);
+        public Test FindTestForStep(AbstractStep step) => FindTestByStep(step);
+        public Test GetTestForStep(AbstractStep step) => FindTestByStep(step);
+        public Test GetByName(string name) => FindTestByName(name);
+        public Test GetByIndex(int index) => this[index];
+        public List<Test> InputTests(int objectID) => GetTestsWithStimulus(objectID);
+        public List<Test> OutputTests(int objectID) => GetTestsUsingLocation(objectID);
+        public List<Test> GetAllTestsFromObject(int netID) => GetTestsWithRelatedNet(netID);
+
+        /// <summary>Puts the tests back in ID order, which the ID searches rely on.</summary>
+        public void RebuildIDs() => Sort((a, b) => a.ID.CompareTo(b.ID));
 
         public void ResetClearingResults()
         {

@@ -60,6 +60,8 @@ namespace EVRALIX.Project.Tests.Results
         public List<TestResult> Results => _results;
         public int Count => _results.Count;
         public TestResult this[int index] => _results[index];
+        public TestResult this[AbstractStep step] => GetTestResult(step);
+        public TestResult this[StepExecution execution] => GetTestResult(execution);
 
         public bool IsApplied
         {
