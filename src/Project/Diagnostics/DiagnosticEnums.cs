@@ -161,6 +161,7 @@ namespace EVRALIX.Project.Diagnostics
         FullyPrognosed = 9,
         [StringValue("PartlyPrognosed")]
         PartlyPrognosed = 10,
+        WaitForSolve
     }
 
     public enum StatusMethod : byte

@@ -66,6 +66,8 @@ namespace EVRALIX.Project.Diagnostics
 
         public List<AbstractStep> List { get; private set; }
 
+        public static List<AbstractStep> CreateDiagnosticStepCollection() => new List<AbstractStep>();
+
         public DiagnosticStepCollection()
         {
             CollectionType = StepCollectionType.IDSorted;

@@ -226,6 +226,8 @@ namespace EVRALIX.Project.Diagnostics
         /// <summary>
         /// Clears all the SortedIntLists being used to hold the calculated status values.
         /// </summary>
+        public void Reset() => ClearStatuses();
+
         public void ClearStatuses()
         {
             Good.Clear();

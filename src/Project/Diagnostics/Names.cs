@@ -69,3 +69,12 @@ namespace EVRALIX.Project.Diagnostics
         }
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class DiagnosticProcedureLevel
+    {
+        /// <summary>A procedure the diagnosis starts in rather than one called from another.</summary>
+        internal const ProcedureLevel Top = ProcedureLevel.Primary;
+    }
+}

@@ -32,6 +32,8 @@ namespace EVRALIX.Project.Tests.Results
         public bool CheckResultPath { get; set; }
 
         public static readonly TestResult Empty = new TestResult();
+        public const Result Pass = Result.Pass;
+        public const Result Fail = Result.Fail;
 
         /// <summary>
         /// A null result returns true, as do NotTested and Unknown; Pass, Fail and the rest return
