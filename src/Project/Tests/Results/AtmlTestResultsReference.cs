@@ -5,6 +5,9 @@ namespace EVRALIX.Project.Tests.Results
 {
     internal class AtmlTestResultsReference : FileTestResultsTypes
     {
+        private const string ATML_MATCHTYPE = "AtmlMatchType";
+        private const string XMLTAG_ATMLMATCHTYPE = "AtmlMatchType";
+
         private ATMLMatchType _atmlMatchType;
         public override TestResultsType ResultsType
         {

@@ -6,6 +6,9 @@ namespace EVRALIX.Project.Tests.Results
 {
     internal class EvralixTestResultsReference : FileTestResultsTypes, IDSIEmbeddedSerializer
     {
+        private const string DSIOVERRIDERESULTSTYPE = "OverrideResultsType";
+        private const string XMLTAG_DSIOVERRIDERESULTSTYPE = "OverrideResultsType";
+
         private bool _overrideFileMatchType;
         public override TestResultsType ResultsType
         {

@@ -11,6 +11,8 @@ namespace EVRALIX.Project.Tests.Results
     /// </summary>
     internal partial class ReasonerTestStatuses : IXmlReader, IEnumerable<ReasonerTestStatus>
     {
+        private const string RESULT = "Result";
+
 
         #region Fields
 

@@ -9,6 +9,9 @@ namespace EVRALIX.Project.Tests.Results
 {
     internal partial class ResultHeaderCollection : IXmlReader, IDSISerializer, IDSIEmbeddedSerializer, IDisposable
     {
+        private const string RESULT_HEADER = "Header";
+        private const string XMLTAG_COLLECTION = "Headers";
+
         /// <summary>
         /// Holds headers in the order they were added or read; Add, Read, ReadEmbeddedFormat and
         /// Import skip null headers, and the indexer setter rejects null.

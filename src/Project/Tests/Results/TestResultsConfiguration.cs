@@ -15,6 +15,16 @@ namespace EVRALIX.Project.Tests.Results
     /// </summary>
     public partial class TestResultsConfiguration : IDSISerializer, IXmlReader, IDisposable
     {
+        private const string mc_strTagRequireProjectModelMatch = "RequireProjectModelMatch";
+        private const string mc_strTagRequireProjectVersionMatch = "RequireProjectVersionMatch";
+        private const string mc_strTagMonitorModeLoadLastResults = "MonitorModeLoadLastResults";
+        private const string mc_strTagMonitorModeAlwaysPrompt = "MonitorModeAlwaysPrompt";
+        private const string mc_strRequireMultiFileModelMatch = "RequireMultiFileModelMatch";
+        private const string mc_strRequireMultiFileVersionMatch = "RequireMultiFileVersionMatch";
+        private const string mc_strRequireMultiFileSerialNumberMatch = "RequireMultiFileSerialNumberMatch";
+        private const string mc_strTestResultsReferenceCollection = "TestResultsReferenceCollection";
+        private const string mc_strTagTestResultsConfiguration = "TestResultsConfiguration";
+
         #region Public Properties
         public bool RequireProjectModelMatch
         {
