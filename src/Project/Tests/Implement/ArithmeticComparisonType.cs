@@ -6,27 +6,7 @@ namespace EVRALIX.Project.Tests.Implement
     /// <summary>
     /// Specifies the arithmetic comparison for the measurement
     /// </summary>
-    public enum ArithmeticComparisonType
-    {
-        /// <summary>
-        /// Not specified
-        /// </summary>
-        [StringValue("X")]
-        [DisplayValue("not specified")]
-        NotSpecified,
-        /// <summary>
-        /// Less than
-        /// </summary>
-        [StringValue("+")]
-        [DisplayValue("less than")]
-        LessThan,
-        /// <summary>
-        /// Greater than
-        /// </summary>
-        [StringValue("-")]
-        [DisplayValue("greater than")]
-        GreaterThan
-    }
+
     /// <summary>
     /// Internal to EVRALIXProject
     /// </summary>

@@ -25,11 +25,11 @@ namespace EVRALIX.Project.Tests.Implement
         /// Not stored in the binary or XML form, so it is null again after loading until someone
         /// assigns it.
         /// </summary>
-        public ComparisonCallback Compare { get; set; }
+        public ComparisonCallback Callback { get; set; }
 
         public ComparisonExpression()
         {
-            Compare = null;
+            Callback = null;
         }
 
 
@@ -54,13 +54,13 @@ namespace EVRALIX.Project.Tests.Implement
             wri.WriteStartElement("Uut_Comparison_Expression");
             wri.WriteEndElement();
         }
-        public override bool CompareValue(string value, out bool sourceEqual)
+        public override bool Compare(string value, out bool sourceEqual)
         {
             // With no callback the comparison fails, and sourceEqual stays true.
             sourceEqual = true;
-            if (Compare == null)
+            if (Callback == null)
                 return false;
-            return Compare(value, out sourceEqual);
+            return Callback(value, out sourceEqual);
         }
     }
 

@@ -1,0 +1,80 @@
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class DataMemberControl
+    {
+        internal const string DOWNSTREAMINPUTS = "DOWNSTREAMINPUTS";
+        internal const string UPSTREAMINPUTS = "UPSTREAMINPUTS";
+    }
+
+    internal static class XmlConstants
+    {
+        internal const string BaseCoverageOutcomeProperty = "BaseCoverageOutcomeProperty";
+        internal const string BaseCoverageText = "BaseCoverageText";
+        internal const string Error = "Error";
+        internal const string ExcludedObject = "ExcludedObject";
+        internal const string IDProperty = "IDProperty";
+        internal const string NameProperty = "NameProperty";
+        internal const string NextStepKey = "NextStepKey";
+        internal const string NextStepOutcome = "NextStepOutcome";
+    }
+
+    internal static class XmlElementName
+    {
+        internal const string DownstreamInputs = "DownstreamInputs";
+        internal const string UpstreamInputs = "UpstreamInputs";
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class StringNameExtensions
+    {
+        public static bool Is(this string name, string other) => name == other;
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class StringTable
+    {
+        public static string Lookup(int id) => StringResolver.GetString(id);
+    }
+
+    /// <summary>Step kinds as the diagnosis compares them with an execution's type.</summary>
+    internal static class StepType
+    {
+        internal const ExecutionType Test = ExecutionType.Test;
+        internal const ExecutionType Procedure = ExecutionType.DiagnosticProcedure;
+        internal const ExecutionType Repair = ExecutionType.MaintenanceProcedure;
+        internal const NextStepType reloop = NextStepType.Reloop;
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    using EVRALIX.Project.Tests.Results;
+
+    /// <summary>Result values as the diagnosis compares them.</summary>
+    internal static class TestResultStatus
+    {
+        internal const Result PASS = Result.Pass;
+        internal const Result FAIL = Result.Fail;
+    }
+
+    internal static class FrequentEnums
+    {
+        internal static class NextStep
+        {
+            internal const NextStepType CompletePass = NextStepType.CompletePass;
+        }
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class DiagnosticProcedureLevel
+    {
+        /// <summary>A procedure the diagnosis starts in rather than one called from another.</summary>
+        internal const ProcedureLevel Top = ProcedureLevel.Primary;
+    }
+}
