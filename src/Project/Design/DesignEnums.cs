@@ -144,13 +144,4 @@ namespace EVRALIX.Project.Design
         ThirdFlag = 2,
     }
 
-    internal enum ViewType : int
-    {
-        [StringValue("SVG")]
-        SVG = 0,
-        [StringValue("Bitmap")]
-        Bitmap = 1,
-        [StringValue("Other")]
-        Other = 2,
-    }
 }

@@ -5,12 +5,8 @@ namespace EVRALIX.Project.Types
    /// </summary>
    public enum AppearanceType
    {
-      /// <summary>
-      /// The member names are spelled Appearnce here and for ports; code must use these exact
-      /// spellings.
-      /// </summary>
-      ObjectAppearnce,
-      NetAppearance,
-      PortAppearnce
+      OBJECT,
+      Net,
+      Port
    }
 }

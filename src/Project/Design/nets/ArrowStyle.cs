@@ -38,7 +38,7 @@ namespace EVRALIX.Project.Design.nets
     class ArrowStyleClass
     {
         /// <summary>
-        /// Null or unmatched text yields None; members sharing a string resolve to the first in
+        /// Null or unmatched text yields NoArrows; members sharing a string resolve to the first in
         /// enum order.
         /// </summary>
         public static ArrowStyle ParseArrowStyle(string arrowStyle)
@@ -51,7 +51,7 @@ namespace EVRALIX.Project.Design.nets
                         return p;
                 }
             }
-            return ArrowStyle.None;
+            return ArrowStyle.NoArrows;
         }
     }
 }

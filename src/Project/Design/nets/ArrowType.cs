@@ -38,7 +38,7 @@ namespace EVRALIX.Project.Design.nets
     class ArrowTypeClass
     {
         /// <summary>
-        /// Null or unmatched text yields Open; members sharing a string resolve to the first in
+        /// Null or unmatched text yields None; members sharing a string resolve to the first in
         /// enum order.
         /// </summary>
         public static ArrowType ParseArrowType(string arrowType)
@@ -51,7 +51,7 @@ namespace EVRALIX.Project.Design.nets
                         return p;
                 }
             }
-            return ArrowType.Open;
+            return ArrowType.None;
         }
     }
 }

@@ -38,7 +38,7 @@ namespace EVRALIX.Project.Design.nets
     class JunctionStyleClass
     {
         /// <summary>
-        /// Null or unmatched text yields Point; the comparison is exact and case-sensitive.
+        /// Null or unmatched text yields NoJunctions; the comparison is exact and case-sensitive.
         /// </summary>
         public static JunctionStyle ParseJunctionStyle(string junctionStyle)
         {
@@ -50,7 +50,7 @@ namespace EVRALIX.Project.Design.nets
                         return p;
                 }
             }
-            return JunctionStyle.Point;
+            return JunctionStyle.NoJunctions;
         }
     }
 }

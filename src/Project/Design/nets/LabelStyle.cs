@@ -43,7 +43,7 @@ namespace EVRALIX.Project.Design.nets
         /// <param name="labelStyle">string representation of the enum</param>
         public static LabelStyle ParseLabelStyle(string labelStyle)
         {
-            // Null or unmatched text yields Inline; an empty string matches the first member whose
+            // Null or unmatched text yields NoLabels; an empty string matches the first member whose
             // string is empty.
             if (labelStyle != null)
             {
@@ -53,7 +53,7 @@ namespace EVRALIX.Project.Design.nets
                         return p;
                 }
             }
-            return LabelStyle.Inline;
+            return LabelStyle.NoLabels;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace EVRALIX.Project.Design.symbols
     internal class DefaultVector : SymbolShape
     {
         public DefaultVector()
-            : base(ShapeType.Rect, FillType.Solid, OutlineType.Solid)
+            : base(ShapeType.Frame, FillType.Solid, OutlineType.Solid)
         {
             this.Coordinates.Add(new Point(0, 0)); 
             this.Coordinates.Add(new Point(257, 257));

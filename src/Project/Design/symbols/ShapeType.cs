@@ -3,24 +3,6 @@ using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Design.symbols
 {
-    /// <summary>
-    /// Byte values are fixed for storage; display texts such as Rectangle differ from member names
-    /// like Rect.
-    /// </summary>
-    public enum ShapeType : byte
-    {
-        [StringValue("None")] None = 0,
-        [StringValue("Rectangle")] Rect = 1,
-        [StringValue("Rounded Rectangle")] RRect = 2,
-        [StringValue("Oval")] Oval = 3,
-        [StringValue("Circle")] Circle = 4,
-        [StringValue("Cross")] Cross = 5,
-        [StringValue("Strike")] Strike = 6,
-        [StringValue("Polygon")] Polygon = 7,
-        [StringValue("Polyline")] Polyline = 8,
-        [StringValue("Triangle")] Triangle = 9
-    }
-
     static class ShapeTypeExtensions
     {
         public static string GetStringValue(this ShapeType type)
@@ -45,7 +27,7 @@ namespace EVRALIX.Project.Design.symbols
             foreach (ShapeType type in Enum.GetValues(typeof(ShapeType)))
                 if (type.GetStringValue() == data) return type;
 
-            return ShapeType.Rect;
+            return ShapeType.Frame;
         }
     }
 }

@@ -3,23 +3,9 @@ using EVRALIX.Enums;
 namespace EVRALIX.Project.Design.symbols
 {
     /// <summary>
-    /// "FG" and "BG" are the stored tokens for foreground and background; the same pair is used by
-    /// OutlineType.
-    /// </summary>
-    internal enum FillType : byte
-    {
-        [StringValue("None")]
-        None = 0,
-        [StringValue("FG")]
-        Foreground = 1,
-        [StringValue("BG")]
-        Background = 2,
-    }
-
-    /// <summary>
     /// StringValues are lowercase file extensions without the dot.
     /// </summary>
-    internal enum ImageType : byte
+    public enum ImageType : byte
     {
         [StringValue("emf")]
         EMF = 0,
@@ -33,19 +19,11 @@ namespace EVRALIX.Project.Design.symbols
         PNG = 4,
         [StringValue("bmp")]
         BMP = 5,
+        [StringValue("unknown")]
+        Unknown = 6,
     }
 
-    internal enum OutlineType : byte
-    {
-        [StringValue("None")]
-        None = 0,
-        [StringValue("FG")]
-        Foreground = 1,
-        [StringValue("BG")]
-        Background = 2,
-    }
-
-    internal enum ShapeType : byte
+    public enum ShapeType : byte
     {
         [StringValue("Line")]
         Line = 0,

@@ -5,14 +5,15 @@ namespace EVRALIX.Project.Types.Prerequisites
    /// <summary>
    /// Defines the scope to apply to this process.
    /// </summary>
-   enum PrequisiteScope : byte
+   internal enum PrequisiteScope
    {
       /// <summary>
-      /// The stored keys contain spaces, such as "All Tests".
+      /// The display strings are the parse keys for TryParse, so renaming one breaks reading
+      /// previously stored text.
       /// </summary>
-      [StringValue("All Tests")]
-      AllTests,
-      [StringValue("Any Test")]
-      AnyTest
+      [StringValue("This System")]
+      ThisSystem,
+      [StringValue("All Systems")]
+      AllSystems,
    }
 }

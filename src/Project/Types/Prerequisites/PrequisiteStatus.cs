@@ -5,24 +5,21 @@ namespace EVRALIX.Project.Types.Prerequisites
    /// <summary>
    /// Test results required to be positive to unlock this test.
    /// </summary>
-   enum PrequisiteStatus : byte
+   internal enum PrequisiteStatus
    {
       /// <summary>
-      /// This is the result a prerequisite test must have for this test to be unlocked.
+      /// The display text spelling must stay exactly as is, because TryParse matches the stored
+      /// text character for character.
       /// </summary>
-      [StringValue("Passed")]
-      Passed,
-
-      [StringValue("Failed")]
-      Failed,
-
-      [StringValue("Performed")]
-      Performed,
-
-      /// <summary>
-      /// The stored key "Not Performed" contains a space.
-      /// </summary>
-      [StringValue("Not Performed")]
-      NotPerformed
+      [StringValue("Not Satisifed")]
+      NotSatisifed,
+      [StringValue("Case OK")]
+      CaseOK,
+      [StringValue("Case Illegal")]
+      CaseIllegal,
+      [StringValue("Parent Requirements")]
+      ParentRequirements,
+      [StringValue("Others Requirements")]
+      OthersRequirements,
    }
 }

@@ -3,23 +3,6 @@ using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Types.Prerequisites
 {
-    /// <summary>
-    /// Specifies the Scope of Prerequesites.
-    /// There is a Custom Version of this controlled by the Dispatching
-    /// mechanism.
-    /// </summary>
-    internal enum PrequisiteScope
-    {
-        /// <summary>
-        /// The display strings are the parse keys for TryParse, so renaming one breaks reading
-        /// previously stored text.
-        /// </summary>
-        [StringValue("This System")]
-        ThisSystem,
-        [StringValue("All Systems")]
-        AllSystems,
-    }
-
     // Reimplementation of LibFactory.EnumHelper that doesn't need it
     internal static class PrequisiteScopeExtensions
     {

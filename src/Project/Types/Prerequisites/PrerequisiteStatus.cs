@@ -3,27 +3,6 @@ using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Types.Prerequisites
 {
-    /// <summary>
-    /// Specifies the overall status of Prerequesites.
-    /// </summary>
-    internal enum PrequisiteStatus
-    {
-        /// <summary>
-        /// The display text spelling must stay exactly as is, because TryParse matches the stored
-        /// text character for character.
-        /// </summary>
-        [StringValue("Not Satisifed")]
-        NotSatisifed,
-        [StringValue("Case OK")]
-        CaseOK,
-        [StringValue("Case Illegal")]
-        CaseIllegal,
-        [StringValue("Parent Requirements")]
-        ParentRequirements,
-        [StringValue("Others Requirements")]
-        OthersRequirements,
-    }
-
     // Reimplementation of LibFactory.EnumHelper that doesn't need it
     internal static class PrequisiteStatusExtensions
     {

@@ -194,18 +194,3 @@ namespace EVRALIX.Project.Types.Prerequisites {
         }
     }
 }
-namespace EVRALIX.Project.Types.Prerequisites {
-    using System;
-    using EVRALIX.Enums;
-
-    static class PrequisiteScopeExtensions {
-        public static String GetStringValue(this PrequisiteScope value) {
-            StringValueAttribute[] attributes = (StringValueAttribute[])typeof(PrequisiteScope).GetField(value.ToString()).GetCustomAttributes(typeof(StringValueAttribute), false);
-
-            if (attributes.Length > 0) {
-                return attributes[0].Value;
-            }
-            return "";
-        }
-    }
-}
