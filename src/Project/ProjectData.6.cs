@@ -177,9 +177,9 @@ namespace EVRALIX.Project
       return this.coverageTests;
     }
 
-    public List<Test> GetTestsByFunctionCoverage(int function_ID) => this.GetTestsByCoverage(function_ID, CoverageType.PASS);
+    public List<Test> GetTestsByFunctionCoverage(int function_ID) => this.GetTestsByCoverage(function_ID, CoverageType.Pass);
 
-    public List<Test> GetTestsByFunctionCoverageAlt(int function_ID) => this.GetTestsByCoverage(function_ID, CoverageType.FAIL);
+    public List<Test> GetTestsByFunctionCoverageAlt(int function_ID) => this.GetTestsByCoverage(function_ID, CoverageType.Fail);
 
     /// <summary>
     /// Unlike function coverage, this builds a fresh list on each call and does not follow any
@@ -204,9 +204,9 @@ namespace EVRALIX.Project
       return source;
     }
 
-    public List<Test> GetTestsByFailureModeCoverage(int failureMode_ID) => this.CollectTestsByFailureModeCoverage(failureMode_ID, CoverageType.PASS);
+    public List<Test> GetTestsByFailureModeCoverage(int failureMode_ID) => this.CollectTestsByFailureModeCoverage(failureMode_ID, CoverageType.Pass);
 
-    public List<Test> GetTestsByFailureModeCoverageAlt(int failureMode_ID) => this.CollectTestsByFailureModeCoverage(failureMode_ID, CoverageType.FAIL);
+    public List<Test> GetTestsByFailureModeCoverageAlt(int failureMode_ID) => this.CollectTestsByFailureModeCoverage(failureMode_ID, CoverageType.Fail);
 
     public DiagnosticProcedure GetDiagnosticProcedure(int strategy_id, int diagramNode_ID)
     {

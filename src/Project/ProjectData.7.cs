@@ -297,7 +297,7 @@ namespace EVRALIX.Project
                     {
                         if (procedure.Parameters.Find(delegate (Parameter parameter) { return parameter.Template.ID == id; }) != null)
                         {
-                            attribute.Entity |= EntityType.Parameter;
+                            attribute.Entity |= EntityType.TestProcedure;
                             break;
                         }
                     }
@@ -321,7 +321,7 @@ namespace EVRALIX.Project
                     {
                         if (testGroup.Attributes.Find(delegate (Attr attr) { return attr.Template.ID == id; }) != null)
                         {
-                            attribute.Entity |= EntityType.Group;
+                            attribute.Entity |= EntityType.TestGroup;
                             break;
                         }
                     }
@@ -333,7 +333,7 @@ namespace EVRALIX.Project
                     {
                         if (procedure.Attributes.Find(delegate (Attr attr) { return attr.Template.ID == id; }) != null)
                         {
-                            attribute.Entity |= EntityType.Procedure;
+                            attribute.Entity |= EntityType.Maintenance;
                             break;
                         }
                     }

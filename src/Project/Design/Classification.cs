@@ -191,7 +191,7 @@ namespace EVRALIX.Project.Design
                 xmlWriter.WriteElementString("Description", _description);
             // DefinedBy and AttributeName are written only for Attribute classifications. Any
             // other value is omitted, so reading it back yields the default from the constructor.
-            if (_definedBy == ClassificationDefinedBy.Attribute)
+            if (_definedBy == ClassificationDefinedBy.DefinedByAttribute)
             {
                 xmlWriter.WriteElementString("DefinedBy", ClassificationDefinedByExtensions.GetStringValue(_definedBy));
                 xmlWriter.WriteElementString("AttributeName", _attributeName);

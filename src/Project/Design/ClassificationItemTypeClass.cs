@@ -26,17 +26,17 @@ namespace EVRALIX.Project.Design
                 }
                 if (str1.Eq("d"))
                 {
-                    result |= ClassificationItemType.Descriptor;
+                    result |= ClassificationItemType.Item;
                     flag = true;
                 }
                 else if (str1.Eq("s"))
                 {
-                    result |= ClassificationItemType.Static;
+                    result |= ClassificationItemType.FailureMode;
                     flag = true;
                 }
                 else if (str1.Eq("r"))
                 {
-                    result |= ClassificationItemType.Required;
+                    result |= ClassificationItemType.Function;
                     flag = true;
                 }
             }

@@ -27,7 +27,7 @@ namespace EVRALIX.Project.Design
 
             }
 
-            if (((Byte)classificationItemType & (Byte)ClassificationItemType.Secr) == (Byte)ClassificationItemType.Secr)
+            if (((Byte)classificationItemType & (Byte)ClassificationItemType.FailureMode) == (Byte)ClassificationItemType.FailureMode)
             {
                 if (typeName.Length > 0)
                     typeName.Append(" ");

@@ -94,16 +94,20 @@ namespace EVRALIX.Project.Design
         [StringValue("Unknown")]
         Unknown = 0,
         [StringValue("Component")]
-        Component = 1,
+        Part = 1,
         [StringValue("Assembly")]
         Assembly = 2,
         /// <summary>
         /// The stored token contains a slash, "I/O Flag", not the member name.
         /// </summary>
         [StringValue("I/O Flag")]
-        IOFlag = 3,
+        State = 3,
         [StringValue("Annotation")]
-        Annotation = 4,
+        AnnoObject = 4,
+        [StringValue("Item")]
+        Item = 5,
+        [StringValue("Node")]
+        Node = 6,
     }
 
     public enum RateUnit : byte
@@ -139,9 +143,15 @@ namespace EVRALIX.Project.Design
 
     public enum SymbolFlagType : byte
     {
-        FirstFlag = 0,
-        SecondFlag = 1,
-        ThirdFlag = 2,
+        Unknown = 0,
+        IDAWG = 1,
+        CasualtiesDFD = 2,
+        Checklist = 3,
+        STRUCTURED_TEXT = 4,
+        INFORMATION_RECORD = 5,
+        ARTIFACT = 6,
+        Shape = 7,
+        Direction = 8,
     }
 
 }

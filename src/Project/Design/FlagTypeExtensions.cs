@@ -16,14 +16,14 @@ namespace EVRALIX.Project.Design
         
         public static bool IsNone(this FlagType flagToCheck)
         {
-            // True only when every bit of Cutset is set in the value.
-            return ((flagToCheck & FlagType.Cutset) == FlagType.Cutset);
+            // True only when every bit of Output is set in the value.
+            return ((flagToCheck & FlagType.Output) == FlagType.Output);
         }
         
         public static bool IsFlagTwoSet(this FlagType flagToCheck)
         {
-            // True only when every bit of Loop is set in the value.
-            return ((flagToCheck & FlagType.Loop) == FlagType.Loop);
+            // True only when every bit of Input is set in the value.
+            return ((flagToCheck & FlagType.Input) == FlagType.Input);
         }
     }
 }

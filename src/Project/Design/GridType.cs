@@ -22,8 +22,8 @@ namespace EVRALIX.Project.Design {
                     return gridType;
                 }
             }
-            // Unknown text falls back to Predefined rather than failing.
-            return GridType.Predefined;
+            // Unknown text falls back to None rather than failing.
+            return GridType.None;
         }
     }
 }

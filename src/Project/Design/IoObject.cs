@@ -113,25 +113,25 @@ namespace EVRALIX.Project.Design {
 
         public FlagType FlagType {
             get {
-                // Hardware is always part of the result; port types other than the four listed add
-                // nothing, so an object with no ports is Hardware only.
-                FlagType flagType = EVRALIX.Project.Design.FunctionalObject.FlagType.Hardware;
+                // Port types other than the four listed add nothing, so an object with no ports is
+                // Unknown.
+                FlagType flagType = FlagType.Unknown;
                 for (int i2 = 0; i2 < Ports.Count; i2++) {
                     switch (Ports.List[i2].PortType) {
                         case PortType.Input:
                         case PortType.Control:
-                            flagType |= EVRALIX.Project.Design.FunctionalObject.FlagType.Actuator;
+                            flagType |= FlagType.Input;
                             break;
                         case PortType.Output:
-                            flagType |= EVRALIX.Project.Design.FunctionalObject.FlagType.Sensor;
+                            flagType |= FlagType.Output;
                             break;
                         case PortType.Bidirectional:
-                            flagType |= EVRALIX.Project.Design.FunctionalObject.FlagType.Both;
+                            flagType |= FlagType.Bidirectional;
                             break;
                     }
-                    // Once every bit of Both is set, further ports cannot change the result, so
+                    // Once every bit of Bidirectional is set, further ports cannot change the result, so
                     // the loop stops early.
-                    if (flagType == Project.Design.FunctionalObject.FlagType.Both) {
+                    if (flagType == FlagType.Bidirectional) {
                         break;
                     }
                 }

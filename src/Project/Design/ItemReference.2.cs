@@ -183,7 +183,7 @@ namespace EVRALIX.Project.Design
 		/// Clears everything except relative, which keeps its value.
 		/// </summary>
 		public void Reset() {
-			itemType = ItemReferenceType.UnknownType;
+			itemType = ItemReferenceType.Unknown;
 			Hier_Ext_ItemID = string.Empty;
 			express_ID = 0;
 			express_Object_ID = 0;

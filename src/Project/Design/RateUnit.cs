@@ -40,8 +40,8 @@ namespace EVRALIX.Project.Design
                     return en;
             }
             // Any text that matches no StringValue, including null or an empty string, falls back
-            // to PerSecond, so a failed parse cannot be told apart from a real "per second".
-            return RateUnit.PerSecond; 
+            // to Specified.
+            return RateUnit.Specified; 
         }
 
         public static RateUnit GetFromName(String s) => FromString(s);

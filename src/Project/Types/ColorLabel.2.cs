@@ -200,40 +200,40 @@ namespace EVRALIX.Project.Types
 
         public static bool HasCoreFlags(this EntityType val)
         {
-            return ((ushort)val & (ushort)EntityType.ASSY) == (ushort)EntityType.ASSY;
+            return ((ushort)val & (ushort)EntityType.Design) == (ushort)EntityType.Design;
         }
         public static bool IsBaseFlag(this EntityType val)
         {
-            return ((ushort)val & (ushort)EntityType.INSTRUMENT) == (ushort)EntityType.INSTRUMENT;
+            return ((ushort)val & (ushort)EntityType.Item) == (ushort)EntityType.Item;
         }
         public static bool IsSecondaryFlag(this EntityType val)
         {
-            return ((ushort)val & (ushort)EntityType.REFERENCE) == (ushort)EntityType.REFERENCE;
+            return ((ushort)val & (ushort)EntityType.Function) == (ushort)EntityType.Function;
         }
         public static bool HasTertiaryFlag(this EntityType val)
         {
-            return ((ushort)val & (ushort)EntityType.CONTRACT) == (ushort)EntityType.CONTRACT;
+            return ((ushort)val & (ushort)EntityType.FailureMode) == (ushort)EntityType.FailureMode;
         }
         public static bool HasAnyLinkFlag(this EntityType val)
         {
             // True when either the CONTRACT bits or the REFERENCE bits overlap val, even partly.
-            return (((ushort)val & (ushort)EntityType.CONTRACT) | ((ushort)val & (ushort)EntityType.REFERENCE)) > 0;
+            return (((ushort)val & (ushort)EntityType.FailureMode) | ((ushort)val & (ushort)EntityType.Function)) > 0;
         }
         public static bool HasExtendedFlags(this EntityType val)
         {
-            return ((ushort)val & (ushort)EntityType.MECHMODEL) == (ushort)EntityType.MECHMODEL;
+            return ((ushort)val & (ushort)EntityType.TestProcedure) == (ushort)EntityType.TestProcedure;
         }
         public static bool HasAllFlagBits(this EntityType val)
         {
-            return ((ushort)val & (ushort)EntityType.DEVICE) == (ushort)EntityType.DEVICE;
+            return ((ushort)val & (ushort)EntityType.Test) == (ushort)EntityType.Test;
         }
         public static bool HasLowNibbleFlags(this EntityType val)
         {
-            return ((ushort)val & (ushort)EntityType.CELL) == (ushort)EntityType.CELL;
+            return ((ushort)val & (ushort)EntityType.Maintenance) == (ushort)EntityType.Maintenance;
         }
         public static bool HasPartialFlags(this EntityType val)
         {
-            return ((ushort)val & (ushort)EntityType.EQUIPMENT) == (ushort)EntityType.EQUIPMENT;
+            return ((ushort)val & (ushort)EntityType.TestGroup) == (ushort)EntityType.TestGroup;
         }
     }
 

@@ -78,7 +78,7 @@ namespace EVRALIX.Project.Types
 			this.Label = string.Empty;
 			this.IsPipe = false;
 			this.LabelType = default(ColorLabelType);
-			this.colorLabelStatusVisibility = ColorLabelStatusVisibility.DisplayStatusAlways;
+			this.colorLabelStatusVisibility = ColorLabelStatusVisibility.Always;
 		}
 
 		public ColorLabel(Color color, string label, ColorLabelType colorLabelType)
@@ -89,7 +89,7 @@ namespace EVRALIX.Project.Types
 			this.Label = label;
 			this.IsPipe = false;
 			this.LabelType = colorLabelType;
-			this.colorLabelStatusVisibility = ColorLabelStatusVisibility.DisplayStatusAlways;
+			this.colorLabelStatusVisibility = ColorLabelStatusVisibility.Always;
 		}
 
 		/// <summary>

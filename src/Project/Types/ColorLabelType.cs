@@ -2,11 +2,16 @@ namespace EVRALIX.Project.Types
 {
     public enum ColorLabelType
     {
-       /// <summary>
-       /// The three labels are kept in order of position.
-       /// </summary>
-       FirstLabel,
-        SecondLabel,
-        ThirdLabel
+        /// <summary>
+        /// Equal is drawn as a full box, Less as a thin bar and Greater as a thicker bar.
+        /// </summary>
+        Equal,
+        Less,
+        Greater,
+        Auto = Equal,
+        Default = Equal,
+        Net = Less,
+        Tag = Less,
+        Pipe = Greater
     }
 }

@@ -28,7 +28,7 @@ namespace EVRALIX.Project.Types {
         /// An instance of type PrerequisiteElementType.
         /// </value>
         public override Prerequisites.PrerequisiteElementType ElementType {
-            get { return Prerequisites.PrerequisiteElementType.Coverage; }
+            get { return Prerequisites.PrerequisiteElementType.CoveragePrequiste; }
         }
 
         public Prerequisites.PrerequisiteFailureID FailureID { get; set; }
@@ -46,7 +46,7 @@ namespace EVRALIX.Project.Types {
             // Null means no failure reference; Write and WriteXml both test for it.
             FailureID = null;
 
-            Status = Prerequisites.PrerequisiteCoverageStatus.I;
+            Status = Prerequisites.PrerequisiteCoverageStatus.ProvenGood;
         }
         #endregion Constructors
 

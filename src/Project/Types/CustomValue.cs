@@ -26,7 +26,7 @@ namespace EVRALIX.Project.Types
         #endregion
 
         #region 2.1.0 Accessors
-        public override ValueType ValueType { get { return ValueType.CUSTOM; } }
+        public override ValueType ValueType { get { return ValueType.Custom; } }
         #endregion
         
         #region 2.1.0 Construction and Initialisation

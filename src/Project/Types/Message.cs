@@ -27,7 +27,7 @@ namespace EVRALIX.Project.Types
         /// </summary>
         public void InitializeDefaults()
         {
-            MessageType = Types.MessageType.Pop;
+            MessageType = Types.MessageType.UserInterface;
             Content      = "";
             Destination  = "";
             WaitForResponse = false;

@@ -23,8 +23,8 @@ namespace EVRALIX.Project.Types
                 if (MessageTypeExtensions.GetStringValue(type) == val)
                     return type;
             }
-            // Pop is returned when no enum member's string value matches, including for null.
-            return MessageType.Pop;
+            // UserInterface is returned when no enum member's string value matches, including for null.
+            return MessageType.UserInterface;
         }
     }
 }

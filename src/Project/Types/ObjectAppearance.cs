@@ -192,7 +192,7 @@ namespace EVRALIX.Project.Types
             {
                 Color foreColor;
 
-                if (parent.ViewMode == DesignViewMode.Normal && !textFormat.IsDefaultColor)
+                if (parent.ViewMode == DesignViewMode.DesignView && !textFormat.IsDefaultColor)
                     foreColor = textFormat.TextColor;
                 else if ((((0.30F * foreground.R) +
                          (0.59F * foreground.G) +

@@ -33,16 +33,21 @@ namespace EVRALIX.Project.Types
       /// Default is the starting value; Unknown marks an object not yet set up while fault codes
       /// are parsed.
       /// </summary>
-      Default,             // default initialized value
+      Normal,              // default initialized value
       Unknown,             // used to indicate the object hasn't been initialized in support of a fault code parsing operation
       /// <summary>
       /// TestLocation and Stimuli mark object roles rather than how suspect the object is.
       /// </summary>
       TestLocation,        // location
-      Stimuli,             // stimuli
+      Stimulus,            // stimuli
       /// <summary>
       /// NotInScope is last, so adding members after it keeps the stored byte values of the others.
       /// </summary>
-      NotInScope           // not in scope - need to parse from XML - is at !candidate
+      Gray,                // not in scope - need to parse from XML - is at !candidate
+      NotModified,         // design comparison: unchanged
+      Modified,
+      Added,
+      Deleted,
+      Switched
    }
 }

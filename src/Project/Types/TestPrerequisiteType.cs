@@ -16,7 +16,7 @@ namespace EVRALIX.Project.Types
 		{
 			get
 			{
-				return PrerequisiteElementType.Test;
+				return PrerequisiteElementType.TestPrequisite;
 			}
 		}
 

@@ -14,7 +14,7 @@ namespace EVRALIX.Project.Types
     public class ValueTemplate : IDSISerializer, IXmlReader, IDSIEmbeddedSerializer
     {
         /// <summary>
-        /// Builds a template with ID 0, empty strings and EntityType.None.
+        /// Builds a template with ID 0, empty strings and EntityType.Unknown.
         /// </summary>
         public ValueTemplate()
             : this(0, string.Empty, string.Empty)
@@ -28,7 +28,7 @@ namespace EVRALIX.Project.Types
             LiteralID = literalID;
             Name = name;
             Description = string.Empty;
-            Entity = EntityType.None;
+            Entity = EntityType.Unknown;
         }
 
         #region Properties

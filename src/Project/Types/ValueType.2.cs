@@ -13,6 +13,7 @@ namespace EVRALIX.Project.Types
       [StringValue("PrimitiveValue")]
       Primitive = 0,
       [StringValue("CustomValue")]
-      Custom = 1
+      Custom = 1,
+      Basic = Primitive
    }
 }

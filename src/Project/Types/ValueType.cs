@@ -46,7 +46,7 @@ namespace EVRALIX.Project.Types
                     return enumType;
                 }
             }
-            return ValueType.String;
+            return ValueType.Primitive;
         }
 
         #endregion

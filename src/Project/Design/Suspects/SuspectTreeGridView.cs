@@ -306,7 +306,7 @@ namespace EVRALIX.Project.Design.Suspects
                 default:
                     return;
 
-                case EVRALIX.Project.Types.ValueType.Boolean:
+                case EVRALIX.Project.Types.ValueType.Primitive:
                     {
                         IEnumerator<PrimType> enumerator2 = 
                             (((attr.Value as PrimitiveValue).types).GetEnumerator());

@@ -52,7 +52,7 @@ namespace EVRALIX.Project.Types.Appearance
             this.FontType = "Ariel";
             this.FontSize = 12;
             this.TextColor = ColorsExtensions.Black;
-            this.TextStyle = TextStyle.Plain;
+            this.TextStyle = TextStyle.None;
             this.Justification = Justification.Left;
             this.VAlignment = VAlignment.Center;
             this.XAnchor = 0;
@@ -259,7 +259,7 @@ namespace EVRALIX.Project.Types.Appearance
         /// </summary>
         public static TextStyle ParseTextStyle(this string s)
         {
-            var v = TextStyle.Plain;
+            var v = TextStyle.None;
             if (s.Contains("Bold"))
                 v |= TextStyle.Bold;
 
@@ -317,7 +317,7 @@ namespace EVRALIX.Project.Types.Appearance
         /// <returns></returns>
         public static bool TryParseTextStyle(string s, out TextStyle v)
         {
-            // Needs an exact match with a member's StringValue. On failure v is Plain and the
+            // Needs an exact match with a member's StringValue. On failure v is None and the
             // result is false.
             foreach (var v1 in typeof(TextStyle).GetEnumValues().Cast<TextStyle>())
             {
@@ -326,7 +326,7 @@ namespace EVRALIX.Project.Types.Appearance
                 v = v1;
                 return true;
             }
-            v = TextStyle.Plain;
+            v = TextStyle.None;
 
             return false;
         }

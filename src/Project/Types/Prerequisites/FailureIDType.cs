@@ -12,12 +12,13 @@ namespace EVRALIX.Project.Types.Prerequisites
       /// </summary>
       [StringValue("Function_ID")]
       [DisplayValue("Function")]
-      Function,
+      FID,
       /// <summary>
       /// The failure is identified by a failure mode rather than a function.
       /// </summary>
       [StringValue("FailureMode_ID")]
       [DisplayValue("Failure Mode")]
-      FailureMode
+      Failure,
+      None
    }
 }

@@ -187,9 +187,7 @@ namespace EVRALIX.Project.Types.Prerequisites {
                     return true;
                 }
             }
-            // Unlike the other parsers, a failed match falls back to Probability rather than the
-            // zero value.
-            idtype = PrequisiteCondition.Probability;
+            idtype = PrequisiteCondition.Always;
             return false;
         }
     }
