@@ -45,9 +45,9 @@ namespace EVRALIX.Project
             }
         }
 
-        public override void LoadDefaults()
+        public override void Initialize()
         {
-            base.LoadDefaults();
+            base.Initialize();
 
             // Defaults start with an empty tool rather than null, so readers of ExportTool get an
             // object.

@@ -144,17 +144,22 @@ namespace EVRALIX.Project
             /// <summary>
             /// Constructor
             /// </summary>
-            /// <param name="Test">A test</param>
-            public TestHatch(Test Test)
+            /// <param name="test">A test</param>
+            public TestHatch(Test test)
             {
                 this.Tests = new List<Test>();
-                // The key comes from string.GetHashCode, so two distinct names can share it and
-                // the value differs between processes; compare names when exactness matters and
-                // never persist this key.
-                this.HashCode = Test.Name.GetHashCode();
+                // The key is not unique: different names can share it, so compare names when
+                // exactness matters.
+                this.HashCode = NameHashAlgorithm.ToHash(test.Name);
                 // The hatch is never empty: the test that defines its key is its first member.
-                this.Tests.Add(Test);
+                this.Tests.Add(test);
             }
+        }
+
+        /// <summary>The one hash of test names, used for the hatch key and for finding a hatch.</summary>
+        private static class NameHashAlgorithm
+        {
+            public static int ToHash(string name) => StringComparer.Ordinal.GetHashCode(name ?? string.Empty);
         }
 
         /// <summary>

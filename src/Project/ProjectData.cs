@@ -77,11 +77,13 @@ namespace EVRALIX.Project
         #region Module Variables
 
         /// <summary>
-        /// <para>The minimum file version we know how to deal with.</para>
+        /// <para>The file version Write stamps. Write stores every section, so the stamp is at or
+        /// above every version threshold Read checks.</para>
         /// </summary>
-        private static readonly short FILEVER;
+        private static readonly short FILEVER = short.MaxValue;
 
-        public static readonly short DatabaseVersion;
+        /// <summary>The version in the file header SaveProject writes; it is the body's FILEVER.</summary>
+        public static readonly short DatabaseVersion = FILEVER;
 
         /// <summary>
         /// A single snapshot instance of the data in a project.

@@ -117,6 +117,11 @@ namespace EVRALIX.Project
         }
 
         #region Functions
+        /// <summary>The embedded list format has no header before its count, so nothing is read here.</summary>
+        internal static void BeginRead(EVRALIX.Serialization.ProjectReader reader) { }
+
+        internal static int ReadNumElements(EVRALIX.Serialization.ProjectReader reader) => reader.ReadInt32();
+
         private Encoding GetXmlEncoding(string Filename)
         {
             string FirstLine = string.Empty;

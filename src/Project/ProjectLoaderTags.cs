@@ -26,7 +26,7 @@ namespace EVRALIX.Project
     internal static class NodeTag
     {
         internal const string f_id = "ID";
-        internal const string f_fullname = "FullName";
+        internal const string f_fullname = "HieExtID";
         internal const string f_version = "Version";
         internal const string f_PortData = "Ports";
         internal const string f_PortID = "PortID";
@@ -76,5 +76,64 @@ namespace EVRALIX.Project
         internal const string QA_IsUsed = "QA_IsUsed";
         internal const string Use = "Use";
         internal const string Type = "Type";
+    }
+}
+
+namespace EVRALIX.Project
+{
+    /// <summary>Settings and texts ProjectLoader shares with the viewer.</summary>
+    internal static class EDVGlobal
+    {
+        /// <summary>Separates the levels of an item's hierarchical name, as in Item's HieExtID ("12*A*B").</summary>
+        internal const string HIERARCHY_SEPARATOR = "*";
+        internal static readonly Theme ActiveTheme = new Theme();
+        internal static string GetEncodingName(System.Text.Encoding enc) => enc.WebName;
+
+        internal sealed class Theme
+        {
+            internal System.IFormatProvider TranslationContext => System.Globalization.CultureInfo.CurrentCulture;
+            internal string GetTranslationForControl(string group, string text, string control = null) => text;
+        }
+    }
+
+    internal static class MenusText
+    {
+        internal const string Global = "Global";
+        internal const string ProjectLoader_LoadProject_FileSelect_ = "The project file does not exist: ";
+        internal const string Cannot_Load = "Cannot Load";
+    }
+}
+
+namespace EVRALIX.Documentation
+{
+    /// <summary>Messages ProjectLoader shows or passes to MlReader when a section fails to read.</summary>
+    internal static class Error
+    {
+        internal const string LoadError = "Error loading the project";
+        internal const string ErrorReadingProject = "Error reading the project";
+        internal const string DiagnosticsError = "Error reading the diagnostic IDs";
+        internal const string DesignError = "Error reading the design data IDs";
+        internal const string ItemError = "Error reading the item IDs";
+        internal const string ObjectError = "Error reading the object IDs";
+        internal const string PortError = "Error reading the port IDs";
+        internal const string IoObjectError = "Error reading the I/O object IDs";
+        internal const string AnnoObjectError = "Error reading the annotation IDs";
+        internal const string FunctionError = "Error reading the function IDs";
+        internal const string FailureModeError = "Error reading the failure mode IDs";
+        internal const string NetError = "Error reading the net IDs";
+        internal const string SymbolError = "Error reading the symbol IDs";
+        internal const string DocumentViewError = "Error reading the document view IDs";
+        internal const string MaintenanceError = "Error reading the maintenance data IDs";
+        internal const string MaintenanceProcedureError = "Error reading the maintenance procedure IDs";
+        internal const string TestError = "Error reading the test data IDs";
+        internal const string TestError1 = "Error reading the test IDs";
+        internal const string TestProcedureError = "Error reading the test procedure IDs";
+        internal const string InterpretationError = "Error reading the test interpretation IDs";
+        internal const string TestGroupError = "Error reading the test group IDs";
+        internal const string ImplementationError = "Error reading the test implementation IDs";
+        internal const string MeasurementError = "Error reading the measurement IDs";
+        internal const string StimulusError = "Error reading the stimulus IDs";
+        internal const string ResourceError = "Error reading the resource IDs";
+        internal const string ConditionError = "Error reading the condition IDs";
     }
 }

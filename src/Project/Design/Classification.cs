@@ -12,6 +12,7 @@ namespace EVRALIX.Project.Design
     {
         public event EventHandler StateChanged;
         public event EventHandler NameChanged4;
+        event EventHandler INameChanged.NameChanged3 { add { NameChanged4 += value; } remove { NameChanged4 -= value; } }
 
         private void OnUpdateStateChanged(EventArgs e)
         {

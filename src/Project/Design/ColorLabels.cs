@@ -151,6 +151,8 @@ namespace EVRALIX.Project.Design
 
         // create colors and labels for appearances
         // create colors and labels for net appearances
+        public void CreateColorLabelData(ProjectData PData, HierData hd, FunctionalObject Obj) => LoadLabels(PData, hd, Obj);
+
         public void LoadLabels(ProjectData PData, HierData hd, FunctionalObject Obj)
         {
             // Labels created here are flagged with this value, which is true only when the object
@@ -191,7 +193,7 @@ namespace EVRALIX.Project.Design
 
             // Every label in all five collections, including ones created before this call, is
             // hooked to the same handler, so a visibility change in any legend raises
-            // StatusChangedEvent.
+            // StatusChanged.
             foreach (ColorLabel ls in Diagnostic_Labels)
             {
                 ls.VisibilityChanged += Label_StatusVisibilityChanged;
@@ -218,11 +220,11 @@ namespace EVRALIX.Project.Design
         {
             // Copying the delegate to a local first means a handler removed between the null check
             // and the call cannot leave a null delegate to invoke.
-            System.EventHandler eh = StatusChangedEvent;
+            System.EventHandler eh = StatusChanged;
             if (eh == null) { return; }
             eh(this, e);
         }
         #endregion
-        public event System.EventHandler StatusChangedEvent;
+        public event System.EventHandler StatusChanged;
     }
 }

@@ -209,6 +209,18 @@ namespace EVRALIX.Project.Design
             return _list;
         }
 
+        public List<HierData> List => GetList();
+
+        /// <summary>The entry at <paramref name="index"/> in ParentID order, or null past the end.</summary>
+        public HierData Get(int index) => index >= 0 && index < _list.Count ? _list[index] : null;
+
+        public int IndexOfKey(string extID) => FindParentIDByExtID(extID);
+
+        public void Add(EVRALIX.Project.Views.ViewCategory view) => ApplyViewDetails(view);
+
+        /// <summary>"Root" is the top-level page, the one whose parent ID is -1 (ProjectData.TopLevel).</summary>
+        public HierData GetByName(string name, ProjectData design) => FindOrAddByParentID(-1, design);
+
         public IEnumerator<HierData> GetItemEnumerator()
         {
             return _list.GetEnumerator();

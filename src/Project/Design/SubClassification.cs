@@ -18,6 +18,7 @@ namespace EVRALIX.Project.Design
             if (StateChanged != null) StateChanged(this, e);
         }
         public event EventHandler NameChange;
+        event EventHandler EVRALIX.Project.Text.INameChanged.NameChanged3 { add { NameChange += value; } remove { NameChange -= value; } }
 
         private void OnNameChanged(EventArgs e)
         {
