@@ -36,7 +36,7 @@ namespace EVRALIX.Project
     private void ParseDesignData(MlReader reader, string EndNode)
     {
       if (StatusLoading != null)
-        StatusLoading(DatumType.Design);
+        StatusLoading(DatumType.DesignData);
 
       //Try to load the embedded data.
       reader.WithTry(
@@ -61,7 +61,7 @@ namespace EVRALIX.Project
       ResetDesignColors();
 
       if (StatusComplete != null)
-        StatusComplete(DatumType.Design);
+        StatusComplete(DatumType.DesignData);
 
     } // ParseDesignData()
 
@@ -135,7 +135,7 @@ namespace EVRALIX.Project
         // Without a status callback the comment is still added; only the count report is skipped,
         // and the node still counts as consumed.
         if (SetStatusCount == null) return false;
-        SetStatusCount(DatumType.Comments, DesignComments.Count);
+        SetStatusCount(DatumType.DesignComments, DesignComments.Count);
       }
       else
       if (NodeName.Equals("DesignAttributes"))
@@ -175,14 +175,14 @@ namespace EVRALIX.Project
       {
         IoObjects.Add(reader.ReadClassData<Design.IoObject>(NodeName));
         if (SetStatusCount == null) return false;
-        SetStatusCount(DatumType.IOs, IoObjects.Count);
+        SetStatusCount(DatumType.IOObjects, IoObjects.Count);
       }
       else
       if (NodeName.Equals("AnnoObject"))
       {
         AnnoObjects.Add(reader.ReadClassData<Design.AnnoObject>(NodeName));
         if (SetStatusCount == null) return false;
-        SetStatusCount(DatumType.Annos, AnnoObjects.Count);
+        SetStatusCount(DatumType.Annotations, AnnoObjects.Count);
       }
       else
       if (NodeName.Equals("Function"))
@@ -296,7 +296,7 @@ namespace EVRALIX.Project
     private void ParseMaintenanceData(MlReader reader, string NodeName)
     {
       if (StatusLoading != null)
-        StatusLoading(DatumType.Maintenance);
+        StatusLoading(DatumType.MaintenanceData);
 
       reader.WithTry(
         ImportMaintenanceData, 
@@ -306,7 +306,7 @@ namespace EVRALIX.Project
       MaintenanceProcedures.Sort(CompareIIDByID);
 
       if (StatusComplete != null)
-        StatusComplete(DatumType.Maintenance);
+        StatusComplete(DatumType.MaintenanceData);
     } // ParseMaintenanceData()
 
     /// <summary>Converts the Input Data into a Maintenance Data.</summary>
@@ -324,7 +324,7 @@ namespace EVRALIX.Project
             Attr.Template.Entity |= EntityType.Maintenance;
         MaintenanceProcedures.Add(mproc);
         if (SetStatusCount == null) return false;
-        SetStatusCount(DatumType.MaintProcs, MaintenanceProcedures.Count());
+        SetStatusCount(DatumType.MaintenanceProcedures, MaintenanceProcedures.Count());
       }
       else
         return true;
@@ -369,7 +369,7 @@ namespace EVRALIX.Project
       {
         TestProcedures.Add(reader.ReadClassData<TestProcedure>(NodeName));
         if (SetStatusCount == null) return false;
-        SetStatusCount(DatumType.TestProcs, TestProcedures.Count());
+        SetStatusCount(DatumType.TestProcedures, TestProcedures.Count());
       }
       else 
       if (NodeName.Equals("Test"))

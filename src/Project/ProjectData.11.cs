@@ -76,9 +76,9 @@ namespace EVRALIX.Project
         {
             try
             {
-                StatusLoading?.Invoke(DatumType.Diagnostic);
+                StatusLoading?.Invoke(DatumType.DiagnosticData);
                 reader.pReadNode(new MlReader.Import(ImportDiagnosticData), NodeName, ProjectData.Error_DiagnosticData);
-                StatusComplete?.Invoke(DatumType.Diagnostic);
+                StatusComplete?.Invoke(DatumType.DiagnosticData);
             }
             catch (Exception e)
             {

@@ -137,10 +137,10 @@ namespace EVRALIX.Project
                     if (symbol == null)
                         continue;
 
-                    // Find returns null when the symbol has no view with this ID, so ShapeView can
+                    // Find returns null when the symbol has no view of this name, so ShapeView can
                     // be left null.
                     view.ShapeView = symbol.Views.Find(delegate(EVRALIX.Project.Design.symbols.ShapeView sv)
-                    { return sv.ID == view.ShapeView_ID; });
+                    { return sv.ViewName == view.ViewName; });
                 }
             }
         }

@@ -286,7 +286,7 @@ namespace EVRALIX.Project
             ProjectData.loadDialog = new EVRALIX.Project.Forms.LoadDialog(projectFile);
             EVRALIX.Project.ProjectData.loadDialog.LeaveOpen = d.LeaveOpen;
             ProjectData.loadDialog.Show();
-            ProjectData.callback = new ProjectData.LoadCallback(ProjectData.loadDialog.SetStatus);
+            ProjectData.callback = new ProjectData.LoadCallback(ProjectData.loadDialog.RefreshDisplay);
             // The static project is reset so that no earlier project stays visible while this load
             // runs.
             project = null;
@@ -312,8 +312,8 @@ namespace EVRALIX.Project
             {
                 // Status delegates are set only when a dialog exists; LoadProjectWithLoader clears
                 // them again after loading.
-                ProjectData.StatusLoading = new EVRALIX.Project.ProjectData.StatusHandler(ProjectData.loadDialog.SetLoadingStatus);
-                ProjectData.StatusComplete = new EVRALIX.Project.ProjectData.StatusHandler(ProjectData.loadDialog.SetComplete);
+                ProjectData.StatusLoading = new EVRALIX.Project.ProjectData.StatusHandler(ProjectData.loadDialog.SetStatus);
+                ProjectData.StatusComplete = new EVRALIX.Project.ProjectData.StatusHandler(ProjectData.loadDialog.ResetStatus);
                 ProjectData.SetStatusCount = new EVRALIX.Project.ProjectData.StatusCountHandler(ProjectData.loadDialog.SetCount);
             }
 
@@ -518,7 +518,7 @@ namespace EVRALIX.Project
 
         public object GetAttributeValue(string name, IInfoObject item)
         {
-            return GetAttributeValueInContext(name, item, ItemContext.AllItems);
+            return GetAttributeValueInContext(name, item, ItemContext.Object);
         }
 
         public object GetAttributeValueInContext(string name, IInfoObject item, ItemContext contextOfItem)
@@ -528,7 +528,7 @@ namespace EVRALIX.Project
             IItemObject io = item as IItemObject;
 
             //Outside the all items context an item object takes its values from its repair root item
-            if (io != null && contextOfItem != ItemContext.AllItems)
+            if (io != null && contextOfItem != ItemContext.Object)
                 i = GetRepairRootItem(io);
 
             // A fault group never yields an attribute value, whatever the context.

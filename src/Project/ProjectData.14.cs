@@ -156,6 +156,14 @@ namespace EVRALIX.Project
             }
         }
 
+        /// <summary>Cached delegates the pieces pass to List.ForEach.</summary>
+        private sealed class DelegateCache
+        {
+            public static readonly DelegateCache Instance = new DelegateCache();
+
+            public void SetInSequence(Test test) => test.InSequence = true;
+        }
+
         /// <summary>The one hash of test names, used for the hatch key and for finding a hatch.</summary>
         private static class NameHashAlgorithm
         {

@@ -96,7 +96,7 @@ namespace EVRALIX.Project
       {
         if (statusObject != null && statusObject.Overlay != null)
         {
-          statusObject.Overlay.Associations.SetStatusColor(DefaultColorProvider.GetColor(), ObjectStatus.Gray);
+          statusObject.Overlay.Associations.ApplyStatusColor(DefaultColorProvider.GetColor(), ObjectStatus.Gray);
         }
       }
     }
@@ -112,7 +112,7 @@ namespace EVRALIX.Project
       foreach (EVRALIX.Project.Views.ViewDetails statusObject in StatusObjects)
       {
         if (statusObject != null && statusObject.Overlay != null)
-          statusObject.Overlay.Associations.SetStatusColor(DefaultColorProvider.GetColor(), ObjectStatus.Normal);
+          statusObject.Overlay.Associations.ApplyStatusColor(DefaultColorProvider.GetColor(), ObjectStatus.Normal);
       }
     }
 
@@ -123,7 +123,7 @@ namespace EVRALIX.Project
       foreach (EVRALIX.Project.Views.ViewDetails statusObject in StatusObjects)
       {
         if (statusObject != null && statusObject.Overlay != null)
-          statusObject.Overlay.Associations.SetStatusColor(DefaultColorProvider.GetColor(), ObjectStatus.Gray);
+          statusObject.Overlay.Associations.ApplyStatusColor(DefaultColorProvider.GetColor(), ObjectStatus.Gray);
       }
     }
 

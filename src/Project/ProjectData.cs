@@ -316,7 +316,7 @@ namespace EVRALIX.Project
                 // handler added earlier, because delegate equality compares target and method.
                 for (int i = this.DesignComments.Count; --i >= 0;)
                 {
-                    DesignComments[i].UpdateStateChanged -= new System.EventHandler(Object_UpdateStateChanged);
+                    DesignComments[i].StateChanged -= new System.EventHandler(Object_UpdateStateChanged);
                 }
             }
 
@@ -326,7 +326,7 @@ namespace EVRALIX.Project
                 // longer call back into this instance.
                 for (int i = this.DesignAttributes.Count; --i >= 0;)
                 {
-                    DesignAttributes[i].UpdateStateChanged -= new System.EventHandler(Object_UpdateStateChanged);
+                    DesignAttributes[i].StateChanged -= new System.EventHandler(Object_UpdateStateChanged);
                 }
             }
             #endregion

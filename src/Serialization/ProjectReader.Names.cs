@@ -41,6 +41,7 @@ namespace EVRALIX.Serialization
         }
 
         public T ReadEnumeratedType<T>() => ReadAs<T>();
+        public T ReadEmbeddedClassData<T>() where T : IDSIEmbeddedSerializer, new() => ReadEmbeddedObject<T>();
 
         public static short BeginRead(ProjectReader reader) => reader.ReadInt16();
         public short Assert(ProjectReader reader) => reader.ReadInt16();

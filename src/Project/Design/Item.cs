@@ -20,7 +20,7 @@ namespace EVRALIX.Project.Design
 	/// <summary>
 	/// Modelling item containing definition, attributes and calculation data
 	/// </summary>
-	public sealed class Item : FunctionalObject, IItemObject, IScriptedObject
+	public sealed class Item : FunctionalObject, IItemObject, IScriptedObject, IInfoObject
 	{
 		private static readonly short FILEVER = (short)ResourceArrays.GetInt32Element(363);
 		private static readonly short EmbeddedFILEVER = (short)ResourceArrays.GetInt32Element(361);

@@ -110,6 +110,10 @@ namespace EVRALIX.Project.Types
             }
         }
 
+        public Attr GetById(Int32 AttrID) => FindById(AttrID);
+
+        public Object GetValue(String templateName) => GetValueByName(templateName);
+
         public Object GetValueByName(String templateName)
         {
             Int32 num1 = Count, num2 = 0;
