@@ -369,7 +369,7 @@ namespace EVRALIX.Project
                             // Only steps whose execution is a maintenance procedure are cast. The
                             // kind check comes before the cast, so the cast cannot fail for other
                             // execution kinds.
-                            if (ns.FaultGroup != null && ns.FaultGroup.AssignedMaintenanceProcedure == null && ns.Execution.ExecutionKind == DiagExeType.MntProcedure)
+                            if (ns.FaultGroup != null && ns.FaultGroup.AssignedMaintenanceProcedure == null && ns.Execution.ExecutionKind == ExecutionType.MaintenanceProcedure)
                             {
                                 mp = (MaintenanceProcedureExecution)ns.Execution;
                                 // The procedure is looked up by the ID stored in the execution.

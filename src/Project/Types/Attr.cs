@@ -143,6 +143,8 @@ namespace EVRALIX.Project.Types
             return (Value == null ? "" : Value.String);
         }
 
+        public string AsString() => ToString();
+
         /// <summary>
         /// Returns the converted value of the attribute
         /// </summary>
