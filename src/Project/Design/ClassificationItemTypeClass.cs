@@ -1,5 +1,4 @@
 using System;
-using EVRALIX.Utils;
 
 
 namespace EVRALIX.Project.Design

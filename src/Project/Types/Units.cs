@@ -4,8 +4,6 @@ using System.Reflection;
 
 
 
-using EVRALIX.XMLProject;
-using EVRALIX.Common;
 
 namespace EVRALIX.Project.Types {
     internal static class MeasurementElementTypeClass {

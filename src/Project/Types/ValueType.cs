@@ -1,6 +1,5 @@
 using System;
 using EVRALIX.ComponentModel;
-using EVRALIX.Data;
 using EVRALIX.DataConverters;
 using EVRALIX.Enums;
 

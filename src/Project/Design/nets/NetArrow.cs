@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Xml;
 using EVRALIX.Xml;
 using EVRALIX.Project;
-using EVRALIX.Interfaces;
-using EVRALIX.Communication;
 
 namespace EVRALIX.Project.Design.nets
 {

@@ -1,6 +1,5 @@
 using System;
 using EVRALIX.Enums;
-using EVRALIX.Text;
 
 namespace EVRALIX.Project.Design.symbols
 {
