@@ -3,19 +3,6 @@ using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Types.Appearance
 {
-    /// <summary>
-    /// Text Justification
-    /// </summary>
-    internal enum Justification
-    {
-        [StringValue( "Left" )]
-        Left,
-        [StringValue( "Center" )]
-        Center,
-        [StringValue( "Right" )]
-        Right
-    }
-
     // Reimplementation of LibFactory.EnumHelper that doesn't need it
     internal static class JustificationExtensions
     {

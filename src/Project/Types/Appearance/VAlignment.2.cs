@@ -16,5 +16,6 @@ namespace EVRALIX.Project.Types.Appearance
       Middle = 1,
       [StringValue("Bottom")]
       Bottom = 2,
+      Center = Middle,
    }
 }

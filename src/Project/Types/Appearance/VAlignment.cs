@@ -3,19 +3,6 @@ using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Types.Appearance
 {
-    /// <summary>
-    /// Object Alignment
-    /// </summary>
-    internal enum VAlignment
-    {
-        [StringValue( "Top" )]
-        Top,
-        [StringValue( "Center" )]
-        Center,
-        [StringValue( "Bottom" )]
-        Bottom
-    }
-
     // Reimplementation of LibFactory.EnumHelper that doesn't need it
     internal static class VAlignmentExtensions
     {
