@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Drawing2D;
-using EVRALIX.Draw.EMF.GDI.Processing;
 
 namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 {
@@ -45,7 +44,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			return (Style & flag) == flag;
 		}
 
-		public void ApplyTo(EMFImage img)
+		public override void Play(EMFImage img)
 		{
 			Pen pen = null;
 			// A null style leaves the current pen null, so later drawing steps have no pen to use.
@@ -134,7 +133,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			GC.SuppressFinalize(this);
 		}
 
-		protected virtual void Dispose(bool disposing)
+		protected override void Dispose(bool disposing)
 		{
 		}
 
@@ -225,7 +224,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			GC.SuppressFinalize(this);
 		}
 
-		protected virtual void Dispose(bool disposing)
+		protected override void Dispose(bool disposing)
 		{
 			Bitmap patternImage = PatternImage;
 			if (patternImage != null)
@@ -235,7 +234,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			}
 		}
 
-		public void ApplyTo(EMFImage img)
+		public override void Play(EMFImage img)
 		{
 			if (Style == PenStyle.PenStyleNull)
 			{
