@@ -1,0 +1,46 @@
+using EVRALIX.Serialization;
+
+namespace EVRALIX.Project.Types
+{
+    /// <summary>Field reads for the binary formats of Distribution, DiagStepOutcome and Message.</summary>
+    internal static class SBlockReader
+    {
+        public static short ReadVersion(ProjectReader r) => r.ReadInt16();
+        public static int ReadInt(ProjectReader r) => r.ReadInt32();
+        public static byte ReadByte(ProjectReader r) => r.ReadByte();
+        public static bool ReadBool(ProjectReader r) => r.ReadBoolean();
+        public static string ReadString(ProjectReader r) => r.ReadString();
+    }
+
+    /// <summary>The writes that mirror SBlockReader; each returns its byte count.</summary>
+    internal static class SBlockWriter
+    {
+        public static int WriteVersion(ProjectWriter w, short version) => w.Write(version);
+        public static int WriteInt(ProjectWriter w, int value) => w.Write(value);
+        public static int WriteByte(ProjectWriter w, byte value) => w.Write(value);
+        public static int WriteBool(ProjectWriter w, bool value) => w.Write(value);
+        public static int WriteString(ProjectWriter w, string value) => w.WriteString(value);
+    }
+
+    /// <summary>XML element and attribute names of Distribution, DiagStepOutcome and Message.</summary>
+    internal static class XmlObjectNames
+    {
+        public const string Name = "Name";
+        public const string DistributionCurve = "DistributionCurve";
+        public const string NormalCurve = "NormalCurve";
+        public const string StdNormalCurve = "StdNormalCurve";
+        public const string LogNormalCurve = "LogNormalCurve";
+        public const string ExponentialCurve = "ExponentialCurve";
+        public const string WeibullCurve = "WeibullCurve";
+        public const string BetaCurve = "BetaCurve";
+        public const string ID = "ID";
+        public const string Value = "Value";
+        public const string CustomValue = "CustomValue";
+        public const string Description = "Description";
+        public const string InterpretationID = "InterpretationID";
+        public const string Type = "Type";
+        public const string Content = "Content";
+        public const string Destination = "Destination";
+        public const string WaitForResponse = "WaitForResponse";
+    }
+}
