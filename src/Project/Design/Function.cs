@@ -100,19 +100,21 @@ namespace EVRALIX.Project.Design
             return ResourceArrays.GetInt32Element(2) + total;
         }
 
+        private const string TagParentID = "ParentID", TagFailureModeID = "FailureModeID", TagAttr = "Attribute";
+
         public override bool Import(MlReader reader, String tag)
         {
             // The base class gets first claim on each tag; an empty branch means it consumed the
             // tag.
             if (base.Import(reader, tag)) {}
             else if (tag == "ID")
-                ID = ProjectLoader.loader.SortedFunctionIDs.GetIntID(reader.ReadInteger(tag));
-            else if (tag == "ExtID") ExtID = reader.ReadInteger(tag);
+                ID = ProjectLoader.loader.SortedFunctionIDs.GetIntID(reader.ReadString(tag));
+            else if (tag == "ExtID") ExtID = reader.ReadString(tag);
             else if (tag == TagParentID)
-                Parent_IDs.Add(ProjectLoader.loader.SortedFunctionIDs.GetIntID(reader.ReadInteger(tag)));
+                Parent_IDs.Add(ProjectLoader.loader.SortedFunctionIDs.GetIntID(reader.ReadString(tag)));
             else if (tag == TagFailureModeID)
-                FailureMode_IDs.Add(ProjectLoader.loader.SortedFailureModeIDs.GetIntID(reader.ReadInteger(tag)));
-            else if (tag == TagAttr) Attributes.AddRange(reader.ReadClassData<Attr>(tag));
+                FailureMode_IDs.Add(ProjectLoader.loader.SortedFailureModeIDs.GetIntID(reader.ReadString(tag)));
+            else if (tag == TagAttr) Attributes.Add(reader.ReadClassData<Attr>(tag));
             else if (tag == "DepPortIDs") reader.ReadMany(ImportPortDependency, tag, Error_PortDependencies);
             else 
                 return false;
@@ -133,7 +135,7 @@ namespace EVRALIX.Project.Design
                 String portDependent = reader.ReadAttributeString("PortDependent");
                 // Incoming IDs are mapped through the loader's sorted ID tables so they match the
                 // IDs of this load.
-                int portDependedOn = ProjectLoader.loader.SortedPortIDs.GetIntID(reader.ReadInteger(tag));
+                int portDependedOn = ProjectLoader.loader.SortedPortIDs.GetIntID(reader.ReadString(tag));
                 DepPortIDs.Add(new DepPortID(portDependedOn, portDependent, ProjectLoader.loader.SortedPortIDs));
                 return true;
             }

@@ -305,6 +305,13 @@ namespace EVRALIX.Project.Design
             return true;
         }
 
+        /// <summary>Writes a text element only when the value is not empty.</summary>
+        private static void ExportData(XmlWriter writer, string name, string value)
+        {
+            if (!string.IsNullOrEmpty(value))
+                writer.WriteElementString(name, value);
+        }
+
         /// <summary>
         /// Element order mirrors the tags accepted by Import. A null Distribution or Appearance is
         /// left out rather than written empty.

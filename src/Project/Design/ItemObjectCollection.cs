@@ -147,6 +147,8 @@ namespace EVRALIX.Project.Design
 		/// </summary>
 		/// <param name="io"></param>
 		/// <returns></returns>
+		public bool Add(ItemObject io) => AddUnique(io);
+
 		public bool AddUnique(ItemObject io)
 		{
 			//from an iterative binary-search algorithm

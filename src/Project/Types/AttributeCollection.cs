@@ -112,6 +112,8 @@ namespace EVRALIX.Project.Types
 
         public Attr GetById(Int32 AttrID) => FindById(AttrID);
 
+        public void Assign(Attr attr) => Add(attr);
+
         public Object GetValue(String templateName) => GetValueByName(templateName);
 
         public Object GetValueByName(String templateName)

@@ -305,6 +305,24 @@ namespace EVRALIX.Project.Types
             #endregion
         }
 
+        /// <summary>
+        /// Writes the fields in the order Read reads them.
+        /// </summary>
+        public int Write(EVRALIX.Serialization.ProjectWriter writer)
+        {
+            int size = writer.Write((ushort)1);
+            size += writer.Write(Date);
+            size += writer.Write(Revision);
+            size += writer.WriteString(Implementer);
+            size += writer.WriteObject(Tool);
+            size += writer.WriteString(Purpose);
+            return size + writer.WriteString(History);
+        }
+
+        public int WriteEmbeddedFormat(EVRALIX.Serialization.ProjectWriter writer) => Write(writer);
+
+        public void Export(XmlWriter xmlWriter, string NodeName, bool EmbedBlob) => WriteXml(xmlWriter, NodeName, EmbedBlob);
+
         bool EVRALIX.Xml.IXmlReader.Import(EVRALIX.Xml.MlReader reader, string NodeName)
         {
             #region Code

@@ -634,6 +634,10 @@ namespace EVRALIX.Project.Types
         /// Writes the symbol, placement and text format as child elements in that order. The flags
         /// and colours are not written here.
         /// </summary>
+        public void WriteXML(XmlWriter writer, string elementName) => WriteXml(writer, elementName);
+
+        public void Export(XmlWriter writer, string elementName) => WriteXml(writer, elementName);
+
         public virtual void WriteXml(XmlWriter writer, string elementName)
         {
             writer.WriteStartElement(elementName);

@@ -130,6 +130,8 @@ namespace EVRALIX.Project.Design.ports
             return 0;
         }
 
+        public Rectangle GetRectangle(Rectangle bounds) => ComputeBounds(bounds);
+
         /// <summary>
         /// Position coordinates 0 and 1 snap the port to the near or far edge inside the margins;
         /// any other value is a fraction of the width or height, shifted 3 units back.

@@ -1,0 +1,60 @@
+namespace EVRALIX.Project.Design
+{
+    /// <summary>XML element names DesignObject.Import reads.</summary>
+    internal static class MLStrings
+    {
+        public const string EdSys = "Parent_Item_ID";
+        public const string EffSys = "ParentItemID";
+        public const string Parent_Object_ID = "Parent_Object_ID";
+        public const string Name = "Name";
+        public const string MultiLine_Name = "MultiLine_Name";
+        public const string Version = "Version";
+        public const string Appearance = "Appearance";
+    }
+}
+
+namespace EVRALIX.Project.Design
+{
+    internal static class ExceptionHandling
+    {
+        /// <summary>Records an exception an import caught and went on from.</summary>
+        public static void HandleException(System.Exception e) => BasicExceptionHandler.Instance.AddException(e, typeof(ExceptionHandling));
+    }
+}
+
+namespace EVRALIX.Project.Design
+{
+    internal static class Rendering
+    {
+        public static readonly System.Drawing.Font HighlightFont = System.Drawing.SystemFonts.DefaultFont;
+
+        /// <summary>Marks a symbol that failed to draw with a red "?" at the drawing origin.</summary>
+        public static void ErrorOut(System.Drawing.Graphics g, System.Drawing.Font font) => g.DrawString("?", font, System.Drawing.Brushes.Red, 0, 0);
+    }
+}
+
+namespace EVRALIX.Project.Design
+{
+    internal static class DesignXmlWriterExtensions
+    {
+        /// <summary>Writes a text element; a null value gives an empty element.</summary>
+        public static void WriteElementAttributeString(this System.Xml.XmlWriter writer, string name, string value) => writer.WriteElementString(name, value ?? string.Empty);
+    }
+}
+
+namespace EVRALIX.Project.Design
+{
+    internal static class DesignConstants
+    {
+        /// <summary>Label colour on an unfilled or light symbol.</summary>
+        public static readonly System.Drawing.Color DefaultDrawingColor = System.Drawing.Color.Black;
+    }
+
+    /// <summary>Writes parts of an object body in the layouts ProjectReader.ReadObject / ReadEmbeddedClassData read.</summary>
+    internal static class Serializer
+    {
+        public static int WriteBody(EVRALIX.Serialization.ProjectWriter writer, EVRALIX.Serialization.IDSISerializer value) => writer.WriteObject(value);
+
+        public static int WriteEmbeddedFormatClass(EVRALIX.Serialization.ProjectWriter writer, EVRALIX.Serialization.IDSIEmbeddedSerializer value) => writer.WriteEmbeddedObject(value);
+    }
+}
