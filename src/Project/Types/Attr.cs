@@ -87,7 +87,7 @@ namespace EVRALIX.Project.Types
             p.Write((byte)Value.ValueType);
             size += 1;
 
-            if (Value.ValueType == Type_Value.Primitive)
+            if (Value.ValueType == ValueType.Primitive)
                 size += p.Write((PrimitiveValue)Value);
             else
                 size += p.Write((CustomValue)Value);
@@ -130,7 +130,7 @@ namespace EVRALIX.Project.Types
             p.Write((byte)Value.ValueType);
             size += 1;
 
-            if (Value.ValueType == Type_Value.Primitive)
+            if (Value.ValueType == ValueType.Primitive)
                 size += p.EmbeddedWrite((PrimitiveValue)Value);
             else
                 size += p.EmbeddedWrite((CustomValue)Value);

@@ -43,6 +43,11 @@ namespace EVRALIX.Project.Types
             InitializeCollections();
         }
 
+        public PrimitiveValue(PrimType type) : this()
+        {
+            this.types.Add(type);
+        }
+
         public void InitializeCollections()
         {
             this.values = new List<object>();

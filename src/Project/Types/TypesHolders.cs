@@ -44,3 +44,24 @@ namespace EVRALIX.Project.Types
         public const string WaitForResponse = "WaitForResponse";
     }
 }
+
+namespace EVRALIX.Project.Types
+{
+    internal static class Check
+    {
+        public static void Require(bool condition, string message)
+        {
+            if (!condition)
+                throw new System.ArgumentException(message);
+        }
+    }
+}
+
+namespace EVRALIX.Project.Types
+{
+    internal static class XmlWrite
+    {
+        public static void WriteString(System.Xml.XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
+        public static void WriteInt32(System.Xml.XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
+    }
+}

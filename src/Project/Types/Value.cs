@@ -19,6 +19,9 @@ namespace EVRALIX.Project.Types
 
         #region Accessors
         public abstract object AttrValue { get; }
+
+        /// <summary>The value as text; empty when there is none.</summary>
+        public string String => AttrValue?.ToString() ?? string.Empty;
         #endregion
 
         #region Serialization

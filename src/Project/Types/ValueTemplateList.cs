@@ -50,6 +50,7 @@ namespace EVRALIX.Project.Types
         public void Read(ProjectReader reader)
         {
             Check.Require(reader != null, "reader is null");
+            reader.ReadVersion();
             this.Templates = reader.ReadList<ValueTemplate>();
         }
 
@@ -66,6 +67,7 @@ namespace EVRALIX.Project.Types
         {
             Check.Require(reader != null, "reader is null");
             // Replaces the whole list, as in Read, but from the embedded format.
+            reader.ReadVersion();
             this.Templates = reader.ReadEmbeddedList<ValueTemplate>();
         }
 
@@ -101,6 +103,17 @@ namespace EVRALIX.Project.Types
                 this.Templates.Add(item);
             }
         }
+
+        public ValueTemplate GetTemplate(int id) => FindById(id);
+        public ValueTemplate GetTemplate(string tin) => FindOrAddLiteral(tin);
+        public ValueTemplate GetTemplate(string tin, string name) => FindOrAddByName(tin, name);
+        public ValueTemplate FindTemplate(string name) => FindOrAddByNameOnly(name);
+        public ValueTemplate FindTemplate(string tin, string name) => FindOrAddLiteralNamed(tin, name);
+        public ValueTemplate GetAttrTemplate(int id) => GetTemplate(id);
+        public ValueTemplate GetAttrTemplate(string tin) => GetTemplate(tin);
+        public ValueTemplate GetAttrTemplate(string tin, string name) => GetTemplate(tin, name);
+        public ValueTemplate FindAttrTemplate(string name) => FindTemplate(name);
+        public ValueTemplate FindAttrTemplate(string tin, string name) => FindTemplate(tin, name);
 
         public ValueTemplate FindOrAddLiteral(string tin)
         {
