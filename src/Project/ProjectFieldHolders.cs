@@ -1,0 +1,58 @@
+using System.Drawing;
+using EVRALIX.Serialization;
+using EVRALIX.Xml;
+
+namespace EVRALIX.Project
+{
+    // One-line field readers and writers the project-model classes call; each hands on to
+    // ProjectReader / ProjectWriter, and every writer returns its byte count.
+    internal static class Holder083
+    {
+        public static short ubj(ProjectReader r) => r.ReadInt16();
+        public static short ReadVersion(ProjectReader r) => ubj(r);
+    }
+
+    internal static class Holder070 { public static int uaj(ProjectReader r) => r.ReadInt32(); }
+    internal static class Holder076 { public static byte uav(ProjectReader r) => r.ReadByte(); }
+    internal static class BoolReader { public static bool whz(ProjectReader r) => r.ReadBoolean(); }
+    internal static class SingletonHolder400 { public static Color aact(ProjectReader r) => Color.FromArgb(r.ReadInt32()); }
+
+    internal static class Holder523
+    {
+        public static string vkb(ProjectReader r) => r.ReadString();
+        public static string ReadString(ProjectReader r) => vkb(r);
+    }
+
+    internal static class BinarySerializer { public static byte[] ReadBytes(ProjectReader r) => r.ReadBytes(); }
+
+    internal static class VersionWriter
+    {
+        public static int tnp(ProjectWriter w, short version) => w.Write(version);
+        public static int WriteVersion(ProjectWriter w, short version) => tnp(w, version);
+    }
+
+    internal static class IntWriter { public static int tnr(ProjectWriter w, int value) => w.Write(value); }
+    internal static class ByteWriter { public static int wid(ProjectWriter w, byte value) => w.Write(value); }
+    internal static class BoolWriter { public static int wib(ProjectWriter w, bool value) => w.Write(value); }
+    internal static class SingletonHolder401 { public static int aacv(ProjectWriter w, Color color) => w.Write(color.ToArgb()); }
+
+    internal static class Holder524
+    {
+        public static int vkd(ProjectWriter w, string value) => w.WriteString(value);
+        public static int WriteString(ProjectWriter w, string value) => vkd(w, value);
+    }
+
+    internal static class SingletonHolder416 { public static int WriteBytes(ProjectWriter w, byte[] value) => w.Write(value); }
+
+    internal static class Holder225 { public static bool umh(MlReader reader, string name) => reader.ReadBoolean(name); }
+
+    internal static class SingletonHolder417 { public static string ReadText(MlReader reader, string name) => reader.ReadString(name); }
+    internal static class SingletonHolder418 { public static byte[] ToBytes(string text) => System.Convert.FromBase64String(text ?? string.Empty); }
+    internal static class SingletonHolder419 { public static string Encode(byte[] data) => System.Convert.ToBase64String(data); }
+
+    internal static class BrushColorSource
+    {
+        /// <summary>The colour a new label starts with.</summary>
+        public static Color ozw() => Color.Black;
+    }
+}
