@@ -58,3 +58,29 @@ namespace EVRALIX.Project.Design
         public static int WriteEmbeddedFormatClass(EVRALIX.Serialization.ProjectWriter writer, EVRALIX.Serialization.IDSIEmbeddedSerializer value) => writer.WriteEmbeddedObject(value);
     }
 }
+
+namespace EVRALIX.Project.Design
+{
+    /// <summary>UUT's XML names: attributes when written, nodes when imported.</summary>
+    internal static class FileDeclaration
+    {
+        public const string _ID = "ID", _NAME = "Name", _DESC = "Description", _VERSION = "Version";
+    }
+
+    internal static class XmlHelper
+    {
+        public static void StartNode(System.Xml.XmlWriter writer, string name) => writer.WriteStartElement(name);
+        public static void WriteAttr(System.Xml.XmlWriter writer, string name, string value) => writer.WriteAttributeString(name, value ?? string.Empty);
+        public static void WriteAttr(System.Xml.XmlWriter writer, string name, int value) => writer.WriteAttributeString(name, System.Xml.XmlConvert.ToString(value));
+        public static void EndNode(System.Xml.XmlWriter writer) => writer.WriteEndElement();
+    }
+}
+
+namespace EVRALIX.Project.Design
+{
+    internal static class ColorCompareExtensions
+    {
+        /// <summary>True when both colours have the same ARGB value, whether named or not.</summary>
+        public static bool Compare(this System.Drawing.Color a, System.Drawing.Color b) => a.ToArgb() == b.ToArgb();
+    }
+}

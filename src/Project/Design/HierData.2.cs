@@ -30,7 +30,7 @@ namespace EVRALIX.Project.Design
 				ap.ForegroundColor = DefaultColors.AnnoObjectSession;
 
 			foreach (var app in NetAppearances)
-				app.ViewType = NetViewType.RegularSegment;
+				app.ViewType = NetViewType.Design;
 		}
 
 		public void ApplyColorLabels()
@@ -51,7 +51,7 @@ namespace EVRALIX.Project.Design
 
 				// An object with no visible label keeps its own symbol colour. One with a visible
 				// label is drawn gray.
-				if (cl == null || cl.StatusVisibility == StatusVisibility.Hidden)
+				if (cl == null || cl.StatusVisibility == ColorLabelStatusVisibility.Never)
 				{
 					ap.ForegroundColor = ap.Symbol.Color;
 				}
@@ -70,13 +70,13 @@ namespace EVRALIX.Project.Design
 			{
 				ColorLabel cl = Design.ColorLabels.Net_Labels.Find(l => l.Color.Compare(app.Color)
 					&& ((!l.IsPipe && app.SegmentWidth == 1) || (l.IsPipe && app.SegmentWidth > 1)));
-				if (cl == null || cl.StatusVisibility == StatusVisibility.Hidden)
+				if (cl == null || cl.StatusVisibility == ColorLabelStatusVisibility.Never)
 				{
-					app.ViewType = NetViewType.None;
+					app.ViewType = NetViewType.Design;
 				}
 				else
 				{
-					app.ViewType = NetViewType.TickedSegment;
+					app.ViewType = NetViewType.SessionGray;
 				}
 			}
 		}
@@ -105,7 +105,7 @@ namespace EVRALIX.Project.Design
 				}
 			}
 			foreach (var app in NetAppearances)
-				app.ViewType = NetViewType.RegularSegment;
+				app.ViewType = NetViewType.Design;
 		}
 
 		public void AddStatusesForParents(List<StatusItem> msgs)

@@ -16,6 +16,11 @@ namespace EVRALIX.Project.Design
         {
         }
 
+        // Element names shared with ItemReference's Import and WriteXml.
+        private const string RelativeReferenceTagName = "ItemAspectReference", ItemTypeTagName = "ItemType",
+            Express_Object_IdTagName = "express_Object_ID", ExpressIdTagName = "express_ID",
+            Hier_Ext_ItemIdTagName = "Hier_Ext_ItemID", IsRelativeTagName = "IsRelative";
+
         /// <summary>
         /// Writes the item aspect reference as XML.
         /// </summary>

@@ -323,6 +323,8 @@ namespace EVRALIX.Project.Types
 
         public void Export(XmlWriter xmlWriter, string NodeName, bool EmbedBlob) => WriteXml(xmlWriter, NodeName, EmbedBlob);
 
+        public void XWrite(XmlWriter xmlWriter, string NodeName, bool EmbedBlob) => WriteXml(xmlWriter, NodeName, EmbedBlob);
+
         bool EVRALIX.Xml.IXmlReader.Import(EVRALIX.Xml.MlReader reader, string NodeName)
         {
             #region Code

@@ -638,6 +638,8 @@ namespace EVRALIX.Project.Types
 
         public void Export(XmlWriter writer, string elementName) => WriteXml(writer, elementName);
 
+        public void XWrite(XmlWriter writer, string elementName) => WriteXml(writer, elementName);
+
         public virtual void WriteXml(XmlWriter writer, string elementName)
         {
             writer.WriteStartElement(elementName);

@@ -31,6 +31,8 @@ namespace EVRALIX.Project.Design.ports
         Control = 3,
         [StringValue("Unused")]
         Unused = 4,
+        [StringValue("Undefined")]
+        Undefined = 5,
     }
 
     /// <summary>

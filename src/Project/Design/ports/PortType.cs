@@ -39,7 +39,7 @@ namespace EVRALIX.Project.Design.ports
     class PortTypeClass
     {
         /// <summary>
-        /// Null or text that matches no type string yields Pin; the search is a case-sensitive
+        /// Null or text that matches no type string yields Undefined; the search is a case-sensitive
         /// exact match.
         /// </summary>
         public static PortType ParsePortType(string portType)
@@ -52,7 +52,7 @@ namespace EVRALIX.Project.Design.ports
                         return p;
                 }
             }
-            return PortType.Pin;
+            return PortType.Undefined;
         }
     }
 }
