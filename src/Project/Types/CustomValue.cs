@@ -3,7 +3,6 @@ using System.Xml;
 using System.Runtime;
 
 using EVRALIX.DataConverters.DASH;
-using EVRALIX.Rdm;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 
