@@ -84,3 +84,16 @@ namespace EVRALIX.Project.Design
         public static bool Compare(this System.Drawing.Color a, System.Drawing.Color b) => a.ToArgb() == b.ToArgb();
     }
 }
+
+namespace EVRALIX.Project.Design
+{
+    internal static class XmlStrings
+    {
+        public const string ItemAspectCollectionElement = "ItemAspects", ItemAspectElement = "ItemAspect";
+    }
+
+    internal static class StringConvert
+    {
+        public static string ToString(ref int value) => System.Xml.XmlConvert.ToString(value);
+    }
+}

@@ -23,7 +23,7 @@ namespace EVRALIX.Project.Design
 {
     public partial class HierData : IProjectView
     {
-        public ProjectViewType ViewType => ProjectViewType.Blank;
+        public ProjectViewType ViewType => ProjectViewType.Design;
 
         #region Events
 
@@ -762,7 +762,7 @@ namespace EVRALIX.Project.Design
             }
             catch (Exception ex)
             {
-                Status.LogItem(new StatusItemArgs(ex));
+                ExceptionHandling.HandleException(ex);
             }
 
             // The returned list is always empty.
@@ -940,6 +940,8 @@ namespace EVRALIX.Project.Design
         #region IView Members
 
         public IProjectView Copy() { return new HierData(this); }
+
+        public IProjectView Clone() => Copy();
 
         #endregion
     }
