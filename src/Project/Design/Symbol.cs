@@ -293,6 +293,9 @@ namespace EVRALIX.Project.Design
                 return;
             }
         }
+        /// <summary>A symbol whose current view is filled takes light text on a dark colour.</summary>
+        public bool IsColorable => IsCurrentViewFilled();
+
         /// <summary>
         /// Checks if the current view is Filled or not
         /// </summary>

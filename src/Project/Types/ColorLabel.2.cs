@@ -93,7 +93,7 @@ namespace EVRALIX.Project.Types
         public bool Import(MlReader reader, string tag)
         {
             if (tag == Constants.ARG_COLORLABELS)
-                this.AddRange(reader.ReadClassData<ColorLabel>(tag));
+                this.Add(reader.ReadClassData<ColorLabel>(tag));
             else return false;
             return true;
         }

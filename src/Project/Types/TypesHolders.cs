@@ -65,3 +65,56 @@ namespace EVRALIX.Project.Types
         public static void WriteInt32(System.Xml.XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
     }
 }
+
+namespace EVRALIX.Project.Types
+{
+    /// <summary>Element names of a ColorLabelCollection: each label is written and read as one ColorLabel element.</summary>
+    internal static class Constants
+    {
+        public const string ARG_COLORLABEL = "ColorLabel", ARG_COLORLABELS = ARG_COLORLABEL;
+    }
+
+    /// <summary>Tool's XML attributes; DiagMLVersion's import reads the same two names.</summary>
+    internal static class XMLTags
+    {
+        public const string AttrName = "Name", AttrVer = "Revision";
+    }
+
+    internal static class Tracking
+    {
+        public static void WriteAttributeString(System.Xml.XmlWriter writer, string name, string value) => writer.WriteAttributeString(name, value);
+        public static void WriteEndElement(System.Xml.XmlWriter writer) => writer.WriteEndElement();
+    }
+
+    internal static class StringEmptyExtensions
+    {
+        public static bool Empty(this string s) => string.IsNullOrEmpty(s);
+    }
+}
+
+namespace EVRALIX.Project.Types
+{
+    internal static class EVRALIXExceptionHandler
+    {
+        public static void ReportError(System.Exception e) => BasicExceptionHandler.Instance.AddException(e, typeof(ObjectAppearance));
+    }
+}
+
+namespace EVRALIX.Project.Types
+{
+    internal static class PBlockWriter
+    {
+        /// <summary>Writes a curve as ProjectReader.ReadObject reads it back.</summary>
+        public static int WriteObject(ProjectWriter writer, IDSISerializer value) => writer.WriteObject(value);
+    }
+
+    internal static class EDVParser
+    {
+        /// <summary>Element names of value templates and array values.</summary>
+        internal static class XmlNames
+        {
+            public const string LiteralIdRef = "LiteralID", NameRef = "Name", DescriptionRef = "Description", EntityRef = "Entity",
+                DimensionRef = "Dimensions", ElementRef = "Element", ValueRef = "Value";
+        }
+    }
+}

@@ -106,6 +106,7 @@ namespace EVRALIX.Project.Types
 
         public ValueTemplate GetTemplate(int id) => FindById(id);
         public ValueTemplate GetTemplate(string tin) => FindOrAddLiteral(tin);
+        public ValueTemplate GetTemplateByClassSubclass(string tin) => GetTemplate(tin);
         public ValueTemplate GetTemplate(string tin, string name) => FindOrAddByName(tin, name);
         public ValueTemplate FindTemplate(string name) => FindOrAddByNameOnly(name);
         public ValueTemplate FindTemplate(string tin, string name) => FindOrAddLiteralNamed(tin, name);
