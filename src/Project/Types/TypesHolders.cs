@@ -118,3 +118,11 @@ namespace EVRALIX.Project.Types
         }
     }
 }
+
+namespace EVRALIX.Project.Types
+{
+    internal static class XmlWrap
+    {
+        public static void WriteAttribute(System.Xml.XmlWriter writer, string name, string value) => writer.WriteAttributeString(name, value ?? string.Empty);
+    }
+}

@@ -40,7 +40,7 @@ namespace EVRALIX.Project.Types.DistributionCurves
         {
             // The version is read so the stream stays aligned. Its value is not used, so every
             // stored version is read with the same field layout.
-            Version v = p.ReadVersion();
+            short v = p.ReadVersion();
 
             ShapeParamAlpha = p.ReadExpression();
             ShapeParamBeta = p.ReadExpression();

@@ -33,7 +33,7 @@ namespace EVRALIX.Project.Types.DistributionCurves
         public override void Read(ProjectReader p)
         {
             // The version is read only to move past it, and one layout is used for every version.
-            Version v = p.ReadVersion();
+            short v = p.ReadVersion();
 
             RateParam = p.ReadExpression();
         }

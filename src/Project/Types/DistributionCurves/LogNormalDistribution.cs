@@ -41,7 +41,7 @@ namespace EVRALIX.Project.Types.DistributionCurves
         public override void Read(ProjectReader p)
         {
             // The version is consumed but not checked.
-            Version v = p.ReadVersion();
+            short v = p.ReadVersion();
 
             this.Mean = p.ReadExpression();
             this.Deviation = p.ReadExpression();

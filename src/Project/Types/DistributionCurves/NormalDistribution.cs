@@ -39,7 +39,7 @@ namespace EVRALIX.Project.Types.DistributionCurves
         public override void Read(ProjectReader p)
         {
             // The version is read to keep the stream position, and its value is ignored.
-            Version v = p.ReadVersion();
+            short v = p.ReadVersion();
 
             LocationParam = p.ReadExpression();
             ScaleParam = p.ReadExpression();

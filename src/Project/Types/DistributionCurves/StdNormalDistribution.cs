@@ -36,7 +36,7 @@ namespace EVRALIX.Project.Types.DistributionCurves
         public override void Read(ProjectReader p)
         {
             // The version is consumed for stream alignment, and no check is made on it.
-            Version v = p.ReadVersion();
+            short v = p.ReadVersion();
             Mean = p.ReadExpression();
         }
 
