@@ -297,7 +297,7 @@ namespace EVRALIX.Project
                     {
                         if (procedure.Parameters.Find(delegate (Parameter parameter) { return parameter.Template.ID == id; }) != null)
                         {
-                            attribute.Entity |= EntityType.Parameter;
+                            attribute.Entity |= EntityType.TestProcedure;
                             break;
                         }
                     }
@@ -321,7 +321,7 @@ namespace EVRALIX.Project
                     {
                         if (testGroup.Attributes.Find(delegate (Attr attr) { return attr.Template.ID == id; }) != null)
                         {
-                            attribute.Entity |= EntityType.Group;
+                            attribute.Entity |= EntityType.TestGroup;
                             break;
                         }
                     }
@@ -333,7 +333,7 @@ namespace EVRALIX.Project
                     {
                         if (procedure.Attributes.Find(delegate (Attr attr) { return attr.Template.ID == id; }) != null)
                         {
-                            attribute.Entity |= EntityType.Procedure;
+                            attribute.Entity |= EntityType.Maintenance;
                             break;
                         }
                     }
@@ -369,7 +369,7 @@ namespace EVRALIX.Project
                             // Only steps whose execution is a maintenance procedure are cast. The
                             // kind check comes before the cast, so the cast cannot fail for other
                             // execution kinds.
-                            if (ns.FaultGroup != null && ns.FaultGroup.AssignedMaintenanceProcedure == null && ns.Execution.ExecutionKind == DiagExeType.MntProcedure)
+                            if (ns.FaultGroup != null && ns.FaultGroup.AssignedMaintenanceProcedure == null && ns.Execution.ExecutionKind == ExecutionType.MaintenanceProcedure)
                             {
                                 mp = (MaintenanceProcedureExecution)ns.Execution;
                                 // The procedure is looked up by the ID stored in the execution.

@@ -77,11 +77,13 @@ namespace EVRALIX.Project
         #region Module Variables
 
         /// <summary>
-        /// <para>The minimum file version we know how to deal with.</para>
+        /// <para>The file version Write stamps. Write stores every section, so the stamp is at or
+        /// above every version threshold Read checks.</para>
         /// </summary>
-        private static readonly short FILEVER;
+        private static readonly short FILEVER = short.MaxValue;
 
-        public static readonly short DatabaseVersion;
+        /// <summary>The version in the file header SaveProject writes; it is the body's FILEVER.</summary>
+        public static readonly short DatabaseVersion = FILEVER;
 
         /// <summary>
         /// A single snapshot instance of the data in a project.
@@ -314,7 +316,7 @@ namespace EVRALIX.Project
                 // handler added earlier, because delegate equality compares target and method.
                 for (int i = this.DesignComments.Count; --i >= 0;)
                 {
-                    DesignComments[i].UpdateStateChanged -= new System.EventHandler(Object_UpdateStateChanged);
+                    DesignComments[i].StateChanged -= new System.EventHandler(Object_UpdateStateChanged);
                 }
             }
 
@@ -324,7 +326,7 @@ namespace EVRALIX.Project
                 // longer call back into this instance.
                 for (int i = this.DesignAttributes.Count; --i >= 0;)
                 {
-                    DesignAttributes[i].UpdateStateChanged -= new System.EventHandler(Object_UpdateStateChanged);
+                    DesignAttributes[i].StateChanged -= new System.EventHandler(Object_UpdateStateChanged);
                 }
             }
             #endregion

@@ -12,6 +12,7 @@ namespace EVRALIX.Project.Design
     {
         public event EventHandler StateChanged;
         public event EventHandler NameChanged4;
+        event EventHandler INameChanged.NameChanged3 { add { NameChanged4 += value; } remove { NameChanged4 -= value; } }
 
         private void OnUpdateStateChanged(EventArgs e)
         {
@@ -191,7 +192,7 @@ namespace EVRALIX.Project.Design
                 xmlWriter.WriteElementString("Description", _description);
             // DefinedBy and AttributeName are written only for Attribute classifications. Any
             // other value is omitted, so reading it back yields the default from the constructor.
-            if (_definedBy == ClassificationDefinedBy.Attribute)
+            if (_definedBy == ClassificationDefinedBy.DefinedByAttribute)
             {
                 xmlWriter.WriteElementString("DefinedBy", ClassificationDefinedByExtensions.GetStringValue(_definedBy));
                 xmlWriter.WriteElementString("AttributeName", _attributeName);

@@ -3,7 +3,6 @@ using System.Xml;
 using System.Runtime;
 
 using EVRALIX.DataConverters.DASH;
-using EVRALIX.Rdm;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 
@@ -26,7 +25,7 @@ namespace EVRALIX.Project.Types
         #endregion
 
         #region 2.1.0 Accessors
-        public override ValueType ValueType { get { return ValueType.CUSTOM; } }
+        public override ValueType ValueType { get { return ValueType.Custom; } }
         #endregion
         
         #region 2.1.0 Construction and Initialisation

@@ -192,7 +192,7 @@ namespace EVRALIX.Project.Types
             {
                 Color foreColor;
 
-                if (parent.ViewMode == DesignViewMode.Normal && !textFormat.IsDefaultColor)
+                if (parent.ViewMode == DesignViewMode.DesignView && !textFormat.IsDefaultColor)
                     foreColor = textFormat.TextColor;
                 else if ((((0.30F * foreground.R) +
                          (0.59F * foreground.G) +
@@ -634,6 +634,12 @@ namespace EVRALIX.Project.Types
         /// Writes the symbol, placement and text format as child elements in that order. The flags
         /// and colours are not written here.
         /// </summary>
+        public void WriteXML(XmlWriter writer, string elementName) => WriteXml(writer, elementName);
+
+        public void Export(XmlWriter writer, string elementName) => WriteXml(writer, elementName);
+
+        public void XWrite(XmlWriter writer, string elementName) => WriteXml(writer, elementName);
+
         public virtual void WriteXml(XmlWriter writer, string elementName)
         {
             writer.WriteStartElement(elementName);

@@ -1,6 +1,5 @@
 using System;
 using EVRALIX.ComponentModel;
-using EVRALIX.Data;
 using EVRALIX.DataConverters;
 using EVRALIX.Enums;
 
@@ -46,7 +45,7 @@ namespace EVRALIX.Project.Types
                     return enumType;
                 }
             }
-            return ValueType.String;
+            return ValueType.Primitive;
         }
 
         #endregion

@@ -187,25 +187,8 @@ namespace EVRALIX.Project.Types.Prerequisites {
                     return true;
                 }
             }
-            // Unlike the other parsers, a failed match falls back to Probability rather than the
-            // zero value.
-            idtype = PrequisiteCondition.Probability;
+            idtype = PrequisiteCondition.Always;
             return false;
-        }
-    }
-}
-namespace EVRALIX.Project.Types.Prerequisites {
-    using System;
-    using EVRALIX.Enums;
-
-    static class PrequisiteScopeExtensions {
-        public static String GetStringValue(this PrequisiteScope value) {
-            StringValueAttribute[] attributes = (StringValueAttribute[])typeof(PrequisiteScope).GetField(value.ToString()).GetCustomAttributes(typeof(StringValueAttribute), false);
-
-            if (attributes.Length > 0) {
-                return attributes[0].Value;
-            }
-            return "";
         }
     }
 }
