@@ -138,13 +138,13 @@ namespace EVRALIX.Project.Layout
         #endregion
 
         /// <summary>
-        /// Method <see cref="__neac246d156cce3167223053c"/>
+        /// Method <see cref="Redraw"/>
         /// </summary>
         /// <param name="graphics">member of type <see cref="System.Drawing.Graphics "/></param>
         /// <param name="xScale">member of type <see cref="System.Single "/></param>
         /// <param name="yScale">member of type <see cref="System.Single "/></param>
         /// <param name="editingControl">member of type <see cref="EVRALIX.Project.Viewers.IEditingControl " /></param>
-        public override void __neac246d156cce3167223053c(System.Drawing.Graphics graphics, float xScale, float yScale, EVRALIX.Project.Viewers.IEditingControl editingControl = null)
+        public override void Redraw(System.Drawing.Graphics graphics, float xScale, float yScale, EVRALIX.Project.Viewers.IEditingControl editingControl = null)
         {
             // With no hierarchy there is nothing to draw, so the surface is left untouched.
             if (hierData == null)

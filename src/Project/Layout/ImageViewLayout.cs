@@ -171,6 +171,20 @@ namespace EVRALIX.Project.Layout
             this.OnViewChanged(EventArgs.Empty);
         }
 
+        public ImageViewLayout(ProjectData project, EVRALIX.Workbench.WorkbenchDiagnostic diag, EVRALIX.Workbench.Session.WorkbenchSession session, ViewDetails viewDetails, IViewCanvas canvas, EVRALIX.Project.Design.DesignViewMode mode)
+            : base(project, diag, session, canvas, mode)
+        {
+            view = viewDetails;
+            InitializeImageView();
+        }
+
+        public ImageViewLayout(ProjectData project, EVRALIX.Workbench.WorkbenchDiagnostic diag, EVRALIX.Workbench.Session.WorkbenchSession session, ViewDetails viewDetails, Size size, EVRALIX.Project.Design.DesignViewMode mode)
+            : base(project, diag, session, size, mode)
+        {
+            view = viewDetails;
+            InitializeImageView();
+        }
+
         /// <summary>
         /// Link the layout to the image view and subscribe to changed events.
         /// </summary>
@@ -187,7 +201,7 @@ namespace EVRALIX.Project.Layout
             this.transparency = 255;
             this.rotation = Rotation.Rotate0;
             this.LoadImage();
-            this.Usages = new UsageList(8);
+            this.Usages = new System.Collections.Generic.List<UsageStruct>(8);
         }
 
         #endregion
@@ -277,6 +291,8 @@ namespace EVRALIX.Project.Layout
         /// </summary>
         /// <param name="filename">The filename of the file to get an image by type of.</param>
         /// <returns>An image.</returns>
+        private static string Extension(string filename) => Path.GetExtension(filename).TrimStart('.');
+
         protected virtual Image GetImageByType(string filename)
         {
             // Any stream left from the previous load is closed first. The image that used it has
@@ -356,7 +372,7 @@ namespace EVRALIX.Project.Layout
         /// Draw the current image to the graphics object specified.
         /// </summary>
         /// <param name="g">The graphics object to render to.</param>
-        public override void Render(Graphics g, float x, float y, IEditingControl editingControl = null)
+        public override void Redraw(Graphics g, float x, float y, IEditingControl editingControl = null)
         {
             // The last draw offset is kept in static fields, so it is shared by every layout
             // instance.

@@ -17,7 +17,9 @@ namespace EVRALIX.Project.Layout
         private int currentPage;
         private int _optimalResolution;
 
-        public event EventHandler CurrentPageChangedEvent
+        public event EventHandler PageCountChanged;
+
+        public event EventHandler CurrentPageChanged2
         {
             add { CurrentPageChanged += value; }
             remove { CurrentPageChanged -= value; }
@@ -172,6 +174,7 @@ namespace EVRALIX.Project.Layout
 
             //The PDFView class uses a 1-base indexing
             base.InitializeImageView();
+            PageCountChanged?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         /// Cached page images are released only on an explicit dispose. The finalizer path leaves

@@ -24,5 +24,6 @@ namespace EVRALIX.Project.Overlays
         Level = 16,
         [StringValue("General")]
         Global = 255,
+        Image = None,
     }
 }

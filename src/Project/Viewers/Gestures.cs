@@ -5,7 +5,7 @@ namespace EVRALIX.Project.Viewers
     /// </summary>
     internal enum Gestures : int
     {
-        Gesture0 = 0,
-        Gesture1 = 1
+        Zoom = 0,
+        Pan = 1
     }
 }

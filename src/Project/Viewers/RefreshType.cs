@@ -5,9 +5,9 @@ namespace EVRALIX.Project.Viewers
     /// </summary>
     internal enum RefreshType : byte
     {
-        Refresh0 = 0,
-        Refresh1 = 1,
-        Refresh2 = 2,
-        Refresh3 = 3
+        None = 0,
+        Full = 1,
+        UIOnly = 2,
+        BackgroundOnly = 3
     }
 }

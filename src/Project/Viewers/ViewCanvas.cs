@@ -579,7 +579,7 @@ namespace EVRALIX.Project.Viewers
 							Graphics graphics = Graphics.FromImage( this.baseImage );
 							try
 							{
-								this.viewLayout.OnPaint( graphics, scaleX, scaleY, this.viewControl as IEditingControl );
+								this.viewLayout.Redraw( graphics, scaleX, scaleY, this.viewControl as IEditingControl );
 								// The scaling rectangle is painted into the bitmap after the
 								// layout, so it sits on top of the layout content.
 								if( ScalingRectangle != null )

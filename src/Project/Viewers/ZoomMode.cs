@@ -5,9 +5,9 @@ namespace EVRALIX.Project.Viewers
     /// </summary>
     internal enum ZoomMode : int
     {
-        Mode0 = 0,
-        Mode1 = 1,
-        Mode2 = 2,
-        Mode3 = 3
+        FitWidth = 0,
+        FitHeight = 1,
+        Custom = 2,
+        Percent = 3
     }
 }

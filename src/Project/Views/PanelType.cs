@@ -48,5 +48,8 @@ namespace EVRALIX.Project.Views
         TroubleshootingTicket = 17,
         [StringValue("ActionLog"), DisplayValue("Action Log")]
         ActionLog = 18,
+        [StringValue("Unspecified"), DisplayValue("Unspecified")] Unknown = Unspecified,
+        [StringValue("DesignView"), DisplayValue("Design View")] Design = DesignView,
+        [StringValue("ImageView"), DisplayValue("Image View")] Document = ImageView,
     }
 }

@@ -16,6 +16,7 @@ namespace EVRALIX.Project.Views
         [StringValue("Schematic")]
         Schematic = 3,
         [StringValue("Documentation")]
-        Documentation = 4
+        Documentation = 4,
+        [StringValue("Unspecified")] None = Unspecified,
     }
 }

@@ -17,6 +17,11 @@ namespace EVRALIX.Project.Views
         [StringValue("PDF")]
         PDF = 3,
         [StringValue("html")]
-        html = 4
+        html = 4,
+        [StringValue("Unspecified")] Undefined = Unspecified,
+        [StringValue("PDF")] Pdf = PDF,
+        [StringValue("html")] Html = html,
+        [StringValue("html")] HyperText = html,
+        [StringValue("Image")] WindowsImage = Image,
     }
 }

@@ -13,6 +13,10 @@ namespace EVRALIX.Project.Views
         [StringValue("ProjectView")]
         ProjectView = 1,
         [StringValue("RelatedProjectView")]
-        RelatedProjectView = 2
+        RelatedProjectView = 2,
+        [StringValue("DesignView")] None = Design,
+        [StringValue("DesignView")] Unspecified = Design,
+        [StringValue("ProjectView")] View = ProjectView,
+        [StringValue("RelatedProjectView")] Session = RelatedProjectView,
     }
 }

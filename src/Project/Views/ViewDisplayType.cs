@@ -15,6 +15,9 @@ namespace EVRALIX.Project.Views
         [StringValue("Hidden"), Description("Hidden")]    
         Hidden = 2,
         [StringValue("WithSuspects"), Description("With Suspects")]
-        WithSuspects = 3
+        WithSuspects = 3,
+        [StringValue("Visible"),Description("Visible")] Normal = Visible,
+        [StringValue("Visible"),Description("Visible")] Unspecified = Visible,
+        [StringValue("Default"),Description("Default")] DesignViewer = Default,
     }
 }
