@@ -31,6 +31,10 @@ namespace EVRALIX.Project.Layout
         /// </summary>
         void DrawText(string ViewUID, string DocumentUID = "", int Phase = 0, int Step = 0, bool CenterOnView = false);
 
+        void PaintTooltip(string text, string title, int x, int y, bool isTemp);
+
+        void DrawPivotLabel(string text, string title, int x, int y, bool isTemp);
+
         IViewControl ViewControl { get; }
 	}
 }

@@ -374,7 +374,7 @@ namespace EVRALIX.Project.Overlays
 		/// <param name="copyCorrectFileToTemp"></param>
 		public void SaveFromUri(Uri URI, bool overwriteSafe, bool copyCorrectFileToTemp)
 		{
-			Filename = URI.URIToFilePath();
+			Filename = URI.LocalPath;
 			Save(overwriteSafe, copyCorrectFileToTemp);
 		}
 
@@ -878,7 +878,7 @@ namespace EVRALIX.Project.Overlays
 				// go through all the associations
 				foreach (Association association in Associations)
 					// go through all tags in the association
-					foreach (ItemReference reference in association.References.IterateWhole())
+					foreach (ItemReference reference in association.References)
 						// add to the results
 						results.Add(reference.ReferenceObject);
 								

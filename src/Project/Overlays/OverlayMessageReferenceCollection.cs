@@ -160,6 +160,8 @@ namespace EVRALIX.Project.Overlays
         /// <summary>
         /// returns the number of ReportMessages contained in the collection.
         /// </summary>
+        public IEnumerable<OverlayMessageReference> Values => this;
+
         public int Count
         {
             get { return _list.Count; }

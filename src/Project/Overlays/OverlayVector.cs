@@ -247,6 +247,8 @@ namespace EVRALIX.Project.Overlays
         /// draws all the elements
         /// </summary>
         /// <param name="layout"></param>
+        public void EnsureVisible(ImageViewLayout layout) => Draw(layout);
+
         public void Draw(ImageViewLayout layout)
         {
             if (invalidPath)

@@ -2095,6 +2095,10 @@ namespace EVRALIX.Project.Viewers
 			}
 		}
 
+		public void PaintTooltip( string text, string title, int x, int y, bool isTemp ) => DrawText( text, title, x, y, isTemp );
+
+		public void DrawPivotLabel( string text, string title, int x, int y, bool isTemp ) => DrawText( text, title, x, y, isTemp );
+
 		public void ResetView()
 		{
 			if( toolTip.Active )
