@@ -154,12 +154,12 @@ namespace EVRALIX.Project.Overlays
             // attached, and Views and References become new empty collections, dropping any view
             // handlers without unsubscribing them.
             name = Strings.Association_New_Association_Name;
-            FillColor = Colors.Gold;
+            FillColor = Color.Gold;
             groupID = 0;
             DrawOutline = false;
             Views = new List<AssociationView>();
             References = new ItemReferenceCollection();
-            OutlineColor = Colors.Black;
+            OutlineColor = Color.Black;
             ObjectStatus = ObjectStatus.Active;
 
         }
@@ -234,7 +234,7 @@ namespace EVRALIX.Project.Overlays
             // Views are only updated when the fill differs from the default gold or outlining is
             // on; with default styling the layout still receives the fill color but no view gets
             // ApplyLayout.
-            if (this.FillColor != Colors.Gold || (this.DrawOutline != false))
+            if (this.FillColor != Color.Gold || (this.DrawOutline != false))
             {
             for (int i = 0; i < Views.Count; i++)
             {

@@ -301,9 +301,9 @@ public class AssociationGroup : IXmlReader
 		AssociationView associationView = new AssociationView();
 		association.FillColor = Color.FromArgb(255, 200, 200, 200);
 		association.Views.Add(associationView);
-		vl.View.Overlay.Associations.ljg(association, true);
+		vl.View.Overlay.Associations.AddAssociation(association, true);
 		Associations.Add(association);
-		associationView.Usages.Add(new Usage(UsageType.Active, false));
+		associationView.Usages.Add(new Usage(UsageType.Active, 0));
 		vl.Selectable = null;
 		associationView.Vectors.Add(new OverlayVector());
 		// The group's current ID is copied, so a later ID change does not update existing

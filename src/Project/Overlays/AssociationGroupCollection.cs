@@ -22,7 +22,7 @@ namespace EVRALIX.Project.Overlays
         /// <summary>
         /// Destroys this collection, removing all records.
         /// </summary>
-        public void Clear() { this.ClearItems(true); this.ClearLastReadValues(); }
+        public void Clear() { this.ClearItems(true); }
 
         public void ClearItems(bool satisfyGC)
         {

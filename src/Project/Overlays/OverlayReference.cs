@@ -20,6 +20,12 @@ namespace EVRALIX.Project.Overlays
     /// </summary>
     public partial class OverlayReference : IXmlReader
     {
+        private const string RELATED_OVERLAY_WRITE_ELEMENT_ROOT = "OverlayReference";
+        private const string RELATED_PAGE = "page";
+        private const string PATH_ELEMENT_NAME = "filename";
+        private const string OverlayXConnection_SaveFileAs_4 = "Save overlay as";
+        private const string OverlayXConnection_SaveFileAs_5 = "Delete overlay";
+
         #region Private Fields
         /// <summary>
         /// The hash of the filename stored in this overlay reference

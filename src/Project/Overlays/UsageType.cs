@@ -25,5 +25,6 @@ namespace EVRALIX.Project.Overlays
         [StringValue("General")]
         Global = 255,
         Image = None,
+        [StringValue("General")] Active = Global,
     }
 }

@@ -22,6 +22,9 @@ namespace EVRALIX.Project.Views
 	/// </summary>
 	public sealed class RelatedHierarchyCollection : IDSISerializer, IDisposable, System.Collections.IEnumerable
 	{
+		/// <summary>Element name of one related view (RelatedHierarchy.WriteXml).</summary>
+		public const string ELEMENT_ROOT = "views";
+
 		static readonly short FILEVER = (short) ResourceArrays.GetInt32Element(5);
 		
 		List<RelatedHierarchy> views;

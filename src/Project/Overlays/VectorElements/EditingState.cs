@@ -10,6 +10,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
     {
         Creating = 0,
         Editing = 1,
-        NotEditing = 2
+        NotEditing = 2,
+        None = NotEditing,
+        NONE = NotEditing,
     }
 }

@@ -295,8 +295,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
       /// </summary>
       public void Read( ProjectReader reader )
       {
-         ReadVersion( reader );
-         this.rectangle = reader.ReadInfo().ConverPointToRectangleF();
+         reader.ReadVersion();
+         this.rectangle = reader.ReadRectangleF();
       }
 
       /// <summary>

@@ -117,7 +117,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
                     break;
                 }
 
-                reader.Read();
+                reader.GetXmlReader().Read();
             } while (!reader.EOF);
 
             // The rectangle is made once, after all attributes have been read.

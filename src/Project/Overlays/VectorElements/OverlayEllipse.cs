@@ -282,7 +282,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 		public void Read(ProjectReader reader) {
 			// Reads in the same order that Write produces, with the version first and then the
 			// rectangle. The two methods must change together.
-			Version.Read(reader);
+			reader.ReadVersion();
 			rectangle = reader.ReadRectangleF().RectToRectF();
 		}
 

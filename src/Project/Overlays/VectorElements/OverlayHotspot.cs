@@ -16,6 +16,12 @@ namespace EVRALIX.Project.Overlays.VectorElements
     /// </summary>
     sealed internal class OverlayHotspot : AbstractVectorElement, EVRALIX.Serialization.IDSISerializer
     {
+        /// <summary>Half the side, in screen units, of a hotspot made by a single click.</summary>
+        private const float DefaultHotspotDimension = 44F;
+
+        /// <summary>Side of the marker drawn for a hotspot with no extent (centred by the 44 offset).</summary>
+        private const float DefaultSpotRadius = 88F;
+
         /// <summary>
         /// This version number is written ahead of the hotspot data in the project file.
         /// </summary>

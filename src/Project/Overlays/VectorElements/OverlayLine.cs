@@ -14,6 +14,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
     /// </summary>
     internal sealed class OverlayLine : AbstractVectorElement, IDSISerializer, IXmlReader
     {
+        internal static void AddLineToGraphicsPath(GraphicsPath path, PointF start, PointF end) => path.AddLine(start, end);
+
         #region Fields
 
         private PointF point1; //[-], [-], Start point, in original file coords.

@@ -63,6 +63,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
 			reader.ReadEndElement(overlayname);
 		}
 
+		internal const string XmlElementName = "OverlayRectangle";
+
 		public override void WriteXml(XmlWriter writer)
 		{
 			MlWriter.WriteStartElement(writer, this.rectangle, OverlayRectangle.XmlElementName);

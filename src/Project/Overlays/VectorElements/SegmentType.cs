@@ -6,6 +6,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
     internal enum SegmentType
     {
         Line = 0,
-        Curve = 1
+        Curve = 1,
+        LINE = Line,
+        CURVE = Curve,
     }
 }
