@@ -47,6 +47,27 @@ namespace EVRALIX.Project.Media
         wmf = 11,
         [StringValue("html")]
         [DisplayValue("HTML Document")]
-        html = 12
+        html = 12,
+        [StringValue("audio")]
+        [DisplayValue("Audio")]
+        AUDIO = 13,
+        [StringValue("txt")]
+        [DisplayValue("Text Document")]
+        TXT = 14,
+        [StringValue("xls")]
+        [DisplayValue("Excel Workbook")]
+        XLS = 15,
+        [StringValue("Unspecified")][DisplayValue("Unspecified")] Unknown = Unspecified,
+        [StringValue("Unspecified")][DisplayValue("Unspecified")] UNKNOWN = Unspecified,
+        [StringValue("Unspecified")][DisplayValue("Unspecified")] other = Unspecified,
+        [StringValue("bmp")][DisplayValue("BMP Image")] BMP = bmp,
+        [StringValue("gif")][DisplayValue("GIF Image")] GIF = gif,
+        [StringValue("png")][DisplayValue("PNG Image")] PNG = png,
+        [StringValue("tiff")][DisplayValue("TIFF Image")] TIFF = tiff,
+        [StringValue("pdf")][DisplayValue("PDF Document")] PDF = pdf,
+        [StringValue("rtf")][DisplayValue("RTF Document")] RTF = rtf,
+        [StringValue("html")][DisplayValue("HTML Document")] HTML = html,
+        [StringValue("jpg")][DisplayValue("JPG Image")] JPEG = jpg,
+        [StringValue("doc")][DisplayValue("MS Word Document")] DOC = doc,
     }
 }

@@ -98,7 +98,7 @@ namespace EVRALIX.Project.Overlays
             }
         }
 
-        public bool LacksReference(IReferenceObject item)
+        public bool containsReferenceObject(IReferenceObject item)
         {
             int num = this._list.Count;
             while ((num = num - 1) >= 0)

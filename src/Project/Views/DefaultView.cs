@@ -33,6 +33,15 @@ namespace EVRALIX.Project.Views
         /// </summary>
         [StringValue("Pane B")]
         PaneB,
+
+        [StringValue("Diagnostic")]
+        Diagnostic,
+
+        [StringValue("Docked")]
+        Docked,
+
+        [StringValue("Newest")]
+        Newest,
     }
 
     internal static class DefaultViewTypeExtensions
@@ -149,6 +158,11 @@ namespace EVRALIX.Project.Views
         /// </summary>
         [StringValue("Floating Window")]
         Float,
+        [StringValue("Bottom")] DockBottom = Bottom,
+        [StringValue("Bottom")] AutoHideBottom = Bottom,
+        [StringValue("Left")] AutoHideLeft = Left,
+        [StringValue("Top Left")] LeftTop = TopLeft,
+        [StringValue("Document")] TabbedDocument = Document,
     }
 
     internal static class DockLocationExtensions

@@ -24,6 +24,7 @@ namespace EVRALIX.Project.Views
         [StringValue("Automated")]
         Automated = 0x08,
         [StringValue("All")]
-        All = 0x0F
+        All = 0x0F,
+        [StringValue("All")] OpenPanelNormal = All,
     }
 }

@@ -64,7 +64,7 @@ namespace EVRALIX.Project.Views
 
         protected abstract IItemObject GetDesignObjectForReference(ItemReference reference, ProjectData design);
 
-        public abstract IProjectView DeepCopy();
+        public abstract IProjectView Clone();
 
         /// <summary>
         /// Derived purely from MimeType, so a MimeType change alone changes the reported view type.

@@ -516,14 +516,14 @@ namespace EVRALIX.Project.Views
       }
       // "All Views" is registered with the design's hierarchical data, but in this method it
       // receives no details and is only sorted.
-      workbench.Design.HierDataCollection.Add(category);
-      IEnumerator sessionViews = workbench.Views.GetEnumerator();
+      workbench.Design.HierDataCollection.ApplyViewDetails(category);
+      IEnumerator sessionViews = workbench.Views.GetViewEnumerator();
       while (sessionViews.MoveNext())
       {
         ProjectView view = (ProjectView)sessionViews.Current;
         // A view with an empty resolved filename is treated as a session view. Views loaded from
         // files are skipped.
-        if (view.ResolvedFilename.IsEmpty())
+        if (string.IsNullOrEmpty(view.ResolvedFilename))
         {
           // It is a session view, so add it to the categories.
           if (view.OverlayReferenceList.Count == 0)
@@ -538,7 +538,7 @@ namespace EVRALIX.Project.Views
             {
               if (overlayRef.HasRelatedHierarchy)
               {
-                IEnumerator relatedHierarchies = overlayRef.RelatedHierarchies.GetEnumerator();
+                IEnumerator relatedHierarchies = overlayRef.RelatedHierarchies.GetViewEnumerator();
                 while (relatedHierarchies.MoveNext())
                 {
                   RelatedHierarchy hier = (RelatedHierarchy)relatedHierarchies.Current;

@@ -145,7 +145,7 @@ namespace EVRALIX.Project.Views
                             {
                                 if (overlayReference.HasRelatedHierarchy)
                                 {
-                                    var data = overlayReference.RelatedHierarchies.fromLevel(hierID);
+                                    var data = overlayReference.RelatedHierarchies.FindViewByHierId(hierID);
                                     if (data != null)
                                         return data.ViewName;
                                     return viewDetailName; 
@@ -178,7 +178,7 @@ namespace EVRALIX.Project.Views
                         {
                             if (overlayReference.HasRelatedHierarchy)
                             {
-                                RelatedHierarchy r = OverlayReference.RelatedHierarchies.fromLevel(hierID);
+                                RelatedHierarchy r = OverlayReference.RelatedHierarchies.FindViewByHierId(hierID);
                                 if (r != null)
                                     r.ViewName = value;
                                 else
@@ -239,7 +239,7 @@ namespace EVRALIX.Project.Views
 
                         if (OverlayReference.HasRelatedHierarchy)
                         {
-                            var data = OverlayReference.RelatedHierarchies.fromLevel(hierID);
+                            var data = OverlayReference.RelatedHierarchies.FindViewByHierId(hierID);
                             if (data != null)
                             {
                                 viewDetailName = data.ViewName;
@@ -358,10 +358,10 @@ namespace EVRALIX.Project.Views
                 // Moves the association subscription from the old overlay to the new one, so a
                 // replaced overlay no longer triggers RebuildItemIDs on this entry.
                 if (overlay != null)
-                    overlay.Associations.CollectionChanged -= Associations_CollectionChanged;
+                    overlay.Associations.CollectionChangedEvent -= Associations_CollectionChanged;
                 overlay = value;
                 if (overlay != null)
-                    overlay.Associations.CollectionChanged += Associations_CollectionChanged;
+                    overlay.Associations.CollectionChangedEvent += Associations_CollectionChanged;
             }
         }
 
@@ -596,7 +596,7 @@ namespace EVRALIX.Project.Views
             // Reading Overlay here may load it from file first when it was never loaded.
             if (Overlay != null)
             {
-                overlay.Associations.CollectionChanged -= Associations_CollectionChanged;
+                overlay.Associations.CollectionChangedEvent -= Associations_CollectionChanged;
                 Overlay.Unload();
             }
             if (OpenRequested != null)
@@ -792,7 +792,7 @@ namespace EVRALIX.Project.Views
             ProjectData projectData = workbenchDiagnostic.Design;
             foreach (Association association in Overlay.Associations)
             {
-                foreach (ItemReference reference in association.References.getAll())
+                foreach (ItemReference reference in association.References)
                 {
                     if (reference.IsRelative)
                         ItemReferences.Add(new HierItemReference(projectData.FindObjectInItem(reference, hierID)));
@@ -887,7 +887,7 @@ namespace EVRALIX.Project.Views
         public ViewDetails(ViewDetails source)
         {
             if (source.View != null)
-                View = source.View.cloneSelf();
+                View = source.View.Clone();
             if (source.overlay != null)
                 overlay = source.overlay.Clone();
             hierID = source.hierID;
