@@ -419,7 +419,7 @@ namespace EVRALIX.Project.Views
 		{
 			// The version value is written before the list. Read does not consume it, so any code
 			// reading this data back must handle the version first.
-			int length = Marshal.Write(writer, FILEVER);
+			int length = writer.Write(FILEVER);
 			length += writer.WriteList<RelatedHierarchy>(views);
 
 			return length;

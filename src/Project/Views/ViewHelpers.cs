@@ -14,11 +14,6 @@ namespace EVRALIX.Project.Views
         public static int BeginWrite(ProjectWriter writer, short version) => writer.Write(version);
     }
 
-    internal static class Marshal
-    {
-        public static int Write(ProjectWriter writer, short version) => writer.Write(version);
-    }
-
     internal static class InstanceHolder07
     {
         public static string ovo(HierData data) => data.Name;
