@@ -926,7 +926,7 @@ namespace EVRALIX.Project.Info
                 // The name table's height after UpdateLabels decides whether any labels are shown:
                 // zero height means none.
                 bool showLabels = this.objectNameControl.objectNameTable1.Size.Height > 0;
-                bool showDescription = this.infoDesign.DisplayDescription && this.infoDesign.DescriptionLocation == DescriptionLocation.NotLabeled;
+                bool showDescription = this.infoDesign.DisplayDescription && this.infoDesign.DescriptionLocation == DisplayLocation.NotLabeled;
 
                 this.objectNameControl.ResizeToFitTable();
 
@@ -1063,7 +1063,7 @@ namespace EVRALIX.Project.Info
             {
                 ObjectInfoDesign objectInfoDesign = this.infoDesign as ObjectInfoDesign;
 
-                if ((objectInfoDesign.DisplayContext && objectInfoDesign.ContextLocation == ContextLocation.NotLabeled) ||
+                if ((objectInfoDesign.DisplayContext && objectInfoDesign.ContextLocation == DisplayLocation.NotLabeled) ||
                     (objectInfoDesign.DisplayRepairItem && objectInfoDesign.RepairItemLocation == RepairItemLocation.NotLabeled))
                 {
                     refreshObjectData = true;
@@ -1073,7 +1073,7 @@ namespace EVRALIX.Project.Info
             if (refreshObjectData)
                 this.FillObjectData();
 
-            if (this.infoDesign.DisplayDescription && this.infoDesign.DescriptionLocation == DescriptionLocation.NotLabeled)
+            if (this.infoDesign.DisplayDescription && this.infoDesign.DescriptionLocation == DisplayLocation.NotLabeled)
                 this.RefreshDescription();
 
             this.PerformLayout();

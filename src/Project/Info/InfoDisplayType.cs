@@ -24,5 +24,8 @@ namespace EVRALIX.Project.Info
         [StringValue("RepairTable")]
         [DisplayValue("Repair Item Table")]
         RepairTable = 4,
+        [StringValue("DoNotDisplay")][DisplayValue("Do Not Display")] None = DoNotDisplay,
+        [StringValue("Program")][DisplayValue("Program")] Program = 5,
+        [StringValue("Text")][DisplayValue("Text")] Text = 6,
     }
 }

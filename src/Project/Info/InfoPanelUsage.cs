@@ -14,6 +14,8 @@ namespace EVRALIX.Project.Info
 
         [StringValue("GuidedTroubleshooting")]
         [DisplayValue("Guided Troubleshooting")]
-        GuidedTroubleshooting = 1
+        GuidedTroubleshooting = 1,
+        [StringValue("Standard")][DisplayValue("Standard Info Panel")] Baseline = Standard,
+        [StringValue("Standard")][DisplayValue("Standard Info Panel")] General = Standard,
     }
 }

@@ -78,7 +78,7 @@ namespace EVRALIX.Project.Info
             // duplicate attribute names give duplicate rows and no match gives none.
             foreach (InfoDescription description in infoPanel.InfoDesign.InfoList)
             {
-                if (description.Source.SourceType == InfoDescriptionSourceType.Custom)
+                if (description.Source.SourceType == SourceType.Custom)
                 {
                     IInfoObject infoItem = infoPanel.ResolveInfoObject(description.Context);
                     // Fault groups are skipped here; their rows come from FillInfoFaultGroupData
@@ -178,7 +178,7 @@ namespace EVRALIX.Project.Info
                 // and rely on that extension accepting it.
                 object value = null; 
 
-                if (source.SourceType == InfoDescriptionSourceType.Attribute)
+                if (source.SourceType == SourceType.Attribute)
                 {
                     if (infoPanel.InfoObject is FaultGroup)
                     {

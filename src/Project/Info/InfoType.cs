@@ -19,5 +19,10 @@ namespace EVRALIX.Project.Info
         [StringValue("FaultGroups")]
         [DisplayValue("Fault Groups")]
         FaultGroups = 2,
+        [StringValue("Objects")][DisplayValue("Objects")] Object = Objects,
+        [StringValue("Tests")][DisplayValue("Tests")] Test = Tests,
+        [StringValue("Tests")][DisplayValue("Tests")] TestGroup = Tests,
+        [StringValue("FaultGroups")][DisplayValue("Fault Groups")] FaultGroupTable = FaultGroups,
+        [StringValue("FaultGroups")][DisplayValue("Fault Groups")] FaultGroupInfoDesign = FaultGroups,
     }
 }

@@ -12,6 +12,15 @@ namespace EVRALIX.Project.Info
         Header = 0,
         [StringValue("List")]
         List = 1,
+        [StringValue("Header")] Top = Header,
+        [StringValue("Property")] Property = 2,
+        [StringValue("Tooltip")] Tooltip = 3,
+        [StringValue("Left")] Left = 4,
+        [StringValue("Name")] Name = 5,
+        [StringValue("None")] None = 6,
+        [StringValue("Unknown")] Unknown = 7,
+        [StringValue("Header")] Title = Header,
+        [StringValue("List")] NotLabeled = List,
     }
 
     public interface IInfoObject

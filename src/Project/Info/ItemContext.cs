@@ -15,5 +15,7 @@ namespace EVRALIX.Project.Info
         [StringValue("RepairItem")]
         [DisplayValue("Repair Item")]
         RepairItem = 1,
+        [StringValue("Test")][DisplayValue("Test")] Test = 2,
+        [StringValue("AllItems")][DisplayValue("AllItems")] AllItems = 3,
     }
 }

@@ -157,9 +157,9 @@ namespace EVRALIX.Project.Info
             bool ret = false;
             if (infoDesign != null)
             {
-                if (infoDesign.InfoType == DesignInfoType.Object)
+                if (infoDesign.InfoType == InfoType.Object)
                     ret = DisplayObjectInfo((ObjectInfoDesign)infoDesign);
-                else if (infoDesign.InfoType == DesignInfoType.Test)
+                else if (infoDesign.InfoType == InfoType.Test)
                     ret = DisplayTestInfo((TestInfoDesign)infoDesign);
                 else
                     ret = DisplayFaultGroupInfo((FaultGroupInfoDesign)infoDesign);
@@ -183,13 +183,13 @@ namespace EVRALIX.Project.Info
         bool DisplayObjectInfo(ObjectInfoDesign objectDesign)
         {
             bool contextInHeader = objectDesign.DisplayContext &&
-                objectDesign.ContextLocation == ContextLocation.Title;
+                objectDesign.ContextLocation == DisplayLocation.Title;
 
             bool objectNameInHeader = objectDesign.DisplayName &&
-                objectDesign.NameLocation == ObjectNameLocation.Title;
+                objectDesign.NameLocation == DisplayLocation.Title;
 
             bool repairItemInHeader = objectDesign.DisplayRepairItem &&
-                objectDesign.RepairItemLocation == ObjectNameLocation.Title;
+                objectDesign.RepairItemLocation == DisplayLocation.Title;
 
             return DisplayObjectTypeInfo(contextInHeader, objectNameInHeader, repairItemInHeader);
         }
@@ -239,10 +239,10 @@ namespace EVRALIX.Project.Info
             ShowColumnHeaders = false;
 
             bool objectNameInHeader = testDesign.DisplayName &&
-                testDesign.NameLocation == ObjectNameLocation.Title;
+                testDesign.NameLocation == DisplayLocation.Title;
 
             bool testGroupInHeader = testDesign.DisplayTestGroup &&
-                testDesign.TestGroupLocation == ObjectNameLocation.Title;
+                testDesign.TestGroupLocation == DisplayLocation.Title;
 
             // Visible rows are packed from the top: with only the test group in the title it goes
             // into row 0, not row 1.

@@ -9,6 +9,9 @@ namespace EVRALIX.Project.Info
     public enum SourceType : byte
     {
         [StringValue("Attribute")]
-        Attribute = 0
+        Attribute = 0,
+        [StringValue("None")] None = 1,
+        [StringValue("CausedBy")] CausedBy = 2,
+        [StringValue("Custom")] Custom = 3,
     }
 }

@@ -44,6 +44,12 @@ namespace EVRALIX.Project.Text
       /// </summary>
       [StringValue("NotShown")]
       [DisplayValue("Not Shown")]
-      NotShown
+      NotShown,
+      [StringValue("Specified")][DisplayValue("Specified Text")] SpecifiedText = Specified,
+      [StringValue("MaintPlanningView")][DisplayValue("MaintPlanningView")] MaintPlanningView = 8,
+      [StringValue("OutputFileTemplate")][DisplayValue("OutputFileTemplate")] OutputFileTemplate = 9,
+      [StringValue("Query")][DisplayValue("Query")] Query = 10,
+      [StringValue("StepOutput")][DisplayValue("StepOutput")] StepOutput = 11,
+      [StringValue("TestOutput")][DisplayValue("TestOutput")] TestOutput = 12,
    }
 }
