@@ -1,10 +1,8 @@
 using System;
 using System.Xml;
 using System.Collections.Generic;
-using EVRALIX.Docking;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EVRALIX.Variables;
 using EVRALIX.Enums;
 
 

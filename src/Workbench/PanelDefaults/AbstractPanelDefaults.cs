@@ -2,9 +2,6 @@ using System;
 using EVRALIX.Project.Views;
 using EVRALIX.Xml;
 using System.Xml;
-using EVRALIX.Commands;
-using EVRALIX.Services;
-using EVRALIX.Xml.Elements;
 
 namespace EVRALIX.Workbench.PanelDefaults
 {
