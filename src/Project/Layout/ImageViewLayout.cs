@@ -498,7 +498,7 @@ namespace EVRALIX.Project.Layout
                 // Render overlays
                 this.Usages.Clear();
 
-                this.Usages.Add(new UsageStruct(UsageType.Image, 0));
+                this.Usages.Add(new UsageStruct(UsageType.None, 0));
 
                 // The overlay and selection code draw through this Graphics property. It is set
                 // only during this block and reset to null afterwards.

@@ -303,7 +303,7 @@ public class AssociationGroup : IXmlReader
 		association.Views.Add(associationView);
 		vl.View.Overlay.Associations.AddAssociation(association, true);
 		Associations.Add(association);
-		associationView.Usages.Add(new Usage(UsageType.Active, 0));
+		associationView.Usages.Add(new Usage(UsageType.Global, 0));
 		vl.Selectable = null;
 		associationView.Vectors.Add(new OverlayVector());
 		// The group's current ID is copied, so a later ID change does not update existing

@@ -495,7 +495,7 @@ namespace EVRALIX.Project.Overlays
 		void EVRALIX.Xml.IXmlReaderPostProcessing.ReaderPostProcessing(MlReader reader)
 		{
 			if(Usages.Count == 0)
-				Usages.Add(new Usage(UsageType.Image, 0));
+				Usages.Add(new Usage(UsageType.None, 0));
 		}
 
 		#endregion

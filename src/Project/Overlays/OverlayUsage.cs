@@ -201,22 +201,22 @@ namespace EVRALIX.Project.Overlays
                     return true;
                 }
 
-                if (reader.IsThisElement(startElement, "Test_IDs")) {
+                if (reader.IsThisElement(startElement, "Test_ID")) {
                     Test_IDs.AddSortedUnique(CentralMasterDB2Xml.ReadFKID(reader, startElement));
                     return true;
                 }
 
-                if (reader.IsThisElement(startElement, "TestSetup_IDs")) {
+                if (reader.IsThisElement(startElement, "TestSetup_ID")) {
                     TestSetup_IDs.AddSortedUnique(CentralMasterDB2Xml.ReadFKID(reader, startElement));
                     return true;
                 }
 
-                if (reader.IsThisElement(startElement, "Remediation_IDs")) {
+                if (reader.IsThisElement(startElement, "Remediation_ID")) {
                     Remediation_IDs.AddSortedUnique(CentralMasterDB2Xml.ReadFKID(reader, startElement));
                     return true;
                 }
 
-                if (reader.IsThisElement(startElement, "Level_IDs")) {
+                if (reader.IsThisElement(startElement, "Level_ID")) {
                     Level_IDs.AddSortedUnique(CentralMasterDB2Xml.ReadFKID(reader, startElement));
                     return true;
                 }
@@ -226,8 +226,7 @@ namespace EVRALIX.Project.Overlays
 
         public void WriteXml(System.Xml.XmlWriter xmlWriter)
         {
-            // Writes one element per ID, named in the singular (Test_ID), while Import looks for
-            // the plural names (Test_IDs).
+            // Writes one element per ID, named in the singular (Test_ID), as Import reads them.
             xmlWriter.WriteStartElement("Usage");
             // An empty string is written when the kind has no StringValueAttribute.
             xmlWriter.WriteElementString("UsageType", UsageType.GetStringValue());

@@ -24,7 +24,5 @@ namespace EVRALIX.Project.Overlays
         Level = 16,
         [StringValue("General")]
         Global = 255,
-        Image = None,
-        [StringValue("General")] Active = Global,
     }
 }

@@ -25,6 +25,5 @@ namespace EVRALIX.Project.Views
         Automated = 0x08,
         [StringValue("All")]
         All = 0x0F,
-        [StringValue("All")] OpenPanelNormal = All,
     }
 }

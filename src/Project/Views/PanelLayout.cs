@@ -489,7 +489,7 @@ namespace EVRALIX.Project.Views
             this.proportion = proportion;
             this.canClose = true;
             this.autoHide = autoHide;
-            this.availableModes = DiagnosticOpenMode.OpenPanelNormal;
+            this.availableModes = DiagnosticOpenMode.All;
             // The new layout starts clean and no event is raised while it is built.
             this.updateRequired = false;
             // Derives the initial view state and alignment from the location and auto hide given.
@@ -519,7 +519,7 @@ namespace EVRALIX.Project.Views
             proportion = 0.5;
             canClose = true;
             autoHide = false;
-            availableModes = DiagnosticOpenMode.OpenPanelNormal;
+            availableModes = DiagnosticOpenMode.All;
             SetupView();
             // The property setters above may have set the flag. This clears it without raising the
             // event, so a reset layout starts clean.
