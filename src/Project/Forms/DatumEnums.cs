@@ -10,6 +10,7 @@ namespace EVRALIX.Project.Forms
         Pending = 0,
         Loading = 1,
         Complete = 2,
+        Done = Complete,
     }
 
     /// <summary>

@@ -101,8 +101,8 @@ namespace EVRALIX.Project.Forms
         #endregion
 
         private System.Windows.Forms.Label Label_Loading;
-        private Controls.ButtonWithStyle Button_OK;
-        private Controls.ButtonWithStyle Button_Cancel;
+        private EVRALIX.Controls.ButtonWithStyle Button_OK;
+        private EVRALIX.Controls.ButtonWithStyle Button_Cancel;
         private DiagMLLoadStatusControl diagMLLoadStatusControl1;
     }
 }

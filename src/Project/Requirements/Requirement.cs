@@ -213,7 +213,7 @@ namespace EVRALIX.Project.Requirements
             if (NodeName == Strings.feldverzeichnis.RequirementID)
             {
                 // The fields are assigned directly so that loading does not raise UpdateRequired.
-                id = reader.GetItem(NodeName);
+                id = reader.ReadInt32(NodeName);
             }
             else if (NodeName == Strings.feldverzeichnis.RequirementType)
             {

@@ -15,6 +15,7 @@ namespace EVRALIX.Project.Text
       /// Each member is a separate bit, so any set of formats fits in one int; 1 &lt;&lt; 11 gives
       /// 2048.
       /// </summary>
+      None = 0,
       PlainAnsiText = 1 << 0,
       InternalFormat = 1 << 1,
       HTMLFormat = 1 << 2,
