@@ -180,11 +180,11 @@ namespace EVRALIX.Project.Publishing
             // Imports assign the fields directly, so loading never sets UpdateRequired or raises
             // StateChanged.
             if (NodeName == "Path")
-                this.path = EVRALIX.Xml.nXmlReader.ReadNode(reader, NodeName);
+                this.path = reader.ReadString(NodeName);
             else if (NodeName == "Description")
-                this.description = EVRALIX.Xml.nXmlReader.ReadNode(reader, NodeName);
+                this.description = reader.ReadString(NodeName);
             else if (NodeName == "Action")
-				this.action = (PublishingAction)Enum.Parse(typeof(PublishingAction), EVRALIX.Xml.nXmlReader.ReadNode(reader, NodeName));
+				this.action = (PublishingAction)Enum.Parse(typeof(PublishingAction), reader.ReadString(NodeName));
 			else
 				return false;
 
@@ -198,11 +198,11 @@ namespace EVRALIX.Project.Publishing
 
 		public void WriteXml(XmlWriter Writer)
         {
-            EVRALIX.Xml.Xml.WriteStartNode(Writer,"Directory");
-            EVRALIX.Xml.Xml.WriteValueNode(Writer,"Path",this.path);
-            EVRALIX.Xml.Xml.WriteValueNode(Writer,"Description",this.description);
-            EVRALIX.Xml.Xml.WriteValueNode(Writer,"Action",this.action.ToString());
-            EVRALIX.Xml.Xml.WriteEndNode(Writer);
+            Writer.WriteStartElement("Directory");
+            Writer.WriteElementString("Path",this.path);
+            Writer.WriteElementString("Description",this.description);
+            Writer.WriteElementString("Action",this.action.ToString());
+            Writer.WriteEndElement();
         }
         #endregion
 
@@ -214,11 +214,11 @@ namespace EVRALIX.Project.Publishing
             // Skips the version short written by Write without checking it. The field order must
             // stay path, action byte, description to match Write.
             reader.ReadShort();
-            this.path = EVRALIX.Serialization.Primitive.ReadString(reader);
+            this.path = reader.ReadString();
             // The byte is cast straight to the enum, so an out-of-range value loads as an unnamed
             // PublishingAction.
-            this.action = ((PublishingAction)EVRALIX.Serialization.Primitive.ReadByte(reader));
-            this.description = EVRALIX.Serialization.Primitive.ReadString(reader);            
+            this.action = ((PublishingAction)reader.ReadByte());
+            this.description = reader.ReadString();            
         }
 
         public int Write(ProjectWriter writer)

@@ -73,6 +73,9 @@ namespace EVRALIX.Project.Publishing
             }
         }
 
+        /// <summary>Tells listeners that a setting changed, so they can read UpdateRequired again.</summary>
+        private void CheckUpdateRequiredState() => OnUpdateStateChanged( EventArgs.Empty );
+
         public bool UpdateRequired
         {
             // Dirty when any setting differs from its last snapshot, or when the flag was set

@@ -667,11 +667,11 @@ namespace EVRALIX.Project.Text
         /// <param name="writer">
         ///     The <see cref="XmlWriter"/> instance with which to write to.
         /// </param>
-        public override void Export(XmlWriter writer)
+        public override void WriteAttributes(XmlWriter writer)
         {
             // The base content is written before the text element, so the text follows the base
             // data in the output.
-            base.Export(writer);
+            base.WriteAttributes(writer);
             // When there is no text, only the base content is written. A later Import then finds
             // no LanguageText element and leaves specifiedText null.
             if (specifiedText == null)
