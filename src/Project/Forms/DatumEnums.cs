@@ -11,6 +11,8 @@ namespace EVRALIX.Project.Forms
         Loading = 1,
         Complete = 2,
         Done = Complete,
+        None = Pending,
+        Valid = Complete,
     }
 
     /// <summary>
@@ -58,5 +60,14 @@ namespace EVRALIX.Project.Forms
         DiagnosticData = 16,
         [StringValue("Diagnostic Steps")]
         DiagnosticSteps = 17,
+        [StringValue("Design Data")] Design = DesignData,
+        [StringValue("Design Comments")] Comments = DesignComments,
+        [StringValue("I/O Flags")] IOs = IOObjects,
+        [StringValue("Annotations")] Annos = Annotations,
+        [StringValue("Maintenance Data")] Maintenance = MaintenanceData,
+        [StringValue("Maintenance Procedures")] MaintProcs = MaintenanceProcedures,
+        [StringValue("Test Procedures")] TestProcs = TestProcedures,
+        [StringValue("Diagnostic Data")] Diagnostic = DiagnosticData,
+        [StringValue("Diagnostic Steps")] Networks = DiagnosticSteps,
     }
 }

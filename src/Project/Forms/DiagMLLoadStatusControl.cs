@@ -12,65 +12,13 @@ namespace EVRALIX.Project.Forms
         public DiagMLLoadStatusControl()
         {
             InitializeComponent();
-            // The array is indexed by the integer value of DatumType, so each entry below sits at
-            // its own enum value's index. Indices that are not assigned stay null.
-            DatumTypeItems = new DatumTypeItem[85];
+            // The array is indexed by the integer value of DatumType, one row per member. The four
+            // data sections are top-level rows; the rest are counted sub-type rows below them.
+            DatumTypeItems = new DatumTypeItem[(int)DatumType.DiagnosticSteps + 1];
             SetStyle(ControlStyles.OptimizedDoubleBuffer, false);
-            // The order of assignment does not matter. Paint walks the array by index, so enum
-            // order decides the order of rows on screen.
-            DatumTypeItems[(int)DatumType.DiscreteErrorFlagA] = new DatumTypeItem(DatumType.DiscreteErrorFlagA, false);
-            DatumTypeItems[(int)DatumType.COMMREC_SLAVE_HB_COUNTER] = new DatumTypeItem(DatumType.COMMREC_SLAVE_HB_COUNTER, true);
-            DatumTypeItems[(int)DatumType.AIRSPEEDACTUAL] = new DatumTypeItem(DatumType.AIRSPEEDACTUAL, false);
-            DatumTypeItems[(int)DatumType.VHERATEOFCLIMB] = new DatumTypeItem(DatumType.VHERATEOFCLIMB, true);
-            DatumTypeItems[(int)DatumType.BALT_0500000] = new DatumTypeItem(DatumType.BALT_0500000, false);
-            DatumTypeItems[(int)DatumType.BALT_1000000] = new DatumTypeItem(DatumType.BALT_1000000, false);
-            DatumTypeItems[(int)DatumType.BALT_0100000] = new DatumTypeItem(DatumType.BALT_0100000, false);
-            DatumTypeItems[(int)DatumType.BALT_0000100] = new DatumTypeItem(DatumType.BALT_0000100, false);
-            DatumTypeItems[(int)DatumType.LINEARACCELERATIONZ] = new DatumTypeItem(DatumType.LINEARACCELERATIONZ, false);
-            DatumTypeItems[(int)DatumType.LINEARACCELERATIONX] = new DatumTypeItem(DatumType.LINEARACCELERATIONX, false);
-            DatumTypeItems[(int)DatumType.PitchActuatorShoulderPosition] = new DatumTypeItem(DatumType.PitchActuatorShoulderPosition, false);
-            DatumTypeItems[(int)DatumType.NVGPowerFail] = new DatumTypeItem(DatumType.NVGPowerFail, false);
-            DatumTypeItems[(int)DatumType.SUPERVISORPADCOUNT4096] = new DatumTypeItem(DatumType.SUPERVISORPADCOUNT4096, false);
-            DatumTypeItems[(int)DatumType.InboardElevonWeatherVaneActualPosition] = new DatumTypeItem(DatumType.InboardElevonWeatherVaneActualPosition, false);
-            DatumTypeItems[(int)DatumType.H25RadarAltitudeC] = new DatumTypeItem(DatumType.H25RadarAltitudeC, false);
-            DatumTypeItems[(int)DatumType.H25RadarAltitudeA] = new DatumTypeItem(DatumType.H25RadarAltitudeA, false);
-            DatumTypeItems[(int)DatumType.LEFTFORWARDRADARTEMPUSER] = new DatumTypeItem(DatumType.LEFTFORWARDRADARTEMPUSER, false);
-            DatumTypeItems[(int)DatumType.RetractedActuatorPosition] = new DatumTypeItem(DatumType.RetractedActuatorPosition, false);
-            DatumTypeItems[(int)DatumType.LRPM] = new DatumTypeItem(DatumType.LRPM, false);
-            DatumTypeItems[(int)DatumType.UserOutputPCCFlapsSignals] = new DatumTypeItem(DatumType.UserOutputPCCFlapsSignals, true);
-            DatumTypeItems[(int)DatumType.CODECommandWordC4] = new DatumTypeItem(DatumType.CODECommandWordC4, false);
-            DatumTypeItems[(int)DatumType.CODECommandWordC3] = new DatumTypeItem(DatumType.CODECommandWordC3, false);
-            DatumTypeItems[(int)DatumType.GMUTEMPERATURE] = new DatumTypeItem(DatumType.GMUTEMPERATURE, false);
-            DatumTypeItems[(int)DatumType.PCoordinationBandMode] = new DatumTypeItem(DatumType.PCoordinationBandMode, false);
-            DatumTypeItems[(int)DatumType.PitchRateActual] = new DatumTypeItem(DatumType.PitchRateActual, false);
-            DatumTypeItems[(int)DatumType.DiscreteErrorFlagB] = new DatumTypeItem(DatumType.DiscreteErrorFlagB, false);
-            DatumTypeItems[(int)DatumType.SUPERVISORFREE3] = new DatumTypeItem(DatumType.SUPERVISORFREE3, false);
-            DatumTypeItems[(int)DatumType.FFD2BUTOVERRIDEFFDXBUT] = new DatumTypeItem(DatumType.FFD2BUTOVERRIDEFFDXBUT, false);
-            DatumTypeItems[(int)DatumType.ROLLSERVOIMMEDIATE] = new DatumTypeItem(DatumType.ROLLSERVOIMMEDIATE, false);
-            DatumTypeItems[(int)DatumType.AEB] = new DatumTypeItem(DatumType.AEB, false);
-            DatumTypeItems[(int)DatumType.VAD_CHANNEL_2_ACQUISITION] = new DatumTypeItem(DatumType.VAD_CHANNEL_2_ACQUISITION, true);
-            DatumTypeItems[(int)DatumType.DUAL_VAD_INTEGRITY] = new DatumTypeItem(DatumType.DUAL_VAD_INTEGRITY, false);
-            DatumTypeItems[(int)DatumType.WEATHERRADAR] = new DatumTypeItem(DatumType.WEATHERRADAR, false);
-            DatumTypeItems[(int)DatumType.MASTERCAUTIONANDAWARENESS] = new DatumTypeItem(DatumType.MASTERCAUTIONANDAWARENESS, true);
-            DatumTypeItems[(int)DatumType.CODECommandWordC2] = new DatumTypeItem(DatumType.CODECommandWordC2, false);
-            DatumTypeItems[(int)DatumType.FWDBOTPNLFANPRESS] = new DatumTypeItem(DatumType.FWDBOTPNLFANPRESS, false);
-            DatumTypeItems[(int)DatumType.AIRSPEEDA__UP] = new DatumTypeItem(DatumType.AIRSPEEDA__UP, false);
-            DatumTypeItems[(int)DatumType.FirstRefusalOutcome] = new DatumTypeItem(DatumType.FirstRefusalOutcome, true);
-            DatumTypeItems[(int)DatumType.TRANSFERPOSCMDDIRECT_MODE2_UPDATE] = new DatumTypeItem(DatumType.TRANSFERPOSCMDDIRECT_MODE2_UPDATE, false);
-            DatumTypeItems[(int)DatumType.CASystemFMCActuatorPosition] = new DatumTypeItem(DatumType.CASystemFMCActuatorPosition, false);
-            DatumTypeItems[(int)DatumType.LMCCommandWordA3] = new DatumTypeItem(DatumType.LMCCommandWordA3, false);
-            DatumTypeItems[(int)DatumType.DISCRETEERRORFLAGD] = new DatumTypeItem(DatumType.DISCRETEERRORFLAGD, false);
-            DatumTypeItems[(int)DatumType.OUTBOARDELEVONWEATHERVANEACTUALPOSITION] = new DatumTypeItem(DatumType.OUTBOARDELEVONWEATHERVANEACTUALPOSITION, false);
-            DatumTypeItems[(int)DatumType.ExtendedActuatorPosition] = new DatumTypeItem(DatumType.ExtendedActuatorPosition, false);
-            DatumTypeItems[(int)DatumType.ACROBATICMODE] = new DatumTypeItem(DatumType.ACROBATICMODE, false);
-            DatumTypeItems[(int)DatumType.ATN_HDG_BUG_SIZE_COMMAND] = new DatumTypeItem(DatumType.ATN_HDG_BUG_SIZE_COMMAND, false);
-            DatumTypeItems[(int)DatumType.FFD2JOYSTICKFFDY] = new DatumTypeItem(DatumType.FFD2JOYSTICKFFDY, false);
-            DatumTypeItems[(int)DatumType.AIRBORNEEQUIPMENTANOMALYS] = new DatumTypeItem(DatumType.AIRBORNEEQUIPMENTANOMALYS, true);
-            DatumTypeItems[(int)DatumType.CODECommandWordC1] = new DatumTypeItem(DatumType.CODECommandWordC1, false);
-            DatumTypeItems[(int)DatumType.AIRSPEEDA___DOWN] = new DatumTypeItem(DatumType.AIRSPEEDA___DOWN, false);
-            DatumTypeItems[(int)DatumType.ProductRevision] = new DatumTypeItem(DatumType.ProductRevision, false);
-            DatumTypeItems[(int)DatumType.GS_LIMITED_RESULT_OF_PO_NO_ERROR_DETECTION] = new DatumTypeItem(DatumType.GS_LIMITED_RESULT_OF_PO_NO_ERROR_DETECTION, false);
-            DatumTypeItems[(int)DatumType.PCoordinationOutPCLSTtoMCLST] = new DatumTypeItem(DatumType.PCoordinationOutPCLSTtoMCLST, false);
+            for (DatumType datumType = DatumType.DesignData; datumType <= DatumType.DiagnosticSteps; datumType++)
+                DatumTypeItems[(int)datumType] = new DatumTypeItem(datumType, datumType != DatumType.DesignData && datumType != DatumType.MaintenanceData
+                    && datumType != DatumType.TestData && datumType != DatumType.DiagnosticData);
         }
 
         /// <summary>

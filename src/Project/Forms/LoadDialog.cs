@@ -126,6 +126,10 @@ namespace EVRALIX.Project.Forms {
                 lastRefresh = DateTime.Now;
             }
         }
+        public void SetLoadingStatus(DatumType type) => SetStatus(type);
+
+        public void SetComplete(DatumType type) => ResetStatus(type);
+
         /// <summary>
         /// Marks the type as Done, whereas SetStatus marks it as Loading.
         /// </summary>
