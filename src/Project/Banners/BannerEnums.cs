@@ -8,13 +8,15 @@ namespace EVRALIX.Project.Banners
         Top = 0,
         [StringValue("Bottom")]
         Bottom = 1,
+        [StringValue("None")] None = 2,
+        [StringValue("Document")] Document = 3,
     }
 
     /// <summary>
     /// The stored tokens keep the spelling "Overriden", so renaming them would stop existing values
     /// from matching.
     /// </summary>
-    internal enum DiagnosticBannerDisplay : int
+    public enum DiagnosticBannerDisplay : int
     {
         [StringValue("AlwaysDisplay")]
         [DisplayValue("Always display banner in diagnostics.")]
@@ -25,6 +27,7 @@ namespace EVRALIX.Project.Banners
         [StringValue("NeverDisplay")]
         [DisplayValue("Never display banner in diagnostics.")]
         NeverDisplay = 2,
+        [StringValue("AlwaysDisplay")][DisplayValue("Always display banner in diagnostics.")] Default = AlwaysDisplay,
     }
 
     public enum ImageAlignment : byte
@@ -35,6 +38,8 @@ namespace EVRALIX.Project.Banners
         [StringValue("TextBeforeImage")]
         [Description("Text Before Image")]
         TextBeforeImage = 1,
+        [StringValue("ImageBeforeText")][Description("Image Before Text")] Left = ImageBeforeText,
+        [StringValue("TextBeforeImage")][Description("Text Before Image")] Right = TextBeforeImage,
     }
 
     public enum ImageScaling : byte
@@ -48,5 +53,6 @@ namespace EVRALIX.Project.Banners
         [StringValue("ZoomToFit")]
         [Description("Zoom To Fit")]
         ZoomToFit = 2,
+        [StringValue("ScaleToFit")][Description("Scale To Fit")] Fit = ScaleToFit,
     }
 }

@@ -4,24 +4,6 @@
     namespace EVRALIX.Project.Banners
     {
         /// <summary>
-        /// Diagnostic Banner Display variables used to determine which banner is used and how
-        /// much information is displayed within it.
-        /// </summary>
-        public enum DiagnosticBannerDisplay
-        {
-            /// <summary>
-            /// <para>Default setting where only the specimenNo is displayed:</para>
-            /// <para>Example: 1920161</para>
-            /// </summary>
-            Default = 0,
-            /// <summary>
-            /// <para>All available diagnostic information is displayed:</para>
-            /// <para>Example: Specimen: 1920161   Service: Cardiac Surgery   PAT ID: 192222</para>
-            /// </summary>
-            Full = 1
-        }
-
-        /// <summary>
         /// Extension methods for diagnostic banner display
         /// </summary>
         internal static class DiagnosticBannerDisplayClass

@@ -85,20 +85,20 @@ namespace EVRALIX.Project.Info
         {
             // A change to whether the value is required or to its default means the shown value is
             // fetched again from the grid.
-            if (e.PropertyName == Strings.IsRequiredPropertyName || e.PropertyName == Strings.DefaultValuePropertyName)
+            if (e.PropName == Strings.IsRequiredPropertyName || e.PropName == Strings.DefaultValuePropertyName)
             {
                 // propertyGrid is used here without a null check, unlike the Sort call below.
                 this.Value = this.propertyGrid.GetAttributeValue(this.infoDescription);
             }
-            if (e.PropertyName == Strings.DisplayNamePropertyName)
+            if (e.PropName == Strings.DisplayNamePropertyName)
             {
                 this.DisplayName = this.infoDescription.DisplayName;
             }
-            else if(e.PropertyName == Strings.CategoryPropertyName)
+            else if(e.PropName == Strings.CategoryPropertyName)
             {
                 this.Category = this.infoDescription.Category;
             }
-            else if (e.PropertyName == Strings.DescriptionPropertyName)
+            else if (e.PropName == Strings.DescriptionPropertyName)
             {
                 this.Description = this.infoDescription.Description;
             }

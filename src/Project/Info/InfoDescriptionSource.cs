@@ -12,7 +12,7 @@ namespace EVRALIX.Project.Info
 	{
 		#region Fields
 		private EventHandler UpdateStateChanged;
-		private Events.PropertyChangedHandler PropertyChanged;
+		private EVRALIX.Events.PropertyChangedHandler PropertyChanged;
 		static private readonly Int16 FILEVER = (Int16)ResourceArrays.GetInt32Element(5);
 
 		private SourceType sourceType;
@@ -37,10 +37,10 @@ namespace EVRALIX.Project.Info
 		/// <summary>
 		/// PropetyChanged events
 		/// </summary>
-		public event Events.PropertyChangedHandler PropertyChangedHandlers
+		public event EVRALIX.Events.PropertyChangedHandler PropertyChangedHandlers
 		{
-			add { Events.PropertyChangedHandler temp = PropertyChanged, oldvalue; do { oldvalue = temp; temp = (Events.PropertyChangedHandler)System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (EVRALIX.Events.PropertyChangedHandler)System.Delegate.Combine(oldvalue, value), oldvalue); } while (temp != oldvalue); }
-			remove { Events.PropertyChangedHandler temp = PropertyChanged, oldvalue; do { oldvalue = temp; temp = (Events.PropertyChangedHandler)System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (EVRALIX.Events.PropertyChangedHandler)System.Delegate.Remove(oldvalue, value), oldvalue); } while (temp != oldvalue); }
+			add { EVRALIX.Events.PropertyChangedHandler temp = PropertyChanged, oldvalue; do { oldvalue = temp; temp = (EVRALIX.Events.PropertyChangedHandler)System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (EVRALIX.Events.PropertyChangedHandler)System.Delegate.Combine(oldvalue, value), oldvalue); } while (temp != oldvalue); }
+			remove { EVRALIX.Events.PropertyChangedHandler temp = PropertyChanged, oldvalue; do { oldvalue = temp; temp = (EVRALIX.Events.PropertyChangedHandler)System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (EVRALIX.Events.PropertyChangedHandler)System.Delegate.Remove(oldvalue, value), oldvalue); } while (temp != oldvalue); }
 		}
 
 		/// <summary>
@@ -75,7 +75,7 @@ namespace EVRALIX.Project.Info
 				// Ordinal comparison; a change to null or from null also counts as a change.
 				if (name != value)
 				{
-					Events.PropertyChangedArgs e = new Events.PropertyChangedArgs("Name", name, value);
+					EVRALIX.Events.PropertyChangedArgs e = new EVRALIX.Events.PropertyChangedArgs("Name", name, value);
 					// The flag is set before the name changes, and the change event comes after
 					// it, so a listener sees StateChanged first and PropertyChanged second.
 					UpdateRequired = true;
@@ -182,7 +182,7 @@ namespace EVRALIX.Project.Info
 					Delegate[] dels = PropertyChanged.GetInvocationList();
 					for (int i = 0; i < dels.Length; ++i)
 					{
-						Events.PropertyChangedHandler temp = (Events.PropertyChangedHandler)dels[i];
+						EVRALIX.Events.PropertyChangedHandler temp = (EVRALIX.Events.PropertyChangedHandler)dels[i];
 						PropertyChangedHandlers -= temp;
 					}
 				}
