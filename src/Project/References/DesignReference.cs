@@ -22,6 +22,21 @@ namespace EVRALIX.Project.References
     /// </summary>
     public partial class DesignReference : IDSISerializer, IXmlReader, IDisposable
     {
+        private const string CONST_DesignRef_Hier_Ext_ItemID = "Hierarchy_External_ItemID";
+        private const string CONST_DesignRef_Express_ID = "eXpress_ID";
+        private const string CONST_DesignRef_Express_Object_ID = "eXpress_FeatureID";
+        private const string CONST_DesignRef_ReferenceName = "ReferenceName";
+        private const string CONST_DesignRef_PageTopic = "PageTopic";
+        private const string CONST_DesignRef_PageTopic_Alt = "Texis_PageTopic";
+        private const string CONST_PDF_File_Extension = ".pdf";
+        private const string CONST_PDF_FILE_REG_PATH_ACROBAT_READER_READ_ONLY1 = "ProgId";
+        private const string CONST_PDF_Reader_Exe_Name = "acrord32.exe";
+        private const string CONST_PDF_Reader_Page_Args = "/A \"page={0}\" \"{1}\"";
+        private const string CONST_PDF_Reader_Topic_Args = "/A \"nameddest={0}\" \"{1}\"";
+        private const string CONST_PDF_Viewer_Exe_Name = "Acrobat.exe";
+        private const string CONST_PDF_Viewer_Page_Args = "\"{0}\" /A \"page={1}\"";
+        private const string CONST_PDF_Viewer_Topic_Args = "\"{0}\" /A \"nameddest={1}\"";
+
         /// <summary>
         /// Indicates we were changed
         /// </summary>
@@ -478,7 +493,7 @@ namespace EVRALIX.Project.References
         {
             w.WriteFileVersion(FILEVER);
 
-            uint size = 0;
+            int size = 0;
 
             w.WriteByte((byte)this.type);
             size += w.WriteString(this.hier_Ext_ItemID);

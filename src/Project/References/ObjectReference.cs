@@ -341,11 +341,11 @@ namespace EVRALIX.Project.References
         {
             if (s == "ReferenceObject")
             {
-                this.type = (ReferenceObject)Enum.Parse(typeof(ReferenceObject), r[s]);
+                this.type = (ReferenceObject)Enum.Parse(typeof(ReferenceObject), r.ReadString(s));
             }
             else if (s == "Hierarchy_External_ItemID")
             {
-                this.Hier_Ext_ItemID = r[s];
+                this.Hier_Ext_ItemID = r.ReadString(s);
             }
             else if (s == "eXpress_ID")
             {
@@ -361,19 +361,19 @@ namespace EVRALIX.Project.References
             }
             else if (s == "FileName")
             {
-                this.filename = r[s];
+                this.filename = r.ReadString(s);
             }
             else if (s == "Name")
             {
-                this.name = r[s];
+                this.name = r.ReadString(s);
             }
             else if (s == "DocumentType")
             {
-                this.doctype = r[s];
+                this.doctype = r.ReadString(s);
             }
             else if (s == "PageTopic" || s == "Texis_PageTopic")
             {
-                this.pageTopic = r[s];
+                this.pageTopic = r.ReadString(s);
             }
             else
             {

@@ -14,5 +14,12 @@ namespace EVRALIX.Project.References
         Renamed = 4,
         Replaced = 5,
         Cleared = 6,
+        Add = Added,
+        ReferenceAdded = Added,
+        Remove = Removed,
+        ReferenceRemoved = Removed,
+        File = Updated,
+        Name = Renamed,
+        DocType = Updated,
     }
 }

@@ -11,7 +11,7 @@ namespace EVRALIX.Project.Text
       /// <summary>
       /// Event raised when the target name changes.
       /// </summary>
-      event EventHandler NameChanged3;
+      event EventHandler NameChangedEvent;
 
       /// <summary>
       /// Get the name of the target.

@@ -28,6 +28,14 @@ namespace EVRALIX.Project.Text
       AdobePDF = 1 << 9,
       WordprocessingML = 1 << 10,  // specific to MS Word .docx (introduced 2007)
       AdobePDFA = 1 << 11,
+      // Repository document kinds (DocumentReference.GetStreamType).
+      MDB = 1 << 12,
+      QEDX = 1 << 13,
+      DTDX = 1 << 14,
+      APQP = 1 << 15,
+      PFX = 1 << 16,
+      CCR = 1 << 17,
+      HQD = 1 << 18,
       /// <summary>
       /// All must list every format; a new bit added without updating All is left out of it.
       /// </summary>
