@@ -364,7 +364,7 @@ namespace EVRALIX.Project.Overlays
 				g.DrawRectangle(penSelected, x, y, pRect.Width, pRect.Height);
 			}
 			Color bcolor = modifying ? DefaultColors.AssemblyGrip : DefaultColors.ComponentGrip;
-			using (Pen linePen = new Pen(EVRALIX.Draw.ColorsExtensions.ToColor(EVRALIX.Draw.Colors.GreenYellow)))
+			using (Pen linePen = new Pen(Color.GreenYellow))
 			using (SolidBrush brush = new SolidBrush(bcolor))
 			{
 				sqRect = EVRALIX.Draw.RectangleExtensions.ToRectangle(x - cs, y - cs, x + cs, y + cs);
