@@ -1,8 +1,6 @@
 namespace EVRALIX.Project.Publishing
 {
-	using EVRALIX.IO;
 	using EVRALIX.Serialization;
-	using EVRALIX.UIData;
 	using EVRALIX.Xml;
 	using System;
 	using System.Xml;

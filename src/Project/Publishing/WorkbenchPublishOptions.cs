@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EDV;
 
 namespace EVRALIX.Project.Publishing
 {
