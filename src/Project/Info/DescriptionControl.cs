@@ -237,13 +237,13 @@ namespace EVRALIX.Project.Info
                         && (diagnostic != null)
                         && (this.source.Definition != null))
                     {
-                        EVRALIX.Project.References.DocumentReference dr = diagnostic.DocumentReferences.Find(this.source.Definition.ReferenceDocumentID);
+                        EVRALIX.Project.References.DocumentReference dr = diagnostic.DocumentReferences.FindReferenceById(this.source.Definition.ReferenceDocumentID);
                         if (dr != null)
                         {
                             string filename = dr.Filename;
                             if (!string.IsNullOrEmpty(filename))
                             {
-                                string fn = EVRALIX.Common.Directory.Combine(this.rootPath, filename);
+                                string fn = Path.Combine(this.rootPath, filename);
                                 // Same combined path as the one already loaded: the text is kept
                                 // so the file is not read again.
                                 if (this._filename != fn)
@@ -267,7 +267,7 @@ namespace EVRALIX.Project.Info
                     string filename = this.source.TextReference;
                     if (!string.IsNullOrEmpty(filename))
                     {
-                        string fn = EVRALIX.Common.Directory.Combine(this.rootPath, filename);
+                        string fn = Path.Combine(this.rootPath, filename);
                         if (this._filename != fn)
                             this.ClearText();
                     }
@@ -325,7 +325,7 @@ namespace EVRALIX.Project.Info
                 else if (this.source.TextSource == EVRALIX.Project.Text.TextSourceType.ReferenceDocument
                     || (this.source.TextSource == EVRALIX.Project.Text.TextSourceType.DetectionReferenceDocument))
                 {
-                    DocumentReference documentReference = diagnostic.DocumentReferences.Find(this.source.DocumentReferenceID);
+                    DocumentReference documentReference = diagnostic.DocumentReferences.FindReferenceById(this.source.DocumentReferenceID);
                     if (documentReference != null)
                         filename = documentReference.Filename;
                 } // else if
@@ -335,7 +335,7 @@ namespace EVRALIX.Project.Info
                 if (streamType != EVRALIX.Project.Text.StreamType.AdobePDF &&
                     streamType != EVRALIX.Project.Text.StreamType.AdobePDFA &&
                     (string.IsNullOrEmpty(filename) ||
-                    Path.GetExtension(filename) != EVRALIX.Common.Constants.MP4_Extension))
+                    Path.GetExtension(filename) != InfoFiles.MP4_Extension))
                 {
                     // The text control is hidden while it is filled and shown again afterwards,
                     // which avoids repainting as the content loads.
@@ -662,7 +662,7 @@ namespace EVRALIX.Project.Info
         void textControl1_HypertextLinkClicked(object sender, HypertextLinkEventArgs e)
         {
             // Relative link targets are resolved against RootPath.
-            EVRALIX.Common.Directory.OpenLink(e.HypertextLink.Target, this.RootPath);
+            InfoFiles.OpenLink(e.HypertextLink.Target, this.RootPath);
         } // textControl1_HypertextLinkClicked
 
         bool settingValue;
@@ -742,7 +742,7 @@ namespace EVRALIX.Project.Info
                         {
                             if (this._diagnostic != null)
                             {
-                                documentReference = this._diagnostic.DocumentReferences.Find(this.source.Definition.ReferenceDocumentID);
+                                documentReference = this._diagnostic.DocumentReferences.FindReferenceById(this.source.Definition.ReferenceDocumentID);
                                 if (documentReference != null)
                                     filename = documentReference.Filename;
                             } // if
@@ -768,7 +768,7 @@ namespace EVRALIX.Project.Info
                             {
                                 // Extensions are matched case-insensitively; an unknown or missing
                                 // extension keeps the PlainText default.
-                                string value = EVRALIX.Common.TXTextControl.GetExtension(filename);
+                                string value = InfoFiles.GetExtension(filename);
                                 if (value != null)
                                 {
                                     switch (value.ToLower())
@@ -792,7 +792,7 @@ namespace EVRALIX.Project.Info
                                     }
                                 }
 
-                                filename = EVRALIX.Common.Directory.Combine(rootPath, filename);
+                                filename = Path.Combine(rootPath, filename);
                                 // The local streamType is never set to AdobePDF, so this test in
                                 // effect checks only that the file exists. A missing file leaves
                                 // the control empty.
@@ -1205,7 +1205,7 @@ namespace EVRALIX.Project.Info
             this.TSTextBox_SearchText = new Telerik.WinControls.UI.CommandBarTextBox();
             this.TSButton_Find = new Telerik.WinControls.UI.CommandBarButton();
             this.textControl1 = new TXTextControl.TextControl();
-            this.pdfViewBox = new PDFViewBox2();
+            this.pdfViewBox = new PDFViewBox();
             ((System.ComponentModel.ISupportInitialize)(this.commandBar1)).BeginInit();
             this.SuspendLayout();
             // 
@@ -1585,7 +1585,7 @@ namespace EVRALIX.Project.Info
         private Telerik.WinControls.UI.CommandBarTextBox TSTextBox_Page;
         private Telerik.WinControls.UI.CommandBarLabel TSLabel_PageCount;
         private TextControl textControl1;
-        private PDFViewBox2 pdfViewBox;
+        private PDFViewBox pdfViewBox;
         private Telerik.WinControls.UI.CommandBarTextBox TSTextBox_SearchText;
         private Telerik.WinControls.UI.CommandBarButton TSButton_Find;
         private Telerik.WinControls.UI.CommandBarSeparator toolStripSeparator2;

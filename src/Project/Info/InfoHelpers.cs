@@ -73,3 +73,51 @@ namespace EVRALIX.Project.Info
         }
     }
 }
+
+namespace EVRALIX.Project.Info
+{
+    internal static class CopierUtility
+    {
+        public static void Copy(string text) => Clipboard.SetText(text ?? string.Empty);
+    }
+
+    internal static class ErrorDialog
+    {
+        public static void ShowError(System.Exception ex) => MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+    }
+
+    internal static class DialogPanel
+    {
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) =>
+            MessageBox.Show(owner, text, caption, buttons, icon, defaultButton);
+    }
+}
+
+namespace EVRALIX.Project.Info
+{
+    internal static class InfoFiles
+    {
+        public const string MP4_Extension = ".mp4";
+
+        /// <summary>The file's extension without the dot, or null when it has none.</summary>
+        public static string GetExtension(string filename)
+        {
+            string extension = System.IO.Path.GetExtension(filename);
+            return string.IsNullOrEmpty(extension) ? null : extension.Substring(1);
+        }
+
+        /// <summary>Opens a hyperlink target; a relative file target is taken from <paramref name="rootPath"/>.</summary>
+        public static void OpenLink(string target, string rootPath)
+        {
+            if (string.IsNullOrEmpty(target))
+                return;
+            bool isUri = System.Uri.TryCreate(target, System.UriKind.Absolute, out System.Uri uri);
+            System.Diagnostics.Process.Start(isUri || string.IsNullOrEmpty(rootPath) ? target : System.IO.Path.Combine(rootPath, target));
+        }
+    }
+
+    internal static class Log
+    {
+        public static void Error(System.Exception ex) => System.Diagnostics.Trace.WriteLine(ex);
+    }
+}

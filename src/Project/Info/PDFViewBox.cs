@@ -204,6 +204,18 @@ namespace EVRALIX.Project.Info
                 pageViewer.Size = ClientSize;
         }
 
+        public void Initialize(WorkbenchDiagnostic diagnostic, DescriptionSource source) => LoadDocument(diagnostic, source);
+
+        public void Search(string searchText) => FindText(searchText);
+
+        /// <summary>Forgets the last search, so the next one starts again from the current page.</summary>
+        public void ClearMatches()
+        {
+            currentSearchText = null;
+            currentSearchPosition = -1;
+            foundText = false;
+        }
+
         public void ReleaseViewer()
         {
             if (pageViewer != null)
@@ -384,9 +396,9 @@ namespace EVRALIX.Project.Info
 
             if (this._source != null)
             {
-                if (this._source.TextSource != DescriptionSource.TextSourceEnum.SOURCE_TEXT_VALUE
-                    && this._source.TextSource != DescriptionSource.TextSourceEnum.SOURCE_TEXT_RESULT
-                    && this._source.TextSource != DescriptionSource.TextSourceEnum.SOURCE_TEXT_REFERENCE
+                if (this._source.TextSource != TextSourceType.File
+                    && this._source.TextSource != TextSourceType.ReferenceDocument
+                    && this._source.TextSource != TextSourceType.DetectionReferenceDocument
                     )
                     return;
 

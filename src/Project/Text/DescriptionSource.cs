@@ -831,7 +831,7 @@ namespace EVRALIX.Project.Text
 				if ((textSource == TextSourceType.DetectionReferenceDocument || textSource == TextSourceType.ReferenceDocument) &&
 					(diagnostic != null) && (Definition != null))
 				{
-					DocumentReference docRef = diagnostic.DocumentReferences.FindDocumentRefernceByID(Definition.ReferenceDocumentID);
+					DocumentReference docRef = diagnostic.DocumentReferences.FindReferenceById(Definition.ReferenceDocumentID);
 
 					if (docRef != null)
 					{
