@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EDV;
 
 namespace EVRALIX.Project.Publishing
 {
@@ -72,6 +71,9 @@ namespace EVRALIX.Project.Publishing
                 }
             }
         }
+
+        /// <summary>Tells listeners that a setting changed, so they can read UpdateRequired again.</summary>
+        private void CheckUpdateRequiredState() => OnUpdateStateChanged( EventArgs.Empty );
 
         public bool UpdateRequired
         {

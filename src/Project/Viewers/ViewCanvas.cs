@@ -579,7 +579,7 @@ namespace EVRALIX.Project.Viewers
 							Graphics graphics = Graphics.FromImage( this.baseImage );
 							try
 							{
-								this.viewLayout.OnPaint( graphics, scaleX, scaleY, this.viewControl as IEditingControl );
+								this.viewLayout.Redraw( graphics, scaleX, scaleY, this.viewControl as IEditingControl );
 								// The scaling rectangle is painted into the bitmap after the
 								// layout, so it sits on top of the layout content.
 								if( ScalingRectangle != null )
@@ -2094,6 +2094,10 @@ namespace EVRALIX.Project.Viewers
 			{
 			}
 		}
+
+		public void PaintTooltip( string text, string title, int x, int y, bool isTemp ) => DrawText( text, title, x, y, isTemp );
+
+		public void DrawPivotLabel( string text, string title, int x, int y, bool isTemp ) => DrawText( text, title, x, y, isTemp );
 
 		public void ResetView()
 		{

@@ -1,10 +1,8 @@
 using System;
 using System.Xml;
 using System.Collections.Generic;
-using EVRALIX.Docking;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EVRALIX.Variables;
 using EVRALIX.Enums;
 
 
@@ -33,6 +31,15 @@ namespace EVRALIX.Project.Views
         /// </summary>
         [StringValue("Pane B")]
         PaneB,
+
+        [StringValue("Diagnostic")]
+        Diagnostic,
+
+        [StringValue("Docked")]
+        Docked,
+
+        [StringValue("Newest")]
+        Newest,
     }
 
     internal static class DefaultViewTypeExtensions
@@ -149,6 +156,11 @@ namespace EVRALIX.Project.Views
         /// </summary>
         [StringValue("Floating Window")]
         Float,
+        [StringValue("Bottom")] DockBottom = Bottom,
+        [StringValue("Bottom")] AutoHideBottom = Bottom,
+        [StringValue("Left")] AutoHideLeft = Left,
+        [StringValue("Top Left")] LeftTop = TopLeft,
+        [StringValue("Document")] TabbedDocument = Document,
     }
 
     internal static class DockLocationExtensions

@@ -22,6 +22,9 @@ namespace EVRALIX.Project.Views
 	/// </summary>
 	public sealed class RelatedHierarchyCollection : IDSISerializer, IDisposable, System.Collections.IEnumerable
 	{
+		/// <summary>Element name of one related view (RelatedHierarchy.WriteXml).</summary>
+		public const string ELEMENT_ROOT = "views";
+
 		static readonly short FILEVER = (short) ResourceArrays.GetInt32Element(5);
 		
 		List<RelatedHierarchy> views;
@@ -416,7 +419,7 @@ namespace EVRALIX.Project.Views
 		{
 			// The version value is written before the list. Read does not consume it, so any code
 			// reading this data back must handle the version first.
-			int length = Marshal.Write(writer, FILEVER);
+			int length = writer.Write(FILEVER);
 			length += writer.WriteList<RelatedHierarchy>(views);
 
 			return length;
