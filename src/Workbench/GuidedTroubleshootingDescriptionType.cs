@@ -61,12 +61,12 @@ namespace EVRALIX.Workbench
                     return type;
             }
 
-            return GuidedTroubleshootingDescriptionType.StandardDescriptionType; // Return StandardDescriptionType by default
+            return GuidedTroubleshootingDescriptionType.Default;
         }
 
         /// <summary>
         /// Uses the same matching as FromStringValue, applied to the Description text. An unmatched
-        /// string gives StandardDescriptionType, so this default cannot be told apart from a real
+        /// string gives Default, so this default cannot be told apart from a real
         /// match.
         /// </summary>
         public static GuidedTroubleshootingDescriptionType FromDescription(string str)
@@ -77,7 +77,7 @@ namespace EVRALIX.Workbench
                     return type;
             }
 
-            return GuidedTroubleshootingDescriptionType.StandardDescriptionType; // Return StandardDescriptionType by default
+            return GuidedTroubleshootingDescriptionType.Default;
         }
     }
 }

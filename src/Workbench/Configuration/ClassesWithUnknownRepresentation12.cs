@@ -65,7 +65,7 @@ namespace EVRALIX.Workbench.Configuration
 	internal class DateRangeClass
 	{
 		/// <summary>
-		/// Compares the key with enum member names, case-sensitively. Returns DateRange.None when
+		/// Compares the key with enum member names, case-sensitively. Returns DateRange.AllDates when
 		/// nothing matches.
 		/// </summary>
 		public static DateRange FindByDisplayValue(string key)
@@ -77,7 +77,7 @@ namespace EVRALIX.Workbench.Configuration
 					return dateRange;
 				}
 			}
-			return DateRange.None;
+			return DateRange.AllDates;
 		}
 	}
 }

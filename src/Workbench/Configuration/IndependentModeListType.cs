@@ -6,25 +6,6 @@ namespace EVRALIX.Workbench.Configuration
     using EVRALIX.Enums;
     using DescriptionAttribute = EVRALIX.Enums.DescriptionAttribute;
         /// <summary>
-        /// Describes which test the independent mode list is based on.
-        /// </summary>
-        [TypeConverter(typeof(IndependentModeListTypeClass))]
-        internal enum IndependentModeListType
-        {
-            /// <summary>
-            /// Use the current test of the sequence.
-            /// </summary>
-            [Description("Current Test")]
-            CurrentSequenceTest = 0,
-
-            /// <summary>
-            /// Use the time of the first failure.
-            /// </summary>
-            [Description("First failure")]
-            FirstFailureTime
-        }
-
-        /// <summary>
         /// Used to generate a displayable string for IndependentModeListType.
         /// </summary>
         internal static class IndependentModeListTypeExtensions
@@ -46,8 +27,6 @@ namespace EVRALIX.Workbench.Configuration
                 // name.
                 if (attributes.Length > 0)
                 {
-                    // Value is the text in the attribute, such as "First failure" for
-                    // FirstFailureTime.
                     return attributes[0].Value;
                 }
                 return string.Empty;
@@ -69,8 +48,7 @@ namespace EVRALIX.Workbench.Configuration
                 foreach (object obj in System.Enum.GetValues(typeof(IndependentModeListType)))
                 {
                     IndependentModeListType value = (IndependentModeListType)obj;
-                    // Matches the member name, not the Description text; "FirstFailureTime"
-                    // matches but "First failure" does not, and the comparison is case-sensitive.
+                    // Matches the member name, not the Description text, case-sensitively.
                     if (value.ToString() == enumValue)
                     {
                         return value;
@@ -78,8 +56,8 @@ namespace EVRALIX.Workbench.Configuration
                 }
 
                 // Any string that matches no member, including null or empty, falls back to
-                // CurrentSequenceTest.
-                return IndependentModeListType.CurrentSequenceTest;
+                // Grouped.
+                return IndependentModeListType.Grouped;
             }
         }
 }

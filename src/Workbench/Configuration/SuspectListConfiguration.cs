@@ -211,7 +211,7 @@ namespace EVRALIX.Workbench.Configuration
             _sortSuspectsBy = "FailureModeHQI";
             _updateRequired = true;
             _alwaysDisplayByType = true;
-            _independentModeListType = IndependentModeListType.AllByType;
+            _independentModeListType = IndependentModeListType.Grouped;
             _showSuspectedConnections = false;
             _showRootFailures = false;
             _displayAttributes = new List<String>();

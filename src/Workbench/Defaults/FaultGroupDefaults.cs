@@ -122,7 +122,7 @@ namespace EVRALIX.Workbench.Defaults
         {
             // Import assigns the fields directly and bypasses these setters, so loading never
             // marks the defaults as changed.
-            _layoutStyle = GuidedTroubleshootingLayoutStyle.Vertical;
+            _layoutStyle = GuidedTroubleshootingLayoutStyle.SimpleVertical;
 
             DescriptionSources = new List<DescriptionSourceDefinition>();
             DescriptionSources.Add(DescriptionSourceDefinition.DefaultFaultGroupDefinition);

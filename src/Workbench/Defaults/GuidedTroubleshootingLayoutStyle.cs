@@ -26,7 +26,7 @@ namespace EVRALIX.Workbench.Defaults
     {
 
         /// <summary>
-        /// An unknown, empty or null text falls back to Vertical rather than failing. This is the
+        /// An unknown, empty or null text falls back to SimpleVertical rather than failing. This is the
         /// same value the constructor uses as the default.
         /// </summary>
         public static GuidedTroubleshootingLayoutStyle ParseLayoutStyle(string a)
@@ -37,7 +37,7 @@ namespace EVRALIX.Workbench.Defaults
                 if (style.GetLayoutStringValue() == a)
                     return style;
             }
-            return GuidedTroubleshootingLayoutStyle.Vertical;
+            return GuidedTroubleshootingLayoutStyle.SimpleVertical;
         }
     }
 }

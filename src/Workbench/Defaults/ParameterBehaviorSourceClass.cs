@@ -24,7 +24,7 @@ namespace EVRALIX.Workbench.Defaults
         }
         /// <summary>
         /// Only the exact text "Manual" or "Sensor", after trimming, is accepted; case matters. On
-        /// failure d is still set to Manual and false is returned. A null string throws.
+        /// failure d is still set to ExplicitlyDefined and false is returned. A null string throws.
         /// </summary>
         public static bool TryParseValue(string a, out ParameterBehaviorSource d)
         {
@@ -32,13 +32,13 @@ namespace EVRALIX.Workbench.Defaults
             switch (stringValue)
             {
                 case "Manual":
-                    d = ParameterBehaviorSource.Manual;
+                    d = ParameterBehaviorSource.ExplicitlyDefined;
                     break;
                 case "Sensor":
-                    d = ParameterBehaviorSource.Sensor;
+                    d = ParameterBehaviorSource.DefinedByAttribute;
                     break;
                 default:
-                    d = ParameterBehaviorSource.Manual;
+                    d = ParameterBehaviorSource.ExplicitlyDefined;
                     return false;
             }
             return true;
@@ -53,13 +53,13 @@ namespace EVRALIX.Workbench.Defaults
             switch (stringValue)
             {
                 case "Manual":
-                    d = ParameterBehaviorSource.Manual;
+                    d = ParameterBehaviorSource.ExplicitlyDefined;
                     break;
                 case "Sensor":
-                    d = ParameterBehaviorSource.Sensor;
+                    d = ParameterBehaviorSource.DefinedByAttribute;
                     break;
                 default:
-                    d = ParameterBehaviorSource.Manual;
+                    d = ParameterBehaviorSource.ExplicitlyDefined;
                     return false;
             }
             return true;

@@ -15,7 +15,7 @@ namespace EVRALIX.Workbench.Defaults
     {
         public event EventHandler StateChanged;
 
-        private GuidedTroubleshootingLayoutStyle _layoutStyle = GuidedTroubleshootingLayoutStyle.Vertical;
+        private GuidedTroubleshootingLayoutStyle _layoutStyle = GuidedTroubleshootingLayoutStyle.SimpleVertical;
         private string _defaultPassText;
         private string _defaultFailText;
 

@@ -13,7 +13,7 @@ namespace EVRALIX.Workbench.PopupMessages
             }
             // Unknown text, including null, falls back to Medium; if two members share a string
             // value, the first in Enum.GetValues order wins.
-            return IconSize.Medium;
+            return IconSize.Size32X32;
         }
 
         public static bool TryParse(string isText, out IconSize value)
@@ -27,7 +27,7 @@ namespace EVRALIX.Workbench.PopupMessages
                 }
             }
             // The out value is Medium on failure, matching Parse's fallback.
-            value = IconSize.Medium;
+            value = IconSize.Size32X32;
             return false;
         }
     }

@@ -54,13 +54,13 @@ namespace EVRALIX.Workbench.PopupMessages
 					return value2;
 				}
 			}
-			// Unmatched or null input yields Undefined rather than throwing.
-			return MessageDisplayStyle.Undefined;
+			// Unmatched or null input yields CaptionAndText rather than throwing.
+			return MessageDisplayStyle.CaptionAndText;
 		}
 
 		/// <summary>
 		/// Same lookup as Parse, but also reports whether a match was found; displayStyle is
-		/// Undefined when it returns false.
+		/// CaptionAndText when it returns false.
 		/// </summary>
 		public static bool TryParse(string value, out MessageDisplayStyle displayStyle)
 		{
@@ -74,7 +74,7 @@ namespace EVRALIX.Workbench.PopupMessages
 					return result;
 				}
 			}
-			displayStyle = MessageDisplayStyle.Undefined;
+			displayStyle = MessageDisplayStyle.CaptionAndText;
 			return result;
 		}
 	}

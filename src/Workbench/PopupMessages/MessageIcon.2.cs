@@ -9,6 +9,7 @@ namespace EVRALIX.Workbench.PopupMessages
     /// members should stay in their band; Index is a separate display order and does not follow the
     /// numeric value.
     /// </summary>
+    [System.ComponentModel.TypeConverter(typeof(EnumValueConverter))]
     public enum MessageIcon
     {
         /// <summary>

@@ -1,16 +1,8 @@
 using System;
-using System.ComponentModel;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Workbench.PopupMessages
 {
-    /// <summary>
-    /// Stored and shown values for each kind come from attributes on the members, read by the
-    /// extensions below.
-    /// </summary>
-    [TypeConverter(typeof(EnumValueConverter))]
-    public enum MessageIcon { Critical, Error, Warning, Information, Question, MPMessage }
-
     static class MessageIconExtensions
     {
         /// <summary>

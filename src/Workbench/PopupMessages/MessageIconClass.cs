@@ -6,8 +6,8 @@ namespace EVRALIX.Workbench.PopupMessages
     {
         /// <summary>
         /// Members are checked in declaration order, so if two share a stored key, the earlier one
-        /// wins. An unknown key quietly yields Critical, so a caller cannot tell a miss from a real
-        /// Critical.
+        /// wins. An unknown key quietly yields Important, so a caller cannot tell a miss from a real
+        /// Important.
         /// </summary>
         public static MessageIcon Parse(string value)
         {
@@ -19,11 +19,11 @@ namespace EVRALIX.Workbench.PopupMessages
                 }
             }
 
-            return MessageIcon.Critical;
+            return MessageIcon.Important;
         }
 
         /// <summary>
-        /// Same lookup as Parse, but reports a miss. The out value is still Critical then, so
+        /// Same lookup as Parse, but reports a miss. The out value is still Important then, so
         /// ignoring the result gives Parse's behaviour.
         /// </summary>
         public static bool TryParse(string value, out MessageIcon result)
@@ -37,7 +37,7 @@ namespace EVRALIX.Workbench.PopupMessages
                 }
             }
 
-            result = MessageIcon.Critical;
+            result = MessageIcon.Important;
             return false;
         }
     }

@@ -29,8 +29,8 @@ namespace EVRALIX.Workbench.PopupMessages
 
             // A null stream here makes Image.FromStream throw. Because this runs in a static
             // constructor, that failure surfaces as a TypeInitializationException on every later
-            // use of the class. Images 0 to 5 are added in the same order as the MessageIcon
-            // members, Critical to MPMessage.
+            // use of the class. The list position of each image is the Index attribute of its
+            // MessageIcon member.
             using (Stream stream = assembly.GetManifestResourceStream("EVRALIX.Workbench.PopupMessages.Resources.CriticalMessageIcon.png"))
             {
                 Icons.Images.Add(System.Drawing.Image.FromStream(stream));
@@ -61,8 +61,6 @@ namespace EVRALIX.Workbench.PopupMessages
                 Icons.Images.Add(System.Drawing.Image.FromStream(stream));
             }
 
-            // Images from index 6 onward match no MessageIcon member. Keep them after the first
-            // six so those indexes do not shift.
             using (Stream stream = assembly.GetManifestResourceStream("EVRALIX.Workbench.PopupMessages.Resources.Image07.png"))
             {
                 Icons.Images.Add(System.Drawing.Image.FromStream(stream));

@@ -118,23 +118,6 @@ namespace EVRALIX.Workbench.Session
 			while (current != previous);
 		}
 
-		/// <summary>
-		/// Same retry scheme as CombineHandler. Removing a handler that is not subscribed leaves
-		/// the list unchanged, and removing the last one sets the field to null.
-		/// </summary>
-		private static void RemoveHandler<T>(ref T field, T value) where T : class
-		{
-			T current = field;
-			T previous;
-			do
-			{
-				previous = current;
-				T remaining = Delegate.Remove(previous as Delegate, value as Delegate) as T;
-				current = Interlocked.CompareExchange(ref field, remaining, previous);
-			}
-			while (current != previous);
-		}
-
 		#endregion
 	} //end of App Session
 } //end of namespace

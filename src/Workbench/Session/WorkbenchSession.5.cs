@@ -135,8 +135,8 @@ namespace EVRALIX.Workbench.Session
 
         private void UUT_UnitIDChanged(object sender, EventArgs e)
         {
-            if (UnitIdChanged != null)
-                UnitIdChanged(sender, e);
+            if (UnitIDChanged != null)
+                UnitIDChanged(sender, e);
         }
 
         public ItemStatuses ItemStatuses
@@ -422,11 +422,11 @@ namespace EVRALIX.Workbench.Session
             if (ItemStatuses != null)
                 ItemStatuses = null;
 
-            if (AppliedRightsChanged != null)
+            if (CurrentAppliedRightsChanged != null)
             {
                 // GetInvocationList returns a separate array, so removing handlers from the event
                 // while looping over it does not disturb the iteration.
-                Delegate[] list = AppliedRightsChanged.GetInvocationList();
+                Delegate[] list = CurrentAppliedRightsChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     EventHandler eventHandler = (EventHandler)list[i];
@@ -434,9 +434,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (GuidedSessionStateChange != null)
+            if (GuidedSessionStateChanged != null)
             {
-                Delegate[] list = GuidedSessionStateChange.GetInvocationList();
+                Delegate[] list = GuidedSessionStateChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     EventHandler eventHandler = (EventHandler)list[i];
@@ -444,9 +444,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (StepChanged != null)
+            if (CurrentStepChanged != null)
             {
-                Delegate[] list = StepChanged.GetInvocationList();
+                Delegate[] list = CurrentStepChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     EventHandler eventHandler = (EventHandler)list[i];
@@ -454,9 +454,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (DesignViewModeChanged != null)
+            if (ViewModeChanged != null)
             {
-                Delegate[] list = DesignViewModeChanged.GetInvocationList();
+                Delegate[] list = ViewModeChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     ViewModeChangedHandler eventHandler = (ViewModeChangedHandler)list[i];
@@ -464,9 +464,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (UnitIdChanged != null)
+            if (UnitIDChanged != null)
             {
-                Delegate[] list = UnitIdChanged.GetInvocationList();
+                Delegate[] list = UnitIDChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     EventHandler eventHandler = (EventHandler)list[i];
@@ -474,9 +474,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (ItemStatusesChangedEvent != null)
+            if (ItemStatusesChanged != null)
             {
-                Delegate[] list = ItemStatusesChangedEvent.GetInvocationList();
+                Delegate[] list = ItemStatusesChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     EventHandler eventHandler = (EventHandler)list[i];
@@ -484,9 +484,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (CurrentMainDiagnosisChangedEvent != null)
+            if (CurrentMainDiagnosisChanged != null)
             {
-                Delegate[] list = CurrentMainDiagnosisChangedEvent.GetInvocationList();
+                Delegate[] list = CurrentMainDiagnosisChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     EventHandler eventHandler = (EventHandler)list[i];
@@ -494,9 +494,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (DesignViewChangedEvent != null)
+            if (DesignViewChanged != null)
             {
-                Delegate[] list = DesignViewChangedEvent.GetInvocationList();
+                Delegate[] list = DesignViewChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     DesignViewChangedHandler eventHandler = (DesignViewChangedHandler)list[i];
@@ -504,9 +504,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (DiagnosticModeChangedEvent != null)
+            if (DiagnosticModeChanged != null)
             {
-                Delegate[] list = DiagnosticModeChangedEvent.GetInvocationList();
+                Delegate[] list = DiagnosticModeChanged.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     DiagnosticModeChangedHandler eventHandler = (DiagnosticModeChangedHandler)list[i];
@@ -514,9 +514,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (SetTestResultMessageEvent != null)
+            if (SetTestResultMessage != null)
             {
-                Delegate[] list = SetTestResultMessageEvent.GetInvocationList();
+                Delegate[] list = SetTestResultMessage.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     SetTestResultMessageEventHandler eventHandler = (SetTestResultMessageEventHandler)list[i];
@@ -524,9 +524,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (SendTroubleshootingCommandEvent != null)
+            if (SendTroubleshootingCommand != null)
             {
-                Delegate[] list = SendTroubleshootingCommandEvent.GetInvocationList();
+                Delegate[] list = SendTroubleshootingCommand.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     SendTroubleshootingCommandMessageEventHandler eventHandler = (SendTroubleshootingCommandMessageEventHandler)list[i];
@@ -534,9 +534,9 @@ namespace EVRALIX.Workbench.Session
                 }
             }
 
-            if (SuspectedConnectionsUpdatedEvent != null)
+            if (SuspectedConnectionsUpdated != null)
             {
-                Delegate[] list = SuspectedConnectionsUpdatedEvent.GetInvocationList();
+                Delegate[] list = SuspectedConnectionsUpdated.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     EventHandler eventHandler = (EventHandler)list[i];

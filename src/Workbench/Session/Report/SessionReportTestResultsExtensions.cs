@@ -29,14 +29,14 @@ namespace EVRALIX.Workbench.Session.Report
 	{
 		/// <summary>
 		/// Returns the first member whose string value equals strval by ordinal comparison; no
-		/// match, including null, yields pass.
+		/// match, including null, yields DisplayNone.
 		/// </summary>
 		public static SessionReportTestResults FindByStringValue(string strval)
 		{
 			foreach (SessionReportTestResults other in Enum.GetValues(typeof(SessionReportTestResults)))
 				if (other.GetStringValue() == strval)
 					return other;
-			return SessionReportTestResults.pass;
+			return SessionReportTestResults.DisplayNone;
 		}
 	}
 }
