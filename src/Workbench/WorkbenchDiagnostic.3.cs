@@ -406,7 +406,7 @@ namespace EVRALIX.Workbench
 			NodeViews = new NodeViewCollection();
 			MessageSets = new MessageSetCollection();
 			_panelDefaults = new PanelDefaultsCollection();
-			_licenseManager = new WBLicenseManager();
+			_licenseManager = new WBLicenseManager2();
 			_sessionOptions = new SessionOptions();
 			_updateRequired = true;
 

@@ -175,6 +175,22 @@ namespace EVRALIX.Workbench.Configuration
       this._allowed = allowed;
     }
 
+    /// <summary>
+    /// Sets the allowed flag; a change marks the right for update unless suspended, and listeners
+    /// hear of it when notify is set.
+    /// </summary>
+    public void SetValue(bool allowed, bool suspendUpdate, bool valueChanged, bool notify)
+    {
+      bool changed = this._allowed != allowed;
+      this._allowed = allowed;
+      if (changed && !suspendUpdate)
+        this.UpdateRequired = true;
+      if (notify)
+        this.OnSecurityRightValueChanged(new SecurityRightValueChangedArgs(changed || valueChanged));
+    }
+
+    public void Update(object value, bool suspendUpdate, bool valueChanged, bool notify) => this.SetValue((bool) value, suspendUpdate, valueChanged, notify);
+
     public void Reset()
     {
       // Drops all subscribers so this right no longer keeps their targets alive.

@@ -192,6 +192,34 @@ namespace EVRALIX.Workbench.Configuration
                     SecurityRightValueChanged(right, new SecurityRightValueChangedArgs(suspendUpdate));
             }
 		}
+        public void SetSecurityRight(SecurityRight right, bool suspendUpdate, bool valueChanged, bool notify) => Set(right, suspendUpdate, valueChanged, notify);
+        public void Add(SecurityRight right, bool suspendUpdate, bool valueChanged, bool notify) => Set(right, suspendUpdate, valueChanged, notify);
+        public void AddSecurityRight(SecurityRight right, bool suspendUpdate, bool valueChanged, bool notify) => Set(right, suspendUpdate, valueChanged, notify);
+        /// <summary>
+        /// Takes the value of right into this collection; true when that changed anything.
+        /// </summary>
+        public bool SetSecurityRight(SecurityRight right)
+        {
+            SecurityRight existing = Get(right.RightID);
+            if (existing != null && existing.Allowed == right.Allowed)
+                return false;
+            Set(existing == null ? right.Clone() : right, false, true, false);
+            return true;
+        }
+        public bool RemoveSecurityRight(SecurityRight right, bool valueChanged) => Remove(right, valueChanged);
+        public void RemoveSecurityRight(int index) => RemoveAt(index);
+        public void DetermineAppliedRights(bool notify) => OnRightValueChanged(notify);
+        public SecurityRight GetSecurityRightfromRightsID(ushort right) => Get(right);
+        public SecurityRight GetRight(ushort right) => Get(right);
+        /// <summary>
+        /// Marks the collection and every right as needing an update.
+        /// </summary>
+        public void SetUpdateRquired()
+        {
+            foreach (var r in _list)
+                r.UpdateRequired = true;
+            UpdateRequired = true;
+        }
         public bool Add(SecurityRight right)
         {
             int i1 = 0, i3 = Count;

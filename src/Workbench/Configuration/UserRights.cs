@@ -142,6 +142,18 @@ namespace EVRALIX.Workbench.Configuration
          return urc; 
       }
 
+      /// <summary>
+      /// The default rights of an administrator: each right takes its enum's admin default.
+      /// </summary>
+      public static UserRights GetDefaultInstance_AdminRights()
+      {
+         UserRights urc = CreateDefault();
+         urc.IsAdmin = true;
+         foreach (SecurityRight sr in urc.Rights)
+            sr.SetValue(urc.HasRight(sr.RightID), true, false, false);
+         return urc;
+      }
+
       #region Serialization
       public void Read(ProjectReader reader)
       {

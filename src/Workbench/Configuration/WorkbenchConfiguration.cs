@@ -23,7 +23,7 @@ namespace EVRALIX.Workbench.Configuration
         /// <summary>
         /// Provides notification that the current user's applied rights have changed.
         /// </summary>
-        public event EventHandler AppliedRightsChanged;
+        public event EventHandler CurrentAppliedRightsChanged;
 
         private string _adminPassword;
         private bool _updateRequired;
@@ -50,8 +50,8 @@ namespace EVRALIX.Workbench.Configuration
         /// <param name="e">Arguments supporting the event.</param>
         private void OnCurrentAppliedRightsChanged(EventArgs e)
         {
-            if (this.AppliedRightsChanged != null)
-                this.AppliedRightsChanged(this, e);
+            if (this.CurrentAppliedRightsChanged != null)
+                this.CurrentAppliedRightsChanged(this, e);
         }
         /// <summary>
         /// Get or set the password used to gain admin level account access on this workbench
@@ -101,6 +101,7 @@ namespace EVRALIX.Workbench.Configuration
         /// <summary>
         /// Resets the modified state of this configuration, its default user and its users.
         /// </summary>
+        public void ResetUpdateRequired() => ResetToDefaults();
         public void ResetToDefaults()
         {
             _updateRequired = false;
@@ -208,6 +209,8 @@ namespace EVRALIX.Workbench.Configuration
         /// Recalculate the current applied rights.
         /// </summary>
         /// <param name="notify">Flag indicating that listeners are to be notified of the change.</param>
+        public void DetermineAppliedRights(bool notify) => RebuildCurrentUserRights(notify);
+        public void RefreshAppliedRights() => RebuildCurrentUserRights(true);
         public void RebuildCurrentUserRights(bool notify)
         {
             //  First, reset the current instance to the current baseline settings
@@ -287,6 +290,7 @@ namespace EVRALIX.Workbench.Configuration
             this.InitializeList(false, true);
             this._updateRequired = false;
         }
+        public WorkbenchConfiguration(bool defaultsOnly) : this(defaultsOnly, false) { }
         public WorkbenchConfiguration(bool defaultsOnly, bool adminDefaults)
         {
             this._adminPassword = "ADMIN";
@@ -341,6 +345,7 @@ namespace EVRALIX.Workbench.Configuration
             this.ReleaseResources(true);
             GC.SuppressFinalize(this);
         }
+        public void Release() => ReleaseResources(true);
         public void ReleaseResources(bool release)
         {
             if (!release) return;
@@ -512,6 +517,7 @@ namespace EVRALIX.Workbench.Configuration
         /// <param name="filename">The target file from which to restore the state information.</param>
         /// <returns>A reference to the new instance of the user's rights initialized from the storage
         /// file.</returns>
+        public static WorkbenchConfiguration Load(string filename, bool leaveEventsAttached) => LoadFromFile(filename, leaveEventsAttached);
         public static WorkbenchConfiguration LoadFromFile(string filename, bool leaveEventsAttached)
         {
             WorkbenchConfiguration instance = null;
@@ -609,6 +615,7 @@ namespace EVRALIX.Workbench.Configuration
         /// Initialize a new instance filled with the data from a persisted file with the default
         /// configuration settings.
         /// </summary>
+        public static WorkbenchConfiguration Default() => GetDefaultConfiguration(false);
         public static WorkbenchConfiguration GetDefaultConfiguration(bool with_AdminRights)
         {
             string Default_Configuration_Filename = GetDefaultConfigurationFilename;
@@ -708,6 +715,7 @@ namespace EVRALIX.Workbench.Configuration
         #region Locals
 
         public string Filename { get; set; }
+        public void Save(string filename, bool leaveCopyOfExistingFile, bool createCopyOfExistingFile) => OpenFile(filename, leaveCopyOfExistingFile, createCopyOfExistingFile);
         public void OpenFile(string filename, bool leaveCopyOfExistingFile, bool createCopyOfExistingFile)
         {
             Filename = filename;
