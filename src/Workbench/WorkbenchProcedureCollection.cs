@@ -129,6 +129,8 @@ namespace EVRALIX.Workbench
             }
         }
 
+        public void AddProcedures(WorkbenchProcedure p, bool saveChanges) => Insert(p, saveChanges);
+        public void AddProcedures(WorkbenchDiagnostic diagnostic, WorkbenchStrategy workbenchStrategy, DiagnosticProcedureCollection diagnosticProcedures) => SyncFromDiagnostics(diagnostic, workbenchStrategy, diagnosticProcedures);
         public void SyncFromDiagnostics(WorkbenchDiagnostic diagnostic, WorkbenchStrategy workbenchStrategy, DiagnosticProcedureCollection diagnosticProcedures)
         {
             if (diagnostic == null) return;
@@ -186,6 +188,7 @@ namespace EVRALIX.Workbench
             OnCollectionChanged(EventArgs.Empty);
         }
 
+        public void DeleteStaleNodes() => RemoveUnfound();
         public void RemoveUnfound()
         {
             int i = _list.Count;

@@ -151,7 +151,7 @@ namespace EVRALIX.Workbench
             Defaults = new DiagnosticDefaults();
             // Fresh defaults are created rather than copied from the design strategy, and their
             // changes also set UpdateRequired.
-            Defaults.DefaultsChanged += Member_UpdateStateChanged;
+            Defaults.StateChanged += Member_UpdateStateChanged;
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace EVRALIX.Workbench
             UpdateRequired = false;
             Name = String.Empty;
             Defaults = new DiagnosticDefaults();
-            Defaults.DefaultsChanged += Member_UpdateStateChanged;
+            Defaults.StateChanged += Member_UpdateStateChanged;
             ID = 0;
             WorkbenchProcedures = new WorkbenchProcedureCollection();
         }
@@ -214,7 +214,7 @@ namespace EVRALIX.Workbench
             }
             if (Defaults != null)
             {
-                Defaults.DefaultsChanged -= Member_UpdateStateChanged;
+                Defaults.StateChanged -= Member_UpdateStateChanged;
                 Defaults.Dispose();
             }
         }
@@ -228,9 +228,9 @@ namespace EVRALIX.Workbench
         {
             if (name == "ConfigID")
             {
-                // Takes Value directly, so a missing or unreadable ConfigID raises an exception
+                // A missing or unreadable ConfigID raises an exception
                 // instead of leaving ID unchanged.
-                ID = reader.ReadInt32(name).Value;
+                ID = reader.ReadInt32(name);
                 return true;
             }
             if (name == "Name")
@@ -274,7 +274,7 @@ namespace EVRALIX.Workbench
                 wProcedure.WriteXml(writer);
             // Defaults are written after all procedures; Defaults must not be null here, unlike in
             // Dispose10.
-            Defaults.Write(writer);
+            Defaults.WriteXml(writer);
 
             writer.WriteEndElement();
         }

@@ -155,6 +155,7 @@ namespace EVRALIX.Workbench.Configuration
 			this.UpdateRequired = true;
 		}
 
+		public void Release() => InitializeUpdateStates();
 		public void InitializeUpdateStates()
 		{
 			// Handlers are detached first, then the flag is cleared.
@@ -217,6 +218,7 @@ namespace EVRALIX.Workbench.Configuration
 
 			return nbytes + 22;
 		}
+		public void WriteXml(XmlWriter writer) => Write(writer);
 		public void Write(XmlWriter writer)
 		{
 			writer.WriteStartElement("IsolationSequenceConfiguration");
@@ -231,9 +233,7 @@ namespace EVRALIX.Workbench.Configuration
 
 		public bool Import(MlReader reader, string var)
 		{
-			// Only this key sets ShowCost; a "ShowCost" key falls through and returns false like
-			// any unknown key.
-			if (var == "<IsolationSequenceConfiguration>")
+			if (var == "ShowCost")
 			{
 				_showCost = CSVParser.Read_Bool(reader, var);
 			}

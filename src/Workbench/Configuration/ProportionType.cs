@@ -8,22 +8,22 @@ namespace EVRALIX.Workbench.Configuration
 		/// <summary>
 		/// Values run implicitly from 0 to 8; reordering members changes them.
 		/// </summary>
-		Level0,
+		TopLeft,
 
-		Level1,
+		MiddleLeft,
 
-		Level2,
+		BottomLeft,
 
-		Level3,
+		TopRight,
 
-		Level4,
+		MiddleRight,
 
-		Level5,
+		BottomRight,
 
-		Level6,
+		LeftPanels,
 
-		Level7,
+		Views,
 
-		Level8
+		RightPanels
 	}
 }

@@ -231,7 +231,7 @@ namespace EVRALIX.Workbench.Configuration
 
 		public ResolutionHistoryConfiguration()
 		{
-			this._resolutionHistoryMethod = ResolutionHistoryMethod.AllResolutions;
+			this._resolutionHistoryMethod = ResolutionHistoryMethod.ByQuantity;
 			this._resolutionStartDateRange = (DateRange)ResourceArrays.GetInt32Element(28);
 			// The defaults are: all resolutions, five recent items, grouping and both include
 			// filters on, and condition and effectivity display off.
@@ -255,6 +255,7 @@ namespace EVRALIX.Workbench.Configuration
 			this._attributeIDs = new SortedIntList();
 		}
 
+		public void Release() => Dispose();
 		public void Dispose()
 		{
 			this.Dispose(true);
@@ -399,6 +400,7 @@ namespace EVRALIX.Workbench.Configuration
 			return true;
 		}
 
+		public void WriteXml(XmlWriter writer) => ToXml(writer);
 		public void ToXml(XmlWriter writer)
 		{
 			writer.WriteStartElement(StringResolver.GetString(61231));

@@ -10,7 +10,7 @@ namespace EVRALIX.Workbench.Configuration
 	/// </summary>
 	public class StartupConfiguration : IDSISerializer, IXmlReader
 	{
-		private static readonly short FILEVER = (short)ResourceArrays.Value2(5);
+		private static readonly short FILEVER = (short)ResourceArrays.GetInt32Element(5);
 		private EventHandler UpdateStateChanged;
 
 		#region event definition
@@ -494,7 +494,7 @@ namespace EVRALIX.Workbench.Configuration
 
 			// The fixed amount from ResourceArrays is added to the summed child and string lengths
 			// to give the value returned to the caller.
-			return ResourceArrays.Value2(28) + i;
+			return ResourceArrays.GetInt32Element(28) + i;
 		}
 		#endregion
 

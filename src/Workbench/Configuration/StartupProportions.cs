@@ -227,7 +227,7 @@ namespace EVRALIX.Workbench.Configuration {
 		/// nine-field layout.
 		/// </summary>
 		public void Read(EVRALIX.Serialization.ProjectReader a) {
-			short version = a.Int16;
+			short version = a.Int16();
 			_topLeft = a.Int32;
 			_middleLeft = a.Int32;
 			_bottomLeft = a.Int32;

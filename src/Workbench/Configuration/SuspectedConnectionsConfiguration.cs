@@ -243,7 +243,7 @@ namespace EVRALIX.Workbench.Configuration
         }
 
         /// <summary>
-        /// Writes the four flags as attributes of one breadcrumbConfig element, using the same
+        /// Writes the four flags as child elements of one breadcrumbConfig element, using the same
         /// names Import matches.
         /// </summary>
         public void WriteXml(XmlWriter xr)

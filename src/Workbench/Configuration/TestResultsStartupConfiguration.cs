@@ -21,7 +21,7 @@ namespace EVRALIX.Workbench.Configuration
         /// Defaults apply to a new configuration and remain for any element missing from imported
         /// XML.
         /// </summary>
-        private SortTestsBy _sortTestsBy = SortTestsBy.HighPriorityFailures;
+        private SortTestsBy _sortTestsBy = SortTestsBy.Probability;
         private String _attribute = String.Empty;
         private SortOrder _sortOrder;
         private TestResultsFilter _testResultsFilter;
