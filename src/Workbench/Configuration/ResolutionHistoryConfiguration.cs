@@ -233,7 +233,7 @@ namespace EVRALIX.Workbench.Configuration
 		{
 			this._resolutionHistoryMethod = ResolutionHistoryMethod.ByQuantity;
 			this._resolutionStartDateRange = (DateRange)ResourceArrays.GetInt32Element(28);
-			// The defaults are: all resolutions, five recent items, grouping and both include
+			// The defaults are: grouped by quantity, five recent items, grouping and both include
 			// filters on, and condition and effectivity display off.
 			this._mostRecentCount = 5;
 			this._groupResolutionsByCategory = true;
