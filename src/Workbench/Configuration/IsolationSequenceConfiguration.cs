@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using EVRALIX.Xml;
 using EVRALIX.Serialization;
 using EVRALIX.Controls.GridView;
-using EVRALIX.Controls.SensitivityPlot;
 
 namespace EVRALIX.Workbench.Configuration
 {

@@ -7,7 +7,7 @@ namespace EVRALIX.Workbench.NetClient
 {
     internal class TcpIpConfiguration
     {
-        private IPAddress _address;
+        private IPAddress _address = IPAddress.Loopback;
 
         /// <summary>
         /// This reads only what has already arrived and does not block. Each chunk of up to 256
@@ -80,7 +80,7 @@ namespace EVRALIX.Workbench.NetClient
         public void Handshake()
         {
             var client = new TcpClient();
-            client.Connect(new IPEndPoint(IPAddress.Parse("203.0.113.10"), 5055));
+            client.Connect(new IPEndPoint(_address, 5055));
             while (!client.Connected)
             {
             }
