@@ -208,7 +208,7 @@ namespace EVRALIX.Workbench
 			get
 			{
 				// Get Report Configurations
-				List<IReportConfiguration> lst = Reports.GetReportConfigurations( ReportType.Session );
+				List<IReportConfiguration> lst = Reports.GetReportConfigurations( ReportType.SessionReport );
 
 				// see if there is a default session request already set up.
 				foreach( SessionReportOptions cfg in lst )

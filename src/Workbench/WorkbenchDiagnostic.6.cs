@@ -497,7 +497,7 @@ namespace EVRALIX.Workbench
       public List<IReportConfiguration> GetReportConfigurations()
       {
          List<IReportConfiguration> apCreatedReports = new List<IReportConfiguration>();
-         List<IReportConfiguration> apSessionReports = Reports.GetReportsByType(ReportType.Session);
+         List<IReportConfiguration> apSessionReports = Reports.GetReportsByType(ReportType.SessionReport);
 
          // When there are no session reports, one default report is created, marked as default and
          // added. It is also returned so the caller can tell what was created.

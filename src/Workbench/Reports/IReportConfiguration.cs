@@ -13,7 +13,7 @@ namespace EVRALIX.Workbench.Reports
     /// </summary>
     public interface IReportConfiguration : IDisposable, IXmlReader, INameChanged
     {
-        event EventHandler ConfigurationChanged;
+        event EventHandler StateChanged;
 
         /// <summary>Unique identifier for the report configuration within the observable project.</summary>
         int ID { get; set; }

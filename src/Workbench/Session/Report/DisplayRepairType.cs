@@ -15,5 +15,7 @@ namespace EVRALIX.Workbench.Session.Report
 
         [StringValue("Ticket")]
         Ticket = 2,
+        [StringValue("All")]
+        All = Diagnosis | Ticket,
     }
 }

@@ -13,5 +13,7 @@ namespace EVRALIX.Workbench.Session.Report
         Diagnosis = 1,
         [StringValue("Ticket")]
         Ticket = 2,
+        [StringValue("All")]
+        All = Diagnosis | Ticket,
     }
 }

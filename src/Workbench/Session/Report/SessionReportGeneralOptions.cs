@@ -357,7 +357,7 @@ namespace EVRALIX.Workbench.Session.Report
 			_displayUUT = true;
 			_displayOperator = false;
 			_displaySessionStatus = true;
-			_displayTestResults = SessionReportTestResults.None;
+			_displayTestResults = SessionReportTestResults.DisplayNone;
 			_displayRootFailures = true;
 			_displaySuspectedConnections = false;
 			_displayCost = false;
@@ -518,9 +518,9 @@ namespace EVRALIX.Workbench.Session.Report
 			_displayUUT = GetBooleanRegistryEntry("Display_UUT", true);
 			_displayOperator = GetBooleanRegistryEntry("Display_Operator", true);
 			_displaySessionStatus = GetBooleanRegistryEntry("Display_Session_Status", true);
-			// When there is no stored entry, the PFR string value is used as the default before it
+			// When there is no stored entry, the DisplayUseful string value is used as the default before it
 			// is mapped back to the enum.
-			_displayTestResults = SessionReportTestResultsClass.FindByStringValue(GetStringRegistryEntry("Display_Test_Results", SessionReportTestResultsExtensions.GetStringValue(SessionReportTestResults.PFR)));
+			_displayTestResults = SessionReportTestResultsClass.FindByStringValue(GetStringRegistryEntry("Display_Test_Results", SessionReportTestResultsExtensions.GetStringValue(SessionReportTestResults.DisplayUseful)));
 			_displayRootFailures = GetBooleanRegistryEntry("Display_Root_Failures", true);
 			_displaySuspectedConnections = GetBooleanRegistryEntry("Display_Suspected_Connections", true);
 			_displaySource = GetBooleanRegistryEntry("Display_Source", true);
@@ -532,7 +532,7 @@ namespace EVRALIX.Workbench.Session.Report
 			bool result = default(bool);
 			// bool.TryParse accepts the "True" and "False" strings that bool.ToString produces. A
 			// missing or unparseable value falls back to defaultValue.
-			if (!bool.TryParse(SettingsRegistry.GetRegistryEntry(EVRALIXDefs.RegistryKeySettings, ValueName, defaultValue.ToString()), out result))
+			if (!bool.TryParse(SettingsRegistry.GetRegistryEntry(EVRALIXDefs.RegistryKeyReportSettings, ValueName, defaultValue.ToString()), out result))
 			{
 				result = defaultValue;
 			}

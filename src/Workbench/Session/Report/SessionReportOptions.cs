@@ -28,7 +28,7 @@ namespace EVRALIX.Workbench.Session.Report
         #region Events
 
         public event EventHandler StateChanged;
-        public event EventHandler NameChangeNotified;
+        public event EventHandler NameChange;
 
         /// <summary>
         /// Raised on every UpdateRequired assignment, including when it is set to the value it
@@ -46,8 +46,8 @@ namespace EVRALIX.Workbench.Session.Report
         /// </summary>
         private void OnNameChanged(EventArgs e)
         {
-            if (NameChangeNotified != null)
-                NameChangeNotified(this, e);
+            if (NameChange != null)
+                NameChange(this, e);
         }
 
         #endregion
@@ -121,7 +121,7 @@ namespace EVRALIX.Workbench.Session.Report
             }
         }
 
-        public ReportType ReportType => ReportType.Session;
+        public ReportType ReportType => ReportType.SessionReport;
         public SessionReportHeaderCollection Headers => headers;
 
         public bool SaveXmlReport
@@ -364,13 +364,13 @@ namespace EVRALIX.Workbench.Session.Report
                     StateChanged -= d;
                 }
             }
-            if (NameChangeNotified != null)
+            if (NameChange != null)
             {
-                Delegate[] delegates = NameChangeNotified.GetInvocationList();
+                Delegate[] delegates = NameChange.GetInvocationList();
                 for (int i = 0; i < delegates.Length; i++)
                 {
                     EventHandler d = (EventHandler)delegates[i];
-                    NameChangeNotified -= d;
+                    NameChange -= d;
                 }
             }
 
@@ -468,12 +468,12 @@ namespace EVRALIX.Workbench.Session.Report
                 // Only a true value picks a result mode. False leaves the current mode alone, so
                 // when both result flags are true, the later element decides.
                 if (reader.ReadBoolean(elementName))
-                    GeneralOptions.DisplayTestResults = SessionReportTestResults.NoResults;
+                    GeneralOptions.DisplayTestResults = SessionReportTestResults.DisplayNone;
             }
             else if (elementName.Equals(XmlElement.DisplayFullTestResults))
             {
                 if (reader.ReadBoolean(elementName))
-                    GeneralOptions.DisplayTestResults = SessionReportTestResults.AllResults;
+                    GeneralOptions.DisplayTestResults = SessionReportTestResults.DisplayAll;
             }
             else if (elementName.Equals(XmlElement.DisplaySuspectedLinks))
             {
@@ -594,7 +594,7 @@ namespace EVRALIX.Workbench.Session.Report
 
             // The fallback goes through the Name setter, unlike the read above. A configuration
             // without a name attribute is therefore marked as changed and raises
-            // NameChangeNotified after loading.
+            // NameChange after loading.
             if (!nameRead)
                 Name = "default";
         }

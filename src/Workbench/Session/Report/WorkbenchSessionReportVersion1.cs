@@ -47,7 +47,7 @@ namespace EVRALIX.Workbench.Session.Report
         {
             // Every report marked as default is generated. Only when none is default is the first
             // report of the type generated. With no reports, nothing is produced.
-            var reports = diagnostic.Reports.ReportsByType(ReportType.DiagnosticSessionResult);
+            var reports = diagnostic.Reports.ReportsByType(ReportType.SessionReport);
 
             if (reports.Count <= 0)
             {
