@@ -219,7 +219,7 @@ namespace EVRALIX.Workbench
                     Size size = new Size(315, 330);
                     // The session is created only for the layout; it is disposed before this
                     // method returns.
-                    using (WorkbenchSession workbenchSession = new WorkbenchSession(this, null, decode: false))
+                    using (WorkbenchSession workbenchSession = new WorkbenchSession(this, null, isSessionForWorkbench: false))
                     {
                         using (DesignViewLayout designViewLayout = new DesignViewLayout(design, this, workbenchSession, thumbnailViewDetails, size, DesignViewMode.Diagnostic))
                         {

@@ -90,7 +90,7 @@ namespace EVRALIX.Workbench
 			this.TestResultsConfiguration.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
 			this.FaultGroups.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
 			this.Tests.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
-			this.WorkbenchStrategies.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
+			this.WorkbenchStrategies.UpdateStateChangedEvent += new EventHandler(this.Object_UpdateStateChanged);
 			this.FaultGroupHash.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
 			this.ViewCategories.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
 			this.ViewCategories.ViewListChanged += new EventHandler(this.Object_ViewListChanged);
@@ -162,7 +162,7 @@ namespace EVRALIX.Workbench
 			this.FaultGroups.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);
 			this.FaultGroupHash.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);
 			this.Tests.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);
-			this.WorkbenchStrategies.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);
+			this.WorkbenchStrategies.UpdateStateChangedEvent -= new EventHandler(this.Object_UpdateStateChanged);
 			this.ViewCategories.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);
 			this.ViewCategories.ViewListChanged -= new EventHandler(this.Object_ViewListChanged);
 			this.ViewCategories.CategoryListChanged -= new EventHandler(this.Object_ViewListChanged);

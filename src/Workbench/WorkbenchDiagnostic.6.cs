@@ -134,7 +134,7 @@ namespace EVRALIX.Workbench
          else if (NodeName == MlNames.STRATEGY)
          {
             WorkbenchStrategy loadedStrategy = reader.ReadClassData<WorkbenchStrategy>( NodeName );
-            WorkbenchStrategies.Add( loadedStrategy, false );
+            WorkbenchStrategies.AddStrategy( loadedStrategy, false );
          }
          else if (NodeName == FaultGroupXGMML.SECTION_FaultGroups)
          {

@@ -10,6 +10,8 @@ namespace EVRALIX.Workbench.RegistryKeys
     /// </summary>
     internal static class WorkbenchKeys
     {
+        public const string RecentDiagnosticFilesKeyName = "RecentDiagnosticFiles";
+
         /// <summary>
         /// Ensures the user data folder exists in the MyDocuments folder and
         /// stores the content of the user guide file in the registry.

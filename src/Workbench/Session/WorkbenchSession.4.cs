@@ -266,7 +266,7 @@ namespace EVRALIX.Workbench.Session
 
                 if (_currentMainDiagnosis.DiagnosticProcedure.IsIndependentProcedures == true)
                 {
-                    if (ProcedureSelectionMethod == IndependentProcedureSelection.Independent)
+                    if (ProcedureSelectionMethod == IndependentProcedureSelection.Automatic)
                     {
                         // Under independent selection the active sub-diagnosis is chosen from the
                         // compiled results, so CollectedTestResults must be set before a diagnosis
@@ -373,7 +373,7 @@ namespace EVRALIX.Workbench.Session
 
                 if (Design != null && Design.IsDynamicProcedure == false && _currentMainDiagnosis.DiagnosticProcedure.IsIndependentProcedures == true)
                 {
-                    if (ProcedureSelectionMethod == IndependentProcedureSelection.Independent)
+                    if (ProcedureSelectionMethod == IndependentProcedureSelection.Automatic)
                     {
                         selected = _currentMainDiagnosis.SelectActiveIndependentDiagnosis(CollectedTestResults.CompiledResults);
                     }

@@ -90,6 +90,8 @@ namespace EVRALIX.Workbench.Session
 
         private const int RecentFileCount = 4;
 
+        public const string DEFAULT_STATE = "Default";
+
         private bool loadOnlyGuid;
 
         private bool _isFullyIsolated;
