@@ -28,6 +28,7 @@ using EVRALIX.Project.IDs;
 using EVRALIX.Project.Scripting;
 using EVRALIX.Project.Types;
 using EVRALIX.Workbench.PopupMessages;
+using Message = EVRALIX.Workbench.PopupMessages.Message;
 using EVRALIX.Workbench.Reports;
 
 namespace EVRALIX.Workbench

@@ -580,6 +580,10 @@ namespace EVRALIX.Workbench.Configuration
             return instance;
         }
 
+        /// <summary>
+        /// The configuration file kept beside a diagnostic file, in the same folder and named after it.
+        /// </summary>
+        public static string GetConfigFileName(string diagnosticFile) => Path.Combine(Path.GetDirectoryName(diagnosticFile), Path.GetFileNameWithoutExtension(diagnosticFile) + StringResolver.GetString(15689));
         public static string ComputeFileDigest(string filename)
         {
             try
