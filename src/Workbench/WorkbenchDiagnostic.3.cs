@@ -208,7 +208,7 @@ namespace EVRALIX.Workbench
 			get
 			{
 				// Get Report Configurations
-				List<IReportConfiguration> lst = Reports.GetReportConfigurations( ReportType.Session );
+				List<IReportConfiguration> lst = Reports.GetReportConfigurations( ReportType.SessionReport );
 
 				// see if there is a default session request already set up.
 				foreach( SessionReportOptions cfg in lst )
@@ -406,7 +406,7 @@ namespace EVRALIX.Workbench
 			NodeViews = new NodeViewCollection();
 			MessageSets = new MessageSetCollection();
 			_panelDefaults = new PanelDefaultsCollection();
-			_licenseManager = new WBLicenseManager();
+			_licenseManager = new WBLicenseManager2();
 			_sessionOptions = new SessionOptions();
 			_updateRequired = true;
 

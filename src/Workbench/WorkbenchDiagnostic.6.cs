@@ -28,6 +28,7 @@ using EVRALIX.Project.IDs;
 using EVRALIX.Project.Scripting;
 using EVRALIX.Project.Types;
 using EVRALIX.Workbench.PopupMessages;
+using Message = EVRALIX.Workbench.PopupMessages.Message;
 using EVRALIX.Workbench.Reports;
 
 namespace EVRALIX.Workbench
@@ -134,7 +135,7 @@ namespace EVRALIX.Workbench
          else if (NodeName == MlNames.STRATEGY)
          {
             WorkbenchStrategy loadedStrategy = reader.ReadClassData<WorkbenchStrategy>( NodeName );
-            WorkbenchStrategies.Add( loadedStrategy, false );
+            WorkbenchStrategies.AddStrategy( loadedStrategy, false );
          }
          else if (NodeName == FaultGroupXGMML.SECTION_FaultGroups)
          {
@@ -497,7 +498,7 @@ namespace EVRALIX.Workbench
       public List<IReportConfiguration> GetReportConfigurations()
       {
          List<IReportConfiguration> apCreatedReports = new List<IReportConfiguration>();
-         List<IReportConfiguration> apSessionReports = Reports.GetReportsByType(ReportType.Session);
+         List<IReportConfiguration> apSessionReports = Reports.GetReportsByType(ReportType.SessionReport);
 
          // When there are no session reports, one default report is created, marked as default and
          // added. It is also returned so the caller can tell what was created.
