@@ -143,6 +143,13 @@ namespace DesignViewer
         #endregion
 
         #region Constructors
+        private DesignViewerController(RadDock dockPanel)
+        {
+            DockPanel = dockPanel;
+            _selectedObjects = new SelectedObjectCollection2();
+            _selectedObjects.ObjectsChanged += _selectedObjects_SelectedObjectsChanged;
+        }
+
         public void Dispose()
         {
             // Finalization is suppressed because all cleanup happens on the disposing path.
@@ -207,7 +214,7 @@ namespace DesignViewer
             controller.Design = design;
 
             // Create a VC for root...open it whether it's active or not (i.e. saved closed)
-            HierData hierData = controller.Design.HierDataCollection.GetByName("Root", design);
+            HierData hierData = controller.Design.TopLevel;
             // The root view opens with canClose false, so the user cannot close it. Views opened
             // through OpenAssembly can be closed.
             controller.OpenViewControl(hierData,

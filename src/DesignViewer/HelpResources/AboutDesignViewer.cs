@@ -135,6 +135,13 @@ namespace DesignViewer.HelpResources
 
             this.ResumeLayout();
         }
+
+        /// <summary>The padding between laid-out items: units of the font's "M" width across and half its height down.</summary>
+        private void GetPadding(int units, ref int horizontalPadding, ref int verticalPadding) {
+            Size em = TextRenderer.MeasureText("M", this.Font);
+            horizontalPadding = units * em.Width;
+            verticalPadding = units * em.Height / 2;
+        }
         #endregion
 
         //Form Events

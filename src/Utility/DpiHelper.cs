@@ -1,0 +1,47 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace EVRALIX.Utility
+{
+	/// <summary>Which resolution a caller asks for; every kind is read from the screen here.</summary>
+	public enum DpiType { Effective, Screen, View, Device, Vertical, Pixel, DeviceDpi }
+
+	/// <summary>
+	/// The screen's scale against the 96 DPI that layouts are drawn for (1.0 at 96 DPI), under the
+	/// names the callers use.
+	/// </summary>
+	public static class DpiHelper
+	{
+		public static void GetScale(out float scaleX, out float scaleY)
+		{
+			using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
+			{
+				scaleX = graphics.DpiX / 96f;
+				scaleY = graphics.DpiY / 96f;
+			}
+		}
+
+		public static void GetDpi(Control control, DpiType type, ref float scaleX, ref float scaleY) => GetScale(out scaleX, out scaleY);
+	}
+
+	public static class DpiConversion
+	{
+		public static void GetDpi(Point location, DpiType type, ref float scaleX, ref float scaleY) => DpiHelper.GetScale(out scaleX, out scaleY);
+	}
+
+	public static class DpiScreenInformation
+	{
+		public static void CalculateDpi(Point location, DpiType type, out float scaleX, out float scaleY) => DpiHelper.GetScale(out scaleX, out scaleY);
+	}
+
+	public static class GraphicsUtilities
+	{
+		public static void GetGraphicsDPI(Point location, DpiType type, out float scaleX, out float scaleY) => DpiHelper.GetScale(out scaleX, out scaleY);
+	}
+
+	public static class PointDpiExtensions
+	{
+		public static void GetFactoredScaleValues(this Point location, DpiType type, out float scaleX, out float scaleY) => DpiHelper.GetScale(out scaleX, out scaleY);
+	}
+}
