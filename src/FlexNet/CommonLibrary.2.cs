@@ -29,7 +29,7 @@ namespace FlexNet
         /// Initialize the library.
         /// </summary>
         /// <param name="runtimepath">The runtime path.</param>
-        /// <returns>InitReturnValues.FlxActCommonEnvInitOk if ok. Otherwise an exception message.</returns>
+        /// <returns>InitReturnValues.Success if ok. Otherwise an exception message.</returns>
         [DllImport("lmgract.dll", EntryPoint = "flxActCommonLibraryInit", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
         private static extern InitReturnValues flxActCommonLibraryInit(string runtimepath);
 
@@ -180,7 +180,7 @@ namespace FlexNet
             library.Init();
             // Create always opens in Production mode; other modes need Init and OpenHandle called
             // directly.
-            library.OpenHandle(ActivationModes.Production);
+            library.OpenHandle(ActivationModes.ClientMode);
             return library;
         }
 
@@ -194,7 +194,7 @@ namespace FlexNet
 
             // AlreadyOk is accepted so repeated initialisation in the same process is not treated
             // as failure.
-            if ((initRetVal != InitReturnValues.FlxActCommonEnvInitOk) && (initRetVal != InitReturnValues.FlxActCommonEnvInitAlreadyOk))
+            if ((initRetVal != InitReturnValues.Success) && (initRetVal != InitReturnValues.AlreadyLoaded))
             {
                 throw new InitException(GetEnumDescription(initRetVal));
             }

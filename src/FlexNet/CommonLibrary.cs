@@ -65,7 +65,7 @@ namespace FlexNet
 				error = this.AppLibrary.GetError();
 				// Communication failures report the last operations error instead of the enum
 				// description; when that text is empty, "Unknown error." is used.
-				if (error.ErrorCode == ErrorCode.COMM_ERROR)
+				if (error.ErrorCode == ActivationErrors.CommunicationFailed)
 				{
 					string errorMessage = this.AppLibrary.GetLastOpsError();
 					if (string.IsNullOrEmpty(errorMessage))

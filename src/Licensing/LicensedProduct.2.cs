@@ -13,5 +13,6 @@ namespace EVRALIX.Licensing
         PdelTestResults = 4,
         WBDataAdmin = 5,
         WorkbenchDatabase = 6,
+        WorkbenchPreview = 7,
     }
 }

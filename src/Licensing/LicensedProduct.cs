@@ -3,20 +3,6 @@ using System;
 namespace EVRALIX.Licensing
 {
     /// <summary>
-    /// This the list of valid licensed products.
-    /// </summary>
-    internal enum LicensedProduct
-    {
-        RunTimeAuthoring,
-        EVRALIXWorkbench,
-        WorkbenchAPI,
-        AtmlTestResults,
-        PdelTestResults,
-        WBDataAdmin,
-        WorkbenchDatabase
-    }
-
-    /// <summary>
     /// A set of convenience methods for LicensedProduct
     /// </summary>
     internal static class LicensedProductExtensions

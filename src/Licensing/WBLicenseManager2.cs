@@ -125,7 +125,7 @@ namespace EVRALIX.Licensing
                 {
                     return LicensedProduct.WorkbenchAPI;
                 }
-                return LicensedProduct.Workbench;
+                return LicensedProduct.EVRALIXWorkbench;
             }
         }
         /// <summary>
@@ -225,7 +225,7 @@ namespace EVRALIX.Licensing
             if (!IsLicensed)
             {
                 featurestatus = CheckWorkbenchWithLogging();
-                if (featurestatus == FLEX_ERROR.FEATURE_NOERROR)
+                if (featurestatus == FLEX_ERROR.LM_NOERROR)
                 {
                     CheckWorkbench5ATML();
                     CheckWorkbench5PDEL();
@@ -236,7 +236,7 @@ namespace EVRALIX.Licensing
             }
             else
             {
-                featurestatus = FLEX_ERROR.FEATURE_NOERROR;
+                featurestatus = FLEX_ERROR.LM_NOERROR;
             }
         }
         /// <summary>
@@ -248,7 +248,7 @@ namespace EVRALIX.Licensing
             if (!IsLicensed)
             {
                 featurestatus = CheckWorkbenchWithLogging();
-                if (featurestatus == FLEX_ERROR.FEATURE_NOERROR)
+                if (featurestatus == FLEX_ERROR.LM_NOERROR)
                 {
                     CheckWorkbench5ATML();
                     CheckWorkbench5PDEL();
@@ -259,7 +259,7 @@ namespace EVRALIX.Licensing
             }
             else
             {
-                featurestatus = FLEX_ERROR.FEATURE_NOERROR;
+                featurestatus = FLEX_ERROR.LM_NOERROR;
             }
         }
 
@@ -283,18 +283,18 @@ namespace EVRALIX.Licensing
         /// </summary>
         public FLEX_ERROR CheckWorkbench()
         {
-            var rc = FLEX_ERROR.FEATURE_NOERROR;
+            var rc = FLEX_ERROR.LM_NOERROR;
             try
             {
-                rc = FlexNet.Feature.CheckoutFeatureVersion(licenseProduct, productVersion, 0);
-                if (rc == FLEX_ERROR.FEATURE_NOERROR)
+                rc = global::FlexNet.Feature.CheckoutFeatureVersion(licenseProduct, productVersion, 0);
+                if (rc == FLEX_ERROR.LM_NOERROR)
                 {
                     _isLicensed = true;
                 }
             }
             catch
             {
-                return FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                return FLEX_ERROR.APICALL_FAILED;
             }
             return rc;
         }
@@ -305,11 +305,11 @@ namespace EVRALIX.Licensing
         /// </summary>
         public FLEX_ERROR CheckWorkbenchWithLogging()
         {
-            var rc = FLEX_ERROR.FEATURE_NOERROR;
+            var rc = FLEX_ERROR.LM_NOERROR;
             try
             {
-                rc = FlexNet.Feature.CheckoutFeatureVersion(licenseProduct, productVersion, 0);
-                if (rc == FLEX_ERROR.FEATURE_NOERROR)
+                rc = global::FlexNet.Feature.CheckoutFeatureVersion(licenseProduct, productVersion, 0);
+                if (rc == FLEX_ERROR.LM_NOERROR)
                 {
                     _isLicensed = true;
                 }
@@ -317,7 +317,7 @@ namespace EVRALIX.Licensing
             catch (Exception ex)
             {
                 ExceptionLogger.Log(ex);
-                return FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                return FLEX_ERROR.APICALL_FAILED;
             }
             return rc;
         }
@@ -326,18 +326,18 @@ namespace EVRALIX.Licensing
         /// </summary>
         public FLEX_ERROR CheckWorkbench5ATML()
         {
-            var rc = FLEX_ERROR.FEATURE_NOERROR;
+            var rc = FLEX_ERROR.LM_NOERROR;
             try
             {
-                rc = FlexNet.Feature.CheckoutFeatureVersion(ATMLLicenseProduct, ATMLLicenseVersion, 0);
-                if (rc == FLEX_ERROR.FEATURE_NOERROR)
+                rc = global::FlexNet.Feature.CheckoutFeatureVersion(ATMLLicenseProduct, ATMLLicenseVersion, 0);
+                if (rc == FLEX_ERROR.LM_NOERROR)
                 {
                     _atmlTestResultsAvailable = true;
                 }
             }
             catch
             {
-                return FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                return FLEX_ERROR.APICALL_FAILED;
             }
             return rc;
         }
@@ -350,13 +350,13 @@ namespace EVRALIX.Licensing
         /// <returns></returns>
         public FLEX_ERROR CheckWorkbench5PDEL()
         {
-            var rc = FLEX_ERROR.FEATURE_NOERROR;
+            var rc = FLEX_ERROR.LM_NOERROR;
             try
             {
                 // Professional is tried first, so a successful checkout here fixes the level at
                 // "Professional".
-                rc = FlexNet.Feature.CheckoutFeatureVersion(PDELLicenseProduct, "Professional", 0);
-                if (rc == FLEX_ERROR.FEATURE_NOERROR)
+                rc = global::FlexNet.Feature.CheckoutFeatureVersion(PDELLicenseProduct, "Professional", 0);
+                if (rc == FLEX_ERROR.LM_NOERROR)
                 {
                     _pdelTestResultsAvailable = true;
                     _pdelLicenseLevel = "Professional";
@@ -372,8 +372,8 @@ namespace EVRALIX.Licensing
                     {
                         // A Standard checkout overwrites rc, so the caller sees the outcome of
                         // this second attempt, not the first.
-                        rc = FlexNet.Feature.CheckoutFeatureVersion(PDELLicenseProduct, "Standard", 0);
-                        if (rc == FLEX_ERROR.FEATURE_NOERROR)
+                        rc = global::FlexNet.Feature.CheckoutFeatureVersion(PDELLicenseProduct, "Standard", 0);
+                        if (rc == FLEX_ERROR.LM_NOERROR)
                         {
                             _pdelTestResultsAvailable = true;
                             _pdelLicenseLevel = "Standard";
@@ -381,13 +381,13 @@ namespace EVRALIX.Licensing
                     }
                     catch
                     {
-                        return FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                        return FLEX_ERROR.APICALL_FAILED;
                     }
                 }
             }
             catch
             {
-                return FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                return FLEX_ERROR.APICALL_FAILED;
             }
             return rc;
         }
@@ -399,18 +399,18 @@ namespace EVRALIX.Licensing
         {
             // The start value is only the result if the checkout line itself is never reached.
             // Otherwise rc holds the checkout result or the catch path returns.
-            var rc = FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+            var rc = FLEX_ERROR.APICALL_FAILED;
             try
             {
-                rc = FlexNet.Feature.CheckoutFeatureVersion(WBDataProduct, WBDataVersion, 0);
-                if (rc == FLEX_ERROR.FEATURE_NOERROR)
+                rc = global::FlexNet.Feature.CheckoutFeatureVersion(WBDataProduct, WBDataVersion, 0);
+                if (rc == FLEX_ERROR.LM_NOERROR)
                 {
                     _databaseLicenseAvailable = true;
                 }
             }
             catch
             {
-                return FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                return FLEX_ERROR.APICALL_FAILED;
             }
             return rc;
         }
@@ -418,32 +418,32 @@ namespace EVRALIX.Licensing
         {
             // The start value is overwritten by the checkout result before the method returns
             // normally.
-            var rc = FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+            var rc = FLEX_ERROR.APICALL_FAILED;
             try
             {
-                rc = FlexNet.Feature.CheckoutFeatureVersion(DynamicReasoner, DynReasVersion, 0);
-                if (rc == FLEX_ERROR.FEATURE_NOERROR)
+                rc = global::FlexNet.Feature.CheckoutFeatureVersion(DynamicReasoner, DynReasVersion, 0);
+                if (rc == FLEX_ERROR.LM_NOERROR)
                 {
                     _dynamicReasonerLicenseAvailable = true;
                 }
             }
             catch
             {
-                return FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                return FLEX_ERROR.APICALL_FAILED;
             }
             return rc;
         }
 
         public FLEX_ERROR CheckWorkbench5SEDO()
         {
-            var rc = FLEX_ERROR.FEATURE_NOERROR;
+            var rc = FLEX_ERROR.LM_NOERROR;
             try
             {
                 //this is the FLEXNet entitlement check, making sure this user is allowed the SEDO licensee
-                rc = FlexNet.Feature.CheckoutFeatureVersion(SEDO, SEDO_Version, 0);
+                rc = global::FlexNet.Feature.CheckoutFeatureVersion(SEDO, SEDO_Version, 0);
                 // Unlike the other feature checks, this one also clears the flag when the checkout
                 // fails, so the SEDO state always tracks the latest result.
-                if (rc == FLEX_ERROR.FEATURE_NOERROR)
+                if (rc == FLEX_ERROR.LM_NOERROR)
                 {
                     _isSEDOLicensed = true;
                 }
@@ -454,7 +454,7 @@ namespace EVRALIX.Licensing
             }
             catch
             {
-                return FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                return FLEX_ERROR.APICALL_FAILED;
             }
             return rc;
         }

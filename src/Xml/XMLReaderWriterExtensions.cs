@@ -58,9 +58,9 @@ namespace EVRALIX.Xml
             return EVRALIX.Draw.ColorsExtensions.ParseColor(reader.ReadElementString(elementName));
         }
 
-        public static Color ReadColorNode( this ParseData reader, XmlReader xmlInterface, ref string elementName )
+        public static Color ReadColorNode( this MlReader reader, XmlReader xmlInterface, ref string elementName )
         {
-            return EVRALIX.Draw.ColorsExtensions.ParseColor( xmlInterface.ReadString( ref elementName ) );
+            return EVRALIX.Draw.ColorsExtensions.ParseColor( xmlInterface.ReadElementString( elementName ) );
         }
 
         public static System.Drawing.Color ReadPackedColor( this MlReader reader, string elementName)
