@@ -43,16 +43,16 @@ namespace DesignViewer.ColorLegend
 				{
 					if (_controller != null)
 					{
-						_controller.Session.ViewModeChanged -= _session_ViewModeChanged;
-						_controller.Session.DesignViewChanged -= _session_DesignViewChanged;
+						_controller.Session.DesignViewModeChanged -= _session_ViewModeChanged;
+						_controller.Session.DesignViewChangedEvent -= _session_DesignViewChanged;
 					}
 
 					_controller = value;
 
 					if (_controller != null)
 					{
-						_controller.Session.ViewModeChanged += _session_ViewModeChanged;
-						_controller.Session.DesignViewChanged += _session_DesignViewChanged;
+						_controller.Session.DesignViewModeChanged += _session_ViewModeChanged;
+						_controller.Session.DesignViewChangedEvent += _session_DesignViewChanged;
 					}
 				}
 			}
