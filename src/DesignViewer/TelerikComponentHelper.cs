@@ -1,4 +1,4 @@
-using Telerik.WinControls.UI;
+using Telerik.WinControls.UI.Docking;
 
 namespace DesignViewer
 {
@@ -6,7 +6,7 @@ namespace DesignViewer
     internal static class TelerikComponentHelper
     {
         /// <summary>The dock and its documents draw through WinForms (GDI+) here, so there is no OpenGL rendering to switch off.</summary>
-        public static void DisableOpenGL(RadControl control)
+        public static void DisableOpenGL(RadDock dock)
         {
         }
     }
