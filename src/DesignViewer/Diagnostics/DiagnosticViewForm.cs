@@ -80,6 +80,14 @@ namespace DesignViewer.Diagnostics
         private RadMenuItem MenuItem_ShowIsolationSequence;
         private RadTreeView TreeView_Diagnostics;
 
+        public DiagnosticViewForm(DesignViewerController controller)
+        {
+            SelectorList = new List<ColumnSelector>();
+            svgImages = new List<RadSvgImage>();
+            InitializeComponent();
+            Controller = controller;
+        }
+
         /// <summary>
         /// Get or set the DesignViewer controller.
         /// </summary>
@@ -208,6 +216,28 @@ namespace DesignViewer.Diagnostics
             if (Grid_Statistics.Rows.Count <= 0) return;
             // Selects the first label cell, so the grid opens with a visible selection.
             Grid_Statistics.Rows[0].Cells[1].IsSelected = true;
+        }
+
+        /// <summary>
+        /// One row per maintenance procedure of the design: ID, name, the VAR_COST and RES_TIME
+        /// attribute values, an empty probability, then one value per attribute column.
+        /// </summary>
+        void FillFaultGroups()
+        {
+            Grid_FaultGroupList.Rows.Clear();
+            ProjectData project = Controller != null ? Controller.Design : null;
+            if (project == null) return;
+            foreach (EVRALIX.Project.Maintenance.MaintenanceProcedure procedure in project.MaintenanceProcedures)
+            {
+                object[] values = new object[Grid_FaultGroupList.Columns.Count];
+                values[0] = procedure.ID;
+                values[1] = procedure.Name;
+                values[2] = procedure.Attributes.GetValueByName("VAR_COST");
+                values[3] = procedure.Attributes.GetValueByName("RES_TIME");
+                foreach (ColumnSelector selector in SelectorList)
+                    values[selector.ColumnIndex] = procedure.Attributes.GetValueByName(selector.Template.Name);
+                Grid_FaultGroupList.Rows.Add(values);
+            }
         }
 
         /// <summary>
