@@ -4,9 +4,6 @@ using System.Windows.Forms;
 
 namespace EVRALIX.Utility
 {
-	/// <summary>Which resolution a caller asks for; every kind is read from the screen here.</summary>
-	public enum DpiType { Effective, Screen, View, Device, Vertical, Pixel, DeviceDpi }
-
 	/// <summary>
 	/// The screen's scale against the 96 DPI that layouts are drawn for (1.0 at 96 DPI), under the
 	/// names the callers use.
