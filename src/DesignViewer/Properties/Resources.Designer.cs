@@ -48,6 +48,12 @@ namespace DesignViewer.Properties {
             }
         }
         
+        internal static string NoFP {
+            get {
+                return ResourceManager.GetString("NoFP", resourceCulture);
+            }
+        }
+        
         internal static System.Drawing.Bitmap _internal {
             get {
                 object obj = ResourceManager.GetObject("internal", resourceCulture);
