@@ -41,4 +41,21 @@ namespace EVRALIX.Utility
 	{
 		public static void GetFactoredScaleValues(this Point location, DpiType type, out float scaleX, out float scaleY) => DpiHelper.GetScale(out scaleX, out scaleY);
 	}
+
+	public static class DpiWindowInfo
+	{
+		/// <summary>The scale, and a spacing of the given pixels at 96 DPI scaled to the screen.</summary>
+		public static void CalculateDpiScale(Control control, out float scaleX, out float scaleY, int spacing, out int horizontal, out int vertical)
+		{
+			DpiHelper.GetScale(out scaleX, out scaleY);
+			horizontal = (int)Math.Round(spacing * scaleX);
+			vertical = (int)Math.Round(spacing * scaleY);
+		}
+	}
+
+	public static class ControlDpiExtensions
+	{
+		public static void CalculateScaledHeight(this Control control, ref float scaleX, ref float scaleY, int spacing, ref int horizontal, ref int vertical) =>
+			DpiWindowInfo.CalculateDpiScale(control, out scaleX, out scaleY, spacing, out horizontal, out vertical);
+	}
 }

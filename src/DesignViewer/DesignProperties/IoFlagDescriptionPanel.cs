@@ -34,6 +34,10 @@ namespace DesignViewer.DesignProperties
         private RadTextBoxControl TextBox_Type;
         private RadTextBoxControl TextBox_Description;
         private DesignViewer.Themes.EDVTheme EDVTheme;
+        // Layout measures in pixels at 96 DPI, scaled by the DPI factor where they are used.
+        private const float ANCHOREDPANELTRANSLATABLEBUFFER = 6f;
+        private const float PREFERREDTEXTBOXPADDINGLINESPACING = 20f;
+        private const float MINIMUMPANELLINES = 40f;
 
         [System.ComponentModel.Browsable(false)]
         public EVRALIX.Project.Design.IoObject IoObject

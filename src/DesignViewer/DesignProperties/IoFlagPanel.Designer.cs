@@ -1,3 +1,6 @@
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+
 namespace DesignViewer.DesignProperties
 {
     partial class IoFlagPanel

@@ -38,6 +38,11 @@ namespace DesignViewer.DesignProperties
         private GridViewTextBoxColumn PortNameColumn;
         private GridViewTextBoxColumn NetNameColumn;
         private DesignViewer.Themes.EDVTheme EDVTheme;
+        // Layout measures at 96 DPI, scaled by the DPI factor where they are used.
+        private const float ANCHOREDPANELTRANSLATABLEBUFFER = 6f;
+        private const float PREFEREDTITLEBARPADDING = 4f;
+        private const float PREFERREDTITLECONTROLFONTSIZE = 9f;
+        private const float PREFERREDTITLEBARHEIGHTMODIFIER = 2.5f;
 
         #endregion
 

@@ -1,3 +1,7 @@
+using DesignViewer.Themes;
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+
 namespace DesignViewer.DesignProperties
 {
     partial class UUTPanel
