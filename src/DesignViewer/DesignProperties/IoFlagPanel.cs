@@ -144,6 +144,12 @@ namespace DesignViewer.DesignProperties
             }
         }
 
+        /// <summary>
+        /// A message about the flag, set by the host's designer (empty there); the panel shows the
+        /// object's own details.
+        /// </summary>
+        public string FlagMessage { get; set; }
+
         public DesignViewerController Controller
         {
             get
