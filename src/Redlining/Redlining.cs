@@ -228,7 +228,7 @@ namespace EVRALIX.Redlining
         {
             if ( appearance != null )
             {
-                TextFormat textFormat = appearance.TextFormat;
+                ObjectText textFormat = appearance.TextFormat;
             }
         }
 

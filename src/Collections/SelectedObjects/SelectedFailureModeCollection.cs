@@ -214,7 +214,7 @@ namespace EVRALIX.Collections.SelectedObjects
         /// <summary>
         /// Removes all the elements from the list.
         /// </summary>
-        public virtual void ClearItems()
+        public virtual void Clear()
         {
             this._list.Clear();
         }

@@ -110,6 +110,8 @@ namespace EVRALIX.Collections.SelectedObjects
 		/// Appends everything and then re-sorts the whole list, so duplicates in the input are
 		/// kept.
 		/// </summary>
+		public bool InsertSorted(Function item) => AddSorted(item);
+
 		public virtual void AddRangeSorted(IEnumerable<Function> collection)
 		{
 			_list.AddRange(collection);

@@ -9,7 +9,7 @@ using EVRALIX.Project.Maintenance;
 namespace EVRALIX.Collections.SelectedObjects
 {
     /// <summary>
-    /// Keeps repair-item groups in a list ordered by ascending ID; every ID lookup, AddUnique and
+    /// Keeps repair-item groups in a list ordered by ascending ID; every ID lookup, InsertSorted and
     /// Remove binary searches it and depends on that order.
     /// </summary>
     public class SelectedRepairItemGroupCollection : IEnumerable<FaultGroupRepairItemHashList>
@@ -105,7 +105,7 @@ namespace EVRALIX.Collections.SelectedObjects
             set { _list.Capacity = value; }
         }
 
-        public virtual Boolean AddUnique(FaultGroupRepairItemHashList oFaultGroup)
+        public virtual Boolean InsertSorted(FaultGroupRepairItemHashList oFaultGroup)
         {
             Int32 iStart;
             Int32 iMiddle;
@@ -126,7 +126,7 @@ namespace EVRALIX.Collections.SelectedObjects
             }
 
             // An ID already present means no insert, so each ID appears once when entries come
-            // only through AddUnique.
+            // only through InsertSorted.
             if ((iStart < _list.Count) && (_list[iStart].ID == iID))
                 return false;
 
