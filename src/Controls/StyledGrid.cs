@@ -18,8 +18,13 @@ namespace EVRALIX.Controls
         public VisualStyle VisualStyle { get { return Style; } set { Style = value; } }
 
         public OfficeStyle OfficeStyle { get; set; }
+        public OfficeStyle OfficeColors1 { get { return OfficeStyle; } set { OfficeStyle = value; } }
 
         public MediaPlayerStyle MediaPlayerStyle { get; set; }
+        public MediaPlayerStyle MediaPlayerColors1 { get { return MediaPlayerStyle; } set { MediaPlayerStyle = value; } }
+
+        public bool Professional2007Colors1 { get; set; }
+        public bool Professional2007Hot1 { get; set; }
 
         /// <summary>Paints the cell in full (the tree column adds its indent and glyph) and marks it painted.</summary>
         protected void DrawCellText(DataGridViewCellPaintingEventArgs e)

@@ -24,6 +24,11 @@ namespace EVRALIX.Controls
 
         public ImageList ImageList { get; set; }
 
+        public ImageSize ImageSize { get; set; }
+
+        /// <summary>Tree lines are not drawn; the indent and glyph show the levels.</summary>
+        public bool ShowLines { get; set; }
+
         public virtual float FontSize
         {
             get { return Font.Size; }

@@ -27,6 +27,15 @@ namespace EVRALIX.Common
         Deepblacktube,
         Deepblacktubebold
     }
+
+    /// <summary>Colours of the parts of a styled control.</summary>
+    public static class VisualStyleColors
+    {
+        public static System.Drawing.Color GetColor(VisualStyle style)
+        {
+            return style == VisualStyle.BorderOuter ? System.Drawing.SystemColors.ControlDark : EVRALIX.Controls.Appearance.GetColor(style);
+        }
+    }
 }
 
 namespace EVRALIX.Controls
@@ -39,6 +48,13 @@ namespace EVRALIX.Controls
 
     public enum MediaPlayerStyle
     {
-        Small
+        Small,
+        Inverted,
+        MediaPlayerHeader
+    }
+
+    public enum ImageSize
+    {
+        _16x16
     }
 }
