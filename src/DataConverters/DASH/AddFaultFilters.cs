@@ -115,9 +115,9 @@ namespace EVRALIX.DataConverters.DASH
 			this.FaultCodes.Add(faultCode);
 		}
 
-		public override void WriteXmlAttributes(XmlWriter writer)
+		public override void CreateXMLLayout(XmlWriter writer)
 		{
-			base.WriteXmlAttributes(writer);
+			base.CreateXMLLayout(writer);
 			writer.WriteStartElement("FaultCodes");
 			foreach (string localValue in this.FaultCodes)
 			{
@@ -126,12 +126,12 @@ namespace EVRALIX.DataConverters.DASH
 			writer.WriteEndElement();
 		}
 
-		public override void WriteLxlActions(StringBuilder sb, int indentLevel)
+		public override void CreateXMLLayout(StringBuilder sb, int indentLevel)
 		{
 			// Output is a newline, the indented opening token, one quoted code per line at one
 			// level deeper, then a newline and the closing parenthesis at the outer indent. With
 			// indentLevel 1: "  (AddFaultFilters", "    (\"P0100\")", "  )".
-			base.WriteLxlActions(sb, indentLevel);
+			base.CreateXMLLayout(sb, indentLevel);
 			sb.Append("\n");
 			if (indentLevel > 0)
 			{
@@ -173,9 +173,9 @@ namespace EVRALIX.DataConverters.DASH
 			}
 		}
 
-		public override bool ImportOriginalValue(MlReader reader, string Name)
+		public override bool NextNodesHandler(MlReader reader, string Name)
 		{
-			if (base.ImportOriginalValue(reader, Name))
+			if (base.NextNodesHandler(reader, Name))
 			{
 				return true;
 			}

@@ -117,9 +117,9 @@ namespace EVRALIX.DataConverters.DASH
 			writer.WriteElementString("OriginalFaultCode", this.OriginalFaultCode);
 		}
 
-		public override bool ImportOriginalValue(MlReader reader, string Name)
+		public override bool NextNodesHandler(MlReader reader, string Name)
 		{
-			if (base.ImportOriginalValue(reader, Name))
+			if (base.NextNodesHandler(reader, Name))
 			{
 				return true;
 			}

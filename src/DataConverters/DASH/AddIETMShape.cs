@@ -179,10 +179,10 @@ namespace EVRALIX.DataConverters.DASH
         /// <param name="reader">The MlReader</param>
         /// <param name="attribute">The custom attribute</param>
         /// <returns>True if attribute is found.</returns>
-        public override bool ScanCustomAttributes(MlReader reader, string attribute)
+        public override bool NextNodesHandler(MlReader reader, string attribute)
         {
-            // Call to base ScanCustomAttributes methods. If they succeed, we can stop.
-            if (base.ScanCustomAttributes(reader, attribute))
+            // Call to base NextNodesHandler methods. If they succeed, we can stop.
+            if (base.NextNodesHandler(reader, attribute))
             {
                 return true;
             }

@@ -291,7 +291,7 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         /// <param name="builder">The ProjectBuilder used to build the converted project</param>
         /// <param name="a">A StringBuilder that will be used to store the results</param>
-        public override void ConvertToHtml5(DASHConverter builder, StringBuilder a)
+        public override void AppendConverterAttributes(DASHConverter builder, StringBuilder a)
         {
             a.AppendFormat("<p>Statement: {0}</p>", System.Net.WebUtility.HtmlEncode(Statement));
             a.AppendAttrib("backVisible", BackVisible.ToString().ToLower());
@@ -321,9 +321,9 @@ namespace EVRALIX.DataConverters.DASH
         /// <param name="builder">The ProjectBuilder used to build the converted project</param>
         /// <param name="a">A StringBuilder that will be used to store the results</param>
         /// <param name="level">The indentation level</param>
-        public override void ConvertToHtml5(DASHConverter builder, StringBuilder a, int level)
+        public override void CreateXMLLayout(DASHConverter builder, StringBuilder a, int level)
         {
-            base.ConvertToHtml5(builder, a, level);
+            base.CreateXMLLayout(builder, a, level);
 
             var parsedStatement = builder.LocalStatements[Statement];
 

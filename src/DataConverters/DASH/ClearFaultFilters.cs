@@ -153,9 +153,9 @@ namespace EVRALIX.DataConverters.DASH
         /// Each level adds two tabs, e.g. Level 1 puts the wrapper at two tabs and each code at
         /// four.
         /// </summary>
-        public override void Export(StringBuilder builder, int Level)
+        public override void CreateXMLLayout(StringBuilder builder, int Level)
         {
-            base.Export(builder, Level);
+            base.CreateXMLLayout(builder, Level);
             builder.Append("\r\n");
             // At level zero the wrapper tags sit flush left while codes still get two tabs.
             if (Level > 0)
@@ -185,15 +185,15 @@ namespace EVRALIX.DataConverters.DASH
             base.WriteOriginalValues(writer);
             foreach (string faultCode in this.OriginalFaultCodes)
             {
-                // Written as "FaultCode", while ReadInternalAttribute only picks up
+                // Written as "FaultCode", while NextNodesHandler only picks up
                 // "OriginalFaultCode".
                 writer.WriteElementString("FaultCode", faultCode);
             }
         }
 
-        public override bool ReadInternalAttribute(MlReader reader, string NodeName)
+        public override bool NextNodesHandler(MlReader reader, string NodeName)
         {
-            if (base.ReadInternalAttribute(reader, NodeName))
+            if (base.NextNodesHandler(reader, NodeName))
             {
                 return true;
             }

@@ -127,9 +127,9 @@ namespace EVRALIX.DataConverters.DASH
             writer.WriteEndElement();
         }
 
-        public override void Export(StringBuilder builder, int Level)
+        public override void CreateXMLLayout(StringBuilder builder, int Level)
         {
-            base.Export(builder, Level);
+            base.CreateXMLLayout(builder, Level);
             builder.Append("\r\n");
             if (Level > 0)
             {
@@ -154,7 +154,7 @@ namespace EVRALIX.DataConverters.DASH
         #region Serialization Methods
 
         /// <summary>
-        /// Written as "FaultCode"; ReadInternalAttribute only reads back "OriginalFaultCode".
+        /// Written as "FaultCode"; NextNodesHandler only reads back "OriginalFaultCode".
         /// </summary>
         protected override void WriteOriginalValues(XmlWriter writer)
         {
@@ -165,9 +165,9 @@ namespace EVRALIX.DataConverters.DASH
             }
         }
 
-        public override bool ReadInternalAttribute(MlReader reader, string NodeName)
+        public override bool NextNodesHandler(MlReader reader, string NodeName)
         {
-            if (base.ReadInternalAttribute(reader, NodeName))
+            if (base.NextNodesHandler(reader, NodeName))
             {
                 return true;
             }

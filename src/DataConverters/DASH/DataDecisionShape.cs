@@ -124,14 +124,14 @@ namespace EVRALIX.DataConverters.DASH
 
             return true;
         }
-        public   override void                                  WriteContentXml(System.Xml.XmlWriter writer)
+        public   override void                                  CreateXMLLayout(System.Xml.XmlWriter writer)
         {
-            base                                            .WriteContentXml(writer);
+            base                                            .CreateXMLLayout(writer);
             Conditions                                      .WriteXml(writer, "TestConditions");
         }
-        public   override void                                  AppendContent(StringBuilder xb, int offset)
+        public   override void                                  CreateXMLLayout(StringBuilder xb, int offset)
         {
-            base                                            .AppendContent(xb, offset);
+            base                                            .CreateXMLLayout(xb, offset);
             Conditions                                      .AppendIndented(xb, offset);
         }
 

@@ -77,11 +77,11 @@ namespace EVRALIX.DataConverters.DASH
         {
         }
 
-        public override void WriteContentXml(XmlWriter writer)
+        public override void CreateXMLLayout(XmlWriter writer)
         {
         }
 
-        public override void WriteString(StringBuilder sb, int indent)
+        public override void CreateXMLLayout(StringBuilder sb, int indent)
         {
         }
 

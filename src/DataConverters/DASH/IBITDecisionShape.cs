@@ -220,15 +220,15 @@ namespace EVRALIX.DataConverters.DASH
 			}
 		}
 
-		public override void CreateElements(XmlWriter writer)
+		public override void CreateXMLLayout(XmlWriter writer)
 		{
-			base.CreateElements(writer);
+			base.CreateXMLLayout(writer);
 			this.Parameters.WriteXml(writer, "Parameters");
-			// This closes the element that base.CreateElements leaves open.
+			// This closes the element that base.CreateXMLLayout leaves open.
 			writer.WriteEndElement();
 		}
 
-		public override void CreateElements(System.Text.StringBuilder builder, int indentLevel)
+		public override void CreateXMLLayout(System.Text.StringBuilder builder, int indentLevel)
 		{
 			// An empty collection writes nothing in the text form.
 			if (this.Parameters.Count > 0)

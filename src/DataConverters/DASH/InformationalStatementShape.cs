@@ -240,10 +240,10 @@ namespace EVRALIX.DataConverters.DASH
 
         /// <summary>
         /// Writes a return line only for values without '!'. Values containing '!' are emitted by
-        /// ExportCodeInner instead, so each non-empty value appears in exactly one of the two
+        /// CreateXMLLayout(DASHConverter, ...) instead, so each non-empty value appears in exactly one of the two
         /// outputs.
         /// </summary>
-        public override void ExportData(DASHConverter dc, StringBuilder sb)
+        public override void AppendConverterAttributes(DASHConverter dc, StringBuilder sb)
         {
             sb.AppendLine("if (Statement == " + Statement + ")");
 
@@ -281,16 +281,16 @@ namespace EVRALIX.DataConverters.DASH
             sb.AppendLine("string Statement=" + Statement);
         }
 
-        public override void ExportCode(XmlWriter writer)
+        public override void CreateXMLLayout(XmlWriter writer)
         {
-            base.ExportCode(writer);
+            base.CreateXMLLayout(writer);
 
             Buttons.WriteXml(writer);
         }
 
-        public override void ExportCode(StringBuilder sb, int level)
+        public override void CreateXMLLayout(StringBuilder sb, int level)
         {
-            base.ExportCode(sb, level);
+            base.CreateXMLLayout(sb, level);
 
             Buttons.WriteText(sb, level);
         }
@@ -300,9 +300,9 @@ namespace EVRALIX.DataConverters.DASH
         /// value gets a blank line, then an indent of level * 2 tabs plus one more tab. For
         /// example, level 2 gives four tabs and then "\treturn ...;".
         /// </summary>
-        public override void ExportCodeInner(DASHConverter dc, StringBuilder sb, int level)
+        public override void CreateXMLLayout(DASHConverter dc, StringBuilder sb, int level)
         {
-            base.ExportCodeInner(dc, sb, level);
+            base.CreateXMLLayout(dc, sb, level);
 
             var lstatement = dc.LocalStatements.Find(Statement);
             

@@ -209,7 +209,7 @@ namespace EVRALIX.DataConverters.DASH
             writer.WriteElementString("variables", Variables.ToString());
         }
 
-        public override void WriteXml(StringBuilder builder, int depth) { }
+        public override void CreateXMLLayout(StringBuilder builder, int depth) { }
 
         /// <summary>
         /// Returns false only when the name is not "DASHShape" and the base class also does not
@@ -237,10 +237,10 @@ namespace EVRALIX.DataConverters.DASH
             return true;
         }
 
-        public override bool AddClosingTag(MlReader reader, string name)
+        public override bool NextNodesHandler(MlReader reader, string name)
         {
             // Base tags take priority; only unhandled names are checked for "OriginalValues".
-            bool Result = base.AddClosingTag(reader, name);
+            bool Result = base.NextNodesHandler(reader, name);
 
             if (Result)
                 return true;
@@ -261,7 +261,7 @@ namespace EVRALIX.DataConverters.DASH
         {
             base.WriteOriginalValues(writer);
 
-            // One element per name, matching how AddClosingTag reads them back one at a time.
+            // One element per name, matching how NextNodesHandler reads them back one at a time.
             foreach (string var in OriginalVariables)
             {
                 writer.WriteElementString("OriginalValues", var);

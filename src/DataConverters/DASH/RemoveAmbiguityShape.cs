@@ -261,11 +261,11 @@ namespace EVRALIX.DataConverters.DASH
        /// Write out the open tag.
        /// </summary>
        /// <param name="writer"></param>
-       public override void WriteOpenTag(System.Xml.XmlWriter writer)
+       public override void CreateXMLLayout(System.Xml.XmlWriter writer)
        {
            var w = writer;
 
-           base.WriteOpenTag(w);
+           base.CreateXMLLayout(w);
 
            // The list is always written inside an Ambiguities element, even when empty, so an
            // empty list gives an empty wrapper.
@@ -277,7 +277,7 @@ namespace EVRALIX.DataConverters.DASH
            writer.WriteEndElement();
        }
 
-       public override void WriteTagID(System.Text.StringBuilder writer, int depth)
+       public override void CreateXMLLayout(System.Text.StringBuilder writer, int depth)
        {
            System.Text.StringBuilder sb = writer.Append(Environment.NewLine);
 
@@ -304,7 +304,7 @@ namespace EVRALIX.DataConverters.DASH
                }
 
                // Suspect text goes in as it is, with no XML escaping, unlike the XmlWriter path in
-               // WriteOpenTag.
+               // CreateXMLLayout(XmlWriter).
                writer.Append("<Ambiguity>" + Ambiguity + "</Ambiguity>");
            }
 
@@ -390,9 +390,9 @@ namespace EVRALIX.DataConverters.DASH
        /// </summary>
        /// <param name="reader"></param>
        /// <param name="CurrentElement"></param>
-       public override bool ImportContent(EVRALIX.Xml.MlReader reader, string CurrentElement)
+       public override bool NextNodesHandler(EVRALIX.Xml.MlReader reader, string CurrentElement)
        {
-           if (base.ImportContent(reader, CurrentElement))
+           if (base.NextNodesHandler(reader, CurrentElement))
                return true;
 
            // Original suspects are matched on the OriginalAmbiguities name, while

@@ -75,7 +75,7 @@ namespace EVRALIX.DataConverters.DASH
             }
         }
 
-        public override void __ndda48569bfc6d60795556a5d(XmlWriter s)
+        public override void CreateXML(XmlWriter s)
         {
             s.WriteStartElement(StringResolver.GetString(99192));
             s.WriteAttributeString(StringResolver.GetString(106394), TypeName);

@@ -165,9 +165,9 @@ namespace EVRALIX.DataConverters.DASH
             label.AppendFormat("Check: {0}", FaultCode);
         }
 
-        public override void WriteAttributes(XmlWriter output)
+        public override void CreateXMLLayout(XmlWriter output)
         {
-            base.WriteAttributes(output);
+            base.CreateXMLLayout(output);
             // Suspects are written as children of a single Ambiguity element. Import reads the
             // same layout back through ImportAmbiguities.
             output.WriteStartElement(DVConstants.Ambiguity);
@@ -180,7 +180,7 @@ namespace EVRALIX.DataConverters.DASH
             output.WriteEndElement();
         }
 
-        public override void WriteIndentedAttributes(StringBuilder output, int indent)
+        public override void CreateXMLLayout(StringBuilder output, int indent)
         {
             // Each line starts with "\r". With indent 2 the Begin and End lines get 4 spaces and
             // each suspect line gets 6. With indent 0 no line is indented, suspects included.
@@ -264,9 +264,9 @@ namespace EVRALIX.DataConverters.DASH
             return true;
         }
 
-        public override bool ImportOriginal(MlReader reader, string NodeName)
+        public override bool NextNodesHandler(MlReader reader, string NodeName)
         {
-            if (base.ImportOriginal(reader, NodeName))
+            if (base.NextNodesHandler(reader, NodeName))
             {
                 return true;
             }

@@ -202,9 +202,9 @@ namespace EVRALIX.DataConverters.DASH
 
         #region Output Methods
 
-        public override void WriteContentXml(XmlWriter writer)
+        public override void CreateXMLLayout(XmlWriter writer)
         {
-            base.WriteContentXml(writer);
+            base.CreateXMLLayout(writer);
 
             writer.WriteStartElement(PublicConstants.NodeName.SetVariableAssignments);
 
@@ -220,7 +220,7 @@ namespace EVRALIX.DataConverters.DASH
         /// Writes a header and a closing brace, each indented by two spaces per level. Entries are
         /// indented two spaces deeper than the header.
         /// </summary>
-        public override void WriteString(StringBuilder sb, int indent)
+        public override void CreateXMLLayout(StringBuilder sb, int indent)
         {
             sb.Append("\n");
             if (indent > 0)
@@ -294,9 +294,9 @@ namespace EVRALIX.DataConverters.DASH
         /// The base class gets the first chance. Only when it declines are key/value elements added
         /// to the saved copy.
         /// </summary>
-        public override bool ImportOriginalValues(MlReader r, string node)
+        public override bool NextNodesHandler(MlReader r, string node)
         {
-            bool retVal = base.ImportOriginalValues(r, node);
+            bool retVal = base.NextNodesHandler(r, node);
 
             if (retVal)
                 return true;

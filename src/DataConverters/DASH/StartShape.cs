@@ -203,11 +203,11 @@ namespace EVRALIX.DataConverters.DASH
 
         #endregion
 
-        #region WriteChildren
+        #region CreateXMLLayout (XmlWriter)
 
-        public override void WriteChildren(XmlWriter writer)
+        public override void CreateXMLLayout(XmlWriter writer)
         {
-            base.WriteChildren(writer);
+            base.CreateXMLLayout(writer);
             
             // Child Collections.
             this._subscriptions.WriteXml(writer);
@@ -215,11 +215,11 @@ namespace EVRALIX.DataConverters.DASH
 
         #endregion
 
-        #region AppendChildren
+        #region CreateXMLLayout (StringBuilder)
 
-        public override void AppendChildren(System.Text.StringBuilder st, int tabLevel)
+        public override void CreateXMLLayout(System.Text.StringBuilder st, int tabLevel)
         {
-            base.AppendChildren(st, tabLevel);
+            base.CreateXMLLayout(st, tabLevel);
 
             // Child Collections.
             this._subscriptions.AppendIndented(st, tabLevel);

@@ -71,9 +71,9 @@ namespace EVRALIX.DataConverters.DASH
             base.AppendDescription(sb);
         }
 
-        public override void WriteContentXml(XmlWriter writer)
+        public override void CreateXMLLayout(XmlWriter writer)
         {
-            base.WriteContentXml(writer);
+            base.CreateXMLLayout(writer);
 
             Subscriptions.WriteXml(writer);
         }
@@ -81,9 +81,9 @@ namespace EVRALIX.DataConverters.DASH
         /// <summary>
         /// Base output comes first, then the subscriptions one level deeper.
         /// </summary>
-        public override void WriteString(StringBuilder sb, int indent)
+        public override void CreateXMLLayout(StringBuilder sb, int indent)
         {
-            base.WriteString(sb, indent);
+            base.CreateXMLLayout(sb, indent);
 
             Subscriptions.AppendIndented(sb, indent + 1);
         }
