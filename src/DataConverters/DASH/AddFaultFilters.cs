@@ -47,7 +47,7 @@ namespace EVRALIX.DataConverters.DASH
 		{
 			get
 			{
-				return DASHShapeType.APPLY_FAILURES;
+				return DASHShapeType.AddFaultFilters;
 			}
 		}
 

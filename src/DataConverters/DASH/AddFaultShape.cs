@@ -38,7 +38,7 @@ namespace EVRALIX.DataConverters.DASH
 		{
 			get
 			{
-				return DASHShapeType.STORE_FAULT_CODE;
+				return DASHShapeType.AddFaultShape;
 			}
 		}
 

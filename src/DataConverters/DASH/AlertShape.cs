@@ -48,7 +48,7 @@ namespace EVRALIX.DataConverters.DASH
         /// <summary>
         /// Gets a DASHShapeType value for this shape
         /// </summary>
-        public override DASHShapeType ShapeType { get { return DASHShapeType.Alert; } }
+        public override DASHShapeType ShapeType { get { return DASHShapeType.AlertShape; } }
 
         private string _statement;
         /// <summary>

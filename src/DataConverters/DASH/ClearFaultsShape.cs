@@ -50,7 +50,7 @@ namespace EVRALIX.DataConverters.DASH
             }
         }
 
-        public override DASHShapeType ShapeType => DASHShapeType.ClearFaults;
+        public override DASHShapeType ShapeType => DASHShapeType.ClearFaultsShape;
 
         public List<string> FaultCodes { get; set; }
 

@@ -35,7 +35,7 @@ namespace EVRALIX.DataConverters.DASH
             }
         }
 
-        public override DASHShapeType ShapeType => DASHShapeType.CommitActions;
+        public override DASHShapeType ShapeType => DASHShapeType.CommitActionsShape;
 
         #endregion
 

@@ -290,21 +290,31 @@ namespace EVRALIX.DataConverters.DASH
 	{
 		/// <summary>
 		/// The values are bit flags, so paths can be combined with OR. None is 0 and carries no
-		/// bit, which means a HasFlag(None) test always returns true.
+		/// bit, which means a HasFlag(NA) test always returns true.
 		/// </summary>
-		[StringValue("None")]		None		= (0x00),
+		[StringValue("None")]		NA		= (0x00),
+		[StringValue("None")]		Null		= NA,
 		[StringValue("on_exit")]	OnExit		= (0x01),
-		[StringValue("on_error")]	OnError		= (0x02),
-		[StringValue("next")]		Next		= (0x04),
-        [StringValue("pass")] Pass = (0x08),
-        [StringValue("fail")] Fail = (0x10),
+		[StringValue("on_error")]	Error		= (0x02),
+		[StringValue("next")]		NextPath	= (0x04),
+		[StringValue("next")]		Standard	= NextPath,
+		[StringValue("next")]		NextNodes	= NextPath,
+        [StringValue("pass")] PassPath = (0x08),
+        [StringValue("fail")] FailPath = (0x10),
         /// <summary>
         /// Ordered is 0x11, which is the bits of Fail (0x10) and OnExit (0x01) together, so a flag
         /// test for Fail or OnExit on an Ordered path also returns true. Decision below is 0x12 in
         /// the same way, Fail plus OnError.
         /// </summary>
-        [StringValue("ordered")] Ordered = (0x11),
-        [StringValue("decision")] Decision = (0x12),
+        [StringValue("ordered")] Sequential = (0x11),
+        [StringValue("decision")] PathIsDecision = (0x12),
+        [StringValue("phase")] Phase = (0x20),
+        [StringValue("switch")] DecisionSwitchPath = (0x40),
+        [StringValue("refresher")] Refresher = (0x80),
+        [StringValue("retrain")] Retrain = (0x100),
+        [StringValue("lrn_retrain")] LrnRetrain = (0x200),
+        [StringValue("post_alarm")] PostAlarm = (0x400),
+        [StringValue("post_trip")] PostTrip = (0x800),
 	}
 
 	/// <summary>

@@ -161,22 +161,22 @@ namespace EVRALIX.DataConverters.DASH
             {
                 foreach (DASHShape Shape in Function.Shapes)
                 {
-                    if (Shape.ShapeType == DASHShapeTypes.ALERT)
+                    if (Shape.ShapeType == DASHShapeType.AlertShape)
                     {
                         AlertShape Alert = Shape as AlertShape;
                         Alert.ParsedStatement = _localStatements.FindByKey(Alert.Statement);
                     }
-                    else if(Shape.ShapeType== DASHShapeTypes.INFORMATIONAL)
+                    else if(Shape.ShapeType== DASHShapeType.InformationalStatementShape)
                     {
                         InformationalStatementShape Info = Shape as InformationalStatementShape;
                         Info.ParsedStatement = _localStatements.FindByKey(Info.Statement);
                     }
-                    else if (Shape.ShapeType == DASHShapeTypes.USER_DECISION)
+                    else if (Shape.ShapeType == DASHShapeType.UserDecisionShape)
                     {
                         UserDecisionShape Decision = Shape as UserDecisionShape;
                         Decision.ParsedStatement = _localStatements.FindByKey(Decision.Statement);
                     }
-                    else if (Shape.ShapeType == DASHShapeTypes.FUNCTION_CALL)
+                    else if (Shape.ShapeType == DASHShapeType.SubFunctionShape)
                     {
                         SubFunctionShape Call = Shape as SubFunctionShape;
                         foreach (var item in Shape.NextNodes)
@@ -207,7 +207,7 @@ namespace EVRALIX.DataConverters.DASH
             {
                 foreach (DASHShape Shape in Function.Shapes)
                 {
-                    if (Shape.ShapeType == DASHShapeTypes.FUNCTION_CALL)
+                    if (Shape.ShapeType == DASHShapeType.SubFunctionShape)
                     {
                         SubFunctionShape Call = Shape as SubFunctionShape;
                         DASHSubfunction TargetFunction;
@@ -687,17 +687,17 @@ namespace EVRALIX.DataConverters.DASH
             {
                 foreach (DASHShape Shape in Function.Shapes)
                 {
-                    if (Shape.ShapeType == DASHShapeTypes.ALERT)
+                    if (Shape.ShapeType == DASHShapeType.AlertShape)
                     {
                         AlertShape Alert = Shape as AlertShape;
                         Alert.ParsedStatement = _localStatements.FindByKey(Alert.Statement);
                     }
-                    else if(Shape.ShapeType== DASHShapeTypes.INFORMATIONAL)
+                    else if(Shape.ShapeType== DASHShapeType.InformationalStatementShape)
                     {
                         InformationalStatementShape Alert = Shape as InformationalStatementShape;
                         Alert.ParsedStatement = _localStatements.FindByKey(Alert.Statement);
                     }
-                    else if (Shape.ShapeType == DASHShapeTypes.USER_DECISION)
+                    else if (Shape.ShapeType == DASHShapeType.UserDecisionShape)
                     {
                         UserDecisionShape Decision = Shape as UserDecisionShape;
                         Decision.ParsedStatement = _localStatements.FindByKey(Decision.Statement);

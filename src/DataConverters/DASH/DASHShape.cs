@@ -71,7 +71,7 @@ namespace EVRALIX.DataConverters.DASH
         {
             get
             {
-                return DASHShapeType.Null;
+                return DASHShapeType.NotSpecified;
             }
         }
         #endregion

@@ -606,7 +606,7 @@ namespace EVRALIX.DataConverters.DASH
 
         public override DASHShapeType ShapeType
         {
-            get { return DASHShapeType.UserDecision; }
+            get { return DASHShapeType.UserDecisionShape; }
         }
 
         /// <summary>

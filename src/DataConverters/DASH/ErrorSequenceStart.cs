@@ -37,7 +37,7 @@ namespace EVRALIX.DataConverters.DASH
         public override DASHShapeType ShapeType
         {
             // Reports itself as a block comment rather than a type of its own.
-            get { return DASHShapeType.BlockComment; }
+            get { return DASHShapeType.ErrorSequenceStart; }
         }
 
         public string Prefix

@@ -43,7 +43,7 @@ namespace EVRALIX.DataConverters.DASH
 		{
 			get
 			{
-				return DASHShapeType.Start;
+				return DASHShapeType.IBITDecisionShape;
 			}
 		}
 

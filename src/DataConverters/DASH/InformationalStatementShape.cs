@@ -32,7 +32,7 @@ namespace EVRALIX.DataConverters.DASH
             }
         }
 
-        public override DASHShapeType ShapeType => DASHShapeType.InformationalStatement;
+        public override DASHShapeType ShapeType => DASHShapeType.InformationalStatementShape;
         
         /// <summary>
         /// When only one of the two statements is null, the null comparison already reports a

@@ -71,7 +71,7 @@ namespace EVRALIX.DataConverters.DASH
 
         public override DASHShapeType ShapeType
         {
-            get { return DASHShapeType.Input; }
+            get { return DASHShapeType.InputVariables; }
         }
         
 

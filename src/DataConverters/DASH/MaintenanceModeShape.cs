@@ -35,7 +35,7 @@ namespace EVRALIX.DataConverters.DASH
         return sb.ToString(); }
     }
 
-    public override DASHShapeType ShapeType { get { return DASHShapeType.Action; } }
+    public override DASHShapeType ShapeType { get { return DASHShapeType.MaintenanceModeShape; } }
 
     public override bool HasLimitedChange
     {

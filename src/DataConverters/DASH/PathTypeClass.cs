@@ -35,27 +35,27 @@ namespace EVRALIX.DataConverters.DASH
         {
             // Each test needs every bit of the named member to be set in pt, so a multi-bit member
             // only matches when all of its bits are present.
-            return ((pt & PathType.Rail) == PathType.Rail);
+            return ((pt & PathType.OnExit) == PathType.OnExit);
         }
         public static bool HasSecondFlag(this PathType pt)
         {
-            return ((pt & PathType.Bullnose) == PathType.Bullnose);
+            return ((pt & PathType.Error) == PathType.Error);
         }
         public static bool HasThirdFlag(this PathType pt)
         {
-            return ((pt & PathType.LSDirectional) == PathType.LSDirectional);
+            return ((pt & PathType.NextPath) == PathType.NextPath);
         }
         public static bool HasFourthFlag(this PathType pt)
         {
-            return ((pt & PathType.SR38Optional) == PathType.SR38Optional);
+            return ((pt & PathType.PassPath) == PathType.PassPath);
         }
         public static bool HasFifthFlag(this PathType pt)
         {
-            return ((pt & PathType.AnyDirection) == PathType.AnyDirection);
+            return ((pt & PathType.FailPath) == PathType.FailPath);
         }
         public static bool HasSixthFlag(this PathType pt)
         {
-            return ((pt & PathType.Omni) == PathType.Omni);
+            return ((pt & PathType.Phase) == PathType.Phase);
         }
         //#########################################################################################################
         //

@@ -72,7 +72,7 @@ namespace EVRALIX.DataConverters.DASH
        {
            get
            {
-               return DASHShapeType.RemoveAmbiguity;
+               return DASHShapeType.RemoveAmbiguityShape;
            }
        }
 

@@ -39,7 +39,7 @@ namespace EVRALIX.DataConverters.DASH
                 return label.ToString();
             }
         }
-        public override DASHShapeType ShapeType { get { return DASHShapeType.Diamond; } }
+        public override DASHShapeType ShapeType { get { return DASHShapeType.SetAmbiguityShape; } }
         public override bool HasLimitedChange
         {
             get

@@ -44,7 +44,7 @@ namespace EVRALIX.DataConverters.DASH
 
         public override DASHShapeType ShapeType
         {
-            get { return DASHShapeType.SetVariables; }
+            get { return DASHShapeType.SetVariablesShape; }
         }
 
         /// <summary>

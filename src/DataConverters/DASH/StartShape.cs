@@ -55,7 +55,7 @@ namespace EVRALIX.DataConverters.DASH
         {
             get 
             { 
-                return DASHShapeType.Start; 
+                return DASHShapeType.StartShape; 
             }
         }
 

@@ -66,7 +66,7 @@ namespace EVRALIX.DataConverters.DASH
         {
             get
             {
-                return DASHShapeType.SubFunction;
+                return DASHShapeType.SubFunctionShape;
             }
         }
 

@@ -13,7 +13,7 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         public override string DescriptionText => (String.Empty);
 
-        public override DASHShapeType ShapeType => DASHShapeType.Curve;
+        public override DASHShapeType ShapeType => DASHShapeType.UncertaintyShape;
 
         public UncertaintyShape() : base() { }
 

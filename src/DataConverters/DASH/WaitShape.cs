@@ -32,7 +32,7 @@ namespace EVRALIX.DataConverters.DASH
             }
         }
 
-        public override DASHShapeType ShapeType => DASHShapeType.Wait;
+        public override DASHShapeType ShapeType => DASHShapeType.WaitShape;
 
         public string Function { get; set; }
 
