@@ -323,7 +323,7 @@ namespace EVRALIX.DataConverters.DASH
 	public enum PathErrorReason : byte
 	{
 		[StringValue("NONE"),Description("The error type has not been specified.")]
-		NONE=0,
+		None=0,
 		[StringValue("INVALID"),Description("An invalid request was made to an LRU.")]
 		INVALID=1,
 		[StringValue("INTERLOCKS"),Description("An LRU cannot execute a request due to interlocks not being satisfied.")]
@@ -333,7 +333,12 @@ namespace EVRALIX.DataConverters.DASH
 		[StringValue("LRU_ABORT"),Description("A LRU aborted the procedure.")]
 		LRU_ABORT=4,
 		[StringValue("ALL_ABORTS"),Description("If any of the above reasons occurred.")]
-		ALL_ABORTS=5
+		ALL_ABORTS=5,
+		[StringValue("UNKNOWN")] Unknown=6,
+		[StringValue("SUBCALC_FAILED")] SubCalcFailed=7,
+		[StringValue("SHORT_CIRCUIT")] ShortCircuit=8,
+		[StringValue("OLD_TO_NEW_FAILURE")] OldToNewFailure=9,
+		[StringValue("OTHER")] Other=10
 	}
 
 	#endregion Exposed enums (also in DTC interface enum def)

@@ -616,7 +616,7 @@ namespace EVRALIX.DataConverters.DASH
             _lru = string.Empty;
             _prefixFormat = StringResolver.GetString(159049);
             _description = string.Empty;
-            _subfunctionIDSource = FunctionSource.Name;
+            _subfunctionIDSource = FunctionSource.TestName;
             _testShapeTypeAttribute = StringResolver.GetString(157738);
             _subfunctionIDAttribute = StringResolver.GetString(159368);
             _subscriptionsAttribute = StringResolver.GetString(157864);

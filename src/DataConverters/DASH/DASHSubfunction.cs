@@ -118,7 +118,7 @@ namespace EVRALIX.DataConverters.DASH
             // The display name comes from the configured test attribute only when the source is
             // TestAttributeValue and an attribute name is set. A missing or empty attribute value
             // falls back to the test name.
-            if (converter.SubfunctionIDSource == SubfunctionIDSource.TestAttributeValue && !string.IsNullOrEmpty(converter.SubfunctionIDAttribute))
+            if (converter.SubfunctionIDSource == FunctionSource.TestAttribute && !string.IsNullOrEmpty(converter.SubfunctionIDAttribute))
             {
                 Attr subfunctionIDAttr = test.Attributes.FindByName(converter.SubfunctionIDAttribute);
                 string customSubfunctionID = (subfunctionIDAttr == null) ? null : subfunctionIDAttr.ToString();
@@ -171,7 +171,7 @@ namespace EVRALIX.DataConverters.DASH
                 // This applies the same rule as the test constructor: the attribute value is used
                 // only when the source is TestAttributeValue, an attribute name is set, and the
                 // value is not empty. Otherwise the test name is used.
-                if (converter.SubfunctionIDSource != SubfunctionIDSource.TestAttributeValue || string.IsNullOrEmpty(converter.SubfunctionIDAttribute))
+                if (converter.SubfunctionIDSource != FunctionSource.TestAttribute || string.IsNullOrEmpty(converter.SubfunctionIDAttribute))
                     displayName = Test.Name;
                 else
                 {

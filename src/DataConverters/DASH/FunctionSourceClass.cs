@@ -19,17 +19,17 @@ namespace EVRALIX.DataConverters.DASH
         {
             if (string.Equals(value.Trim(), "5: Matrix"))
             {
-                result = FunctionSource.Matrix;
+                result = FunctionSource.TestName;
                 return true;
             }
             if (string.Equals(value.Trim(), "7: Control"))
             {
-                result = FunctionSource.Control;
+                result = FunctionSource.TestAttribute;
                 return true;
             }
             // The out parameter must be assigned, so a failed parse still reports Matrix alongside
             // false.
-            result = FunctionSource.Matrix;
+            result = FunctionSource.TestName;
             return false;
         }
 

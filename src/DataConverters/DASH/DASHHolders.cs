@@ -1,0 +1,177 @@
+using System;
+using System.Text;
+using System.Xml;
+using EVRALIX.Xml;
+
+namespace EVRALIX.DataConverters.DASH
+{
+    /// <summary>Path node element and attribute names and the text layout of a path node.</summary>
+    internal static class Constants
+    {
+        public const string XML_NODE = "Node";
+        public const string XML_ATTR_TYPE = "Type";
+        public const string XML_ATTR_LEG_TYPE = "OriginalType";
+        public const string XML_ATTR_LEG_NEXT = "OriginalNext";
+        public const string XML_ATTR_REASON = "Reason";
+        public const string SB_PREFIX = "\r\n";
+        public const int SB_INDENT_SIZE = 4;
+        public const string SB_PATH_NODE = "<Node Type=\"{0}\" Reason=\"{1}\">{2}</Node>";
+        public const string SB_PATH_NODE_SAFE = "<Node Type=\"{0}\">{1}</Node>";
+        public const string XML_VAL_ERR_UNKNOWN = "UNKNOWN";
+        public const string XML_VAL_ERR_SUBCALC_FAILED = "SUBCALC_FAILED";
+        public const string XML_VAL_ERR_SHORT_CIRCUIT = "SHORT_CIRCUIT";
+        public const string XML_VAL_ERR_OLD_TO_NEW_FAILURE = "OLD_TO_NEW_FAILURE";
+        public const string XML_VAL_ERR_OTHER = "OTHER";
+    }
+
+    /// <summary>Set-ambiguity names; the fault-code attributes are compared lowered.</summary>
+    internal static class DVConstants
+    {
+        public const string Ambiguity = "Ambiguity";
+        public const string AmbiguitySuspect = "Suspect";
+        public const string OriginalAmbiguitySuspect = "OriginalSuspect";
+        public const string AmbiguityFaultCode = "faultcode";
+        public const string OriginalAmbiguityFaultCode = "originalfaultcode";
+    }
+
+    internal static class Xmlstrings
+    {
+        public const string TYPE_NAMEADDIETM = "AddIETM";
+        public const string ATTRIB_FAULTCODE = "FaultCode";
+        public const string ATTRIB_TASK = "Task";
+        public const string ATTRIB_ORIGFAULTCODE = "OriginalFaultCode";
+        public const string ATTRIB_ORIGTASK = "OriginalTask";
+    }
+
+    internal static class ShapeAttributeNames
+    {
+        public const string FaultCode = "FaultCode";
+        public const string OriginalFaultCode = "OriginalFaultCode";
+    }
+
+    internal static class ShapeElementNames
+    {
+        public const string Ambiguities = "Ambiguities";
+        public const string Ambiguity = "Ambiguity";
+        public const string OriginalAmbiguities = "OriginalAmbiguities";
+        public const string OriginalAmbiguity = "OriginalAmbiguity";
+    }
+
+    internal static class ProjectCommon
+    {
+        public const string SubscriptionDelimiterAsString = "!";
+        public const string TestConditionTagName = "TestCondition";
+        public const string TestConditionCollectionTagName = "TestConditions";
+        public const string DecisionShape_Statement_Attribute = "statement";
+        public const string DecisionShape_BackVisible_Attribute = "backVisible";
+        public const string Yes_Shape_Statement_Attribute = DecisionShape_Statement_Attribute;
+        public const string Yes_Shape_Backvisible_Attribute = DecisionShape_BackVisible_Attribute;
+    }
+
+    /// <summary>Statement element names.</summary>
+    internal static class EL
+    {
+        public const string Statement = "Statement";
+        public const string Key = "Key";
+        public const string Text = "Text";
+        public const string Image = "Image";
+        public const string File = "File";
+    }
+
+    internal static class DASHDoc
+    {
+        public const string FIELD_PATH_NAME = "FieldPath";
+        public const string OPERATOR_ATTRIBUTE_NAME = "Operator";
+        public const string CONDITION_MASK = "Mask";
+        public const string CONDITION_VALUE_NAME = "Value";
+    }
+
+    /// <summary>Values holding this delimiter are code for the generator, not plain text.</summary>
+    internal static class GeneratorOptions
+    {
+        public const string Delimiter = "!";
+    }
+
+    internal static class DASHSubfunctionStrings
+    {
+        public const string ElementName = "Subfunction";
+        public const string DisplayNameAttribute = "DisplayName";
+        public const string DisplayNameElementName = "DisplayName";
+        public const string TestTypeAttribute = "TestType";
+        public const string NameAttribute = "Name";
+        public const string NextIDAttribute = "NextID";
+        public const string PrefixAttribute = "Prefix";
+        public const string IdAttribute = "ID";
+    }
+
+    internal static class DASHShapeCollectionStrings
+    {
+        public const string ElementName = "Shapes";
+    }
+
+    internal static class PublicConstants
+    {
+        internal static class NodeName
+        {
+            public const string SubscriptionsShape = "Subscriptions";
+            public const string ErrorSequence = "ErrorSequence";
+            public const string SetVariablesShape = "SetVariables";
+            public const string SetVariableAssignments = "Assignments";
+            public const string KeyValuePair = "KeyValuePair";
+        }
+    }
+
+    internal static class Constant
+    {
+        public const string S_0040_Subfunction = "Subfunction";
+        public const string S_0011_SubFunctionName = "SubFunctionName";
+        public const string S_0100_Shapes = "Shapes";
+    }
+
+    /// <summary>Shorthand condition text: the separator between conditions and the "defined as" wording.</summary>
+    internal static class awspStringLiterals
+    {
+        public const string name_4211 = "!";
+        public const string Defined_as_ = "Defined as ";
+        public const string Defined_as = "Defined as";
+    }
+
+    internal static class StringMatcher { public static bool Matches(string a, string b) => string.Equals(a, b); }
+    internal static class StringChecker { public static bool IsBlank(string s) => string.IsNullOrWhiteSpace(s); }
+    internal static class StringEquality { public static bool AreDifferent(string a, string b) => !string.Equals(a, b); }
+    internal static class StringFormatter3 { public static string Format(string format, object arg) => string.Format(format, arg); }
+    internal static class StringBuilderFactory { public static StringBuilder Create() => new StringBuilder(); }
+    internal static class StringBuilderAppender { public static void AppendLine(StringBuilder sb, string s) => sb.AppendLine(s); }
+    internal static class ClauseWriter { public static void AppendClause(StringBuilder sb, string label, string value) => sb.Append(label).Append(value); }
+    internal static class XmlAttributeWriter { public static void WriteAttribute(XmlWriter w, string name, string value) => w.WriteAttributeString(name, value); }
+    internal static class Holder146 { public static bool AreEqual(object a, object b) => Equals(a, b); }
+    internal static class Holder215 { public static string FormatText(string s) => s; }
+    internal static class Holder243 { public static string BoolToString(ref bool b) => b.ToString(); }
+
+    internal static class BoolParser
+    {
+        public static bool TryParse(string s, ref bool value)
+        {
+            if (!bool.TryParse(s, out bool parsed))
+                return false;
+            value = parsed;
+            return true;
+        }
+    }
+
+    internal static class PersistanceTools
+    {
+        public static bool GetValue(string s, out bool value) => bool.TryParse(s, out value);
+        public static string GetString(bool value) => value.ToString();
+    }
+
+    internal static class XmlUtility
+    {
+        public static bool ImportList(MlReader reader, MlReader.Import import, string element, string endElement) => reader.ImportElements(import, element, endElement);
+    }
+
+    internal static class StringUtil
+    {
+        public static int partcomp(string a, string b) => string.CompareOrdinal(a, b);
+    }
+}
