@@ -37,7 +37,7 @@ namespace EVRALIX.DataConverters.DASH
         public override DASHShapeType ShapeType
         {
             // Reports itself as a block comment rather than a type of its own.
-            get { return DASHShapeType.BlockComment; }
+            get { return DASHShapeType.ErrorSequenceStart; }
         }
 
         public string Prefix
@@ -77,11 +77,11 @@ namespace EVRALIX.DataConverters.DASH
         {
         }
 
-        public override void WriteContentXml(XmlWriter writer)
+        public override void CreateXMLLayout(XmlWriter writer)
         {
         }
 
-        public override void WriteString(StringBuilder sb, int indent)
+        public override void CreateXMLLayout(StringBuilder sb, int indent)
         {
         }
 
