@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using EVRALIX.Commands;
-using EVRALIX.Drawing;
 using EVRALIX.Project;
 
 #pragma warning disable CA1062

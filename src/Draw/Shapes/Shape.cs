@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Xml;
-using EVRALIX.Draw.Enums;
 using EVRALIX.Xml;
 
 namespace EVRALIX.Draw.Shapes
