@@ -27,6 +27,8 @@ using Microsoft.Win32;
 using System.Media;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
+using DockState = Telerik.WinControls.UI.Docking.DockState;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 
 namespace DesignViewer
 {
