@@ -6,6 +6,7 @@ namespace EVRALIX.Project
     {
         TopLeft = 0,
         TopRight = 1,
+        BottomCenter = 2,
     }
 
     /// <summary>
