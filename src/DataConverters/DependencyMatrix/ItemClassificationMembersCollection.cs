@@ -1,5 +1,3 @@
-using EVRALIX.BasicTypeExtensions;
-using EVRALIX.Entity;
 using EVRALIX.Project;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Projects;

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using EVRALIX.Collections;
 using EVRALIX.Xml;
-using EVRALIX.Database;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Text;
 

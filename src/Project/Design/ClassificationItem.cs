@@ -1,6 +1,3 @@
-using EVRALIX.Controls.Browsers;
-using EVRALIX.LanguageManagement;
-using EVRALIX.Project.DataSources;
 using EVRALIX.Xml;
 using System;
 using System.Collections;
