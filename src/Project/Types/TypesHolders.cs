@@ -96,7 +96,7 @@ namespace EVRALIX.Project.Types
 {
     internal static class EVRALIXExceptionHandler
     {
-        public static void ReportError(System.Exception e) => BasicExceptionHandler.Instance.AddException(e, typeof(ObjectAppearance));
+        public static void ReportError(System.Exception e) => BasicExceptionHandler.Instance.AddException(e, typeof(EVRALIXExceptionHandler));
     }
 }
 
