@@ -3,7 +3,6 @@ namespace EVRALIX.Project.Design
     using System.Windows.Forms;
     using System.Xml;
     using EVRALIX.Serialization;
-    using EVRALIX.Forms;
     using EVRALIX.Xml;
     using EVRALIX.Project.Types;
 

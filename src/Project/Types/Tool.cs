@@ -1,6 +1,5 @@
 using System;
 using System.Resources;
-using EVRALIX.DataTypes;
 using EVRALIX.Project.Types;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;

@@ -1,4 +1,3 @@
-using EVRALIX.Graphics;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 using System;
