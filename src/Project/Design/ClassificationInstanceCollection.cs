@@ -352,7 +352,7 @@ namespace EVRALIX.Project.Design
             size = 2 + 4;
 
             for ( int i = 0; i < n; i++ )
-                size += _list[ i ].WriteObject( writer );
+                size += writer.WriteObject( _list[ i ] );
 
             return size;
         }

@@ -107,9 +107,9 @@ namespace EVRALIX.Project.Design.symbols
 			}
 		}
 
-		public override void UpdateEffective()
+		public override void InitializeCoordinates()
 		{
-			base.UpdateEffective();
+			base.InitializeCoordinates();
 			Filename = "";
 			ImageSize = 0;
 			ImageData = new byte[0];

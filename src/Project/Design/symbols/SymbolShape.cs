@@ -52,9 +52,9 @@ namespace EVRALIX.Project.Design.symbols
         {
         }
 
-        public override void __n2cc80beabc2f430b2bac018e()
+        public override void InitializeCoordinates()
         {
-            base.__n2cc80beabc2f430b2bac018e();
+            base.InitializeCoordinates();
             this.OutlineType = (OutlineType)(byte)0;
             this.FillType = (FillType)(byte)0;
             this.ShapeType = (ShapeType)(byte)1;
