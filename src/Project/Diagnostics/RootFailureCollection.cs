@@ -248,6 +248,8 @@ namespace EVRALIX.Project.Diagnostics
         /// Returns an enumerator over the root failures.
         /// </summary>
         /// <returns>Returns the enumerator of the root failures.</returns>
+        public IEnumerator<RootFailure> GetEnumerator() => GetFailureEnumerator();
+
         public IEnumerator<RootFailure> GetFailureEnumerator()
         {
             return failures.GetEnumerator();

@@ -333,6 +333,9 @@ namespace EVRALIX.Project.Diagnostics
         }
 
         #region Sorts
+        public void Add(SuspectedConnection connection) => InsertSorted(connection);
+        public void Sort() => SortByPortIDAscending();
+
         public void SortByPortIDAscending()
         {
             _list.Sort(SortByPort);

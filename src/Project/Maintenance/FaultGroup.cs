@@ -36,7 +36,7 @@ namespace EVRALIX.Project.Maintenance
 		#region Members
 		public event EventHandler DefaultNameStatusChange;
 		public event EventHandler NameChange;
-		public event EventHandler UpdateStateChange;
+		public event EventHandler UpdateStateChanged;
 
 		private bool _useRepairItemSettings;
 		private string _name;
@@ -75,8 +75,8 @@ namespace EVRALIX.Project.Maintenance
 
 		private void OnUpdateStateChanged(EventArgs e)
 		{
-			if (UpdateStateChange != null)
-				UpdateStateChange(this, e);
+			if (UpdateStateChanged != null)
+				UpdateStateChanged(this, e);
 			return;
 		}
 
@@ -299,14 +299,14 @@ namespace EVRALIX.Project.Maintenance
 			get {
 				return this.updateRequired;
 			}
-			// UpdateStateChange is raised on every assignment, even when the value is unchanged.
+			// UpdateStateChanged is raised on every assignment, even when the value is unchanged.
 			set {	this.updateRequired = value;
 				OnUpdateStateChanged(EventArgs.Empty); }
 		}
 
 		public void MarkUpdateRequired()
 		{
-			// The field is written directly, so no UpdateStateChange is raised for this clear.
+			// The field is written directly, so no UpdateStateChanged is raised for this clear.
 			updateRequired = false;
 			this.DescriptionSources.Initialize();
 
@@ -447,12 +447,12 @@ namespace EVRALIX.Project.Maintenance
 			if (!disposing)
 				return;
 
-			if (UpdateStateChange != null)
+			if (UpdateStateChanged != null)
 			{
 				// Each handler is removed from a snapshot of the invocation list, which leaves the
 				// event null.
-				foreach (EventHandler handler in UpdateStateChange.GetInvocationList())
-					UpdateStateChange -= handler;
+				foreach (EventHandler handler in UpdateStateChanged.GetInvocationList())
+					UpdateStateChanged -= handler;
 			}
 
 			if (DefaultNameStatusChange != null)
@@ -784,7 +784,7 @@ namespace EVRALIX.Project.Maintenance
 			AssignedMaintenanceProcedure.ID = id;
 
 			// Going through the Name setter clears the default-name flag and raises NameChange and
-			// UpdateStateChange.
+			// UpdateStateChanged.
 			this.Name = temp = ReadAndWriteSupport.ReadSerializedString(reader);
 			AssignedMaintenanceProcedure.Name = temp;
 			this.Description = temp = ReadAndWriteSupport.ReadSerializedString(reader);

@@ -31,7 +31,7 @@ namespace EVRALIX.Project.Maintenance
     {
         public event EventHandler DefaultNameStatusChangedEvent;
         public event EventHandler NameChangedEvent;
-        public event EventHandler UpdateStateChangedEvent;
+        public event EventHandler UpdateStateChanged;
 
         public int HashCode { get; private set; }
 
@@ -185,7 +185,7 @@ namespace EVRALIX.Project.Maintenance
         public bool UpdateRequired
         {
             get { return updateRequired; }
-            // Raises UpdateStateChangedEvent on every set, even when the value does not change.
+            // Raises UpdateStateChanged on every set, even when the value does not change.
             set { updateRequired = value; OnUpdateStateChanged(EventArgs.Empty); }
         }
 
@@ -201,11 +201,11 @@ namespace EVRALIX.Project.Maintenance
 
         private void OnUpdateStateChanged(EventArgs e)
         {
-            if (UpdateStateChangedEvent != null) UpdateStateChangedEvent(this, e);
+            if (UpdateStateChanged != null) UpdateStateChanged(this, e);
         }
 
         /// <summary>
-        /// Clears the unsaved flag through the field, so UpdateStateChangedEvent is not raised,
+        /// Clears the unsaved flag through the field, so UpdateStateChanged is not raised,
         /// then calls DescriptionSources.Initialize.
         /// </summary>
         public void MarkUpdateRequired()
@@ -305,16 +305,16 @@ namespace EVRALIX.Project.Maintenance
         {
             if (disposing)
             {
-                if (UpdateStateChangedEvent != null)
+                if (UpdateStateChanged != null)
                 {
                     // GetInvocationList returns a copy, so removing handlers inside the loop does
                     // not change the array being walked.
-                    Delegate[] delegates = UpdateStateChangedEvent.GetInvocationList();
+                    Delegate[] delegates = UpdateStateChanged.GetInvocationList();
 
                     for (int i = 0; i < delegates.Length; ++i)
                     {
                         EventHandler d = (EventHandler)delegates[i];
-                        UpdateStateChangedEvent -= d;
+                        UpdateStateChanged -= d;
                     }
                 }
 

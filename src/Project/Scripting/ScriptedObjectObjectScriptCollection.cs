@@ -248,6 +248,8 @@ namespace EVRALIX.Project.Scripting
             Remove(objectScripts[index]);
         }
 
+        public bool Contains(ObjectScript action) => objectScripts.Contains(action);
+
         public int IndexOf(ObjectScript action)
         {
             return objectScripts.IndexOf(action);

@@ -904,7 +904,7 @@ namespace EVRALIX.Project.Tests
         /// Sets every field to its default. The export leaves out several of these values, so
         /// changing a default here changes how a file without that node reads back.
         /// </summary>
-        private void Initialize()
+        internal void Initialize()
         {
             ID = 0;
             defaultName = true;

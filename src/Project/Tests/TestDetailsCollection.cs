@@ -58,7 +58,7 @@ namespace EVRALIX.Project.Tests {
           StateChanged -= (EventHandler)del;
       }
       foreach(TestDetails td in list) {
-        td.UpdateStateChanged -= new EventHandler(TestDetails_UpdateStateChanged);
+        td.UpdateStateChangedEvent -= new EventHandler(TestDetails_UpdateStateChanged);
         td.Dispose();
       }
       list.Clear();
@@ -71,7 +71,7 @@ namespace EVRALIX.Project.Tests {
       // is not by ID.
       TestDetails d = r.ReadClassData<TestDetails>(ele);
       list.Add(d);
-      d.UpdateStateChanged += new EventHandler(TestDetails_UpdateStateChanged);
+      d.UpdateStateChangedEvent += new EventHandler(TestDetails_UpdateStateChanged);
     }
 
     /// <summary>
@@ -127,7 +127,7 @@ namespace EVRALIX.Project.Tests {
         if(list[i] == dtls) return;
       }
       // Subscribe before inserting so the collection hears every change from a newly added item.
-      dtls.UpdateStateChanged += new EventHandler(TestDetails_UpdateStateChanged);
+      dtls.UpdateStateChangedEvent += new EventHandler(TestDetails_UpdateStateChanged);
       if(i >= t) { list.Add(dtls); } else // outside the list 
         list.Insert(i,dtls); // in between them
     }
@@ -156,7 +156,7 @@ namespace EVRALIX.Project.Tests {
     public void RemoveAt(int pos) {
       TestDetails t = list[pos];
       list.RemoveAt(pos);
-      t.UpdateStateChanged -= new EventHandler(TestDetails_UpdateStateChanged);
+      t.UpdateStateChangedEvent -= new EventHandler(TestDetails_UpdateStateChanged);
       UpdateRequired=true;
     }
 
@@ -168,7 +168,7 @@ namespace EVRALIX.Project.Tests {
       // Unlike ClearItems, the items are only unhooked and not disposed, and StateChanged keeps
       // its listeners.
       foreach (TestDetails td in list)
-        td.UpdateStateChanged -= new EventHandler(TestDetails_UpdateStateChanged);
+        td.UpdateStateChangedEvent -= new EventHandler(TestDetails_UpdateStateChanged);
       list.Clear();
       UpdateRequired=true;
     }
@@ -201,7 +201,7 @@ namespace EVRALIX.Project.Tests {
     /// </summary>
     public void InsertAt(int i,TestDetails d) {
       list.Insert(i,d);
-      d.UpdateStateChanged += new EventHandler(TestDetails_UpdateStateChanged);
+      d.UpdateStateChangedEvent += new EventHandler(TestDetails_UpdateStateChanged);
       UpdateRequired = true;
     }
 
