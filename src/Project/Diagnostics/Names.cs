@@ -78,3 +78,29 @@ namespace EVRALIX.Project.Diagnostics
         internal const ProcedureLevel Top = ProcedureLevel.Primary;
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    using System;
+    using EVRALIX.Serialization;
+
+    internal static class ConstantProvider
+    {
+        public static int GetInt32Element(int index) => ResourceArrays.GetInt32Element(index);
+    }
+
+    internal static class VersionWriter
+    {
+        public static int WriteVersionMarker(ProjectWriter writer, short version) => writer.Write(version);
+    }
+
+    internal static class IntWriter
+    {
+        public static int WriteMarker(ProjectWriter writer, int value) => writer.Write(value);
+    }
+
+    internal static class StringMatcher
+    {
+        public static bool AreEqual(string a, string b) => string.Equals(a, b, StringComparison.Ordinal);
+    }
+}

@@ -6,6 +6,7 @@ namespace EVRALIX.Project.Tests.Results
    enum ErrorLogFilenameType
    {
       Primary,
-      Secondary
+      Secondary,
+      UniqueFileName
    }
 }

@@ -103,3 +103,49 @@ namespace EVRALIX.Project.Tests.Results
         public static readonly DateTime Empty = DateTime.MinValue;
     }
 }
+
+namespace EVRALIX.Project.Tests.Results
+{
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Xml.Linq;
+
+    /// <summary>Reads option files that hold one element per option under the root.</summary>
+    internal static class Tools
+    {
+        private static XElement Root(string file) => File.Exists(file) ? XDocument.Load(file).Root : null;
+
+        public static IEnumerable<string> GetXmlOptionNames(string file)
+        {
+            XElement root = Root(file);
+            return root == null ? Enumerable.Empty<string>() : root.Elements().Select(e => e.Name.LocalName).ToList();
+        }
+
+        public static string GetXmlOption(string file, string name, string defaultValue)
+        {
+            XElement option = Root(file)?.Element(name);
+            return option == null ? defaultValue : option.Value;
+        }
+    }
+}
+
+namespace EVRALIX.Project.Tests.Results
+{
+    using EVRALIX.Xml;
+
+    internal static class Holder225
+    {
+        public static bool ReadBoolean(MlReader reader, string name) => reader.ReadBooleanData(name);
+    }
+
+    internal static class XmlIntReader
+    {
+        public static int ReadInt32(MlReader reader, string name) => reader.ReadIntData(name);
+    }
+
+    internal static class XmlStringReader2
+    {
+        public static string ReadString(MlReader reader, string name) => reader.ReadStringData(name);
+    }
+}
