@@ -104,3 +104,67 @@ namespace EVRALIX.Project.Diagnostics
         public static bool AreEqual(string a, string b) => string.Equals(a, b, StringComparison.Ordinal);
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    using System;
+    using System.Collections.Generic;
+
+    internal static class ListActionExtensions
+    {
+        public static void IfNotNullPerformActionOnElement<T>(this IEnumerable<T> list, Action<T> action) where T : class
+        {
+            if (list == null) return;
+            foreach (T item in list)
+                if (item != null) action(item);
+        }
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    using System;
+    using System.Collections.Generic;
+    using EVRALIX.Serialization;
+    using EVRALIX.Xml;
+
+    internal static class XmlHelper
+    {
+        public static string ReadString(MlReader reader, string name) => reader.ReadStringData(name);
+        public static double ReadDouble(MlReader reader, string name) => reader.ReadDouble(name);
+    }
+
+    internal static class Export
+    {
+        public static string ReadValueNode(MlReader reader, string name) => reader.ReadStringData(name);
+        public static bool ReadValueNodeBoolean(MlReader reader, string name) => reader.ReadBooleanData(name);
+    }
+
+    internal static class StrUtils
+    {
+        public static string SafeReadNext(ProjectReader reader) => reader.ReadString() ?? string.Empty;
+    }
+
+    internal static class StaticUtils
+    {
+        /// <summary>Separates the IDs of a list held in one DiagML element.</summary>
+        internal const char CorrespondenceSplitter = ',';
+    }
+
+    internal static class BinaryWriterExt
+    {
+        public static int WriteShortVersion(ProjectWriter writer, short version) => writer.Write(version);
+    }
+
+    internal static class ListProc<T>
+    {
+        public static void ClearList(List<T> list) => list?.Clear();
+
+        public static void ClearAndDisposeList(List<T> list)
+        {
+            if (list == null) return;
+            foreach (T item in list) (item as IDisposable)?.Dispose();
+            list.Clear();
+        }
+    }
+}

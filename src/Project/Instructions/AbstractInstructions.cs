@@ -148,6 +148,15 @@ namespace EVRALIX.Project.Instructions
             this.Requirements = new List<Requirement>();
         }
 
+        /// <summary>Restores the default values; derived instructions reset their own fields after this.</summary>
+        public virtual void Reset()
+        {
+            Name = string.Empty;
+            Description = string.Empty;
+            InstructionFile = string.Empty;
+            RequirementIDs = new List<int>();
+        }
+
         void Steps_UpdateStateChanged(object sender, EventArgs e)
         {
             UpdateRequired = true;
@@ -248,11 +257,11 @@ namespace EVRALIX.Project.Instructions
         public virtual bool Import(Xml.MlReader xml, string name)
         {
             if (name.Equals("Name"))
-                Name = xml.ReadClassData(name);
+                Name = xml.ReadStringData(name);
             else if (name.Equals("Description"))
-                Description = xml.ReadClassData(name);
+                Description = xml.ReadStringData(name);
             else if (name.Equals("InstructionFile"))
-                InstructionFile = xml.ReadClassData(name);
+                InstructionFile = xml.ReadStringData(name);
             else if (name.Equals("InstructionSteps"))
                 Steps.Add(xml.ReadClassData<InstructionStep>(name));
             else if (name.Equals("Requirements"))

@@ -15,9 +15,9 @@ namespace EVRALIX.Project.Instructions
         private double expectedCost;
         private double expectedTime;
 
-        public override void __nff8c0dca41cfb35f2bafe21d()
+        public override void Reset()
         {
-            base.__nff8c0dca41cfb35f2bafe21d();
+            base.Reset();
             // Reset loads both values from the same resource element, so cost and time start out
             // equal.
             expectedCost = ResourceArrays.GetDoubleElement(6);

@@ -41,11 +41,11 @@ namespace EVRALIX.Project.Instructions
         /// <summary>
         /// Create new, empty lists of setups and setup IDs
         /// </summary>
-        public override void DeserializeInstructionsReference()
+        public override void Reset()
         {
             // The base reset runs first, then both lists start empty so Read and Import can append
             // into them.
-            base.DeserializeInstructionsReference();
+            base.Reset();
 
             TestSetups = new List<TestSetup>();
             SetupIDs = new List<int>();

@@ -80,9 +80,9 @@ namespace EVRALIX.Project.Instructions
         /// <summary>
         /// Reset the expected cost and time of this step
         /// </summary>
-        public override void DeserializeInstructionsReference()
+        public override void Reset()
         {
-            base.DeserializeInstructionsReference();
+            base.Reset();
 
             // Goes through the setters, so a reset from nonzero values also sets UpdateRequired.
             ExpectedCost = 0;

@@ -104,3 +104,14 @@ namespace EVRALIX.Project.Maintenance
         public static void Dispose(TXTextControl.TextControl tx) => tx.Dispose();
     }
 }
+
+namespace EVRALIX.Project.Maintenance
+{
+    using EVRALIX.Serialization;
+
+    internal static class DBIO
+    {
+        /// <summary>Skips the two-byte version that Write puts before the fields.</summary>
+        public static void SkipDebugTag(ProjectReader reader) => reader.ReadInt16();
+    }
+}

@@ -69,19 +69,3 @@ namespace EVRALIX.Project.Tests
         public static string UpperCase(string text) => text?.ToUpperInvariant();
     }
 }
-
-namespace EVRALIX.Project.Tests
-{
-    using System;
-    using System.Collections.Generic;
-
-    internal static class ListActionExtensions
-    {
-        public static void IfNotNullPerformActionOnElement<T>(this IEnumerable<T> list, Action<T> action) where T : class
-        {
-            if (list == null) return;
-            foreach (T item in list)
-                if (item != null) action(item);
-        }
-    }
-}
