@@ -4,8 +4,7 @@ using EVRALIX.Enums;
 namespace EVRALIX.Project.Maintenance
 {
     /// <summary>
-    /// After a fault group is repaired, sets whether repair comments are asked for before the
-    /// retest. The default is to ask.
+    /// How a fault group behaves: retest after repair, which evidence is followed, how it is shown.
     /// </summary>
     public enum FaultGroupBehavior
     {
@@ -15,6 +14,23 @@ namespace EVRALIX.Project.Maintenance
 
         [EVRALIX.Enums.StringValue("RetestOnly")]
         [EVRALIX.Enums.DisplayValue("Retest without prompting for repair comments.")]
-        RetestOnly = 1
+        RetestOnly = 1,
+
+        [EVRALIX.Enums.StringValue("LogicEquivPriority")]
+        [EVRALIX.Enums.DisplayValue("LogicEquivPriority")]
+        LogicEquivPriority,
+
+        [EVRALIX.Enums.StringValue("MeasurePriority")]
+        [EVRALIX.Enums.DisplayValue("MeasurePriority")]
+        MeasurePriority,
+
+        [EVRALIX.Enums.StringValue("LogicEquiv")]
+        [EVRALIX.Enums.DisplayValue("LogicEquiv")]
+        LogicEquiv,
+
+        [EVRALIX.Enums.StringValue("Measurements")]
+        [EVRALIX.Enums.DisplayValue("Measurements")]
+        Measurements,
+        Abort, ApplyRetest, DoNotDisplay, Independent, MultiFailure, RepairFunctions, RepairItems, Rollup
     }
 }

@@ -5,28 +5,7 @@ using EVRALIX.Collections;
 
 namespace EVRALIX.Project.Maintenance
 {
-	//------------------------------------------------------------------
-	// FaultGroupBehavior
-	//
-	public enum FaultGroupBehavior
-	{
-		/// <summary>
-		/// StringValue is matched by TryParseBehaviorStringValue and DisplayValue by
-		/// TryParseBehaviorDisplayValue; changing either changes what existing text parses to.
-		/// </summary>
-		[StringValue(SL.Const.LogicEquivPriority)]
-		[DisplayValue(Text.LogicEquivPriority)]								LogicEquivPriority,			// priority to the logic equivalent circuit and measurements
 
-		[StringValue(SL.Const.MeasurePriority)]
-		[DisplayValue(Text.MeasurePriority)]									MeasurePriority,				// priority to measurements and the logic equivalent circuit
-
-		[StringValue(SL.Const.LogicEquiv)]
-		[DisplayValue(Text.LogicEquiv)]											LogicEquiv,						// follow just logic equivelent circuit
-
-		[StringValue(SL.Const.Measurements)]
-		[DisplayValue(Text.Measurements)]										Measurements,					// follow just measurements,
-        Abort, ApplyRetest, DoNotDisplay, Independent, MultiFailure, RepairFunctions, RepairItems, Rollup
-    }
 
 		internal static class FaultGroupBehaviorExtensions
 	{
