@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using EVRALIX.Common.StringHelpers;
 using Microsoft.Win32;
 
 namespace EVRALIX.Workbench.RegistryKeys
