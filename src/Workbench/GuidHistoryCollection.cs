@@ -70,6 +70,15 @@ namespace EVRALIX.Workbench
         }
 
         /// <summary>
+        /// Adds the record unless it is null.
+        /// </summary>
+        public void AddIfValid(GuidHistoryRecord a)
+        {
+            if (a != null)
+                Add(a);
+        }
+
+        /// <summary>
         /// Get an enumerator for the container
         /// </summary>
         /// <returns>Enumerator for the container</returns>

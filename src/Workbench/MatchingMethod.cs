@@ -7,9 +7,9 @@ namespace EVRALIX.Workbench
     /// </summary>
     enum MatchingMethod
     {
-        Method0 = 0,
-        Method1 = 1,
-        Method2 = 2,
-        Method3 = 3
+        ID = 0,
+        IDEnhancedName = 1,
+        IDEnhancedHierarchy = 2,
+        HierarchyWithNameReset = 3
     }
 }

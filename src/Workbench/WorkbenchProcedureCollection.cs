@@ -204,6 +204,7 @@ namespace EVRALIX.Workbench
             }
         }
 
+        public WorkbenchProcedure GetByID(int ID) => FindById(ID);
         public WorkbenchProcedure FindById(int ID)
         {
             int low = 0;

@@ -308,6 +308,7 @@ namespace EVRALIX.Workbench
         /// <summary>
         /// Removes and disposes all the WorkbenchStrategy objects that are found in the collection.
         /// </summary>
+        public void Clear() => RemoveUnfoundStrategies();
         public void RemoveUnfoundStrategies()
         {
             // Despite its name this disposes and clears every strategy, not only the unfound ones.
@@ -333,6 +334,7 @@ namespace EVRALIX.Workbench
         /// <summary>
         /// Gets the WorkbenchStrategy object with the given ID or null if not found.
         /// </summary>
+        public WorkbenchStrategy GetByID(int id) => FindStrategyById(id);
         public WorkbenchStrategy FindStrategyById(int id)
         {
             // Same lower-bound search as AddStrategy. It returns null when the list is empty or

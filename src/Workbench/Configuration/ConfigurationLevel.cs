@@ -4,7 +4,7 @@ using EVRALIX.Enums;
 namespace EVRALIX.Workbench.Configuration
 {
     /// <summary>
-    /// Marked as flags, but Level3 equals Level1 | Level2, and Level0 is zero.
+    /// Marked as flags, but Level3 equals Level1 | Level2, and Undefined is zero.
     /// </summary>
     [Flags]
     enum ConfigurationLevel : int

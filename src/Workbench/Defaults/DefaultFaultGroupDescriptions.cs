@@ -235,21 +235,21 @@ namespace EVRALIX.Workbench.Defaults
         {
             // Each flag tests one bit of the bulleted list format. The default format sets all
             // three.
-            get { return (this._bulletedListFormat & BulletedListFormat.ContainsRepairItems) == BulletedListFormat.ContainsRepairItems; }
+            get { return (this._bulletedListFormat & BulletedListFormat.RepairItems) == BulletedListFormat.RepairItems; }
         }
         /// <summary>
         /// determing if BL contains repair objects
         /// </summary>
         public bool BLContainsRepairObjects
         {
-            get { return (this._bulletedListFormat & BulletedListFormat.ContainsRepairObjects) == BulletedListFormat.ContainsRepairObjects; }
+            get { return (this._bulletedListFormat & BulletedListFormat.RepairObjects) == BulletedListFormat.RepairObjects; }
         }
         /// <summary>
         /// determing if BL contains root failures
         /// </summary>
         public bool BLContainsRootFailures
         {
-            get { return (this._bulletedListFormat & BulletedListFormat.ContainsRootFailures) == BulletedListFormat.ContainsRootFailures; }
+            get { return (this._bulletedListFormat & BulletedListFormat.RootFailures) == BulletedListFormat.RootFailures; }
         }
 
         string bullets = new String(new[] { '·', '¨', '°', '§', '•', '›', 'þ', '²', 'º' });
@@ -276,7 +276,7 @@ namespace EVRALIX.Workbench.Defaults
             _bulletedListTopLevelRootFailureFormat = "{ItemName}\n\t{AspectListing}";
             _bulletedListLowerLevelRootFailureFormat = "{ItemName}\n\t{AspectListing}";
             _bulletedListObjectFormat = "{Designator}";
-            _bulletedListFormat = BulletedListFormat.ContainsRepairItems | BulletedListFormat.ContainsRepairObjects | BulletedListFormat.ContainsRootFailures;
+            _bulletedListFormat = BulletedListFormat.RepairItems | BulletedListFormat.RepairObjects | BulletedListFormat.RootFailures;
             _commaDelimitedRepairItemFormat = "{SuspectName}";
             _itemAspectFormat = "{AspectName}";
         }
