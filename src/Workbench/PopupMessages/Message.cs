@@ -556,7 +556,7 @@ namespace EVRALIX.Workbench.PopupMessages
             _messageBackgroundColor = Color.White;
             _messageFontName = "Copperplate Gothic Light";
             _captionFontSize = 10.0f;
-            _iconSize = IconSize.IconSize32;
+            _iconSize = IconSize.Size32X32;
             _captionJustification = TextJustification.TopLeft;
             _messageTextColor = Color.Black;
             _overallWidth = 400;
@@ -730,7 +730,7 @@ namespace EVRALIX.Workbench.PopupMessages
             RectangleF iconRect = new RectangleF();
 
             // The IconSize enum value is used as the icon's pixel size and scaled per axis. For
-            // example IconSize32 at scaleX 2 gives 64 pixels wide.
+            // example Size32X32 at scaleX 2 gives 64 pixels wide.
             int iconSizeY = (int)((int)_iconSize * scaleY);
             int iconSizeX = (int)((int)_iconSize * scaleX);
             float fIconSizeX = 0.0f;

@@ -77,7 +77,7 @@ namespace EVRALIX.Workbench.PopupMessages
             MessageFontSize = 10;
             Icon = MessageIcon.None;
             IconFile = string.Empty;
-            IconSize = IconSize.Small;
+            IconSize = IconSize.Size20X20;
 
             ViewOption = MessageViewOption.None;
             SelectedView = null;

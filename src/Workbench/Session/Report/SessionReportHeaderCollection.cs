@@ -353,6 +353,7 @@ namespace EVRALIX.Workbench.Session.Report
             return list.ToArray();
         }
 
+        public ReportRecord[] GenerateHeaders(TestResultsCollection testResults) => BuildResultRecords(testResults);
         public ReportRecord[] BuildResultRecords(TestResultsCollection testResults)
         {
             List<ReportRecord> list = new List<ReportRecord>();
