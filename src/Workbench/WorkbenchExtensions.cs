@@ -1,0 +1,29 @@
+using System;
+using System.Diagnostics;
+
+namespace EVRALIX.Workbench
+{
+    internal static class WorkbenchExtensions
+    {
+        /// <summary>
+        /// Records the error in the trace log.
+        /// </summary>
+        public static void Log(this Exception error) => Trace.TraceError(error.ToString());
+
+        /// <summary>
+        /// Records the error and gives its message for the user.
+        /// </summary>
+        public static string Report(this Exception error)
+        {
+            error.Log();
+            return error.Message;
+        }
+
+        /// <summary>
+        /// Message, type, stack and inner errors.
+        /// </summary>
+        public static string ToStringDetailed(this Exception error) => error.ToString();
+
+        public static string ToFilename(this Uri location) => location.LocalPath;
+    }
+}
