@@ -137,9 +137,9 @@ namespace EVRALIX.Draw
                 return Color.Black;
             }
 
-            // A plain number is read as a packed ARGB int, so "16711680" has alpha 0 and is fully
-            // transparent.
-            if(str.Contains( '-' ) == false)
+            // A plain number (a leading minus is its sign, as ToArgb writes opaque colours) is read
+            // as a packed ARGB int, so "16711680" has alpha 0 and is fully transparent.
+            if(str.IndexOf( '-', 1 ) < 0)
             {
                 if( int.TryParse( str, out var arg ) )
                 {
@@ -171,10 +171,13 @@ namespace EVRALIX.Draw
             }
 
             var colors = typeof( Colors );
+            if (Enum.IsDefined( colors, str ))
+            {
+                return ( (Colors) Enum.Parse( colors, str ) ).ToColor();
+            }
 
-            // Matches any enum name that contains the text, in declaration order, so a short
-            // string such as "Good" can match an earlier longer name first. The match is case
-            // sensitive.
+            // A name written by GetColorName matches exactly above; otherwise the first enum name
+            // (in declaration order) that contains the text. The match is case sensitive.
             foreach (var enumeration in colors.GetEnumNames())
             {
                 if (enumeration.Contains( str ))

@@ -96,5 +96,12 @@ namespace EVRALIX.Draw
             }
             return bitmap;
         }
+
+        /// <summary>The image in the file, copied so that the file is not held open.</summary>
+        public static Image LoadFile(string path)
+        {
+            using (var stream = new System.IO.MemoryStream(System.IO.File.ReadAllBytes(path)))
+                return ImageUtil.CreateImage(stream);
+        }
     }
 }

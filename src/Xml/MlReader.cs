@@ -452,6 +452,8 @@ namespace EVRALIX.Xml
         public bool ReadBooleanAttribute(string name) => GetAttributeBoolValue(name);
         /// <summary>Attribute written as an ARGB number; Color.Empty when absent.</summary>
         public Color ReadColorData(string name) { string s = xr.GetAttribute(name); return string.IsNullOrEmpty(s) ? Color.Empty : Color.FromArgb(ParseInt(s)); }
+        /// <summary>Element text as the colour writers leave it: ARGB number, "R-G-B" or palette name (ColorsExtensions.ParseColor).</summary>
+        public Color ReadColor(string name) => EVRALIX.Draw.ColorsExtensions.ParseColor(ReadString(name));
         public string ReadAttributeValue() => xr.ReadAttributeValue() ? xr.Value : null;
 
         public bool NodeMatch(string nodeName, string name) => string.Equals(nodeName, name, StringComparison.Ordinal);

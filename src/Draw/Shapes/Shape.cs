@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Xml;
-using EVRALIX.Draw.Enums;
 using EVRALIX.Xml;
 
 namespace EVRALIX.Draw.Shapes
@@ -91,25 +90,25 @@ namespace EVRALIX.Draw.Shapes
 			set { this.bounds = value; this.shapeBounds = new Rectangle(0, 0, value.Width, value.Height); this.CreatePath(); this.CreateTextBox(); }
 		}
 
-		public ShapeOrientation Orientation { get; set; }
+		public ShapeOrientation Orientation { get => orientation; set => orientation = value; }
 
-		public ShapeOutline Outline { get; set; }
+		public ShapeOutline Outline { get => outline; set => outline = value; }
 
-		public ShapeFill Fill { get; set; }
+		public ShapeFill Fill { get => fill; set => fill = value; }
 
-		public string Text { get; set; }
+		public string Text { get => text; set => text = value; }
 
-		public RectangleF TextBox { get; set; }
+		public RectangleF TextBox { get => textBox; set => textBox = value; }
 
-		public Color TextColor { get; set; }
+		public Color TextColor { get => textColor; set => textColor = value; }
 
-		public Font Font { get; set; }
+		public Font Font { get => font; set => font = value; }
 
-		public bool VerticalText { get; set; }
+		public bool VerticalText { get => verticalText; set => verticalText = value; }
 
-		public Point[] AdjustmentPoints { get; set; }
+		public Point[] AdjustmentPoints { get => adjustmentPoints; set => adjustmentPoints = value; }
 
-		public bool IsSelected { get; set; }
+		public bool IsSelected { get => isSelected; set => isSelected = value; }
 
 		public Shape()
 		{

@@ -19,6 +19,7 @@ namespace EVRALIX.Draw.Shapes
         // Path Creation Methods
         protected override void CreatePath()
         {
+            path = new System.Drawing.Drawing2D.GraphicsPath();
             path.AddEllipse(shapeBounds);
         }
         

@@ -10,7 +10,7 @@ namespace EVRALIX.Draw.Shapes
         {
             get
             {
-                return ShapeType.Hexagon;
+                return ShapeType.Octagon;
             }
         }
         public override Rectangle ShapeBounds
