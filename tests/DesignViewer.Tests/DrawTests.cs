@@ -2,12 +2,15 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Xml;
 using EVRALIX.Draw;
+using EVRALIX.Draw.Shapes;
+using EVRALIX.Xml;
 using Xunit;
 
 namespace DesignViewer.Tests
 {
-    /// <summary>EMF parse and replay, and the colour palette (internal types, reached by reflection).</summary>
+    /// <summary>EMF parse and replay, the colour palette, annotation shapes (internal types, reached by reflection).</summary>
     public class DrawTests
     {
         static readonly Assembly App = typeof(Scale).Assembly;
@@ -68,6 +71,39 @@ namespace DesignViewer.Tests
             Assert.Equal("Gold", Static("EVRALIX.Draw.ColorsExtensions", "GetColorName", toColor("Gold")));
             Assert.Equal("1-2-3", Static("EVRALIX.Draw.ColorsExtensions", "GetColorName", Color.FromArgb(1, 2, 3)));
             Assert.Equal(Color.FromArgb(1, 2, 3), (Color)Static("EVRALIX.Draw.ColorsExtensions", "ParseColor", "1-2-3"));
+        }
+
+        static MlReader Xml(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
+
+        [Fact]
+        public void ColoursAsTheWritersLeaveThemReadBackThroughMlReader()
+        {
+            Func<Color, string> name = c => (string)Static("EVRALIX.Draw.ColorsExtensions", "GetColorName", c);
+            Color gold = (Color)Static("EVRALIX.Draw.DefaultColors", "MouseInside");
+            string xml = "<C><A>" + Color.Red.ToArgb() + "</A><B>" + name(gold) + "</B><D>" + name(Color.FromArgb(1, 2, 3)) + "</D></C>";
+            var read = new System.Collections.Generic.List<Color>();
+            Xml(xml).ReadClassDataWithCallBack((r, n) => { read.Add(r.ReadColor(n)); return true; }, "C", null);
+            Assert.Equal(new[] { Color.Red.ToArgb(), gold.ToArgb(), Color.FromArgb(1, 2, 3).ToArgb() }, read.ConvertAll(c => c.ToArgb()));
+        }
+
+        [Fact]
+        public void AnnotationShapeReadFromXmlIsDrawnAtItsPlace()
+        {
+            const string xml = "<_ShapeRectangle><Size X=\"10\" Y=\"10\" Width=\"20\" Height=\"10\" /><Orientation><Rotation>0</Rotation></Orientation>"
+                + "<Outline><Visible>false</Visible></Outline><Fill><ShapeInteriorFill>true</ShapeInteriorFill><ShapeInteriorFillType>Solid</ShapeInteriorFillType>"
+                + "<ShapeInteriorFillColor>-65536</ShapeInteriorFillColor></Fill></_ShapeRectangle>";
+            MethodInfo read = typeof(MlReader).GetMethod("ReadClassData", new[] { typeof(string) }).MakeGenericMethod(App.GetType("EVRALIX.Draw.Shapes.ShapeRectangle", true));
+            var shape = (Shape)read.Invoke(Xml(xml), new object[] { "_ShapeRectangle" });
+            Assert.Equal(ShapeType.Rectangle, shape.ShapeType);
+            using (var bmp = new Bitmap(40, 30))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                shape.Draw(g, 1f);
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(20, 15).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(35, 15).ToArgb());
+            }
         }
     }
 }
