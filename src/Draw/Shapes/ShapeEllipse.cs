@@ -20,7 +20,7 @@ namespace EVRALIX.Draw.Shapes
         protected override void CreatePath()
         {
             path = new System.Drawing.Drawing2D.GraphicsPath();
-            path.AddEllipse(shapeBounds);
+            path.AddEllipse(new System.Drawing.Rectangle(System.Drawing.Point.Empty, shapeBounds.Size)); // placed at Location by Draw, as the other shapes
         }
         
         protected override void CreateTextBox()
