@@ -72,6 +72,12 @@ namespace EVRALIX.Draw
         public static Color MouseInside => Colors.Gold.ToColor();
     }
 
+    /// <summary>Colours of a drawing put on paper.</summary>
+    internal static class PrintingColors
+    {
+        public static Color DrawingBackground => Color.White;
+    }
+
     internal static class ColorsExtensions
     {
         public static Color Black => Colors.Black.ToColor();
