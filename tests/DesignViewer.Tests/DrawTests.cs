@@ -86,23 +86,38 @@ namespace DesignViewer.Tests
             Assert.Equal(new[] { Color.Red.ToArgb(), gold.ToArgb(), Color.FromArgb(1, 2, 3).ToArgb() }, read.ConvertAll(c => c.ToArgb()));
         }
 
-        [Fact]
-        public void AnnotationShapeReadFromXmlIsDrawnAtItsPlace()
+        /// <summary>The shape of the given class read from XML (red solid fill, no outline) and drawn at scale 1 on white.</summary>
+        static Bitmap DrawShape(string type, string size, ShapeType expected)
         {
-            const string xml = "<_ShapeRectangle><Size X=\"10\" Y=\"10\" Width=\"20\" Height=\"10\" /><Orientation><Rotation>0</Rotation></Orientation>"
-                + "<Outline><Visible>false</Visible></Outline><Fill><ShapeInteriorFill>true</ShapeInteriorFill><ShapeInteriorFillType>Solid</ShapeInteriorFillType>"
-                + "<ShapeInteriorFillColor>-65536</ShapeInteriorFillColor></Fill></_ShapeRectangle>";
-            MethodInfo read = typeof(MlReader).GetMethod("ReadClassData", new[] { typeof(string) }).MakeGenericMethod(App.GetType("EVRALIX.Draw.Shapes.ShapeRectangle", true));
-            var shape = (Shape)read.Invoke(Xml(xml), new object[] { "_ShapeRectangle" });
-            Assert.Equal(ShapeType.Rectangle, shape.ShapeType);
-            using (var bmp = new Bitmap(40, 30))
+            string xml = "<_" + type + "><Size " + size + " /><Orientation><Rotation>0</Rotation></Orientation><Outline><Visible>false</Visible></Outline>"
+                + "<Fill><ShapeInteriorFill>true</ShapeInteriorFill><ShapeInteriorFillType>Solid</ShapeInteriorFillType>"
+                + "<ShapeInteriorFillColor>" + Color.Red.ToArgb() + "</ShapeInteriorFillColor></Fill></_" + type + ">";
+            MethodInfo read = typeof(MlReader).GetMethod("ReadClassData", new[] { typeof(string) }).MakeGenericMethod(App.GetType("EVRALIX.Draw.Shapes." + type, true));
+            var shape = (Shape)read.Invoke(Xml(xml), new object[] { "_" + type });
+            Assert.Equal(expected, shape.ShapeType);
+            var bmp = new Bitmap(80, 40);
             using (var g = Graphics.FromImage(bmp))
             {
                 g.Clear(Color.White);
                 shape.Draw(g, 1f);
-                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(20, 15).ToArgb());
-                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
-                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(35, 15).ToArgb());
+            }
+            return bmp;
+        }
+
+        [Fact]
+        public void AnnotationShapesReadFromXmlAreDrawnWithinTheirBounds()
+        {
+            using (Bitmap rect = DrawShape("ShapeRectangle", "X=\"10\" Y=\"10\" Width=\"20\" Height=\"10\"", ShapeType.Rectangle))
+            {
+                Assert.Equal(Color.Red.ToArgb(), rect.GetPixel(20, 15).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), rect.GetPixel(5, 5).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), rect.GetPixel(35, 15).ToArgb());
+            }
+            using (Bitmap hex = DrawShape("ShapeHexagon", "X=\"0\" Y=\"0\" Width=\"35\" Height=\"20\"", ShapeType.Hexagon))
+            {
+                Assert.Equal(Color.Red.ToArgb(), hex.GetPixel(17, 10).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), hex.GetPixel(1, 1).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), hex.GetPixel(50, 5).ToArgb());
             }
         }
     }

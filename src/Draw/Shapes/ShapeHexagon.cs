@@ -99,9 +99,9 @@ namespace EVRALIX.Draw.Shapes
                 int hypotenuse;
                 int ewidth;
 
-                // cos 30 / sin 30 is about 1.732, so a height of 100 places the top edge corners
-                // at x = 173 and 346.
-                hypotenuse = (int)(shapeBounds.Height * (System.Math.Cos(0.523598775598299d)) / System.Math.Sin(0.523598775598299d));
+                // cos 60 / sin 60 is about 0.577, a third of the fitted width (2 x cos 30 = 1.732), so
+                // a height of 100 places the top edge corners at x = 57 and 114 of 173.
+                hypotenuse = (int)(shapeBounds.Height * (System.Math.Cos(1.0471975511966d)) / System.Math.Sin(1.0471975511966d));
                 ewidth = 2 * hypotenuse;
 
                 pts[0] = new Point(hypotenuse, 0);
@@ -117,8 +117,8 @@ namespace EVRALIX.Draw.Shapes
                 int eheight;
 
                 // For the other orientation the same factor sets the side corners from the width;
-                // width 100 puts them at y = 173 and 346.
-                hypotenuse = (int)(shapeBounds.Width * (System.Math.Cos(0.523598775598299d)) / System.Math.Sin(0.523598775598299d));
+                // width 100 puts them at y = 57 and 114 of 173.
+                hypotenuse = (int)(shapeBounds.Width * (System.Math.Cos(1.0471975511966d)) / System.Math.Sin(1.0471975511966d));
                 eheight = 2 * hypotenuse;
 
                 pts[0] = new Point(shapeBounds.Width / 2, 0);

@@ -46,9 +46,9 @@ namespace EVRALIX.Draw.Shapes
             Point[] pts;
             int p1, p2;
 
-            // For a regular octagon the width is side x (1 + 2 / sqrt 2) = side x 3.414, and each
-            // corner cut is side / sqrt 2; width 100 gives side 29 and cut 20.
-            double side = bounds.Width / 3.414;
+            // For a regular octagon the width is side x (1 + 2 / sqrt 2) = side x 2.414, and each
+            // corner cut is side / sqrt 2; width 100 gives side 41 and cut 29.
+            double side = bounds.Width / 2.414;
 
             double hypotenuse = side / 1.414;
 
@@ -57,7 +57,7 @@ namespace EVRALIX.Draw.Shapes
             pts = new Point[8];
 
             // The corners are cut at p1 and p2 along every edge, so a width of 100 places them at
-            // 20 and 49.
+            // 29 and 70.
             p1 = (int)hypotenuse;
             p2 = (int)(hypotenuse + side);
 
