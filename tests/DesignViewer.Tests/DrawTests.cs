@@ -86,8 +86,8 @@ namespace DesignViewer.Tests
             Assert.Equal(new[] { Color.Red.ToArgb(), gold.ToArgb(), Color.FromArgb(1, 2, 3).ToArgb() }, read.ConvertAll(c => c.ToArgb()));
         }
 
-        /// <summary>The shape of the given class read from XML (red solid fill, no outline) and drawn at scale 1 on white.</summary>
-        static Bitmap DrawShape(string type, string size, ShapeType expected)
+        /// <summary>The shape of the given class read from XML (red solid fill, no outline) and drawn on white at the given zoom.</summary>
+        static Bitmap DrawShape(string type, string size, ShapeType expected, float zoom)
         {
             string xml = "<_" + type + "><Size " + size + " /><Orientation><Rotation>0</Rotation></Orientation><Outline><Visible>false</Visible></Outline>"
                 + "<Fill><ShapeInteriorFill>true</ShapeInteriorFill><ShapeInteriorFillType>Solid</ShapeInteriorFillType>"
@@ -99,7 +99,7 @@ namespace DesignViewer.Tests
             using (var g = Graphics.FromImage(bmp))
             {
                 g.Clear(Color.White);
-                shape.Draw(g, 1f);
+                shape.Draw(g, zoom);
             }
             return bmp;
         }
@@ -107,13 +107,13 @@ namespace DesignViewer.Tests
         [Fact]
         public void AnnotationShapesReadFromXmlAreDrawnWithinTheirBounds()
         {
-            using (Bitmap rect = DrawShape("ShapeRectangle", "X=\"10\" Y=\"10\" Width=\"20\" Height=\"10\"", ShapeType.Rectangle))
+            using (Bitmap rect = DrawShape("ShapeRectangle", "X=\"5\" Y=\"5\" Width=\"10\" Height=\"5\"", ShapeType.Rectangle, 2f))
             {
                 Assert.Equal(Color.Red.ToArgb(), rect.GetPixel(20, 15).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), rect.GetPixel(5, 5).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), rect.GetPixel(35, 15).ToArgb());
             }
-            using (Bitmap hex = DrawShape("ShapeHexagon", "X=\"0\" Y=\"0\" Width=\"35\" Height=\"20\"", ShapeType.Hexagon))
+            using (Bitmap hex = DrawShape("ShapeHexagon", "X=\"0\" Y=\"0\" Width=\"35\" Height=\"20\"", ShapeType.Hexagon, 1f))
             {
                 Assert.Equal(Color.Red.ToArgb(), hex.GetPixel(17, 10).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), hex.GetPixel(1, 1).ToArgb());

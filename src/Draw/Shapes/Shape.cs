@@ -159,12 +159,11 @@ namespace EVRALIX.Draw.Shapes
 				this.Location.X + this.ShapeBounds.Width / 2,
 				this.Location.Y + this.ShapeBounds.Height / 2);
 
-			// create the new transformation
-			matrix.RotateAt((float)this.Orientation.Rotation, center);
+			// create the new transformation: path points are moved to Location, then scaled, then
+			// turned about the scaled centre (each call below is applied before the ones above it).
+			matrix.RotateAt((float)this.Orientation.Rotation, new PointF(center.X * scale, center.Y * scale));
 			matrix.Scale(scale, scale);
-			// The path is built from the origin, so this translation places it at Location, scaled
-			// to match.
-			matrix.Translate(this.Location.X * scale, this.Location.Y * scale);
+			matrix.Translate(this.Location.X, this.Location.Y);
 			g.Transform = matrix;
 
 			// fill the shape
