@@ -57,6 +57,7 @@ namespace DesignViewer.Tests
                 Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 10).ToArgb());
                 Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(2, 10).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(21, 21).ToArgb());
+                g.FillRectangle(Brushes.White, 0, 0, 2, 2); // the stock brush the image started with was not disposed
             }
         }
 

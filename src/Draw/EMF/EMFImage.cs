@@ -682,13 +682,13 @@ namespace EVRALIX.Draw.EMF
             this.windowOrigin = Point.Empty;
             this.viewportSize = Size.Empty;
             this.viewportOrigin = Point.Empty;
-            // The stock black pen and white brush are marked as owned, and IsStockPen and
-            // IsStockBrush are set.
+            // The stock black pen and white brush are shared statics, so not owned (disposing them
+            // would break them for the whole process); IsStockPen and IsStockBrush are set.
             this.currentPen = Pens.Black;
-            this.OwnsCurrentPen = true;
+            this.OwnsCurrentPen = false;
             this.IsStockPen = true;
             this.currentBrush = Brushes.White;
-            this.OwnsCurrentBrush = true;
+            this.OwnsCurrentBrush = false;
             this.IsStockBrush = true;
             this.FillOverrideColor = Color.White;
             this.DrawOverrideColor = Color.Black;
@@ -788,10 +788,10 @@ namespace EVRALIX.Draw.EMF
             }
 
             this.CurrentPen = Pens.Black;
-            this.OwnsCurrentPen = true;
+            this.OwnsCurrentPen = false;
             this.IsStockPen = true;
             this.CurrentBrush = Brushes.White;
-            this.OwnsCurrentBrush = true;
+            this.OwnsCurrentBrush = false;
             this.IsStockBrush = true;
             this.Graphics.Transform.Dispose();
             this.Graphics.Transform = this.it;

@@ -90,9 +90,9 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
                     brush = new SolidBrush(overrideColor.ToArgb() == -1 ? this.Color : image.FillOverrideColor);
                     break;
                 case BrushStyle.Hollow:
-                    // Brushes.Transparent is a shared static brush, not a new instance.
+                    // Brushes.Transparent is a shared static brush, not a new instance, so not owned.
                     brush = Brushes.Transparent;
-                    ownsBrush = true;
+                    ownsBrush = false;
                     break;
                 case BrushStyle.Pattern:
                     // The six line hatches map directly to HatchStyle and draw over the image
