@@ -2,12 +2,15 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Xml;
 using EVRALIX.Draw;
+using EVRALIX.Draw.Shapes;
+using EVRALIX.Xml;
 using Xunit;
 
 namespace DesignViewer.Tests
 {
-    /// <summary>EMF parse and replay, and the colour palette (internal types, reached by reflection).</summary>
+    /// <summary>EMF parse and replay, the colour palette, annotation shapes (internal types, reached by reflection).</summary>
     public class DrawTests
     {
         static readonly Assembly App = typeof(Scale).Assembly;
@@ -54,6 +57,7 @@ namespace DesignViewer.Tests
                 Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 10).ToArgb());
                 Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(2, 10).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(21, 21).ToArgb());
+                g.FillRectangle(Brushes.White, 0, 0, 2, 2); // the stock brush the image started with was not disposed
             }
         }
 
@@ -68,6 +72,54 @@ namespace DesignViewer.Tests
             Assert.Equal("Gold", Static("EVRALIX.Draw.ColorsExtensions", "GetColorName", toColor("Gold")));
             Assert.Equal("1-2-3", Static("EVRALIX.Draw.ColorsExtensions", "GetColorName", Color.FromArgb(1, 2, 3)));
             Assert.Equal(Color.FromArgb(1, 2, 3), (Color)Static("EVRALIX.Draw.ColorsExtensions", "ParseColor", "1-2-3"));
+        }
+
+        static MlReader Xml(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
+
+        [Fact]
+        public void ColoursAsTheWritersLeaveThemReadBackThroughMlReader()
+        {
+            Func<Color, string> name = c => (string)Static("EVRALIX.Draw.ColorsExtensions", "GetColorName", c);
+            Color gold = (Color)Static("EVRALIX.Draw.DefaultColors", "MouseInside");
+            string xml = "<C><A>" + Color.Red.ToArgb() + "</A><B>" + name(gold) + "</B><D>" + name(Color.FromArgb(1, 2, 3)) + "</D></C>";
+            var read = new System.Collections.Generic.List<Color>();
+            Xml(xml).ReadClassDataWithCallBack((r, n) => { read.Add(r.ReadColor(n)); return true; }, "C", null);
+            Assert.Equal(new[] { Color.Red.ToArgb(), gold.ToArgb(), Color.FromArgb(1, 2, 3).ToArgb() }, read.ConvertAll(c => c.ToArgb()));
+        }
+
+        /// <summary>The shape of the given class read from XML (red solid fill, no outline) and drawn on white at the given zoom.</summary>
+        static Bitmap DrawShape(string type, string size, ShapeType expected, float zoom)
+        {
+            string xml = "<_" + type + "><Size " + size + " /><Orientation><Rotation>0</Rotation></Orientation><Outline><Visible>false</Visible></Outline>"
+                + "<Fill><ShapeInteriorFill>true</ShapeInteriorFill><ShapeInteriorFillType>Solid</ShapeInteriorFillType>"
+                + "<ShapeInteriorFillColor>" + Color.Red.ToArgb() + "</ShapeInteriorFillColor></Fill></_" + type + ">";
+            MethodInfo read = typeof(MlReader).GetMethod("ReadClassData", new[] { typeof(string) }).MakeGenericMethod(App.GetType("EVRALIX.Draw.Shapes." + type, true));
+            var shape = (Shape)read.Invoke(Xml(xml), new object[] { "_" + type });
+            Assert.Equal(expected, shape.ShapeType);
+            var bmp = new Bitmap(80, 40);
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                shape.Draw(g, zoom);
+            }
+            return bmp;
+        }
+
+        [Fact]
+        public void AnnotationShapesReadFromXmlAreDrawnWithinTheirBounds()
+        {
+            using (Bitmap rect = DrawShape("ShapeRectangle", "X=\"5\" Y=\"5\" Width=\"10\" Height=\"5\"", ShapeType.Rectangle, 2f))
+            {
+                Assert.Equal(Color.Red.ToArgb(), rect.GetPixel(20, 15).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), rect.GetPixel(5, 5).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), rect.GetPixel(35, 15).ToArgb());
+            }
+            using (Bitmap hex = DrawShape("ShapeHexagon", "X=\"0\" Y=\"0\" Width=\"35\" Height=\"20\"", ShapeType.Hexagon, 1f))
+            {
+                Assert.Equal(Color.Red.ToArgb(), hex.GetPixel(17, 10).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), hex.GetPixel(1, 1).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), hex.GetPixel(50, 5).ToArgb());
+            }
         }
     }
 }

@@ -90,25 +90,25 @@ namespace EVRALIX.Draw.Shapes
 			set { this.bounds = value; this.shapeBounds = new Rectangle(0, 0, value.Width, value.Height); this.CreatePath(); this.CreateTextBox(); }
 		}
 
-		public ShapeOrientation Orientation { get; set; }
+		public ShapeOrientation Orientation { get => orientation; set => orientation = value; }
 
-		public ShapeOutline Outline { get; set; }
+		public ShapeOutline Outline { get => outline; set => outline = value; }
 
-		public ShapeFill Fill { get; set; }
+		public ShapeFill Fill { get => fill; set => fill = value; }
 
-		public string Text { get; set; }
+		public string Text { get => text; set => text = value; }
 
-		public RectangleF TextBox { get; set; }
+		public RectangleF TextBox { get => textBox; set => textBox = value; }
 
-		public Color TextColor { get; set; }
+		public Color TextColor { get => textColor; set => textColor = value; }
 
-		public Font Font { get; set; }
+		public Font Font { get => font; set => font = value; }
 
-		public bool VerticalText { get; set; }
+		public bool VerticalText { get => verticalText; set => verticalText = value; }
 
-		public Point[] AdjustmentPoints { get; set; }
+		public Point[] AdjustmentPoints { get => adjustmentPoints; set => adjustmentPoints = value; }
 
-		public bool IsSelected { get; set; }
+		public bool IsSelected { get => isSelected; set => isSelected = value; }
 
 		public Shape()
 		{
@@ -159,12 +159,11 @@ namespace EVRALIX.Draw.Shapes
 				this.Location.X + this.ShapeBounds.Width / 2,
 				this.Location.Y + this.ShapeBounds.Height / 2);
 
-			// create the new transformation
-			matrix.RotateAt((float)this.Orientation.Rotation, center);
+			// create the new transformation: path points are moved to Location, then scaled, then
+			// turned about the scaled centre (each call below is applied before the ones above it).
+			matrix.RotateAt((float)this.Orientation.Rotation, new PointF(center.X * scale, center.Y * scale));
 			matrix.Scale(scale, scale);
-			// The path is built from the origin, so this translation places it at Location, scaled
-			// to match.
-			matrix.Translate(this.Location.X * scale, this.Location.Y * scale);
+			matrix.Translate(this.Location.X, this.Location.Y);
 			g.Transform = matrix;
 
 			// fill the shape

@@ -19,7 +19,8 @@ namespace EVRALIX.Draw.Shapes
         // Path Creation Methods
         protected override void CreatePath()
         {
-            path.AddEllipse(shapeBounds);
+            path = new System.Drawing.Drawing2D.GraphicsPath();
+            path.AddEllipse(new System.Drawing.Rectangle(System.Drawing.Point.Empty, shapeBounds.Size)); // placed at Location by Draw, as the other shapes
         }
         
         protected override void CreateTextBox()
