@@ -1,20 +1,11 @@
 using System;
 using System.IO;
-using System.Windows;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml.XPath;
 
-using EVRALIX.Common;
-using GC = EVRALIX.Common.GlobalConstants;
-using UV = BNCommon.UtilityLib.UtilityMethods;
-using SU = EVRALIX.StringUtilities.MiscStaticClasses;
-using I = BNCommon.BNClientLib.Interfaces;
-using BNCL = BNCommon.BNClientLib;
-using BNCommon.BNClientLib;
 
 using EVRALIX.Enums;
-using EVRALIX.Messaging;
 
 namespace EVRALIX.DataConverters.DASH
 {
@@ -195,6 +186,11 @@ namespace EVRALIX.DataConverters.DASH
 		/// </summary>
 		[StringValue("CLEAR ALL"),DisplayValue("CLEAR ALL"),Description("Clears all of the detail text for all fault detail categories.")]
 		CLEAR_ALL,
+		[StringValue("Add")] Add,
+		[StringValue("Delete")] Delete,
+		[StringValue("SetTo")] SetTo,
+		[StringValue("Multiply")] Multiply,
+		[StringValue("WeightedAvg")] WeightedAvg,
 	}
 
 	/// <summary>
@@ -206,9 +202,13 @@ namespace EVRALIX.DataConverters.DASH
 		// The string values assigned here must exactly match the
 		// XML CDATA strings used in the DASH XML.
 		[StringValue("ON")]
-		ON,
+		On,
 		[StringValue("OFF")]
-		OFF,
+		Off,
+		[StringValue("RUN")] Run,
+		[StringValue("ANTI-ICING")] AntiIcing,
+		[StringValue("NUMERIC")] Numeric,
+		[StringValue("TEXT")] Text,
 	}
 
 	/// <summary>
@@ -223,6 +223,8 @@ namespace EVRALIX.DataConverters.DASH
 		TestName,
 		[StringValue("TestAttribute"),DisplayValue("Test Attribute")]
 		TestAttribute,
+		[StringValue("UserChoice"),DisplayValue("User Choice")] UserChoice,
+		[StringValue("TestCondition"),DisplayValue("Test Condition")] TestCondition,
 	}
 
 	/// <summary>

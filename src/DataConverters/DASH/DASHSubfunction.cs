@@ -744,7 +744,7 @@ namespace EVRALIX.DataConverters.DASH
                     {
                         // The pass outcome is added as an empty path decision using EqualTo, and
                         // takes decision-switch action set 0.
-                        nextNodePath = new PathDecision(string.Empty, string.Empty, DecisionOperator.EqualTo, string.Empty);
+                        nextNodePath = new PathDecision(string.Empty, string.Empty, DecisionOperator.EQ, string.Empty);
                         shape.AddPathDecision((PathDecision)nextNodePath);
                         DASHShapeCollection childCollection = pathActions.FindShape(PathType.DecisionSwitchPath, 0);
                         subfunction.Shapes.AddAll(childCollection, ref subfunction._nextID, ref nextNodePath);

@@ -160,13 +160,13 @@ namespace EVRALIX.DataConverters.DASH
             // Returning false tells the reader that this element under "Paths" was not handled.
             if (NodeName.Equals("Path"))
             {
-                DecisionOperator        dec                     = DecisionOperator.NUL;
-                // A missing or unknown operator leaves dec at NUL.
+                DecisionOperator        dec                     = DecisionOperator.DEFAULT;
+                // A missing or unknown operator leaves dec at DEFAULT.
                 DecisionOperatorClass.TryParseDecisionOperator(reader.GetString("Operator"), ref dec);
 
-                // A NUL path keeps only its target shape; failure, test and value are stored empty
+                // A DEFAULT path keeps only its target shape; failure, test and value are stored empty
                 // and are not read.
-                if (dec == DecisionOperator.NUL)
+                if (dec == DecisionOperator.DEFAULT)
                     AddNextNode(new PathDecision(string.Empty, string.Empty, dec, string.Empty, reader.GetGuid("ShapeId")));
                 else
                 {

@@ -27,11 +27,11 @@ namespace EVRALIX.DataConverters.DASH
         {
             // All strings start empty and both actions start as None, so comparisons and the
             // IsNullOrEmpty checks in WriteXml never meet null.
-            this.Action = ModifyAction.None;
+            this.Action = ModifyAction.NotSpecified;
             this.OriginalDetail = String.Empty;
             this.OriginalCategory = String.Empty;
             this.Category = String.Empty;
-            this.OriginalAction = ModifyAction.None;
+            this.OriginalAction = ModifyAction.NotSpecified;
             this.Detail = String.Empty;
 
         }
@@ -50,7 +50,7 @@ namespace EVRALIX.DataConverters.DASH
             // whenever its Category or Detail is not empty.
             this.OriginalDetail = String.Empty;
             this.Detail = detail;
-            this.OriginalAction = ModifyAction.None;
+            this.OriginalAction = ModifyAction.NotSpecified;
             this.Category = category;
             this.OriginalCategory = String.Empty;
 
@@ -186,7 +186,7 @@ namespace EVRALIX.DataConverters.DASH
                 writer.WriteAttributeString("Detail", Detail);
             // The original values are written only when set, so a shape whose values were never
             // saved holds no original attributes.
-            if (OriginalAction != ModifyAction.None)
+            if (OriginalAction != ModifyAction.NotSpecified)
                 writer.WriteAttributeString("OriginalAction", ModifyActionClass.GetStringValue(OriginalAction));
             if (!String.IsNullOrEmpty(OriginalCategory))
                 writer.WriteAttributeString("OriginalCategory", OriginalCategory);
@@ -237,7 +237,7 @@ namespace EVRALIX.DataConverters.DASH
             switch (element)
             {
                 case "Action":
-                    ModifyAction mact = ModifyAction.None;
+                    ModifyAction mact = ModifyAction.NotSpecified;
                     // An Action value that does not parse leaves the current Action unchanged
                     // rather than resetting it to None.
                     if (ModifyActionClass.TryParseAction(value, ref mact))
@@ -252,7 +252,7 @@ namespace EVRALIX.DataConverters.DASH
                     this.Detail = value;
                     break;
                 case "OriginalAction":
-                    ModifyAction mactOriginal = ModifyAction.None;
+                    ModifyAction mactOriginal = ModifyAction.NotSpecified;
                     if (ModifyActionClass.TryParseAction(value, ref mactOriginal))
                     {
                         this.OriginalAction = mactOriginal;

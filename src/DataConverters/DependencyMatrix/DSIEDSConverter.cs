@@ -1,5 +1,4 @@
 using System;
-using System.Windows;
 using System.Windows.Forms;
 using System.Drawing;						// For Color
 using System.Runtime.Remoting;
@@ -17,12 +16,9 @@ using BNCL					= BNCommon.BNClientLib;		// For EDVClient and CommonClient and Co
 using Procedure				= BNCommon.BNClientLib.Data;	// For Procedure classes Step, SubStep, Connector etc..
 using O2S.Components.PDFView4NET;
 using Telerik.WinControls.UI;
-using EVRALIX.Common;
 using EVRALIX.Enums;
 using EVRALIX.Extensions;
 using EVRALIX.MiscStaticClasses;
-using EVRALIX.Messaging;
-using EDVClient = BNCommon.BNClientLib.EDVControl;
 using Telerik.WinControls;
 using EVRALIX.ApplicationMessages;
 using Telerik.WinControls.UI.Docking;

@@ -1,14 +1,7 @@
 using System;
-using System.Windows;
 using System.Xml.XPath;
 
-using UV = BNCommon.UtilityLib.UtilityMethods;
-using SU = EVRALIX.StringUtilities.MiscStaticClasses;
-using I = BNCommon.BNClientLib.Interfaces;
-using EDVClient = BNCommon.BNClientLib.EDVControl;
-using EVRALIX.Common;
 using EVRALIX.Enums;
-using EVRALIX.Messaging;
 
 namespace EVRALIX.DataConverters.RALNERELDiagSheet
 {
