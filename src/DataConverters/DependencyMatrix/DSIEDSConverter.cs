@@ -1,27 +1,11 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;						// For Color
-using System.Runtime.Remoting;
 using System.Xml.XPath;
 
 
 
-using EVRALIXCommon;							// For converters using EVRALIXCommon
-using Common				= EVRALIX.Common;
-using GC					= EVRALIX.Common.GlobalConstants;
-using UV					= BNCommon.UtilityLib.UtilityMethods;
-using SU					= EVRALIX.StringUtilities.MiscStaticClasses;
-using I						= BNCommon.BNClientLib.Interfaces;
-using BNCL					= BNCommon.BNClientLib;		// For EDVClient and CommonClient and Columns
-using Procedure				= BNCommon.BNClientLib.Data;	// For Procedure classes Step, SubStep, Connector etc..
-using O2S.Components.PDFView4NET;
-using Telerik.WinControls.UI;
 using EVRALIX.Enums;
-using EVRALIX.Extensions;
-using EVRALIX.MiscStaticClasses;
-using Telerik.WinControls;
-using EVRALIX.ApplicationMessages;
-using Telerik.WinControls.UI.Docking;
 
 namespace EVRALIX.DataConverters.DependencyMatrix
 {

@@ -249,7 +249,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             if (!String.IsNullOrEmpty(this.Filename))
                 writer.FormatElementCDATA("file", _filename);
 
-             _worksheets.ExportXml( writer, "file");
+             _worksheets.ExportXml(writer, "worksheets");
 
             writer.WriteEndElement();
         }

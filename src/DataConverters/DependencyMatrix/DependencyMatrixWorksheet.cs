@@ -22,6 +22,8 @@ namespace EVRALIX.DataConverters.DependencyMatrix
     /// </summary>
     public class DependencyMatrixWorksheet : IDisposable, IXmlReader, IXmlReaderPreProcess
     {
+        public const string XmlName = DependencyMatrixWorksheetIdentifier.DependencyMatrixWorksheet;
+
         #region Constructors
 
         /// <summary>
@@ -33,7 +35,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
              // subset, so the whole design is used.
              _id = -1;
             _subsetID = -1;
-            _orientation = MatrixOrientation.FailuresAlongLeft;
+            _orientation = MatrixOrientation.TestsOnTop;
             _sheetDescription = "";
             _sheetName = "";
             IncludedTests = new List<Project.Tests.Test>();
@@ -45,12 +47,12 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             // Changes to IncludedGroups bubble up as UpdateRequired on this worksheet. Dispose
             // undoes this.
             IncludedGroups.UpdateStateChanged += new EventHandler(Object_UpdateStateChanged);
-            _backgroundColorType = BackGroundColorType.None;
+            _backgroundColorType = BackGroundColorType.NoIndication;
             _provenSymbol = Resources.UDGMProvenSymbol;
-            _dependencyType = DependencyType.FailureModeTests;
+            _dependencyType = DependencyType.FailureModes;
             _detectedSymbol = Resources.UDGMDetectedSymbol;
             FunctionChildren = new SortedFunctionChildrenCollection();
-            _selectionType = SelectionType.All;
+            _selectionType = SelectionType.Everything;
         }
 
         /// <summary>
@@ -64,7 +66,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             // description.
             _id = id;
             _subsetID = -1;
-            _orientation = MatrixOrientation.FailuresAlongLeft;
+            _orientation = MatrixOrientation.TestsOnTop;
             _sheetDescription = sheetDescription;
             _sheetName = sheetName;
             IncludedTests = new List<Project.Tests.Test>();
@@ -74,12 +76,12 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             _notDetectedSymbol = Resources.UDGMNotDetectedSymbol;
             FailureItemTests = new Project.Design.FailureItemTestsCollection();
             IncludedGroups.UpdateStateChanged += new EventHandler(Object_UpdateStateChanged);
-            _backgroundColorType = BackGroundColorType.None;
+            _backgroundColorType = BackGroundColorType.NoIndication;
             _provenSymbol = Resources.UDGMProvenSymbol;
-            _dependencyType = DependencyType.FailureModeTests;
+            _dependencyType = DependencyType.FailureModes;
             _detectedSymbol = Resources.UDGMDetectedSymbol;
             FunctionChildren = new SortedFunctionChildrenCollection();
-            _selectionType = SelectionType.All;
+            _selectionType = SelectionType.Everything;
         }
 
         #endregion
@@ -621,10 +623,10 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             // been added.
             switch (DependencyType)
             {
-                case DependencyType.FailureModeTests:
+                case DependencyType.FailureModes:
                     BuildFailureModeWorksheet(c, d);
                     return;
-                case DependencyType.FunctionTests:
+                case DependencyType.Functions:
                     BuildFunctionWorksheet(c, d);
                     return;
             }
@@ -682,7 +684,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             }
             else if (elementName == DependencyMatrixWorksheetIdentifier.SelectionType)
             {
-                SelectionType st = SelectionType.All;
+                SelectionType st = SelectionType.Everything;
                 // If the stored text does not parse, the current selection type is kept rather
                 // than reset to All.
                 if (SelectionTypeClass.TryFromStringValue(reader.ReadStringElement(elementName), out st))
@@ -712,7 +714,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             }
             else if (elementName == DependencyMatrixWorksheetIdentifier.SymbolDisplayType)
             {
-                SymbolDisplayType st = SymbolDisplayType.BothSymbols;
+                SymbolDisplayType st = SymbolDisplayType.ShowBothDetectedAndProvenSymbols;
                 // If parsing fails, the current value is kept.
                 if (SymbolDisplayTypeClass.TryGetByStringValue(reader.ReadStringElement(elementName), out st))
                 {
@@ -728,7 +730,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             }
             else if (elementName == DependencyMatrixWorksheetIdentifier.BackGroundColorType)
             {
-                BackGroundColorType st = BackGroundColorType.None;
+                BackGroundColorType st = BackGroundColorType.NoIndication;
                 // If parsing fails, the current value is kept.
                 if (BackGroundColorTypeClass.TryParse(reader.ReadStringElement(elementName), out st))
                 {
@@ -767,7 +769,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
 
             // The subset is written only when a subset selection applies and the ID is valid (0 or
             // more). Otherwise the default of -1 stands on load.
-            if (_selectionType != SelectionType.All && _subsetID >= 0)
+            if (_selectionType != SelectionType.Everything && _subsetID >= 0)
             {
                 writer.WriteElementString(DependencyMatrixWorksheetIdentifier.SubsetID, Convert.ToString(_subsetID));
             }
@@ -828,7 +830,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             // means the whole design is used.
             AbstractSubset subset = diagnostic.AllSubsets.FindByID(SubsetID);
 
-            if (this.DependencyType == DependencyType.FailureModeTests) // based on Failure Item Hierarchy
+            if (this.DependencyType == DependencyType.FailureModes) // based on Failure Item Hierarchy
             {
                 SortedIIDList<FailureMode> FMs = new SortedIIDList<FailureMode>();
                 // Each branch collects into a SortedIIDList. A failure mode reached from several
@@ -895,7 +897,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
                     else if (subset is CombinationSubset)
                     {
                         CombinationSubset combinationSubset = subset as CombinationSubset;
-                        if (combinationSubset.RootFailureType == FailureItemTypes.Failure) // picked individual root Failure Modes
+                        if (combinationSubset.RootFailureType == SubsetRootFailureType.Root) // picked individual root Failure Modes
                         {
                             foreach (int fmID in combinationSubset.RootFailuresIDs)
                             {
@@ -994,7 +996,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
                     else if (subset is CombinationSubset)
                     {
                         CombinationSubset combinationSubset = subset as CombinationSubset;
-                        if (combinationSubset.RootFailureType == FailureItemTypes.Failure) // picked individual root Failure Modes
+                        if (combinationSubset.RootFailureType == SubsetRootFailureType.Root) // picked individual root Failure Modes
                         {
                             foreach (int fmID in combinationSubset.RootFailuresIDs)
                             {

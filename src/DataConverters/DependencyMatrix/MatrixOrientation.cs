@@ -60,9 +60,9 @@ namespace EVRALIX.DataConverters.DependencyMatrix
                     return true;
                 }
             }
-            // The out value must be assigned even on failure; Upstream is only a placeholder, and
+            // The out value must be assigned even on failure; FailuresOnTop is only a placeholder, and
             // callers should check the return value.
-            output = MatrixOrientation.Upstream; // return the default value
+            output = MatrixOrientation.FailuresOnTop; // return the default value
             return false;
         }
     }

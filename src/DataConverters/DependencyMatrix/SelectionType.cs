@@ -59,9 +59,9 @@ namespace EVRALIX.DataConverters.DependencyMatrix
                     return true;
                 }
             }
-            // Replace is assigned only to satisfy the out parameter; a false return means the text
+            // Everything is assigned only to satisfy the out parameter; a false return means the text
             // matched nothing.
-            output = SelectionType.Replace; // return the default value
+            output = SelectionType.Everything; // return the default value
             return false;
         }
     }
