@@ -300,12 +300,12 @@ namespace EVRALIX.DataConverters.MSWordReports
             _description = string.Empty;
             _value = string.Empty;
             _attributeName = string.Empty;
-            _source = DataFieldSource.Static;
+            _source = DataFieldSource.DesignDataField;
             // -1 means no entity is linked yet.
             _entityID = -1;
-            _entityField = DataFieldEntityField.Name;
-            _listItemSelection = DataSelection.Single;
-            _sortBy = DataFieldListSortBy.Unsorted;
+            _entityField = DataFieldEntityField.Unknown;
+            _listItemSelection = DataSelection.SelectedParentItem;
+            _sortBy = DataFieldListSortBy.Original;
             // Hash of the empty name, kept in step with _name from the start.
             _hashCode = _name.GetHashCode();
             Fields = new DataFieldCollection();
@@ -320,11 +320,11 @@ namespace EVRALIX.DataConverters.MSWordReports
             _description = description;
             _value = string.Empty;
             _attributeName = string.Empty;
-            _source = DataFieldSource.Static;
+            _source = DataFieldSource.DesignDataField;
             _entityID = -1;
-            _entityField = DataFieldEntityField.Name;
-            _listItemSelection = DataSelection.Single;
-            _sortBy = DataFieldListSortBy.Unsorted;
+            _entityField = DataFieldEntityField.Unknown;
+            _listItemSelection = DataSelection.SelectedParentItem;
+            _sortBy = DataFieldListSortBy.Original;
             // A null name throws here, since the hash is taken right away.
             _hashCode = _name.GetHashCode();
             Fields = new DataFieldCollection();
@@ -349,7 +349,7 @@ namespace EVRALIX.DataConverters.MSWordReports
             SelectedEntity = other.SelectedEntity;
             _listItemSelection = other._listItemSelection;
             // Sort order is reset, not copied from the other field.
-            _sortBy = DataFieldListSortBy.Unsorted;
+            _sortBy = DataFieldListSortBy.Original;
             _hashCode = _name.GetHashCode();
             Fields = new DataFieldCollection();
 
@@ -428,7 +428,7 @@ namespace EVRALIX.DataConverters.MSWordReports
 
             if (node == "Source")
             {
-                DataFieldSource result = DataFieldSource.Static;
+                DataFieldSource result = DataFieldSource.DesignDataField;
                 // Unknown text is consumed but ignored, leaving the current source; true is still
                 // returned because the node was recognised.
                 if (!DataFieldSourceClass.TryParse(reader.ReadNodeText(node), out result))
@@ -461,7 +461,7 @@ namespace EVRALIX.DataConverters.MSWordReports
 
             if (node == "EntityField")
             {
-                DataFieldEntityField result = DataFieldEntityField.Name;
+                DataFieldEntityField result = DataFieldEntityField.Unknown;
                 if (!DataFieldEntityFieldClass.TryParse(reader.ReadNodeText(node), out result))
                 {
                     return true;
@@ -473,7 +473,7 @@ namespace EVRALIX.DataConverters.MSWordReports
 
             if (node == "ListItemSelection")
             {
-                DataSelection result = DataSelection.Single;
+                DataSelection result = DataSelection.SelectedParentItem;
                 if (!DataSelectionClass.TryParse(reader.ReadNodeText(node), out result))
                 {
                     return true;

@@ -40,7 +40,7 @@ namespace EVRALIX.DataConverters.MSWordReports
                 return true;
             }
 
-            result = DataFieldEntityField.Name;
+            result = DataFieldEntityField.Unknown;
             return false;
         }
     }

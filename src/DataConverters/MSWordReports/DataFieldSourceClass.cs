@@ -38,8 +38,8 @@ namespace EVRALIX.DataConverters.MSWordReports
                     return true;
                 }
             }
-            // With no match the out value is None and the result false.
-            dataSource = DataFieldSource.None;
+            // With no match the out value is Unknown and the result false.
+            dataSource = DataFieldSource.Unknown;
             return false;
         }
 

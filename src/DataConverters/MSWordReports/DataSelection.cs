@@ -33,7 +33,10 @@ namespace EVRALIX.DataConverters.MSWordReports
         /// <remarks>Since: Version 2.0 (Initial release).  Revisions: None.</remarks>
         [StringValue("SelectedParentItem")]
         [DisplayValue("Only the selected parent item.")]
-        SelectedParentItem
+        SelectedParentItem,
+        [StringValue("None")]
+        [DisplayValue("No data selection.")]
+        None
 
         #endregion Public Constants
     }

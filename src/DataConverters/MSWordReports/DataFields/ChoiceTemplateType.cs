@@ -37,5 +37,11 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
         /// A table choice template.
         /// </summary>
         Table,
+        /// <summary>A choice made by an item attribute value.</summary>
+        ItemReferenceType,
+        /// <summary>A choice made by the test.</summary>
+        TestType,
+        /// <summary>A choice made by the element.</summary>
+        ElementType,
     }
 }

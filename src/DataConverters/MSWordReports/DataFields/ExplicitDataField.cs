@@ -8,9 +8,6 @@ using EVRALIX.Project.Diagnostics;
 using EVRALIX.Workbench;
 using EVRALIX.DataConverters.MSWordReports;
 using EVRALIX.Xml;
-using LH = EVRALIX.Utilities.LogHandler;
-using LC = EVRALIX.Utilities.Language.LanguageConstant;
-using LR = EVRALIX.Utilities.Language.LanguageReference;
 
 namespace EVRALIX.DataConverters.MSWordReports.DataFields
 {

@@ -155,7 +155,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
 
         public override DataFieldSource Source
         {
-            get { return DataFieldSource.Project; }
+            get { return DataFieldSource.FormattedTextField; }
         }
         #endregion // DataField interface implementation
 

@@ -10,9 +10,6 @@ using EVRALIX.Project.Views;
 using EVRALIX.Reports;
 using EVRALIX.Xml;
 
-using LH = EVRALIX.Utilities.LogHandler;
-using LC = EVRALIX.Utilities.Language.LanguageConstant;
-using LR = EVRALIX.Utilities.Language.LanguageReference;
 
 namespace EVRALIX.DataConverters.MSWordReports.DataFields
 {
@@ -75,7 +72,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                                 string valueString = itemAttr.ValueString;
                                 foreach (TemplateChoice tc in _list)
                                 {
-                                    if (tc.ChoiceType == TemplateChoiceType.ItemReferenceType)
+                                    if (tc.ChoiceType == ChoiceTemplateType.ItemReferenceType)
                                     {
                                         // The comparison is ordinal and case-sensitive, so "A"
                                         // does not match "a".
@@ -84,7 +81,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                                             retval = tc;
                                             break;
                                         }
-                                    } // end if (tc.ChoiceType == TemplateChoiceType.ItemReferenceType)
+                                    } // end if (tc.ChoiceType == ChoiceTemplateType.ItemReferenceType)
                                 } // end foreach (TemplateChoice tc in _list)
                             } // end if (itemAttr != null)
                         } // end if (ItemObject != null)
@@ -105,7 +102,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                                     {
                                         foreach (TemplateChoice tc in _list)
                                         {
-                                            if (tc.ChoiceType == TemplateChoiceType.TestType)
+                                            if (tc.ChoiceType == ChoiceTemplateType.TestType)
                                             {
                                                 retval = tc;
                                                 break;
@@ -120,7 +117,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                                     {
                                         foreach (TemplateChoice tc in _list)
                                         {
-                                            if (tc.ChoiceType == TemplateChoiceType.ElementType)
+                                            if (tc.ChoiceType == ChoiceTemplateType.ElementType)
                                             {
                                                 retval = tc;
                                                 break;
@@ -133,7 +130,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                                     {
                                         foreach (TemplateChoice tc in _list)
                                         {
-                                            if (tc.ChoiceType == TemplateChoiceType.ElementType)
+                                            if (tc.ChoiceType == ChoiceTemplateType.ElementType)
                                             {
                                                 retval = tc;
                                                 break;
@@ -179,7 +176,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
 		{
 			get
 			{
-                return DataFieldSource.Template;
+                return DataFieldSource.TemplateField;
 			}
         } // end public override DataFieldSource Source
 
@@ -266,10 +263,10 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
             _templateType = sourceObject._templateType;
             _dataSelection = DataSelection.None;
 
-            foreach (DataField df in sourceObject.Fields.Enumerate())
+            foreach (DataField df in sourceObject.Fields)
             {
                 Fields.AddField(df.Clone());
-            } // end foreach (DataField df in sourceObject.Fields.Enumerate())
+            } // end foreach (DataField df in sourceObject.Fields)
 
             Parent = null;
         } // end TemplateField(TemplateField sourceObject)
@@ -427,7 +424,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
             foreach (INamedItem fr in templateDocument.Container)
             {
                 ItemReference = fr.Name;
-                foreach (DataField df in Fields.Enumerate())
+                foreach (DataField df in Fields)
                 {
                     // Names match only by exact, case-sensitive comparison. The first child field
                     // with the name fills it, and items with no matching field are left as they
@@ -436,7 +433,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                     FoundRange = fr.Container;
                     df.Accepts(FoundRange);
                     break;
-                } // end foreach (DataField df in Fields.Enumerate())
+                } // end foreach (DataField df in Fields)
             } // end foreach (INamedItem fr in templateDocument.Container)
             // Only the last filled item gets a paragraph after it.
             if (FoundRange != null)
