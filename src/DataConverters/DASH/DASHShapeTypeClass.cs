@@ -1,6 +1,4 @@
-using EVRALIX.Diagram;
 using EVRALIX.DataConverters.DASH;
-using EVRALIX.DataConverters.Tables;
 using EVRALIX.Enums;
 using EVRALIX.Xml;
 using System;
