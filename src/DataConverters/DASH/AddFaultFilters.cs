@@ -8,6 +8,7 @@ namespace EVRALIX.DataConverters.DASH
 {
 	internal class AddFaultFilters : DASHShape, IXmlReader
 	{
+	    public const string XML_NODE_NAME = "AddFaultFilters";
 		private List<string> OriginalFaultCodes;
 
 		public override string TypeName

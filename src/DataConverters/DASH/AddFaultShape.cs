@@ -7,6 +7,7 @@ namespace EVRALIX.DataConverters.DASH
 {
 	internal class AddFaultShape : DASHShape
 	{
+	    public const string XML_NODE_NAME = "AddFaultFilter";
 		private string OriginalFaultCode;
 
 		public override string TypeName

@@ -8,6 +8,7 @@ namespace EVRALIX.DataConverters.DASH
 {
     internal class AddIETMShape : DASHShape, IXmlReader
     {
+        public const string XML_NODE_NAME = Xmlstrings.TYPE_NAMEADDIETM;
         /// <summary>
         /// Gets or sets the Original Fault Code.
         /// </summary>

@@ -18,6 +18,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class AlertShape : DASHShape, IXmlReader
     {
+        public const string XML_NODE_NAME = "Alert";
         /// <summary>
         /// Gets the name of the Shape type
         /// </summary>

@@ -12,6 +12,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     class ClearFaultFilters : DASHShape
     {
+        public const string XML_NODE_NAME = "ClearFaultFiltersAdapter";
         private List<string> OriginalFaultCodes;
 
         #region Properties
@@ -220,7 +221,7 @@ namespace EVRALIX.DataConverters.DASH
             // are kept.
             if (NodeName == "DiagFaultTable")
             {
-                reader.Import(this.ImportFaultCodes, NodeName, "FaultCodes");
+                reader.ImportElements(this.ImportFaultCodes, NodeName, "FaultCodes");
                 return true;
             }
             #endregion

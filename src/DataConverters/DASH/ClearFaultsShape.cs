@@ -12,6 +12,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     class ClearFaultsShape : DASHShape
     {
+        public const string XML_NODE_NAME = "ClearFaultsAdapter";
         /// <summary>
         /// Set at the field so every constructor, including the parameterless one, gets a baseline
         /// list.
@@ -194,7 +195,7 @@ namespace EVRALIX.DataConverters.DASH
             // children are added.
             if (NodeName == "DiagFaultTable")
             {
-                reader.Import(this.ImportFaultCodes, NodeName, "FaultCodes");
+                reader.ImportElements(this.ImportFaultCodes, NodeName, "FaultCodes");
                 return true;
             }
             #endregion

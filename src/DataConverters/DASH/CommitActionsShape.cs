@@ -8,6 +8,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     class CommitActionsShape : DASHShape
     {
+        public const string XML_NODE_NAME = "CommitActionsAdapter";
         #region Properties
 
         public override string TypeName

@@ -223,8 +223,6 @@ namespace EVRALIX.DataConverters.DASH
 		TestName,
 		[StringValue("TestAttribute"),DisplayValue("Test Attribute")]
 		TestAttribute,
-		[StringValue("UserChoice"),DisplayValue("User Choice")] UserChoice,
-		[StringValue("TestCondition"),DisplayValue("Test Condition")] TestCondition,
 	}
 
 	/// <summary>
@@ -239,6 +237,8 @@ namespace EVRALIX.DataConverters.DASH
 		TestDescription,
 		[StringValue("TestAttribute"),DisplayValue("Test Attribute")]
 		TestAttribute,
+		[StringValue("UserChoice"),DisplayValue("User Choice")] UserChoice,
+		[StringValue("TestCondition"),DisplayValue("Test Condition")] TestCondition,
 	}
 
 	/// <summary>

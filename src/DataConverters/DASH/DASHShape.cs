@@ -315,6 +315,20 @@ namespace EVRALIX.DataConverters.DASH
             NextNodes.Add(nextNode);
         }
 
+        public void AddPathDecision(PathDecision nextNode) => AddNextNode(nextNode);
+        public PathNode AddToPath(PathType type) => AddNextNode(type);
+        public PathNode MyNodePathItem(PathType type) => AddNextNode(type);
+        public PathNode PropagateNode(PathType type) => AddNextNode(type);
+
+        /// <summary>The first next node of this path type, added when there is none.</summary>
+        public PathNode GetEnumeratedSplitsForType(PathType type)
+        {
+            foreach (PathNode node in NextNodes)
+                if (node.PathType == type)
+                    return node;
+            return AddNextNode(type);
+        }
+
         #region Format Layout
         #region XML Layout - Writter
         public virtual void CreateXML(XmlWriter writer)

@@ -245,12 +245,16 @@ namespace EVRALIX.DataConverters.DASH
 
         #region Constants.......................................................
 
+        public const string XML_NODE_NAME = "Shape";
         public const string XML_ACTION_NODE = "ActionNode";
 
         public const string XML_ATTR_ACTION_START = "<Actions>";
         public const string XML_ATTR_ACTION_END = "</Actions>";
 
         #endregion Constants
+
+        /// <summary>A connection id as compared: trimmed, empty for null.</summary>
+        public static string NormalizeConnectionID(string id) => (id ?? string.Empty).Trim();
 
         public void Add(DASHShape dASHShape)
         {
@@ -439,7 +443,7 @@ namespace EVRALIX.DataConverters.DASH
             {
                 // Subscription shapes are left out of the written XML.
                 if (shape.ShapeType != DASHShapeType.Subscriptions)
-                    shape.WriteXml(writer);
+                    shape.CreateXML(writer);
             }
 
             writer.WriteEndElement();

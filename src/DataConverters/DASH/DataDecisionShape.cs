@@ -11,6 +11,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class DataDecisionShape : DASHShape, IXmlReader
     {
+        public const string XML_NODE_NAME = "Data Decision";
         /// <summary>
         /// False until SaveOriginalValues runs or an "OriginalType" attribute reads true, so a node
         /// created in this session reports TypeChanged.

@@ -52,6 +52,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class DecisionSwitchShape : DASHShape
     {
+        public const string XML_NODE_NAME = "Decision Switch";
         private bool                                            originalType;
 
         public   override string                                TypeName

@@ -559,8 +559,8 @@ namespace EVRALIX.DataConverters.DASH
                 }
             }
 
-            // On failure the out value defaults to DIPath, so the return value must be checked.
-            shapeType = TestShapeType.DIPath;
+            // On failure the out value defaults to NotSpecified, so the return value must be checked.
+            shapeType = TestShapeType.NotSpecified;
             return false;
         }
 
@@ -589,6 +589,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class UserDecisionShape : DASHShape
     {
+        public const string XML_NODE_NAME = "UserDecision";
         public override string TypeName
         {
             get { return "UserDecision"; }

@@ -7,6 +7,7 @@ namespace EVRALIX.DataConverters.DASH
 {
 	class IBITDecisionShape : DASHShape, IXmlReader
 	{
+	    public const string XML_NODE_NAME = "IBITDecisionProcessingStep";
 		private string OriginalLRU_Identity;
 		private string OriginalIBIT_ID;
 		private bool OriginalStatusPolling;

@@ -10,6 +10,7 @@ namespace EVRALIX.DataConverters.DASH
 {
     class InformationalStatementShape : DASHShape, IXmlReader, IXmlReaderScanAttributes
     {
+        public const string XML_NODE_NAME = nameof(InformationalStatementShape);
         public override string TypeName => nameof(InformationalStatementShape);
 
         public override string HeaderText => "Statement " + NodeID;

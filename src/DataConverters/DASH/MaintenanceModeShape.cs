@@ -9,6 +9,7 @@ namespace EVRALIX.DataConverters.DASH
 {
   class MaintenanceModeShape : DASHShape, IXmlReader
   {
+      public const string XML_NODE_NAME = "Maintenance Mode Action";
     #region Attribute Data
     public string LRU_Identity { get; set; }
 

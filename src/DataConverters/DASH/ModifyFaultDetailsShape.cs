@@ -10,6 +10,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class ModifyFaultDetailsShape : DASHShape
     {
+        public const string XML_NODE_NAME = "ModifyFaultDetails";
         #region Instance Variables
         /// <summary>
         /// Earlier values, set by SaveOriginalValues, so that HasLimitedChange can tell whether

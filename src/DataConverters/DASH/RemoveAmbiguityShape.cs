@@ -13,6 +13,7 @@ namespace EVRALIX.DataConverters.DASH
    /// </summary>
    class RemoveAmbiguityShape : DASHShape
    {
+       public const string XML_NODE_NAME = "Remove Ambiguity";
        #region Overrides of DASHShape
 
        /// <summary>

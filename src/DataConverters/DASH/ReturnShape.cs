@@ -10,6 +10,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class ReturnShape : DASHShape
     {
+        public const string XML_NODE_NAME = "Return";
         private ReturnValue OriginalValue;
 
         public ReturnShape()

@@ -10,6 +10,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class RuntimeDataRequestShape : DASHShape, IXmlReader, IXmlReaderScanAttributes
     {
+        public const string XML_NODE_NAME = "RuntimeDataRequest";
         #region Instance Variables
         /// <summary>
         /// Saved copies of LRU_Identity and RTD_ID, used by HasLimitedChange to spot edits.

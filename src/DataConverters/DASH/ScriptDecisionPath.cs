@@ -10,6 +10,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class ScriptDecisionPath : DASHShape
     {
+        public const string XML_NODE_NAME = "ScriptDecision";
         private bool originalType;
 
         private string OriginalModulePath;

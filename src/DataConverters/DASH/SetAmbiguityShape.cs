@@ -10,6 +10,7 @@ namespace EVRALIX.DataConverters.DASH
 {
     class SetAmbiguityShape : DASHShape
     {
+        public const string XML_NODE_NAME = "SA";
         private string OriginalFaultCode;
         private List<string> OriginalAmbiguityList;
 
@@ -237,7 +238,7 @@ namespace EVRALIX.DataConverters.DASH
             }
             else if (nodeName == DVConstants.Ambiguity)
             {
-                reader.Import(ImportAmbiguities, nodeName, DVConstants.Ambiguity);
+                reader.ImportElements(ImportAmbiguities, nodeName, DVConstants.Ambiguity);
             }
             else
             {

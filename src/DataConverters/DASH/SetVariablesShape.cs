@@ -13,6 +13,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class SetVariablesShape : DASHShape, IXmlReader
     {
+        public const string XML_NODE_NAME = PublicConstants.NodeName.SetVariablesShape;
         private List<Variable> OriginalAssignmentList;
 
         #region DASHShape Overrides

@@ -11,6 +11,7 @@ namespace EVRALIX.DataConverters.DASH
     internal class StartShape
         : DASHShape
     {
+        public const string XML_NODE_NAME = "Start";
         #region Property Values
 
         #region TypeName

@@ -12,6 +12,7 @@ namespace EVRALIX.DataConverters.DASH
     internal class SubFunctionShape
         : DASHShape
     {
+        public const string XML_NODE_NAME = "Block";
         #region Property Values
 
         #region Function

@@ -4,6 +4,7 @@ namespace EVRALIX.DataConverters.DASH
 {
     class UncertaintyShape : DASHShape
     {
+        public const string XML_NODE_NAME = "Uncertainty";
         public override string TypeName => Strings.Item("UncertaintyNodeType");
 
         public override string HeaderText => string.Format(Strings.Item("UncertaintyShapeHeaderText"), NodeID);

@@ -6,6 +6,7 @@ namespace EVRALIX.DataConverters.DASH
 {
     internal class WaitShape : DASHShape
     {
+        public const string XML_NODE_NAME = "Wait";
         private string OriginalFunction;
         private Statement OriginalStatement;
         private string OriginalTime;
