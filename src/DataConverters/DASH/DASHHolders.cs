@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Text;
 using System.Xml;
 using EVRALIX.Xml;
@@ -173,5 +174,51 @@ namespace EVRALIX.DataConverters.DASH
     internal static class StringUtil
     {
         public static int partcomp(string a, string b) => string.CompareOrdinal(a, b);
+    }
+
+    internal static class DASHExtensions
+    {
+        public static bool NotNullOrEmpty(this string s) => !string.IsNullOrEmpty(s);
+        public static bool IsNullOrEmpty(this string s) => string.IsNullOrEmpty(s);
+        public static bool EqualsIgnoreCase(this string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+        public static string FormatWith(this string format, params object[] args) => string.Format(format, args);
+        public static bool TryParseBoolean(this string s, out bool value) => bool.TryParse(s, out value);
+        public static bool TryParse(this string s, out bool value) => bool.TryParse(s, out value);
+        public static string ToStringProperCase(this bool b) => b.ToString();
+        public static string Dup(this char c, int count) => new string(c, Math.Max(count, 0));
+        public static string UrlToOsPath(this string url) => new Uri(url).LocalPath;
+
+        /// <summary>A field of a shape row without surrounding blanks and quotes.</summary>
+        public static string Strip(this string s) => (s ?? string.Empty).Trim().Trim('"');
+
+        /// <summary>The name with its first letter in capitals.</summary>
+        public static string ReplaceProperCase(this string s) => string.IsNullOrEmpty(s) ? s : char.ToUpperInvariant(s[0]) + s.Substring(1);
+
+        public static string ReplaceXmlEntities(this string s) =>
+            s.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'").Replace("&amp;", "&");
+
+        /// <summary>Letters, '_' and the digits up to lastDigit stay; any other character becomes replacement.</summary>
+        public static string MakeValidName(this string s, char replacement, char lastDigit)
+        {
+            StringBuilder sb = new StringBuilder(s.Length);
+            foreach (char c in s)
+                sb.Append(char.IsLetter(c) || c == '_' || (c >= '0' && c <= lastDigit) ? c : replacement);
+            return sb.ToString();
+        }
+
+        public static void AppendAttrib(this StringBuilder sb, string name, string value) => sb.AppendFormat(" {0}=\"{1}\"", name, value);
+        public static void AppendAttributeString(this StringBuilder sb, string name, string value) => sb.AppendAttrib(name, value);
+        public static void AppendName(this StringBuilder sb, string name, string value) => sb.AppendAttrib(name, value);
+        public static void AppendProperty(this StringBuilder sb, string name, string value) => sb.AppendFormat("{0}: {1}\n", name, value);
+        public static void WriteAttribute(this XmlWriter w, string name, string value) => w.WriteAttributeString(name, value);
+        public static void ProcessException(this Exception e, Type source) => Trace.TraceError("{0}: {1}", source.Name, e);
+    }
+}
+
+namespace EVRALIX.Xml
+{
+    internal static class XmlNodeWriter
+    {
+        public static void WriteAttribute(System.Xml.XmlWriter w, string name, string value) => w.WriteAttributeString(name, value);
     }
 }
