@@ -73,7 +73,7 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         public void InitializeReader(MlReader Xml)
         {
-            _id = Xml.ReadAttribute<int>(StringResolver.GetString(102029));
+            _id = Xml.GetAttributeAsInt(StringResolver.GetString(102029));
             _name = Xml.ReadAttribute(StringResolver.GetString(102026));
             _lru = Xml.ReadAttribute(StringResolver.GetString(100444));
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Text;
 using System.Xml;
 using EVRALIX.Xml;
@@ -176,6 +177,54 @@ namespace EVRALIX.DataConverters.DASH
         public static int partcomp(string a, string b) => string.CompareOrdinal(a, b);
     }
 
+    internal static class Check { public static string Trim(string s) => s?.Trim(); }
+    internal static class DASHProject { public const string RESOURCES_FOLDER = "Resources"; }
+    internal static class Logger { public static void LogException(Exception ex) => Trace.TraceError(ex.ToString()); }
+
+    internal static class DASHDesignerProjectKeys
+    {
+        public const string USER_CHOICE = "UserChoice";
+        public const string TEST_CONDITIONS = "TestConditions";
+    }
+
+    internal static class Localization
+    {
+        public const string AlertDash = "{0} - {1}";
+        public const string AddIETMShapeLabel = "Add IETM";
+        public const string AddIETM = "Fault code: {0}, task: {1}";
+    }
+
+    internal static class ScenarioReader
+    {
+        public static string GetTagForAttribute(string name, string value) => string.Format(" {0}=\"{1}\"", name, value);
+
+        /// <summary>Division slashes (U+2215) and full-width slashes become plain ones.</summary>
+        public static string ConvertLongSlashes(string s) => s?.Replace('\u2215', '/').Replace('\uFF0F', '/');
+    }
+
+    internal static class FileExtensionExtension { public static bool FileExists(string path) => File.Exists(path); }
+    internal static class StreamExtension
+    {
+        /// <summary>Opens a file that another program may hold open.</summary>
+        public static Stream ReadLockedStream(string path, FileMode mode, FileAccess access) => new FileStream(path, mode, access, FileShare.ReadWrite);
+    }
+
+    internal static class StringExtension
+    {
+        /// <summary>The path with the suffix appended.</summary>
+        public static string SuffixWith(string suffix, string path) => path + suffix;
+    }
+
+    internal static class EncryptionExtension
+    {
+        /// <summary>The password part of the address's user information, empty when there is none.</summary>
+        public static string GetPassword(Uri uri)
+        {
+            int i = uri.UserInfo.IndexOf(':');
+            return i < 0 ? string.Empty : Uri.UnescapeDataString(uri.UserInfo.Substring(i + 1));
+        }
+    }
+
     internal static class DASHExtensions
     {
         public static bool NotNullOrEmpty(this string s) => !string.IsNullOrEmpty(s);
@@ -211,6 +260,7 @@ namespace EVRALIX.DataConverters.DASH
         public static void AppendName(this StringBuilder sb, string name, string value) => sb.AppendAttrib(name, value);
         public static void AppendProperty(this StringBuilder sb, string name, string value) => sb.AppendFormat("{0}: {1}\n", name, value);
         public static void WriteAttribute(this XmlWriter w, string name, string value) => w.WriteAttributeString(name, value);
+        public static MlReader REXml(this XmlReader reader) => MlReader.CreateMlReader(reader);
         public static void ProcessException(this Exception e, Type source) => Trace.TraceError("{0}: {1}", source.Name, e);
     }
 }

@@ -256,6 +256,8 @@ namespace EVRALIX.DataConverters.DASH
         /// <summary>A connection id as compared: trimmed, empty for null.</summary>
         public static string NormalizeConnectionID(string id) => (id ?? string.Empty).Trim();
 
+        public void Add(DASHShape shape, ref int nodeID, ref PathNode nextNodePath) => AddShape(shape, ref nodeID, ref nextNodePath);
+
         public void Add(DASHShape dASHShape)
         {
             _list.Add(dASHShape);

@@ -202,10 +202,10 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         public static DASHSubfunction CreateFromProcedure(DASHConverter converter, DiagnosticProcedure procedure)
         {
-            DASHSubfunction subfunction = new DASHSubfunction(procedure, converter, converter.GetNewSubfunctionPrefix(), out PathNode subfunctionNextNodePath);
+            DASHSubfunction subfunction = new DASHSubfunction(procedure, converter, converter.GetNextPrefix(), out PathNode subfunctionNextNodePath);
             foreach (DiagnosticStep childStep in procedure.DetectionSteps)
             {
-                DASHSubfunction child = converter.LocalSubfunctions.GetOwningSubfunctionOfDiagStep(childStep);
+                DASHSubfunction child = converter.LocalSubfunctions.GetOrAddForStep(childStep);
                 if (child == null)
                     continue;
 
@@ -245,7 +245,7 @@ namespace EVRALIX.DataConverters.DASH
             Test test = testExec.Test;
             if (test == null) return null;
 
-            string nextPrefix = converter.GetNewSubfunctionPrefix();
+            string nextPrefix = converter.GetNextPrefix();
             PathNode nextNodePath;
             Attr typeAttr = test.Attributes.FindByName(converter.TestShapeTypeAttribute);
             if (typeAttr == null)
@@ -371,7 +371,7 @@ namespace EVRALIX.DataConverters.DASH
                     if (test == null) return;
                     // A step without an owning subfunction adds no call, and the open path is left
                     // unterminated for the caller.
-                    DASHSubfunction childSubfunction = Converter.LocalSubfunctions.GetOwningSubfunctionOfDiagStep(step);
+                    DASHSubfunction childSubfunction = Converter.LocalSubfunctions.GetOrAddForStep(step);
                     if (childSubfunction == null) return;
                     childSubfunction.Parent = this;
                     Children.Add(childSubfunction);
@@ -462,8 +462,8 @@ namespace EVRALIX.DataConverters.DASH
                     // The subfunction built here is discarded; it is created only for what its
                     // constructor triggers. The procedure's own conversion data is produced by the
                     // converter call that follows.
-                    new DASHSubfunction(procedure.Test, TestShapeType.Uncertainty, Converter, Converter.GetNewSubfunctionPrefix(), out PathNode procPathNode);
-                    Converter.ProcessDiagnosticProcedureForConversionData(procedure);
+                    new DASHSubfunction(procedure.Test, TestShapeType.Uncertainty, Converter, Converter.GetNextPrefix(), out PathNode procPathNode);
+                    Converter.AddProcedure(procedure);
                     switch (detectionApproach)
                     {
                         // For independent detection, the owning subfunction is requested for each
@@ -471,7 +471,7 @@ namespace EVRALIX.DataConverters.DASH
                         // inside the converter remains.
                         case DetectionApproach.Independent:
                             foreach (DiagnosticStep detectionStep in procedure.DetectionSteps)
-                                Converter.LocalSubfunctions.GetOwningSubfunctionOfDiagStep(detectionStep);
+                                Converter.LocalSubfunctions.GetOrAddForStep(detectionStep);
                             break;
                         default:
                             break;
@@ -609,7 +609,7 @@ namespace EVRALIX.DataConverters.DASH
             if (typeAttr == null) return null;
             TestShapeType shapeType;
             if (!TestShapeTypeClass.TryParse(typeAttr.ToString(), out shapeType)) return null;
-            string nextPrefix = converter.GetNewSubfunctionPrefix();
+            string nextPrefix = converter.GetNextPrefix();
             PathNode nextNodePath;
             DASHSubfunction subfunction = new DASHSubfunction(test, shapeType, converter, nextPrefix, out nextNodePath);
 

@@ -74,6 +74,9 @@ namespace EVRALIX.DataConverters.DASH
         public int Count { get { return _list.Count; } }
 
         public Statement this[int index] { get { return _list[index]; } }
+        public Statement this[string key] => FindByKey(key);
+        public Statement Find(string key) => FindByKey(key);
+        private const string Name = EL.Statement;
 
         public bool UpdateRequired
         {
@@ -146,9 +149,8 @@ namespace EVRALIX.DataConverters.DASH
 
         public bool Import(MlReader r, string tag)
         {
-            // Name is not declared in this part of the class; only a tag equal to it is read, and
-            // returning true claims the tag even when ReadClassData yields null and nothing is
-            // added.
+            // Only a tag equal to Name is read, and returning true claims the tag even when
+            // ReadClassData yields null and nothing is added.
             if (tag == Name)
             {
                 Statement item = r.ReadClassData<Statement>(tag);

@@ -447,6 +447,10 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         /// <param name="xml">A CDATA Xml string</param>
         /// <returns>A new TestConditionCollection containing the conditions read from xml</returns>
+        /// <summary>The item elements in one collection element, unless the text has it already.</summary>
+        private static string WrapXmlInString(string itemTag, string xml, string collectionTag) =>
+            xml.TrimStart().StartsWith("<" + collectionTag) || !xml.Contains("<" + itemTag) ? xml : "<" + collectionTag + ">" + xml + "</" + collectionTag + ">";
+
         private static TestConditionCollection ParseXmlConditions(string xml)
         {
             // The fragment is wrapped in the collection tag before loading so that a list of bare

@@ -88,6 +88,10 @@ namespace EVRALIX.DataConverters.DASH
             return _list.GetEnumerator();
         }
 
+        /// <summary>Parameters held as XML text in a test attribute; empty text gives an empty collection.</summary>
+        public static IBITParameterCollection FromXmlString(string xml) =>
+            string.IsNullOrWhiteSpace(xml) ? new IBITParameterCollection() : EVRALIX.Xml.MlReader.LoadDetailType<IBITParameterCollection>("ParametersData", xml);
+
         public bool Import(EVRALIX.Xml.MlReader xml, string tag)
         {
             if (tag == "IBITParameterCollection")

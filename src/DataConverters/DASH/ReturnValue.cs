@@ -6,7 +6,7 @@ namespace EVRALIX.DataConverters.DASH
    /// <summary>
    /// Various return values that the Finalize command can return.
    /// </summary>
-   internal enum ReturnValue 
+   public enum ReturnValue 
    {
        /// <summary>
        /// No return value, likely because there are warnings or errors.

@@ -10,7 +10,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class RuntimeDataRequestShape : DASHShape, IXmlReader, IXmlReaderScanAttributes
     {
-        public const string XML_NODE_NAME = "RuntimeDataRequest";
+        public const string XML_NODE_NAME = "RuntimeDataRequestShape";
         #region Instance Variables
         /// <summary>
         /// Saved copies of LRU_Identity and RTD_ID, used by HasLimitedChange to spot edits.

@@ -257,7 +257,7 @@ namespace EVRALIX.DataConverters.DASH
             switch (NodeName)
             {
                 case PublicConstants.NodeName.SetVariableAssignments:
-                    reader.StartElement(this.ImportAssignments, NodeName, PublicConstants.NodeName.SetVariableAssignments);
+                    reader.ImportElements(this.ImportAssignments, NodeName, PublicConstants.NodeName.SetVariableAssignments);
                     retVal = true;
                     break;
                 default:
