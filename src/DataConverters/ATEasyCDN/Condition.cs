@@ -472,7 +472,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
       }
       catch (System.Exception ex)
       {
-        EVRALIX.Exception.GenerateExceptionLog(ex);
+        System.Diagnostics.Trace.TraceError(Utilities.ExceptionMessage(ex));
       }
 
       condition.repairInstructions = stSt1.ToString();

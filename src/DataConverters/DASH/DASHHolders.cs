@@ -225,6 +225,8 @@ namespace EVRALIX.DataConverters.DASH
         }
     }
 
+    internal static class Utility { public static string StrPair(string name, string value) => string.Format(" {0}=\"{1}\"", name, value); }
+
     internal static class DASHExtensions
     {
         public static bool NotNullOrEmpty(this string s) => !string.IsNullOrEmpty(s);
@@ -271,4 +273,9 @@ namespace EVRALIX.Xml
     {
         public static void WriteAttribute(System.Xml.XmlWriter w, string name, string value) => w.WriteAttributeString(name, value);
     }
+}
+
+namespace EVRALIX.TextUtility
+{
+    internal static class Util { public static string Repeat(char c, int count) => new string(c, Math.Max(count, 0)); }
 }
