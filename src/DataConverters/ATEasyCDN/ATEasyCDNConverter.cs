@@ -615,9 +615,9 @@ namespace EVRALIX.DataConverters.ATEasyCDN
                 {
                     foreach (DiagnosticStep ds in dd.DiagnosticSteps)
                     {
-                        // Only Measure steps produce a condition. Every other execution type is
+                        // Only test steps produce a condition. Every other execution type is
                         // skipped and does not advance the condition number.
-                        if (ds.Execution.type == ExecutionType.Measure)
+                        if (ds.Execution.ExecutionKind == ExecutionType.Test)
                         {
                             Condition condition = Condition.Create(conditionSet, ds, d, dd);
                             diagBriefDump.Append(condition.FormatReport(conditionSet.Name, condCount));

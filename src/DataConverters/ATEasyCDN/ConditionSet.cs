@@ -232,7 +232,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
             rootFailuresCondition = RootFailuresCondition.Any;
             attributeName = string.Empty;
             displayAnalyzeDialog = false;
-            matchType = MatchType.ExactMatch;
+            matchType = MatchType.TestName;
         }
 
         #endregion
@@ -250,7 +250,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
                 Condition newCondition = Condition.Create( this, eachStep, data, diagnosticProcedure );
                 if( null != newCondition )
                 {
-                    if( Condition.DiagnosticStepExecution.RootFailure == eachStep.Execution.type )
+                    if( ExecutionType.End == eachStep.Execution.ExecutionKind )
                     {
                         Conditions.Add( newCondition );
                     }
@@ -260,20 +260,20 @@ namespace EVRALIX.DataConverters.ATEasyCDN
 
         /// <summary>
         /// Returns the lookup key for a test, or an empty string if no test has that id. With
-        /// ExactMatch the key is the test name with underscores turned into spaces, so
+        /// TestName the key is the test name with underscores turned into spaces, so
         /// "Power_On_Test" gives "Power On Test". Otherwise it is the value of the first attribute
         /// whose template name equals AttributeName, compared case-sensitively. It is empty when no
         /// attribute matches.
         /// </summary>
         public string GetAttributeValue( ProjectData data, int testId )
         {
-            Test test = data.Tests.FindTestByID( testId );
+            Test test = data.Tests.FindTestById( testId );
             if( null == test )
             {
                 return string.Empty;
             }
 
-            if( MatchType.ExactMatch == this.MatchType )
+            if( MatchType.TestName == this.MatchType )
             {
                 return test.Name.Replace( '_', ' ' );
             }
@@ -282,7 +282,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
             {
                 if( 0 == string.Compare( eachAttr.Template.Name, AttributeName, false ) )
                 {
-                    return eachAttr.Value;
+                    return eachAttr.Value?.ToString();
                 }
             }
             return string.Empty;

@@ -743,7 +743,7 @@ namespace EVRALIX.DataConverters.DASH
                 // procedure's detection test. If the test is missing, nothing is added.
                 case DetectionApproach.Omitted:
                     {
-                        EVRALIX.Project.Tests.Test Test = Design.Tests.GetTest(Procedure.DetectionTest_ID);
+                        EVRALIX.Project.Tests.Test Test = Design.Tests.FindTestById(Procedure.DetectionTest_ID);
                         if (Test == null)
                             return;
                         DiagnosticStep TestStep = new DiagnosticStep(Test.ID, StringResolver.GetString(158175), Test);
@@ -765,7 +765,7 @@ namespace EVRALIX.DataConverters.DASH
                             NextTestStep Step = new NextTestStep();
                             Step.DiagnosticStep_ID = FirstStep.ID;
                             Step.Outcome_ID = 0;
-                            Step.StepType = NextStepType.Continue;
+                            Step.StepType = NextStepType.TestFailed;
                             ((EVRALIX.Project.Diagnostics.TestExecution)TestStep.Execution).FailSteps.Add(Step);
                             FirstStep.PriorStep = TestStep;
                         }

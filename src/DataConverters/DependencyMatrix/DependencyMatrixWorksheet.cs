@@ -826,9 +826,9 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             ProjectData design = diagnostic.Design;
             if (design == null) { return; }
 
-            // FindByID may find nothing, for example for the default SubsetID of -1. A null subset
+            // FindById may find nothing, for example for the default SubsetID of -1. A null subset
             // means the whole design is used.
-            AbstractSubset subset = diagnostic.AllSubsets.FindByID(SubsetID);
+            AbstractSubset subset = diagnostic.AllSubsets.FindById(SubsetID);
 
             if (this.DependencyType == DependencyType.FailureModes) // based on Failure Item Hierarchy
             {
@@ -1090,9 +1090,9 @@ namespace EVRALIX.DataConverters.DependencyMatrix
                 {
                     foreach (int functionTestID in coverage.TestFunction_IDs)
                     {
-                        // Any coverage type other than Indicted counts as proving. Only Indicted
+                        // Any coverage type other than Fail counts as proving. Only Fail
                         // goes to the indict branch.
-                        if (coverage.CoverageType != Project.Tests.CoverageType.Indicted)  // Prove
+                        if (coverage.CoverageType != Project.Tests.CoverageType.Fail)  // Prove
                         {
                             // Proof spreads both ways in the function hierarchy. The function,
                             // every ancestor through Parent_IDs and every descendant through
@@ -1134,7 +1134,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
                         // is still recorded against failureTestID, but nothing is passed on to
                         // functions in that case.
                         FailureMode failureMode = design.FailureModes[failureTestID];
-                        if (coverage.CoverageType != Project.Tests.CoverageType.Indicted) // Prove
+                        if (coverage.CoverageType != Project.Tests.CoverageType.Fail) // Prove
                         {
                             // The failure mode itself is recorded before its functions. The record
                             // is keyed by the raw ID, so it does not depend on the lookup having

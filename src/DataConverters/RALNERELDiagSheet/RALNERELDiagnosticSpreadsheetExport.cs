@@ -91,7 +91,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
                     DiagnosticProcedure firstProcedure = dsnTarget.FirstProcedure;
                     if (firstProcedure.DetectionSteps.Count == 1 &&
-                        firstProcedure.FirstStep.Execution.type == ExecutionType.DiagnosticProcedure)
+                        firstProcedure.FirstStep.Execution.ExecutionKind == ExecutionType.DiagnosticProcedure)
                     {
                         DiagnosticProcedureExecution dpe = firstProcedure.FirstStep.Execution as DiagnosticProcedureExecution;
                         DiagnosticProcedure secondaryProc = dsnTarget.FirstStrategy.SecondaryProcedures.getDiagnosticProcedure(dpe.ID);
@@ -99,7 +99,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                         {
                             test = secondaryProc.Test;
                             if (test == null)
-                                test = dsnTarget.Tests.getTest(secondaryProc.ID);
+                                test = dsnTarget.Tests.FindTestById(secondaryProc.ID);
                         }
                     }
                 }
@@ -248,21 +248,21 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     att = Design.DesignAttributes.Find(da => da.ID == 0);
                     if (att == null)
                         break;
-                    Attr a = att.Attributes.getAttribute(Options.ProcedureFCAttribute);
+                    Attr a = att.Attributes.FindByName(Options.ProcedureFCAttribute);
                     if (a == null)
                         break;
                     string s = a.ToString();
                     fcTokens.Add(s);
                     break;
                 case ProcedureFCSource.ProcedureTestAttribute:
-                    if (step.Execution.type == ExecutionType.DiagnosticProcedure)
+                    if (step.Execution.ExecutionKind == ExecutionType.DiagnosticProcedure)
                     {
                         DiagnosticProcedureExecution exec = (DiagnosticProcedureExecution)step.Execution;
-                        test = Design.Tests.getTest(exec.TestID);
+                        test = Design.Tests.FindTestById(exec.TestID);
                     }
                     if (test == null)
                         break;
-                    Attr a2 = test.Attributes.getAttribute(Options.ProcedureFCAttribute);
+                    Attr a2 = test.Attributes.FindByName(Options.ProcedureFCAttribute);
                     if (a2 == null)
                         break;
                     string s2 = a2.ToString();
@@ -273,7 +273,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     getStepAttributeTests(step, list2);
                     foreach (var t in list2)
                     {
-                        Attr a3 = t.Attributes.getAttribute(Options.ProcedureFCAttribute);
+                        Attr a3 = t.Attributes.FindByName(Options.ProcedureFCAttribute);
                         if (a3 == null)
                             continue;
                         string s3 = a3.ToString();
@@ -299,7 +299,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     CollectStepMaintenanceProcedures(step, list3);
                     foreach (var mp in list3)
                     {
-                        Attr fcAttr = mp.Attributes.getAttribute(Options.ProcedureFCAttribute);
+                        Attr fcAttr = mp.Attributes.FindByName(Options.ProcedureFCAttribute);
                         if (fcAttr == null)
                             continue;
                         string fcAtt = fcAttr.ToString();
@@ -351,7 +351,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                         att = Design.DesignAttributes.Find(da => da.ID == 0);
                     if (att == null)
                         break;
-                    Attr a = att.Attributes.getAttribute(Options.ProcedureTaskAttribute);
+                    Attr a = att.Attributes.FindByName(Options.ProcedureTaskAttribute);
                     if (a == null)
                         break;
                     sb.Append(a.ToString());
@@ -361,17 +361,17 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     // case. If not, TestID is tried first, then the execution ID.
                     if (test == null)
                     {
-                        if (step.Execution.type == ExecutionType.DiagnosticProcedure)
+                        if (step.Execution.ExecutionKind == ExecutionType.DiagnosticProcedure)
                         {
                             DiagnosticProcedureExecution exec = (DiagnosticProcedureExecution)(step.Execution);
-                            test = Design.Tests.getTest(exec.TestID);
+                            test = Design.Tests.FindTestById(exec.TestID);
                             if (test == null)
-                                test = Design.Tests.getTest(exec.ID);
+                                test = Design.Tests.FindTestById(exec.ID);
                         }
                     }
                     if (test == null)
                         break;
-                    Attr a2 = test.Attributes.getAttribute(Options.ProcedureTaskAttribute);
+                    Attr a2 = test.Attributes.FindByName(Options.ProcedureTaskAttribute);
                     if (a2 == null)
                         break;
                     sb.Append(a2.ToString());
@@ -394,13 +394,13 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         {
             Test test;
             DiagnosticProcedure secondaryProcedure;
-            switch (step.Execution.type)
+            switch (step.Execution.ExecutionKind)
             {
                 case ExecutionType.Test:
                     Test testT = (step.Execution as TestExecution).Test;
                     // When the execution carries no test object, the step ID is used as the test
                     // ID for the lookup.
-                    test = (testT != null) ? testT : Design.Tests.getTest(step.ID);
+                    test = (testT != null) ? testT : Design.Tests.FindTestById(step.ID);
                     if (test != null)
                     {
                         tests.Add(test);
@@ -420,11 +420,11 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     // added.
                     test = secondaryProcedure.Test;
                     if (test == null)
-                        test = Design.Tests.getTest(secondaryProcedure.TestID);
+                        test = Design.Tests.FindTestById(secondaryProcedure.TestID);
                     if (test != null)
                         tests.Add(test);
 
-                    test = Design.Tests.getTest(dpe.TestID);
+                    test = Design.Tests.FindTestById(dpe.TestID);
                     if (test != null)
                         tests.Add(test);
 
@@ -445,7 +445,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
         public static void CollectStepMaintenanceProcedures(this AbstractStep step, List<MaintenanceProcedure> mp)
         {
-            switch (step.Execution.type)
+            switch (step.Execution.ExecutionKind)
             {
                 case ExecutionType.Test:
                     foreach (AbstractStep s in step.NextFailSteps)
@@ -485,7 +485,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 return;
 
             Test test;
-            switch (step.Execution.type)
+            switch (step.Execution.ExecutionKind)
             {
                 case ExecutionType.Test:
                     test = (step.Execution as TestExecution).Test;
@@ -495,7 +495,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     DiagnosticProcedure secondaryProcedure = (step.Execution as DiagnosticProcedureExecution).Procedure;
                     test = secondaryProcedure.Test;
                     if (test == null)
-                        test = Design.Tests.getTest(secondaryProcedure.TestID);
+                        test = Design.Tests.FindTestById(secondaryProcedure.TestID);
                     if (test != null)
                         CollectTestConditions(conditions, test);
                     break;
@@ -527,7 +527,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 return;
             foreach (ConditionMatch cm in test.Procedure.Implementation.ConditionIDs)
             {
-                SystemCondition sc = Design.Conditions.getCondition(cm.ConditionID);
+                SystemCondition sc = Design.Conditions.FindById(cm.ConditionID);
                 if (sc == null)
                     continue;
                 // Presence is checked by sc.ID, but the entry is stored under cm.ConditionID. The
@@ -559,7 +559,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 return;
 
             Test test;
-            switch (step.Execution.type)
+            switch (step.Execution.ExecutionKind)
             {
                 case ExecutionType.Test:
                     test = (step.Execution as TestExecution).Test;
@@ -570,7 +570,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     DiagnosticProcedure secondaryProcedure = dpe.Procedure;
                     test = secondaryProcedure.Test;
                     if (test == null)
-                        test = Design.Tests.getTest(secondaryProcedure.TestID);
+                        test = Design.Tests.FindTestById(secondaryProcedure.TestID);
                     if (test != null)
                         AddTestResource(resources, test);
                     break;
@@ -599,7 +599,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 return;
             foreach (int resID in test.Procedure.Implementation.ResourceIDs)
             {
-                Resource rs = Design.Resources.getResource(resID);
+                Resource rs = Design.Resources.FindById(resID);
                 if (rs != null)
                     if (!resources.ContainsKey(rs.ID))
                         resources.Add(resID, rs);
@@ -617,7 +617,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
             {
                 if (cm.ConditionType != ConditionType.Inhibit)
                     continue;
-                SystemCondition sc = Design.Conditions.getCondition(cm.ConditionID);
+                SystemCondition sc = Design.Conditions.FindById(cm.ConditionID);
                 if (sc == null)
                     continue;
 
@@ -637,7 +637,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
             List<string> list = new List<string>();
             foreach (int resID in test.Procedure.Implementation.ResourceIDs)
             {
-                Resource rs = Design.Resources.getResource(resID);
+                Resource rs = Design.Resources.FindById(resID);
                 if (rs != null)
                     count += 1;
             }
@@ -651,7 +651,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         /// </summary>
         public static void AppendStepLabels(List<string> list, StringBuilder sb, AbstractStep step)
         {
-            switch (step.Execution.type)
+            switch (step.Execution.ExecutionKind)
             {
                 case ExecutionType.Test:
                     foreach (AbstractStep s in step.NextFailSteps)
@@ -673,7 +673,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
         /// </summary>
         public static void AppendStepDetails(List<string> list, StringBuilder sb, AbstractStep step)
         {
-            switch (step.Execution.type)
+            switch (step.Execution.ExecutionKind)
             {
                 case ExecutionType.Test:
                     foreach (AbstractStep s in step.NextFailSteps)
@@ -727,7 +727,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     if (String.IsNullOrEmpty(Options.FaultCodeAttribute))
                         break;
 
-                    var att = procedure.Attributes.getAttribute(Options.FaultCodeAttribute);
+                    var att = procedure.Attributes.FindByName(Options.FaultCodeAttribute);
                     if (att == null)
                         break;
 
@@ -776,7 +776,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 if (s == null)
                     continue;
 
-                switch (s.GetDiagnosticStep().Execution.type)
+                switch (s.GetDiagnosticStep().Execution.ExecutionKind)
                 {
                     case ExecutionType.Test:
                         ExportTestIsolationStep(step, ws, ref currentRow, ref testnumber);
@@ -790,7 +790,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 if (pStep == null)
                     return;
 
-                switch (pStep.GetDiagnosticStep().Execution.type)
+                switch (pStep.GetDiagnosticStep().Execution.ExecutionKind)
                 {
                     case ExecutionType.Test:
                         ExportTestIsolationStep(step, ws, ref currentRow, ref testnumber);
@@ -827,7 +827,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     {
                         if (factor.ConditionType == ConditionType.Inhibit)
                         {
-                            var cond = Design.Conditions.getCondition(factor.ConditionID);
+                            var cond = Design.Conditions.FindById(factor.ConditionID);
                             if (cond == null)
                                 continue;
                             // Inhibit condition labels are joined with "#-#". Conditions that

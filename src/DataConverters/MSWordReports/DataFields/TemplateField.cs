@@ -66,7 +66,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                         {
                             // The attribute named by the selector supplies the value that is
                             // matched. A missing attribute means no choice is found.
-                            Attr itemAttr = TemplateItem.Attributes.GetAttribute(_value);
+                            Attr itemAttr = TemplateItem.Attributes.FindByName(_value);
                             if (itemAttr != null)
                             {
                                 string valueString = itemAttr.ValueString;
