@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Xml;
-using XmlElement = EVRALIX.Xml.XmlElement;
 using EVRALIX.Data;
 using EVRALIX.Extensions;
 using EVRALIX.Project.Extensions;
