@@ -6,9 +6,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Xml;
-using EVRALIX.Data;
-using EVRALIX.Extensions;
-using EVRALIX.Project.Extensions;
 using System.Windows.Forms;
 
 namespace EVRALIX.DataConverters.DASH
