@@ -295,12 +295,9 @@ namespace EVRALIX.DataConverters.DASH
 		/// bit, which means a HasFlag(NA) test always returns true.
 		/// </summary>
 		[StringValue("None")]		NA		= (0x00),
-		[StringValue("None")]		Null		= NA,
 		[StringValue("on_exit")]	OnExit		= (0x01),
 		[StringValue("on_error")]	Error		= (0x02),
 		[StringValue("next")]		NextPath	= (0x04),
-		[StringValue("next")]		Standard	= NextPath,
-		[StringValue("next")]		NextNodes	= NextPath,
         [StringValue("pass")] PassPath = (0x08),
         [StringValue("fail")] FailPath = (0x10),
         /// <summary>

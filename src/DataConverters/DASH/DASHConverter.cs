@@ -1014,7 +1014,7 @@ namespace EVRALIX.DataConverters.DASH
             // A shape without paths gets one created, aimed at a new Guid. The next shape
             // processed, even in the next subfunction, takes that Guid as its name. For shapes A
             // then B with no names or paths, A gets path A→g and B becomes g.
-            priorPath = shape.PropagateNode(PathType.NextNodes);
+            priorPath = shape.PropagateNode(PathType.NextPath);
             priorPath.NextNodeID = Guid.NewGuid();
             subfunctionNames.Add(priorPath.NextNodeID.ToString(), priorPath.NextNodeID);
         }

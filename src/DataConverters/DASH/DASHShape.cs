@@ -488,7 +488,7 @@ namespace EVRALIX.DataConverters.DASH
         {
             if (element == "Node")
             {
-                PathType pathType = PathType.Null;
+                PathType pathType = PathType.NA;
                 PathTypeClass.TryParsePathType(reader.ReadString("Type"), ref pathType);
                 string ID = reader.ReadText(element);
                 Guid name;
@@ -579,7 +579,7 @@ namespace EVRALIX.DataConverters.DASH
             foreach (PathNode node in NextNodes)
             {
                 // Links with no path type or no target are dropped from the filtered description.
-                if (node.PathType == PathType.Null)
+                if (node.PathType == PathType.NA)
                     continue;
                 if (node.NextNodeID == Guid.Empty)
                     continue;

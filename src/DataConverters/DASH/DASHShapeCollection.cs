@@ -117,7 +117,7 @@ namespace EVRALIX.DataConverters.DASH
                 if (!(shape is ReturnShape))
                     shape.NodeID = nodeID++;
 
-                nextNodePath = shape.MyNodePathItem(PathType.Standard);
+                nextNodePath = shape.MyNodePathItem(PathType.NextPath);
                 _list.Add(shape);
             }
         }
@@ -189,7 +189,7 @@ namespace EVRALIX.DataConverters.DASH
                     // The number is taken with nodeID++ here, and AddConnected does no numbering
                     // of its own.
                     CommitActionsShape CS = new CommitActionsShape(nodeID++);
-                    this.AddConnected(CS, PathType.Standard, ref nextNodePath);
+                    this.AddConnected(CS, PathType.NextPath, ref nextNodePath);
                 }
                 else if (action == "MAINTENANCE" || action == "MM")
                 {
@@ -202,7 +202,7 @@ namespace EVRALIX.DataConverters.DASH
                     string lru = rez.Length > 2 ? rez[2] : converter.LRU;
 
                     MaintenanceModeShape shape = new MaintenanceModeShape(lru, state, nodeID++);
-                    this.AddConnected(shape, PathType.Standard, ref nextNodePath);
+                    this.AddConnected(shape, PathType.NextPath, ref nextNodePath);
                 }
             }
         }
@@ -498,7 +498,7 @@ namespace EVRALIX.DataConverters.DASH
             if (!(shape is ReturnShape))
                 shape.NodeID = nodeID++;
 
-            nextNodePath = shape.MyNodePathItem(PathType.Standard);
+            nextNodePath = shape.MyNodePathItem(PathType.NextPath);
 
             _list.Add(shape);
         }
