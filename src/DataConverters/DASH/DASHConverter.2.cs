@@ -291,7 +291,7 @@ namespace EVRALIX.DataConverters.DASH
 	public enum PathType
 	{
 		/// <summary>
-		/// The values are bit flags, so paths can be combined with OR. None is 0 and carries no
+		/// The values are bit flags, so paths can be combined with OR. NA is 0 and carries no
 		/// bit, which means a HasFlag(NA) test always returns true.
 		/// </summary>
 		[StringValue("None")]		NA		= (0x00),
@@ -301,9 +301,9 @@ namespace EVRALIX.DataConverters.DASH
         [StringValue("pass")] PassPath = (0x08),
         [StringValue("fail")] FailPath = (0x10),
         /// <summary>
-        /// Ordered is 0x11, which is the bits of Fail (0x10) and OnExit (0x01) together, so a flag
-        /// test for Fail or OnExit on an Ordered path also returns true. Decision below is 0x12 in
-        /// the same way, Fail plus OnError.
+        /// Sequential is 0x11, the bits of FailPath (0x10) and OnExit (0x01) together, so a flag
+        /// test for FailPath or OnExit on a Sequential path also returns true. PathIsDecision
+        /// is 0x12 in the same way, FailPath plus Error.
         /// </summary>
         [StringValue("ordered")] Sequential = (0x11),
         [StringValue("decision")] PathIsDecision = (0x12),
