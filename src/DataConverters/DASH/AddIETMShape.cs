@@ -169,8 +169,9 @@ namespace EVRALIX.DataConverters.DASH
             base.WriteOriginalValues(writer);
 
             // If SaveOriginalValues was never called, these originals are still null.
-            writer.WriteAttributeString(Xmlstrings.ATTRIB_ORIGFAULTCODE, this.OriginalFaultCode);
-            writer.WriteAttributeString(Xmlstrings.ATTRIB_ORIGTASK, this.OriginalTask);
+            // Written as elements: the base has already written element content here.
+            writer.WriteElementString(Xmlstrings.ATTRIB_ORIGFAULTCODE, this.OriginalFaultCode);
+            writer.WriteElementString(Xmlstrings.ATTRIB_ORIGTASK, this.OriginalTask);
         }
 
         /// <summary>
@@ -192,11 +193,11 @@ namespace EVRALIX.DataConverters.DASH
             // through ScanAttributes instead.
             if (string.Equals(attribute, Xmlstrings.ATTRIB_ORIGFAULTCODE))
             {
-                this.OriginalFaultCode = reader.ReadAttributeValue();
+                this.OriginalFaultCode = reader.ReadString(attribute);
             }
             else if (string.Equals(attribute, Xmlstrings.ATTRIB_ORIGTASK))
             {
-                this.OriginalTask = reader.ReadAttributeValue();
+                this.OriginalTask = reader.ReadString(attribute);
             }
             else
             {

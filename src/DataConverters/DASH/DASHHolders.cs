@@ -55,7 +55,7 @@ namespace EVRALIX.DataConverters.DASH
     {
         public const string Ambiguities = "Ambiguities";
         public const string Ambiguity = "Ambiguity";
-        public const string OriginalAmbiguities = "OriginalAmbiguities";
+        public const string OriginalAmbiguities = OriginalAmbiguity; // read one suspect per element, as written
         public const string OriginalAmbiguity = "OriginalAmbiguity";
     }
 

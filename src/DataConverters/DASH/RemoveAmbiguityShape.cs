@@ -396,8 +396,7 @@ namespace EVRALIX.DataConverters.DASH
            if (base.NextNodesHandler(reader, CurrentElement))
                return true;
 
-           // Original suspects are matched on the OriginalAmbiguities name, while
-           // WriteOriginalValues writes them under OriginalAmbiguity.
+           // One original suspect per element, as WriteOriginalValues writes them.
            if (CurrentElement == ShapeElementNames.OriginalAmbiguities)
            {
                OriginalAmbiguityList.Add(reader.ImportFirstFieldContents(CurrentElement));
