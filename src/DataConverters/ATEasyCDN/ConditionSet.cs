@@ -282,7 +282,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
             {
                 if( 0 == string.Compare( eachAttr.Template.Name, AttributeName, false ) )
                 {
-                    return eachAttr.Value?.ToString();
+                    return eachAttr.ToString();
                 }
             }
             return string.Empty;

@@ -309,10 +309,10 @@ namespace EVRALIX.DataConverters.DASH
 				{
 					if( string.IsNullOrEmpty( Converter.FaultCodeAttribute ) == false )
 					{
-						Attr attribute				= test.Attributes.GetValue( Converter.FaultCodeAttribute );
+						Attr attribute				= test.Attributes.FindByName( Converter.FaultCodeAttribute );
 						if( attribute != null )
 						{
-							setAmbiguityP008FaultCode	= attribute.VALUE;
+							setAmbiguityP008FaultCode	= attribute.ToString();
 						}
 					}
 				}

@@ -479,7 +479,7 @@ namespace EVRALIX.DataConverters.DASH
                     return;
                 case ExecutionType.MaintenanceProcedure:
                     MaintenanceProcedureExecution maintenanceProcedureExecution = step.Execution as MaintenanceProcedureExecution;
-                    MaintenanceProcedure maintenanceProcedure = Converter.Design.GetMaintenanceProcedureByID(maintenanceProcedureExecution.ID);
+                    MaintenanceProcedure maintenanceProcedure = Converter.Design.FindMaintenanceProcedureByID(maintenanceProcedureExecution.ID);
                     // A missing procedure or empty repair instructions leaves the switch early.
                     // The open path is then closed with NotTestableSubfunction below, and no
                     // statement is added.
@@ -730,7 +730,7 @@ namespace EVRALIX.DataConverters.DASH
                         DiagnosticStep dstep = step.NextFailSteps[firstIdx].GetDiagnosticStep();
                         NextTestStep nextTestStep = testExec.FailSteps.Find(fs => fs.DiagnosticStep_ID == dstep.ID);
                         if (nextTestStep == null) continue;
-                        TestOutcome outcome = parentTestProcedure.Outcomes.GetById(nextTestStep.Outcome_ID);
+                        TestOutcome outcome = parentTestProcedure.Outcomes.FindById(nextTestStep.Outcome_ID);
                         if (outcome == null) continue;
                         string testOutcome = outcome.Name;
                         string outcomeDescription = outcome.Description;

@@ -120,7 +120,7 @@ namespace EVRALIX.DataConverters.DASH
             }
 
             DASHSubfunction sf = null;
-            switch (step.Execution.ProcedureType)
+            switch (step.Execution.ExecutionKind)
             {
                 case EVRALIX.Project.Diagnostics.ExecutionType.Test:
                     {

@@ -94,7 +94,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                         firstProcedure.FirstStep.Execution.ExecutionKind == ExecutionType.DiagnosticProcedure)
                     {
                         DiagnosticProcedureExecution dpe = firstProcedure.FirstStep.Execution as DiagnosticProcedureExecution;
-                        DiagnosticProcedure secondaryProc = dsnTarget.FirstStrategy.SecondaryProcedures.getDiagnosticProcedure(dpe.ID);
+                        DiagnosticProcedure secondaryProc = dsnTarget.FirstStrategy.SecondaryProcedures.FindById(dpe.ID);
                         if (secondaryProc != null)
                         {
                             test = secondaryProc.Test;

@@ -69,7 +69,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                             Attr itemAttr = TemplateItem.Attributes.FindByName(_value);
                             if (itemAttr != null)
                             {
-                                string valueString = itemAttr.ValueString;
+                                string valueString = itemAttr.ToString();
                                 foreach (TemplateChoice tc in _list)
                                 {
                                     if (tc.ChoiceType == ChoiceTemplateType.ItemReferenceType)
