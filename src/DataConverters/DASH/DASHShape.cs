@@ -489,7 +489,7 @@ namespace EVRALIX.DataConverters.DASH
             if (element == "Node")
             {
                 PathType pathType = PathType.NA;
-                PathTypeClass.TryParsePathType(reader.ReadString("Type"), ref pathType);
+                PathTypeClass.TryParsePathType(reader.GetAttribute("Type"), ref pathType);
                 string ID = reader.ReadText(element);
                 Guid name;
                 // A link whose id is not a Guid is kept with an empty id, and the raw text stays

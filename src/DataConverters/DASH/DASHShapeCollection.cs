@@ -327,7 +327,7 @@ namespace EVRALIX.DataConverters.DASH
         public void ReadShapes(MlReader reader, string name)
         {
             DASHShape shape = null;
-            string def = reader.ReadString("Type");
+            string def = reader.GetAttribute("Type");
 
             switch (def)
             {
