@@ -1,20 +1,11 @@
 using System;
 using System.IO;
-using System.Windows;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml.XPath;
 
-using EVRALIX.Common;
-using GC = EVRALIX.Common.GlobalConstants;
-using UV = BNCommon.UtilityLib.UtilityMethods;
-using SU = EVRALIX.StringUtilities.MiscStaticClasses;
-using I = BNCommon.BNClientLib.Interfaces;
-using BNCL = BNCommon.BNClientLib;
-using BNCommon.BNClientLib;
 
 using EVRALIX.Enums;
-using EVRALIX.Messaging;
 
 namespace EVRALIX.DataConverters.DASH
 {
@@ -195,6 +186,11 @@ namespace EVRALIX.DataConverters.DASH
 		/// </summary>
 		[StringValue("CLEAR ALL"),DisplayValue("CLEAR ALL"),Description("Clears all of the detail text for all fault detail categories.")]
 		CLEAR_ALL,
+		[StringValue("Add")] Add,
+		[StringValue("Delete")] Delete,
+		[StringValue("SetTo")] SetTo,
+		[StringValue("Multiply")] Multiply,
+		[StringValue("WeightedAvg")] WeightedAvg,
 	}
 
 	/// <summary>
@@ -206,9 +202,13 @@ namespace EVRALIX.DataConverters.DASH
 		// The string values assigned here must exactly match the
 		// XML CDATA strings used in the DASH XML.
 		[StringValue("ON")]
-		ON,
+		On,
 		[StringValue("OFF")]
-		OFF,
+		Off,
+		[StringValue("RUN")] Run,
+		[StringValue("ANTI-ICING")] AntiIcing,
+		[StringValue("NUMERIC")] Numeric,
+		[StringValue("TEXT")] Text,
 	}
 
 	/// <summary>
@@ -237,6 +237,8 @@ namespace EVRALIX.DataConverters.DASH
 		TestDescription,
 		[StringValue("TestAttribute"),DisplayValue("Test Attribute")]
 		TestAttribute,
+		[StringValue("UserChoice"),DisplayValue("User Choice")] UserChoice,
+		[StringValue("TestCondition"),DisplayValue("Test Condition")] TestCondition,
 	}
 
 	/// <summary>
@@ -289,22 +291,19 @@ namespace EVRALIX.DataConverters.DASH
 	public enum PathType
 	{
 		/// <summary>
-		/// The values are bit flags, so paths can be combined with OR. None is 0 and carries no
+		/// The values are bit flags, so paths can be combined with OR. NA is 0 and carries no
 		/// bit, which means a HasFlag(NA) test always returns true.
 		/// </summary>
 		[StringValue("None")]		NA		= (0x00),
-		[StringValue("None")]		Null		= NA,
 		[StringValue("on_exit")]	OnExit		= (0x01),
 		[StringValue("on_error")]	Error		= (0x02),
 		[StringValue("next")]		NextPath	= (0x04),
-		[StringValue("next")]		Standard	= NextPath,
-		[StringValue("next")]		NextNodes	= NextPath,
         [StringValue("pass")] PassPath = (0x08),
         [StringValue("fail")] FailPath = (0x10),
         /// <summary>
-        /// Ordered is 0x11, which is the bits of Fail (0x10) and OnExit (0x01) together, so a flag
-        /// test for Fail or OnExit on an Ordered path also returns true. Decision below is 0x12 in
-        /// the same way, Fail plus OnError.
+        /// Sequential is 0x11, the bits of FailPath (0x10) and OnExit (0x01) together, so a flag
+        /// test for FailPath or OnExit on a Sequential path also returns true. PathIsDecision
+        /// is 0x12 in the same way, FailPath plus Error.
         /// </summary>
         [StringValue("ordered")] Sequential = (0x11),
         [StringValue("decision")] PathIsDecision = (0x12),

@@ -73,7 +73,7 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         public void InitializeReader(MlReader Xml)
         {
-            _id = Xml.ReadAttribute<int>(StringResolver.GetString(102029));
+            _id = Xml.GetAttributeAsInt(StringResolver.GetString(102029));
             _name = Xml.ReadAttribute(StringResolver.GetString(102026));
             _lru = Xml.ReadAttribute(StringResolver.GetString(100444));
         }
@@ -743,7 +743,7 @@ namespace EVRALIX.DataConverters.DASH
                 // procedure's detection test. If the test is missing, nothing is added.
                 case DetectionApproach.Omitted:
                     {
-                        EVRALIX.Project.Tests.Test Test = Design.Tests.GetTest(Procedure.DetectionTest_ID);
+                        EVRALIX.Project.Tests.Test Test = Design.Tests.FindTestById(Procedure.DetectionTest_ID);
                         if (Test == null)
                             return;
                         DiagnosticStep TestStep = new DiagnosticStep(Test.ID, StringResolver.GetString(158175), Test);
@@ -765,7 +765,7 @@ namespace EVRALIX.DataConverters.DASH
                             NextTestStep Step = new NextTestStep();
                             Step.DiagnosticStep_ID = FirstStep.ID;
                             Step.Outcome_ID = 0;
-                            Step.StepType = NextStepType.Continue;
+                            Step.StepType = NextStepType.TestFailed;
                             ((EVRALIX.Project.Diagnostics.TestExecution)TestStep.Execution).FailSteps.Add(Step);
                             FirstStep.PriorStep = TestStep;
                         }
@@ -1014,7 +1014,7 @@ namespace EVRALIX.DataConverters.DASH
             // A shape without paths gets one created, aimed at a new Guid. The next shape
             // processed, even in the next subfunction, takes that Guid as its name. For shapes A
             // then B with no names or paths, A gets path A→g and B becomes g.
-            priorPath = shape.PropagateNode(PathType.NextNodes);
+            priorPath = shape.PropagateNode(PathType.NextPath);
             priorPath.NextNodeID = Guid.NewGuid();
             subfunctionNames.Add(priorPath.NextNodeID.ToString(), priorPath.NextNodeID);
         }

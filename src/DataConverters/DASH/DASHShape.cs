@@ -315,6 +315,20 @@ namespace EVRALIX.DataConverters.DASH
             NextNodes.Add(nextNode);
         }
 
+        public void AddPathDecision(PathDecision nextNode) => AddNextNode(nextNode);
+        public PathNode AddToPath(PathType type) => AddNextNode(type);
+        public PathNode MyNodePathItem(PathType type) => AddNextNode(type);
+        public PathNode PropagateNode(PathType type) => AddNextNode(type);
+
+        /// <summary>The first next node of this path type, added when there is none.</summary>
+        public PathNode GetEnumeratedSplitsForType(PathType type)
+        {
+            foreach (PathNode node in NextNodes)
+                if (node.PathType == type)
+                    return node;
+            return AddNextNode(type);
+        }
+
         #region Format Layout
         #region XML Layout - Writter
         public virtual void CreateXML(XmlWriter writer)
@@ -474,8 +488,8 @@ namespace EVRALIX.DataConverters.DASH
         {
             if (element == "Node")
             {
-                PathType pathType = PathType.Null;
-                PathTypeClass.TryParsePathType(reader.ReadString("Type"), ref pathType);
+                PathType pathType = PathType.NA;
+                PathTypeClass.TryParsePathType(reader.GetAttribute("Type"), ref pathType);
                 string ID = reader.ReadText(element);
                 Guid name;
                 // A link whose id is not a Guid is kept with an empty id, and the raw text stays
@@ -565,7 +579,7 @@ namespace EVRALIX.DataConverters.DASH
             foreach (PathNode node in NextNodes)
             {
                 // Links with no path type or no target are dropped from the filtered description.
-                if (node.PathType == PathType.Null)
+                if (node.PathType == PathType.NA)
                     continue;
                 if (node.NextNodeID == Guid.Empty)
                     continue;

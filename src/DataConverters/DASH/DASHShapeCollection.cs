@@ -117,7 +117,7 @@ namespace EVRALIX.DataConverters.DASH
                 if (!(shape is ReturnShape))
                     shape.NodeID = nodeID++;
 
-                nextNodePath = shape.MyNodePathItem(PathType.Standard);
+                nextNodePath = shape.MyNodePathItem(PathType.NextPath);
                 _list.Add(shape);
             }
         }
@@ -189,7 +189,7 @@ namespace EVRALIX.DataConverters.DASH
                     // The number is taken with nodeID++ here, and AddConnected does no numbering
                     // of its own.
                     CommitActionsShape CS = new CommitActionsShape(nodeID++);
-                    this.AddConnected(CS, PathType.Standard, ref nextNodePath);
+                    this.AddConnected(CS, PathType.NextPath, ref nextNodePath);
                 }
                 else if (action == "MAINTENANCE" || action == "MM")
                 {
@@ -202,7 +202,7 @@ namespace EVRALIX.DataConverters.DASH
                     string lru = rez.Length > 2 ? rez[2] : converter.LRU;
 
                     MaintenanceModeShape shape = new MaintenanceModeShape(lru, state, nodeID++);
-                    this.AddConnected(shape, PathType.Standard, ref nextNodePath);
+                    this.AddConnected(shape, PathType.NextPath, ref nextNodePath);
                 }
             }
         }
@@ -245,12 +245,18 @@ namespace EVRALIX.DataConverters.DASH
 
         #region Constants.......................................................
 
+        public const string XML_NODE_NAME = "Shape";
         public const string XML_ACTION_NODE = "ActionNode";
 
         public const string XML_ATTR_ACTION_START = "<Actions>";
         public const string XML_ATTR_ACTION_END = "</Actions>";
 
         #endregion Constants
+
+        /// <summary>A connection id as compared: trimmed, empty for null.</summary>
+        public static string NormalizeConnectionID(string id) => (id ?? string.Empty).Trim();
+
+        public void Add(DASHShape shape, ref int nodeID, ref PathNode nextNodePath) => AddShape(shape, ref nodeID, ref nextNodePath);
 
         public void Add(DASHShape dASHShape)
         {
@@ -321,7 +327,7 @@ namespace EVRALIX.DataConverters.DASH
         public void ReadShapes(MlReader reader, string name)
         {
             DASHShape shape = null;
-            string def = reader.ReadString("Type");
+            string def = reader.GetAttribute("Type");
 
             switch (def)
             {
@@ -439,7 +445,7 @@ namespace EVRALIX.DataConverters.DASH
             {
                 // Subscription shapes are left out of the written XML.
                 if (shape.ShapeType != DASHShapeType.Subscriptions)
-                    shape.WriteXml(writer);
+                    shape.CreateXML(writer);
             }
 
             writer.WriteEndElement();
@@ -492,7 +498,7 @@ namespace EVRALIX.DataConverters.DASH
             if (!(shape is ReturnShape))
                 shape.NodeID = nodeID++;
 
-            nextNodePath = shape.MyNodePathItem(PathType.Standard);
+            nextNodePath = shape.MyNodePathItem(PathType.NextPath);
 
             _list.Add(shape);
         }

@@ -202,10 +202,10 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         public static DASHSubfunction CreateFromProcedure(DASHConverter converter, DiagnosticProcedure procedure)
         {
-            DASHSubfunction subfunction = new DASHSubfunction(procedure, converter, converter.GetNewSubfunctionPrefix(), out PathNode subfunctionNextNodePath);
+            DASHSubfunction subfunction = new DASHSubfunction(procedure, converter, converter.GetNextPrefix(), out PathNode subfunctionNextNodePath);
             foreach (DiagnosticStep childStep in procedure.DetectionSteps)
             {
-                DASHSubfunction child = converter.LocalSubfunctions.GetOwningSubfunctionOfDiagStep(childStep);
+                DASHSubfunction child = converter.LocalSubfunctions.GetOrAddForStep(childStep);
                 if (child == null)
                     continue;
 
@@ -245,7 +245,7 @@ namespace EVRALIX.DataConverters.DASH
             Test test = testExec.Test;
             if (test == null) return null;
 
-            string nextPrefix = converter.GetNewSubfunctionPrefix();
+            string nextPrefix = converter.GetNextPrefix();
             PathNode nextNodePath;
             Attr typeAttr = test.Attributes.FindByName(converter.TestShapeTypeAttribute);
             if (typeAttr == null)
@@ -371,7 +371,7 @@ namespace EVRALIX.DataConverters.DASH
                     if (test == null) return;
                     // A step without an owning subfunction adds no call, and the open path is left
                     // unterminated for the caller.
-                    DASHSubfunction childSubfunction = Converter.LocalSubfunctions.GetOwningSubfunctionOfDiagStep(step);
+                    DASHSubfunction childSubfunction = Converter.LocalSubfunctions.GetOrAddForStep(step);
                     if (childSubfunction == null) return;
                     childSubfunction.Parent = this;
                     Children.Add(childSubfunction);
@@ -462,8 +462,8 @@ namespace EVRALIX.DataConverters.DASH
                     // The subfunction built here is discarded; it is created only for what its
                     // constructor triggers. The procedure's own conversion data is produced by the
                     // converter call that follows.
-                    new DASHSubfunction(procedure.Test, TestShapeType.Uncertainty, Converter, Converter.GetNewSubfunctionPrefix(), out PathNode procPathNode);
-                    Converter.ProcessDiagnosticProcedureForConversionData(procedure);
+                    new DASHSubfunction(procedure.Test, TestShapeType.Uncertainty, Converter, Converter.GetNextPrefix(), out PathNode procPathNode);
+                    Converter.AddProcedure(procedure);
                     switch (detectionApproach)
                     {
                         // For independent detection, the owning subfunction is requested for each
@@ -471,7 +471,7 @@ namespace EVRALIX.DataConverters.DASH
                         // inside the converter remains.
                         case DetectionApproach.Independent:
                             foreach (DiagnosticStep detectionStep in procedure.DetectionSteps)
-                                Converter.LocalSubfunctions.GetOwningSubfunctionOfDiagStep(detectionStep);
+                                Converter.LocalSubfunctions.GetOrAddForStep(detectionStep);
                             break;
                         default:
                             break;
@@ -479,7 +479,7 @@ namespace EVRALIX.DataConverters.DASH
                     return;
                 case ExecutionType.MaintenanceProcedure:
                     MaintenanceProcedureExecution maintenanceProcedureExecution = step.Execution as MaintenanceProcedureExecution;
-                    MaintenanceProcedure maintenanceProcedure = Converter.Design.GetMaintenanceProcedureByID(maintenanceProcedureExecution.ID);
+                    MaintenanceProcedure maintenanceProcedure = Converter.Design.FindMaintenanceProcedureByID(maintenanceProcedureExecution.ID);
                     // A missing procedure or empty repair instructions leaves the switch early.
                     // The open path is then closed with NotTestableSubfunction below, and no
                     // statement is added.
@@ -609,7 +609,7 @@ namespace EVRALIX.DataConverters.DASH
             if (typeAttr == null) return null;
             TestShapeType shapeType;
             if (!TestShapeTypeClass.TryParse(typeAttr.ToString(), out shapeType)) return null;
-            string nextPrefix = converter.GetNewSubfunctionPrefix();
+            string nextPrefix = converter.GetNextPrefix();
             PathNode nextNodePath;
             DASHSubfunction subfunction = new DASHSubfunction(test, shapeType, converter, nextPrefix, out nextNodePath);
 
@@ -730,7 +730,7 @@ namespace EVRALIX.DataConverters.DASH
                         DiagnosticStep dstep = step.NextFailSteps[firstIdx].GetDiagnosticStep();
                         NextTestStep nextTestStep = testExec.FailSteps.Find(fs => fs.DiagnosticStep_ID == dstep.ID);
                         if (nextTestStep == null) continue;
-                        TestOutcome outcome = parentTestProcedure.Outcomes.GetById(nextTestStep.Outcome_ID);
+                        TestOutcome outcome = parentTestProcedure.Outcomes.FindById(nextTestStep.Outcome_ID);
                         if (outcome == null) continue;
                         string testOutcome = outcome.Name;
                         string outcomeDescription = outcome.Description;
@@ -744,7 +744,7 @@ namespace EVRALIX.DataConverters.DASH
                     {
                         // The pass outcome is added as an empty path decision using EqualTo, and
                         // takes decision-switch action set 0.
-                        nextNodePath = new PathDecision(string.Empty, string.Empty, DecisionOperator.EqualTo, string.Empty);
+                        nextNodePath = new PathDecision(string.Empty, string.Empty, DecisionOperator.EQ, string.Empty);
                         shape.AddPathDecision((PathDecision)nextNodePath);
                         DASHShapeCollection childCollection = pathActions.FindShape(PathType.DecisionSwitchPath, 0);
                         subfunction.Shapes.AddAll(childCollection, ref subfunction._nextID, ref nextNodePath);

@@ -6,10 +6,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Xml;
-using XmlElement = EVRALIX.Xml.XmlElement;
-using EVRALIX.Data;
-using EVRALIX.Extensions;
-using EVRALIX.Project.Extensions;
 using System.Windows.Forms;
 
 namespace EVRALIX.DataConverters.DASH
@@ -74,6 +70,9 @@ namespace EVRALIX.DataConverters.DASH
         public int Count { get { return _list.Count; } }
 
         public Statement this[int index] { get { return _list[index]; } }
+        public Statement this[string key] => FindByKey(key);
+        public Statement Find(string key) => FindByKey(key);
+        private const string Name = EL.Statement;
 
         public bool UpdateRequired
         {
@@ -146,9 +145,8 @@ namespace EVRALIX.DataConverters.DASH
 
         public bool Import(MlReader r, string tag)
         {
-            // Name is not declared in this part of the class; only a tag equal to it is read, and
-            // returning true claims the tag even when ReadClassData yields null and nothing is
-            // added.
+            // Only a tag equal to Name is read, and returning true claims the tag even when
+            // ReadClassData yields null and nothing is added.
             if (tag == Name)
             {
                 Statement item = r.ReadClassData<Statement>(tag);

@@ -447,6 +447,10 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         /// <param name="xml">A CDATA Xml string</param>
         /// <returns>A new TestConditionCollection containing the conditions read from xml</returns>
+        /// <summary>The item elements in one collection element, unless the text has it already.</summary>
+        private static string WrapXmlInString(string itemTag, string xml, string collectionTag) =>
+            xml.TrimStart().StartsWith("<" + collectionTag) || !xml.Contains("<" + itemTag) ? xml : "<" + collectionTag + ">" + xml + "</" + collectionTag + ">";
+
         private static TestConditionCollection ParseXmlConditions(string xml)
         {
             // The fragment is wrapped in the collection tag before loading so that a list of bare
@@ -559,8 +563,8 @@ namespace EVRALIX.DataConverters.DASH
                 }
             }
 
-            // On failure the out value defaults to DIPath, so the return value must be checked.
-            shapeType = TestShapeType.DIPath;
+            // On failure the out value defaults to NotSpecified, so the return value must be checked.
+            shapeType = TestShapeType.NotSpecified;
             return false;
         }
 
@@ -589,6 +593,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class UserDecisionShape : DASHShape
     {
+        public const string XML_NODE_NAME = "UserDecision";
         public override string TypeName
         {
             get { return "UserDecision"; }

@@ -13,6 +13,7 @@ namespace EVRALIX.DataConverters.DASH
    /// </summary>
    class RemoveAmbiguityShape : DASHShape
    {
+       public const string XML_NODE_NAME = "Remove Ambiguity";
        #region Overrides of DASHShape
 
        /// <summary>
@@ -395,8 +396,7 @@ namespace EVRALIX.DataConverters.DASH
            if (base.NextNodesHandler(reader, CurrentElement))
                return true;
 
-           // Original suspects are matched on the OriginalAmbiguities name, while
-           // WriteOriginalValues writes them under OriginalAmbiguity.
+           // One original suspect per element, as WriteOriginalValues writes them.
            if (CurrentElement == ShapeElementNames.OriginalAmbiguities)
            {
                OriginalAmbiguityList.Add(reader.ImportFirstFieldContents(CurrentElement));

@@ -13,6 +13,7 @@ namespace EVRALIX.DataConverters.DASH
     /// </summary>
     internal class SetVariablesShape : DASHShape, IXmlReader
     {
+        public const string XML_NODE_NAME = PublicConstants.NodeName.SetVariablesShape;
         private List<Variable> OriginalAssignmentList;
 
         #region DASHShape Overrides
@@ -256,7 +257,7 @@ namespace EVRALIX.DataConverters.DASH
             switch (NodeName)
             {
                 case PublicConstants.NodeName.SetVariableAssignments:
-                    reader.StartElement(this.ImportAssignments, NodeName, PublicConstants.NodeName.SetVariableAssignments);
+                    reader.ImportElements(this.ImportAssignments, NodeName, PublicConstants.NodeName.SetVariableAssignments);
                     retVal = true;
                     break;
                 default:
