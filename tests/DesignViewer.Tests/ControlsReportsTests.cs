@@ -1,8 +1,14 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using EVRALIX.Controls;
+using EVRALIX.Xml;
 using EVRALIX.Draw;
 using Xunit;
 
@@ -59,6 +65,73 @@ namespace DesignViewer.Tests
             var rows = ToArray((IEnumerable)Get(back[3], "Rows"));
             Assert.Single(rows);
             Assert.Equal("Passed", Get(((IList)Get(rows[0], "Cells"))[1], "Value"));
+        }
+
+        [Fact]
+        public void TreeGridShowsChildRowsUnderTheirParentWhileExpanded()
+        {
+            using (var grid = new TreeGridView())
+            {
+                grid.Columns.Add(new TreeGridColumn());
+                grid.Columns.Add(new DataGridViewTextBoxColumn());
+                TreeGridNode a = grid.Nodes.Add("A", "1"), b = grid.Nodes.Add("B", "2");
+                TreeGridNode a1 = a.Nodes.Add("A1", "3");
+                a1.Nodes.Add("A1x", "4");
+                Assert.Equal(2, grid.Rows.Count); // children stay hidden until their parent expands
+                a.Expand();
+                a1.Expand();
+                Assert.Equal(new[] { "A", "A1", "A1x", "B" }, Column0(grid));
+                Assert.Equal(2, a1.Nodes[0].Level);
+                Assert.Equal("4", grid.Rows[2].Cells[1].Value);
+                a.Nodes.Add("A2", "5"); // added at the end of A's rows, before B
+                Assert.Equal(new[] { "A", "A1", "A1x", "A2", "B" }, Column0(grid));
+                a.Collapse();
+                Assert.Equal(new[] { "A", "B" }, Column0(grid));
+                grid.Nodes.Add(b); // a node already in the list stays where it is
+                Assert.Equal(2, grid.Nodes.Count);
+                a.Expand(); // A1 was left expanded, so its child comes back too
+                Assert.Equal(5, grid.Rows.Count);
+                grid.Nodes.Clear();
+                Assert.Equal(0, grid.Rows.Count);
+            }
+        }
+
+        static string[] Column0(DataGridView grid)
+        {
+            var l = new string[grid.Rows.Count];
+            for (int i = 0; i < l.Length; i++) l[i] = (string)grid.Rows[i].Cells[0].Value;
+            return l;
+        }
+
+        [Fact]
+        public void RedlineSourceWrittenAsXmlReadsBack()
+        {
+            Type t = App.GetType("EVRALIX.Redlining.RedlineSource", true);
+            object source = Activator.CreateInstance(t, true);
+            t.GetProperty("ID").SetValue(source, 42);
+            t.GetProperty("Name").SetValue(source, "Bench <2>");
+            t.GetProperty("Description").SetValue(source, "Tech & review");
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                t.GetMethod("WriteXml").Invoke(source, new object[] { w });
+
+            object read = Activator.CreateInstance(t, true);
+            var unknown = new List<string>();
+            using (var r = new MlReader(XmlReader.Create(new System.IO.StringReader(sb.ToString()))))
+            {
+                r.Reader.ReadStartElement("RedlineSource");
+                while (r.Reader.NodeType == XmlNodeType.Element)
+                {
+                    string name = r.Reader.LocalName;
+                    if (!(bool)t.GetMethod("ReadXml").Invoke(read, new object[] { r, name })) { unknown.Add(name); r.Reader.Skip(); }
+                    else r.Reader.Read();
+                }
+            }
+            Assert.Empty(unknown);
+            Assert.Equal(42, t.GetProperty("ID").GetValue(read));
+            Assert.Equal("Bench <2>", t.GetProperty("Name").GetValue(read));
+            Assert.Equal("Tech & review", t.GetProperty("Description").GetValue(read));
+            Assert.False((bool)t.GetProperty("UpdateRequired").GetValue(read)); // reading sets no change flag
         }
 
         static object[] ToArray(IEnumerable items) { var l = new ArrayList(); foreach (var i in items) l.Add(i); return l.ToArray(); }
