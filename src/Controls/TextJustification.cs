@@ -14,3 +14,15 @@ namespace EVRALIX.Utility
         FillCenter
     }
 }
+
+namespace EVRALIX.Utility
+{
+    public static class TextJustificationExtensions
+    {
+        /// <summary>Reads a justification by name, without regard to case.</summary>
+        public static bool TryParse(string text, out TextJustification value)
+        {
+            return System.Enum.TryParse((text ?? string.Empty).Trim(), true, out value) && System.Enum.IsDefined(typeof(TextJustification), value);
+        }
+    }
+}

@@ -9,11 +9,6 @@ namespace EVRALIX.Controls.DiagnosticFlow
         public static Color FromArgb(int alpha, int red, int green, int blue) { return Color.FromArgb(alpha, red, green, blue); }
     }
 
-    internal static class StringChecker
-    {
-        public static bool IsBlank(string text) { return string.IsNullOrWhiteSpace(text); }
-    }
-
     /// <summary>Text colour on the dark header band.</summary>
     internal static class BrushColorSource
     {

@@ -12,7 +12,7 @@ using EVRALIX.Workbench;
 
 namespace EVRALIX.Controls.GridView.ViewSettings
 {
-    public abstract class AbstractViewSettings
+    public abstract partial class AbstractViewSettings
     {
         public AbstractViewSettings()
         {
@@ -395,7 +395,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             // Accepts either the Color.ToString form, such as "Color [A=255, R=10, G=20, B=30]",
             // or plain lists like "10,20,30" (RGB) and "128,10,20,30" (ARGB).
-            if (item.DataType == ColumnDataType.Color && value is string)
+            if (item.DataType == GridDataType.Color && value is string)
             {
                 // Upper-casing makes the channel keys match regardless of case, so "r=10" works
                 // the same as "R=10".
