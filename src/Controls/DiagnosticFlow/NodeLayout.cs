@@ -319,7 +319,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 if (exx.Procedure != null)
                     tlines = exx.Procedure.DetectionSteps.Count;
                 else
-                    tlines = (CurrentStep.Execution as TestExecution).FailSteps;
+                    tlines = (CurrentStep.Execution as TestExecution).FailSteps.Count;
                 // This only raises the height, up to the default line count; a line count at or
                 // above the default leaves the summed height as it is.
                 if (tlines < DefaultFaultGroupLines)
@@ -328,7 +328,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
             else if (CurrentStep != null && CurrentStep.IsSingleOutcomeTest)
             {
                 int tlines;
-                tlines = (CurrentStep.Execution as TestExecution).FailSteps;
+                tlines = (CurrentStep.Execution as TestExecution).FailSteps.Count;
                 if (tlines < DefaultFaultGroupLines)
                     sHeight = DefaultFaultGroupLines;
             }
@@ -636,7 +636,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 { return false; }
                 if (CurrentStep.Execution.ExecutionKind == ExecutionType.Test)
                 {
-                    if ((((TestExecution)CurrentStep.Execution).FailSteps) < 2)
+                    if ((((TestExecution)CurrentStep.Execution).FailSteps.Count) < 2)
                         return false;
                 }
                 else
@@ -647,7 +647,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                         if (tCurrentStep.Procedure.DetectionSteps.Count < 2)
                             return false;
                     }
-                    else if ((((TestExecution)CurrentStep.Execution).FailSteps) < 2)
+                    else if ((((TestExecution)CurrentStep.Execution).FailSteps.Count) < 2)
                         return false;
                 }
                 if (PriorStep == null) return true;
@@ -671,7 +671,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 { return false; }
                 if (CurrentStep.Execution.ExecutionKind == ExecutionType.Test)
                 {
-                    if ((((TestExecution)CurrentStep.Execution).FailSteps) > 1)
+                    if ((((TestExecution)CurrentStep.Execution).FailSteps.Count) > 1)
                         return true;
                 }
                 else
@@ -682,7 +682,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                         if (tCurrentStep.Procedure.DetectionSteps.Count > 1)
                             return true;
                     }
-                    else if ((((TestExecution)CurrentStep.Execution).FailSteps) > 1)
+                    else if ((((TestExecution)CurrentStep.Execution).FailSteps.Count) > 1)
                         return true;
                 }
                 return false;

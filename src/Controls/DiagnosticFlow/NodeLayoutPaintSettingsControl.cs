@@ -292,6 +292,12 @@ namespace EVRALIX.Controls.DiagnosticFlow
 			this.Settings.FaultGroupSettings.RepairItemDisplayFormat = this.TextBox_RepairItemFormat.Text;
 		}
 
-
+		/// <summary>Shows a description type by its display value, or by its name when it has none.</summary>
+		private void ComboBox_FGDescriptionType_Format(object sender, ListControlConvertEventArgs e)
+		{
+			if (!(e.ListItem is FaultGroupDescriptionType)) return;
+			string text = EVRALIX.Enums.EnumAttributeExtensions.GetDisplayValue((FaultGroupDescriptionType)e.ListItem);
+			e.Value = string.IsNullOrEmpty(text) ? e.ListItem.ToString() : text;
+		}
 	}
 }
