@@ -295,7 +295,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 cellStrings.Add(objArray);
             }
 
-            this.PostFillAndSelect(grid, cellStrings, currentItem, index, (List<ValueTemplate>)null);
+            this.PostFillAndSelect(grid, cellStrings, currentItem, index, (List<bool[]>)null);
         }
 
         private int SortActionsByProbabilityDescending(MaintenanceAction a1, MaintenanceAction a2)

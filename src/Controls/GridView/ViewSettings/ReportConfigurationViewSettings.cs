@@ -229,7 +229,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 index++;
             }
 
-            PostFillAndSelect(viewGrid, rows, contextItem, capacity);
+            PostFillAndSelect(viewGrid, rows, contextItem, capacity, null);
         }
 
         public override bool ShouldApplyValue(object obj, string filterText, GridContextItem gridItem, WorkbenchDiagnostic diagnostic)

@@ -1388,6 +1388,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             /// delegates.
             /// </summary>
             public static readonly ValueToStringHandlers Instance = new ValueToStringHandlers();
+
+            /// <summary>The text of a text column's value.</summary>
+            public string jsa(object value) { return value == null ? string.Empty : value.ToString(); }
         }
     }
 }

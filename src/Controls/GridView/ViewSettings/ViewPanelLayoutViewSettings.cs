@@ -25,7 +25,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 			// colors.
 			_viewPanelDetails = new GridContextItem[1]
 			{
-				new GridContextItem("ViewPanelLayoutType", GridDataType.Dropdown, ContextItemType.Text, isRequired: false, Colors.FormElementColor.ToColor(), Enum.GetValues(typeof(PanelLayoutType)).Cast<object>().ToArray(), new ValueColor[0], typeof(PanelLayoutType))
+				new GridContextItem("ViewPanelLayoutType", GridDataType.Dropdown, ContextItemType.Text, readOnly: false, Colors.FormElementColor.ToColor(), Enum.GetValues(typeof(PanelLayoutType)).Cast<object>().ToArray(), new ValueColor[0], typeof(PanelLayoutType))
 			};
 			// Minimum width of the layout-type column, in pixels.
 			_viewPanelDetails[0].MinimumColumnWidth = 120;
@@ -97,7 +97,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 			DataGridViewTextBoxColumn nameColumn = new DataGridViewTextBoxColumn();
 			nameColumn.HeaderText = "Name";
 			nameColumn.Visible = true;
-			nameColumn.Tag = new GridContextItem("Name", GridDataType.Text, ContextItemType.Text, isRequired: false, Colors.FormElementColor.ToColor());
+			nameColumn.Tag = new GridContextItem("Name", GridDataType.Text, ContextItemType.Text, readOnly: false, Colors.FormElementColor.ToColor());
 			dataGridView.Columns.Add(nameColumn);
 			AddSelectedColumns(dataGridView);
 		}

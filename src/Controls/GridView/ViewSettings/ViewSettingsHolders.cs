@@ -37,7 +37,7 @@ internal static partial class TextNormalizer
 
 internal static partial class Holder243
 {
-    public static string unr(ref string s) { return s; }
+    public static string unr(ref bool value) { return value.ToString(); }
 }
 
 internal static partial class StringMatcher
@@ -102,6 +102,8 @@ internal static partial class NodeKeyResolver
 {
     public static string qgq(Node node) { return node.Name; }
     public static string GetKey(Node node) { return qgq(node); }
+    public static string qgq(RadTreeNode node) { return node.Name; }
+    public static string GetKey(RadTreeNode node) { return qgq(node); }
 }
 
 internal static partial class TreeControlExtensions
