@@ -70,3 +70,21 @@ namespace EVRALIX.Utility
         }
     }
 }
+
+namespace EVRALIX.Controls
+{
+    public static class ControlDpiExtensions
+    {
+        /// <summary>The control's DPI, and a layout distance of <paramref name="units"/> pixels at 96 DPI scaled horizontally and vertically.</summary>
+        public static void Ratios(this Control control, out float dpiX, out float dpiY, int units, out int horizontal, out int vertical)
+        {
+            using (Graphics g = control.CreateGraphics())
+            {
+                dpiX = g.DpiX;
+                dpiY = g.DpiY;
+            }
+            horizontal = (int)Math.Round(units * dpiX / 96f);
+            vertical = (int)Math.Round(units * dpiY / 96f);
+        }
+    }
+}

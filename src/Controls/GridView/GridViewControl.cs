@@ -1142,6 +1142,21 @@ namespace EVRALIX.Controls.GridView
 
 
         /// <summary>
+        /// Paints unselected cells in the colour their column's item gives their value.
+        /// </summary>
+        private void GridView_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || (e.State & DataGridViewElementStates.Selected) != 0)
+                return;
+            GridContextItem item = DataGrid.Columns[e.ColumnIndex].Tag as GridContextItem;
+            if (item == null)
+                return;
+            Color back = item.ValueColors == null ? item.DefaultColor : item.GetColorForValue(e.Value);
+            if (!back.IsEmpty)
+                e.CellStyle.BackColor = back;
+        }
+
+        /// <summary>
         /// Formats cell values for display.
         /// </summary>
         private void GridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)

@@ -7,7 +7,7 @@ namespace EVRALIX.Controls.GridView
     /// </summary>
     public enum GridViewType
     {
-        First,
+        TEXT,
         Second,
         Third,
     }
