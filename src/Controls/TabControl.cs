@@ -37,6 +37,8 @@ namespace EVRALIX.Controls
         public bool ResizeControlsToFit { get; set; }
         public bool ShowClose { get; set; }
 
+        public TabPageCollection Tabs { get { return TabPages; } }
+
         protected override void OnControlAdded(System.Windows.Forms.ControlEventArgs e)
         {
             base.OnControlAdded(e);
@@ -73,5 +75,8 @@ namespace EVRALIX.Controls
         public Color RadialGradientColor2 { get; set; }
         public Color RadialGradientColor3 { get; set; }
         public bool ScaleIndependentSize { get; set; }
+        public Color TabBackColor { get; set; }
+        public Color TabBorderColor { get; set; }
+        public Color TabForeColor { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
 
@@ -84,6 +85,16 @@ namespace EVRALIX.Controls
             if (AfterCheck != null) AfterCheck(this, new NodeEventArgs(e.Node as Node));
         }
 
+        protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
+        {
+            base.OnAfterLabelEdit(e);
+            Node node = e.Node as Node;
+            if (node == null || e.CancelEdit || e.Label == null) return;
+            e.CancelEdit = true;
+            node.Text = e.Label;
+            node.OnTextChanged();
+        }
+
         protected override void OnAfterSelect(TreeViewEventArgs e)
         {
             base.OnAfterSelect(e);
@@ -115,6 +126,47 @@ namespace EVRALIX.Controls
         /// Kept for the designer code; nodes are not saved.
         /// </summary>
         public bool AutoSave { get; set; }
+
+        public string ToolTip { get { return ToolTipText; } set { ToolTipText = value; } }
+
+        /// <summary>The image shown while the node is expanded; -1 keeps the normal image.</summary>
+        public int ExpandedImageIndex { get; set; } = -1;
+
+        private Image image;
+
+        /// <summary>The node's own picture; it is put in the tree's image list when the node is in a tree.</summary>
+        public Image Image
+        {
+            get { return image; }
+            set { image = value; ApplyImage(this); }
+        }
+
+        /// <summary>Raised when the user renames the node in the tree.</summary>
+        public event EventHandler TextChanged;
+
+        internal void OnTextChanged() { if (TextChanged != null) TextChanged(this, EventArgs.Empty); }
+
+        /// <summary>Gives a node (and its children) the tree image-list entries of their pictures.</summary>
+        internal static void ApplyImage(TreeNode node)
+        {
+            Node n = node as Node;
+            TreeView tree = node.TreeView;
+            if (n != null && n.image != null && tree != null)
+            {
+                if (tree.ImageList == null) tree.ImageList = new ImageList();
+                tree.ImageList.Images.Add(n.image);
+                node.ImageIndex = node.SelectedImageIndex = tree.ImageList.Images.Count - 1;
+            }
+            foreach (TreeNode child in node.Nodes) ApplyImage(child);
+        }
+
+        public void Dispose() { Dispose(true); }
+
+        /// <summary>Takes the node out of its tree; derived nodes let go of what they listen to.</summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing && TreeView != null) Remove();
+        }
     }
 
     /// <summary>
@@ -136,9 +188,9 @@ namespace EVRALIX.Controls
 
         public Node this[int index] { get { return nodes[index] as Node; } }
 
-        public void Add(Node node) { nodes.Add(node); }
+        public void Add(Node node) { nodes.Add(node); Node.ApplyImage(node); }
 
-        public void Insert(int index, Node node) { nodes.Insert(index, node); }
+        public void Insert(int index, Node node) { nodes.Insert(index, node); Node.ApplyImage(node); }
 
         public void Remove(Node node) { nodes.Remove(node); }
 
