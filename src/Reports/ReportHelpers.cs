@@ -124,3 +124,12 @@ namespace EVRALIX.Reports
         }
     }
 }
+
+namespace EVRALIX.Reports
+{
+    /// <summary>Element and property names used by report parts.</summary>
+    internal static class Strings
+    {
+        public const string HEIGHT = "Height";
+    }
+}
