@@ -36,6 +36,15 @@ namespace EVRALIX.Controls.GridView.ViewSettings
         protected void AddColumnSettingsCols(DataGridView grid) { AddSelectedColumns(grid); }
         protected void ResizeColumns(DataGridView grid) { AddSelectedColumns(grid); }
         protected void jre(DataGridView grid) { AddSelectedColumns(grid); }
+        protected void FillUserNodes(DataGridView grid) { AddSelectedColumns(grid); }
+        protected void AddRemoveColumns(DataGridView grid) { AddSelectedColumns(grid); }
+
+        /// <summary>Headers with single borders; the columns sort when their header is clicked.</summary>
+        protected void DrawSortGlyphAndAddBorder(DataGridView grid)
+        {
+            grid.AdvancedColumnHeadersBorderStyle.All = DataGridViewAdvancedCellBorderStyle.Single;
+            foreach (DataGridViewColumn column in grid.Columns) column.SortMode = DataGridViewColumnSortMode.Automatic;
+        }
 
         /// <summary>Adds an item to the selection once.</summary>
         protected void AddSelectedColumns(GridContextItem item)

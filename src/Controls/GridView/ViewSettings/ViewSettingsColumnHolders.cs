@@ -1,5 +1,13 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
 using EVRALIX.Controls.GridView;
+using EVRALIX.Project.Types;
+
+/// <summary>The text of an attribute's value.</summary>
+internal static partial class InstanceHolder07
+{
+    public static string ovo(Attr attr) { return attr.ToString(); }
+}
 
 /// <summary>The selected-column list: add, remove, count.</summary>
 internal static partial class ColumnAdder2
@@ -26,5 +34,18 @@ namespace EVRALIX.Controls.GridView
         public static bool RemoveColumn(this List<GridContextItem> list, GridContextItem item) { return list.Remove(item); }
         public static void AddObjectNoDup(this List<GridContextItem> list, GridContextItem item) { if (!list.Contains(item)) list.Add(item); }
         public static bool RemoveObject(this List<GridContextItem> list, GridContextItem item) { return list.Remove(item); }
+    }
+
+    /// <summary>Cell and row updates after the view settings set a value in code.</summary>
+    internal static class GridCellExtensions
+    {
+        public static void SetInText(this DataGridViewCell cell, string text) { cell.Value = text; }
+        public static void SetColumnReadOnly(this DataGridViewColumn column, bool readOnly) { column.ReadOnly = readOnly; }
+
+        /// <summary>Repaints a cell whose value was set in code.</summary>
+        public static void MarkForRefresh(this DataGridView grid, DataGridViewCell cell) { CellBinder.tfq(grid, cell); }
+        public static void BindCell(this DataGridViewRow row, DataGridViewCell cell) { if (row.DataGridView != null) row.DataGridView.MarkForRefresh(cell); }
+        public static void SetHasChanges(this DataGridViewRow row, DataGridViewCell cell) { row.BindCell(cell); }
+        public static void CorrectDataGridViewCellStyleOfRow(this DataGridViewRow row, DataGridViewCell cell) { row.BindCell(cell); }
     }
 }
