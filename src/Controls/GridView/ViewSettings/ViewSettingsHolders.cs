@@ -209,17 +209,6 @@ internal static partial class CellBinder
     public static void Refresh(DataGridView grid, DataGridViewCell cell) { tfq(grid, cell); }
 }
 
-/// <summary>Writes a caught error to the trace listeners.</summary>
-internal static partial class Log
-{
-    public static void Exception(Exception e) { System.Diagnostics.Trace.WriteLine(e.ToString()); }
-}
-
-internal static partial class ExceptionLogger
-{
-    public static void Log(Exception e) { global::Log.Exception(e); }
-}
-
 /// <summary>Property names shared by the grids.</summary>
 internal static partial class ConstantsProject
 {
@@ -229,6 +218,17 @@ internal static partial class ConstantsProject
 
 namespace EVRALIX.Controls.GridView
 {
+    /// <summary>Writes a caught error to the trace listeners.</summary>
+    internal static class Log
+    {
+        public static void Exception(Exception e) { System.Diagnostics.Trace.WriteLine(e.ToString()); }
+    }
+
+    internal static class ExceptionLogger
+    {
+        public static void Log(Exception e) { GridView.Log.Exception(e); }
+    }
+
     internal static class GridViewStringExtensions
     {
         public static string IgnoreCaseAndTrim(this string s) { return (s ?? string.Empty).Trim().ToLowerInvariant(); }
