@@ -28,17 +28,17 @@ namespace EVRALIX.Controls.DesignObjectPanels
         /// </summary>
         private void InitializeComponent()
         {
-            this.tabControl1 = new System.Windows.Forms.TabControl();
-            this.TabPage_Details = new System.Windows.Forms.TabPage();
-            this.TabPage_Attributes = new System.Windows.Forms.TabPage();
-            this.TabPage_FailureModes = new System.Windows.Forms.TabPage();
+            this.tabControl1 = new EVRALIX.Controls.TabControl();
+            this.TabPage_Details = new EVRALIX.Controls.TabPage();
+            this.TabPage_Attributes = new EVRALIX.Controls.TabPage();
+            this.TabPage_FailureModes = new EVRALIX.Controls.TabPage();
             this.SuspendLayout();
             // 
             // tabControl1
             // 
             this.tabControl1.AccessibleRole = System.Windows.Forms.AccessibleRole.PageTabList;
             this.tabControl1.Animation = EVRALIX.Controls.Animation.Vertical;
-            this.tabControl1.Appearance = System.Windows.Forms.TabAppearance.Buttons;
+            this.tabControl1.Appearance = EVRALIX.Controls.VisualAppearance.Buttons;
             this.tabControl1.AutoFill = false;
             this.tabControl1.AutoHeightPerTab = false;
             this.tabControl1.AutoHideArrows = true;
