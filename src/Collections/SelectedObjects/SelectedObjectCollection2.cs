@@ -380,10 +380,7 @@ namespace EVRALIX.Collections.SelectedObjects
             {
                 SelectedDetailsObject = null;
                 SelectedObjectType detailsType = SelectedObjectType.Unknown;
-                // The nodes are enumerated as RadTreeNode even though this overload receives a
-                // SelectedNodeCollection and the first loop uses Node, so each element must be a
-                // RadTreeNode for the cast to succeed.
-                foreach (RadTreeNode node in nodeCollection)
+                foreach (Node node in nodeCollection)
                 {
                     // Types that resolve to None or Unknown are ignored. The first real type is
                     // kept, and the loop stops at the first different real type. Example: tags of
