@@ -128,3 +128,43 @@ namespace EVRALIX.Project.Banners
         public static void Release(object obj) => System.GC.SuppressFinalize(obj);
     }
 }
+
+namespace EVRALIX.Project.Banners
+{
+    /// <summary>XML writing of the user agreement, in the forms MlReader reads back.</summary>
+    internal static class XmlUtils
+    {
+        public static void WriteStartElement(XmlWriter writer, string name) => writer.WriteStartElement(name);
+        public static void WriteEndElement(XmlWriter writer) => writer.WriteEndElement();
+        public static void WriteAttributeString(XmlWriter writer, string name, string value) => writer.WriteAttributeString(name, value);
+        public static string IntToString(ref int value) => XmlConvert.ToString(value);
+        public static string BooleanToString(ref bool value) => XmlConvert.ToString(value);
+
+        /// <summary>An element whose Width and Height attributes hold the size (MlReader.GetSizeF).</summary>
+        public static void WriteElementSizeF(XmlWriter writer, string name, SizeF size)
+        {
+            writer.WriteStartElement(name);
+            writer.WriteAttributeString("Width", XmlConvert.ToString(size.Width));
+            writer.WriteAttributeString("Height", XmlConvert.ToString(size.Height));
+            writer.WriteEndElement();
+        }
+    }
+}
+
+namespace EVRALIX.Reports
+{
+    /// <summary>The element and property name the diagnostic banner uses for its height.</summary>
+    internal static class Strings
+    {
+        public const string HEIGHT = "Height";
+    }
+}
+
+namespace EVRALIX.Report.Database
+{
+    /// <summary>The element and property name the diagnostic banner uses for its RTF text.</summary>
+    internal static class Strings
+    {
+        public const string RTF = "RTF";
+    }
+}

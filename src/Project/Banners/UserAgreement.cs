@@ -450,8 +450,8 @@ namespace EVRALIX.Project.Banners
         #region XML Encoding and Decoding
         public void InitializeReader(MlReader reader)
         {
-            this._id = reader.GetAttribute("ID");
-            this._index = reader.GetAttribute("Index");
+            this._id = reader.GetAttributeAsInt("ID");
+            this._index = reader.GetAttributeAsInt("Index");
             return;
         }
 

@@ -101,7 +101,7 @@ namespace EVRALIX.Project.Controls
                 }
 
                 FLEX_ERROR error;
-                _diags.LicenseManager.GetGlobalFlexError(out error);
+                _diags.LicenseManager.GetLastError(out error);
 
                 Label_Name.Text = _diags.Name;
 

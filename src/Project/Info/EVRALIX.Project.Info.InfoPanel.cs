@@ -472,7 +472,7 @@ namespace EVRALIX.Project.Info
 
             if (this.Session != null &&
                 this.Session.CurrentMainDiagnosis != null &&
-                this.Session.CurrentMainDiagnosis.Procedure.GetDiagnosticProcedure().DetectionApproach == TestApproachType.Test)
+                this.Session.CurrentMainDiagnosis.Procedure.GetDiagnosticProcedure().DetectionApproach == DetectionApproach.Test)
             {
                 DiagnosticProcedure procedure = this.Session.CurrentMainDiagnosis.Procedure.GetDiagnosticProcedure();
 
@@ -1054,7 +1054,7 @@ namespace EVRALIX.Project.Info
 
             bool refreshObjectData = false;
 
-            if (this.infoDesign.DisplayName && this.infoDesign.NameLocation == NameLocation.NotLabeled)
+            if (this.infoDesign.DisplayName && this.infoDesign.NameLocation == DisplayLocation.NotLabeled)
                 refreshObjectData = true;
 
             // Object designs also refresh labels for context or repair item shown unlabeled. This
@@ -1064,7 +1064,7 @@ namespace EVRALIX.Project.Info
                 ObjectInfoDesign objectInfoDesign = this.infoDesign as ObjectInfoDesign;
 
                 if ((objectInfoDesign.DisplayContext && objectInfoDesign.ContextLocation == DisplayLocation.NotLabeled) ||
-                    (objectInfoDesign.DisplayRepairItem && objectInfoDesign.RepairItemLocation == RepairItemLocation.NotLabeled))
+                    (objectInfoDesign.DisplayRepairItem && objectInfoDesign.RepairItemLocation == DisplayLocation.NotLabeled))
                 {
                     refreshObjectData = true;
                 }

@@ -488,7 +488,7 @@ namespace EVRALIX.Project.Info
                         foreach (InfoDescription info in this.InfoDesign.InfoList)
                         {
                             object Value = null;
-                            if (info.Source.SourceType == InfoSource.Attribute)
+                            if (info.Source.SourceType == SourceType.Attribute)
                             {
                                 Attr attribut = item.Attributes.FindByName(info.Source.Name);
                                 if (attribut != null) Value = attribut.Value.AttrValue;

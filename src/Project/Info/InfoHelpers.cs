@@ -121,3 +121,33 @@ namespace EVRALIX.Project.Info
         public static void Error(System.Exception ex) => System.Diagnostics.Trace.WriteLine(ex);
     }
 }
+
+namespace EVRALIX.Project.Info
+{
+    internal static class InfoExtensions
+    {
+        /// <summary>The value as table text; null gives an empty string.</summary>
+        public static string GetValueString(this object value) => value == null ? string.Empty : value.ToString();
+
+        public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
+
+        /// <summary>Reads the text bool.ToString wrote; anything else is false.</summary>
+        public static bool ToBool(this string text) => bool.TryParse(text, out bool value) && value;
+    }
+
+    internal static class DisposeHelper
+    {
+        public static void SetNullAndSupressFinalize(object disposed) => System.GC.SuppressFinalize(disposed);
+    }
+
+    internal static class GraphicsHelper
+    {
+        public static void MeasureString(Control control, ref float width, ref float height, float fontSize, ref int pixelWidth, ref int pixelHeight) =>
+            LayoutMetricsProvider.GetFontMetricInches(control, ref width, ref height, fontSize, ref pixelWidth, ref pixelHeight);
+    }
+
+    internal static class Resources
+    {
+        public const string NoObjectType = "No object type";
+    }
+}

@@ -129,7 +129,7 @@ namespace EVRALIX.Project.Info
                         // the previous description.
                         value = null;
 
-                        if (description.Source.SourceType == InfoSourceType.Attribute)
+                        if (description.Source.SourceType == SourceType.Attribute)
                         {
                             // Fault group attributes come from the selected item, and with no
                             // selection the row shows an empty string. All other objects resolve
@@ -141,7 +141,7 @@ namespace EVRALIX.Project.Info
                                     // A missing attribute name in the selected item's collection
                                     // can leave the value null, and the row is then typed as
                                     // string below.
-                                    value = infoPanel.SelectedItem.Attributes[description.Source.Name];
+                                    value = infoPanel.SelectedItem.Attributes.GetValue(description.Source.Name);
                                 }
                                 else
                                 {

@@ -39,6 +39,10 @@ namespace EVRALIX.Project.Info
         }
 
         private InfoPanel infoPanel; 
+
+        internal ListViewDataItemCollection Rows => Items;
+        internal bool ShowGroupHeaders { get => ShowGroups; set => ShowGroups = value; }
+        internal bool ShowRepairItems { get; set; }
         #endregion 
 
         #region Internal Methods

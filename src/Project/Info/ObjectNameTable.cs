@@ -54,6 +54,10 @@ namespace EVRALIX.Project.Info
             FontSize = 18;
         }
 
+        /// <summary>Set by the designer code; nothing reads it.</summary>
+        [DefaultValue(false)]
+        public bool TableRowControlsWide { get; set; }
+
         #endregion properties
 
         #region constructor
@@ -192,6 +196,25 @@ namespace EVRALIX.Project.Info
                 objectDesign.RepairItemLocation == DisplayLocation.Title;
 
             return DisplayObjectTypeInfo(contextInHeader, objectNameInHeader, repairItemInHeader);
+        }
+
+        /// <summary>
+        /// Row 0 shows the object name and its context, row 1 the repair item and its context; the
+        /// return value shows the context column.
+        /// </summary>
+        bool DisplayObjectTypeInfo(bool contextInHeader, bool objectNameInHeader, bool repairItemInHeader)
+        {
+            Visible = true;
+            ShowColumnHeaders = false;
+            while (Rows.Count < 2)
+                Rows.Add(string.Empty, string.Empty);
+            Rows[0].IsVisible = objectNameInHeader;
+            Rows[0].Cells[0].Value = infoPanel.ObjectName;
+            Rows[0].Cells[1].Value = infoPanel.ObjectContext;
+            Rows[1].IsVisible = repairItemInHeader;
+            Rows[1].Cells[0].Value = infoPanel.ObjectRepairItem;
+            Rows[1].Cells[1].Value = infoPanel.RepairObjectContext;
+            return contextInHeader;
         }
 
         bool DisplayFaultGroupInfo(FaultGroupInfoDesign infoDesign, bool contextInHeader,

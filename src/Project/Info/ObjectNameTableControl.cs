@@ -292,13 +292,13 @@ namespace EVRALIX.Project.Info
             {
                 // Each caption is lined up with its table row by asking the table for that row's
                 // position, which follows the font and row heights.
-                int rowTop = objectNameTable1.RowLabelHeight(0, Label_Object.Text);
+                int rowTop = objectNameTable1.RowLabelHeight(0, Label_Object.Height);
                 if (Label_Object.Top != rowTop)
                     Label_Object.Top = rowTop;
             }
             if (Label_RepairItem.Visible)
             {
-                int rowTop = objectNameTable1.RowLabelHeight(1, Label_RepairItem.Text);
+                int rowTop = objectNameTable1.RowLabelHeight(1, Label_RepairItem.Height);
                 if (Label_RepairItem.Top != rowTop)
                     Label_RepairItem.Top = rowTop;
             }

@@ -13,6 +13,8 @@ namespace EVRALIX.Project.Info
         /// Written to the project file ahead of this class's fields.
         /// </summary>
         private static readonly short FILEVER = 1;
+        // Read calls ReadTerminator, which reads no bytes, so the terminator adds none.
+        private const int TERM_LEN = 0;
 
         private bool displayTestGroup;
         private DisplayLocation testGroupLocation;

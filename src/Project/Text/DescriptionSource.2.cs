@@ -527,6 +527,11 @@ namespace EVRALIX.Project.Text
             return null;
         }
 
+        public DescriptionSource GetSourceByID(int id) => FindByDefinitionId(id);
+
+        /// <summary>The source for <paramref name="definition"/>, or <c>null</c>; unlike FindOrCreate it creates none.</summary>
+        public DescriptionSource FindDescription(IDescriptionSourceObject parent, DescriptionSourceDefinition definition) => definition == null ? null : FindByDefinitionId(definition.ID);
+
         #endregion
     }
 

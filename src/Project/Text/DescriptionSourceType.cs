@@ -1,39 +1,10 @@
 using System;
 using EVRALIX.Enums;
-using TextSource = EVRALIX.Project.TextSourceType;
+using TextSource = EVRALIX.Project.Text.TextSourceType;
 
 namespace EVRALIX.Project.Text
 {
-    /// <summary>
-    /// TextSourceType enum identifies the type of source that a DescriptionSource objects
-    /// uses to combine the description and locations.
-    /// </summary>
-    public enum DescriptionSourceType
-	{
-        /// <summary>
-        /// StringValue is the stored text; DisplayValue is what the user sees.
-        /// </summary>
-        [DisplayValue(Properties.Strings.NotUsed), StringValue("NotUsed")]
-        NotUsed = 0,
-        /// <summary>
-        /// The "Comment" text is stored for DefaultDescription, so the stored name differs from the
-        /// member name.
-        /// </summary>
-        [DisplayValue(Properties.Strings.Comment), StringValue("Comment")]
-        DefaultDescription = 1,
-        [DisplayValue(Properties.Strings.AttributeValue), StringValue("AttributeValue")]
-        Attribute = 2,
-        [DisplayValue(Properties.Strings.DetectionAttributeValue), StringValue("DetectionAttributeValue")]
-        DetectionAttribute = 3,
-        /// <summary>
-        /// The DL and LD prefixes make the two reference document display texts distinct.
-        /// </summary>
-        [DisplayValue("DL" + Properties.Strings.DLReferenceDocument), StringValue("ReferenceDocument")]
-        ReferenceDocument = 4,
-        [DisplayValue("LD" + Properties.Strings.DLReferenceDocument), StringValue("DetectionReferenceDocument")]
-        DetectionReferenceDocument = 5
-	}
-
+    // The enum DescriptionSourceType itself is in DescriptionSourceType.2.cs.
     internal static class DescriptionSourceTypeExtensions
     {
         /// <summary>
@@ -69,17 +40,17 @@ namespace EVRALIX.Project.Text
         } // GetDisplayValue()
 
         /// <summary>
-        /// DefaultDescription maps to DefaultComment; undefined numeric values also give
-        /// DefaultComment.
+        /// DefaultDescription maps to Default; undefined numeric values also give
+        /// Default.
         /// </summary>
         public static TextSource ToTextSourceType(this DescriptionSourceType value)
         {
             switch (value)
             {
                 case DescriptionSourceType.NotUsed:
-                    return TextSource.NotUsed;
+                    return TextSource.NotShown;
                 case DescriptionSourceType.DefaultDescription:
-                    return TextSource.DefaultComment;
+                    return TextSource.Default;
                 case DescriptionSourceType.Attribute:
                     return TextSource.Attribute;
                 case DescriptionSourceType.DetectionAttribute:
@@ -89,24 +60,24 @@ namespace EVRALIX.Project.Text
                 case DescriptionSourceType.DetectionReferenceDocument:
                     return TextSource.DetectionReferenceDocument;
                 default:
-                    // Undefined values map to DefaultComment, the same result as
+                    // Undefined values map to Default, the same result as
                     // DefaultDescription.
-                    return TextSource.DefaultComment;
+                    return TextSource.Default;
             } // switch
         } // ToTextSourceType()
 
         /// <summary>
         /// Undefined values never match, unlike ToTextSourceType, which maps them to
-        /// DefaultComment.
+        /// Default.
         /// </summary>
         public static bool MatchesTextSourceType(this DescriptionSourceType value, TextSource src)
         {
             switch (value)
             {
                 case DescriptionSourceType.NotUsed:
-                    return src == TextSource.NotUsed;
+                    return src == TextSource.NotShown;
                 case DescriptionSourceType.DefaultDescription:
-                    return src == TextSource.DefaultComment;
+                    return src == TextSource.Default;
                 case DescriptionSourceType.Attribute:
                     return src == TextSource.Attribute;
                 case DescriptionSourceType.DetectionAttribute:
