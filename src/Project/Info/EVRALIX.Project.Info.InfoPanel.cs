@@ -384,7 +384,7 @@ namespace EVRALIX.Project.Info
                                 DiagnosticStep step = (activeStep == null) ? null : activeStep.GetDiagnosticStep();
                                 displayOutput = true;
                                 FaultGroupLocation location = new FaultGroupLocation(strategy, procedure, step);
-                                infoText = diagnosticDefaultsToUse.FaultGroupDefaults.GetFaultGroupDescription(this._diagnostic, location, suspectedFailureList);
+                                infoText = diagnosticDefaultsToUse.FaultGroupDefaults.GetSuspectsDescription(this._diagnostic, location, suspectedFailureList);
                                 descriptionCreated = false;
                             }
                             else

@@ -160,7 +160,7 @@ namespace EVRALIX.Project.Overlays
             Views = new List<AssociationView>();
             References = new ItemReferenceCollection();
             OutlineColor = Color.Black;
-            ObjectStatus = ObjectStatus.Active;
+            ObjectStatus = ObjectStatus.Normal;
 
         }
 

@@ -183,3 +183,16 @@ namespace EVRALIX.Project.Overlays
         }
     }
 }
+
+namespace EVRALIX.Project.Overlays
+{
+    internal static class StringUtil
+    {
+        public static int partcomp(string a, string b) => Maintenance.StringUtil.partcomp(a, b);
+    }
+
+    internal static class EVRALIXException
+    {
+        public static void LogException(Exception e, Type source) => BasicExceptionHandler.Instance.AddException(e, source);
+    }
+}

@@ -392,7 +392,7 @@ namespace EVRALIX.Project.Overlays
             }
 
             // Resolves the Message from the diagnostic's popup messages, using the ID just read.
-            this.Message = diag.PopupMessages.GetMessage(_messageID);
+            this.Message = diag.PopupMessages.FindById(_messageID);
         }
 
         bool IXmlReader.Import(MlReader reader, string NodeName)

@@ -143,7 +143,7 @@ namespace EVRALIX.Project.Overlays {
 
         public bool HitTest(OverlayMessageReference OMR, Point Device, ImageViewLayout ImgView) {
             if( OMR == null ) return false;
-            SizeF ms = OMR.Message.MeasureSize( ImgView.Graphics );
+            SizeF ms = OMR.Message.GetMeasuredSize( ImgView.Graphics );
             // Point.Empty as origin makes the box relative to the view, so Device must be in the
             // same coordinates.
             PointF loc = OMR.ComputeInstancePoint( this, ImgView.Rotation, ImgView.Scale, Point.Empty, ms );

@@ -657,7 +657,7 @@ namespace EVRALIX.Project.Text
                 // ASM_ToSSM on write. The two conversions must stay paired so a loaded text saves
                 // back the same way. This assignment bypasses the property, so importing does not
                 // set UpdateRequired.
-                specifiedText = ResourceHelper.SSM_ToASM(reader.ReadClassData<byte[]>(name));
+                specifiedText = ResourceHelper.SSM_ToASM(reader.ReadBase64Tag(name));
             }
             else
             {

@@ -576,7 +576,7 @@ namespace EVRALIX.Project.Text
 							}
 							if (String.IsNullOrEmpty(value))
 							{
-								value = defaults.TestDefaults.GetDescription(diagnostic.Design, test);
+								value = defaults.TestDefaults.GetTestDescription(diagnostic.Design, test);
 								if (!String.IsNullOrEmpty(value))
 									_streamType = StreamType.RichTextFormat;
 							}
@@ -590,7 +590,7 @@ namespace EVRALIX.Project.Text
 							}
 							if (String.IsNullOrEmpty(value))
 							{
-								value = defaults.TestDefaults.GetDescription(diagnostic.Design, test);
+								value = defaults.TestDefaults.GetTestDescription(diagnostic.Design, test);
 								if (!String.IsNullOrEmpty(value))
 									_streamType = StreamType.RichTextFormat;
 							}
@@ -604,7 +604,7 @@ namespace EVRALIX.Project.Text
 							}
 							if (String.IsNullOrEmpty(value))
 							{
-								value = defaults.FaultGroupDefaults.GetDescription(diagnostic.Design, faultGroup);
+								value = defaults.FaultGroupDefaults.GetFaultGroupDescription(diagnostic.Design, faultGroup);
 								if (!String.IsNullOrEmpty(value))
 									_streamType = StreamType.RichTextFormat;
 							}
@@ -665,7 +665,7 @@ namespace EVRALIX.Project.Text
 							// When no defaults are given, the RTF report built from the test is
 							// shown instead.
 							if (defaults != null)									
-								value = defaults.TestDefaults.GetDescription(diagnostic.Design, test);									
+								value = defaults.TestDefaults.GetTestDescription(diagnostic.Design, test);									
 							else
 								value = test.BuildRtfReport(diagnostic.Design);
 
@@ -685,7 +685,7 @@ namespace EVRALIX.Project.Text
 									ClearText(txtDesc, infoPanel);
 									return;
 								}
-								value = this._textSource == TextSourceType.Default ? defaults.TestDefaults.GetDescription(diagnostic.Design, test) : string.Empty;
+								value = this._textSource == TextSourceType.Default ? defaults.TestDefaults.GetTestDescription(diagnostic.Design, test) : string.Empty;
 							}
 							else
 								value = string.Empty;
@@ -696,7 +696,7 @@ namespace EVRALIX.Project.Text
 								if (diagnostic != null)
 									if (diagnostic.WorkbenchStrategies.HasStrategies)
 									{
-										WorkbenchProcedure workProc = diagnostic.WorkbenchStrategies.GetWorkbenchProcedure(infoStep.Execution.ID);
+										WorkbenchProcedure workProc = diagnostic.WorkbenchStrategies.FindProcedureById(infoStep.Execution.ID);
 										if (workProc != null)
 											value = workProc.Description;
 									}
@@ -708,25 +708,25 @@ namespace EVRALIX.Project.Text
 							// measured from the current main diagnosis, or from the design's first
 							// procedure when there is none.
 							if (diagnostic.Design.IsDynamicProcedure)
-								value = new DiagnosticDefaults().FaultGroupDefaults.GetDescription(diagnostic.Design, infoStep.FaultGroup);
+								value = new DiagnosticDefaults().FaultGroupDefaults.GetFaultGroupDescription(diagnostic.Design, infoStep.FaultGroup);
 							else
 							{
 								DiagnosticProcedure designProc;
 								if (session.CurrentMainDiagnosis != null)
 								{
-									WorkbenchProcedure workProc = diagnostic.WorkbenchStrategies.GetWorkbenchProcedure(session.CurrentMainDiagnosis.DiagnosticProcedure.ID);
+									WorkbenchProcedure workProc = diagnostic.WorkbenchStrategies.FindProcedureById(session.CurrentMainDiagnosis.DiagnosticProcedure.ID);
 									designProc = workProc != null ? workProc.DesignProcedure : null;
 								}
 								else
 								{
-									WorkbenchProcedure workProc = diagnostic.WorkbenchStrategies.GetWorkbenchProcedure(diagnostic.Design.FirstProcedure.ID);
+									WorkbenchProcedure workProc = diagnostic.WorkbenchStrategies.FindProcedureById(diagnostic.Design.FirstProcedure.ID);
 									designProc = workProc != null ? workProc.DesignProcedure : null;
 								}
 								FaultGroupLocation location = new FaultGroupLocation(designProc != null ? designProc.ParentStrategy : null, designProc, infoStep);
 								if (defaults != null)
-									value = defaults.FaultGroupDefaults.GetLocation(diagnostic, session, location);
+									value = defaults.FaultGroupDefaults.GetLocationDescription(diagnostic, session, location);
 								else
-									value = new DiagnosticDefaults().FaultGroupDefaults.GetLocation(diagnostic, session, location);
+									value = new DiagnosticDefaults().FaultGroupDefaults.GetLocationDescription(diagnostic, session, location);
 							}
 							break;
 						case ExecutionType.End:

@@ -1170,7 +1170,7 @@ namespace EVRALIX.Project.Viewers
 
 						if( !foundPort )
 						{
-							Rectangle portRect = port.Appearance.GetPortRectangle( rect );
+							Rectangle portRect = port.Appearance.GetRectangle( rect );
 							if( portRect.Contains( mouseLocation ) )
 							{
 								port.IsAccented = true;

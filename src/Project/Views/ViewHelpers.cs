@@ -62,3 +62,11 @@ namespace EVRALIX.Project.Views
         public const string RelatedView = RelatedHierarchyCollection.ELEMENT_ROOT;
     }
 }
+
+namespace EVRALIX.Project.Views
+{
+    /// <summary>Thrown where a project class does not support the operation asked of it.</summary>
+    public class ProjectException : System.Exception
+    {
+    }
+}
