@@ -302,7 +302,7 @@ internal sealed class RtfDiagnosticBanner : IDSISerializer, IXmlReader, IXmlRead
     public void InitializeReader(MlReader reader)
     {
         DiagnosticBannerDisplay diagnosticBannerDisplay;
-        DiagnosticBannerDisplayClass.TryParse(reader.ReadString(Strings.DISPLAY_STYLE), out diagnosticBannerDisplay);
+        DiagnosticBannerDisplayClass.TryParse(reader.GetAttribute(Strings.DISPLAY_STYLE), out diagnosticBannerDisplay);
         this._displayStyle = diagnosticBannerDisplay;
     }
 

@@ -378,7 +378,7 @@ namespace EVRALIX.Project.Overlays
         {
             // The message ID is read before the parameters are checked, so it is kept even when no
             // diagnostic is supplied to look up the Message.
-            this._messageID = reader.ReadInt32(StringResolver.GetString(92010));
+            this._messageID = reader.ReadAttributeInt32(StringResolver.GetString(92010));
 
             if (reader.Parameters == null || reader.Parameters.Length == 0)
             {

@@ -245,9 +245,9 @@ namespace EVRALIX.Project.Text
         {
             // Fields are set directly so loading does not mark the definition dirty or raise
             // events.
-            _id = reader.ReadInt32("ID");
-            _isDefault =reader.ReadBoolean("IsDefault");
-            _sortOrder = reader.ReadInt32("SortOrder");
+            _id = reader.ReadAttributeInt32("ID");
+            _isDefault =reader.ReadBooleanAttribute("IsDefault");
+            _sortOrder = reader.ReadAttributeInt32("SortOrder");
         }
 
         /// <summary>
