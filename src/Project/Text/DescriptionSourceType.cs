@@ -18,7 +18,7 @@ namespace EVRALIX.Project.Text
             StringValueAttribute[] attribs = fieldInfo.GetCustomAttributes(
                 typeof(StringValueAttribute), false) as StringValueAttribute[];
             if (attribs != null && attribs.Length > 0)
-                return attribs[0].ToString();
+                return attribs[0].Value;
             else
                 return string.Empty;
         } // GetStringValue()
@@ -34,7 +34,7 @@ namespace EVRALIX.Project.Text
             DisplayValueAttribute[] attribs = fieldInfo.GetCustomAttributes(
                 typeof(DisplayValueAttribute), false) as DisplayValueAttribute[];
             if (attribs != null && attribs.Length > 0)
-                return attribs[0].ToString();
+                return attribs[0].Value;
             else
                 return string.Empty;
         } // GetDisplayValue()

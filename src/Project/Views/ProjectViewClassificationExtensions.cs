@@ -23,7 +23,7 @@ namespace EVRALIX.Project.Views {
             StringValueAttribute[] attribs = fieldInfo.GetCustomAttributes(
                 typeof(StringValueAttribute), false) as StringValueAttribute[];
             if (attribs != null && attribs.Length > 0)
-                return attribs[0].ToString();
+                return attribs[0].Value;
             else
                 return string.Empty;
         } // GetStringValue()
