@@ -22,7 +22,7 @@ namespace EVRALIX.Diagnostics
     }
 }
 
-namespace EVRALIX.Project
+namespace EVRALIX.Project.Controls
 {
     /// <summary>The description label of the open-diagnostic dialog: %1 is the description.</summary>
     internal static class Resources

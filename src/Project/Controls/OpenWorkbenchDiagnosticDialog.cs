@@ -133,7 +133,7 @@ namespace EVRALIX.Project.Controls
                     Label_Publisher.Text = string.Empty;
                 }
                 // In the resource label, %1 is replaced with the diagnostic's description.
-                TextBox_Description.Text = Project.Resources.EVRALIX_IO_DESCRIPTIONLBL.Replace("%1", _diags.Description);
+                TextBox_Description.Text = Resources.EVRALIX_IO_DESCRIPTIONLBL.Replace("%1", _diags.Description);
 
                 string thumbpath = _diags.Thumbnail_Image;
 
