@@ -527,6 +527,11 @@ namespace EVRALIX.Project.Text
             return null;
         }
 
+        public DescriptionSource GetSourceByID(int id) => FindByDefinitionId(id);
+
+        /// <summary>The source for <paramref name="definition"/>, or <c>null</c>; unlike FindOrCreate it creates none.</summary>
+        public DescriptionSource FindDescription(IDescriptionSourceObject parent, DescriptionSourceDefinition definition) => definition == null ? null : FindByDefinitionId(definition.ID);
+
         #endregion
     }
 
@@ -652,7 +657,7 @@ namespace EVRALIX.Project.Text
                 // ASM_ToSSM on write. The two conversions must stay paired so a loaded text saves
                 // back the same way. This assignment bypasses the property, so importing does not
                 // set UpdateRequired.
-                specifiedText = ResourceHelper.SSM_ToASM(reader.ReadClassData<byte[]>(name));
+                specifiedText = ResourceHelper.SSM_ToASM(reader.ReadBase64Tag(name));
             }
             else
             {
