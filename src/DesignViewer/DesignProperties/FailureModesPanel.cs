@@ -30,7 +30,7 @@ namespace DesignViewer.DesignProperties
       {
         // Clear the attributes first so the table never keeps showing an item from the previous
         // list after the grid is refilled.
-        this.attributesTable1.Attributes = (PropertiesBackingList<AttributeProperties.Attribute>) null;
+        this.attributesTable1.Attributes = (System.Collections.Generic.List<EVRALIX.Project.Types.Attr>) null;
         this.objectFailureModesTreeGridView1.FailureModes = value;
       }
     }
@@ -82,7 +82,7 @@ namespace DesignViewer.DesignProperties
       if (rowIndex < 0)
       {
         this.titleBar1.Text = StringResolver.GetString(26597);
-        this.attributesTable1.Attributes = (PropertiesBackingList<AttributeProperties.Attribute>) null;
+        this.attributesTable1.Attributes = (System.Collections.Generic.List<EVRALIX.Project.Types.Attr>) null;
         return;
       }
       // Column 0 of each row holds the record itself; it can be a Function or a FailureMode, and
@@ -147,7 +147,7 @@ namespace DesignViewer.DesignProperties
       this.objectFailureModesTreeGridView1.FailureModes = (SortedIIDList<FailureMode>) null;
       this.objectFailureModesTreeGridView1.Font = new Font(StringResolver.GetString(31312), 8.25f);
       this.objectFailureModesTreeGridView1.FontSize = 8.25f;
-      this.objectFailureModesTreeGridView1.RootObject = (EVRALIX.PM.DBObject) null;
+      this.objectFailureModesTreeGridView1.RootObject = null;
       this.objectFailureModesTreeGridView1.Location = new Point(0, 0);
       this.objectFailureModesTreeGridView1.MultiSelect = false;
       this.objectFailureModesTreeGridView1.Name = StringResolver.GetString(29873);

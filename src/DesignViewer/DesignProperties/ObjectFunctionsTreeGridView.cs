@@ -13,6 +13,8 @@ namespace DesignViewer.DesignProperties
 {
     public partial class ObjectFunctionsTreeGridView : TreeGridView
     {
+        private const string NumericFormatC = "{0:F7}";
+        private const string AnalysisString = "Failure Probability";
 
         #region Properties
 
