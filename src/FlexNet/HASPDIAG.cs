@@ -140,9 +140,9 @@ namespace FlexNet
 			stringBuilder.AppendLine();
 			TrustFlags trustFlags = GetTrustFlags();
 			stringBuilder.Append("  Trust Flags: ");
-			// FullyTrusted is compared as a whole value; any other combination of bits takes the
+			// AllTrusted is compared as a whole value; any other combination of bits takes the
 			// branch that lists flags one by one.
-			if (trustFlags != TrustFlags.FullyTrusted)
+			if (trustFlags != TrustFlags.AllTrusted)
 			{
 				bool flag = false;
 				stringBuilder.Append("  ClockVerificationFlag");
@@ -161,7 +161,7 @@ namespace FlexNet
 					stringBuilder.Append("  SignatureVerificationFlag");
 					flag = true;
 				}
-				if ((trustFlags & TrustFlags.TimerIntegrityVerificationTrustFlag) != TrustFlags.TimerIntegrityVerificationTrustFlag)
+				if ((trustFlags & TrustFlags.TimeTrusted) != TrustFlags.TimeTrusted)
 				{
 					if (!flag)
 					{

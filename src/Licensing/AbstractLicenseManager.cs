@@ -15,7 +15,7 @@ namespace EVRALIX.Licensing
             {
                 _license = new License();
             }
-            featurestatus = FLEX_ERROR.FEATURE_NOERROR;
+            featurestatus = FLEX_ERROR.LM_NOERROR;
             int rc = 0;
             try
             {
@@ -25,7 +25,7 @@ namespace EVRALIX.Licensing
             }
             catch
             {
-                featurestatus = FLEX_ERROR.FEATURE_CHECKOUT_FAILED;
+                featurestatus = FLEX_ERROR.APICALL_FAILED;
             }
             if (rc != 0)
             {
@@ -46,7 +46,7 @@ namespace EVRALIX.Licensing
 
         public FLEX_ERROR Status { get => _status; set => _status = value; }
 
-        protected FLEX_ERROR _status = FLEX_ERROR.FEATURE_NOERROR;
+        protected FLEX_ERROR _status = FLEX_ERROR.LM_NOERROR;
 
     }
 }

@@ -28,7 +28,7 @@ namespace EVRALIX.Licensing
 
         /// <summary>
         /// The 400/500 flags and _isLicensed are set only through the property setters or
-        /// CheckProductLicense. Refresh and CopyFrom are the only methods that clear them.
+        /// CheckProductLicense. Refresh and CopySettingsFrom are the only methods that clear them.
         /// </summary>
         private bool _allow400Features;
         private bool _allow500Features;
@@ -97,7 +97,7 @@ namespace EVRALIX.Licensing
         {
             if (IsLicensed)
             {
-                ferror = FLEX_ERROR.FLEX_ERROR_NONE;
+                ferror = FLEX_ERROR.LM_NOERROR;
                 return;
             }
             int result = CheckProductLicense(out ferror);
@@ -107,7 +107,7 @@ namespace EVRALIX.Licensing
                 ferror = FLEX_ERROR.FLEX_ERROR_NOT_LICENSED;
                 return;
             }
-            if (ferror != FLEX_ERROR.FLEX_ERROR_NONE)
+            if (ferror != FLEX_ERROR.LM_NOERROR)
             {
                 return;
             }
@@ -132,7 +132,7 @@ namespace EVRALIX.Licensing
                 _license = new License();
             }
             int result = 0;
-            FLEX_ERROR status = FLEX_ERROR.FLEX_ERROR_UNKNOWN;
+            FLEX_ERROR status = FLEX_ERROR.StatusCheckFailed;
 
             if (!IsLicensed)
             {
@@ -148,7 +148,7 @@ namespace EVRALIX.Licensing
                 // Clears the flags before applying the result, so a failed check never leaves an
                 // earlier grant in place.
                 _allow500Features = _allow400Features = _isLicensed = false;
-                if (result != 0 && status == FLEX_ERROR.FLEX_ERROR_NONE)
+                if (result != 0 && status == FLEX_ERROR.LM_NOERROR)
                 {
                     // Goes through the property so the 400 flag and the licensed flag are set as
                     // well.
@@ -179,7 +179,7 @@ namespace EVRALIX.Licensing
             {
                 _license = new License();
             }
-            FLEX_ERROR status = FLEX_ERROR.FLEX_ERROR_UNKNOWN;
+            FLEX_ERROR status = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = _license.ValidateLicense(ATEasyCDNConverter, ATEasyCDNConverterMinimumVersion, out status);
@@ -189,7 +189,7 @@ namespace EVRALIX.Licensing
             }
             // Both a nonzero result and a NONE status are required. Either one alone is not
             // enough.
-            if (result != 0 && status == FLEX_ERROR.FLEX_ERROR_NONE)
+            if (result != 0 && status == FLEX_ERROR.LM_NOERROR)
             {
                 _atEasyCDNConverterAvailable = true;
                 try
@@ -214,7 +214,7 @@ namespace EVRALIX.Licensing
             {
                 _license = new License();
             }
-            FLEX_ERROR status = FLEX_ERROR.FLEX_ERROR_UNKNOWN;
+            FLEX_ERROR status = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = _license.ValidateLicense(DependencyMatrix, DependencyMatrixMinimumVersion, out status);
@@ -222,7 +222,7 @@ namespace EVRALIX.Licensing
             catch
             {
             }
-            if (result != 0 && status == FLEX_ERROR.FLEX_ERROR_NONE)
+            if (result != 0 && status == FLEX_ERROR.LM_NOERROR)
             {
                 _dependencyMatrixAvailable = true;
                 try
@@ -245,7 +245,7 @@ namespace EVRALIX.Licensing
             {
                 _license = new License();
             }
-            FLEX_ERROR status = FLEX_ERROR.FLEX_ERROR_UNKNOWN;
+            FLEX_ERROR status = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = _license.ValidateLicense(DASHConverter, DASHConverterMinimumVersion, out status);
@@ -253,7 +253,7 @@ namespace EVRALIX.Licensing
             catch
             {
             }
-            if (result != 0 && status == FLEX_ERROR.FLEX_ERROR_NONE)
+            if (result != 0 && status == FLEX_ERROR.LM_NOERROR)
             {
                 _dashConverterAvailable = true;
                 try
@@ -276,7 +276,7 @@ namespace EVRALIX.Licensing
             {
                 _license = new License();
             }
-            FLEX_ERROR status = FLEX_ERROR.FLEX_ERROR_UNKNOWN;
+            FLEX_ERROR status = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = _license.ValidateLicense(BAETSWPExport, BAETSWPExportMinimumVersion, out status);
@@ -284,7 +284,7 @@ namespace EVRALIX.Licensing
             catch
             {
             }
-            if (result != 0 && status == FLEX_ERROR.FLEX_ERROR_NONE)
+            if (result != 0 && status == FLEX_ERROR.LM_NOERROR)
             {
                 _RALNERELDiagnosticExportAvailable = true;
                 try
@@ -312,12 +312,12 @@ namespace EVRALIX.Licensing
             _RALNERELDiagnosticExportAvailable = false;
             _isLicensed = false;
             _dashConverterAvailable = false;
-            _status = FLEX_ERROR.FLEX_ERROR_UNKNOWN;
+            _status = FLEX_ERROR.StatusCheckFailed;
             _atEasyCDNConverterAvailable = false;
             _allow500Features = false;
         }
 
-        public void CopyFrom(IRTATLicenseManager licenseManager)
+        public void CopySettingsFrom(IRTATLicenseManager licenseManager)
         {
             // A null argument or an unrecognised implementation leaves this instance unchanged.
             if (licenseManager == null) return;

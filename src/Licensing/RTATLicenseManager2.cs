@@ -30,7 +30,7 @@ namespace EVRALIX.Licensing
         bool _dashConverterAvailable = false;
         bool _RALNERELDiagnosticExportAvailable = false;
 
-        FLEX_ERROR _status = FLEX_ERROR.FLEXERR_UNKNOWN;
+        FLEX_ERROR _status = FLEX_ERROR.StatusCheckFailed;
 
         #region Properties
         /// <summary>
@@ -125,7 +125,7 @@ namespace EVRALIX.Licensing
             // failure their flags keep whatever values they had before.
             FLEX_ERROR licenseError = this.CheckProductLicense();
 
-            if (licenseError == FLEX_ERROR.FLEXERR_NONE)
+            if (licenseError == FLEX_ERROR.LM_NOERROR)
             {
                 // check for optional features
                 this.CheckEasyCdnConverter();
@@ -134,7 +134,7 @@ namespace EVRALIX.Licensing
                 this.CheckRalnerelDiagnosticExport();
             }
             // Status is not set here; _status only changes through the setter, Refresh or
-            // CompareSetState.
+            // CopySettingsFrom.
             error = licenseError;
         }
 
@@ -147,11 +147,11 @@ namespace EVRALIX.Licensing
         {
             // Unlike CheckProductLicense, this sets only _isLicensed and leaves the 4.0 and 5.0
             // flags unchanged.
-            error = FLEX_ERROR.FLEXERR_UNKNOWN;
+            error = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 error = Feature.CheckoutFeatureVersion(licenseProduct, minimumProductVersion, 1);
-                if (error == FLEX_ERROR.FLEXERR_NONE)
+                if (error == FLEX_ERROR.LM_NOERROR)
                 {
                     _isLicensed = true;
                 }
@@ -159,9 +159,9 @@ namespace EVRALIX.Licensing
             catch (Exception e)
             {
                 System.Diagnostics.Trace.WriteLine(e);
-                error = FLEX_ERROR.FLEXERR_UNKNOWN;
+                error = FLEX_ERROR.StatusCheckFailed;
                 // Any exception is reported as UNKNOWN, both in error and in the return value.
-                return (int)FLEX_ERROR.FLEXERR_UNKNOWN;
+                return (int)FLEX_ERROR.StatusCheckFailed;
             }
             // Returns the enum as an int, so a successful checkout gives the integer value of
             // FLEXERR_NONE.
@@ -174,11 +174,11 @@ namespace EVRALIX.Licensing
         /// <returns>returns the status of the license, as returned by CheckoutFeatureVersion.</returns>
         public FLEX_ERROR CheckProductLicense()
         {
-            FLEX_ERROR result = FLEX_ERROR.FLEXERR_UNKNOWN;
+            FLEX_ERROR result = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = Feature.CheckoutFeatureVersion(licenseProduct, minimumProductVersion, 1);
-                if (result == FLEX_ERROR.FLEXERR_NONE)
+                if (result == FLEX_ERROR.LM_NOERROR)
                 {
                     // A passing licence enables 4.0 and 5.0 together, whatever Allow400Features
                     // and Allow500Features were set to before.
@@ -190,7 +190,7 @@ namespace EVRALIX.Licensing
             catch (Exception e)
             {
                 System.Diagnostics.Trace.WriteLine(e);
-                return FLEX_ERROR.FLEXERR_UNKNOWN;
+                return FLEX_ERROR.StatusCheckFailed;
             }
             return result;
         }
@@ -200,14 +200,14 @@ namespace EVRALIX.Licensing
         /// </summary>
         public FLEX_ERROR CheckEasyCdnConverter()
         {
-            FLEX_ERROR result = FLEX_ERROR.FLEXERR_UNKNOWN;
+            FLEX_ERROR result = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = Feature.CheckoutFeatureVersion(ATEasyCDNConverter, ATEasyCDNConverterMinimumVersion, 1);
 
                 // The flags in these feature checks are only ever set to true; a failed check
-                // never clears one already set. Only Refresh or CompareSetState can clear them.
-                if (result == FLEX_ERROR.FLEXERR_NONE)
+                // never clears one already set. Only Refresh or CopySettingsFrom can clear them.
+                if (result == FLEX_ERROR.LM_NOERROR)
                 {
                     _atEasyCDNConverterAvailable = true;
                 }
@@ -215,7 +215,7 @@ namespace EVRALIX.Licensing
             catch
             {
                 // Exceptions are swallowed with no trace, unlike in the product checks.
-                return FLEX_ERROR.FLEXERR_UNKNOWN;
+                return FLEX_ERROR.StatusCheckFailed;
             }
 
             return result;
@@ -227,19 +227,19 @@ namespace EVRALIX.Licensing
         /// <returns></returns>
         public FLEX_ERROR CheckDependencyMatrix()
         {
-            FLEX_ERROR result = FLEX_ERROR.FLEXERR_UNKNOWN;
+            FLEX_ERROR result = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = Feature.CheckoutFeatureVersion(DependencyMatrix, DependencyMatrixMinimumVersion, 1);
 
-                if (result == FLEX_ERROR.FLEXERR_NONE)
+                if (result == FLEX_ERROR.LM_NOERROR)
                 {
                     _dependencyMatrixAvailable = true;
                 }
             }
             catch
             {
-                return FLEX_ERROR.FLEXERR_UNKNOWN;
+                return FLEX_ERROR.StatusCheckFailed;
             }
 
             return result;
@@ -251,19 +251,19 @@ namespace EVRALIX.Licensing
         /// <returns></returns>
         public FLEX_ERROR CheckDashConverter()
         {
-            FLEX_ERROR result = FLEX_ERROR.FLEXERR_UNKNOWN;
+            FLEX_ERROR result = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = Feature.CheckoutFeatureVersion(DASHConverter, DASHConverterMinimumVersion, 1);
 
-                if (result == FLEX_ERROR.FLEXERR_NONE)
+                if (result == FLEX_ERROR.LM_NOERROR)
                 {
                     _dashConverterAvailable = true;
                 }
             }
             catch
             {
-                return FLEX_ERROR.FLEXERR_UNKNOWN;
+                return FLEX_ERROR.StatusCheckFailed;
             }
 
             return result;
@@ -274,19 +274,19 @@ namespace EVRALIX.Licensing
         /// </summary>
         public FLEX_ERROR CheckRalnerelDiagnosticExport()
         {
-            FLEX_ERROR result = FLEX_ERROR.FLEXERR_UNKNOWN;
+            FLEX_ERROR result = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = Feature.CheckoutFeatureVersion(BAETSWPExport, BAETSWPExportMinimumVersion, 1);
 
-                if (result == FLEX_ERROR.FLEXERR_NONE)
+                if (result == FLEX_ERROR.LM_NOERROR)
                 {
                     _RALNERELDiagnosticExportAvailable = true;
                 }
             }
             catch
             {
-                return FLEX_ERROR.FLEXERR_UNKNOWN;
+                return FLEX_ERROR.StatusCheckFailed;
             }
 
             return result;
@@ -306,7 +306,7 @@ namespace EVRALIX.Licensing
             _dependencyMatrixAvailable = false;
             _dashConverterAvailable = false;
             _RALNERELDiagnosticExportAvailable = false;
-            _status = FLEX_ERROR.FLEXERR_UNKNOWN;
+            _status = FLEX_ERROR.StatusCheckFailed;
         }
 
         /// <summary>
@@ -314,7 +314,7 @@ namespace EVRALIX.Licensing
         /// Caution: This method does not perform a full copy, only licensing status
         /// </summary>
         /// <param name="master"></param>
-        public void CompareSetState(IRTATLicenseManager master)
+        public void CopySettingsFrom(IRTATLicenseManager master)
         {
             // A null master leaves the current state unchanged.
             if (master == null) return;

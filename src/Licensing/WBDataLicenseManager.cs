@@ -56,7 +56,7 @@ namespace EVRALIX.Licensing
             {
                 _license = new License();
             }
-            FLEX_ERROR status = FLEX_ERROR.FLEX_ERROR_UNKNOWN;
+            FLEX_ERROR status = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 result = _license.ValidateLicense(licenseProduct, licenseVersion, out status);
@@ -66,7 +66,7 @@ namespace EVRALIX.Licensing
             }
             // A nonzero result with status NONE means the license is granted. An exception leaves
             // result at 0 and status at UNKNOWN.
-            if (result != 0 && status == FLEX_ERROR.FLEX_ERROR_NONE)
+            if (result != 0 && status == FLEX_ERROR.LM_NOERROR)
             {
                 IsLicensed = true;
                 try
@@ -86,7 +86,7 @@ namespace EVRALIX.Licensing
                 catch
                 {
                 }
-                if (result != 0 && status == FLEX_ERROR.FLEX_ERROR_NONE)
+                if (result != 0 && status == FLEX_ERROR.LM_NOERROR)
                 {
                     IsLicensed = true;
                     try
@@ -109,7 +109,7 @@ namespace EVRALIX.Licensing
                 catch
                 {
                 }
-                if (result != 0 && status == FLEX_ERROR.FLEX_ERROR_NONE)
+                if (result != 0 && status == FLEX_ERROR.LM_NOERROR)
                 {
                     IsLicensed = true;
                     try
@@ -133,7 +133,7 @@ namespace EVRALIX.Licensing
         public void ResetLicenseState()
         {
             IsLicensed = false;
-            _status = FLEX_ERROR.FLEX_ERROR_UNKNOWN;
+            _status = FLEX_ERROR.StatusCheckFailed;
             _license = null;
         }
 

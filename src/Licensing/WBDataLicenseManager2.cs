@@ -22,7 +22,7 @@ namespace EVRALIX.Licensing
         #region WBDataLicenseManager Members
 
         private bool _isLicensed;
-        private FLEX_ERROR _status = FLEX_ERROR.FLEXERR_UNKNOWN;
+        private FLEX_ERROR _status = FLEX_ERROR.StatusCheckFailed;
 
         #region Properties
         public FLEX_ERROR Status
@@ -39,13 +39,13 @@ namespace EVRALIX.Licensing
         #endregion
         public int CheckLicense(out FLEX_ERROR status)
         {
-            FLEX_ERROR thisStatus = FLEX_ERROR.FLEXERR_UNKNOWN;
+            FLEX_ERROR thisStatus = FLEX_ERROR.StatusCheckFailed;
             try
             {
                 // An exception leaves thisStatus as it was, so a throwing checkout counts as a
                 // failed one.
                 thisStatus = Feature.CheckoutFeatureVersion(licenseProduct, licenseVersion, 1);
-                if (thisStatus == FLEX_ERROR.FLEXERR_NONE)
+                if (thisStatus == FLEX_ERROR.LM_NOERROR)
                     IsLicensed = true;
             }
             catch { ; }
@@ -59,7 +59,7 @@ namespace EVRALIX.Licensing
                 try
                 {
                     thisStatus = Feature.CheckoutFeatureVersion(RTATFeature, RTATVersion, 1);
-                    if (thisStatus == FLEX_ERROR.FLEXERR_NONE)
+                    if (thisStatus == FLEX_ERROR.LM_NOERROR)
                         IsLicensed = true;
                 }
                 catch { ; }
@@ -72,7 +72,7 @@ namespace EVRALIX.Licensing
                 try
                 {
                     thisStatus = Feature.CheckoutFeatureVersion(workbenchFeature, workbenchVersion, 1);
-                    if (thisStatus == FLEX_ERROR.FLEXERR_NONE)
+                    if (thisStatus == FLEX_ERROR.LM_NOERROR)
                         IsLicensed = true;
                 }
                 catch { ; }
@@ -90,7 +90,7 @@ namespace EVRALIX.Licensing
         public void ResetLicense()
         {
             _isLicensed = false;
-            _status = FLEX_ERROR.FLEXERR_UNKNOWN;
+            _status = FLEX_ERROR.StatusCheckFailed;
         }
         #endregion
     }

@@ -26,9 +26,9 @@ namespace DesignViewer.DesignProperties
             this.attributesTable1 = new Telerik.WinControls.UI.RadGridView { Name = "attributesTable1", Dock = System.Windows.Forms.DockStyle.Fill, AllowAddNewRow = false, AllowEditRow = false, ShowRowHeaderColumn = false };
             this.EDVTheme = new DesignViewer.Themes.EDVTheme { ThemeName = "EDVTheme" };
             this.SuspendLayout();
-            this.TreeView_Tests.SelectedNodeChanged += new Telerik.WinControls.UI.RadTreeViewEventHandler(this.testTree1_SelectedNodeChanged);
-            this.TreeView_Tests.NodeExpandedChanged += new Telerik.WinControls.UI.RadTreeViewEventHandler(this.TreeView_Tests_NodeExpandedChanged);
-            this.testCoverageTree1.NodeExpandedChanged += new Telerik.WinControls.UI.RadTreeViewEventHandler(this.TestCoverageTree1_NodeExpandedChanged);
+            this.TreeView_Tests.SelectedNodeChanged += this.testTree1_SelectedNodeChanged;
+            this.TreeView_Tests.NodeExpandedChanged += this.TreeView_Tests_NodeExpandedChanged;
+            this.testCoverageTree1.NodeExpandedChanged += this.TestCoverageTree1_NodeExpandedChanged;
             this.attributesTable1.Columns.AddRange(
                 new Telerik.WinControls.UI.GridViewTextBoxColumn("Attribute", "Attribute"),
                 new Telerik.WinControls.UI.GridViewTextBoxColumn("Value", "Value"));

@@ -22,7 +22,7 @@ namespace DesignViewer.Diagnostics
             this.TabPage_TestDetails = new Telerik.WinControls.UI.RadPageViewPage();
             this.TabPage_TestParameters = new Telerik.WinControls.UI.RadPageViewPage();
             this.Grid_FaultGroupList = new Telerik.WinControls.UI.RadGridView();
-            this.primarySuspectTreeGridView1 = new PrimarySuspectTreeGridView();
+            this.primarySuspectTreeGridView1 = new EVRALIX.Controls.PrimarySuspectTreeGridView();
             this.Grid_Statistics = new Telerik.WinControls.UI.RadGridView();
             this.testDetailsControl1 = new TestDetailsControl();
             this.Grid_TestParameters = new Telerik.WinControls.UI.RadGridView();
@@ -59,7 +59,7 @@ namespace DesignViewer.Diagnostics
             this.TreeView_Diagnostics.Dock = System.Windows.Forms.DockStyle.Fill;
             this.TreeView_Diagnostics.HideSelection = false;
             this.TreeView_Diagnostics.ImageList = this.imageList1;
-            this.TreeView_Diagnostics.SelectedNodeChanged += new Telerik.WinControls.UI.RadTreeViewEventHandler(this.TreeView_Diagnostics_SelectedNodeChanged);
+            this.TreeView_Diagnostics.SelectedNodeChanged += this.TreeView_Diagnostics_SelectedNodeChanged;
             // 
             // splitContainer2: the detail pages above the diagnostic flow
             // 
