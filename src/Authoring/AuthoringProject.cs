@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 using EVRALIX.IO;
 using EVRALIX.Xml;

@@ -153,3 +153,12 @@ namespace EVRALIX.Licensing
         #endregion
     }
 }
+
+namespace EVRALIX.Licensing
+{
+    /// <summary>The version the ATML feature names are built from: this program's assembly version.</summary>
+    internal static class Atml
+    {
+        public static readonly Version Version = typeof(Atml).Assembly.GetName().Version;
+    }
+}

@@ -401,7 +401,7 @@ namespace DesignViewer.Controls
 
         private void GridView_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            ExceptionLogger.ShowDebugException(e.Exception);
+            EVRALIX.ExceptionLogger.ShowDebugException(e.Exception);
         }
 
         /// <summary>
