@@ -6,15 +6,6 @@ using EVRALIX.Serialization;
 
 namespace EVRALIX.Authoring
 {
-    internal sealed partial class AuthoringProject
-    {
-        /// <summary>A change in the project or either set of publish options marks the authoring project as needing a save.</summary>
-        private void Object_UpdateStateChanged(object sender, EventArgs e)
-        {
-            UpdateRequired = true;
-        }
-    }
-
     /// <summary>Writes and reads a whole IDSISerializer object as one binary stream.</summary>
     internal static class EDSerializer
     {

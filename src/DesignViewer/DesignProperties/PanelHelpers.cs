@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using EVRALIX.Common;
 using EVRALIX.Project.Design;
-using EVRALIX.Project.Tests;
 
 namespace DesignViewer.DesignProperties
 {
@@ -98,24 +96,6 @@ namespace DesignViewer.DesignProperties
 	internal static class StringExtensions
 	{
 		public static string ToSafeString(this string value) => value ?? string.Empty;
-	}
-}
-
-namespace DesignViewer.HelpResources
-{
-	/// <summary>Product name and copyright, as AssemblyInfo gives them.</summary>
-	internal static class Global
-	{
-		public const string DEFAULT_PRODUCT_NAME = "DesignViewer";
-		public const string EVRALIX_COPYRIGHT = " Copyright © 2024";
-	}
-}
-
-namespace EVRALIX.Common
-{
-	public static class RootModule
-	{
-		public static List<Test> EmptyTestList => new List<Test>();
 	}
 }
 
