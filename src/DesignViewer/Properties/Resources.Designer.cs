@@ -48,6 +48,18 @@ namespace DesignViewer.Properties {
             }
         }
         
+        internal static string StartClearTestsStr {
+            get {
+                return ResourceManager.GetString("StartClearTestsStr", resourceCulture);
+            }
+        }
+        
+        internal static string DiagporcedureIsCompleteStr {
+            get {
+                return ResourceManager.GetString("DiagporcedureIsCompleteStr", resourceCulture);
+            }
+        }
+        
         internal static string NoFP {
             get {
                 return ResourceManager.GetString("NoFP", resourceCulture);

@@ -22,6 +22,8 @@ namespace DesignViewer.Diagnostics.Nodes
         /// Height in pixels of the title band. Body text and icons are placed below it.
         /// </summary>
         private const int HeaderHeight = 15;
+        /// <summary>One line unit, the height of a node with nothing but its title (see FaultGroupNodePaintSettings).</summary>
+        public const int MIN_NODE_HEIGHT = 1;
 
         public int NodeColumn { get; set; }
         public int DiagnosticStep_ID { get; set; }

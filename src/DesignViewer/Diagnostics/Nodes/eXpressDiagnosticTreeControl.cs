@@ -1228,6 +1228,9 @@ namespace DesignViewer.Diagnostics.Nodes
             node.IsMove = false;
         }
 
+        /// <summary>A node's bounds changed: repaint that area.</summary>
+        public void RectangleChanged(Rectangle bounds) { Invalidate(bounds); }
+
         public void SelectFirstNode()
         {
             if (CurrentNodes.Count > 0)
