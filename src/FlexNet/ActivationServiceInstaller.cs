@@ -38,9 +38,9 @@ namespace FlexNet
             // error.
             switch (error)
             {
-                case InstallationCodes.INSTALL_SUCCESS:
-                case InstallationCodes.INSTALL_SUCCESS_REBOOT_REQUIRED:
-                case InstallationCodes.INSTALL_ERROR_REBOOT_REQUIRED:
+                case InstallationCodes.NoAdditionalInfo:
+                case InstallationCodes.DriverUpdatePending:
+                case InstallationCodes.RebootRequired:
                     break;
                 default:
                     // Other codes are saved through SaveProductName as message text rather than

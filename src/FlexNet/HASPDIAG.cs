@@ -147,12 +147,12 @@ namespace FlexNet
 				bool flag = false;
 				stringBuilder.Append("  ClockVerificationFlag");
 				// Each missing trust bit is named by testing its mask against the returned flags.
-				if ((trustFlags & TrustFlags.ActivationTrustFlag) != TrustFlags.ActivationTrustFlag)
+				if ((trustFlags & TrustFlags.RestoreTrusted) != TrustFlags.RestoreTrusted)
 				{
 					stringBuilder.Append("  ActivationFlag");
 					flag = true;
 				}
-				if ((trustFlags & TrustFlags.SignatureVerificationTrustFlag) != TrustFlags.SignatureVerificationTrustFlag)
+				if ((trustFlags & TrustFlags.HostTrusted) != TrustFlags.HostTrusted)
 				{
 					if (!flag)
 					{
@@ -177,11 +177,11 @@ namespace FlexNet
 				stringBuilder.AppendLine("FullyTrusted");
 			}
 			FulfillmentTypes fulfillmentType = GetFulfillmentType();
-			// Fulfillment type values above EndUserAcceptedFF are reported as InvalidFF, so a
+			// Fulfillment type values above PublisherOverdraftActivation are reported as Unknown, so a
 			// value the enum does not describe never reaches GetEnumDescription.
-			if (fulfillmentType > FulfillmentTypes.EndUserAcceptedFF)
+			if (fulfillmentType > FulfillmentTypes.PublisherOverdraftActivation)
 			{
-				fulfillmentType = FulfillmentTypes.InvalidFF;
+				fulfillmentType = FulfillmentTypes.Unknown;
 			}
 			stringBuilder.AppendLine("  Fulfillment Type: " + CommonLibrary.GetEnumDescription(fulfillmentType));
 			stringBuilder.AppendLine("  Fulfillment State: " + (IsEnabled() ? "Enabled" : "Disabled"));
