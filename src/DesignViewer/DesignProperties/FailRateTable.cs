@@ -158,6 +158,8 @@ namespace DesignViewer.DesignProperties
             return Height;
         }
 
+        private int GetRowHeight(int row) => Rows[row].Height;
+
         private void SetTableSize()
         {
             int Height = ColumnHeadersHeight;
