@@ -40,6 +40,16 @@ namespace EVRALIX
 			}
 		}
 
+		public static string Comma => ResourceManager.GetString("Comma", resourceCulture);
+
+		public static string NoMaintanance => ResourceManager.GetString("NoMaintanance", resourceCulture);
+
+		public static string StartGlobalId => ResourceManager.GetString("StartGlobalId", resourceCulture);
+
+		public static string StartTitleText => ResourceManager.GetString("StartTitleText", resourceCulture);
+
+		public static string UnknownRepairItem => ResourceManager.GetString("UnknownRepairItem", resourceCulture);
+
 		public static string EndText => ResourceManager.GetString("EndText", resourceCulture);
 
 		public static string FailText1 => ResourceManager.GetString("FailText1", resourceCulture);

@@ -242,6 +242,8 @@ namespace EVRALIX.EmbeddedFormat
             _updateRequired = false;
         }
 
+        public void ResetUpdateRequired() => ClearUpdateRequired();
+
         /// <summary>
         /// Constructor for the Embedded Diagnostic Configuration
         /// class.  This significantly simplifies creation of  new
@@ -278,7 +280,7 @@ namespace EVRALIX.EmbeddedFormat
             _repairInstructionsAttribute = String.Empty;
             _subdirectorySet = false;
             // The combined path is stored here, but _subdirectorySet stays false, so a later
-            // SetPublishLocation call still prefixes it once.
+            // UpdateDirectory call still prefixes it once.
             _publishLocation = Path.Combine(projFile, @"Published\");
             _versions = new EmbeddedVersionCollection();
             _comments = String.Empty;
@@ -291,7 +293,7 @@ namespace EVRALIX.EmbeddedFormat
         /// "Published\", the result is "C:\Proj\Published\". If the stored location is already
         /// rooted, Path.Combine returns it unchanged.
         /// </summary>
-        public void SetPublishLocation(string pFile)
+        public void UpdateDirectory(string pFile)
         {
             if (!_subdirectorySet)
             {
@@ -367,7 +369,7 @@ namespace EVRALIX.EmbeddedFormat
             else if (currentNode.Equals("PublishLocation"))
             {
                 _publishLocation = reader.ReadString(currentNode);
-                // A location read from XML counts as final, so a later SetPublishLocation call
+                // A location read from XML counts as final, so a later UpdateDirectory call
                 // will not prefix it again.
                 _subdirectorySet = true;
             }
@@ -384,6 +386,8 @@ namespace EVRALIX.EmbeddedFormat
         #endregion
 
         #region IXmlWriter Members
+
+        public void WriteXml(System.Xml.XmlWriter writer) => Export(writer);
 
         public void Export(System.Xml.XmlWriter writer)
         {

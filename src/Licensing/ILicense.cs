@@ -589,5 +589,7 @@ namespace EVRALIX.Licensing
         /// error.
         /// </summary>
         void GetLastError(out FLEX_ERROR error);
+
+        void GetGlobalFlexError(out FLEX_ERROR error);
     }
 }

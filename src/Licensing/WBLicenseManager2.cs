@@ -239,6 +239,8 @@ namespace EVRALIX.Licensing
                 featurestatus = FLEX_ERROR.LM_NOERROR;
             }
         }
+        public void GetGlobalFlexError(out FLEX_ERROR featurestatus) => GetLastError(out featurestatus);
+
         /// <summary>
         /// This follows the same sequence as GetLastError: the main product is checked first, then
         /// each add-on feature when that succeeds.
