@@ -77,9 +77,10 @@ namespace DesignViewer.DesignProperties
 		}
 	}
 
+	/// <summary>The selection colour (white text on it), as the project's DefaultColors give it.</summary>
 	internal static class ColorScheme
 	{
-		public static readonly Color EVRALIXTopNavBlueDark = Color.FromArgb(0, 51, 102);
+		public static Color EVRALIXTopNavBlueDark => EVRALIX.Draw.DefaultColors.SelectionBackgroundColor;
 	}
 
 	internal static class ApplicationColors
