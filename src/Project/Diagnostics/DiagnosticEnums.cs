@@ -12,7 +12,7 @@ namespace EVRALIX.Project.Diagnostics
         Separate = 2,
         [StringValue("Omitted")]
         Omitted = 3,
-        DetectionTest, Parallel, ReferToInstructions, Sequential
+        DetectionTest, Parallel, ReferToInstructions, Sequential, Test
     }
 
     public enum DiagProcType : byte
@@ -46,7 +46,8 @@ namespace EVRALIX.Project.Diagnostics
         EndStatic = 6,
         [StringValue("EndSelected")]
         EndSelected = 7,
-        Unknown
+        Unknown, None, Default, Selected, Highlighted, Executed, Success, Failed, Directive, Unexecuted, IsolationSuccess, DiagnosticProcedureStep,
+        PassPath, FailPath, CurrentTest, CurrentFaultGroup, CurrentEnd, FaultGroup, End, PASS, FAIL, CURRENT, CUT, ADDED
     }
 
     public enum DiagSeqType : byte
@@ -68,6 +69,7 @@ namespace EVRALIX.Project.Diagnostics
         Session = 1,
         [DisplayValue("Monitor")]
         Monitor = 2,
+        MonitorTestMode
     }
 
     public enum ExecutionType : byte
@@ -80,7 +82,10 @@ namespace EVRALIX.Project.Diagnostics
         MaintenanceProcedure = 2,
         [StringValue("End")]
         End = 3,
-        FAILURE_RESOLUTION, PROCEDURE_CALL = DiagnosticProcedure, RECOMMENDED_ACTION, Scenario, SpecialProcedure, TEST_EXEC = Test, Unknown
+        FAILURE_RESOLUTION, RECOMMENDED_ACTION, Scenario, SpecialProcedure, Unknown, Step, Measure, Init,
+        [StringValue("DiagnosticProcedure")] PROCEDURE_CALL = DiagnosticProcedure, [StringValue("Test")] TEST_EXEC = Test,
+        [StringValue("Test")] Testing = Test, [StringValue("DiagnosticProcedure")] Procedure = DiagnosticProcedure, [StringValue("DiagnosticProcedure")] diagnosticprocedure = DiagnosticProcedure,
+        [StringValue("MaintenanceProcedure")] Maintenance = MaintenanceProcedure, [StringValue("MaintenanceProcedure")] maintenanceprocedure = MaintenanceProcedure
     }
 
     internal enum GuidedSessionState : byte
@@ -115,7 +120,8 @@ namespace EVRALIX.Project.Diagnostics
         TestPassed = 0,
         [StringValue("TestFailed")]
         TestFailed = 1,
-        BASE_COVERAGE, Fail = TestFailed, Failure = TestFailed, IfFail, OUTCOME, Pass = TestPassed, Reloop, CompletePass
+        BASE_COVERAGE, IfFail, OUTCOME, Reloop, CompletePass, Test, FaultGroup, Continue,
+        [StringValue("TestFailed")] Fail = TestFailed, [StringValue("TestFailed")] Failure = TestFailed, [StringValue("TestPassed")] Pass = TestPassed
     }
 
     /// <summary>
@@ -127,7 +133,7 @@ namespace EVRALIX.Project.Diagnostics
         Primary = 1,
         [StringValue("Secondary")]
         Secondary = 2,
-        Level1, TSF
+        Level1, TSF, RootCauseFailure
     }
 
     /// <summary>

@@ -46,6 +46,7 @@ namespace EVRALIX.Project.Diagnostics
         internal const ExecutionType Test = ExecutionType.Test;
         internal const ExecutionType Procedure = ExecutionType.DiagnosticProcedure;
         internal const ExecutionType Repair = ExecutionType.MaintenanceProcedure;
+        internal const ExecutionType Init = ExecutionType.Init;
         internal const NextStepType reloop = NextStepType.Reloop;
     }
 }
@@ -76,6 +77,7 @@ namespace EVRALIX.Project.Diagnostics
     {
         /// <summary>A procedure the diagnosis starts in rather than one called from another.</summary>
         internal const ProcedureLevel Top = ProcedureLevel.Primary;
+        internal const ProcedureLevel Main = Top;
     }
 }
 

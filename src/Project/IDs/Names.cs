@@ -24,6 +24,7 @@ namespace EVRALIX.Project.IDs
         internal const string Error_DiagnosticStepID = "Import Error: Could not read a diagnostic step ID.";
         internal const string Error_DiagnosticOutcomeID = "Import Error: Could not read a diagnostic outcome ID.";
         internal const string Error_DiagnosticStrategyIDs = "Import Error: Could not read the diagnostic strategy IDs.";
+        internal const string Port = "Port", Flow = "Flow", Net = "Net";
     }
 
     internal static class ExtendedDataImporter

@@ -22,6 +22,7 @@ namespace EVRALIX.Project.Instructions
         [StringValue("FontItalic")]
         FontItalic = 5,
         [StringValue("FontUnderline")]
-        FontUnderline = 6
+        FontUnderline = 6,
+        None
     }
 }

@@ -18,6 +18,6 @@ namespace EVRALIX.Project.Instructions
         Remediation = 3,
         [StringValue("Enclosure")]
         Enclosure = 4,
-        RemediationInstruction = Remediation, Setup = TestSetup, TESTSTEP, TEST = Test
+        TESTSTEP, RemediationInstruction = Remediation, Setup = TestSetup, TEST = Test
     }
 }

@@ -23,6 +23,6 @@ namespace EVRALIX.Project.Maintenance
         [StringValue("inspect")]
         [DisplayValue("Inspect")]
         Inspect = 3,
-        Fixed, Undetermined
+        Fixed, Undetermined, Corrective, Preventive, Preventative = Preventive, Predictive, Verification, FaultIsolation, Modification, HousingFit
     }
 }

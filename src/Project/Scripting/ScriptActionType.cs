@@ -48,6 +48,6 @@ namespace EVRALIX.Project.Scripting
         [StringValue("Method")]
         [DisplayValue("Method Reference")]
         Method = 8,
-        DescriptionPictureAssociation, IsolationFail, IsolationPass, Nothing, PassedAction, PassedTest
+        DescriptionPictureAssociation, IsolationFail, IsolationPass, Nothing, PassedAction, PassedTest, Description
     }
 }

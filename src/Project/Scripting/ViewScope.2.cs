@@ -14,6 +14,7 @@ namespace EVRALIX.Project.Scripting
 
         [StringValue("AllSucceedingSteps")]
         [DisplayValue("All Succeeding Steps")]
-        AllSucceedingSteps = 1
+        AllSucceedingSteps = 1,
+        SingleTagDMSignal
     }
 }

@@ -23,6 +23,7 @@ namespace EVRALIX.Project.Scripting
 
         [StringValue("NextHighProbability")]
         [DisplayValue("Next Available View Within Category with Highest Probability")]
-        NextHighProbability = 3
+        NextHighProbability = 3,
+        SelectOne
     }
 }

@@ -15,6 +15,7 @@ namespace EVRALIX.Project.Subsets
 
         [StringValue("AttributeBased")]
         [DisplayValue("Attribute Based")]
-        AttributeBased = 1
+        AttributeBased = 1,
+        SelectChecked
     }
 }

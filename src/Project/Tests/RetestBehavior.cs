@@ -28,6 +28,6 @@ namespace EVRALIX.Project.Tests
         [StringValue("ResetAllTests")]
         [DisplayValue("Reset all tests.")]
         ResetAllTests = 4,
-        NoRetest, None, NotApplicable
+        NoRetest, None, NotApplicable, Restart, Always
     }
 }

@@ -28,6 +28,7 @@ namespace EVRALIX.Project.Tests
         ExplicitInferences = 5,
 
         [DisplayValue("Other")]
-        Other = 6
+        Other = 6,
+        None, Input, Output, LocalOutput, Calculated, GlobalOutput, Diagnostic
     }
 }

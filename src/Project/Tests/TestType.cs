@@ -26,6 +26,8 @@ namespace EVRALIX.Project.Tests
        ,[StringValue("TemplateBased")] TemplateBased
        ,[StringValue("DiagnosticProc")] DiagnosticProc 
        ,[StringValue("MultipleOutcome")] MultipleOutcome,
-        ComplexText, FailureOutcome, Logging, NumericalValue, Undefined
+        ComplexText, FailureOutcome, Logging, NumericalValue, Undefined,
+        Message, Assertion, Query, Task, Frobbles, Process,
+        Message_generator, Assertion_generator, Query_generator, Task_generator, Frobbles_generator, Process_generator
     }
 }

@@ -21,6 +21,8 @@ namespace EVRALIX.Project.Tests.DiagnosticActions
       /// This member leaves the suspect classifications unchanged.
       /// </summary>
       [StringValue("DoNothing")]
-      DoNothing
+      DoNothing,
+      None,
+      [StringValue("AdjustProbabilities")] AdjsutProbabilities = AdjustProbabilities, [StringValue("ReplaceSuspectSet")] CompleteSuspectSet = ReplaceSuspectSet
    }
 }

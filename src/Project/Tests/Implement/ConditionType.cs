@@ -17,6 +17,6 @@ namespace EVRALIX.Project.Tests.Implement
       [StringValue("postcondition")]
       [DisplayValue("Postcondition")]
       Postcondition,
-        None, Pass
+        None, Pass, Inhibit
     }
 }

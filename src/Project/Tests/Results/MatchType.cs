@@ -24,6 +24,6 @@ namespace EVRALIX.Project.Tests.Results
       [StringValue("TestID")]
       [Description("Test ID")]
       TestID,
-        AtLeast, Exactly
+        AtLeast, Exactly, ExactMatch
     }
 }

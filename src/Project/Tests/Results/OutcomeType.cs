@@ -28,6 +28,8 @@ namespace EVRALIX.Project.Tests.Results
 
       [StringValue("HM")]
       [Description("Health Monitoring")]
-      HM = 4
+      HM = 4,
+      Tested, Inferred, Assumed, Suspected, Void, Results,
+      [StringValue("Unknown")] [Description("Unknown")] None = Unknown
    }
 }

@@ -16,6 +16,7 @@ namespace EVRALIX.Project.Tests.Results
       Pass_HM,
       Fail_HM,
       Pass_OD,
-      Fail_OD
+      Fail_OD,
+      NORUN
    }
 }

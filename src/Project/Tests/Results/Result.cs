@@ -28,6 +28,7 @@ namespace EVRALIX.Project.Tests.Results
       [StringValue("Skip")]
       [DisplayValue("Skip")]
       Skip,
-        Failed = Fail, Failed_Marginal, InProcess, NotPerformed, NotTested, Passed = Pass
+        Failed_Marginal, InProcess, NotPerformed, NotTested, Inconclusive, Undefined,
+        [StringValue("Fail")] [DisplayValue("Fail")] Failed = Fail, [StringValue("Pass")] [DisplayValue("Pass")] Passed = Pass, [StringValue("Fail")] [DisplayValue("Fail")] Failure = Fail
     }
 }

@@ -34,6 +34,7 @@ namespace EVRALIX.Project.Tests.Results
       [StringValue("History")]
       [DisplayValue("History")]
       History,
-        Detector, EDI, EIU, FaultCode = FaultCodes, INVALID, Settings
+        Detector, EDI, EIU, INVALID, Settings, None, Operator, Automated, Software,
+        [StringValue("FaultCodes")] [DisplayValue("Fault Codes")] FaultCode = FaultCodes
     }
 }

@@ -62,6 +62,12 @@ namespace EVRALIX.Project.Tests.Results
       /// </summary>
       [StringValue("String")]
       [Description("A UTF-16 Unicode String.")]
-      String
+      String,
+      OutcomeOnly, OutcomeWithScanData,
+      [StringValue("Unspecified")] [Description("Unspecified Data Type.")] None = Unspecified, [StringValue("Unspecified")] [Description("Unspecified Data Type.")] NONE = Unspecified,
+      [StringValue("BIT_Boolean")] [Description("A logical 1 bit boolean of 0 or 1.")] Boolean = BIT_Boolean,
+      [StringValue("Int16")] [Description("A signed 16-bit integer.")] Short = Int16, [StringValue("UInt16")] [Description("An unsigned 16-bit integer.")] UShort = UInt16,
+      [StringValue("Int32")] [Description("A signed 32-bit integer.")] Integer = Int32, [StringValue("UInt32")] [Description("An unsigned 32-bit integer.")] UInteger = UInt32,
+      [StringValue("Single")] [Description("A single-precision floating-point number.")] Float = Single
    }
 }

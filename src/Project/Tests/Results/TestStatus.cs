@@ -24,6 +24,6 @@ namespace EVRALIX.Project.Tests.Results
 
       [StringValue("NotPerformed")]
       NotPerformed,
-        Inconclusive
+        Inconclusive, NotTested, Unknown, [StringValue("Passed")] Pass = Passed, [StringValue("Failed")] Fail = Failed
     }
 }
