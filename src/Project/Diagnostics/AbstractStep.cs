@@ -50,6 +50,7 @@ namespace EVRALIX.Project.Diagnostics
         /// Returns true if this step is a detection test/procedure, and false otherwise.
         /// </summary>
         public abstract bool IsDetectionTest { get; set; }
+        public bool IsSingleOutcomeTest => Execution is TestExecution te && te.Test?.Procedure?.Outcomes != null && te.Test.Procedure.Outcomes.Count == 1;
 
         /// <summary>
         /// Returns the reference to the <see cref="ScriptActionCollection"/>

@@ -126,6 +126,8 @@ namespace EVRALIX.Project.Diagnostics
             GC.SuppressFinalize(this);
         }
 
+        public void Dispose() => Release();
+
         public void ReleaseProcedures(bool disposing)
         {
             if (disposing)
@@ -252,6 +254,7 @@ namespace EVRALIX.Project.Diagnostics
 		/// <param name="id">The ID of the diagnostic procedure to look for.</param>
 		/// <returns>Returns the DP with that ID, null if it doesn't exist.</returns>
 		public DiagnosticProcedure FindProcedure(int id) => FindProcedureById(id);
+		public DiagnosticProcedure GetProcedure(int id) => FindProcedureById(id);
 
 		public DiagnosticProcedure FindProcedureById(int id)
 		{

@@ -16,7 +16,8 @@ namespace EVRALIX.Project.Diagnostics
         public enum StepCollectionType
         {
             IDSorted,
-            ExecutionSorted
+            ExecutionSorted,
+            HybridIndexedContainer = ExecutionSorted
         }
 
         private static readonly short FILEVER = 5;
@@ -259,6 +260,12 @@ namespace EVRALIX.Project.Diagnostics
 
             return null;
         }
+
+        public AbstractStep GetStepInside(int id) => Find(id);
+        public AbstractStep GetStepFromID(int id) => Find(id);
+        public AbstractStep GetByTestID(int testID) => List.Find(s => s.Execution is TestExecution && s.Execution.TestID == testID);
+        public List<AbstractStep> FindAll(int id) => List.FindAll(s => s.ID == id);
+        public List<AbstractStep> CreateCollectionOfNextSteps(int id) => FindAll(id);
 
         public AbstractStep FindByExecutionID(int id)
         {

@@ -60,6 +60,8 @@ namespace EVRALIX.Project.Diagnostics
         public int ID { get; set; }
         public abstract ExecutionType ExecutionKind { get; }
         public ExecutionType type => ExecutionKind;
+        public ExecutionType ProcedureType => ExecutionKind;
+        public bool isFaultGroupType => ExecutionKind == ExecutionType.MaintenanceProcedure;
         public abstract int TestID { get; set; }
         #endregion
 

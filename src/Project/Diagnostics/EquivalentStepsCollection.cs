@@ -167,6 +167,8 @@ namespace EVRALIX.Project.Diagnostics
         /// <summary>
         /// Sort <see cref="list"/> by ID.
         /// </summary>
+        public void Clear() => list.Clear();
+
         public void SortByID()
         {
             // Restores the ascending order that FindById depends on.

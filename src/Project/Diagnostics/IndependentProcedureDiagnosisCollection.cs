@@ -83,6 +83,8 @@ namespace EVRALIX.Project.Diagnostics
         /// Removes the independent procedure diagnosis whose start step
         /// is the supplied diagnostic step, if there is one.
         /// </summary>
+        public IndependentProcedureDiagnosis GetIndependentProcedureDiagnosis(DiagnosticStep step, DiagnosticProcedureDiagnosis d, TestResults results, WorkbenchSession session) => FindOrInsertDiagnosis(step, d, results, session);
+
         public void RemoveForStep(DiagnosticStep step)
         {
             if (step == null) return;

@@ -35,6 +35,7 @@ namespace EVRALIX.Project.Diagnostics
 			DiagnosticStep_ID = 0;
 			StepType = default(NextStepType);
 		}
+		public void Dispose() => Initialize();
 		#endregion
 		
 		#region ProjectLoader Serialization

@@ -224,6 +224,9 @@ namespace EVRALIX.Project.Diagnostics
 
     public DiagnosticProcedure FindFirst(Predicate<DiagnosticProcedure> predicate) => Find(predicate);
     public DiagnosticProcedure Find(int procedureID) => FindById(procedureID);
+    public DiagnosticProcedure getDiagnosticProcedure(int procedureID) => FindById(procedureID);
+    public List<DiagnosticProcedure> List => _list;
+    public bool Exists(Predicate<DiagnosticProcedure> predicate) => _list.Exists(predicate);
 
     /// <summary>
     /// Apply an action for every DiagnosticProcedure

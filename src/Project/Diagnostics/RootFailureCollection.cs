@@ -65,6 +65,9 @@ namespace EVRALIX.Project.Diagnostics
             failures.Insert(low, new RootFailure(suspectID, isolated));
         }
 
+        public void Add(int suspectID, bool isolated) => RecordFailure(suspectID, isolated);
+        public void SetValue(int suspectID, bool isolated) => RecordFailure(suspectID, isolated);
+
         public void RecordRepairFailure(int suspectID, bool isolated, double isolatedFailProb)
         {
             /// If the suspect is an Isolated RootFailure, then there can be just one
@@ -223,6 +226,8 @@ namespace EVRALIX.Project.Diagnostics
         #endregion
 
         #region Remove Methods
+        public void Remove(int id) => RemoveBySuspect(id);
+
         public void RemoveBySuspect(int id)
         {
             int max = failures.Count;
