@@ -10,6 +10,7 @@ namespace EVRALIX.Project.Maintenance
     {
         // data
         public MainType type { get; set; }
+        public MainType ActionType => type;
         public int DesignItem { get; set; }
         public double IsolatedFailProb { get; set; }
 

@@ -304,6 +304,8 @@ namespace EVRALIX.Project.Maintenance
 				OnUpdateStateChanged(EventArgs.Empty); }
 		}
 
+		public void ResetUpdateState() => MarkUpdateRequired();
+
 		public void MarkUpdateRequired()
 		{
 			// The field is written directly, so no UpdateStateChanged is raised for this clear.
@@ -422,6 +424,8 @@ namespace EVRALIX.Project.Maintenance
 		/// Only these fields are copied. Scripts is shared rather than copied, and _name takes
 		/// fg.Name as resolved, which may be a built default name or the repair item group's name.
 		/// </summary>
+		public void OverwriteWith(FaultGroup fg) => CopyFrom(fg);
+
 		public void CopyFrom(FaultGroup fg)
 		{
 			this.ID = fg.ID;
@@ -580,6 +584,8 @@ namespace EVRALIX.Project.Maintenance
 			return true;
 		}
 
+
+		public void WriteXml(XmlWriter w) => SaveToXml(w);
 
 		public void SaveToXml(XmlWriter w)
 		{
@@ -1008,6 +1014,8 @@ namespace EVRALIX.Project.Maintenance
 		}
 
 
+		public bool ContainsFaultGroup(FaultGroup g) => IsEquivalentTo(g);
+
 		public bool IsEquivalentTo(FaultGroup g)
 		{
 			// This is the same test as ContainsAllIds, with the lists taken from another group.
@@ -1127,6 +1135,11 @@ namespace EVRALIX.Project.Maintenance
 		/// computed from raw ID lists. It reads the current lists, so call it again after they
 		/// change.
 		/// </summary>
+		public void ComputeFaultGroupHashCode() => CalculateFaultGroupHashCode();
+		public void RecalculateHashCode() => CalculateFaultGroupHashCode();
+		public void AssignFaultGroupHashCode() => CalculateFaultGroupHashCode();
+		public void ClearRepairItemsHashCode() => CalculateFaultGroupHashCode();
+
 		public void CalculateFaultGroupHashCode()
 		{
 			_repairItemsHashCode = FaultGroup.ComputeRepairItemsHash(RepairItems);
@@ -1167,6 +1180,8 @@ namespace EVRALIX.Project.Maintenance
 			set { this._repairItemsHashCode = value; }
 		}
 
+
+		public void ResolveDesignData(ProjectData design, FaultGroupDefaults defaults, MessagesCollection mm) => ApplyDefaults(design, defaults, mm);
 
 		public void ApplyDefaults(ProjectData design, FaultGroupDefaults defaults, MessagesCollection mm)
 		{
@@ -1229,6 +1244,8 @@ namespace EVRALIX.Project.Maintenance
 		}
 
 
+
+		public void CreateDescription(WorkbenchDiagnostic wd, DescriptionControl des, DescriptionSource source) => EditDescription(wd, des, source);
 
 		public void EditDescription(WorkbenchDiagnostic wd, DescriptionControl des,
 			DescriptionSource source)

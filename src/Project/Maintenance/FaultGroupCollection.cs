@@ -63,6 +63,10 @@ namespace EVRALIX.Project.Maintenance
             list = new List<FaultGroup>();
         }
 
+        public void Add(FaultGroup fga) => InsertSorted(fga);
+        public FaultGroup Find(Int32 id) => FindByStepID(id);
+        public void Release() => Close();
+
         public void Close()
         {
             DetachHandlers(true);

@@ -208,6 +208,8 @@ namespace EVRALIX.Project.Maintenance
         /// Clears the unsaved flag through the field, so UpdateStateChanged is not raised,
         /// then calls DescriptionSources.Initialize.
         /// </summary>
+        public void ClearUpdateRequired() => MarkUpdateRequired();
+
         public void MarkUpdateRequired()
         {
             updateRequired = false;
@@ -344,6 +346,8 @@ namespace EVRALIX.Project.Maintenance
                     Messages.UpdateStateChanged -= Member_UpdateStateChanged;
             }
         }
+
+        public void AddLink(FaultGroup fg) => AddFaultGroup(fg);
 
         public void AddFaultGroup(FaultGroup fg)
         {
@@ -732,6 +736,8 @@ namespace EVRALIX.Project.Maintenance
             return true;
         }
 
+        public void Export(XmlWriter writer) => WriteXml(writer);
+
         public void WriteXml(
             XmlWriter writer)
         {
@@ -804,6 +810,8 @@ namespace EVRALIX.Project.Maintenance
 
             writer.WriteEndElement();
         }
+
+        public void Validate(ProjectData design, FaultGroupDefaults defaults, MessagesCollection messages) => ApplyDefaults(design, defaults, messages);
 
         public void ApplyDefaults(
             ProjectData design,

@@ -76,6 +76,8 @@ namespace EVRALIX.Project.Maintenance
         /// </summary>
         /// <param name="a">Maintenance action to add.</param>
         //******************************************************************
+        public void Add(MaintenanceAction a) => AddAction(a);
+
         public void AddAction(MaintenanceAction a)
         {
             int d; //Maintenance action design item index number.
