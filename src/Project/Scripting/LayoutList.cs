@@ -45,7 +45,7 @@ namespace EVRALIX.Project.Scripting
                 UpdateStateChanged.Invoke(this, e);
             }
         }
-        public event EventHandler LayoutsChanged
+        public event EventHandler LayoutChanged
         {
             add
             {
@@ -169,6 +169,8 @@ namespace EVRALIX.Project.Scripting
             else { return false; }
             return true;
         }
+        public void WriteXml(XmlWriter xw) => SaveXml(xw);
+
         public void SaveXml(XmlWriter xw)
         {
             xw.WriteStartElement("layoutList");
@@ -301,6 +303,11 @@ namespace EVRALIX.Project.Scripting
         /// Binary search: correct only while the list is sorted by ID, which InsertLayout and Sort
         /// maintain.
         /// </summary>
+        public ViewPanelLayout GetByID(int id) => FindById(id);
+        public ViewPanelLayout GetLayout(int id) => FindById(id);
+        public ViewPanelLayout afks(int id) => FindById(id);
+        public IEnumerator<ViewPanelLayout> afkp() => GetEnumerator();
+
         public ViewPanelLayout FindById(int id)
         {
             int low = 0;

@@ -49,12 +49,12 @@ namespace EVRALIX.Project.Subsets
                 StateChanged(this, e);
             }
         }
-        public event EventHandler ContentsChanged;
+        public event EventHandler CollectionChanged;
         private void OnCollectionChanged(EventArgs e)
         {
-            if (ContentsChanged != null)
+            if (CollectionChanged != null)
             {
-                ContentsChanged(this, e);
+                CollectionChanged(this, e);
             }
         }
 
@@ -125,11 +125,11 @@ namespace EVRALIX.Project.Subsets
                     StateChanged -= handler;
                 }
             }
-            if (ContentsChanged != null)
+            if (CollectionChanged != null)
             {
-                foreach (EventHandler handler in ContentsChanged.GetInvocationList())
+                foreach (EventHandler handler in CollectionChanged.GetInvocationList())
                 {
-                    ContentsChanged -= handler;
+                    CollectionChanged -= handler;
                 }
             }
         }
@@ -312,7 +312,7 @@ namespace EVRALIX.Project.Subsets
             else
                 _list.Insert(imin, subset);             /// insert in middle (sorted).
 
-            // Contents event is raised before UpdateRequired, so ContentsChanged handlers see the
+            // Contents event is raised before UpdateRequired, so CollectionChanged handlers see the
             // flag still holding its old value.
             OnCollectionChanged(EventArgs.Empty);
 
@@ -389,7 +389,7 @@ namespace EVRALIX.Project.Subsets
         /// </summary>
         public virtual void Clear()
         {
-            // Empties the list without raising ContentsChanged or setting UpdateRequired.
+            // Empties the list without raising CollectionChanged or setting UpdateRequired.
             _list.Clear();
         }
         /// <summary>

@@ -12,7 +12,7 @@ namespace EVRALIX.Project.Subsets
         #region Members
 
         public event EventHandler StateChanged;
-        public event EventHandler ItemsChanged;
+        public event EventHandler CollectionChanged;
 
         private List<SelectionSet> _list;
         private bool updateRequired;
@@ -28,8 +28,8 @@ namespace EVRALIX.Project.Subsets
         }
         private void OnCollectionChanged(System.EventArgs e)
         {
-            if (ItemsChanged != null)
-                ItemsChanged(this, e);
+            if (CollectionChanged != null)
+                CollectionChanged(this, e);
         }
         public bool UpdateRequired
         {
@@ -83,10 +83,10 @@ namespace EVRALIX.Project.Subsets
                 foreach (Delegate d in StateChanged.GetInvocationList())
                     StateChanged -= (EventHandler)d;
             }
-            if (ItemsChanged != null)
+            if (CollectionChanged != null)
             {
-                foreach (Delegate d in ItemsChanged.GetInvocationList())
-                    ItemsChanged -= (EventHandler)d;
+                foreach (Delegate d in CollectionChanged.GetInvocationList())
+                    CollectionChanged -= (EventHandler)d;
             }
         }
 
@@ -256,7 +256,7 @@ namespace EVRALIX.Project.Subsets
             {
                 this._list.Insert(num2, selection);
             }
-            // ItemsChanged fires before UpdateRequired is set, so ItemsChanged handlers still see
+            // CollectionChanged fires before UpdateRequired is set, so CollectionChanged handlers still see
             // the old flag, and StateChanged comes second.
             OnCollectionChanged(EventArgs.Empty);
             UpdateRequired = true;

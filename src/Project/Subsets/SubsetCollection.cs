@@ -148,6 +148,9 @@ namespace EVRALIX.Project.Subsets
 		/// <param name="id">The ID of the subset</param>
 		/// <returns>The subset with the ID, or a null reference if no subset
 		/// has the given ID</returns>
+		public AbstractSubset FindByID(int id) => FindById(id);
+		public void Add(WorkbenchDiagnostic workbenchDiagnostic) => Load(workbenchDiagnostic);
+
 		public AbstractSubset FindById(int id)
 		{
 			// Linear scan in name order; if two subsets share an ID, the first by name wins.

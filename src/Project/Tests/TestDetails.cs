@@ -1245,6 +1245,8 @@ namespace EVRALIX.Project.Tests
         /// <param name="writer">The XmlTextWriter to use for the output.</param>
         /// <param name="defaultIPAddress">The send IP address that is not written.</param>
         /// <param name="defaultTcpPort">The send TCP port that is not written.</param>
+        public void WriteXml(XmlWriter writer, string defaultIPAddress, int defaultTcpPort) => ExportToXml(writer, defaultIPAddress, defaultTcpPort);
+
         public void ExportToXml(XmlWriter writer, string defaultIPAddress, int defaultTcpPort)
         {
             XmlWriter section = writer;

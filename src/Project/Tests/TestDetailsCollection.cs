@@ -134,6 +134,11 @@ namespace EVRALIX.Project.Tests {
 
 
 
+    public TestDetails GetById(int key) => FindById(key);
+    public void SortByID() => SortById();
+    public void Clear() => RemoveAll();
+    public void Release() => ClearAll();
+
     public TestDetails FindById(int key) {
       int i,p,q,t = Count;
       for(i=0,p=0,q=t; i<q; ) {
