@@ -24,6 +24,8 @@ namespace EVRALIX.Project.IDs
             return AddSorted(key, reference1, reference2);
         }
 
+        public bool Add(int primaryId, int secondaryId, T1 reference1, T2 reference2) => AddSortedByParts(primaryId, secondaryId, reference1, reference2);
+
         public bool AddSorted(ulong key, T1 reference1, T2 reference2)
         {
             // Lower-bound search: ends at the first entry whose ID is not below key, or at Count

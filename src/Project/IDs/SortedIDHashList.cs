@@ -314,6 +314,9 @@ namespace EVRALIX.Project.IDs
         /// Always searches the hash list, whatever CanParse is. It returns the stored ID object, or
         /// null if there is none.
         /// </summary>
+        public ID GetIDByExtID(String extID) => GetID(extID);
+        public Object GetObj(String xPath) => GetID(xPath)?.IDObject;
+
         public ID GetID(String xPath)
         {
             Boolean isXPath = !StringChecker.IsBlank(xPath);

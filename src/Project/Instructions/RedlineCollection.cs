@@ -45,6 +45,8 @@ namespace EVRALIX.Project.Instructions
         /// <summary>
         /// Clears the update state of the collection and marks each Redline as requiring an update.
         /// </summary>
+        public void ResetContentState() => Reset();
+
         public void Reset()
         {
             // The backing field is cleared directly, so no StateChanged event is raised when the
@@ -117,6 +119,8 @@ namespace EVRALIX.Project.Instructions
         /// Outputs the contents of this instance as Xml.
         /// </summary>
         /// <param name="writer">The XmlWriter to write to.</param>
+        public void Export(XmlWriter writer) => WriteXml(writer);
+
         public void WriteXml(XmlWriter writer)
         {
             int count = redlines.Count;

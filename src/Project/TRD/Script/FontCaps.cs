@@ -7,6 +7,7 @@ namespace EVRALIX.Project.TRD.Script
     {
         Normal,
         SmallCaps,
-        AllCaps
+        AllCaps,
+        BCAPS_NORMAL = Normal
     }
 }

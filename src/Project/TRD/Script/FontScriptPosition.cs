@@ -7,6 +7,7 @@ namespace EVRALIX.Project.TRD.Script
     {
         Normal,
         Superscript,
-        Subscript
+        Subscript,
+        FSP_NORMAL = Normal
     }
 }

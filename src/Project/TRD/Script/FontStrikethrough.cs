@@ -7,6 +7,7 @@ namespace EVRALIX.Project.TRD.Script
     {
         None,
         Single,
-        Double
+        Double,
+        FS_NONE = None
     }
 }

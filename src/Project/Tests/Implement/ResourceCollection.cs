@@ -35,6 +35,8 @@ namespace EVRALIX.Project.Tests.Implement
         /// lo=0,hi=3, md=1 hits 5 and returns it. Returns null when absent or when the list is
         /// empty.
         /// </summary>
+        public Resource getResource(int ID) => FindById(ID);
+
         public Resource FindById(int ID)
         {
             int lo = 0;

@@ -147,6 +147,8 @@ namespace EVRALIX.Project.Tests.Implement
             _list = new List<SystemCondition>();
         }
 
+        public SystemCondition getCondition(int c) => FindById(c);
+
         public SystemCondition FindById(int c)
         {
             // l and u bound the first index whose ID is at least c; with IDs 2,5,9 and c = 5 the

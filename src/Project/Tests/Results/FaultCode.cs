@@ -32,6 +32,8 @@ namespace EVRALIX.Project.Tests.Results
 
     public class FaultCodes : TestResults
     {
+        public bool IsEmpty => Count == 0;
+
         public FaultCodes()
         {
         }

@@ -34,6 +34,7 @@ namespace EVRALIX.Project.Tests.Results
         public static readonly TestResult Empty = new TestResult();
         public const Result Pass = Result.Pass;
         public const Result Fail = Result.Fail;
+        public const Result Indeterminate = Result.Inconclusive;
 
         /// <summary>
         /// A null result returns true, as do NotTested and Unknown; Pass, Fail and the rest return

@@ -14,6 +14,7 @@ namespace EVRALIX.Project.Tests.Results
     {
         private static readonly short FILEVER = 1;
         public const string OUTCOME_PASS = "PASS";
+        public static class Sources { public const ResultBy ObjectReasoner = ResultBy.ObjectReasoner; }
         public const string OUTCOME_FAIL = "FAIL";
 
         private readonly List<TestResult> _results = new List<TestResult>();

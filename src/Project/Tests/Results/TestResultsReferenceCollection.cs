@@ -703,6 +703,10 @@ namespace EVRALIX.Project.Tests.Results
 		}
 		#endregion
 
+		public IEnumerator GetEnumerator() => GetUntypedEnumerator();
+		public IEnumerator GetResultsReferenceEnumerator() => GetUntypedEnumerator();
+		public TestResultsReference GetReference(Int32 id) => FindById(id);
+
 		public IEnumerator GetUntypedEnumerator()
 		{
 			return _list.GetEnumerator();
