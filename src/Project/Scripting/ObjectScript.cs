@@ -398,6 +398,8 @@ namespace EVRALIX.Project.Scripting
         }
 
         /// <remarks> Deprecated. Not used any more.</remarks>
+        public int ProjectWrite(ProjectWriter writer) => Write(writer);
+
         public int Write(ProjectWriter writer)
         {
             throw new NotSupportedException("Deprecated");

@@ -480,6 +480,8 @@ namespace EVRALIX.Project.Scripting
 		/// Afterwards makes sure all steps have a description action.
 		/// </summary>
 		/// <param name="project"></param>
+		public void UpdateScriptsAgainstProject(ProjectData project) => ResolveReferences(project);
+
 		public void ResolveReferences(ProjectData project)
         {
             ObjectScript Sc;

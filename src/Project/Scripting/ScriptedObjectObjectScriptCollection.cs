@@ -161,6 +161,8 @@ namespace EVRALIX.Project.Scripting
         /// </summary>
         /// <param name="item">The object to be added to the collection</param>
         /// <returns>True if the object is actually added, else it is not (stops duplicates of the same object from being added)</returns>
+        public bool AddLinkedScript(ObjectScript item) => Add(item);
+
         public bool Add(ObjectScript item)
         {
             return InsertSorted(item, true);
@@ -318,6 +320,8 @@ namespace EVRALIX.Project.Scripting
         /// Adds each script whose action type equals desiredType to the list passed in; nothing is
         /// taken out of this collection.
         /// </summary>
+        public void GetScripts(List<ObjectScript> actions, ScriptActionType desiredType) => RemoveByActionType(actions, desiredType);
+
         public void RemoveByActionType(List<ObjectScript> actions, ScriptActionType desiredType)
         {
             foreach (ObjectScript item in objectScripts)
