@@ -143,7 +143,7 @@ namespace EVRALIX.Project.Scripting
                     for (int i = 0; i < handlers.Length; ++i)
                     {
                         EventHandler d = (EventHandler)handlers[i];
-                        LayoutsChanged -= d;
+                        LayoutChanged -= d;
                     }
                 }
                 #endregion
