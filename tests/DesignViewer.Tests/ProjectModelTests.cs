@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
+using EVRALIX.Enums;
 using EVRALIX.Project.Tests;
+using EVRALIX.Project.Tests.Results;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 using Xunit;
@@ -43,6 +45,26 @@ namespace DesignViewer.Tests
                 Assert.Equal("Ohms", read.Name);
                 Assert.Equal("d", read.Description);
             }
+        }
+            [Fact]
+        public void StoredResultTextsReadBackToTheirOwnValuesWhenMembersHaveSecondNames()
+        {
+            // Callers' second names (Failure, FaultCode, None) share the stored member's value and text.
+            Assert.Equal("Fail", Result.Failure.GetStringValue());
+            Assert.Equal("FaultCodes", ResultBy.FaultCode.GetStringValue());
+            Assert.Equal("Unknown", OutcomeType.None.GetStringValue());
+            foreach (string text in new[] { "Pass", "Fail", "Aborted", "Unknown", "Skip" })
+            {
+                Assert.True(EnumAttributeExtensions.TryParseStringValue(text, out Result read));
+                Assert.Equal(text, read.GetStringValue());
+            }
+            foreach (string text in new[] { "Unknown", "Imported", "ManualEntry", "Guided", "FaultCodes", "History" })
+            {
+                Assert.True(EnumAttributeExtensions.TryParseStringValue(text, out ResultBy read));
+                Assert.Equal(text, read.GetStringValue());
+            }
+            Assert.DoesNotContain(Result.Inconclusive, new[] { Result.Pass, Result.Fail, Result.Aborted, Result.Unknown, Result.Skip });
+            Assert.DoesNotContain(OutcomeType.Tested, new[] { OutcomeType.Sequence, OutcomeType.ODR, OutcomeType.ODF, OutcomeType.HM });
         }
     }
 }

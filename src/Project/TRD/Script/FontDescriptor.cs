@@ -1,6 +1,4 @@
 using System.Drawing;
-using O2S.Components.PDFView4NET.HighLevelObjects;
-using O2S.Components.PDFView4NET.ExceptionHandling;
 
 namespace EVRALIX.Project.TRD.Script
 {

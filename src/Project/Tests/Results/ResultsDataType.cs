@@ -1,7 +1,6 @@
 using System;
 using EVRALIX.DataConverters;
 using EVRALIX.Enums;
-using EVRALIX.Project.Sequences;
 
 namespace EVRALIX.Project.Tests.Results
 {
