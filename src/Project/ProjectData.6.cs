@@ -63,6 +63,14 @@ namespace EVRALIX.Project
     }
 
     public HierData GetHierDataByID(int refDesig_ID) => this.HierDataCollection.FindByParentID(refDesig_ID);
+    public HierData FindHierData(int hierID) => GetHierDataByID(hierID);
+    public MaintenanceProcedure FindMaintProc(int procedureID) => FindMaintenanceProcedureByID(procedureID);
+    public MaintenanceProcedure GetMaintenanceProcedureByID(int procedureID) => FindMaintenanceProcedureByID(procedureID);
+    public IItemObject GetReferenceObject(ItemReference itemRef) => FindItemByReference(itemRef);
+    public IItemObject GetRelativeReferenceObject(ItemReference itemRef, int rootItemID) => FindObjectInItem(itemRef, rootItemID);
+    public static SortedIntList ReadIDCollection(ProjectReader reader) => SortedIntList.Read(reader);
+    public static int WriteIDCollection(ProjectWriter writer, SortedIntList list) => SortedIntList.Write(writer, list);
+    public static System.Text.Encoding GetUnicodeKey() => System.Text.Encoding.UTF8;
 
     /// <summary>
     /// Binary search for the lowest index whose ID is at least procedureID; requires

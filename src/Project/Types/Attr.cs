@@ -144,6 +144,10 @@ namespace EVRALIX.Project.Types
         }
 
         public string AsString() => ToString();
+        public string StringValue => ToString();
+        public string ValueString => ToString();
+        public string VALUE => ToString();
+        public string GetValueString() => ToString();
 
         /// <summary>
         /// Returns the converted value of the attribute

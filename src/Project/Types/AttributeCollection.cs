@@ -134,6 +134,20 @@ namespace EVRALIX.Project.Types
             }
         }
 
+        public Attr GetAttr(String templateName) => FindByName(templateName);
+        public Attr GetAttribute(String templateName) => FindByName(templateName);
+        public Attr getAttribute(String templateName) => FindByName(templateName);
+        public Attr GetAttrByKey(String templateName) => FindByName(templateName);
+        public Attr GetOrderedAttr(String templateName) => FindByName(templateName);
+        public Attr Get(String templateName) => FindByName(templateName);
+        public Attr afof(String templateName) => FindByName(templateName);
+        public Attr FirstOrDefault(String templateName) => FindByName(templateName);
+        public Attr FindByEntityOrDefault(String templateName) => FindByName(templateName);
+        public Attr FindValDynType(String templateName) => FindByName(templateName);
+        public Attr ResultOf(String templateName) => FindByName(templateName);
+        public Attr GetValueTemplate(String templateName) => FindByName(templateName);
+        public ValueTemplate GetTemplate(String templateName) => FindByName(templateName)?.Template;
+
         public Attr FindByName(String templateName)
         {
 

@@ -34,6 +34,7 @@ namespace EVRALIX.Project.Types
       /// are parsed.
       /// </summary>
       Normal,              // default initialized value
+      Active = Normal,
       Unknown,             // used to indicate the object hasn't been initialized in support of a fault code parsing operation
       /// <summary>
       /// TestLocation and Stimuli mark object roles rather than how suspect the object is.
@@ -48,6 +49,9 @@ namespace EVRALIX.Project.Types
       Modified,
       Added,
       Deleted,
-      Switched
+      Switched,
+      Untested,
+      NotApplicable,
+      None
    }
 }

@@ -22,6 +22,7 @@ namespace EVRALIX.Project.Types
 
         /// <summary>The value as text; empty when there is none.</summary>
         public string String => AttrValue?.ToString() ?? string.Empty;
+        public string ParseMFAKey() => String;
         #endregion
 
         #region Serialization

@@ -131,6 +131,7 @@ namespace EVRALIX.Project.Design.ports
         }
 
         public Rectangle GetRectangle(Rectangle bounds) => ComputeBounds(bounds);
+        public Rectangle GetPortRectangle(Rectangle bounds) => ComputeBounds(bounds);
 
         /// <summary>
         /// Position coordinates 0 and 1 snap the port to the near or far edge inside the margins;
