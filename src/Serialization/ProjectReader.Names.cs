@@ -86,6 +86,7 @@ namespace EVRALIX.Serialization
         public short GetVersion() => ReadVersion();
         public short GetFileVersion() => ReadVersion();
         public short ReadHeader() => ReadVersion();
+        public SerializedDataOrganiser OpenSerializedDataOrganiser() => new SerializedDataOrganiser(ReadVersion());
         public short ReadHeaderFormat() => ReadVersion();
         public short ReadFileVer() => ReadVersion();
         public short ReadFileVersionNumber() => ReadVersion();
