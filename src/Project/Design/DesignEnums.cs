@@ -48,6 +48,12 @@ namespace EVRALIX.Project.Design
         DiagnosticView = 1,
         [DisplayValue("Test Coverage View")]
         TestView = 2,
+        [DisplayValue("Diagnostic Status View")]
+        Diagnostic = DiagnosticView,
+        [DisplayValue("Test Coverage View")]
+        Test = TestView,
+        [DisplayValue("Command Equation View")]
+        CommandEquation = 3,
     }
 
     /// <summary>
@@ -65,6 +71,12 @@ namespace EVRALIX.Project.Design
         Output = 2,
         [StringValue("Bidirectional")]
         Bidirectional = 3,
+        [StringValue("No")]
+        No = 4,
+        [StringValue("Yes")]
+        Yes = 8,
+        [StringValue("Conditional")]
+        Conditional = 16,
     }
 
     /// <summary>
@@ -108,6 +120,14 @@ namespace EVRALIX.Project.Design
         Item = 5,
         [StringValue("Node")]
         Node = 6,
+        [StringValue("I/O Flag")]
+        IO = State,
+        [StringValue("Design")] Design = 7,
+        [StringValue("Block")] Block = 8,
+        [StringValue("Function")] Function = 9,
+        [StringValue("Block Path")] BlockPath = 10,
+        [StringValue("Element")] Element = 11,
+        [StringValue("Element Path")] ElementPath = 12,
     }
 
     public enum RateUnit : byte
@@ -139,6 +159,15 @@ namespace EVRALIX.Project.Design
         [DisplayValue("Never Displayed")]
         [StringValue("NeverDisplayed")]
         NeverDisplayed = 4,
+        [DisplayValue("Off"), StringValue("Off")] Off = 5,
+        [DisplayValue("All"), StringValue("All")] All = 6,
+        [DisplayValue("On"), StringValue("On")] On = 7,
+        [DisplayValue("Lowest Level"), StringValue("LowestLevel")] LowestLevel = 8,
+        [DisplayValue("Parent Only"), StringValue("ParentOnly")] ParentOnly = 9,
+        [DisplayValue("Repair Object"), StringValue("RepairObject")] RepairObject = 10,
+        [DisplayValue("Hidden"), StringValue("Hidden")] Hidden = 11,
+        [DisplayValue("Top Level Root Failure"), StringValue("TopLevelRootFailure")] TopLevelRootFailure = 12,
+        [DisplayValue("Lower Level Root Failure"), StringValue("LowerLevelRootFailure")] LowerLevelRootFailure = 13,
     }
 
     public enum SymbolFlagType : byte

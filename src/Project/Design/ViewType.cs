@@ -12,7 +12,10 @@ namespace EVRALIX.Project.Design
         [StringValue("Failure Mode")] FailureMode,
         [StringValue("Diagnostic")] Diagnostic,
         [StringValue("Structure")] Structure,
-        [StringValue("Index")] Index
+        [StringValue("Index")] Index,
+        [StringValue("Hierarchical")] Hierarchical,
+        [StringValue("Waterfall")] Waterfall,
+        [StringValue("Related Hierarchical")] RelatedHierarchical
     }
 
     static class ViewTypeExtensions

@@ -55,6 +55,8 @@ namespace EVRALIX.Project.Types
       [StringValue("array")]
       Array,
       [StringValue("group")]
-      Group
+      Group,
+      [StringValue("null")]
+      Null
    }
 }

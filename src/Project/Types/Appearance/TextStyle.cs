@@ -25,6 +25,12 @@ namespace EVRALIX.Project.Types.Appearance
       /// Each style is its own bit, so Bold | Underline would give 5.
       /// </summary>
       [StringValue("Underline")]
-      Underline = 1 << 2
+      Underline = 1 << 2,
+      [StringValue("None")]
+      Regular = None,
+      [StringValue("None")]
+      Normal = None,
+      [StringValue("BoldItalic")]
+      BoldItalic = Bold | Italic
    }
 }
