@@ -87,6 +87,8 @@ namespace EVRALIX.Project
 
         ///<summary>If 'shouldRelease' is true, removes all event subscribers,
         ///resets the state of every view and clears the view list.</summary>
+        public void Release () => ReleaseViews(true);
+
         public void ReleaseViews (bool shouldRelease)
           {
             if (!shouldRelease)
@@ -159,6 +161,7 @@ namespace EVRALIX.Project
 
         public int Capacity { get { return views.Capacity; } set { views.Capacity = value; } }
         public int Count { get { return views.Count; } }
+        public void Add (NodeView view) => AddView(view);
         public void AddView (NodeView view)
           {
             AddViewCore (view, true);

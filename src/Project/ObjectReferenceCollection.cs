@@ -378,6 +378,8 @@ namespace EVRALIX.Project
         /// Propogates the project to the individual references.
         /// </summary>
         /// <param name="project">The project.</param>
+        public void CheckAndCreateDefault(ProjectData project) => UpdateFromProject(project);
+
         public void UpdateFromProject(ProjectData project)
         {
             // Each reference looks up its target in the given project. This must run before
@@ -417,6 +419,8 @@ namespace EVRALIX.Project
         /// <summary>
         /// Sorts the references by type and object.
         /// </summary>
+        public void ReorderTheReferences() => SortByTypeAndObject();
+
         public void SortByTypeAndObject()
         {
             // List.Sort is not stable, so references that compare equal may change their relative
@@ -481,6 +485,8 @@ namespace EVRALIX.Project
 
         #endregion
         #region Xml
+        public void ConvertToReferences(MlReader reader, string groupName) => ReadReference(reader, groupName);
+
         public void ReadReference(MlReader reader, string groupName)
         {
             ObjectReference r = reader.ReadClassData<ObjectReference>(groupName);

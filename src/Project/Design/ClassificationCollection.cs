@@ -33,6 +33,7 @@ namespace EVRALIX.Project.Design
         /// Update state for this object has changed
         /// </summary>
         public event EventHandler UpdateStateChangedEvent;
+        public event EventHandler StateChanged { add { UpdateStateChangedEvent += value; } remove { UpdateStateChangedEvent -= value; } }
 
         /// <summary>
         /// Raises the UpdateStateChangedEvent event

@@ -185,6 +185,11 @@ namespace EVRALIX.Project.Design
         /// <summary>
         /// Removes instance of specified classification.
         /// </summary>
+        public void Remove( Classification classification ) => RemoveClassification( classification );
+        public ClassificationInstance ResultOf( Classification classification ) => FindByClassification( classification );
+        public ClassificationInstance GetByClassification( Classification classification ) => FindByClassification( classification );
+        public bool ContainsItem( Classification classification, ClassificationItem item ) => FindByClassification( classification )?.ClassificationItemID == item.ID;
+
         public void RemoveInstance( ClassificationInstance a )
         {
             RemoveByClassificationID( a.ClassificationID );

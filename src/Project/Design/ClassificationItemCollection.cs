@@ -311,6 +311,9 @@ namespace EVRALIX.Project.Design
         #endregion
 
         #region Find Functions
+        public ClassificationItem GetByID(int id) => FindItemById(id);
+        public void WriteXml(XmlWriter writer) => SaveXml(writer);
+
         public ClassificationItem FindItemById(int id)
         {
             int count = _list.Count;

@@ -285,6 +285,10 @@ namespace EVRALIX.Project.Design
 
     public EVRALIX.Collections.SortedIntList StatusItemIDs { get; private set; }
 
+    public void Check(ProjectData project, ItemAspectCollection itemTypes, int phase) => ApplyAspects(project, itemTypes, phase);
+
+    public List<ItemReference> List => _list;
+
   }
 
   public class PortReference
@@ -356,6 +360,8 @@ namespace EVRALIX.Project.Design
     }
 
     //implements binary search
+    public PortReference Find(int id) => FindByPortID(id);
+
     public PortReference FindByPortID(int id)
     {
       int lo = 0;

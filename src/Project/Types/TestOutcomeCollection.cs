@@ -208,6 +208,16 @@ public class TestOutcomeCollection : IDSISerializer, IEnumerable<TestOutcome>, I
       return outcome;
    }
 
+   public List<TestOutcome> InnerList => _list;
+   public TestOutcome GetPassOutcome() => FirstPass();
+   public TestOutcome FindFailOutcome( string name ) => FindOutcome( name );
+   public TestOutcome GetOutcome( string name ) => FindOutcome( name );
+   public string Find( int id ) => GetOutcomeName( id );
+   public TestOutcome GetOutcomeByValue( int id ) => FindById( id );
+   public TestOutcome GetById( int id ) => FindById( id );
+   public TestOutcome GetItem( int id ) => FindById( id );
+   public TestOutcome GetItemByID( int id ) => FindById( id );
+
    private static readonly short FILEVER = 5;
    private static readonly short EmbeddedFILEVER = 5;
 
