@@ -62,6 +62,7 @@ namespace EVRALIX.Project
         internal List<IDExt> ItemIDs { get; set; }
         internal List<ID> ItemHierIDs { get; set; }
         internal List<ParentChildID> ParentChildIDs { get; set; }
+        internal SortedIDHashList SortedItemIDs { get; set; }
         internal SortedIDHashList SortedObjectIDs { get; set; }
         internal SortedIDHashList SortedIoObjectIDs { get; set; }
         internal SortedIDHashList SortedAnnoObjectIDs { get; set; }
@@ -93,6 +94,7 @@ namespace EVRALIX.Project
             ItemIDs = new List<IDExt>();
             ItemHierIDs = new List<ID>();
             ParentChildIDs = new List<ParentChildID>();
+            SortedItemIDs = new SortedIDHashList(IDType.Item);
             SortedObjectIDs = new SortedIDHashList(IDType.Object);
             SortedIoObjectIDs = new SortedIDHashList(IDType.IoObject);
             SortedAnnoObjectIDs = new SortedIDHashList(IDType.Annotation);

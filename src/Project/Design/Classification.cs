@@ -11,7 +11,7 @@ namespace EVRALIX.Project.Design
     {
         public event EventHandler StateChanged;
         public event EventHandler NameChanged4;
-        event EventHandler INameChanged.NameChanged3 { add { NameChanged4 += value; } remove { NameChanged4 -= value; } }
+        event EventHandler INameChanged.NameChangedEvent { add { NameChanged4 += value; } remove { NameChanged4 -= value; } }
 
         private void OnUpdateStateChanged(EventArgs e)
         {

@@ -96,4 +96,11 @@ namespace EVRALIX.Project.Design
     {
         public static string ToString(ref int value) => System.Xml.XmlConvert.ToString(value);
     }
+
+    /// <summary>Element names of a design comment.</summary>
+    internal static class EVRALIXXmlFiles
+    {
+        public const string ParentItemID = "ParentItemID", ParentObjectID = "ParentObjectID", Title = "Title", Revision = "Revision";
+        public const string Status = "Status", Contact = "Contact", Description = "Description";
+    }
 }

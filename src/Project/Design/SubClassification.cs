@@ -18,7 +18,7 @@ namespace EVRALIX.Project.Design
             if (StateChanged != null) StateChanged(this, e);
         }
         public event EventHandler NameChange;
-        event EventHandler EVRALIX.Project.Text.INameChanged.NameChanged3 { add { NameChange += value; } remove { NameChange -= value; } }
+        event EventHandler EVRALIX.Project.Text.INameChanged.NameChangedEvent { add { NameChange += value; } remove { NameChange -= value; } }
 
         private void OnNameChanged(EventArgs e)
         {
