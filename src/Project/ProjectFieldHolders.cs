@@ -32,6 +32,10 @@ namespace EVRALIX.Project
     }
 
     internal static class IntWriter { public static int tnr(ProjectWriter w, int value) => w.Write(value); }
+    internal static class Holder525 { public static int vkf(ProjectWriter w, EVRALIX.Collections.SortedIntList list) => w.WriteObject(list); }
+    internal static class dqd { public static void xke(EVRALIX.Collections.SortedIntList list, System.EventHandler handler) => list.CollectionChanged += handler; }
+    internal static class CollectionCounter { public static int qju(EVRALIX.Collections.SortedIntList list) => list.Count; }
+    internal static class IntListIndexer { public static int qjw(EVRALIX.Collections.SortedIntList list, int index) => list[index]; }
     internal static class ByteWriter { public static int wid(ProjectWriter w, byte value) => w.Write(value); }
     internal static class BoolWriter { public static int wib(ProjectWriter w, bool value) => w.Write(value); }
     internal static class SingletonHolder401 { public static int aacv(ProjectWriter w, Color color) => w.Write(color.ToArgb()); }
@@ -54,5 +58,24 @@ namespace EVRALIX.Project
     {
         /// <summary>The colour a new label starts with.</summary>
         public static Color ozw() => Color.Black;
+    }
+}
+
+internal static partial class ObjectReleaser
+{
+    public static void pkv(object o) => Release(o);
+}
+
+namespace EVRALIX.Project
+{
+    /// <summary>Element names of the project logo.</summary>
+    internal static class VXmlStringDefinitions
+    {
+        public const string Xml_Logo_Filename = "Filename", Xml_Logo_Display = "Display", Xml_Logo_Position = "Position";
+    }
+
+    internal static class ProjectXmlReader
+    {
+        public static string B2stringTF(ref bool value) => System.Xml.XmlConvert.ToString(value);
     }
 }
