@@ -126,3 +126,25 @@ namespace EVRALIX.Project.Types
         public static void WriteAttribute(System.Xml.XmlWriter writer, string name, string value) => writer.WriteAttributeString(name, value ?? string.Empty);
     }
 }
+
+namespace EVRALIX.Project.Types
+{
+    /// <summary>Element names of an outcome and of the value it holds.</summary>
+    internal static class MlKeys
+    {
+        public const string Outcome_ID = "ID", Outcome_Value = "Value", Outcome_Name = "Name", Outcome_Description = "Description";
+        public const string Outcome_InterpretationID = "InterpretationID", PrimitiveValue = "PrimitiveValue", CustomValue = "CustomValue";
+    }
+
+    internal static class XmlUtil
+    {
+        public static bool MatchNodeNam(string nodeName, string key) => string.Equals(nodeName, key);
+    }
+
+    internal static class OutcomeXmlWriterExtensions
+    {
+        public static void OpenNode(this System.Xml.XmlWriter writer, string name) => writer.WriteStartElement(name);
+        public static void NodeAndContent(this System.Xml.XmlWriter writer, string name, string content) => writer.WriteElementString(name, content ?? string.Empty);
+        public static void CloseNode(this System.Xml.XmlWriter writer) => writer.WriteEndElement();
+    }
+}
