@@ -79,3 +79,30 @@ namespace EVRALIX.Project
         public static string B2stringTF(ref bool value) => System.Xml.XmlConvert.ToString(value);
     }
 }
+
+namespace EVRALIX.Project
+{
+    /// <summary>Element and attribute names of a diagnostic version, as ProjectVersion reads and writes them.</summary>
+    internal static class Reader
+    {
+        public const string ATTRIBUTE_DATE = "date", ATTRIBUTE_REVISION = "revision", ATTRIBUTE_IMPLEMENTER = "implementer";
+        public const string PUBLISH_TOOL = "publishtool", EXPORT_TOOL = "exporttool", PURPOSE = "purpose", PROJECT_HISTORY = "history";
+        public const string PROJECT_VERSION = "projectversion", TOOL_NODE = "tool", PROJECT_NAME = "name", PROJECT_PATH = "version";
+        public const string DATE_FORMAT = "{0}";
+    }
+
+    /// <summary>Extended data that this version does not use: the rest of the element is passed over.</summary>
+    internal static class ExtendedDataImporter
+    {
+        public static void Import(EVRALIX.Xml.MlReader reader, string name) => reader.ConcludeElement(name);
+    }
+}
+
+namespace EVRALIX.Project
+{
+    internal static class FileUtil
+    {
+        public static short ReadHeader(ProjectReader reader) => FileHeader.ReadSignatureAndVersion(reader);
+        public static int WriteHeader(ProjectWriter writer, short version) => FileHeader.WriteSignatureAndVersion(writer, version);
+    }
+}
