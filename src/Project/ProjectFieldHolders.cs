@@ -100,6 +100,11 @@ namespace EVRALIX.Project
 
 namespace EVRALIX.Project
 {
+    internal static class XMLUtility
+    {
+        public static void WriteSafeElement(System.Xml.XmlWriter writer, string name, string value) => writer.WriteElementString(name, value ?? string.Empty);
+    }
+
     internal static class FileUtil
     {
         public static short ReadHeader(ProjectReader reader) => FileHeader.ReadSignatureAndVersion(reader);

@@ -175,7 +175,7 @@ namespace EVRALIX.Project.Design.ports
             else if (StringResolver.GetString(127522).Equals(NodeName))
                 Shape = PortShapeClass.ParsePortShape(reader.ReadString(NodeName));
             else if (StringResolver.GetString(116425).Equals(NodeName))
-                Position = reader.ReadPoint(NodeName);
+                Position = Point.Round(reader.ReadPoint(NodeName));
             else if (StringResolver.GetString(116350).Equals(NodeName))
                 TextVisible = reader.ReadBoolean(NodeName);
             else

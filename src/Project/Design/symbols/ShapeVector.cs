@@ -22,7 +22,7 @@ namespace EVRALIX.Project.Design.symbols
 
         public abstract bool IsImage { get; }
 
-        public List<Point> Coordinates { get; protected set; }
+        public Coordinates Coordinates { get; protected set; }
 
         //constructor
         public ShapeVector()
@@ -32,7 +32,7 @@ namespace EVRALIX.Project.Design.symbols
 
         public virtual void InitializeCoordinates()
         {
-            this.Coordinates = new List<Point>();
+            this.Coordinates = new Coordinates();
         }
 
         public abstract void Draw(Graphics g, ObjectAppearance A);

@@ -65,7 +65,7 @@ namespace EVRALIX.Project.Design.symbols
             this.ShapeType = ShapeType;
             this.FillType = FillType;
             this.OutlineType = OutlineType;
-            Coordinates = new List<Point>();
+            Coordinates = new Coordinates();
         }
 
         public void Read(ProjectReader projectReader)
@@ -78,7 +78,7 @@ namespace EVRALIX.Project.Design.symbols
             // A negative count skips the loop and leaves Coordinates empty; a huge one reads until
             // the stream fails.
             int count = projectReader.ReadInt32();
-            Coordinates = new List<Point>();
+            Coordinates = new Coordinates();
             int index = 0;
             while (index < count)
             {
@@ -116,7 +116,7 @@ namespace EVRALIX.Project.Design.symbols
             this.FillType = (FillType)projectReader.ReadByte();
             this.OutlineType = (OutlineType)projectReader.ReadByte();
             int count = projectReader.ReadInt32();
-            Coordinates = new List<Point>();
+            Coordinates = new Coordinates();
             int index = 0;
             while (index < count)
             {
@@ -360,7 +360,7 @@ namespace EVRALIX.Project.Design.symbols
             {
                 // Each coordinate node appends one point, so node order in the XML sets vertex
                 // order; Coordinates must already exist.
-                Coordinates.Add(reader.ReadPoint(NodeName));
+                Coordinates.Add(Point.Round(reader.ReadPoint(NodeName)));
                 return true;
             }
             return false;
