@@ -53,6 +53,8 @@ namespace EVRALIX.Project
         /// <summary>
         /// Called whenever the item name changes. Used to update the tree node name.
         /// </summary>
+        public void UpdateText() => Item_NameChanged(this, EventArgs.Empty);
+
         private void Item_NameChanged(object sender, EventArgs e)
         {
             Text = Item.Name;

@@ -25,6 +25,8 @@ namespace EVRALIX.Project.Design
     {
         private static readonly short FILEVER = (short)ResourceArrays.GetInt32Element(5);
         private static readonly short EmbeddedFILEVER = (short)ResourceArrays.GetInt32Element(5);
+        /// <summary>Joins the parent item's name and the object's name, as ItemReference.GetDisplayText does.</summary>
+        public static readonly string PARENT_OBJECT_SEPARATOR = StringResolver.GetString(121193);
 
         #region Variables
 

@@ -453,12 +453,12 @@ namespace EVRALIX.Project.Design
 			if (refer is Item)
 			{
 				this.itemType = ItemReferenceType.Item;
-				itemIds.Add( ((EVRALIX.Project.Item)refer).ID );
+				itemIds.Add( ((EVRALIX.Project.Design.Item)refer).ID );
 			}
 			else if (refer is ItemObject)
 			{
 				this.itemType = ItemReferenceType.ItemObject;
-				itemIds.Add( ((EVRALIX.Project.Item)((ItemObject)refer).ParentItem).ID );
+				itemIds.Add( ((EVRALIX.Project.Design.Item)((ItemObject)refer).ParentItem).ID );
 			}
 		}
 	}

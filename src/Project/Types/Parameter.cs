@@ -192,6 +192,8 @@ namespace EVRALIX.Project.Types
       return sizeof(short) + sizeof(int) + sizeof(bool) + sizeof(byte) + result;
     }
 
+    public string TxV => ToString();
+
     public override string ToString()
     {
       return DefaultValue + "";
