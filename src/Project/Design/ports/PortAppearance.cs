@@ -131,6 +131,7 @@ namespace EVRALIX.Project.Design.ports
         }
 
         public Rectangle GetRectangle(Rectangle bounds) => ComputeBounds(bounds);
+        public Rectangle GetPortRectangle(Rectangle bounds) => ComputeBounds(bounds);
 
         /// <summary>
         /// Position coordinates 0 and 1 snap the port to the near or far edge inside the margins;
@@ -174,7 +175,7 @@ namespace EVRALIX.Project.Design.ports
             else if (StringResolver.GetString(127522).Equals(NodeName))
                 Shape = PortShapeClass.ParsePortShape(reader.ReadString(NodeName));
             else if (StringResolver.GetString(116425).Equals(NodeName))
-                Position = reader.ReadPoint(NodeName);
+                Position = Point.Round(reader.ReadPoint(NodeName));
             else if (StringResolver.GetString(116350).Equals(NodeName))
                 TextVisible = reader.ReadBoolean(NodeName);
             else
