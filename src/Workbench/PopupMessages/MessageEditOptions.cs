@@ -62,7 +62,7 @@ namespace EVRALIX.Workbench.PopupMessages
             MessageSetSelection = MessageSetSelection.SetByTestGroup;
             SelectedMessageSet = null;
 
-            DisplayStyle = MessageDisplayStyle.WordBalloon;
+            DisplayStyle = MessageDisplayStyle.CaptionAndText;
             OverallWidth = 150;
             FitWidth = false;
             CaptionTextColor = Color.Black;

@@ -5,7 +5,7 @@ namespace EVRALIX.Workbench.PopupMessages
     /// </summary>
     public enum MessageSetSelection
     {
-        Single = 0,
-        Multiple = 1,
+        SetByTestGroup = 0,
+        Selected = 1,
     }
 }

@@ -7,8 +7,9 @@ namespace EVRALIX.Workbench.PopupMessages
     /// </summary>
     public enum MessageTextSource
     {
-        Literal = 0,
-        Resource = 1,
-        Generated = 2,
+        None = 0,
+        TestName = 1,
+        TestDescription = 2,
+        AttributeValue = 3,
     }
 }

@@ -1,12 +1,12 @@
 namespace EVRALIX.Workbench.PopupMessages
 {
     /// <summary>
-    /// The members are in order of increasing visibility, from Hidden to Expanded.
+    /// The members are in order of increasing visibility, from None to AllRelatedViews.
     /// </summary>
     public enum MessageViewOption
     {
-        Hidden = 0,
-        Shown = 1,
-        Expanded = 2,
+        None = 0,
+        SelectedView = 1,
+        AllRelatedViews = 2,
     }
 }
