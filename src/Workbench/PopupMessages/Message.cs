@@ -33,12 +33,18 @@ namespace EVRALIX.Workbench.PopupMessages
             if (StateChanged != null)
                 StateChanged(this, e);
         }
-        public event EventHandler NameChange;
+        public event EventHandler NameChangedEvent;
 
         protected void OnNameChanged()
         {
-            if (NameChange != null)
-                NameChange(this, EventArgs.Empty);
+            if (NameChangedEvent != null)
+                NameChangedEvent(this, EventArgs.Empty);
+        }
+
+        public void Dispose()
+        {
+            StateChanged = null;
+            NameChangedEvent = null;
         }
 
         #endregion Events
@@ -224,7 +230,7 @@ namespace EVRALIX.Workbench.PopupMessages
             get { return _captionText; }
             set
             {
-                // The caption is also the message's Name, so changing it raises NameChange after
+                // The caption is also the message's Name, so changing it raises NameChangedEvent after
                 // the update flag is set.
                 if (_captionText == value)
                     return;
@@ -598,10 +604,10 @@ namespace EVRALIX.Workbench.PopupMessages
                 foreach (EventHandler item in StateChanged.GetInvocationList())
                     StateChanged -= item;
             }
-            if (NameChange != null)
+            if (NameChangedEvent != null)
             {
-                foreach (EventHandler item in NameChange.GetInvocationList())
-                    NameChange -= item;
+                foreach (EventHandler item in NameChangedEvent.GetInvocationList())
+                    NameChangedEvent -= item;
             }
         }
         /// <summary>
@@ -964,7 +970,7 @@ namespace EVRALIX.Workbench.PopupMessages
             if (string.Equals(sElementName, StringResolver.GetString(7465), StringComparison.Ordinal) || string.Equals(sElementName, StringResolver.GetString(6445), StringComparison.Ordinal))
             {
                 // Import sets the fields directly, so loading raises neither StateChanged nor
-                // NameChange.
+                // NameChangedEvent.
                 _captionText = xmlReader.ReadElementString(sElementName);
             }
             else if (string.Equals(sElementName, StringResolver.GetString(6404), StringComparison.Ordinal))
@@ -1077,6 +1083,8 @@ namespace EVRALIX.Workbench.PopupMessages
         /// </summary>
         /// <param name="g">Summary graphics</param>
         /// <returns>Summary measure the size of a message</returns>
+        public SizeF MeasureSize(Graphics g) => GetMeasuredSize(g);
+
         public SizeF GetMeasuredSize(Graphics g)
         {
             // The size is measured only while nothing is cached. Later property changes do not

@@ -145,6 +145,8 @@ namespace EVRALIX.Workbench.PopupMessages
 			return _list[0];
 		}
 
+		public MessageSet AddNew(int tableAdministrationID, string description) => CreateMessageSet(tableAdministrationID, description);
+
 		public MessageSet CreateMessageSet(int tableAdministrationID, string description)
 		{
 			MessageSet ta = new MessageSet(this.GetNextID(), tableAdministrationID, description);

@@ -160,6 +160,10 @@ namespace EVRALIX.Workbench.PopupMessages
         /// ID 7 and a lower Squence value the result is 8, otherwise it is the Squence value. Gaps
         /// left by removed messages are not reused.
         /// </summary>
+        public int GetNextID() => NextId();
+
+        public Message GetMessage(int id) => FindById(id);
+
         public int NextId()
         {
             int id = (int)EMessageTypes.Squence;

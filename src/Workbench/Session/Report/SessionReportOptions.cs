@@ -28,7 +28,7 @@ namespace EVRALIX.Workbench.Session.Report
         #region Events
 
         public event EventHandler StateChanged;
-        public event EventHandler NameChange;
+        public event EventHandler NameChangedEvent;
 
         /// <summary>
         /// Raised on every UpdateRequired assignment, including when it is set to the value it
@@ -46,8 +46,8 @@ namespace EVRALIX.Workbench.Session.Report
         /// </summary>
         private void OnNameChanged(EventArgs e)
         {
-            if (NameChange != null)
-                NameChange(this, e);
+            if (NameChangedEvent != null)
+                NameChangedEvent(this, e);
         }
 
         #endregion
@@ -364,13 +364,13 @@ namespace EVRALIX.Workbench.Session.Report
                     StateChanged -= d;
                 }
             }
-            if (NameChange != null)
+            if (NameChangedEvent != null)
             {
-                Delegate[] delegates = NameChange.GetInvocationList();
+                Delegate[] delegates = NameChangedEvent.GetInvocationList();
                 for (int i = 0; i < delegates.Length; i++)
                 {
                     EventHandler d = (EventHandler)delegates[i];
-                    NameChange -= d;
+                    NameChangedEvent -= d;
                 }
             }
 
@@ -594,7 +594,7 @@ namespace EVRALIX.Workbench.Session.Report
 
             // The fallback goes through the Name setter, unlike the read above. A configuration
             // without a name attribute is therefore marked as changed and raises
-            // NameChange after loading.
+            // NameChangedEvent after loading.
             if (!nameRead)
                 Name = "default";
         }
