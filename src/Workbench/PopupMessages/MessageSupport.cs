@@ -2,10 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using EVRALIX.Common;
 using EVRALIX.Utility;
 
 namespace EVRALIX.Workbench.PopupMessages
 {
+    /// <summary>Screen scaling of a control: its DPI over the 96 DPI the messages are laid out at.</summary>
+    internal static class Support
+    {
+        public static SizeF GetDPIScalingFactor(Control control)
+        {
+            using (Graphics g = control.CreateGraphics())
+                return new SizeF(g.DpiX / 96f, g.DpiY / 96f);
+        }
+    }
+
     /// <summary>Icons the message dialogs show.</summary>
     internal static class DefaultIcons
     {
