@@ -41,7 +41,7 @@ namespace EVRALIX.Workbench
         internal const string SECTION_FaultGroupHash = "FaultGroupHashListCollection";
         internal const string SECTION_RepairItemFaultGroups = "RepairItemFaultGroups";
     }
-    internal static class ScriptsXGMML { internal const string SECTION_ObjectScripts = "ObjectScripts"; }
+    internal static class ScriptsXGMML { internal const string SECTION_ObjectScripts = "SCRIPT_OBJECT_COLLECTION"; }
     internal static class SessionReportS { internal const string SectionSessionReportOptions = "SessionReportOptions"; }
     internal static class MlViews { internal const string ViewCategories = "ViewCategoryList"; }
     internal static class MlScripts { internal const string Layouts = "layoutList"; }

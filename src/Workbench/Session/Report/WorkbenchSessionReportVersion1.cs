@@ -17,6 +17,9 @@ using EVRALIX.Reports;
 using EVRALIX.Utility;
 using EVRALIX.Workbench.Reports;
 using TXTextControl;
+using HorizontalAlignment = TXTextControl.HorizontalAlignment;
+using TableCell = TXTextControl.TableCell;
+using ReportFormat = EVRALIX.Workbench.Reports.ReportFormat;
 
 namespace EVRALIX.Workbench.Session.Report
 {
