@@ -157,7 +157,11 @@ namespace EVRALIX.Workbench.Session
         /// Same per-field header checks as GetReportRecords, but without the DisplayUUT gate, so
         /// list output can show fields the report omits.
         /// </summary>
-        public ListRecord[] GetListRecords(SessionReportOptions options, TestResultsCollection session)
+        internal ListRecord[] GetListRecord(SessionReportOptions options, TestResultsCollection session) => GetListRecords(options, session);
+
+        public ReportRecord[] UUTRecords(SessionReportOptions options, TestResultsCollection session) => GetReportRecords(options, session);
+
+        internal ListRecord[] GetListRecords(SessionReportOptions options, TestResultsCollection session)
         {
             List<ListRecord> records = new List<ListRecord>();
 

@@ -148,7 +148,11 @@ namespace EVRALIX.Workbench.Session
         /// <summary>
         /// Same rules and order as CreateReportRecords, but building list rows.
         /// </summary>
-        public ListRecord[] CreateListRecords(SessionReportOptions options, TestResultsCollection results)
+        internal ListRecord[] GetListRecord(SessionReportOptions options, TestResultsCollection results) => CreateListRecords(options, results);
+
+        public ReportRecord[] TechnicianRecords(SessionReportOptions options, TestResultsCollection results) => CreateReportRecords(options, results);
+
+        internal ListRecord[] CreateListRecords(SessionReportOptions options, TestResultsCollection results)
         {
             var records = new List<ListRecord>();
 

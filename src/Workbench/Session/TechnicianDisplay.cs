@@ -14,6 +14,11 @@ namespace EVRALIX.Workbench.Session
         Technician = 1,
         Position = 2,
         ID = 4,
+        MODEL = 8,
+        DESCRIPTION = 16,
+        SERIAL_NUMBER = 32,
+        REPORT_INFORMATION = 64,
+        TOP_BOTTOM_ONLY = 128,
         All = Technician | Position | ID,
     }
 }

@@ -16,6 +16,13 @@ namespace EVRALIX.Workbench.Session
         UnitID = 3,
         Location = 4,
         Comment = 5,
+        MODEL = 8,
+        DESCRIPTION = 16,
+        SERIAL_NUMBER = 32,
+        REPORT_INFORMATION = 64,
+        TOP_BOTTOM_ONLY = 128,
+        ADDITIONAL_FIELDS = 256,
+        LOCAL_IP_INFO = 512,
         All = Model | Version | UnitID | Location | Comment
     }
 }

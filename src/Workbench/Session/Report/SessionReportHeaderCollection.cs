@@ -209,6 +209,10 @@ namespace EVRALIX.Workbench.Session.Report
         /// <param name="name">Name (as maintained in Name property) of the object to be found.</param>
         /// <returns>Returns null if no SessionHeaderOption instance is found in the
         /// collection with the specified name.</returns>
+        public const string ID = "ID", Name = "Name", Position = "Position";
+
+        public SessionHeaderOption this[string name] => FindHeader(name);
+
         public SessionHeaderOption FindHeader(string name)
         {
             // Name comparison is ordinal and case-sensitive; only the first match is returned.
