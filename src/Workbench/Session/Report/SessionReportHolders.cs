@@ -6,13 +6,6 @@ using System.Windows.Forms;
 
 namespace EVRALIX.Workbench.Session.Report
 {
-    /// <summary>Fixed column widths (points) of the session report tables.</summary>
-    internal static class TableColumn
-    {
-        public const int TestNumberColumn = 40, ResultColumn = 60, TestResultByColumn = 70;
-        public const int ResultRunColumn = 60, ExpectedResultColumn = 90, IterationCountColumn = 50;
-    }
-
     internal static class CommonConstants
     {
         /// <summary>Width (points) of a two-column caption/value table.</summary>
@@ -61,6 +54,16 @@ namespace EVRALIX.Workbench.Session.Report
     {
         /// <summary>The report processor program beside the application.</summary>
         public static string GetReportProcessorPath() => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ReportProcessor.exe");
+    }
+}
+
+namespace EVRALIX.Workbench.Session.Report.Columns
+{
+    /// <summary>Fixed column widths (points) of the session report tables.</summary>
+    internal static class TableColumn
+    {
+        public const int TestNumberColumn = 40, ResultColumn = 60, TestResultByColumn = 70;
+        public const int ResultRunColumn = 60, ExpectedResultColumn = 90, IterationCountColumn = 50;
     }
 }
 

@@ -19,6 +19,7 @@ using EVRALIX.Workbench.Reports;
 using TXTextControl;
 using HorizontalAlignment = TXTextControl.HorizontalAlignment;
 using TableCell = TXTextControl.TableCell;
+using TableColumn = EVRALIX.Workbench.Session.Report.Columns.TableColumn;
 using ReportFormat = EVRALIX.Workbench.Reports.ReportFormat;
 
 namespace EVRALIX.Workbench.Session.Report

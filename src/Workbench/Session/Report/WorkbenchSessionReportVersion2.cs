@@ -693,7 +693,7 @@ namespace EVRALIX.Workbench.Session.Report
 			SessionReportOptions options, List<SessionReportResolution> resolutions, bool showDate)
 		{
 			// Resolutions are shown whenever the display setting is anything above None.
-			AddResolutions(report, options.DatabaseOptions.DisplayResolutions > DisplayRepairType.None,
+			AddResolutions(report, options.DatabaseOptions.DisplayResolutions > DisplayResolutionType.None,
 				title, Resources.Report_ResoultionsNotFound, resolutions, showDate);
 		}
 
