@@ -248,7 +248,7 @@ namespace EVRALIX.Workbench.Session
                 // A detection test with no result yet counts as not passed, even before the id
                 // lookup.
                 TestResult tr = collectedResults.GetResultSetForStep(currentStep);
-                if (tr == null || tr.Result != TestResultValue.PASS)
+                if (tr == null || tr.Result != Result.Pass)
                 {
                     return true;
                 }
@@ -271,12 +271,12 @@ namespace EVRALIX.Workbench.Session
             {
                 // The PASS and non-PASS branches together cover every result, so a step with a
                 // result never reaches the recursion below.
-                if (result.Result == TestResultValue.PASS)
+                if (result.Result == Result.Pass)
                 {
                     return false;
                 }
 
-                if (result.Result != TestResultValue.PASS)
+                if (result.Result != Result.Pass)
                 {
                     return true;
                 }

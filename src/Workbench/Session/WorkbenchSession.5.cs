@@ -89,7 +89,7 @@ namespace EVRALIX.Workbench.Session
                         {
                             DiagnosticProcedureDiagnosis diagnosis = new DiagnosticProcedureDiagnosis(proc, this);
                             Diagnoses.Add(diagnosis);
-                            if (proc.Level == DiagnosticLevel.Primary)
+                            if (proc.Level == ProcedureLevel.Primary)
                                 PrimaryDiagnoses.Add(diagnosis);
                             else
                                 SecondaryDiagnoses.Add(diagnosis);
@@ -324,7 +324,7 @@ namespace EVRALIX.Workbench.Session
 
                 Diagnoses.Add(procedureDiagnosis);
 
-                if (procedure.Level == DiagnosticLevel.Primary)
+                if (procedure.Level == ProcedureLevel.Primary)
                 {
                     // A primary diagnosis is added only if no entry for the same procedure
                     // reference is already present. The diagnosis is still added to Diagnoses
