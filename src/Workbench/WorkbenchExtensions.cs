@@ -24,6 +24,9 @@ namespace EVRALIX.Workbench
         /// </summary>
         public static string ToStringDetailed(this Exception error) => error.ToString();
 
+        /// <summary>Equal ignoring case and surrounding white space.</summary>
+        public static bool RoughCompare(this string text, string other) => string.Equals(text?.Trim(), other?.Trim(), StringComparison.OrdinalIgnoreCase);
+
         public static string ToFilename(this Uri location) => location.LocalPath;
     }
 }

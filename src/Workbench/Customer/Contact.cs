@@ -120,7 +120,7 @@ namespace EVRALIX.Workbench.Customer
         /// <summary>
         /// The file version saved in files.
         /// </summary>
-        private static readonly short FILEVER = (short)NumberSource.GetInt32Element(5);
+        private static readonly short FILEVER = (short)ResourceArrays.GetInt32Element(5);
 
         #region Public Properties
 

@@ -24,7 +24,7 @@ namespace EVRALIX.Workbench.PanelDefaults
 
         public override DockLocation DefaultLocationKey
         {
-            get { return DockLocation.AutoHideLeft; }
+            get { return DockLocation.Left; }
         }
     }
 }

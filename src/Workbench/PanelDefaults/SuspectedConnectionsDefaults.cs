@@ -24,7 +24,7 @@ namespace EVRALIX.Workbench.PanelDefaults
 
         public override DockLocation DefaultLocationKey
         {
-            get { return DockLocation.DockBottom; }
+            get { return DockLocation.Bottom; }
         }
     }
 }
