@@ -1,7 +1,15 @@
+using System.Collections.Generic;
 using System.Xml;
 
 namespace EVRALIX.Workbench.Customer
 {
+    /// <summary>Address lines of a customer.</summary>
+    public class StringCollection : List<string>
+    {
+        public StringCollection() { }
+        public StringCollection(int capacity) : base(capacity) { }
+    }
+
     internal static class Constants
     {
         /// <summary>Element names of a mailing address in the XML.</summary>

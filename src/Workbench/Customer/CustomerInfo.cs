@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Collections.Specialized;
 using EVRALIX.Collections;
 using EVRALIX.Workbench.Report;
 using EVRALIX.Workbench.Reports;
