@@ -1,4 +1,6 @@
 using EVRALIX.Collections;
+using EVRALIX.Project;
+using EVRALIX.Project.IDs;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Overlays;
 using EVRALIX.Project.Tests;
