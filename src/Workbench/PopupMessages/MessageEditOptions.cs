@@ -1,4 +1,6 @@
 using EVRALIX.Collections;
+using EVRALIX.Project;
+using EVRALIX.Project.IDs;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Overlays;
 using EVRALIX.Project.Tests;
@@ -62,7 +64,7 @@ namespace EVRALIX.Workbench.PopupMessages
             MessageSetSelection = MessageSetSelection.SetByTestGroup;
             SelectedMessageSet = null;
 
-            DisplayStyle = MessageDisplayStyle.WordBalloon;
+            DisplayStyle = MessageDisplayStyle.CaptionAndText;
             OverallWidth = 150;
             FitWidth = false;
             CaptionTextColor = Color.Black;
