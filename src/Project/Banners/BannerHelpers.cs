@@ -151,15 +151,6 @@ namespace EVRALIX.Project.Banners
     }
 }
 
-namespace EVRALIX.Reports
-{
-    /// <summary>The element and property name the diagnostic banner uses for its height.</summary>
-    internal static class Strings
-    {
-        public const string HEIGHT = "Height";
-    }
-}
-
 namespace EVRALIX.Report.Database
 {
     /// <summary>The element and property name the diagnostic banner uses for its RTF text.</summary>
