@@ -98,11 +98,10 @@ internal static partial class NodeChecker
     public static bool IsChecked(Node node) { return wtg(node); }
 }
 
+/// <summary>The key a column-choice node is recognised by: the text it was created with.</summary>
 internal static partial class NodeKeyResolver
 {
-    public static string qgq(Node node) { return node.Name; }
-    public static string GetKey(Node node) { return qgq(node); }
-    public static string qgq(RadTreeNode node) { return node.Name; }
+    public static string qgq(RadTreeNode node) { return node.Text; }
     public static string GetKey(RadTreeNode node) { return qgq(node); }
 }
 
@@ -247,7 +246,6 @@ namespace EVRALIX.Controls.GridView
         }
 
         public static bool FromString(this string s, out int value) { return int.TryParse(s, NumberStyles.Integer, CultureInfo.CurrentCulture, out value); }
-        public static bool FromString(this string s, out float value) { return float.TryParse(s, NumberStyles.Float, CultureInfo.CurrentCulture, out value); }
         public static bool FromString(this string s, out double value) { return double.TryParse(s, NumberStyles.Float, CultureInfo.CurrentCulture, out value); }
 
         /// <summary>Like-style match: * any run, ? one character, # one digit; the rest literally.</summary>
