@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace ImageComboBox
 {
     /// <summary>One entry of an ImageComboBox: text, an image (by index in the box's ImageList, or its own) and data.</summary>
-    public class ImageComboBoxItem
+    public class ImageComboBoxItem : Telerik.WinControls.UI.RadListDataItem
     {
         public ImageComboBoxItem(string text) { Text = text; }
 
@@ -14,11 +14,9 @@ namespace ImageComboBox
 
         public ImageComboBoxItem(Image image, object itemData) { Image = image; ItemData = itemData; }
 
-        public string Text { get; set; }
         public int ImageIndex { get; set; } = -1;
         public Image Image { get; set; }
-        public object ItemData { get; set; }
-        public object Tag { get; set; }
+        public object ItemData { get => Value; set => Value = value; }
 
         public override string ToString() => Text ?? ItemData?.ToString() ?? string.Empty;
     }
