@@ -1,5 +1,5 @@
 // Stand-in for the obfuscator's runtime that the first commit calls but does not hold: `hm` (the decoder of the
-// embedded resource behind src/ResourceArrays.cs) and `StringResolver` (about 1,000 hidden strings).
+// embedded resource behind src/ResourceArrays.cs) and `StringResolver` / `StringLookup` (about 1,000 hidden strings).
 // The hidden values are not part of this build: nothing here decodes anything or holds their text.
 using System;
 using System.IO;
@@ -20,4 +20,10 @@ public static class StringResolver
     {
         return "#" + id;
     }
+}
+
+/// <summary>The same hidden-string lookup under the name DesignProperties/TestTree.cs calls.</summary>
+public static class StringLookup
+{
+    public static string GetString(int id) => StringResolver.GetString(id);
 }
