@@ -497,6 +497,8 @@ namespace EVRALIX.Project.References
 
             return references;
         }
+        public DocumentReference FindByID(int id) => FindReferenceById(id);
+
         /// <summary>
         /// Returns a document reference by the specific ID
         /// </summary>
