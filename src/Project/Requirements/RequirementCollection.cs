@@ -89,15 +89,15 @@ namespace EVRALIX.Project.Requirements
                 }
             }
 
-            if (ContentChanged != null)
+            if (CollectionChanged != null)
             {
-                Delegate[] invkList = ContentChanged.GetInvocationList();
+                Delegate[] invkList = CollectionChanged.GetInvocationList();
 
                 for (int i = 0; i < invkList.Length; ++i)
                 {
                     EventHandler handler = (EventHandler)invkList[i];
 
-                    this.ContentChanged -= handler;
+                    this.CollectionChanged -= handler;
                 }
             }
 
@@ -123,12 +123,12 @@ namespace EVRALIX.Project.Requirements
 
         #region events
 
-        public event EventHandler ContentChanged;
+        public event EventHandler CollectionChanged;
 
         private void OnCollectionChanged(EventArgs e)
         {
-            if (ContentChanged != null)
-                ContentChanged(this, e);
+            if (CollectionChanged != null)
+                CollectionChanged(this, e);
         }
         #endregion
 
@@ -140,7 +140,7 @@ namespace EVRALIX.Project.Requirements
 
             if (requirement != null)
             {
-                // The item is added without raising ContentChanged or setting UpdateRequired; the
+                // The item is added without raising CollectionChanged or setting UpdateRequired; the
                 // handler is hooked separately below so its state changes still propagate.
                 AddInternal(requirement, false);
                 requirement.StateChanged += Requirement_UpdateStateChanged;
@@ -221,7 +221,7 @@ namespace EVRALIX.Project.Requirements
         {
             List.Add(aRequirement);
 
-            // When false, only the list grows: no ContentChanged, no state hook, no
+            // When false, only the list grows: no CollectionChanged, no state hook, no
             // UpdateRequired. Loaders use this so reading a file does not mark the project dirty.
             if (assignOwner)
             {

@@ -13,9 +13,9 @@ namespace EVRALIX.Project.Views
         // Eventhandlers
         public event EventHandler StateChanged;
         /// <summary>Event fired after the collection content changed.</summary>
-        public event EventHandler ViewsChanged;
+        public event EventHandler CollectionChanged;
         private void OnUpdateStateChanged(EventArgs e) { if (StateChanged != null) StateChanged(this, e); }
-        private void OnCollectionChanged(EventArgs e) { if (ViewsChanged != null) ViewsChanged(this, e); }
+        private void OnCollectionChanged(EventArgs e) { if (CollectionChanged != null) CollectionChanged(this, e); }
 
         public bool UpdateRequired
         {
@@ -89,13 +89,13 @@ namespace EVRALIX.Project.Views
                     this.StateChanged -= handler;
                 }
             }
-            if (ViewsChanged != null)
+            if (CollectionChanged != null)
             {
-                Delegate[] clientList = ViewsChanged.GetInvocationList();
+                Delegate[] clientList = CollectionChanged.GetInvocationList();
                 for (Int32 i = 0; i < clientList.Length; i++)
                 {
                     EventHandler handler = (EventHandler)clientList[i];
-                    this.ViewsChanged -= handler;
+                    this.CollectionChanged -= handler;
                 }
             }
             // Views are reset but their StateChanged subscriptions to this collection are not
@@ -118,7 +118,7 @@ namespace EVRALIX.Project.Views
             // Read one view
             PanelLayout view = sr.ReadClassData<PanelLayout>(formatVersion);
             // Subscribing here lets a read view raise UpdateRequired later, but reading does not
-            // itself mark the collection dirty or raise ViewsChanged.
+            // itself mark the collection dirty or raise CollectionChanged.
             view.StateChanged += new EventHandler(DefaultView_UpdateStateChanged);
             views.Add(view);
         }
@@ -202,7 +202,7 @@ namespace EVRALIX.Project.Views
             // The subscription is made even when notify is false, so a silent add still reports
             // later view changes.
             view.StateChanged += new EventHandler(DefaultView_UpdateStateChanged);
-            // With notify false, neither ViewsChanged nor UpdateRequired is raised, e.g. for bulk
+            // With notify false, neither CollectionChanged nor UpdateRequired is raised, e.g. for bulk
             // loading.
             if (!notify) return;
             OnCollectionChanged(EventArgs.Empty);

@@ -44,11 +44,11 @@ namespace EVRALIX.Project.Views
 
         private void OnCollectionChanged(EventArgs e) { if (this.CollectionModified != null) this.CollectionModified(this, e); }
 
-        // ViewListUpdated //
+        // ViewListChanged //
 
-        public event EventHandler ViewListUpdated;
+        public event EventHandler ViewListChanged;
 
-        private void OnViewListChanged(object sender, EventArgs e) { if (this.ViewListUpdated != null) this.ViewListUpdated(this, e); }
+        private void OnViewListChanged(object sender, EventArgs e) { if (this.ViewListChanged != null) this.ViewListChanged(this, e); }
 
         // Dispose //
 

@@ -30,20 +30,20 @@ namespace EVRALIX.Project.Views
         StateChanged(this, e);
       }
     }
-    public event EventHandler ContentsChanged;
+    public event EventHandler CategoryListChanged;
     private void OnCollectionChanged(EventArgs e)
     {
-      if (ContentsChanged != null)
+      if (CategoryListChanged != null)
       {
-        ContentsChanged(this, e);
+        CategoryListChanged(this, e);
       }
     }
-    public event EventHandler ViewsChanged;
+    public event EventHandler ViewListChanged;
     private void OnViewListChanged(EventArgs e)
     {
-      if (ViewsChanged != null)
+      if (ViewListChanged != null)
       {
-        ViewsChanged(this, e);
+        ViewListChanged(this, e);
       }
     }
     #endregion
@@ -128,18 +128,18 @@ namespace EVRALIX.Project.Views
           StateChanged -= handler;
         }
       }
-      if (ContentsChanged != null)
+      if (CategoryListChanged != null)
       {
-        foreach (EventHandler handler in ContentsChanged.GetInvocationList())
+        foreach (EventHandler handler in CategoryListChanged.GetInvocationList())
         {
-          ContentsChanged -= handler;
+          CategoryListChanged -= handler;
         }
       }
-      if (ViewsChanged != null)
+      if (ViewListChanged != null)
       {
-        foreach (EventHandler handler in ViewsChanged.GetInvocationList())
+        foreach (EventHandler handler in ViewListChanged.GetInvocationList())
         {
-          ViewsChanged -= handler;
+          ViewListChanged -= handler;
         }
       }
       // And the categories
@@ -285,8 +285,8 @@ namespace EVRALIX.Project.Views
     }
 
     /// <summary>
-    /// Item changes in a category are reported as ViewsChanged, not ContentsChanged.
-    /// ContentsChanged is raised only when categories are added, inserted or removed.
+    /// Item changes in a category are reported as ViewListChanged, not CategoryListChanged.
+    /// CategoryListChanged is raised only when categories are added, inserted or removed.
     /// </summary>
     private void category_CollectionChanged(object sender, EventArgs e)
     {
