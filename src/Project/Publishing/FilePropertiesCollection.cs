@@ -128,6 +128,8 @@ namespace EVRALIX.Project.Publishing
 			UpdateRequired = true;
 		}
 
+		public void XmlWrite(System.Xml.XmlWriter xw) => WriteXML(xw);
+
 		public void WriteXML(System.Xml.XmlWriter xw)
 		{
 			int count = fileProperties.Count;

@@ -241,6 +241,8 @@ namespace EVRALIX.Project.References
         /// <summary>
         /// Add a reference to the collection.
         /// </summary>
+        public void Add(DocumentReference reference) => AddReference(reference);
+
         public void AddReference(DocumentReference reference)
         {
             this.AddReference(reference, true);
@@ -540,6 +542,8 @@ namespace EVRALIX.Project.References
         /// <summary>
         /// Write out document references into XML file.
         /// </summary>
+        public void WriteXml(XmlWriter writer) => WriteReferencesXml(writer);
+
         public void WriteReferencesXml(XmlWriter writer)
         {
             int i = this.references.Count;
@@ -598,6 +602,8 @@ namespace EVRALIX.Project.References
         /// <summary>
         /// Obtains an enumerator for the reference collection
         /// </summary>
+        public IEnumerator GetEnumerator() => GetReferenceEnumerator();
+
         public IEnumerator GetReferenceEnumerator()
         {
             // This is a live list enumerator, so adding or removing a reference while iterating

@@ -134,6 +134,8 @@ namespace EVRALIX.Project.Views
                 UpdateRequired = true;
         }
 
+        public void WriteXml(XmlWriter w) => WriteViews(w);
+
         public void WriteViews(XmlWriter w)
         {
             Int32 count = views.Count;

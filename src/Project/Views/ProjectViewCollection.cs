@@ -112,6 +112,8 @@ namespace EVRALIX.Project.Views
             this.UpdateRequired = true;
         }
 
+        public void WriteXml(XmlWriter writer) => WriteViews(writer);
+
         public void WriteViews(XmlWriter writer)
         {
             for (int n = 0; n < projectViews.Count; n++)
@@ -189,6 +191,8 @@ namespace EVRALIX.Project.Views
 
             this.UpdateRequired = true;
         }
+
+        public ProjectView GetViewById(int id) => FindById(id);
 
         public ProjectView FindById(int ID)
         {

@@ -19,5 +19,6 @@ namespace EVRALIX.Project.Views
         [StringValue("Visible"),Description("Visible")] Normal = Visible,
         [StringValue("Visible"),Description("Visible")] Unspecified = Visible,
         [StringValue("Default"),Description("Default")] DesignViewer = Default,
+        [StringValue("Default"),Description("Default")] Display = Default,
     }
 }
