@@ -238,11 +238,11 @@ namespace EVRALIX.Project.References
                 return id;
             }
         }
+        public void Add(DocumentReference reference) => AddReference(reference);
+
         /// <summary>
         /// Add a reference to the collection.
         /// </summary>
-        public void Add(DocumentReference reference) => AddReference(reference);
-
         public void AddReference(DocumentReference reference)
         {
             this.AddReference(reference, true);
@@ -539,11 +539,11 @@ namespace EVRALIX.Project.References
             // Any change reported by a reference marks the whole collection as needing an update.
             this.UpdateRequired = true;
         }
+        public void WriteXml(XmlWriter writer) => WriteReferencesXml(writer);
+
         /// <summary>
         /// Write out document references into XML file.
         /// </summary>
-        public void WriteXml(XmlWriter writer) => WriteReferencesXml(writer);
-
         public void WriteReferencesXml(XmlWriter writer)
         {
             int i = this.references.Count;
@@ -599,11 +599,11 @@ namespace EVRALIX.Project.References
         }
         #endregion
 
+        public IEnumerator GetEnumerator() => GetReferenceEnumerator();
+
         /// <summary>
         /// Obtains an enumerator for the reference collection
         /// </summary>
-        public IEnumerator GetEnumerator() => GetReferenceEnumerator();
-
         public IEnumerator GetReferenceEnumerator()
         {
             // This is a live list enumerator, so adding or removing a reference while iterating

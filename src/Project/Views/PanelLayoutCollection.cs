@@ -65,6 +65,8 @@ namespace EVRALIX.Project.Views
             }
         }
 
+        public void Release() => Reset();
+
         /// <summary>Removes all event handlers and views.</summary>
         public void Reset()
         {
@@ -189,6 +191,8 @@ namespace EVRALIX.Project.Views
 
         #region Add methods
 
+        public void AddDefault(PanelLayout view) => Add(view);
+
         /// <summary>Adds the specified view and notifies listeners.</summary>
         public void Add(PanelLayout view)
         {
@@ -213,6 +217,8 @@ namespace EVRALIX.Project.Views
         #endregion Add methods
 
         #region Remove methods
+
+        public Boolean RemoveDefault(PanelLayout view) => RemoveView(view);
 
         /// <summary>Removes the specified view.</summary>
         /// <param name="view">The view.</param>
@@ -256,6 +262,8 @@ namespace EVRALIX.Project.Views
         #endregion Remove methods
 
         #region Find methods
+
+        public PanelLayout GetLayoutForPanelType(PanelType type) => FindByPanelType(type);
 
         public PanelLayout FindByPanelType(PanelType type)
         {

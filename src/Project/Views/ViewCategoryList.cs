@@ -428,6 +428,10 @@ namespace EVRALIX.Project.Views
       }
       return null;
     }
+    public ViewCategory Get(string name) => FindByName(name);
+
+    public List<ViewCategory> List => list;
+
     /// <summary>
     /// View category finder
     /// </summary>
@@ -436,10 +440,6 @@ namespace EVRALIX.Project.Views
     /// <remarks>
     /// Return null if the category does not exist.
     /// </remarks>
-    public ViewCategory Get(string name) => FindByName(name);
-
-    public List<ViewCategory> List => list;
-
     public ViewCategory FindByName(string name)
     {
       // Name.Equals throws if a category has a null name.
