@@ -231,6 +231,8 @@ namespace EVRALIX.Project.Overlays
 			return references.GetEnumerator();
 		}
 
+		public OverlayReference GetForPage(int page) => FindByPage(page);
+
 		/// <summary>
 		/// Returns the first item whose Page matches, or null if there is none.
 		/// </summary>

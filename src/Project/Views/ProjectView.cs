@@ -276,6 +276,8 @@ namespace EVRALIX.Project.Views
             }
         }
 
+        public string Filename => ViewFilename;
+
         public override string ViewFilename
         {
             get
