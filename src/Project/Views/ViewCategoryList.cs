@@ -712,6 +712,10 @@ namespace EVRALIX.Project.Views
       return viewDetailList;
     }
 
+    public ViewCategory FindObject(ViewDetails viewDetails) => FindCategoryOf(viewDetails);
+
+    public ViewCategory GetParent(ViewDetails viewDetails) => FindCategoryOf(viewDetails);
+
     public ViewCategory FindCategoryOf(ViewDetails viewDetails)
     {
       foreach (var cate in list)
