@@ -328,6 +328,9 @@ namespace EVRALIX.Project.Views
 			OnCollectionChanged( EventArgs.Empty );
 		}
 
+		/// <summary>Whether a related hierarchy has the given HierID.</summary>
+		public bool Contains(int hierID) => FindViewByHierId(hierID) != null;
+
 		/// <summary>
 		/// Gets the <see cref="Hierarchy View"/> whose properties match a given <see cref="EVRALIX.Reports.ReportHierarchy"/> identifier.
 		/// </summary>
