@@ -159,6 +159,8 @@ namespace EVRALIX.Project.Info
             this.RefreshDesigns();
         }
 
+        public void Release() => Reset();
+
         public void Reset()
         {
             Clear(true);

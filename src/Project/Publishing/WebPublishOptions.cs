@@ -364,6 +364,8 @@ namespace EVRALIX.Project.Publishing
 			updateRequired = false;
 		}
 
+		public void Release() => ResetState();
+
 		/// <summary>
 		/// Detaches every StateChanged handler so this object no longer keeps listeners referenced.
 		/// </summary>
