@@ -259,6 +259,8 @@ namespace EVRALIX.Project.Publishing
 			return size + 2;
 		}
 
+		public void ReplaceRootPath(string oldPath, string newPath) => ChangeRemoteFailoverDirectory(oldPath, newPath);
+
 		public void ChangeRemoteFailoverDirectory(string oldPath, string newPath)
 		{
 			for (int i = Count - 1; i >= 0; i--)
