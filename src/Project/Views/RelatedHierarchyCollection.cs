@@ -472,6 +472,9 @@ namespace EVRALIX.Project.Views
 			return false;
 		}
 		
+		/// <summary>Removes every view without disposing it; the caller disposes them.</summary>
+		public void Clear() => views.Clear();
+
 		/// <summary>
 		/// Removes and disposes all <see cref="Hierarchy View"/>s of the <see cref="EVRALIX.Project.Views.RelatedHierarchyCollection"/>.
 		/// </summary>
