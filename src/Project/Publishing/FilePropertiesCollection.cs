@@ -128,6 +128,8 @@ namespace EVRALIX.Project.Publishing
 			UpdateRequired = true;
 		}
 
+		public void XmlWrite(System.Xml.XmlWriter xw) => WriteXML(xw);
+
 		public void WriteXML(System.Xml.XmlWriter xw)
 		{
 			int count = fileProperties.Count;
@@ -256,6 +258,8 @@ namespace EVRALIX.Project.Publishing
 			// Adds the two bytes of the version field; the four-byte count is not included.
 			return size + 2;
 		}
+
+		public void ReplaceRootPath(string oldPath, string newPath) => ChangeRemoteFailoverDirectory(oldPath, newPath);
 
 		public void ChangeRemoteFailoverDirectory(string oldPath, string newPath)
 		{

@@ -238,6 +238,8 @@ namespace EVRALIX.Project.References
                 return id;
             }
         }
+        public void Add(DocumentReference reference) => AddReference(reference);
+
         /// <summary>
         /// Add a reference to the collection.
         /// </summary>
@@ -497,6 +499,8 @@ namespace EVRALIX.Project.References
 
             return references;
         }
+        public DocumentReference FindByID(int id) => FindReferenceById(id);
+
         /// <summary>
         /// Returns a document reference by the specific ID
         /// </summary>
@@ -535,6 +539,8 @@ namespace EVRALIX.Project.References
             // Any change reported by a reference marks the whole collection as needing an update.
             this.UpdateRequired = true;
         }
+        public void WriteXml(XmlWriter writer) => WriteReferencesXml(writer);
+
         /// <summary>
         /// Write out document references into XML file.
         /// </summary>
@@ -592,6 +598,8 @@ namespace EVRALIX.Project.References
             return sizeof(Int16) + sizeof(Int32) + size;
         }
         #endregion
+
+        public IEnumerator GetEnumerator() => GetReferenceEnumerator();
 
         /// <summary>
         /// Obtains an enumerator for the reference collection

@@ -328,6 +328,9 @@ namespace EVRALIX.Project.Views
 			OnCollectionChanged( EventArgs.Empty );
 		}
 
+		/// <summary>Whether a related hierarchy has the given HierID.</summary>
+		public bool Contains(int hierID) => FindViewByHierId(hierID) != null;
+
 		/// <summary>
 		/// Gets the <see cref="Hierarchy View"/> whose properties match a given <see cref="EVRALIX.Reports.ReportHierarchy"/> identifier.
 		/// </summary>
@@ -469,6 +472,9 @@ namespace EVRALIX.Project.Views
 			return false;
 		}
 		
+		/// <summary>Removes every view without disposing it; the caller disposes them.</summary>
+		public void Clear() => views.Clear();
+
 		/// <summary>
 		/// Removes and disposes all <see cref="Hierarchy View"/>s of the <see cref="EVRALIX.Project.Views.RelatedHierarchyCollection"/>.
 		/// </summary>
