@@ -14,6 +14,8 @@ namespace EVRALIX.Enums
         }
 
         public string Value { get; }
+
+        public override string ToString() => Value;
     }
 
     /// <summary>
