@@ -5,6 +5,7 @@ using System.Text;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Design.nets;
 using EVRALIX.Project.Types;
+using EVRALIX.Project.Types.PrimitiveTypes;
 using EVRALIX.Serialization;
 using Xunit;
 
@@ -39,6 +40,29 @@ namespace DesignViewer.Tests
             Assert.Equal(MessageType.Log, message.MessageType);
             Assert.Equal("UI", message.Destination);
             Assert.True(message.WaitForResponse);
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
+        public void FileAndGroupValuesReadBackAsWritten()
+        {
+            var stream = new MemoryStream();
+            var w = new ProjectWriter(stream, Encoding.UTF8);
+            var file = new FileValue { Name = "wiring.pdf", Encoding = "utf-8", CRLF = "CRLF", FileType = "PDF", Extension = ".pdf", Size = 3, Data = new byte[] { 7, 8, 9 } };
+            Assert.True(file.Write(w) > 0);
+            new GroupValue { Values = new List<string> { "12", "30.5" } }.Write(w);
+
+            stream.Position = 0;
+            var r = new ProjectReader(stream, Encoding.UTF8);
+            var fileBack = new FileValue();
+            fileBack.Read(r);
+            Assert.Equal("wiring.pdf", fileBack.Name);
+            Assert.Equal(".pdf", fileBack.Extension);
+            Assert.Equal(3, fileBack.Size);
+            Assert.Equal(new byte[] { 7, 8, 9 }, fileBack.Data);
+            var group = new GroupValue();
+            group.Read(r);
+            Assert.Equal(new[] { "12", "30.5" }, group.Values);
             Assert.Equal(stream.Length, stream.Position);
         }
     }

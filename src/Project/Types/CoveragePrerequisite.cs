@@ -1,5 +1,4 @@
 using System.Xml;
-using EVRALIX.XMLProject;
 
 using EVRALIX.Serialization;
 

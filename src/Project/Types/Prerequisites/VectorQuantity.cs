@@ -90,15 +90,10 @@ namespace EVRALIX.Project.Types.Prerequisites {
 }
 namespace EVRALIX.Project.Types.Prerequisites {
     using System;
-    using EVRALIX.Exceptions;
     using EVRALIX.Project.Types.Prerequisites;
-    using EVRALIX.Structures;
     using EVRALIX.Project.Diagnostics;
     using System.Reflection;
-    using Telerik.WinControls.Data;
-    using EVRALIX.WinApp.ViewModels;
     using EVRALIX.Serialization;
-    using EVRALIX.WinApp.ViewModels.Documents;
     using EVRALIX.Xml;
 
     class PrerequisiteFailureID : EVRALIX.Serialization.IDSISerializer {
