@@ -27,7 +27,7 @@ namespace EVRALIX.Project
               UpdateStateChanged (this, e);
           }
 
-        private EventHandler CollectionChanged;
+        public event EventHandler CollectionChanged;
 
         public event EventHandler ViewsChanged
           {

@@ -47,7 +47,7 @@ namespace EVRALIX.Project
         /// <summary>
         /// Occurs when the collection's state has changed.
         /// </summary>
-        private EventHandler CollectionChanged;
+        public event EventHandler CollectionChanged;
 
         /// <summary>
         /// Occurs when the collection's state has changed.

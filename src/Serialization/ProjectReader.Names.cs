@@ -42,6 +42,9 @@ namespace EVRALIX.Serialization
 
         public T ReadEnumeratedType<T>() => ReadAs<T>();
         public T ReadEmbeddedClassData<T>() where T : IDSIEmbeddedSerializer, new() => ReadEmbeddedObject<T>();
+        /// <summary>The object reads its context from Parent; the (empty) parameter list its callers pass is not stored.</summary>
+        public T ReadObject<T>(object[] parameters) where T : IDSISerializer, new() => ReadObject<T>();
+        public T ReadEmbeddedObject<T>(object[] parameters) where T : IDSIEmbeddedSerializer, new() => ReadEmbeddedObject<T>();
 
         public static short BeginRead(ProjectReader reader) => reader.ReadInt16();
         public short Assert(ProjectReader reader) => reader.ReadInt16();
