@@ -135,6 +135,7 @@ namespace EVRALIX.Project.Types
         }
 
         public Attr GetAttr(String templateName) => FindByName(templateName);
+        public Attr Find(String templateName) => FindByName(templateName);
         public Attr GetAttribute(String templateName) => FindByName(templateName);
         public Attr getAttribute(String templateName) => FindByName(templateName);
         public Attr GetAttrByKey(String templateName) => FindByName(templateName);

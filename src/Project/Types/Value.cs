@@ -23,6 +23,9 @@ namespace EVRALIX.Project.Types
         /// <summary>The value as text; empty when there is none.</summary>
         public string String => AttrValue?.ToString() ?? string.Empty;
         public string ParseMFAKey() => String;
+
+        /// <summary>Where the text of a value is wanted, the value converts to it.</summary>
+        public static implicit operator string(Value value) => value?.String;
         #endregion
 
         #region Serialization
