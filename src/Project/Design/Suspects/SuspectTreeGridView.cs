@@ -538,7 +538,7 @@ namespace EVRALIX.Project.Design.Suspects
 
             int count;
 
-            Item item;
+            FailureItem item;
 
             RootFailureCollection rootFailuresData = suspectedFailures.SuspectedFailureModes;
             count = rootFailuresData.Count;
