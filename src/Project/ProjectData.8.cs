@@ -83,7 +83,7 @@ namespace EVRALIX.Project
                 {
                     // Repair items from every procedure are gathered here and written last. The
                     // list stays empty when there is no strategy or procedure.
-                    EVRALIX.Project.IDs.SortedIIDList<EVRALIX.Project.Resources.TestResult>.AddAll(resources, dp.RepairItems);
+                    EVRALIX.Project.IDs.SortedIIDList<EVRALIX.Project.Diagnostics.DiagnosticStep>.AddAll(resources, dp.RepairItems);
                     foreach (EVRALIX.Project.Diagnostics.DiagnosticStep ds in dp.DiagnosticSteps)
                     {
                         // The steps go into an ID-sorted list, so they are written in ID order
