@@ -25,6 +25,9 @@ namespace EVRALIX.Project.Types
         /// <summary>
         /// Initializes default values in the new message.
         /// </summary>
+        /// <summary>A message holds only text and flags, so there is nothing to release.</summary>
+        public void Dispose() { }
+
         public void InitializeDefaults()
         {
             MessageType = Types.MessageType.UserInterface;
