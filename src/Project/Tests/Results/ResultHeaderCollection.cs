@@ -1,6 +1,5 @@
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using dsixml;
 using System;
 using System.Collections.Generic;
 using System.Xml;
