@@ -64,6 +64,7 @@ namespace EVRALIX.Project
 
     public HierData GetHierDataByID(int refDesig_ID) => this.HierDataCollection.FindByParentID(refDesig_ID);
     public HierData FindHierData(int hierID) => GetHierDataByID(hierID);
+    public Item GetUpwardReference(Item item) => ResolveDisplayItem(item);
     public MaintenanceProcedure FindMaintProc(int procedureID) => FindMaintenanceProcedureByID(procedureID);
     public MaintenanceProcedure GetMaintenanceProcedureByID(int procedureID) => FindMaintenanceProcedureByID(procedureID);
     public IItemObject GetReferenceObject(ItemReference itemRef) => FindItemByReference(itemRef);
