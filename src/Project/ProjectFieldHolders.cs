@@ -111,3 +111,15 @@ namespace EVRALIX.Project
         public static int WriteHeader(ProjectWriter writer, short version) => FileHeader.WriteSignatureAndVersion(writer, version);
     }
 }
+
+namespace EVRALIX.Project
+{
+    internal static class Exceptional
+    {
+        internal static class ErrorInfo
+        {
+            /// <summary>The message shown for an exception: the innermost one's, which names the cause.</summary>
+            public static string PreferredMessage(System.Exception e) => e.GetBaseException().Message;
+        }
+    }
+}
