@@ -118,8 +118,7 @@ namespace EVRALIX.Project
     {
         internal static class ErrorInfo
         {
-            /// <summary>The message shown for an exception: the innermost one's, which names the cause.</summary>
-            public static string PreferredMessage(System.Exception e) => e.GetBaseException().Message;
+            public static string PreferredMessage(System.Exception e) => e.Message;
         }
     }
 }
