@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Drawing;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
@@ -120,5 +121,15 @@ namespace EVRALIX.Project
         {
             public static string PreferredMessage(System.Exception e) => e.Message;
         }
+    }
+}
+
+namespace EVRALIX.Project
+{
+    internal static class ProjectStringExtensions
+    {
+        /// <summary>Equal once every white-space character is left out of both.</summary>
+        public static bool EqualsIgnoreWhitespace(this string a, string b)
+            => a != null && b != null && string.Equals(new string(a.Where(c => !char.IsWhiteSpace(c)).ToArray()), new string(b.Where(c => !char.IsWhiteSpace(c)).ToArray()));
     }
 }
