@@ -12,10 +12,7 @@ namespace EVRALIX.Project.Design
         [StringValue("Failure Mode")] FailureMode,
         [StringValue("Diagnostic")] Diagnostic,
         [StringValue("Structure")] Structure,
-        [StringValue("Index")] Index,
-        [StringValue("Hierarchical")] Hierarchical,
-        [StringValue("Waterfall")] Waterfall,
-        [StringValue("Related Hierarchical")] RelatedHierarchical
+        [StringValue("Index")] Index
     }
 
     static class ViewTypeExtensions
