@@ -289,6 +289,14 @@ namespace EVRALIX.Project.Design
 
     public List<ItemReference> List => _list;
 
+    /// <summary>Refreshes each resolved reference's external IDs (the names it is saved under) from its object.</summary>
+    public void UpdateReferenceNames()
+    {
+      foreach (ItemReference r in _list)
+        if (r.ReferenceObject != null)
+          r.SetReference(r.ReferenceObject);
+    }
+
   }
 
   public class PortReference
