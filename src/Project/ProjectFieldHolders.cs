@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Drawing;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
@@ -109,5 +110,26 @@ namespace EVRALIX.Project
     {
         public static short ReadHeader(ProjectReader reader) => FileHeader.ReadSignatureAndVersion(reader);
         public static int WriteHeader(ProjectWriter writer, short version) => FileHeader.WriteSignatureAndVersion(writer, version);
+    }
+}
+
+namespace EVRALIX.Project
+{
+    internal static class Exceptional
+    {
+        internal static class ErrorInfo
+        {
+            public static string PreferredMessage(System.Exception e) => e.Message;
+        }
+    }
+}
+
+namespace EVRALIX.Project
+{
+    internal static class ProjectStringExtensions
+    {
+        /// <summary>Equal once every white-space character is left out of both.</summary>
+        public static bool EqualsIgnoreWhitespace(this string a, string b)
+            => a != null && b != null && string.Equals(new string(a.Where(c => !char.IsWhiteSpace(c)).ToArray()), new string(b.Where(c => !char.IsWhiteSpace(c)).ToArray()));
     }
 }
