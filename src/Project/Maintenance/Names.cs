@@ -115,3 +115,27 @@ namespace EVRALIX.Project.Maintenance
         public static void SkipDebugTag(ProjectReader reader) => reader.ReadInt16();
     }
 }
+
+namespace EVRALIX.Project.Maintenance
+{
+    using EVRALIX.Project.Diagnostics;
+    using EVRALIX.Xml;
+
+    internal static class ExecType
+    {
+        internal const ExecutionType MProc = ExecutionType.MaintenanceProcedure;
+    }
+
+    internal static class DiagnosticExecution
+    {
+        internal static class Type
+        {
+            internal const ExecutionType MaintenanceProcedure = ExecutionType.MaintenanceProcedure;
+        }
+    }
+
+    internal static class XMLHelper
+    {
+        public static double GetDoubleValue(MlReader reader, string name) => reader.ReadDouble(name);
+    }
+}

@@ -26,3 +26,12 @@ namespace EVRALIX.Project.TRD
         }
     }
 }
+
+namespace EVRALIX.Project.TRD
+{
+    internal static class Clock
+    {
+        /// <summary>The current time.</summary>
+        public static System.DateTime scr() => System.DateTime.Now;
+    }
+}

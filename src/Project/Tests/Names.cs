@@ -69,3 +69,20 @@ namespace EVRALIX.Project.Tests
         public static string UpperCase(string text) => text?.ToUpperInvariant();
     }
 }
+
+namespace EVRALIX.Project.Tests
+{
+    internal static class Utilities
+    {
+        internal static class MathUtilities
+        {
+            public static double RoundToSignificantDigits(double value, int digits) => EVRALIX.Project.Tests.Implement.MathE.RemoveInsignificance(value, digits);
+        }
+    }
+
+    internal static class Sys
+    {
+        /// <summary>The caller swallows the exception on purpose.</summary>
+        public static void Ignore(System.Exception e) { }
+    }
+}

@@ -149,3 +149,20 @@ namespace EVRALIX.Project.Tests.Results
         public static string ReadString(MlReader reader, string name) => reader.ReadStringData(name);
     }
 }
+
+namespace EVRALIX.Project.Tests.Results
+{
+    using System;
+
+    /// <summary>Times stored as DateTime.ToBinary, so the kind survives the round trip.</summary>
+    internal static class DateTimeExts
+    {
+        public static DateTime Create(long value) => DateTime.FromBinary(value);
+        public static long ToLong(this DateTime value) => value.ToBinary();
+    }
+
+    internal static class Int
+    {
+        public static bool TryParse(string text, out int value) => int.TryParse(text, out value);
+    }
+}
