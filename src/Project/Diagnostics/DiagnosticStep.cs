@@ -389,6 +389,8 @@ namespace EVRALIX.Project.Diagnostics
             return Clone() as DiagnosticStep;
         }
 
+        private object Clone() => MemberwiseClone();
+
         /// <summary>
         /// Returns this step if it is a detection test. Otherwise walks back through the prior steps and returns
         /// the nearest one that is a detection test; if there is none, the furthest prior step whose pass step

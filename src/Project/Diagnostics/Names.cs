@@ -170,3 +170,11 @@ namespace EVRALIX.Project.Diagnostics
         }
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    /// <summary>The next-step list a step reader starts with (AbstractStep.NextFailSteps).</summary>
+    public class NextStepCollection : System.Collections.Generic.List<AbstractStep>
+    {
+    }
+}

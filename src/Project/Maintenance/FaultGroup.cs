@@ -35,7 +35,7 @@ namespace EVRALIX.Project.Maintenance
 
 		#region Members
 		public event EventHandler DefaultNameStatusChange;
-		public event EventHandler NameChange;
+		public event EventHandler NameChangedEvent;
 		public event EventHandler UpdateStateChanged;
 
 		private bool _useRepairItemSettings;
@@ -67,8 +67,8 @@ namespace EVRALIX.Project.Maintenance
 
 		protected void OnNameChanged()
 		{
-			if (NameChange != null)
-				NameChange(this, EventArgs.Empty);
+			if (NameChangedEvent != null)
+				NameChangedEvent(this, EventArgs.Empty);
 			return;
 		}
 
@@ -465,10 +465,10 @@ namespace EVRALIX.Project.Maintenance
 					DefaultNameStatusChange -= handler;
 			}
 
-			if (NameChange != null)
+			if (NameChangedEvent != null)
 			{
-				foreach (EventHandler handler in NameChange.GetInvocationList())
-					NameChange -= handler;
+				foreach (EventHandler handler in NameChangedEvent.GetInvocationList())
+					NameChangedEvent -= handler;
 			}
 
 			if (this.Messages != null)
@@ -789,7 +789,7 @@ namespace EVRALIX.Project.Maintenance
 			this.ID = id = ReadAndWriteSupport.ReadSerializedInt32(reader);
 			AssignedMaintenanceProcedure.ID = id;
 
-			// Going through the Name setter clears the default-name flag and raises NameChange and
+			// Going through the Name setter clears the default-name flag and raises NameChangedEvent and
 			// UpdateStateChanged.
 			this.Name = temp = ReadAndWriteSupport.ReadSerializedString(reader);
 			AssignedMaintenanceProcedure.Name = temp;

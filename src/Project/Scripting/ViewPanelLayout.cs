@@ -22,7 +22,7 @@ namespace EVRALIX.Project.Scripting
     #region events
 
     public event EventHandler StateChanged;
-    public event EventHandler NameChange;
+    public event EventHandler NameChangedEvent;
 
     private void OnUpdateStateChanged(EventArgs e)
     {
@@ -34,9 +34,9 @@ namespace EVRALIX.Project.Scripting
 
     private void OnNameChanged(EventArgs e)
     {
-      if (NameChange != null)
+      if (NameChangedEvent != null)
       {
-        NameChange(this, e);
+        NameChangedEvent(this, e);
       }
     }
     #endregion events
@@ -245,7 +245,7 @@ namespace EVRALIX.Project.Scripting
         return;
       }
       StateChanged = null;
-      NameChange = null;
+      NameChangedEvent = null;
       foreach (var config in ViewConfigurations)
       {
         config.StateChanged -= config_UpdateStateChanged;
@@ -273,7 +273,7 @@ namespace EVRALIX.Project.Scripting
         }
         else if (reader.GetXmlReader().Name == "name")
         {
-          // Assigns the field so loading neither raises NameChange nor marks the layout changed.
+          // Assigns the field so loading neither raises NameChangedEvent nor marks the layout changed.
           this.name = reader.GetXmlReader().Value;
           return;
         }

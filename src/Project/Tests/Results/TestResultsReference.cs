@@ -87,7 +87,7 @@ namespace EVRALIX.Project.Tests.Results
     /// <summary>
     /// Fires when the Name has Changed
     /// </summary>
-    public event EventHandler NameChangeNotice
+    public event EventHandler NameChangedEvent
     {
       add
       {
@@ -438,7 +438,7 @@ namespace EVRALIX.Project.Tests.Results
           for (Int32 i = 0; i < delegates.Length; i++)
           {
             EventHandler handler = (EventHandler)delegates[i];
-            NameChangeNotice -= handler;
+            NameChangedEvent -= handler;
           }
         }
         if (ResultsTypeChanged != null)
