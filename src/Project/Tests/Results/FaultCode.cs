@@ -1,5 +1,7 @@
 using System;
 
+using TestActivities = EVRALIX.Project.Tests;
+
 namespace EVRALIX.Project.Tests.Results
 {
     /// <summary>

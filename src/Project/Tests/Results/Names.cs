@@ -166,3 +166,28 @@ namespace EVRALIX.Project.Tests.Results
         public static bool TryParse(string text, out int value) => int.TryParse(text, out value);
     }
 }
+
+namespace EVRALIX.Project.Tests.Results
+{
+    using EVRALIX.Enums;
+
+    internal static class ResultsType
+    {
+        internal const TestResultsType None = TestResultsType.None;
+    }
+
+    internal static class Holder250
+    {
+        public static string GetValue(StringValueAttribute attribute) => attribute.Value;
+    }
+
+    internal static class Holder251
+    {
+        public static string GetDescription(DescriptionAttribute attribute) => attribute.Description;
+    }
+
+    internal static class ShortBytes
+    {
+        public static byte[] GetBytes(this short value) => System.BitConverter.GetBytes(value);
+    }
+}

@@ -48,6 +48,6 @@ namespace EVRALIX.Project.Tests.Results
       [StringValue("DataPacket")]
       [Description("Predefined Data Packet")]
       DataPacket,        //  as defined by predefined data packet
-        All, NA, AtmlTestResults = Atml, Binary = DataPacket, PdelTestResults = Pdel, ProprietaryProcedure = ProcedureEntry, ATML = Atml, PDEL = Pdel
+        All, NA, AtmlTestResults = Atml, Binary = DataPacket, PdelTestResults = Pdel, ProprietaryProcedure = ProcedureEntry, ATML = Atml, PDEL = Pdel, None = 0
     }
 }
