@@ -1,4 +1,3 @@
-using EVRALIX.Project.IDs.DiagProcIDs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -178,3 +178,12 @@ namespace EVRALIX.Project.Diagnostics
     {
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class NullListExtensions
+    {
+        public static bool IsNull<T>(this T value) where T : class => value == null;
+        public static void DeleteAndClear<T>(this System.Collections.Generic.List<T> list) => list?.Clear();
+    }
+}
