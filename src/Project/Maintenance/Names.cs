@@ -38,8 +38,18 @@ namespace EVRALIX.Project.Maintenance
 
     internal static class XmlMl
     {
-        internal const string Attribute = "Attribute";
-        internal const string Sel = "Sel";
+        /// <summary>Element names; FaultGroup matches the FAULTGROUP element FaultGroup.SaveToXml writes.</summary>
+        internal static class Sel
+        {
+            internal const string FaultGroup = "FAULTGROUP";
+            internal const string FaultGroupsHashList = "FaultGroupsHashList";
+            internal const string HashCode = Tag.HashCode;
+        }
+
+        internal static class Attribute
+        {
+            internal const string HashCode = Tag.HashCode;
+        }
     }
 }
 
@@ -137,5 +147,13 @@ namespace EVRALIX.Project.Maintenance
     internal static class XMLHelper
     {
         public static double GetDoubleValue(MlReader reader, string name) => reader.ReadDouble(name);
+    }
+}
+
+namespace EVRALIX.Project.Maintenance
+{
+    internal static class IntTextExtensions
+    {
+        public static string ToStringInvariant(this int value) => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 }
