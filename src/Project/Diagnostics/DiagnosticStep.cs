@@ -391,6 +391,13 @@ namespace EVRALIX.Project.Diagnostics
 
         private object Clone() => MemberwiseClone();
 
+        /// <summary>Step kinds that run scripts: a test, or an action (a maintenance procedure step).</summary>
+        public static class ExecutionTypes
+        {
+            public const ExecutionType Test = ExecutionType.Test;
+            public const ExecutionType Action = ExecutionType.MaintenanceProcedure;
+        }
+
         /// <summary>
         /// Returns this step if it is a detection test. Otherwise walks back through the prior steps and returns
         /// the nearest one that is a detection test; if there is none, the furthest prior step whose pass step

@@ -187,3 +187,11 @@ namespace EVRALIX.Project.Diagnostics
         public static void DeleteAndClear<T>(this System.Collections.Generic.List<T> list) => list?.Clear();
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class DiagnosticExecutionTypes
+    {
+        internal const ExecutionType Repair = ExecutionType.MaintenanceProcedure;
+    }
+}

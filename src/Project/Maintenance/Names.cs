@@ -157,3 +157,14 @@ namespace EVRALIX.Project.Maintenance
         public static string ToStringInvariant(this int value) => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 }
+
+namespace EVRALIX.Project.Maintenance
+{
+    internal static class XmlDescriptions
+    {
+        internal static class RepairItemsHashCodes
+        {
+            internal const string Tag = "RepairItemsHashCodes";
+        }
+    }
+}

@@ -12,7 +12,7 @@ namespace EVRALIX.Project.Tests
     /// <summary>
     /// A test of the design: which procedure it runs, what it covers, where it is shown.
     /// </summary>
-    public class Test : IDSISerializer, IDSIEmbeddedSerializer, IXmlReader, IID, IInfoObject
+    public class Test : IDSISerializer, IDSIEmbeddedSerializer, IXmlReader, IID, IInfoObject, EVRALIX.Project.Scripting.IScriptedObject
     {
         private static readonly short FILEVER = 1;
 

@@ -502,6 +502,7 @@ namespace EVRALIX.Project.Tests
         public Test FindByID(int id) => FindTestById(id);
         public Test FindTestByID(int id) => FindTestById(id);
         public Test FindTest(int id) => FindTestById(id);
+        public Test Find(int id) => FindTestById(id);
         public Test FromLegacyID(int id) => FindTestById(id);
         public Test GetByID(int id) => FindTestById(id);
         public Test GetById(int id) => FindTestById(id);
