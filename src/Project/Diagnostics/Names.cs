@@ -195,3 +195,13 @@ namespace EVRALIX.Project.Diagnostics
         internal const ExecutionType Repair = ExecutionType.MaintenanceProcedure;
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class XmlWriterElementExtensions
+    {
+        /// <summary>An element holding the value as invariant text.</summary>
+        public static void WriteElement(this System.Xml.XmlWriter writer, string name, object value) =>
+            writer.WriteElementString(name, System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+    }
+}

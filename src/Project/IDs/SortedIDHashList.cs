@@ -400,6 +400,7 @@ namespace EVRALIX.Project.IDs
         public Int32 GetOldNewOutcomeID(String xPath) => GetID(xPath, null);
         public Int32 GetOldNewStepID(String xPath) => GetID(xPath, null);
         public Int32 GetIntID(Int32 id) => Add(id);
+        public Int32 GetIntID(String xPath, Object data) => GetID(xPath, data);
         public Int32 this[String xPath] => GetID(xPath, null);
         public Int32 IndexOf(String xPath) => GetIndex(xPath);
 
