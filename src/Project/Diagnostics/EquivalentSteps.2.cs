@@ -107,7 +107,7 @@ namespace EVRALIX.Project.Diagnostics {
         public SortedIntList RootFailureMode_IDs { get; private set; }
 
         /// <summary>Gets the type of diagnostic that this is</summary>
-        public EVRALIX.Project.Session.ExecutionType StepExecutionType {
+        public ExecutionType StepExecutionType {
              // An empty group reports Test.
              get => list.Count <= 0 ? ExecutionType.Test : list[0].Execution.type;
         }

@@ -191,3 +191,11 @@ namespace EVRALIX.Project.Tests.Results
         public static byte[] GetBytes(this short value) => System.BitConverter.GetBytes(value);
     }
 }
+
+namespace EVRALIX.Project.Tests.Results
+{
+    internal static class TextEmptyExtensions
+    {
+        public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
+    }
+}
