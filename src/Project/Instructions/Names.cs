@@ -36,3 +36,26 @@ namespace EVRALIX.Project.Instructions
             writer.WriteAttributeString(name, System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
     }
 }
+
+namespace EVRALIX.Project.Instructions
+{
+    internal static class XmlId
+    {
+        public static int ReadID(EVRALIX.Xml.MlReader reader, string name) => reader.ReadInt32(name);
+    }
+}
+
+namespace XmlTags
+{
+    /// <summary>Element names RemediationInstructions writes and reads back.</summary>
+    internal static class RemediationInstructionXmlTags
+    {
+        internal const string XrsHeader = "XrsHeader";
+        internal const string ID = "ID";
+        internal const string RemediationItemID = "RemediationItemID";
+        internal const string RemediationObjectID = "RemediationObjectID";
+        internal const string RemediationType = "RemediationType";
+        internal const string ExpectedCost = "ExpectedCost";
+        internal const string ExpectedTime = "ExpectedTime";
+    }
+}
