@@ -146,6 +146,10 @@ namespace EVRALIX.Project.Scripting
     /// </summary>
     /// <param name="reader">MlReader object containing contents of Application File.</param>
     /// <param name="key">Key corresponding to the current object.</param>
+    /// <summary>The element ObjectScript.Import hands to ReadFromXml.</summary>
+    private static string GetKeyString() => "ScriptAction";
+    private static string GetActionTypeString() => "ActionType";
+
     public static ScriptAction ReadFromXml(MlReader reader, string key)
     {
       // The action type attribute picks the concrete class before any member data is read.
