@@ -2,7 +2,6 @@ using System.Xml;
 
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EVRALIX.Utility.HelperClasses;
 
 using RIXmlTags = XmlTags.RemediationInstructionXmlTags;
 
