@@ -199,3 +199,11 @@ namespace EVRALIX.Project.Tests.Results
         public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
     }
 }
+
+namespace EVRALIX.Project.Tests.Results
+{
+    internal static class MessageLogger
+    {
+        public static void LogError(System.Exception ex, System.Type source) => System.Diagnostics.Trace.TraceError(source.Name + ": " + ex);
+    }
+}
