@@ -6,6 +6,8 @@ namespace EVRALIX.Project.Diagnostics
 {
 	static class ProjectWriterExtensions
 	{
+		public static int WriteEmbeddedFormat(ProjectWriter w, DiagnosticStep step) => WriteDiagnosticStep(w, step);
+
 		public static int WriteDiagnosticStep(this ProjectWriter w, DiagnosticStep step)
 		{
 			int dataLength = 0;
