@@ -170,3 +170,38 @@ namespace EVRALIX.Project.Diagnostics
         }
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    /// <summary>The next-step list a step reader starts with (AbstractStep.NextFailSteps).</summary>
+    public class NextStepCollection : System.Collections.Generic.List<AbstractStep>
+    {
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class NullListExtensions
+    {
+        public static bool IsNull<T>(this T value) where T : class => value == null;
+        public static void DeleteAndClear<T>(this System.Collections.Generic.List<T> list) => list?.Clear();
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class DiagnosticExecutionTypes
+    {
+        internal const ExecutionType Repair = ExecutionType.MaintenanceProcedure;
+    }
+}
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class XmlWriterElementExtensions
+    {
+        /// <summary>An element holding the value as invariant text.</summary>
+        public static void WriteElement(this System.Xml.XmlWriter writer, string name, object value) =>
+            writer.WriteElementString(name, System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+    }
+}

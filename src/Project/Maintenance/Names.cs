@@ -38,8 +38,18 @@ namespace EVRALIX.Project.Maintenance
 
     internal static class XmlMl
     {
-        internal const string Attribute = "Attribute";
-        internal const string Sel = "Sel";
+        /// <summary>Element names; FaultGroup matches the FAULTGROUP element FaultGroup.SaveToXml writes.</summary>
+        internal static class Sel
+        {
+            internal const string FaultGroup = "FAULTGROUP";
+            internal const string FaultGroupsHashList = "FaultGroupsHashList";
+            internal const string HashCode = Tag.HashCode;
+        }
+
+        internal static class Attribute
+        {
+            internal const string HashCode = Tag.HashCode;
+        }
     }
 }
 
@@ -113,5 +123,48 @@ namespace EVRALIX.Project.Maintenance
     {
         /// <summary>Skips the two-byte version that Write puts before the fields.</summary>
         public static void SkipDebugTag(ProjectReader reader) => reader.ReadInt16();
+    }
+}
+
+namespace EVRALIX.Project.Maintenance
+{
+    using EVRALIX.Project.Diagnostics;
+    using EVRALIX.Xml;
+
+    internal static class ExecType
+    {
+        internal const ExecutionType MProc = ExecutionType.MaintenanceProcedure;
+    }
+
+    internal static class DiagnosticExecution
+    {
+        internal static class Type
+        {
+            internal const ExecutionType MaintenanceProcedure = ExecutionType.MaintenanceProcedure;
+        }
+    }
+
+    internal static class XMLHelper
+    {
+        public static double GetDoubleValue(MlReader reader, string name) => reader.ReadDouble(name);
+    }
+}
+
+namespace EVRALIX.Project.Maintenance
+{
+    internal static class IntTextExtensions
+    {
+        public static string ToStringInvariant(this int value) => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
+}
+
+namespace EVRALIX.Project.Maintenance
+{
+    internal static class XmlDescriptions
+    {
+        internal static class RepairItemsHashCodes
+        {
+            internal const string Tag = "RepairItemsHashCodes";
+        }
     }
 }

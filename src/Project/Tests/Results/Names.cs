@@ -149,3 +149,61 @@ namespace EVRALIX.Project.Tests.Results
         public static string ReadString(MlReader reader, string name) => reader.ReadStringData(name);
     }
 }
+
+namespace EVRALIX.Project.Tests.Results
+{
+    using System;
+
+    /// <summary>Times stored as DateTime.ToBinary, so the kind survives the round trip.</summary>
+    internal static class DateTimeExts
+    {
+        public static DateTime Create(long value) => DateTime.FromBinary(value);
+        public static long ToLong(this DateTime value) => value.ToBinary();
+    }
+
+    internal static class Int
+    {
+        public static bool TryParse(string text, out int value) => int.TryParse(text, out value);
+    }
+}
+
+namespace EVRALIX.Project.Tests.Results
+{
+    using EVRALIX.Enums;
+
+    internal static class ResultsType
+    {
+        internal const TestResultsType None = TestResultsType.None;
+    }
+
+    internal static class Holder250
+    {
+        public static string GetValue(StringValueAttribute attribute) => attribute.Value;
+    }
+
+    internal static class Holder251
+    {
+        public static string GetDescription(DescriptionAttribute attribute) => attribute.Description;
+    }
+
+    internal static class ShortBytes
+    {
+        public static byte[] GetBytes(this short value) => System.BitConverter.GetBytes(value);
+    }
+}
+
+namespace EVRALIX.Project.Tests.Results
+{
+    internal static class TextEmptyExtensions
+    {
+        public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
+    }
+}
+
+namespace EVRALIX.Project.Tests.Results
+{
+    internal static class MessageLogger
+    {
+        public static void LogError(System.Exception ex, System.Type source) => System.Diagnostics.Trace.TraceError(source.Name + ": " + ex);
+    }
+}
