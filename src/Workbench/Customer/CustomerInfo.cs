@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EVRALIX.Collections;
-using EVRALIX.Workbench.Report;
 using EVRALIX.Workbench.Reports;
 using EVRALIX.Xml;
 
