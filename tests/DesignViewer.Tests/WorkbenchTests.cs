@@ -3,6 +3,7 @@ using System.Text;
 using System.Xml;
 using EVRALIX.Serialization;
 using EVRALIX.Workbench.Configuration;
+using EVRALIX.Workbench.Customer;
 using EVRALIX.Workbench.Session.Report;
 using EVRALIX.Xml;
 using Xunit;
@@ -94,6 +95,20 @@ namespace DesignViewer.Tests
             Assert.True(loaded.DisplayOperator);
             Assert.False(loaded.DisplayUUT);
             Assert.Equal(SessionReportTestResults.DisplayUseful, loaded.DisplayTestResults);
+        }
+        [Fact]
+        public void CustomerReportListsAddressLinesAndCloneKeepsItsOwnLines()
+        {
+            var customer = new CustomerInfo { CustomerID = "C1", CustemerName = "Acme" };
+            customer.Address.Add("1 Main St");
+            customer.Address.Add("Springfield");
+            var clone = customer.Clone();
+            clone.Address.Add("USA");
+            var records = customer.ToReportRecords();
+            Assert.Equal(4, records.Length);
+            Assert.Equal("Springfield", records[3].Value);
+            Assert.NotEqual(records[2].Caption, records[3].Caption);
+            Assert.Equal(3, clone.Address.Count);
         }
     }
 }
