@@ -37,7 +37,7 @@ namespace EVRALIX.Workbench.Defaults
         public const char DASH = '-';
         public static bool IsEmpty(string text) => string.IsNullOrWhiteSpace(text);
         /// <summary>Index of value in text at or after start, or -1 (also when start is past the end).</summary>
-        public static int FindIndexOf(string text, char value, int start) => start < 0 || start > text.Length ? -1 : text.IndexOf(value, start, StringComparison.Ordinal);
+        public static int FindIndexOf(string text, char value, int start) => start < 0 || start > text.Length ? -1 : text.IndexOf(value, start);
     }
 }
 
