@@ -17,12 +17,12 @@ namespace EVRALIX.Workbench.Configuration
 		/// <summary>
 		/// Interactive mode.
 		/// </summary>
-		Interactive = 1,
+		Troubleshoot = 1,
 
 		/// <summary>
 		/// Guided mode.
 		/// </summary>
-		Guided = 2,
+		EquipmentRepair = 2,
 
 		/// <summary>
 		/// Monitor mode.
