@@ -57,7 +57,7 @@ namespace EVRALIX.Workbench
                         diagnosticProcedure.FaultGroups.Clear();
                         foreach (DiagnosticStep diagnosticStep in diagnosticProcedure.DiagnosticSteps)
                         {
-                            if (diagnosticStep.Execution.ExecutionKind == DiagnosticExecutionType.PerformMaintenance)
+                            if (diagnosticStep.Execution.ExecutionKind == ExecutionType.MaintenanceProcedure)
                             {
                                 MaintenanceProcedureExecution mpe = (MaintenanceProcedureExecution)diagnosticStep.Execution;
                                 MaintenanceProcedure mp = updateDesign.FindMaintenanceProcedureByID(mpe.ID);

@@ -733,7 +733,7 @@ namespace EVRALIX.Workbench
                     procedure.FaultGroups.Clear();
                     foreach (DiagnosticStep step in procedure.DiagnosticSteps)
                     {
-                        if (step.Execution.ExecutionKind != DiagnosticExecutionType.Maintenance)
+                        if (step.Execution.ExecutionKind != ExecutionType.MaintenanceProcedure)
                             continue;
 
                         // Get the execution object

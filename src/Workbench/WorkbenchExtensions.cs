@@ -29,4 +29,14 @@ namespace EVRALIX.Workbench
 
         public static string ToFilename(this Uri location) => location.LocalPath;
     }
+
+    internal static class CFileIO
+    {
+        /// <summary>Path of the file name in the folder, with characters a file name can't hold replaced by '_'.</summary>
+        public static string MakeValidFileName(string folder, string fileName)
+        {
+            foreach (char c in System.IO.Path.GetInvalidFileNameChars()) fileName = fileName.Replace(c, '_');
+            return System.IO.Path.Combine(folder ?? string.Empty, fileName);
+        }
+    }
 }
