@@ -11,7 +11,6 @@ namespace EVRALIX.Workbench.Layout
     using System.Windows.Forms;
     using EVRALIX.Draw;
     using EVRALIX.Project.Scripting;
-    using EVRALIX.Workbench.Draw;
 
     /// <summary>
     /// Summary description for LayoutSelectorControl.
