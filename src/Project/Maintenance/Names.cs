@@ -128,21 +128,7 @@ namespace EVRALIX.Project.Maintenance
 
 namespace EVRALIX.Project.Maintenance
 {
-    using EVRALIX.Project.Diagnostics;
     using EVRALIX.Xml;
-
-    internal static class ExecType
-    {
-        internal const ExecutionType MProc = ExecutionType.MaintenanceProcedure;
-    }
-
-    internal static class DiagnosticExecution
-    {
-        internal static class Type
-        {
-            internal const ExecutionType MaintenanceProcedure = ExecutionType.MaintenanceProcedure;
-        }
-    }
 
     internal static class XMLHelper
     {
