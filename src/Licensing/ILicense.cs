@@ -416,7 +416,10 @@ namespace EVRALIX.Licensing
         /// </summary>
         APICALL_FAILED,
         JOBHANDLE_NULL,
-        POINTER_NULL
+        POINTER_NULL,
+        FLEXERR_NODE_LOCKED,
+        FEATURE_CHECKEDOUT_NOW,
+        FLEX_ERROR_NOT_LICENSED
     }
 
     /// <summary>

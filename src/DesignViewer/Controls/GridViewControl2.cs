@@ -1062,6 +1062,18 @@ namespace DesignViewer.Controls
             e.Control.Parent.Padding = new Padding(0);
         }
 
+        private void GridView_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || (e.State & DataGridViewElementStates.Selected) != 0)
+                return;
+            GridContextItem item = GridView.Columns[e.ColumnIndex].Tag as GridContextItem;
+            if (item == null)
+                return;
+            Color back = item.ValueColors == null ? item.DefaultColor : item.GetColorForValue(e.Value);
+            if (!back.IsEmpty)
+                e.CellStyle.BackColor = back;
+        }
+
         private void GridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             if (e.ColumnIndex < 0)

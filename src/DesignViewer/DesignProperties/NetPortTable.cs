@@ -266,6 +266,8 @@ namespace DesignViewer.DesignProperties
         }
         #endregion
 
+        private void ResizeColumns() { PerformLayout(); }
+
         protected override void OnResize(EventArgs e)
         {
             // Columns are fitted before the base resize handling runs, so the base logic works

@@ -714,11 +714,11 @@ namespace DesignViewer.DesignProperties
             }
             // Used for the coverage tree
             this.covrImages = new System.Windows.Forms.ImageList();
-            this.covrImages.Images.Add(Resources.FolderClosed);
-            this.covrImages.Images.Add(Resources.FolderOpen);
-            this.covrImages.Images.Add(Resources.Component);
-            this.covrImages.Images.Add(Resources.FailureMode);
-            this.covrImages.Images.Add(Resources.Function);
+            this.covrImages.Images.Add(Properties.Resources.FolderClosed);
+            this.covrImages.Images.Add(Properties.Resources.FolderOpen);
+            this.covrImages.Images.Add(Properties.Resources.Component);
+            this.covrImages.Images.Add(Properties.Resources.FailureMode);
+            this.covrImages.Images.Add(Properties.Resources.Function);
 
             // The covImages list is filled in its own order and read by the same literal indexes
             // as covrImages. Reordering either list changes which picture a coverage node shows.

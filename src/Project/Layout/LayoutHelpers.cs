@@ -24,17 +24,3 @@ namespace EVRALIX.Common
         public static Size GetSize(Rectangle rect) => rect.Size;
     }
 }
-
-namespace EVRALIX.Draw
-{
-    /// <summary>Colours used when a view is drawn for printing or to a bitmap.</summary>
-    internal static class PrintingColors
-    {
-        public static Color DrawingBackground => Color.White;
-    }
-
-    internal static class Manager
-    {
-        public static Pen GetPen() => new Pen(Color.Black);
-    }
-}

@@ -50,20 +50,6 @@ namespace EVRALIX.APIs
     }
 }
 
-namespace EVRALIX.Controls
-{
-    /// <summary>A borderless tool window the canvas keeps for temporary tips; it is hidden and closed with the canvas.</summary>
-    internal class BalloonToolTip : Form
-    {
-        public BalloonToolTip(Control owner)
-        {
-            FormBorderStyle = FormBorderStyle.None;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.Manual;
-        }
-    }
-}
-
 namespace EVRALIX.Project.Viewers
 {
     internal enum DpiType

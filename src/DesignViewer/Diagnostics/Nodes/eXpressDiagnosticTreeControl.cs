@@ -769,7 +769,7 @@ namespace DesignViewer.Diagnostics.Nodes
                         // built. It gets one fail step per coverage entry whose CoverageType is
                         // nonzero, each pointing to the next step along the procedure's pass
                         // chain, so fail outcome k leads to the k-th step in that chain.
-                        if( procedure.DetectionApproach == DiagnosticApproach.Test ) // MOP -- Test Detected
+                        if( procedure.DetectionApproach == DetectionApproach.Test ) // MOP -- Test Detected
                         {
 
                             var test = Design.Tests.FromLegacyID( procedure.DetectionTest_ID );
@@ -841,7 +841,7 @@ namespace DesignViewer.Diagnostics.Nodes
                     // independent or it has no first step.
                     if( procedurePt != null && !procedurePt.IsIndependentProcedures && procedurePt.FirstStep != null )
                     {
-                        if( procedurePt.DetectionApproach == DiagnosticApproach.Test )
+                        if( procedurePt.DetectionApproach == DetectionApproach.Test )
                             AddNodesFromNode( procedurePt.DetectionSteps[ 0 ] );
                         else
                             AddNodesFromNode( procedurePt.FirstStep );
