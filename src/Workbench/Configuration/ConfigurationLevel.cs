@@ -9,7 +9,7 @@ namespace EVRALIX.Workbench.Configuration
     [Flags]
     enum ConfigurationLevel : int
     {
-        Level0 = 0,
+        Undefined = 0,
         Level1 = 1,
         Level2 = 2,
         Level3 = 3

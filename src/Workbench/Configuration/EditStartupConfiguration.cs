@@ -848,6 +848,16 @@ namespace EVRALIX.Workbench.Configuration
             diagnostic.Startup.StartupProportions.RightPanels = val;
         }
 
+        private void ComboBox_ResolutionHistoryMethod_Format(object sender, ListControlConvertEventArgs e)
+        {
+            if (e.ListItem is ResolutionHistoryMethod) e.Value = ((ResolutionHistoryMethod)e.ListItem).GetDisplayValue();
+        }
+
+        private void ComboBox_ResolutionHistoryDateRange_Format(object sender, ListControlConvertEventArgs e)
+        {
+            if (e.ListItem is DateRange) e.Value = ((DateRange)e.ListItem).GetDisplayValue();
+        }
+
         /// <summary>
         /// Layouts are listed by name. Any other item keeps the default formatted text.
         /// </summary>

@@ -252,8 +252,8 @@ namespace EVRALIX.Workbench.Defaults
 
             writer.WriteStartElement("FaultGroupDefaults");
             // The layout is stored as its StringValue attribute. ParseLayoutStyle reads it back.
-            writer.WriteString("LayoutStyle", _layoutStyle.GetLayoutStringValue());
-            writer.WriteString("DefaultButtonText", _defaultButtonText);
+            writer.WriteElementString("LayoutStyle", _layoutStyle.GetLayoutStringValue());
+            writer.WriteElementString("DefaultButtonText", _defaultButtonText);
             WriteSourceList(writer);
             writer.WriteEndElement();
         }
