@@ -18,5 +18,8 @@ namespace EVRALIX.Workbench.Defaults
 		internal const string ELEMENT_FaultGroupTitle = "FaultGroupTitle";
 		internal const string ELEMENT_NoFaultsFoundTitle = "NoFaultsFoundTitle";
 		internal const string ELEMENT_DefaultResultsID = "DefaultResultsID";
+
+		/// <summary>Description of the procedure, or an empty string when there is none.</summary>
+		internal string GetMaintenanceProcedureDescription(EVRALIX.Project.Maintenance.MaintenanceProcedure procedure) => procedure == null ? string.Empty : procedure.Description;
 	}
 }
