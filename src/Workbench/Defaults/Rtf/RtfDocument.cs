@@ -51,6 +51,8 @@ namespace EVRALIX.Rtf
             Contents.Add(paragraph);
         }
 
+        public string Flush() => Write(RtfStyleInfo.Create());
+
         public string Write(RtfStyleInfo style)
         {
             var sb = new StringBuilder();
