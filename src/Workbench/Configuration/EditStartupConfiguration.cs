@@ -43,9 +43,9 @@ namespace EVRALIX.Workbench.Configuration
 
                 // Detach from the old diagnostic's layout list before switching. Otherwise edits
                 // to a diagnostic that is no longer shown would still refill this combo box.
-                if (diagnostic != null) diagnostic.Layouts.CollectionChanged -= Layouts_CollectionChanged;
+                if (diagnostic != null) diagnostic.Layouts.LayoutChanged -= Layouts_CollectionChanged;
                 diagnostic = value;                
-                if (diagnostic != null) diagnostic.Layouts.CollectionChanged += Layouts_CollectionChanged;
+                if (diagnostic != null) diagnostic.Layouts.LayoutChanged += Layouts_CollectionChanged;
 
                 // Runs after the new handler is attached, so the fields always show the instance
                 // that was just assigned.
