@@ -43,9 +43,9 @@ namespace EVRALIX.Workbench.Configuration
 
                 // Detach from the old diagnostic's layout list before switching. Otherwise edits
                 // to a diagnostic that is no longer shown would still refill this combo box.
-                if (diagnostic != null) diagnostic.Layouts.CollectionChanged -= Layouts_CollectionChanged;
+                if (diagnostic != null) diagnostic.Layouts.LayoutChanged -= Layouts_CollectionChanged;
                 diagnostic = value;                
-                if (diagnostic != null) diagnostic.Layouts.CollectionChanged += Layouts_CollectionChanged;
+                if (diagnostic != null) diagnostic.Layouts.LayoutChanged += Layouts_CollectionChanged;
 
                 // Runs after the new handler is attached, so the fields always show the instance
                 // that was just assigned.
@@ -846,6 +846,16 @@ namespace EVRALIX.Workbench.Configuration
             if (diagnostic.Startup.StartupProportions.RightPanels == val) return;
 
             diagnostic.Startup.StartupProportions.RightPanels = val;
+        }
+
+        private void ComboBox_ResolutionHistoryMethod_Format(object sender, ListControlConvertEventArgs e)
+        {
+            if (e.ListItem is ResolutionHistoryMethod) e.Value = ((ResolutionHistoryMethod)e.ListItem).GetDisplayValue();
+        }
+
+        private void ComboBox_ResolutionHistoryDateRange_Format(object sender, ListControlConvertEventArgs e)
+        {
+            if (e.ListItem is DateRange) e.Value = ((DateRange)e.ListItem).GetDisplayValue();
         }
 
         /// <summary>
