@@ -98,7 +98,7 @@ namespace EVRALIX.Workbench
 			this.Layouts.LayoutChanged += new EventHandler(this.Object_UpdateStateChanged);
 			this.Layouts.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
 			this.DocumentReferences.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
-			this.DocumentReferences.ReferenceChanged += new EventHandler(this.Object_UpdateStateChanged);
+			this.DocumentReferences.ReferenceChanged += new EVRALIX.Project.References.ReferenceChangedHandler(this.Object_UpdateStateChanged);
 			this.ItemAspects.AspectChanged += new EventHandler(this.Object_UpdateStateChanged);
 			this.ItemAspects.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
 			this.Startup.StateChanged += new EventHandler(this.Object_UpdateStateChanged);
@@ -169,7 +169,7 @@ namespace EVRALIX.Workbench
 			this.Layouts.LayoutChanged -= new EventHandler(this.Object_UpdateStateChanged);
 			this.Layouts.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);
 			this.DocumentReferences.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);
-			this.DocumentReferences.ReferenceChanged -= new EventHandler(this.Object_UpdateStateChanged);
+			this.DocumentReferences.ReferenceChanged -= new EVRALIX.Project.References.ReferenceChangedHandler(this.Object_UpdateStateChanged);
 			this.ItemAspects.AspectChanged -= new EventHandler(this.Object_UpdateStateChanged);
 			this.ItemAspects.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);
 			this.Startup.StateChanged -= new EventHandler(this.Object_UpdateStateChanged);

@@ -587,10 +587,10 @@ namespace EVRALIX.Workbench
 
             // Each object reference is attached to the document reference with the same file path;
             // when none matches, a new document reference is created with the next free ID.
-            System.Collections.IEnumerator itemRef = References.GetEnumerator();
-            while (itemRef.MoveNext())
+            System.Collections.IEnumerator objRef = References.GetEnumerator();
+            while (objRef.MoveNext())
             {
-                EVRALIX.Project.References.ObjectReference reference = (EVRALIX.Project.References.ObjectReference)itemRef.Current;
+                EVRALIX.Project.References.ObjectReference reference = (EVRALIX.Project.References.ObjectReference)objRef.Current;
                 bool found = false;
                 System.Collections.IEnumerator pdfRef = DocumentReferences.GetEnumerator();
                 while (pdfRef.MoveNext())

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Diagnostics.Contracts;
 using System.Drawing.Printing;
@@ -266,10 +267,10 @@ namespace EVRALIX.Workbench.Session
             collectedTestResults = new TestResultsCollection();
             selectedTest = null;
 
-            PrimaryDiagnoses = new ProcedureDiagnosisCollection();
-            SecondaryDiagnoses = new ProcedureDiagnosisCollection();
+            PrimaryDiagnoses = new List<DiagnosticProcedureDiagnosis>();
+            SecondaryDiagnoses = new List<DiagnosticProcedureDiagnosis>();
             GroupDiagnoses = new ProcedureDiagnosisCollection();
-            Diagnoses =  new ProcedureDiagnosisCollection();
+            Diagnoses =  new List<DiagnosticProcedureDiagnosis>();
 
             ItemStatuses = new ItemStatuses();
             IsGroupedStatus = true;
@@ -281,7 +282,7 @@ namespace EVRALIX.Workbench.Session
             // loaded yet.
             InitializeLabels();
             ApplyDesignLabels();
-            _dynamicDummySequence = new DynamicDummySequence();
+            _dynamicDummySequence = new List<AbstractStep>();
             DisplayNeedsUpdate = false;
             SuspendUpdates = true;
         }
