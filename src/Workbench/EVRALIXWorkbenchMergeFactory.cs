@@ -251,7 +251,7 @@ namespace EVRALIX.Workbench
             }
 
             // Update references to items and the research items.
-            foreach (IView view in workbenchDiagnostic.Views)
+            foreach (object view in workbenchDiagnostic.Views)
             {
                 ProjectView pv = (ProjectView)view;
                 foreach (OverlayReference overlayReference in pv.OverlayReferenceList)
@@ -381,7 +381,7 @@ namespace EVRALIX.Workbench
             for (int i = workbenchDiagnostic.References.Count; --i >= 0; )
             {
                 ObjectReference reference = workbenchDiagnostic.References[i];
-                if (reference.ReferenceType == ReferenceType.Test)
+                if (reference.ReferenceType == ReferenceObject.Test)
                 {
                     // Test references whose eXpress_ID is among the imported tests are removed.
                     // All other test references are kept as they are.
@@ -389,7 +389,7 @@ namespace EVRALIX.Workbench
                         workbenchDiagnostic.References.RemoveAt(i);
                     continue;
                 }
-                if (reference.ReferenceType != ReferenceType.Item)
+                if (reference.ReferenceType != ReferenceObject.Item)
                     continue;
 
                 IItemObject newItemObject = null;
@@ -711,8 +711,8 @@ namespace EVRALIX.Workbench
 
             // Create the new defaults object
             DiagnosticDefaults defaults = null;
-            WorkbenchStrategy workbenchStrategy = diagnostic.WorkbenchStrategies.GetByID(newDesign.FirstStrategy);
-            WorkbenchProcedure newWorkbenchProcedure = workbenchStrategy.WorkbenchProcedures.GetByID(newDesign.FirstProcedure);
+            WorkbenchStrategy workbenchStrategy = diagnostic.WorkbenchStrategies.FindStrategyFor(newDesign.FirstStrategy);
+            WorkbenchProcedure newWorkbenchProcedure = workbenchStrategy.WorkbenchProcedures.FindByDiagnostic(newDesign.FirstProcedure);
             if (newWorkbenchProcedure != null)
             {
                 if (newWorkbenchProcedure.UseStrategyDefaults && workbenchStrategy != null)
@@ -803,7 +803,7 @@ namespace EVRALIX.Workbench
             }
             diag.DesignFile = diag.TrimRootPath(str);
             newDesign.Filename = str;
-            foreach (IView view in diag.Views)
+            foreach (object view in diag.Views)
             {
                 ProjectView viewDetails = (ProjectView)view;
                 foreach (OverlayReference overlayReference in viewDetails.OverlayReferenceList)

@@ -138,7 +138,7 @@ namespace EVRALIX.Workbench.Session
                 {
                     // With a single independent diagnosis and IndependentDiagnosis not set, only
                     // the detection tests of the procedure are flagged, not any executed path.
-                    if (CurrentMainDiagnosis.DiagnosticProcedure.IndependentDiagnosis != true)
+                    if (CurrentMainDiagnosis.DiagnosticProcedure.IsIndependentProcedures != true)
                     {
                         foreach (IDSISerializable serializable in CurrentMainDiagnosis.DiagnosticProcedure.DetectionSteps)
                         {
@@ -181,7 +181,7 @@ namespace EVRALIX.Workbench.Session
                         }
                         else
                         {
-                            if (CurrentMainDiagnosis.DiagnosticProcedure.IndependentDiagnosis != true)
+                            if (CurrentMainDiagnosis.DiagnosticProcedure.IsIndependentProcedures != true)
                             {
                                 foreach (IDSISerializable serializable in CurrentMainDiagnosis.DiagnosticProcedure.DetectionSteps)
                                 {
@@ -225,7 +225,7 @@ namespace EVRALIX.Workbench.Session
                 }
                 else
                 {
-                    if (CurrentMainDiagnosis.DiagnosticProcedure.IndependentDiagnosis == true)
+                    if (CurrentMainDiagnosis.DiagnosticProcedure.IsIndependentProcedures == true)
                     {
                         foreach (IndependentProcedureDiagnosis independentDiagnosis in CurrentMainDiagnosis.IndependentDiagnosis)
                         {

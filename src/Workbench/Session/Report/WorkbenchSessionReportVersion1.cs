@@ -642,7 +642,7 @@ namespace EVRALIX.Workbench.Session.Report
                     {
                         foreach (var sequenceStep in diagnosis.DynamicTroubleshootingSequence)
                         {
-                            var test = design.Tests.Find(sequenceStep);
+                            var test = design.Tests.FindTestByStep(sequenceStep);
 
                             if (test == null)
                                 continue;
@@ -1110,7 +1110,7 @@ namespace EVRALIX.Workbench.Session.Report
                     return;
                 }
 
-                var test = design.Tests.Find(currentStep);
+                var test = design.Tests.FindTestByStep(currentStep);
                 var name = string.Format(Translator.GetResourceString(StringConstants.Step), test.Name);
                 string result;
 
@@ -1162,7 +1162,7 @@ namespace EVRALIX.Workbench.Session.Report
             // steps are handled inside the loop after a branch is chosen.
             while (passResult != null && currentStep.Execution.ExecutionKind == ExecutionType.Test)
             {
-                var test = design.Tests.Find(currentStep);
+                var test = design.Tests.FindTestByStep(currentStep);
 
                 var name = currentDiagnosis is IndependentProcedureDiagnosis
                     ? Translator.GetResourceString(StringConstants.IndependentProcedureSessionProcedure) + test.Name
