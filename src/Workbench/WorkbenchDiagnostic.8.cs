@@ -76,7 +76,7 @@ namespace EVRALIX.Workbench
 
 		public ProcedureEntryReference GetTestReference(WorkbenchProcedure proc)
 		{
-			return TestResultsConfiguration.TestResultsReferences.GetProcedureTestEntryRefrence(proc);
+			return TestResultsConfiguration.FindProcedureReference(proc);
 		}
 
 		public void MoveToCategory(ViewDetails item, ViewCategory category)

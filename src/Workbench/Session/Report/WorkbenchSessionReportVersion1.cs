@@ -660,7 +660,7 @@ namespace EVRALIX.Workbench.Session.Report
                     else
                     {
                         var dproc = diagnostic.FindProcedure(diagnosis.DiagnosticProcedure);
-                        var procedureEntry = diagnostic.TestResultsConfiguration.TestResultsReferences.GetReference(dproc);
+                        var procedureEntry = diagnostic.TestResultsConfiguration.FindProcedureReference(dproc);
                         // Independent procedures are listed one sub-diagnosis after another in the
                         // same table.
                         if (diagnosis.DiagnosticProcedure.IsIndependentProcedures)
