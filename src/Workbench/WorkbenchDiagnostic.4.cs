@@ -317,7 +317,7 @@ namespace EVRALIX.Workbench
 				}
 				if (this.MessageSets != null)
 				{
-					this.MessageSets.Release();
+					this.MessageSets.ClearItems(true);
 				}
 				this.TestDefaults.Dispose();
 				this.FaultGroupDefaults.Dispose();

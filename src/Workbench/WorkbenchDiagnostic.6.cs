@@ -66,7 +66,7 @@ namespace EVRALIX.Workbench
          {
             ((Object[])reader.Parameters)[0] = this;
 
-            ProjectView newView = Views.ImportView(reader, NodeName);
+            ProjectView newView = Views.ReadView(reader, NodeName);
             newView.ParentDiagnostic = this;
 
             ((Object[])reader.Parameters)[0] = null;
@@ -97,7 +97,7 @@ namespace EVRALIX.Workbench
          }
          else if (NodeName == MlNames.DOCUMENT_REFERENCES)
          {
-            DocumentReferences.ConvertToReferences(reader, NodeName);
+            DocumentReferences.LoadReference(reader, NodeName);
          }
          else if (NodeName == XGMML.NODE_VIEW)
          {

@@ -379,7 +379,7 @@ namespace EVRALIX.Workbench
             if (Tests.Count == 0)
             {
 
-                foreach (EVRALIX.Project.Tests.Test test in design.Tests) Tests.Add(new EVRALIX.Project.Tests.TestDetails(test), false);
+                foreach (EVRALIX.Project.Tests.Test test in design.Tests) Tests.InsertSorted(new EVRALIX.Project.Tests.TestDetails(test), false);
 
             }
             else
@@ -432,7 +432,7 @@ namespace EVRALIX.Workbench
                         // test ends up with exactly one entry.
                         if (Tests.GetById(test.ID) == null)
                         {
-                            Tests.Add(new EVRALIX.Project.Tests.TestDetails(test), false);
+                            Tests.InsertSorted(new EVRALIX.Project.Tests.TestDetails(test), false);
                         }
                     }
 
