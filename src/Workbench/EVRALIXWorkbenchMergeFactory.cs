@@ -385,7 +385,7 @@ namespace EVRALIX.Workbench
                 {
                     // Test references whose eXpress_ID is among the imported tests are removed.
                     // All other test references are kept as they are.
-                    if (d.Tests.Contains(reference.eXpress_ID))
+                    if (d.Tests.FindTestById(reference.eXpress_ID) != null)
                         workbenchDiagnostic.References.RemoveAt(i);
                     continue;
                 }

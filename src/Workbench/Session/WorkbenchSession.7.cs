@@ -39,7 +39,7 @@ namespace EVRALIX.Workbench.Session
 				int count = failureModes.Count;
 				// Unnamed root used only to gather the suspects under one list; it is never
 				// written itself.
-				SuspectItem mySuspectRoot = new SuspectItem(null, "", new SuspectedConnectionCollection(),
+				SuspectItem mySuspectRoot = new SuspectItem(null, 0.0, new SuspectedConnectionCollection(),
 						new SuspectedConnectionCollection());
 				for (int num = 0; num < count; num++)
 				{
