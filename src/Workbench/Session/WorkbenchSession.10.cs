@@ -372,7 +372,7 @@ namespace EVRALIX.Workbench.Session
             // of them are merged.
             foreach (DiagnosticProcedureDiagnosis diagnosis in Diagnoses)
             {
-                diagnosis.SetSuspectedFailures(collectedResults);
+                diagnosis.UpdateSuspectedFailures(collectedResults);
             }
 
             if (CurrentMainDiagnosis != null)
