@@ -175,7 +175,7 @@ namespace EVRALIX.Workbench
                 // The hash is taken from ExtID, so two functions with the same ExtID collide, and
                 // GetIDByExtID returns whichever entry the list yields.
                 ID newFunctionID = new ID(newFunction.ExtID, newFunction.ID, newFunction.ExtID.GetHashCode(), newFunction);
-                newFunctionExtList.Add(newFunctionID);
+                newFunctionExtList.AddID(newFunctionID);
             }
 
             // Create a map of oldFunction ID's to newFunction ID's
@@ -200,7 +200,7 @@ namespace EVRALIX.Workbench
             foreach (FailureMode newFailureMode in d.FailureModes)
             {
                 ID newFailureModeID = new ID(newFailureMode.ExtID, newFailureMode.ID, newFailureMode.ExtID.GetHashCode(), newFailureMode);
-                newFailureModeExtList.Add(newFailureModeID);
+                newFailureModeExtList.AddID(newFailureModeID);
             }
 
             // Create a map of oldFailureMode ID's to newFailureMode ID's
