@@ -175,7 +175,7 @@ namespace EVRALIX.Workbench
                 // The hash is taken from ExtID, so two functions with the same ExtID collide, and
                 // GetIDByExtID returns whichever entry the list yields.
                 ID newFunctionID = new ID(newFunction.ExtID, newFunction.ID, newFunction.ExtID.GetHashCode(), newFunction);
-                newFunctionExtList.Add(newFunctionID);
+                newFunctionExtList.AddID(newFunctionID);
             }
 
             // Create a map of oldFunction ID's to newFunction ID's
@@ -200,7 +200,7 @@ namespace EVRALIX.Workbench
             foreach (FailureMode newFailureMode in d.FailureModes)
             {
                 ID newFailureModeID = new ID(newFailureMode.ExtID, newFailureMode.ID, newFailureMode.ExtID.GetHashCode(), newFailureMode);
-                newFailureModeExtList.Add(newFailureModeID);
+                newFailureModeExtList.AddID(newFailureModeID);
             }
 
             // Create a map of oldFailureMode ID's to newFailureMode ID's
@@ -251,7 +251,7 @@ namespace EVRALIX.Workbench
             }
 
             // Update references to items and the research items.
-            foreach (IView view in workbenchDiagnostic.Views)
+            foreach (object view in workbenchDiagnostic.Views)
             {
                 ProjectView pv = (ProjectView)view;
                 foreach (OverlayReference overlayReference in pv.OverlayReferenceList)
@@ -381,15 +381,15 @@ namespace EVRALIX.Workbench
             for (int i = workbenchDiagnostic.References.Count; --i >= 0; )
             {
                 ObjectReference reference = workbenchDiagnostic.References[i];
-                if (reference.ReferenceType == ReferenceType.Test)
+                if (reference.ReferenceType == ReferenceObject.Test)
                 {
                     // Test references whose eXpress_ID is among the imported tests are removed.
                     // All other test references are kept as they are.
-                    if (d.Tests.Contains(reference.eXpress_ID))
+                    if (d.Tests.FindTestById(reference.eXpress_ID) != null)
                         workbenchDiagnostic.References.RemoveAt(i);
                     continue;
                 }
-                if (reference.ReferenceType != ReferenceType.Item)
+                if (reference.ReferenceType != ReferenceObject.Item)
                     continue;
 
                 IItemObject newItemObject = null;
@@ -711,8 +711,8 @@ namespace EVRALIX.Workbench
 
             // Create the new defaults object
             DiagnosticDefaults defaults = null;
-            WorkbenchStrategy workbenchStrategy = diagnostic.WorkbenchStrategies.GetByID(newDesign.FirstStrategy);
-            WorkbenchProcedure newWorkbenchProcedure = workbenchStrategy.WorkbenchProcedures.GetByID(newDesign.FirstProcedure);
+            WorkbenchStrategy workbenchStrategy = diagnostic.WorkbenchStrategies.FindStrategyFor(newDesign.FirstStrategy);
+            WorkbenchProcedure newWorkbenchProcedure = workbenchStrategy.WorkbenchProcedures.FindByDiagnostic(newDesign.FirstProcedure);
             if (newWorkbenchProcedure != null)
             {
                 if (newWorkbenchProcedure.UseStrategyDefaults && workbenchStrategy != null)
@@ -803,7 +803,7 @@ namespace EVRALIX.Workbench
             }
             diag.DesignFile = diag.TrimRootPath(str);
             newDesign.Filename = str;
-            foreach (IView view in diag.Views)
+            foreach (object view in diag.Views)
             {
                 ProjectView viewDetails = (ProjectView)view;
                 foreach (OverlayReference overlayReference in viewDetails.OverlayReferenceList)

@@ -379,7 +379,7 @@ namespace EVRALIX.Workbench
             if (Tests.Count == 0)
             {
 
-                foreach (EVRALIX.Project.Tests.Test test in design.Tests) Tests.Add(new EVRALIX.Project.Tests.TestDetails(test), false);
+                foreach (EVRALIX.Project.Tests.Test test in design.Tests) Tests.InsertSorted(new EVRALIX.Project.Tests.TestDetails(test), false);
 
             }
             else
@@ -432,7 +432,7 @@ namespace EVRALIX.Workbench
                         // test ends up with exactly one entry.
                         if (Tests.GetById(test.ID) == null)
                         {
-                            Tests.Add(new EVRALIX.Project.Tests.TestDetails(test), false);
+                            Tests.InsertSorted(new EVRALIX.Project.Tests.TestDetails(test), false);
                         }
                     }
 
@@ -587,10 +587,10 @@ namespace EVRALIX.Workbench
 
             // Each object reference is attached to the document reference with the same file path;
             // when none matches, a new document reference is created with the next free ID.
-            System.Collections.IEnumerator itemRef = References.GetEnumerator();
-            while (itemRef.MoveNext())
+            System.Collections.IEnumerator objRef = References.GetEnumerator();
+            while (objRef.MoveNext())
             {
-                EVRALIX.Project.References.ObjectReference reference = (EVRALIX.Project.References.ObjectReference)itemRef.Current;
+                EVRALIX.Project.References.ObjectReference reference = (EVRALIX.Project.References.ObjectReference)objRef.Current;
                 bool found = false;
                 System.Collections.IEnumerator pdfRef = DocumentReferences.GetEnumerator();
                 while (pdfRef.MoveNext())

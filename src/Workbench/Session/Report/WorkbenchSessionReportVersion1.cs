@@ -642,7 +642,7 @@ namespace EVRALIX.Workbench.Session.Report
                     {
                         foreach (var sequenceStep in diagnosis.DynamicTroubleshootingSequence)
                         {
-                            var test = design.Tests.Find(sequenceStep);
+                            var test = design.Tests.FindTestByStep(sequenceStep);
 
                             if (test == null)
                                 continue;
@@ -660,7 +660,7 @@ namespace EVRALIX.Workbench.Session.Report
                     else
                     {
                         var dproc = diagnostic.FindProcedure(diagnosis.DiagnosticProcedure);
-                        var procedureEntry = diagnostic.TestResultsConfiguration.TestResultsReferences.GetReference(dproc);
+                        var procedureEntry = diagnostic.TestResultsConfiguration.FindProcedureReference(dproc);
                         // Independent procedures are listed one sub-diagnosis after another in the
                         // same table.
                         if (diagnosis.DiagnosticProcedure.IsIndependentProcedures)
@@ -1110,7 +1110,7 @@ namespace EVRALIX.Workbench.Session.Report
                     return;
                 }
 
-                var test = design.Tests.Find(currentStep);
+                var test = design.Tests.FindTestByStep(currentStep);
                 var name = string.Format(Translator.GetResourceString(StringConstants.Step), test.Name);
                 string result;
 
@@ -1162,7 +1162,7 @@ namespace EVRALIX.Workbench.Session.Report
             // steps are handled inside the loop after a branch is chosen.
             while (passResult != null && currentStep.Execution.ExecutionKind == ExecutionType.Test)
             {
-                var test = design.Tests.Find(currentStep);
+                var test = design.Tests.FindTestByStep(currentStep);
 
                 var name = currentDiagnosis is IndependentProcedureDiagnosis
                     ? Translator.GetResourceString(StringConstants.IndependentProcedureSessionProcedure) + test.Name
