@@ -600,7 +600,7 @@ namespace EVRALIX.Project.Scripting
 								int ss = stepIDs.Current;
 								// A single missing or unlinked step removes the whole script, not
 								// just that ID.
-								DiagnosticStep ts2 = DP2.DiagnosticSteps.Find(ss);
+								AbstractStep ts2 = DP2.DiagnosticSteps.Find(ss);
 								if (ts2 == null)
 								{
 									objectScripts.RemoveAt(index2);

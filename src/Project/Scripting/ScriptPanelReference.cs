@@ -100,7 +100,7 @@ namespace EVRALIX.Project.Scripting
             if (parentTag == ScriptActionTag.panelTypeTag)
             {
                 // Assigns the field directly, so loading does not set UpdateRequired.
-                this.panelType = PanelTypeClass.FromDescription(xml.ReadEnum(parentTag));
+                this.panelType = PanelTypeClass.FromDescription(xml.ReadString(parentTag));
             }
             else if (parentTag == ScriptActionTag.dockReferenceTag)
             {
@@ -108,7 +108,7 @@ namespace EVRALIX.Project.Scripting
             }
             else if (parentTag == ScriptActionTag.panelActionTag)
             {
-                this.action = PanelActionClass.ParsePanelAction(xml.ReadEnum(parentTag));
+                this.action = PanelActionClass.ParsePanelAction(xml.ReadString(parentTag));
             }
             else { return false; }
             return true;

@@ -1,4 +1,5 @@
 using EVRALIX.Project.Types;
+using EVRALIX.Project.Tests.Implement;
 
 namespace EVRALIX.Project.Tests.Limits
 {

@@ -280,7 +280,7 @@ namespace EVRALIX.Project.Tests.Results
 				case ResultsDataType.UInt16:
 					return reader.UInt16();
 				case ResultsDataType.Int32:
-					return reader.Int32();
+					return reader.ReadInt32();
 				case ResultsDataType.UInt32:
 					return reader.UInt32();
 				case ResultsDataType.Single:
