@@ -190,7 +190,7 @@ namespace EVRALIX.Project.Maintenance
 
 		public void InitializeReader (MlReader reader)
 		{
-			HashCode = reader.ReadAttribute (XmlMl.Sel.HashCode);
+			HashCode = reader.ReadAttributeInt (XmlMl.Sel.HashCode);
 		}
 
 		public bool Import(MlReader reader,string childElementName)

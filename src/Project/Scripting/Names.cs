@@ -42,6 +42,11 @@ namespace EVRALIX.Project.Scripting
         }
     }
 
+    internal static class XmlWriterAttributeExtensions
+    {
+        public static void WriteXmlSerializableAttribute(this XmlWriter writer, string name, string value) => writer.WriteAttributeString(name, value);
+    }
+
     internal static class BitPacker
     {
         public static short EntryCheck(ProjectReader reader) => reader.ReadVersion();

@@ -189,8 +189,8 @@ namespace EVRALIX.Project.Scripting
             {
             ObjectScript script;
             Design.Item item;
-            DblKeyDict<int, Design.ItemObject> objects = projectData.Objects;
-            DblKeyDict<int, Design.Item> items = projectData.Items;
+            var objects = projectData.Objects;
+            var items = projectData.Items;
 
             // Fix up the step Scripts
             int i = this.StepScripts.Count;

@@ -86,3 +86,11 @@ namespace EVRALIX.Project.Tests
         public static void Ignore(System.Exception e) { }
     }
 }
+
+namespace EVRALIX.Project.Tests
+{
+    internal static class XmlWriterRawExtensions
+    {
+        public static void WriteRawXmlChars(this System.Xml.XmlWriter writer, string text) => writer.WriteRaw(text);
+    }
+}
