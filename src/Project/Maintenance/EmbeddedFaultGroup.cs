@@ -96,7 +96,7 @@ namespace EVRALIX.Project.Maintenance
 				case TextSourceType.DetectionAttribute:
 				case TextSourceType.DetectionReferenceDocument:
 				case TextSourceType.NotShown:
-					defaultDescription = defaults.FaultGroupDefaults.MakeDefaultDescription(design, fg);
+					defaultDescription = defaults.FaultGroupDefaults.GetFaultGroupDescription(design, fg);
 					break;
 				case TextSourceType.File:
 					defaultDescription = GetDefaultDescriptionFromFile(design, src.TextReference, defaults, fg);
@@ -120,7 +120,7 @@ namespace EVRALIX.Project.Maintenance
 					}
 					else
 					{
-						defaultDescription = defaults.FaultGroupDefaults.MakeDefaultDescription(design, fg);
+						defaultDescription = defaults.FaultGroupDefaults.GetFaultGroupDescription(design, fg);
 					}
 					break;
 				case TextSourceType.ReferenceDocument:
@@ -132,18 +132,18 @@ namespace EVRALIX.Project.Maintenance
 					}
 					else
 					{
-						defaultDescription = defaults.FaultGroupDefaults.MakeDefaultDescription(design, fg);
+						defaultDescription = defaults.FaultGroupDefaults.GetFaultGroupDescription(design, fg);
 					}
 					break;
 				default:
-					defaultDescription = defaults.FaultGroupDefaults.MakeDefaultDescription(design, fg);
+					defaultDescription = defaults.FaultGroupDefaults.GetFaultGroupDescription(design, fg);
 					break;
 			}
 			// Any source that produced blank or whitespace-only text, including a missing file,
 			// falls back to the generated default description.
 			if (string.IsNullOrWhiteSpace(defaultDescription) == true)
 			{
-				defaultDescription = defaults.FaultGroupDefaults.MakeDefaultDescription(design, fg);
+				defaultDescription = defaults.FaultGroupDefaults.GetFaultGroupDescription(design, fg);
 			}
 
 			efg.Name = fg.Name;
@@ -208,7 +208,7 @@ namespace EVRALIX.Project.Maintenance
 			string extension = Path.GetExtension(file)?.ToLower();
 			if (extension == null)
 			{
-				return defaults.FaultGroupDefaults.MakeDefaultDescription(design, faultGroup);
+				return defaults.FaultGroupDefaults.GetFaultGroupDescription(design, faultGroup);
 			}
 
 			// These two extensions are read as plain text.
@@ -239,7 +239,7 @@ namespace EVRALIX.Project.Maintenance
 			{
 				// Unsupported file types fall back to the generated default instead of showing raw
 				// content.
-				text = defaults.FaultGroupDefaults.MakeDefaultDescription(design, faultGroup);
+				text = defaults.FaultGroupDefaults.GetFaultGroupDescription(design, faultGroup);
 			}
 			return text;
 		}

@@ -859,7 +859,7 @@ namespace EVRALIX.Project.Maintenance
 				switch (ds.TextSource)
 				{
 					case TextSourceType.Default:
-						s = defaults.FaultGroupDefaults.GetDefaultText(design, this);
+						s = defaults.FaultGroupDefaults.GetFaultGroupDescription(design, this);
 						break;
 					case TextSourceType.Attribute:
 						Attr attr = Attributes.FindByName(ds.Definition.AttributeName);
@@ -1257,7 +1257,7 @@ namespace EVRALIX.Project.Maintenance
 			// procedure's diagnostic text is used, or an empty string when there is no procedure.
 			if (diag_def != null)
 			{
-				string elem = diag_def.FaultGroupDefaults.GetDefaultText(design, this);
+				string elem = diag_def.FaultGroupDefaults.GetFaultGroupDescription(design, this);
 
 				des.LoadDescription(wd, source, elem, true);
 				return;
