@@ -442,7 +442,7 @@ namespace EVRALIX.Project.Diagnostics
                         if (tr != null && tr.Result == TestResult.Fail && tr.InitialDetection)
                         {
                             // must be in an independent diagnosis
-                            parentDiagnosis = this.IndependentDiagnosis.FindOrInsertDiagnosis(ds, this, results, this.ParentSession).Go(results, parentDiagnosis, isBackwards, ref hasStepChanged);
+                            parentDiagnosis = this.IndependentDiagnosis.FindOrInsertDiagnosis(ds, this, results, this.ParentSession).EvaluateProcedure(results, parentDiagnosis, isBackwards, ref hasStepChanged);
                         }
                         else
                         {

@@ -205,3 +205,12 @@ namespace EVRALIX.Project.Diagnostics
             writer.WriteElementString(name, System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
     }
 }
+
+namespace EVRALIX.Project.Diagnostics
+{
+    internal static class App
+    {
+        /// <summary>Records an exception a load caught and went on from.</summary>
+        public static void HandleException(System.Exception e) => BasicExceptionHandler.Instance.AddException(e, typeof(App));
+    }
+}
