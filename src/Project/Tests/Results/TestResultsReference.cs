@@ -694,7 +694,7 @@ namespace EVRALIX.Project.Tests.Results
 
           foreach (Test test in project.Tests)
           {
-            Attr attribute = test.Attributes[_attributeName];
+            Attr attribute = test.Attributes.FindByName(_attributeName);
             if (attribute != null)
             {
               // Tests whose attribute is missing, empty or only whitespace get no match entry.
