@@ -291,8 +291,7 @@ namespace EVRALIX.Project.Scripting
       rule = (ScriptScopeRule)reader.ReadByte();
       // The list is replaced by a new instance that has no CollectionChanged handler, so later ID
       // edits on a loaded scope do not set UpdateRequired.
-      IDs = reader.ReadObject<EVRALIX.Collections.SortedIntList>();
-      IDs.Read(reader);
+      IDs = EVRALIX.Collections.SortedIntList.Read(reader);
     }
 
     /// <summary>
