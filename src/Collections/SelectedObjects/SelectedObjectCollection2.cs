@@ -1034,7 +1034,7 @@ namespace EVRALIX.Collections.SelectedObjects
                     {
                         foreach (AbstractStep step in Enumerate<AbstractStep>(procedure.DiagnosticSteps.GetStepEnumerator()))
                         {
-                            if (step.Execution.type == ExecutionStepType.Repair &&
+                            if (step.Execution.type == ExecutionType.MaintenanceProcedure &&
                                 step.FaultGroup != null &&
                                 step.FaultGroup.RepairItemGroup != null)
                             {
@@ -1337,7 +1337,7 @@ namespace EVRALIX.Collections.SelectedObjects
                     {
                         foreach (AbstractStep step in Enumerate<AbstractStep>(procedure.DiagnosticSteps.GetStepEnumerator()))
                         {
-                            if (step.Execution.type == ExecutionStepType.Repair &&
+                            if (step.Execution.type == ExecutionType.MaintenanceProcedure &&
                                 step.FaultGroup != null &&
                                 step.FaultGroup.RepairItemGroup != null)
                             {
@@ -1738,7 +1738,7 @@ namespace EVRALIX.Collections.SelectedObjects
         {
             bool objectAdded = Objects.InsertSorted(itemObject);
 
-            if (itemObject.DesignItemType == ItemType.Comp)
+            if (itemObject.ObjectType == ObjectType.Part)
             {
                 GridContextTypes.HasObjects = true;
             }

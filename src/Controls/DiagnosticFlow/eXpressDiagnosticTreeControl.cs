@@ -186,7 +186,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 {
                     DiagnosticProcedure procedure = _design.FirstStrategy.DiagnosticProcedures[procedureIndex];
                     NodeLayout priorNode = null;
-                    if (procedure.DetectionApproach == DetectApproach.Test)
+                    if (procedure.DetectionApproach == DetectionApproach.Test)
                     {
                         Test test = Design.Tests.FindTest(procedure.DetectionTest_ID);
                         if (test == null)
@@ -270,7 +270,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 }
                 // In test detection mode, the first procedure opens at its synthetic detection
                 // step rather than at its first step.
-                if (firstProcedure.DetectionApproach == DetectApproach.Test)
+                if (firstProcedure.DetectionApproach == DetectionApproach.Test)
                 {
                     ActivateOutcome(new StepOutcomeID(firstProcedure.DetectionSteps[0], 1));
                     return;

@@ -35,11 +35,6 @@ internal static partial class TextNormalizer
     public static string sui(string s) { return Normalize(s); }
 }
 
-internal static partial class Holder243
-{
-    public static string unr(ref bool value) { return value.ToString(); }
-}
-
 internal static partial class StringMatcher
 {
     public static bool Matches(string a, string b) { return string.Equals(a, b); }
