@@ -765,7 +765,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             // Objects that are not items get an empty, read-only cell.
                             if (obj is IItemObject)
                             {
-                                Attr atr = ((IItemObject)obj).Attributes[value];
+                                Attr atr = ((IItemObject)obj).Attributes.FindByName(value);
                                 // If the object lacks this attribute, the cell stays null and
                                 // keeps its default flag of false.
                                 if (atr == null)
@@ -965,7 +965,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 case ContextItemType.Attr:
                     if (obj is IItemObject)
                     {
-                        Attr atr = ((IItemObject)obj).Attributes[col.ColumnName];
+                        Attr atr = ((IItemObject)obj).Attributes.FindByName(col.ColumnName);
                         if (atr != null)
                         {
                             // Attributes are matched on their value's string form. A blank value
@@ -1532,7 +1532,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         // shows what the attribute actually holds after the update.
                         UpdateAttribute(col, itemObject.Attributes, v, design);
 
-                        var att = itemObject.Attributes[col.ColumnName];
+                        var att = itemObject.Attributes.FindByName(col.ColumnName);
                         if (att != null)
                             e.Value = att.Value.AttrValue;
                     }

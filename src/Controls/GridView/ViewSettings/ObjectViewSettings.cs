@@ -1972,7 +1972,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             {
                                 // Text input is resolved by classification item name. An unknown
                                 // name leaves both the object and the cell unchanged.
-                                ClassificationItem item = diag.AllClassificationItems[textValue];
+                                ClassificationItem item = diag.AllClassificationItems.FindItemByName(textValue);
                                 
                                 if(item != null)
                                 {

@@ -341,7 +341,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         {
                             // Attributes are looked up by the grid header text. A group without
                             // that attribute leaves the cell null and its flag false.
-                            Attr a = fg.Attributes[s];
+                            Attr a = fg.Attributes.FindByName(s);
                             if (a != null)
                             {
                                 cells[c + 2] = a.Value.AttrValue;
@@ -380,7 +380,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         case "Screen Layout":
                             // Layouts are looked up by the group's stored ID. FormatRow stores -1
                             // when no layout is picked.
-                            ViewPanelLayout p = diagnostic.Layouts.First(fg.ScreenLayoutID);
+                            ViewPanelLayout p = diagnostic.Layouts.FindById(fg.ScreenLayoutID);
                             cells[c + 2] = p;
                             f[c] = true;
                             break;
@@ -494,7 +494,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             return column.ValueToString(b.MaintenanceType).ToLower().Contains(h);
                         case "Screen Layout":
                             // A group whose layout ID matches no layout is filtered out.
-                            ViewPanelLayout l = diagnostic.Layouts.First(b.ScreenLayoutID);
+                            ViewPanelLayout l = diagnostic.Layouts.FindById(b.ScreenLayoutID);
                             if (l == null)
                             {
                                 return false;
@@ -506,7 +506,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     // Columns not handled here, such as ID, never match a search.
                     return false;
                 case ContextItemType.Attribute:
-                    Attr v = b.Attributes[column.ColumnName];
+                    Attr v = b.Attributes.FindByName(column.ColumnName);
                     // A group lacking the attribute, or holding an empty value, still passes the
                     // filter, so searching on attributes never hides such rows.
                     if (v == null)
@@ -729,7 +729,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     break;
                 case ContextItemType.Attribute:
                     UpdateAttribute(column, faultGroup.Attributes, value, d);
-                    Attr a = faultGroup.Attributes[column.ColumnName];
+                    Attr a = faultGroup.Attributes.FindByName(column.ColumnName);
                     if (a != null)
                     {
                         cell.Value = a.Value.AttrValue;

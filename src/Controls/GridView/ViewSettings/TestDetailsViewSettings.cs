@@ -496,7 +496,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 if (columnName == StringResolver.GetString(69378))
                 {
                     item.ComboBoxItems.Clear();
-                    using (IEnumerator<InfoDesign> enumerator = wd.InfoDesigns.afpq())
+                    using (IEnumerator<InfoDesign> enumerator = wd.InfoDesigns.GetDesignEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {
@@ -591,7 +591,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             // The stored name is resolved to the InfoDesign object so the combo
                             // can show the entry. An unknown name becomes empty text. The cell is
                             // always bold.
-                            InfoDesign value = wd.InfoDesigns.muv(testDetails2.InfoDesignName);
+                            InfoDesign value = wd.InfoDesigns.FindByName(testDetails2.InfoDesignName);
                             if (value != null)
                                 row[k + 2] = value;
                             else
@@ -1214,7 +1214,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 else if (value is string)
                 {
                     // A name with no matching InfoDesign shows as empty text.
-                    InfoDesign infoDesign = wd.InfoDesigns.muv((string)value);
+                    InfoDesign infoDesign = wd.InfoDesigns.FindByName((string)value);
                     if (infoDesign != null)
                         InstanceHolder18.qvc(cell, infoDesign);
                     else

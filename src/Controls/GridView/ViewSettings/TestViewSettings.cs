@@ -423,7 +423,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings {
                         // An attribute missing from the test leaves the cell null rather than
                         // empty.
                         if (test != null) {
-                            Attr attribute = test.Attributes[columnName];
+                            Attr attribute = test.Attributes.FindByName(columnName);
                             if (attribute != null) {
                                 nuRow[column + 2] = attribute.Value.AttrValue;
                             }
@@ -569,7 +569,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings {
                 // The attribute is written to the test first and then read back, so the cell shows
                 // the stored value rather than the raw input.
                 UpdateAttribute(contextItem, obj.Attributes, newValue, projectData);
-                Attr attribute = obj.Attributes[contextItem.ColumnName];
+                Attr attribute = obj.Attributes.FindByName(contextItem.ColumnName);
                 if (attribute != null) {
                     cell.Value = attribute.Value.AttrValue;
                 }

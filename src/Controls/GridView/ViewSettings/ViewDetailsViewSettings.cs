@@ -696,7 +696,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             // number changes nothing.
                             if (Int32.TryParse((string)value, out integer))
                             {
-                                ViewCategory viewCategory = diagnostic.ViewCategories.FindObject(integer);
+                                ViewCategory viewCategory = diagnostic.ViewCategories.GetByID(integer);
                                 diagnostic.MoveToCategory(wd, viewCategory);
                             }
                         }
