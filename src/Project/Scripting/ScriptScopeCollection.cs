@@ -3,11 +3,8 @@ using System.Xml;
 using System.Collections.Generic;
 
 using EVRALIX.DataConverters;             // BitPacker
-using EVRALIX.Project.Scribing;
-using EVRALIX.Event;
 using EVRALIX.Serialization;              // Projectreader/Writer
 using EVRALIX.Xml;
-using EVRALIX.UserSecurity;
 
 namespace EVRALIX.Project.Scripting
 {

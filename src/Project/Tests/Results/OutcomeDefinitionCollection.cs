@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using EVRALIX.Basic;
 using EVRALIX.DataConverters.DASH;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Serialization;
