@@ -363,7 +363,7 @@ namespace EVRALIX.Project
 			RefreshDefaultViews(false);
 
 			if (step == null || step.Execution == null) return;
-			if (step.Execution.type != StepExecutionType.Test) return;
+			if (step.Execution.type != ExecutionType.Test) return;
 
 			SetViewAppearancesForTest(Tests.FindTestByStep(step));
 		}

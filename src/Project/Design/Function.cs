@@ -108,12 +108,12 @@ namespace EVRALIX.Project.Design
             // tag.
             if (base.Import(reader, tag)) {}
             else if (tag == "ID")
-                ID = ProjectLoader.loader.SortedFunctionIDs.GetIntID(reader.ReadString(tag));
+                ID = ProjectLoader.loader.SortedFunctionIDs.GetIntID(reader.ReadString(tag), null);
             else if (tag == "ExtID") ExtID = reader.ReadString(tag);
             else if (tag == TagParentID)
-                Parent_IDs.Add(ProjectLoader.loader.SortedFunctionIDs.GetIntID(reader.ReadString(tag)));
+                Parent_IDs.Add(ProjectLoader.loader.SortedFunctionIDs.GetIntID(reader.ReadString(tag), null));
             else if (tag == TagFailureModeID)
-                FailureMode_IDs.Add(ProjectLoader.loader.SortedFailureModeIDs.GetIntID(reader.ReadString(tag)));
+                FailureMode_IDs.Add(ProjectLoader.loader.SortedFailureModeIDs.GetIntID(reader.ReadString(tag), null));
             else if (tag == TagAttr) Attributes.Add(reader.ReadClassData<Attr>(tag));
             else if (tag == "DepPortIDs") reader.ReadMany(ImportPortDependency, tag, Error_PortDependencies);
             else 
@@ -135,7 +135,7 @@ namespace EVRALIX.Project.Design
                 String portDependent = reader.ReadAttributeString("PortDependent");
                 // Incoming IDs are mapped through the loader's sorted ID tables so they match the
                 // IDs of this load.
-                int portDependedOn = ProjectLoader.loader.SortedPortIDs.GetIntID(reader.ReadString(tag));
+                int portDependedOn = ProjectLoader.loader.SortedPortIDs.GetIntID(reader.ReadString(tag), null);
                 DepPortIDs.Add(new DepPortID(portDependedOn, portDependent, ProjectLoader.loader.SortedPortIDs));
                 return true;
             }

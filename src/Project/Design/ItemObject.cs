@@ -273,7 +273,7 @@ namespace EVRALIX.Project.Design
                 // The imported ID goes through the loader's sorted item ID registry, and the value
                 // it returns becomes this item's ID, which may differ from the number written in
                 // the file.
-                ID = ProjectLoader.loader.SortedItemIDs.Add(mReader.ReadIntValue(rootName), null);
+                ID = ProjectLoader.loader.SortedItemIDs.Add(mReader.ReadString(rootName), null);
             }
             else if (rootName.Equals("eXpressID"))
             {
