@@ -241,7 +241,7 @@ namespace EVRALIX.Project
       this.Tests.AddTest(test);
       Tests.RebuildIDs();
       TestProcedures.Add(testProcedure);
-      TestProcedures.RebuildIDs();
+      TestProcedures.Sort((a, b) => a.ID.CompareTo(b.ID));
       return test;
     }
 

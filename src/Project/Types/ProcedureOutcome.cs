@@ -54,7 +54,7 @@ namespace EVRALIX.Project.Types
             if (aNodeName == StringResolver.GetString(82626))
             {
                 Name = aReader.ReadString(aNodeName);
-                ID = DiagProcIDs.ProcIDs.SortedOutcomeIDs[Name, null];
+                ID = DiagProcIDs.ProcIDs.SortedOutcomeIDs[Name];
                 return true;
             }
             else if (base.Import(aReader, aNodeName))

@@ -558,19 +558,19 @@ namespace EVRALIX.Project.Design.nets
 			{
 				// Items are appended, not replaced. Importing into a net that already holds items
 				// adds to them.
-				Segments.AddRange(reader.ReadClassData<NetSegment>(nodeName));
+				Segments.Add(reader.ReadClassData<NetSegment>(nodeName));
 			}
 			else if (nodeName == "NetJunctions")
 			{
-				Junctions.AddRange(reader.ReadClassData<NetJunction>(nodeName));
+				Junctions.Add(reader.ReadClassData<NetJunction>(nodeName));
 			}
 			else if (nodeName == "NetArrows")
 			{
-				Arrows.AddRange(reader.ReadClassData<NetArrow>(nodeName));
+				Arrows.Add(reader.ReadClassData<NetArrow>(nodeName));
 			}
 			else if (nodeName == "NetLabels")
 			{
-				Labels.AddRange(reader.ReadClassData<NetLabel>(nodeName));
+				Labels.Add(reader.ReadClassData<NetLabel>(nodeName));
 			}
 			else
 			{
