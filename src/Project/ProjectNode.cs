@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.IO;
+using EVRALIX.Draw;
 
 namespace EVRALIX.Project
 {
