@@ -1451,7 +1451,7 @@ namespace EVRALIX.Project
 				projectItems.ReadItem( reader, NodeName, this );
 
 			else if (NodeName == "FileProperties")
-				fileProperties.Read( reader, NodeName, this );
+				fileProperties.ReadXML( reader, NodeName, this );
 
 			else if (NodeName == "NextItemID")
 				nextItemID = reader.ReadInt32( NodeName );

@@ -113,7 +113,7 @@ namespace EVRALIX.Project
 			if (base.Import (reader, NodeName)) {}
 			else if (NodeName == Reader.PROJECT_VERSION)
 			{
-				ExportTool = new Tool (reader[Reader.PROJECT_NAME], reader[Reader.PROJECT_PATH]);
+				ExportTool = new Tool (reader.GetAttribute(Reader.PROJECT_NAME), reader.GetAttribute(Reader.PROJECT_PATH));
 			}
 			else if (NodeName == Reader.TOOL_NODE)
 			{
