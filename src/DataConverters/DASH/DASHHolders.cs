@@ -174,7 +174,7 @@ namespace EVRALIX.DataConverters.DASH
 
     internal static class StringUtil
     {
-        public static int partcomp(string a, string b) => string.CompareOrdinal(a, b);
+        public static int partcomp(string a, string b) => EVRALIX.Project.Maintenance.StringUtil.partcomp(a, b);
     }
 
     internal static class Check { public static string Trim(string s) => s?.Trim(); }
