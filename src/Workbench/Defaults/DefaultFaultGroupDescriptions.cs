@@ -629,6 +629,8 @@ namespace EVRALIX.Workbench.Defaults
             return GetDefaultFaultGroupDescription(design, procedure, faultGroup, suspects, _faultGroupDescriptionFormat);
         }
 
+        public string ProcessResultMethod(ProjectData design, FaultGroup faultGroup) => GetFaultGroupDescription(design, faultGroup);
+
         public string GetLocationDescription(WorkbenchDiagnostic diagnostic, WorkbenchSession session, FaultGroupLocation location)
         {
             AbstractDiagnosis diagnosis = session.CurrentMainDiagnosis;
@@ -1076,8 +1078,8 @@ namespace EVRALIX.Workbench.Defaults
 
         void AddCommaDelimitedSuspectList(RtfDocument document, ProjectData design, SuspectedFailures suspectedFailures)
         {
-            // Suspect ids that resolve to no design item are skipped. One line is written per
-            // resolved item name.
+            // Suspect ids that resolve to no design item are skipped. The resolved item names are
+            // written as one comma-separated line.
             List<string> list = new List<string>(suspectedFailures.RepairItems.Count);
             foreach (RepairItem repairItem in suspectedFailures.RepairItems)
             {

@@ -758,7 +758,7 @@ namespace EVRALIX.Workbench.Defaults
         {
         }
         /// <summary>
-        /// Writes one line per suspect item name. The item ids are collected from both the covered
+        /// Writes the suspect item names, comma-separated. The item ids are collected from both the covered
         /// failure modes and the covered functions.
         /// </summary>
         private void AddCommaDelimitedSuspectList(RtfDocument document, ProjectData design, Test test)

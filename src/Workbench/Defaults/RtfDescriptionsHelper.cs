@@ -163,7 +163,7 @@ namespace EVRALIX.Workbench.Defaults
 			{
 				if (result.Length > 0)
 				{
-					result.Append("");
+					result.Append(", ");
 				}
 				result.Append(item2);
 			}
