@@ -259,5 +259,21 @@ namespace EVRALIX.Reasoner
         Command1731 = 1731,
         Command1735 = 1735,
         Command1736 = 1736,
+        // Troubleshooting-view commands sent by WorkbenchSession; codes chosen outside the numbered ranges.
+        Clear = 1800,
+        MoveToGroundCommonEnd = 1801,
+        ClearTraceBlue = 1802,
+        ClearDynamicMarking = 1803,
+        StartWaveShapeProcessing = 1804,
+        StopWaveShapeProcessing = 1805,
+        ClearBlack = 1806,
+        ClearRed = 1807,
+        ClearRedGray = 1808,
+        ProcessWaveShape = 1809,
+        ClearGreen = 1810,
+        ClearHighlights = 1811,
+        MonitorStepStarted = 1812,
+        MonitorStepFinished = 1813,
+        MonitorStepActionStarted = 1814,
     }
 }

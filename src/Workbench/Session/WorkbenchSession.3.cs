@@ -174,7 +174,7 @@ namespace EVRALIX.Workbench.Session
 
                 // A non-STU group still sitting on its procedure's first step takes no part in the
                 // choice.
-                if (dpd.DiagnosticProcedure.DetectionApproach == FaultDetectionApproach.STU || dpd.CurrentStep != dpd.DiagnosticProcedure.FirstStep)
+                if (dpd.DiagnosticProcedure.DetectionApproach == DetectionApproach.STU || dpd.CurrentStep != dpd.DiagnosticProcedure.FirstStep)
                 {
                     // track the current group's first detection test
                     if (currentMainGroup == null || firstDetectionTest == null)
@@ -190,10 +190,10 @@ namespace EVRALIX.Workbench.Session
                     // An RTU test cannot hold a composite fault score. The first group whose
                     // current step is not RTU takes over, and its score is added to the running
                     // result rather than replacing it.
-                    if (firstDetectionTest.Execution.type == TestType.RTU)
+                    if (firstDetectionTest.Execution.type == ExecutionType.RTU)
                     {
                         // if this is the first detection test then determine if this is where the composite fault is
-                        if (dpd.CurrentStep.Execution.type != TestType.RTU)
+                        if (dpd.CurrentStep.Execution.type != ExecutionType.RTU)
                         {
                             currentMainGroup = dpd;
                             firstDetectionTest = dpd.CurrentStep as DiagnosticStep;
@@ -205,7 +205,7 @@ namespace EVRALIX.Workbench.Session
                         DiagnosticStep currentDetectionTest = dpd.CurrentStep as DiagnosticStep;
 
                         // only look for pass/fail results since this skips over confirmation tests
-                        if (currentDetectionTest.Execution.type == 0 || currentDetectionTest.Execution.type == TestType.LTP)
+                        if (currentDetectionTest.Execution.type == 0 || currentDetectionTest.Execution.type == ExecutionType.LTP)
                         {
                             double currentScore = 0d;
                             currentDetectionTest.AccumulateFailProbability(collectedResults, Design, ref currentScore);
@@ -225,7 +225,7 @@ namespace EVRALIX.Workbench.Session
 
             // The choice is not applied when the winning step is RTU. When no group was eligible,
             // the main diagnosis becomes null.
-            if (currentMainGroup == null || currentMainGroup.CurrentStep == null || currentMainGroup.CurrentStep.Execution.type != TestType.RTU)
+            if (currentMainGroup == null || currentMainGroup.CurrentStep == null || currentMainGroup.CurrentStep.Execution.type != ExecutionType.RTU)
             {
                 // CurrentMainDiagnosis is assigned directly here. The result collection itself is
                 // never changed by this method.
@@ -255,7 +255,7 @@ namespace EVRALIX.Workbench.Session
             }
 
             // RTU can't have any next pass or next fail steps
-            if (currentStep.Execution.type == TestType.RTU)
+            if (currentStep.Execution.type == ExecutionType.RTU)
             {
                 return true;
             }

@@ -299,7 +299,7 @@ namespace EVRALIX.Workbench.Session
             TestResults bestResult = null;
             foreach (TestResults testResults in this.CollectedTestResults)
             {
-                if (testResults.ResultBy != ResultByType.Bench)
+                if (testResults.ResultBy != ResultBy.Bench)
                     continue;
 
                 if (testResults.Results.HasFailure &&

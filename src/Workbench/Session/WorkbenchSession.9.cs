@@ -104,7 +104,7 @@ namespace EVRALIX.Workbench.Session
             // as isolated.
             foreach (IndependentProcedureDiagnosis diagnosis in CurrentMainDiagnosis.IndependentDiagnosis)
             {
-              if (diagnosis.CurrentStep != null && diagnosis.CurrentStep.Execution.type != StepExecutionType.Isolation)
+              if (diagnosis.CurrentStep != null && diagnosis.CurrentStep.Execution.type != ExecutionType.Isolation)
                 return false;
             }
             return true;
@@ -114,7 +114,7 @@ namespace EVRALIX.Workbench.Session
           {
             foreach (DiagnosticProcedureDiagnosis diagnosis in PrimaryDiagnoses)
             {
-              if (diagnosis.CurrentStep != null && diagnosis.CurrentStep.Execution.type != StepExecutionType.Isolation)
+              if (diagnosis.CurrentStep != null && diagnosis.CurrentStep.Execution.type != ExecutionType.Isolation)
                 return false;
             }
             return true;
@@ -122,7 +122,7 @@ namespace EVRALIX.Workbench.Session
         }
 
         // Otherwise only the session's current step decides, and no step means not isolated.
-        return CurrentStep != null && CurrentStep.Execution.type == StepExecutionType.Isolation;
+        return CurrentStep != null && CurrentStep.Execution.type == ExecutionType.Isolation;
       }
     }
 
