@@ -59,3 +59,11 @@ namespace EVRALIX
 		}
 	}
 }
+
+namespace EVRALIX.Utility
+{
+	public static class StringUtil
+	{
+		public static int partcomp(string a, string b) => EVRALIX.Project.Maintenance.StringUtil.partcomp(a, b);
+	}
+}

@@ -56,5 +56,14 @@ namespace EVRALIX.Workbench.PopupMessages
 		[StringValue("Size92X92")]
 		[DisplayValue("Very Large")]
 		Size92X92 = 92,
+
+		[StringValue("Size16X16")] [DisplayValue("Very Small")] Tiny = Size16X16,
+		[StringValue("Size20X20")] [DisplayValue("Small")] Small = Size20X20,
+		// Sizes named by where the icon is shown; pixel sizes chosen between the sizes above.
+		[StringValue("Button")] [DisplayValue("Button")] Button = 18,
+		[StringValue("Tab")] [DisplayValue("Tab")] Tab = 22,
+		[StringValue("ActualSmall")] [DisplayValue("Actual Small")] ActualSmall = 28,
+		[StringValue("Title")] [DisplayValue("Title")] Title = 40,
+		[StringValue("Actual")] [DisplayValue("Actual")] Actual = 56,
 	}
 }

@@ -27,5 +27,9 @@ namespace EVRALIX.Workbench.PopupMessages
 		[StringValue("TextOnly")]
 		[DisplayValue("Display text only.")]
 		TextOnly = 2,
+
+		[StringValue("CaptionAndText")] [DisplayValue("Display both caption and text.")] Box = CaptionAndText,
+		[StringValue("CaptionOnly")] [DisplayValue("Display caption only.")] Caption = CaptionOnly,
+		[StringValue("TextOnly")] [DisplayValue("Display text only.")] Message = TextOnly,
 	}
 }

@@ -64,5 +64,44 @@ namespace EVRALIX.Workbench.PopupMessages
         Toxic = 109,
         [StringValue("Biohazard"), DisplayValue("Biohazard Icon"), Index(16)]
         Biohazard = 110,
+
+        [StringValue("Information"), DisplayValue("Information Icon"), Index(0)]
+        Info = Information,
+        [StringValue("Gear"), DisplayValue("Gear Icon"), Index(5)]
+        Cog = Gear,
+        [StringValue("Check"), DisplayValue("Check Icon"), Index(17)]
+        Accept = Check,
+
+        // Icons the message view settings list that have no image here: a band of their own.
+        [StringValue("Add"), DisplayValue("Add Icon"), Index(-1)]
+        Add = 200,
+        [StringValue("Agent"), DisplayValue("Agent Icon"), Index(-1)]
+        Agent = 201,
+        [StringValue("Camera"), DisplayValue("Camera Icon"), Index(-1)]
+        Camera = 202,
+        [StringValue("Delete"), DisplayValue("Delete Icon"), Index(-1)]
+        Delete = 203,
+        [StringValue("Edit"), DisplayValue("Edit Icon"), Index(-1)]
+        Edit = 204,
+        [StringValue("Folder"), DisplayValue("Folder Icon"), Index(-1)]
+        Folder = 205,
+        [StringValue("Go"), DisplayValue("Go Icon"), Index(-1)]
+        Go = 206,
+        [StringValue("Help"), DisplayValue("Help Icon"), Index(-1)]
+        Help = 207,
+        [StringValue("Lightbulb"), DisplayValue("Lightbulb Icon"), Index(-1)]
+        Lightbulb = 208,
+        [StringValue("Misc"), DisplayValue("Misc Icon"), Index(-1)]
+        Misc = 209,
+        [StringValue("Network"), DisplayValue("Network Icon"), Index(-1)]
+        Network = 210,
+        [StringValue("Question"), DisplayValue("Question Icon"), Index(-1)]
+        Question = 211,
+        [StringValue("Table"), DisplayValue("Table Icon"), Index(-1)]
+        Table = 212,
+        [StringValue("New"), DisplayValue("New Icon"), Index(-1)]
+        New = 213,
+        [StringValue("TraceForward"), DisplayValue("TraceForward Icon"), Index(-1)]
+        TraceForward = 214,
     }
 }

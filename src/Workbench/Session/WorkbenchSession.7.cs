@@ -320,7 +320,7 @@ namespace EVRALIX.Workbench.Session
 									encoding = ProjectData.GetUnicodeKey();
 								}
 								projectReader.currentTextEncoding = encoding;
-								workbenchSession = projectReader.ReadObject<WorkbenchSession>(readClassType: false);
+								workbenchSession = projectReader.ReadObject<WorkbenchSession>();
 								if (workbenchSession != null)
 								{
 									// Remembers where the session came from, so a later save

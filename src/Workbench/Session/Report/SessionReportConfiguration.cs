@@ -43,6 +43,19 @@ namespace EVRALIX.Workbench.Session.Report
         /// This overload leaves TicketName and TicketNumber null and IsHistoryDiagnosis false,
         /// unlike the parameterless constructor.
         /// </summary>
+        public enum ReadMode { XML, Database }
+
+        /// <summary>Reads from the database, or (XML) from the report files; the folders are where each is kept.</summary>
+        public SessionDatabaseDetails(ReadMode mode, string xmlFolder, string databaseFolder) : this()
+        {
+            UseDatabase = mode == ReadMode.Database;
+            XmlFolder = xmlFolder;
+            DatabaseFolder = databaseFolder;
+        }
+
+        public string XmlFolder { get; }
+        public string DatabaseFolder { get; }
+
         public SessionDatabaseDetails(bool useDatabase, DateTime startDate, DateTime endDate)
         {
             UseDatabase = useDatabase;
@@ -70,6 +83,9 @@ namespace EVRALIX.Workbench.Session.Report
 
     public class SessionHeaderOption : IXmlReader, IDisposable
     {
+        /// <summary>The Source of a header whose value is the report's own default (the source every default header has).</summary>
+        public static readonly string SourceValueConstant = StringResolver.GetString(46372);
+
         public event EventHandler StateChanged;
 
         private string name;
