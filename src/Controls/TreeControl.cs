@@ -116,7 +116,12 @@ namespace EVRALIX.Controls
 
         public new Node Parent { get { return base.Parent as Node; } }
 
-        public new NodeCollection Nodes { get { return new NodeCollection(base.Nodes, TreeView as TreeControl); } }
+        public new NodeCollection Nodes { get { return new NodeCollection(base.Nodes, TreeView as TreeControl, this); } }
+
+        internal bool SortedChildren { get; set; }
+
+        /// <summary>The native tree keeps its own child count; the node only redraws to show it.</summary>
+        public void KeepCount() { if (TreeView != null) TreeView.Invalidate(Bounds); }
 
         public string Content { get { return Text; } set { Text = value; } }
 
@@ -176,10 +181,20 @@ namespace EVRALIX.Controls
     {
         private readonly TreeNodeCollection nodes;
 
-        public NodeCollection(TreeNodeCollection nodes, TreeControl treeControl)
+        private readonly Node owner;
+
+        public NodeCollection(TreeNodeCollection nodes, TreeControl treeControl, Node owner = null)
         {
             this.nodes = nodes;
             TreeControl = treeControl;
+            this.owner = owner;
+        }
+
+        /// <summary>Whether this level is kept sorted: the owner node's flag, or the tree's own for the top level.</summary>
+        public bool Sorted
+        {
+            get { return owner != null ? owner.SortedChildren : TreeControl != null && TreeControl.Sorted; }
+            set { if (owner != null) owner.SortedChildren = value; else if (TreeControl != null) TreeControl.Sorted = value; }
         }
 
         public TreeControl TreeControl { get; private set; }

@@ -75,7 +75,7 @@ namespace DesignViewer.DesignProperties
                     // The title uses the same line-feed replacement as the name box, so both show
                     // the name the same way.
                     TitleBar_IOFlagDetails.Text =
-                        $"{value.Name.Replace('\n', '\r')} {EVRALIX.Project.Resources.Strings.IO_Details}";
+                        $"{value.Name.Replace('\n', '\r')} {Strings.IO_Details}";
 
                     ioFlagDescriptionPanel1.IoObject = value;
 
@@ -185,7 +185,7 @@ namespace DesignViewer.DesignProperties
 
             // Clear out the test and port table of the IoObject
             ioFlagPortsTable1.Rows.Clear();
-            TitleBar_IOFlagDetails.Text = EVRALIX.Project.Resources.Strings.Invalid_Selection;
+            TitleBar_IOFlagDetails.Text = Strings.Invalid_Selection;
             ioFlagDescriptionPanel1.IoObject = null;
         }
 

@@ -62,6 +62,8 @@ namespace DesignViewer.DesignProperties
 		public const string Port = "Port";
 		public const string Flow = "Flow";
 		public const string Net = "Net";
+		public const string IO_Details = "Details";
+		public const string Invalid_Selection = "Invalid Selection";
 	}
 
 	internal static class BasicComponent

@@ -55,7 +55,7 @@ namespace DesignViewer.DesignProperties
 
             switch (_Coverage.CoverageType)
             {
-              case CoverageTypes.Designed:
+              case CoverageType.Fail:
                 QAndA _FailureIDs = _Coverage.TestFailureMode_IDs;
                 int _FailureCount = _FailureIDs.Count;
 
@@ -83,7 +83,7 @@ namespace DesignViewer.DesignProperties
                 _ContainerNode.ExpandAll();
                 break;
 
-              case CoverageTypes.Diagnosed:
+              case CoverageType.Pass:
                 // Diagnosed coverage adds only an empty, collapsed container node.
                 _ContainerNode.Collapse();
                 break;

@@ -297,7 +297,7 @@ namespace DesignViewer.DesignProperties
                     // root to the open folder icon. An ND coverage is collapsed again at once, so
                     // it ends up closed with the closed icon.
                     itemNode.Expand();
-                    if (coverage.CoverageType == TestCoverageType.ND)
+                    if (coverage.CoverageType == CoverageType.Pass)
                     {
                         itemNode.Collapse();
 
