@@ -79,11 +79,11 @@ namespace EVRALIX.Controls.GridView
                 // The assembly icon wins over the collection icon, so an assembly that has objects
                 // still shows as an assembly.
                 if (i.IsAssembly)
-                    itemNode.ImageIndex = (int)DesignViewer.DesignIcons.Assembly;
+                    itemNode.ImageIndex = (int)DesignViewer.TreeIcons.Assembly;
                 else if (i.Objects.Count > 0)
-                    itemNode.ImageIndex = (int)DesignViewer.DesignIcons.Collection;
+                    itemNode.ImageIndex = (int)DesignViewer.TreeIcons.MultiObjectComponent;
                 else
-                    itemNode.ImageIndex = (int)DesignViewer.DesignIcons.Item;
+                    itemNode.ImageIndex = (int)DesignViewer.TreeIcons.Component;
 
                 itemNode.Tag = i;
 
@@ -95,7 +95,7 @@ namespace EVRALIX.Controls.GridView
                     {
                         Node objectNode = new Node(obj.Name);
 
-                        objectNode.ImageIndex = (int)DesignViewer.DesignIcons.Item;
+                        objectNode.ImageIndex = (int)DesignViewer.TreeIcons.Component;
                         objectNode.Tag = obj;
 
                         itemNode.Nodes.Add(objectNode);
@@ -124,7 +124,7 @@ namespace EVRALIX.Controls.GridView
                 // blank.
                 Node groupNode = new Node(string.IsNullOrEmpty(n.Name) ? "[no value]" : n.Name);
                 groupNode.Tag = n;
-                groupNode.ImageIndex = (int)DesignViewer.DesignIcons.Net;
+                groupNode.ImageIndex = (int)DesignViewer.TreeIcons.Nets;
                 nodes.Add(groupNode);
             }
             nodes.Update();
@@ -157,7 +157,7 @@ namespace EVRALIX.Controls.GridView
                 {
                     var testGroups = groupEnumerator.Current;
                     testGroupNode = new Node(testGroups.TestGroup.Name);
-                    testGroupNode.ImageIndex = (int)DesignViewer.DesignIcons.TestGroup;
+                    testGroupNode.ImageIndex = (int)DesignViewer.TreeIcons.FolderClosedTests;
                     testGroupNode.Tag = testGroups;
 
                     nodes.Add(testGroupNode);

@@ -41,7 +41,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 			Color nodeColor = Colors.Lavender.ToColor();
 			_messageDetails = new GridContextItem[]
 				{	new GridContextItem(StringResolver.GetString(39302), GridDataType.Enum, ContextItemType.Definite, false, nodeColor,
-						new object[] { MessageDisplayStyle.Box, MessageDisplayStyle.Caption, MessageDisplayStyle.Message}, null, typeof(TextJustification)),
+						new object[] { MessageDisplayStyle.CaptionAndText, MessageDisplayStyle.CaptionOnly, MessageDisplayStyle.TextOnly}, null, typeof(TextJustification)),
 					new GridContextItem(StringResolver.GetString(39381), GridDataType.Bool, ContextItemType.Definite, false, Colors.Slate.ToColor(),
 						new object[] { true, false},
 						new ValueColor[] { new ValueColor(Colors.Slate.ToColor(), true ),new ValueColor(Colors.LightSteelBlue.ToColor(), false) }, typeof(bool)),
@@ -87,16 +87,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
 			_messageIcon = new GridContextItem[]
 				{	new GridContextItem(StringResolver.GetString(82482), GridDataType.Enum, ContextItemType.Definite, false, nodeColor,
-						new object[] { EVRALIX.Workbench.PopupMessages.MessageIcon.None, EVRALIX.Workbench.PopupMessages.MessageIcon.Accept, EVRALIX.Workbench.PopupMessages.MessageIcon.Add,
-										EVRALIX.Workbench.PopupMessages.MessageIcon.Agent, EVRALIX.Workbench.PopupMessages.MessageIcon.Camera, EVRALIX.Workbench.PopupMessages.MessageIcon.Cancel,
-										EVRALIX.Workbench.PopupMessages.MessageIcon.Cog, EVRALIX.Workbench.PopupMessages.MessageIcon.Delete, EVRALIX.Workbench.PopupMessages.MessageIcon.Edit,
-										EVRALIX.Workbench.PopupMessages.MessageIcon.Error, EVRALIX.Workbench.PopupMessages.MessageIcon.Folder, EVRALIX.Workbench.PopupMessages.MessageIcon.Go,
-										EVRALIX.Workbench.PopupMessages.MessageIcon.Help, EVRALIX.Workbench.PopupMessages.MessageIcon.Info, EVRALIX.Workbench.PopupMessages.MessageIcon.Lightbulb,
-										EVRALIX.Workbench.PopupMessages.MessageIcon.Misc, EVRALIX.Workbench.PopupMessages.MessageIcon.Network, EVRALIX.Workbench.PopupMessages.MessageIcon.Question,
-										EVRALIX.Workbench.PopupMessages.MessageIcon.Table, EVRALIX.Workbench.PopupMessages.MessageIcon.New, EVRALIX.Workbench.PopupMessages.MessageIcon.TraceForward}, null, typeof(IconSize)),
+						new object[] { EVRALIX.Workbench.PopupMessages.MessageIcon.None, EVRALIX.Workbench.PopupMessages.MessageIcon.Custom, EVRALIX.Workbench.PopupMessages.MessageIcon.Information, EVRALIX.Workbench.PopupMessages.MessageIcon.Important, EVRALIX.Workbench.PopupMessages.MessageIcon.Error, EVRALIX.Workbench.PopupMessages.MessageIcon.Caution, EVRALIX.Workbench.PopupMessages.MessageIcon.Repair, EVRALIX.Workbench.PopupMessages.MessageIcon.Gear, EVRALIX.Workbench.PopupMessages.MessageIcon.Check, EVRALIX.Workbench.PopupMessages.MessageIcon.Cancel, EVRALIX.Workbench.PopupMessages.MessageIcon.ElectricalShock, EVRALIX.Workbench.PopupMessages.MessageIcon.ElectricalDanger, EVRALIX.Workbench.PopupMessages.MessageIcon.Irritant, EVRALIX.Workbench.PopupMessages.MessageIcon.CorrosionHazard, EVRALIX.Workbench.PopupMessages.MessageIcon.CrushingHazard, EVRALIX.Workbench.PopupMessages.MessageIcon.HotSurface, EVRALIX.Workbench.PopupMessages.MessageIcon.Flammable, EVRALIX.Workbench.PopupMessages.MessageIcon.IonizingRadiation, EVRALIX.Workbench.PopupMessages.MessageIcon.Laser, EVRALIX.Workbench.PopupMessages.MessageIcon.Toxic, EVRALIX.Workbench.PopupMessages.MessageIcon.Biohazard}, null, typeof(IconSize)),
 					new GridContextItem(StringResolver.GetString(82559), GridDataType.String, ContextItemType.Definite, false),
 					new GridContextItem(StringResolver.GetString(82523), GridDataType.Enum, ContextItemType.Definite, false, nodeColor,
-						new object[] { IconSize.Button, IconSize.Tab, IconSize.Tiny, IconSize.Title, IconSize.Actual, IconSize.Small, IconSize.ActualSmall }, null, typeof(IconSize)),
+						new object[] { IconSize.Size16X16, IconSize.Size20X20, IconSize.Size24X24, IconSize.Size32X32, IconSize.Size48X48, IconSize.Size64X64, IconSize.Size92X92 }, null, typeof(IconSize)),
 				};
 			SetValueToString(_messageDetails, StringResolver.GetString(82482), MessageIconToDisplayString, SetMessageIconCells);
 			SetValueToString(_messageDetails, StringResolver.GetString(82523), IconSizeToDisplayString, SetIconSizeCells);

@@ -33,10 +33,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 new GridContextItem("Report Format", GridDataType.COMBOBOX, ContextItemType.EDITABLE, true, buttonForeColor,
                     new object[]
                     {
-                        ReportFormat.None,
                         ReportFormat.PDF,
-                        ReportFormat.TXT,
-                        ReportFormat.DOCX,
+                        ReportFormat.MSWord,
+                        ReportFormat.RTF,
+                        ReportFormat.Html,
                     }, new ValueColor[]{}, typeof(ReportFormat)),
                 new GridContextItem("Is Default", GridDataType.COMBOBOX, ContextItemType.EDITABLE, true, buttonForeColor),
                 new GridContextItem("Save Report Document", GridDataType.BOOLEAN, ContextItemType.EDITABLE, false, ColorsExtensions.ToColor(Colors.Green), new object[] { true, false}, new ValueColor[] { new ValueColor(ColorsExtensions.ToColor(Colors.Green), true), new ValueColor(ColorsExtensions.ToColor(Colors.Orange), false) }, typeof(bool)),

@@ -80,10 +80,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 new GridContextItem("DisplayType", GridDataType.OblectWithValues, ContextItemType.GridColumn, false, readOnlyBackcolor,
                     new object[] 
                     {
-                        ViewDisplayType.Read,
-                        ViewDisplayType.Write,
-                        ViewDisplayType.Both,
-                        ViewDisplayType.None
+                        ViewDisplayType.Visible,
+                        ViewDisplayType.Default,
+                        ViewDisplayType.Hidden,
+                        ViewDisplayType.WithSuspects
                     },
                     new ValueColor[]
                     {

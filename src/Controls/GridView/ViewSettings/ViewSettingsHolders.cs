@@ -285,3 +285,11 @@ namespace EVRALIX.Controls.GridView.ViewSettings
         public const string REF = "Reference";
     }
 }
+
+namespace EVRALIX.Base
+{
+    internal static class CONST
+    {
+        public const string NONE = "None";
+    }
+}

@@ -30,7 +30,7 @@ namespace DesignViewer.Diagnostics.Nodes
 		{
 			// Steps that are not PerformTest always take a single box height, whatever the
 			// settings.
-			if (node?.CurrentStep == null || node.CurrentStep.Execution == null || node.CurrentStep.Execution.ExecutionKind != EVRALIX.Project.Types.StepExecutionType.PerformTest)
+			if (node?.CurrentStep == null || node.CurrentStep.Execution == null || node.CurrentStep.Execution.ExecutionKind != EVRALIX.Project.Diagnostics.ExecutionType.Test)
 			{
 				return ExecutionStepNode.tmaxNodeBoxHeight;
 			}
