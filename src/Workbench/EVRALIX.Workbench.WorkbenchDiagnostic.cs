@@ -21,8 +21,13 @@ using EVRALIX.Xml;
 
 namespace EVRALIX.Workbench
 {
-    public sealed partial class WorkbenchDiagnostic : IXmlReader, IXmlReaderPreProcess, IXmlReaderPostProcessing, IDisposable
+    public sealed partial class WorkbenchDiagnostic : IXmlReader, IXmlReaderPreProcess, IXmlReaderPostProcessing, IDisposable, EVRALIX.Serialization.IDSIEmbeddedSerializer
     {
+        // In the embedded format only the presence flag stands for the workbench diagnostic; its fault
+        // groups and test result references follow as sections of the design that ProjectData reads into it.
+        public void ReadEmbeddedFormat(EVRALIX.Serialization.ProjectReader reader) { }
+        public int WriteEmbeddedFormat(EVRALIX.Serialization.ProjectWriter writer) => 0;
+
         internal void UpdateFaultGroups(ProjectData updateDesign)
         {
             // Rebuild order matters: groups are cleared, the hash is re-seeded from existing
@@ -74,7 +79,7 @@ namespace EVRALIX.Workbench
                                     if (fg == null)
                                     {
                                         FaultGroupLocation location = new FaultGroupLocation(diagnosticStrategy, diagnosticProcedure, diagnosticStep);
-                                        fg = FaultGroups.AddFaultGroup(location, updateDesign, diagnosticStep, diagnosticDefaults);
+                                        fg = FaultGroups.AddFaultGroupWithDefaults(location, updateDesign, diagnosticStep, diagnosticDefaults);
                                         FaultGroupHash.AddFaultGroup(fg);
                                     }
                                     // A reused group may not have a hash code yet, so one is
@@ -278,7 +283,7 @@ namespace EVRALIX.Workbench
                 // kept.
                 if (objectReference.ReferenceType == ReferenceObject.Test)
                 {
-                    if (!design.Tests.Contains(objectReference.eXpress_ID))
+                    if (design.Tests.FindTestById(objectReference.eXpress_ID) == null)
                     {
                         References.RemoveAt(i);
                     }

@@ -86,7 +86,7 @@ namespace EVRALIX.Workbench
                 for (int j = category.Count; --j >= 0; )
                 {
                     ViewDetails view = category[j];
-                    if (view.ViewType == ViewType.Hierarchical)
+                    if (view.ViewType == ViewDetailsType.Design)
                     {
                         HierData hierData = project.GetHierDataByID(view.HierID);
                         if (hierData == null)

@@ -10,7 +10,7 @@ namespace EVRALIX.Workbench
         [StringValue("Inherited"), Description("Inherited")]
         Inherited = 0,
         [StringValue("Default"), Description("Default Description")]
-        Default = 1,
+        Corrective = 1,
         [StringValue("InfoPanel"), Description("Info Panel")]
         InfoPanel = 2
     }

@@ -61,12 +61,12 @@ namespace EVRALIX.Workbench
                     return type;
             }
 
-            return GuidedTroubleshootingDescriptionType.Default;
+            return GuidedTroubleshootingDescriptionType.Corrective;
         }
 
         /// <summary>
         /// Uses the same matching as FromStringValue, applied to the Description text. An unmatched
-        /// string gives Default, so this default cannot be told apart from a real
+        /// string gives Corrective, so this default cannot be told apart from a real
         /// match.
         /// </summary>
         public static GuidedTroubleshootingDescriptionType FromDescription(string str)
@@ -77,7 +77,7 @@ namespace EVRALIX.Workbench
                     return type;
             }
 
-            return GuidedTroubleshootingDescriptionType.Default;
+            return GuidedTroubleshootingDescriptionType.Corrective;
         }
     }
 }

@@ -131,7 +131,7 @@ namespace EVRALIX.Workbench
             if (ViewCategories.Count == 0)
             {
                 // add views from workbench
-                ViewCategories.AddHierarchViews(this);
+                ViewCategories.Rebuild(this);
             }
             else
             {
@@ -150,7 +150,7 @@ namespace EVRALIX.Workbench
                     for (int i = category.Count - 1; i >= 0; i--)
                     {
                         EVRALIX.Project.Views.ViewDetails vd = category[i];
-                        if (vd.ViewType == ViewType.Hierarchical)
+                        if (vd.ViewType == ViewDetailsType.Design)
                         {
                             EVRALIX.Project.Design.HierData hier = Design.GetHierDataByID(vd.HierID);
                             if (hier != null)
@@ -178,7 +178,7 @@ namespace EVRALIX.Workbench
                             else
                             {
                                 vd.View = view;
-                                if (view.ViewType == ViewType.Waterfall)
+                                if (view.ViewType == ProjectViewType.PDF)
                                 {
                                     // Waterfall views pick the overlay for the entry's own page;
                                     // other view types always use the first overlay, and get none
@@ -334,7 +334,7 @@ namespace EVRALIX.Workbench
                         }
                         // Hierarchical views are not registered as status objects and do not link
                         // overlay associations back to design objects.
-                        if (vd.ViewType != ViewType.Hierarchical)
+                        if (vd.ViewType != ViewDetailsType.Design)
                         {
                             design?.StatusObjects?.Add(vd);
                             if (vd.Overlay != null)

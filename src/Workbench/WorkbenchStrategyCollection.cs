@@ -308,6 +308,18 @@ namespace EVRALIX.Workbench
         /// <summary>
         /// Removes and disposes all the WorkbenchStrategy objects that are found in the collection.
         /// </summary>
+        /// <summary>
+        /// Removes from every procedure the fault groups whose maintenance type is not Fixed, so that
+        /// the update rebuilds them from the design; Fixed groups are kept.
+        /// </summary>
+        public void ClearNonFixedFaultGroups(WorkbenchDiagnostic wd, ProjectData design)
+        {
+            foreach (WorkbenchStrategy ws in _list)
+                foreach (WorkbenchProcedure wp in ws.WorkbenchProcedures)
+                    for (int i = wp.FaultGroups.Count - 1; i >= 0; i--)
+                        if (wp.FaultGroups[i].MaintenanceType != EVRALIX.Project.Maintenance.MainType.Fixed) wp.FaultGroups.RemoveAt(i);
+        }
+
         public void Clear() => RemoveUnfoundStrategies();
         public void RemoveUnfoundStrategies()
         {
@@ -335,6 +347,7 @@ namespace EVRALIX.Workbench
         /// Gets the WorkbenchStrategy object with the given ID or null if not found.
         /// </summary>
         public WorkbenchStrategy GetByID(int id) => FindStrategyById(id);
+        public WorkbenchStrategy GetStrategyById(int id) => FindStrategyById(id);
         public WorkbenchStrategy FindStrategyById(int id)
         {
             // Same lower-bound search as AddStrategy. It returns null when the list is empty or

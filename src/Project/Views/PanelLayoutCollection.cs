@@ -264,6 +264,9 @@ namespace EVRALIX.Project.Views
         #region Find methods
 
         public PanelLayout GetLayoutForPanelType(PanelType type) => FindByPanelType(type);
+        public PanelLayout DefaultToolViewsLayout(PanelType type) => FindByPanelType(type);
+        public PanelLayout GetViewFromAllSucceeding(PanelType type) => FindByPanelType(type);
+        public PanelLayout GetViewFromAllSucceeding(ViewDetails details) => FindByDetails(details);
 
         public PanelLayout FindByPanelType(PanelType type)
         {
@@ -368,6 +371,13 @@ namespace EVRALIX.Project.Views
             // UpdateRequired rather than assume it toggled.
             OnUpdateStateChanged(EventArgs.Empty);
             OnCollectionChanged(EventArgs.Empty);
+        }
+
+        /// <summary>Returns to the defaults of a new collection, no layouts, and marks the change.</summary>
+        public void SetDefaults()
+        {
+            DisposeViews();
+            UpdateRequired = true;
         }
         #endregion Dispose methods
     }

@@ -51,5 +51,15 @@ namespace EVRALIX.Project.Views
         [StringValue("Unspecified"), DisplayValue("Unspecified")] Unknown = Unspecified,
         [StringValue("DesignView"), DisplayValue("Design View")] Design = DesignView,
         [StringValue("ImageView"), DisplayValue("Image View")] Document = ImageView,
+        [StringValue("Unspecified"), DisplayValue("Unspecified")] Blank = Unspecified,
+        [StringValue("GuidedTroubleShooting"), DisplayValue("Guided TroubleShooting")] Entry = GuidedTroubleShooting,
+        [StringValue("TestProcedure"), DisplayValue("Test Procedure")] Procedures = TestProcedure,
+        [StringValue("TestProcedure"), DisplayValue("Test Procedure")] Information = TestProcedure,
+        [StringValue("MonitorController"), DisplayValue("Monitor Controller")] Controller = MonitorController,
+        [StringValue("SuspectList"), DisplayValue("Suspect List")] TheReview = SuspectList,
+        [StringValue("IsolationSequence"), DisplayValue("Isolation Sequence")] Resolution = IsolationSequence,
+        [StringValue("ObjectProperties"), DisplayValue("Object Properties")] Property = ObjectProperties,
+        [StringValue("TroubleshootingTicket"), DisplayValue("Troubleshooting Ticket")] Ticket = TroubleshootingTicket,
+        [StringValue("SuspectedConnections"), DisplayValue("Suspected Connections")] ConnectionList = SuspectedConnections,
     }
 }

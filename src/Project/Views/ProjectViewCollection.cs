@@ -192,6 +192,17 @@ namespace EVRALIX.Project.Views
             this.UpdateRequired = true;
         }
 
+        /// <summary>Marks every view's overlay references for update against a newly loaded design.</summary>
+        public void UpdateFailures() { foreach (ProjectView view in projectViews) view.OverlayReferenceList.Refresh(); }
+
+        /// <summary>Clears the update flags of the related hierarchies once their HierIDs were re-resolved.</summary>
+        public void UpdateFailureGroupHierarchies()
+        {
+            foreach (ProjectView view in projectViews)
+                foreach (EVRALIX.Project.Overlays.OverlayReference reference in view.OverlayReferenceList)
+                    reference.RelatedHierarchies.RefreshViews();
+        }
+
         public ProjectView GetViewById(int id) => FindById(id);
 
         public ProjectView FindById(int ID)

@@ -20,6 +20,7 @@ namespace EVRALIX.Workbench.Configuration
         /// Provides notification that the configuration data has changed.
         /// </summary>
         public event EventHandler StateChanged;
+        public event EventHandler UpdateRequiredChanged { add => StateChanged += value; remove => StateChanged -= value; }
         /// <summary>
         /// Provides notification that the current user's applied rights have changed.
         /// </summary>
@@ -346,6 +347,7 @@ namespace EVRALIX.Workbench.Configuration
             GC.SuppressFinalize(this);
         }
         public void Release() => ReleaseResources(true);
+        public void Dispose() => Close();
         public void ReleaseResources(bool release)
         {
             if (!release) return;
@@ -518,6 +520,7 @@ namespace EVRALIX.Workbench.Configuration
         /// <returns>A reference to the new instance of the user's rights initialized from the storage
         /// file.</returns>
         public static WorkbenchConfiguration Load(string filename, bool leaveEventsAttached) => LoadFromFile(filename, leaveEventsAttached);
+        public static WorkbenchConfiguration LoadReleasedConfiguration(string filename, bool leaveEventsAttached) => LoadFromFile(filename, leaveEventsAttached);
         public static WorkbenchConfiguration LoadFromFile(string filename, bool leaveEventsAttached)
         {
             WorkbenchConfiguration instance = null;
@@ -620,6 +623,7 @@ namespace EVRALIX.Workbench.Configuration
         /// configuration settings.
         /// </summary>
         public static WorkbenchConfiguration Default() => GetDefaultConfiguration(false);
+        public static WorkbenchConfiguration LoadProgramConfiguration(bool with_AdminRights) => GetDefaultConfiguration(with_AdminRights);
         public static WorkbenchConfiguration GetDefaultConfiguration(bool with_AdminRights)
         {
             string Default_Configuration_Filename = GetDefaultConfigurationFilename;
@@ -720,6 +724,8 @@ namespace EVRALIX.Workbench.Configuration
 
         public string Filename { get; set; }
         public void Save(string filename, bool leaveCopyOfExistingFile, bool createCopyOfExistingFile) => OpenFile(filename, leaveCopyOfExistingFile, createCopyOfExistingFile);
+        public void SaveReleasedConfiguration(string filename, bool leaveCopyOfExistingFile, bool createCopyOfExistingFile) => OpenFile(filename, leaveCopyOfExistingFile, createCopyOfExistingFile);
+        public void WriteWorkbench(string filename, bool leaveCopyOfExistingFile, bool createCopyOfExistingFile) => OpenFile(filename, leaveCopyOfExistingFile, createCopyOfExistingFile);
         public void OpenFile(string filename, bool leaveCopyOfExistingFile, bool createCopyOfExistingFile)
         {
             Filename = filename;
