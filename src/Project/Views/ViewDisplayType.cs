@@ -20,5 +20,9 @@ namespace EVRALIX.Project.Views
         [StringValue("Visible"),Description("Visible")] Unspecified = Visible,
         [StringValue("Default"),Description("Default")] DesignViewer = Default,
         [StringValue("Default"),Description("Default")] Display = Default,
+        [StringValue("Visible"),Description("Visible")] Read = Visible,
+        [StringValue("Default"),Description("Default")] Write = Default,
+        [StringValue("WithSuspects"), Description("With Suspects")] Both = WithSuspects,
+        [StringValue("Hidden"), Description("Hidden")] None = Hidden,
     }
 }

@@ -23,6 +23,9 @@ namespace EVRALIX.Workbench.Reports
         /// <summary>The Hypertext Markup Language format - suitable for placing on the Web.</summary>
         [StringValue("Html"), Description("Html")]
         Html = 3,
+        [StringValue("MSWord"), Description("MS Word")] DOCX = MSWord,
+        [StringValue("RTF"), Description("Rich Text Format")] TXT = RTF,
+        [StringValue("Html"), Description("Html")] None = Html,
     }
 }
 
