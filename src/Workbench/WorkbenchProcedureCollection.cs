@@ -205,7 +205,7 @@ namespace EVRALIX.Workbench
         }
 
         public WorkbenchProcedure GetByID(int ID) => FindById(ID);
-        public WorkbenchProcedure GetProcedureById(int ID) => FindById(ID);
+        public WorkbenchProcedure GetProcedureById(DiagnosticProcedure d) => FindByDiagnostic(d);
         public WorkbenchProcedure FindById(int ID)
         {
             int low = 0;

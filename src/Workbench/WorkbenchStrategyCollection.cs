@@ -347,7 +347,7 @@ namespace EVRALIX.Workbench
         /// Gets the WorkbenchStrategy object with the given ID or null if not found.
         /// </summary>
         public WorkbenchStrategy GetByID(int id) => FindStrategyById(id);
-        public WorkbenchStrategy GetStrategyById(int id) => FindStrategyById(id);
+        public WorkbenchStrategy GetStrategyById(DiagnosticStrategy s) => FindStrategyFor(s);
         public WorkbenchStrategy FindStrategyById(int id)
         {
             // Same lower-bound search as AddStrategy. It returns null when the list is empty or
