@@ -53,6 +53,8 @@ namespace EVRALIX.Serialization
         public int Write(object value) => WriteAny(value);
         /// <summary>A field tag byte, then the value; read back as ReadByte then the value's Read.</summary>
         public int Write<T>(int tag, T value) => Write((byte)tag) + WriteAny(value);
+        /// <summary>A record's closing tag: the tag alone, which the readers take as the end.</summary>
+        public int Write(int tag, ExclamationPoint end) => Write((byte)tag);
         public static int Write<T>(ProjectWriter writer, T value) => writer.WriteAny(value);
         public static int BinaryWrite(ProjectWriter writer, string value) => writer.Write(value);
         public static int WriteObject(ProjectWriter writer, IDSISerializer value) => writer.WriteObject(value);

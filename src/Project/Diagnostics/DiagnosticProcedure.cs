@@ -21,6 +21,9 @@ namespace EVRALIX.Project.Diagnostics
     public class DiagnosticProcedure : ITroubleshootingProcedure, IDSISerializer, IXmlReader, IXmlReaderPreProcess, IXmlReaderPostProcessing
     {
         private static readonly short FILEVER = 373;
+        internal const string XML_NODE_AID = "AID", XML_NODE_TITLE = "Title", XML_NODE_DESCRIPTION = "Description",
+            XML_NODE_EXECUTION = "Execution", XML_NODE_MAINT_EXECUTION = "MaintExecution",
+            XML_NODE_DPROC_EXECUTION = "DProcExecution", XML_NODE_ITEM_STATUS_DATA = "ItemStatusData";
         private EVRALIX.Project.Tests.Test _test;
         #region New Data
 

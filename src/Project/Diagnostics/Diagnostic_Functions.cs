@@ -323,6 +323,12 @@ namespace EVRALIX.Project.Diagnostics
                     item.Isolated = bl;
                 }));
         }
+        public void ZeroOutFailCount(bool isolated) => SetIsolated(isolated);
+        public void CalculateSuspectsPassValues(bool isolated) => SetIsolated(isolated);
+        public void ClearFaultCodes() => Reset();
+        public void AddFaultCodes(SuspectedFailures source) => CopyFrom(source);
+        public List<object> ToSuspectList(ProjectData design) => EVRALIX.Project.Diagnostics.Suspects.SuspectItemExtensions.CollectSuspects(this, design);
+        public List<object> ConvertToSuspectItemObject(ProjectData design) => ToSuspectList(design);
         #endregion
 
         #region IXmlReader

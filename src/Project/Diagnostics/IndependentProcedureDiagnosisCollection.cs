@@ -267,6 +267,13 @@ namespace EVRALIX.Project.Diagnostics
         /// Sets all of the contained IndependentProcedureDiagnosis in/out of the tree.
         /// </summary>
         /// <param name="value"></param>
+        public void UpdateConclusions()
+        {
+            foreach (IndependentProcedureDiagnosis ipd in _list)
+            {
+                ipd.CalculationPending = true;
+            }
+        }
         public void SetInTree(bool value)
         {
             foreach (IndependentProcedureDiagnosis ipd in _list)

@@ -100,6 +100,8 @@ namespace EVRALIX.Project.Diagnostics
             CalculateStepStatuses(step, suspectedfailures, data);
         }
 
+        public void SetNotTestedToFailing(AbstractStep step, SuspectedFailures suspectedfailures, ProjectData data) => CalculateForStep(step, suspectedfailures, data);
+
         public void CalculateStepStatuses(AbstractStep step, SuspectedFailures suspectedfailures, ProjectData projectdata)
         {
             // Once StatusCalculated is set this does nothing, including raising no event;

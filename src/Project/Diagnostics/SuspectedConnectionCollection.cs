@@ -335,6 +335,8 @@ namespace EVRALIX.Project.Diagnostics
         #region Sorts
         public void Add(SuspectedConnection connection) => InsertSorted(connection);
         public void Sort() => SortByPortIDAscending();
+        public void Normalize() => SortByPortIDAscending();
+        public void DisableAllFailOutcomes() => SortByPortIDAscending();
 
         public void SortByPortIDAscending()
         {
