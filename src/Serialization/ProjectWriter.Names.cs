@@ -55,6 +55,8 @@ namespace EVRALIX.Serialization
         public int Write<T>(int tag, T value) => Write((byte)tag) + WriteAny(value);
         /// <summary>A record's closing tag: the tag alone, which the readers take as the end.</summary>
         public int Write(int tag, ExclamationPoint end) => Write((byte)tag);
+        /// <summary>A member written under its name: the name is not stored, the reader takes members in order.</summary>
+        public int Write<T>(string member, T value) => WriteAny(value);
         public static int Write<T>(ProjectWriter writer, T value) => writer.WriteAny(value);
         public static int BinaryWrite(ProjectWriter writer, string value) => writer.Write(value);
         public static int WriteObject(ProjectWriter writer, IDSISerializer value) => writer.WriteObject(value);

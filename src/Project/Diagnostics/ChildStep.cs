@@ -251,7 +251,7 @@ namespace EVRALIX.Project.Diagnostics
 			ChildStep step;
 
 			//use the default all succeeding view first, otherwise go backwards until we find the bit we want
-			PanelLayout node = DefaultViews.GetViewFromAllSucceeding(type);
+			PanelLayout node = DefaultViews.FindByPanelType(type);
 
 			// The walk stops at the first prior step that is not a ChildStep, so layouts from
 			// other step kinds are never taken into account.
@@ -286,7 +286,7 @@ namespace EVRALIX.Project.Diagnostics
 			ChildStep step;
 
 			//use the default all succeeding view first, otherwise go backwards until we find the bit we want
-			PanelLayout node = DefaultViews.GetViewFromAllSucceeding(viewDetails);
+			PanelLayout node = DefaultViews.FindByDetails(viewDetails);
 
 			step = PriorStep as ChildStep;
 			while (node == null && step != null)

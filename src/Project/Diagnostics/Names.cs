@@ -30,6 +30,7 @@ namespace EVRALIX.Project.Diagnostics
     internal static class StringNameExtensions
     {
         public static bool Is(this string name, string other) => name == other;
+        public static string ParseMFAKey(this string key) => key;
     }
 }
 

@@ -39,6 +39,14 @@ namespace EVRALIX.Project.Diagnostics
       }
     }
 
+    public void SetScopedProcedure()
+    {
+      for (int i = ExcludedObjects.Count; --i >= 0; )
+      {
+        ExcludedObjects[i].InScope = false;
+      }
+    }
+
     public void Read(ProjectReader r)
     {
       r.ReadShort();
