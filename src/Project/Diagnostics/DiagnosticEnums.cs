@@ -12,7 +12,7 @@ namespace EVRALIX.Project.Diagnostics
         Separate = 2,
         [StringValue("Omitted")]
         Omitted = 3,
-        DetectionTest, Parallel, ReferToInstructions, Sequential, Test
+        DetectionTest, Parallel, ReferToInstructions, Sequential, Test, STU
     }
 
     public enum DiagProcType : byte
@@ -85,7 +85,8 @@ namespace EVRALIX.Project.Diagnostics
         FAILURE_RESOLUTION, RECOMMENDED_ACTION, Scenario, SpecialProcedure, Unknown, Step, Measure, Init,
         [StringValue("DiagnosticProcedure")] PROCEDURE_CALL = DiagnosticProcedure, [StringValue("Test")] TEST_EXEC = Test,
         [StringValue("Test")] Testing = Test, [StringValue("DiagnosticProcedure")] Procedure = DiagnosticProcedure, [StringValue("DiagnosticProcedure")] diagnosticprocedure = DiagnosticProcedure,
-        [StringValue("MaintenanceProcedure")] Maintenance = MaintenanceProcedure, [StringValue("MaintenanceProcedure")] maintenanceprocedure = MaintenanceProcedure
+        [StringValue("MaintenanceProcedure")] Maintenance = MaintenanceProcedure, [StringValue("MaintenanceProcedure")] maintenanceprocedure = MaintenanceProcedure,
+        RTU = Init + 1, LTP, [StringValue("MaintenanceProcedure")] Isolation = MaintenanceProcedure
     }
 
     internal enum GuidedSessionState : byte

@@ -34,7 +34,7 @@ namespace EVRALIX.Project.Tests.Results
       [StringValue("History")]
       [DisplayValue("History")]
       History,
-        Detector, EDI, EIU, INVALID, Settings, None, Operator, Automated, Software, ObjectReasoner,
+        Detector, EDI, EIU, INVALID, Settings, None, Operator, Automated, Software, ObjectReasoner, Bench,
         [StringValue("FaultCodes")] [DisplayValue("Fault Codes")] FaultCode = FaultCodes
     }
 }
