@@ -86,7 +86,7 @@ namespace EVRALIX.Project.Diagnostics
         [StringValue("DiagnosticProcedure")] PROCEDURE_CALL = DiagnosticProcedure, [StringValue("Test")] TEST_EXEC = Test,
         [StringValue("Test")] Testing = Test, [StringValue("DiagnosticProcedure")] Procedure = DiagnosticProcedure, [StringValue("DiagnosticProcedure")] diagnosticprocedure = DiagnosticProcedure,
         [StringValue("MaintenanceProcedure")] Maintenance = MaintenanceProcedure, [StringValue("MaintenanceProcedure")] maintenanceprocedure = MaintenanceProcedure,
-        RTU = Init + 1, LTP, [StringValue("MaintenanceProcedure")] Isolation = MaintenanceProcedure
+        RTU = Init + 1, LTP, Pass, Fail, [StringValue("MaintenanceProcedure")] Isolation = MaintenanceProcedure
     }
 
     internal enum GuidedSessionState : byte

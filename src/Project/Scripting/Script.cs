@@ -381,9 +381,9 @@ namespace EVRALIX.Project.Scripting
                         scripts.Clear();
                         // Only steps that already have a Pass or Fail result run their scripts;
                         // other states leave the step unchanged.
-                        if (step.Execution.type == Diagnostics.ExecutionStatusType.Pass)
+                        if (step.Execution.type == Diagnostics.ExecutionType.Pass)
                             step.ExecuteScripts(proc, scripts, projectData, ScriptActionType.IsolationPass);
-                        else if (step.Execution.type == Diagnostics.ExecutionStatusType.Fail)
+                        else if (step.Execution.type == Diagnostics.ExecutionType.Fail)
                             step.ExecuteScripts(proc, scripts, projectData, ScriptActionType.IsolationFail);
 
                         // Only the first collected script sets the description type; a null is

@@ -23,7 +23,7 @@ namespace EVRALIX.Project.Scripting
 
         public override int ReferenceTypeID
         {
-            get { return (int)ReferenceTypeEnum.PanelReference; }
+            get { return (int)ScriptActionType.Panel; }
         }
 
         public PanelType PanelType
