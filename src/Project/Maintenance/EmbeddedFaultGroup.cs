@@ -85,7 +85,7 @@ namespace EVRALIX.Project.Maintenance
 
 			DescriptionSource src = fg.DescriptionSource;
 			TextSourceType type;
-			DescriptionDefinition defn = src.Definition;
+			DescriptionSourceDefinition defn = src.Definition;
 			type = src.TextSource;
 
 			// Detection-based and hidden sources have no text of their own, so they share the

@@ -31,7 +31,7 @@ namespace EVRALIX.Project.Maintenance
 
         public void UpsertFaultGroup(DiagnosticStep step, Workbench.WorkbenchDiagnostic wb)
         {
-            if (!(step is RootCauseStep))
+            if (!(step?.Execution is MaintenanceProcedureExecution))
                 return;
             if (step.Execution.type == ExecutionType.RECOMMENDED_ACTION)
                 return;

@@ -305,6 +305,7 @@ namespace EVRALIX.Project.Maintenance
 		}
 
 		public void ResetUpdateState() => MarkUpdateRequired();
+		public void UpdateHie() => MarkUpdateRequired();
 
 		public void MarkUpdateRequired()
 		{
@@ -1015,6 +1016,7 @@ namespace EVRALIX.Project.Maintenance
 
 
 		public bool ContainsFaultGroup(FaultGroup g) => IsEquivalentTo(g);
+		public bool EqualFaultGroup(SortedIntList repairItems, SortedIntList rootFunction_Ids, SortedIntList rootFailureMode_Ids) => ContainsAllIds(repairItems, rootFunction_Ids, rootFailureMode_Ids);
 
 		public bool IsEquivalentTo(FaultGroup g)
 		{

@@ -153,4 +153,20 @@ namespace EVRALIX.Project.Maintenance
             internal const string Tag = "RepairItemsHashCodes";
         }
     }
+
+    internal static class AttributeModule
+    {
+        public static string GetTextValue(EVRALIX.Project.Types.Attr attribute) => attribute.ToString();
+    }
+
+    internal static class ProjectGlobals
+    {
+        /// <summary>A document reference is relative to the design's root folder unless it is rooted.</summary>
+        public static string GetFullPathToDocumentReference(string rootPath, string file) => System.IO.Path.Combine(rootPath ?? string.Empty, file);
+    }
+
+    internal static class EVRALIXFile
+    {
+        public static bool FileExists(string path) => System.IO.File.Exists(path);
+    }
 }
