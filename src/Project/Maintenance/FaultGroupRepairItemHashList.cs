@@ -688,7 +688,7 @@ namespace EVRALIX.Project.Maintenance
             }
             else if (string.Equals(tagName, Tag.Messages))
             {
-                reader.ReadObjectData(Messages, tagName, ImportMessage);
+                reader.ReadClassDataWithCallBack(ImportMessage, tagName, null);
             }
             else if (string.Equals(tagName, Tag.HashCode))
             {

@@ -872,7 +872,7 @@ namespace EVRALIX.Project.Tests
             {
                 // A failure during setup is reported as an internal warning, and the object is
                 // still created.
-                EVRALIX.Workbench.Sys.InternalWarning(Name + ": " + e.Message , e);
+                Sys.InternalWarning(Name + ": " + e.Message , e);
             }
         }
 
@@ -1102,7 +1102,7 @@ namespace EVRALIX.Project.Tests
             {
                 // Each child of the message node is handed to ImportMessage, which adds only
                 // message ID nodes.
-                XmlCollectionReader.ReadCollection(reader , new MlReader.Import(ImportMessage) , section , ProjectXml.IDSection);
+                reader.ReadClassDataWithCallBack(new MlReader.Import(ImportMessage) , section , null);
                 return true;
             }
             if (String.Equals(section , ProjectXml.ScreenLayoutIDSection))
@@ -1246,6 +1246,8 @@ namespace EVRALIX.Project.Tests
         /// <param name="defaultIPAddress">The send IP address that is not written.</param>
         /// <param name="defaultTcpPort">The send TCP port that is not written.</param>
         public void WriteXml(XmlWriter writer, string defaultIPAddress, int defaultTcpPort) => ExportToXml(writer, defaultIPAddress, defaultTcpPort);
+        /// <summary>Writes the details under their own element, leaving out no address or port as a default.</summary>
+        public void WriteXmlEntity(XmlWriter writer, string element, int indent) => ExportToXml(writer, null, -1);
 
         public void ExportToXml(XmlWriter writer, string defaultIPAddress, int defaultTcpPort)
         {
