@@ -159,6 +159,32 @@ namespace EVRALIX.Project.Tests
         }
 
         /// <summary>
+        /// Builds a simple expression from text of the form OP(field,limit1,limit2,sigDigits,units),
+        /// OP being an operator key such as EQ, RANGE or STRING_COMP. Missing parameters stay 0 or
+        /// empty; text limits are kept without their quotes. Text with no known operator gives null.
+        /// </summary>
+        private static ExpressionValue CreateExpression(string expressionString)
+        {
+            string text = expressionString.Trim();
+            int open = text.IndexOf('('), close = text.LastIndexOf(')');
+            ExpressionOperator op;
+            if (open <= 0 || close < open || !Enum.TryParse(text.Substring(0, open).Trim(), true, out op) || !Enum.IsDefined(typeof(ExpressionOperator), op))
+                return null;
+            StringBuilder token = new StringBuilder();
+            string[] p = new string[5];
+            int index = open + 1;
+            for (int i = 0; i < p.Length; i++)
+                p[i] = ReadDelimited(token, text, ref index, close - 1).Trim().Trim('"', '\'');
+            System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+            double d1, d2;
+            int sig;
+            double.TryParse(p[1], System.Globalization.NumberStyles.Float, inv, out d1);
+            double.TryParse(p[2], System.Globalization.NumberStyles.Float, inv, out d2);
+            int.TryParse(p[3], System.Globalization.NumberStyles.Integer, inv, out sig);
+            return new ExpressionValue(op, p[0], d1, d2, p[1], p[2], sig, p[4]);
+        }
+
+        /// <summary>
         /// Reads one comma-separated token from parameters, from indexInBase up to indexMax
         /// inclusive, and moves indexInBase past the comma. In a quoted token, text before the
         /// opening quote is dropped, the quotes are kept, commas inside the quotes do not split,
