@@ -157,6 +157,35 @@ namespace EVRALIX.Project.Tests.Results
 			writer.WriteEndElement();
 		}
 
+		/// <summary>
+		/// True when the value lies within this outcome's limits: Between uses both parameters,
+		/// Exact the second, AtOrAbove and AtOrBelow the first. A boolean outcome is met by a set
+		/// value (1 or TRUE). A missing value or one that is not a number meets no numeric limit.
+		/// </summary>
+		internal bool CheckOutcomeIsFailing(ResultsDataType dataType, object value)
+		{
+			if (value == null)
+				return false;
+			string text = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture).Trim();
+			if (dataType == ResultsDataType.BIT_Boolean || dataType == ResultsDataType.String_Boolean)
+				return text == "1" || string.Equals(text, "TRUE", StringComparison.OrdinalIgnoreCase);
+			if (dataType == ResultsDataType.String)
+				return LimitsType == TestLimitType.Exact && string.Equals(Convert.ToString(TestParameter2), text);
+			double v;
+			if (!double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v))
+				return false;
+			double p1 = TestParameter1 == null ? double.NaN : Convert.ToDouble(TestParameter1);
+			double p2 = TestParameter2 == null ? double.NaN : Convert.ToDouble(TestParameter2);
+			switch (LimitsType)
+			{
+				case TestLimitType.Between: return p1 <= v && v <= p2;
+				case TestLimitType.Exact: return v == p2;
+				case TestLimitType.AtOrAbove: return v >= p1;
+				case TestLimitType.AtOrBelow: return v <= p1;
+			}
+			return false;
+		}
+
 		private object ConvertToDataType(string textvalue, ResultsDataType dataType)
 		{
 			switch (dataType)
