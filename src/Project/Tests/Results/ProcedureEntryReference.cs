@@ -289,6 +289,9 @@ namespace EVRALIX.Project.Tests.Results
                 }
             }
 
+            public bool AssignAll => Required;
+            public int WorkbenchMethodID => Priority;
+
             /// <summary>
             /// Built from the required flag alone; Priority -1 stands for no priority read yet.
             /// </summary>
