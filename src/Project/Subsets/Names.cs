@@ -21,6 +21,13 @@ namespace EVRALIX.Project.Subsets
         internal const string SelectionSetCombination = "SelectionSetCombination";
     }
 
+    internal static class Attributes
+    {
+        internal const string At = "At";
+        internal const string Operator = "Operator";
+        internal const string References = "References";
+    }
+
     internal static class MlElements
     {
         internal const string DESCRIPTION = "DESCRIPTION";
