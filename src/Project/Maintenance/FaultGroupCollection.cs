@@ -109,6 +109,8 @@ namespace EVRALIX.Project.Maintenance
             return fg;
         }
 
+        public FaultGroup AddFaultGroup(FaultGroupLocation faultGroupLocation, ProjectData projData, DiagnosticStep ds, DiagnosticDefaults defaults) => AddFaultGroupWithDefaults(faultGroupLocation, projData, ds, defaults);
+
         public FaultGroup AddFaultGroupWithDefaults(FaultGroupLocation faultGroupLocation, ProjectData projData, DiagnosticStep ds, DiagnosticDefaults defaults)
         {
             FaultGroup fg = new FaultGroup(NextStepID, faultGroupLocation, projData, ds, defaults);

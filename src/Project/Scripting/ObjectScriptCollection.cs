@@ -481,6 +481,7 @@ namespace EVRALIX.Project.Scripting
 		/// </summary>
 		/// <param name="project"></param>
 		public void UpdateScriptsAgainstProject(ProjectData project) => ResolveReferences(project);
+		public void RemoveEmpty(ProjectData project) => ResolveReferences(project);
 
 		public void ResolveReferences(ProjectData project)
         {

@@ -136,6 +136,7 @@ namespace EVRALIX.Project.Tests {
 
     public TestDetails GetById(int key) => FindById(key);
     public void SortByID() => SortById();
+    public void ClearHashTable() => SortById();
     public void Clear() => RemoveAll();
     public void Release() => ClearAll();
 
