@@ -505,6 +505,7 @@ namespace EVRALIX.Project.Tests
         public Test Find(int id) => FindTestById(id);
         public Test FromLegacyID(int id) => FindTestById(id);
         public Test GetByID(int id) => FindTestById(id);
+        public bool Contains(int id) => FindTestById(id) != null;
         public Test GetById(int id) => FindTestById(id);
         public Test GetTest(int id) => FindTestById(id);
         public Test getTest(int id) => FindTestById(id);
