@@ -11,6 +11,6 @@ namespace EVRALIX.Project.Tests
         Pass = 0,
         [StringValue("Fail")]
         Fail = 1,
-        CompleteCoverage, TestFunction, None, Indicted, UNSPECIFIED
+        CompleteCoverage, TestFunction, None, Indicted, UNSPECIFIED, Designed, Diagnosed, ND = Diagnosed
     }
 }
