@@ -154,11 +154,6 @@ namespace EVRALIX.Project.Maintenance
         }
     }
 
-    internal static class AttributeModule
-    {
-        public static string GetTextValue(EVRALIX.Project.Types.Attr attribute) => attribute.ToString();
-    }
-
     internal static class ProjectGlobals
     {
         /// <summary>A document reference is relative to the design's root folder unless it is rooted.</summary>
