@@ -2,19 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Telerik.WinControls.Charting;
 using Telerik.WinControls.UI;
 using EVRALIX;
-using EVRALIX.Database;
 using EVRALIX.Project;
-using EVRALIX.Project.Connections;
-using EVRALIX.Project.Operations;
 using EVRALIX.Project.Tests;
-using EVRALIX.Project.Analysis;
-using EVRALIX.Project.Processes;
 using EVRALIX.Project.Types;
-using EVRALIX.Project.Storage;
-using EVRALIX.Project.Storage.ProjectStorage;
 using EVRALIX.Projects.Tests;
 
 namespace EVRALIX.Project.Tests
@@ -156,6 +148,32 @@ namespace EVRALIX.Project.Tests
                 }
             }
             return CreateExpression(expressionString);
+        }
+
+        /// <summary>
+        /// Builds a simple expression from text of the form OP(field,limit1,limit2,sigDigits,units),
+        /// OP being an operator key such as EQ, RANGE or STRING_COMP. Missing parameters stay 0 or
+        /// empty; text limits are kept without their quotes. Text with no known operator gives null.
+        /// </summary>
+        private static ExpressionValue CreateExpression(string expressionString)
+        {
+            string text = expressionString.Trim();
+            int open = text.IndexOf('('), close = text.LastIndexOf(')');
+            ExpressionOperator op;
+            if (open <= 0 || close < open || !Enum.TryParse(text.Substring(0, open).Trim(), true, out op) || !Enum.IsDefined(typeof(ExpressionOperator), op))
+                return null;
+            StringBuilder token = new StringBuilder();
+            string[] p = new string[5];
+            int index = open + 1;
+            for (int i = 0; i < p.Length; i++)
+                p[i] = ReadDelimited(token, text, ref index, close - 1).Trim().Trim('"', '\'');
+            System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+            double d1, d2;
+            int sig;
+            double.TryParse(p[1], System.Globalization.NumberStyles.Float, inv, out d1);
+            double.TryParse(p[2], System.Globalization.NumberStyles.Float, inv, out d2);
+            int.TryParse(p[3], System.Globalization.NumberStyles.Integer, inv, out sig);
+            return new ExpressionValue(op, p[0], d1, d2, p[1], p[2], sig, p[4]);
         }
 
         /// <summary>
