@@ -97,6 +97,8 @@ namespace EVRALIX.Draw
             return bitmap;
         }
 
+        public static void Dispose(Image image) => image?.Dispose();
+
         /// <summary>The image in the file, copied so that the file is not held open.</summary>
         public static Image LoadFile(string path)
         {

@@ -116,3 +116,15 @@ namespace EVRALIX.Xml
     {
     }
 }
+
+namespace EVRALIX.Browser
+{
+    /// <summary>
+    /// A property the object browser edits with the named editor of its own.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
+    public class EDVBrowserEditAttribute : Attribute
+    {
+        public string InternalEditor { get; set; }
+    }
+}

@@ -36,6 +36,8 @@ namespace EVRALIX.Xml
         public static MlReader Instance => instance;
 
         public object[] Parameters { get; set; }
+        /// <summary>Per-element flags a class sets in InitializeReader and clears in ReaderPostProcessing.</summary>
+        public bool[] Tests { get; set; }
         public object Parent { get; set; }
         public XmlReader Reader => xr;
         public XmlReader XR => xr;
@@ -160,9 +162,9 @@ namespace EVRALIX.Xml
                         xr.Read();
                 }
             }
-            catch (Exception ex) when (error != null && !(ex is XmlException))
+            catch (Exception ex) when (error != null && !(ex is System.Xml.XmlException))
             {
-                throw new XmlException(error + " (" + name + "): " + ex.Message, ex);
+                throw new System.Xml.XmlException(error + " (" + name + "): " + ex.Message, ex);
             }
             return ok;
         }
@@ -231,7 +233,9 @@ namespace EVRALIX.Xml
         #region Values
         /// <summary>Text of the current element; the reader is left on its end tag.</summary>
         public string ReadString(string name) => xr.ReadStringData(ref name);
-        public string ReadString() => ReadString(null);
+        /// <summary>On an attribute (see Read()), its value; otherwise the element's text.</summary>
+        public string ReadString() => xr.NodeType == XmlNodeType.Attribute ? xr.Value : ReadString(null);
+        public string ReadString(string name, string defaultValue) => Read(name, defaultValue);
         public string ReadStringData(string name) => ReadString(name);
         public string ReadElementString(string name) => ReadString(name);
         public string ReadElementString() => ReadString(null);
@@ -346,6 +350,14 @@ namespace EVRALIX.Xml
         public int Read(string name, int defaultValue) => GetValue(name, defaultValue);
         public string Read(string name, string defaultValue) { string s = ReadString(name); return s.Length == 0 ? defaultValue : s; }
         public string Read(string name) => ReadString(name);
+        /// <summary>Steps through the attributes of the current element; false (back on the element) after the last.</summary>
+        public bool Read()
+        {
+            if (xr.NodeType != XmlNodeType.Attribute) return xr.MoveToFirstAttribute();
+            if (xr.MoveToNextAttribute()) return true;
+            xr.MoveToElement();
+            return false;
+        }
 
         public bool ReadBoolean(string name) => ParseBool(ReadString(name));
         public bool ReadBoolean() => ReadBoolean(null);
@@ -466,6 +478,20 @@ namespace EVRALIX.Xml
         static double ParseDouble(string s) { s = s?.Trim(); return string.IsNullOrEmpty(s) ? 0 : double.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture); }
         static bool ParseBool(string s) { s = s?.Trim(); return s == "1" || bool.TryParse(s, out bool b) && b; }
         #endregion
+    }
+
+    /// <summary>The value reads of MlReader, called as static methods.</summary>
+    public static class MlReaderX1
+    {
+        public static int ReadInt32(MlReader reader, string name) => reader.ReadInt32(name);
+        public static string ReadString(MlReader reader, string name) => reader.ReadString(name);
+        public static bool ReadBoolean(MlReader reader, string name) => reader.ReadBoolean(name);
+    }
+
+    /// <summary>A value in a project's data that cannot be used.</summary>
+    public class XmlException : Exception
+    {
+        public XmlException(string message) : base(message) { }
     }
 
     public static class MlReaderFactory

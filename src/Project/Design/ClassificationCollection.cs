@@ -448,21 +448,21 @@ namespace EVRALIX.Project.Design
 
         public void WriteXml(System.Xml.XmlWriter writer)
         {
-            EVRALIX.Xml.XmlWriter.BeginNode(writer, "block01");
+            EVRALIX.Xml.MlWriter.StartNode(writer, "block01");
 
             if (ID.ToString() != null)
             {
-                EVRALIX.Xml.XmlWriter.WriteElement(writer, "id", _id);
+                EVRALIX.Xml.MlWriter.WriteElementString(writer, "id", _id);
             }
 
             if (_name != null)
             {
-                EVRALIX.Xml.XmlWriter.WriteElement(writer, "name", _name);
+                EVRALIX.Xml.MlWriter.WriteElementString(writer, "name", _name);
             }
 
             if (_description != null)
             {
-                EVRALIX.Xml.XmlWriter.WriteElement(writer, "description", _description);
+                EVRALIX.Xml.MlWriter.WriteElementString(writer, "description", _description);
             }
 
             if (_list != null)
@@ -475,7 +475,7 @@ namespace EVRALIX.Project.Design
                 }
             }
 
-            EVRALIX.Xml.XmlWriter.EndNode(writer);
+            EVRALIX.Xml.MlWriter.EndNode(writer);
         }
 
         #endregion

@@ -130,6 +130,19 @@ namespace EVRALIX.Project.Design
         [StringValue("Element Path")] ElementPath = 12,
     }
 
+    /// <summary>Kind of an Item: a component or an assembly of further objects.</summary>
+    public enum ItemType
+    {
+        Comp = ObjectType.Item,
+        Assembly = ObjectType.Assembly,
+    }
+
+    /// <summary>Kind of an IoObject.</summary>
+    public enum IoType
+    {
+        IoDevice = ObjectType.IO,
+    }
+
     public enum RateUnit : byte
     {
         [StringValue("Specified")]

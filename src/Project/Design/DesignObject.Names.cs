@@ -104,3 +104,29 @@ namespace EVRALIX.Project.Design
         public const string Status = "Status", Contact = "Contact", Description = "Description";
     }
 }
+
+namespace EVRALIX.Project.Design
+{
+    internal static class Constants
+    {
+        /// <summary>Separator of the port keys in a PortDependent attribute.</summary>
+        public const string LINEDELIM = "\n";
+        /// <summary>ParentID of the top hierarchy, which takes the UUT's name.</summary>
+        public const int FUNCTION_HIER_ID = 1;
+        public const string COMMENTS_NAME = "Comment: ";
+        /// <summary>Smallest font size, in points, at which port labels are drawn.</summary>
+        public const float PORT_MIN_FONT_SIZE = 4f;
+
+        // Direction arrows (ShapeView.DrawFlagAnnotation), in the 0..60 grid of symbol vectors: the arrow head's
+        // length is FLOAT_ARROW_ASPECT_RATIO times the symbol's aspect ratio, halved (ORIGIN) for two-way shapes.
+        public const double Empty_Rotation = 0, ONE = 1, ORIGIN = 2;
+        public const int MaxSizeOfDirectionSymbol = 60;
+        public const double FLOAT_ARROW_ASPECT_RATIO = 30, SYMBOL_MAXIMUM_ARROW_RATIO = MaxSizeOfDirectionSymbol / FLOAT_ARROW_ASPECT_RATIO;
+    }
+
+    /// <summary>Port positions lie in a unit square: 0 and 1 are its edges (PortAppearance.ComputeBounds).</summary>
+    internal static class Length
+    {
+        public const int Inch = 1;
+    }
+}

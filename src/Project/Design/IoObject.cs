@@ -147,6 +147,9 @@ namespace EVRALIX.Project.Design {
             }
         }
 
+        /// <summary>Every I/O flag object is an I/O device.</summary>
+        public IoType DesignObjectType => IoType.IoDevice;
+
         #endregion
 
         #region Constructors and Initializers

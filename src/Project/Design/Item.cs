@@ -20,7 +20,7 @@ namespace EVRALIX.Project.Design
 	/// <summary>
 	/// Modelling item containing definition, attributes and calculation data
 	/// </summary>
-	public sealed class Item : FunctionalObject, IItemObject, IScriptedObject, IInfoObject
+	public sealed class Item : FunctionalObject, IItemObject, IScriptedObject, IInfoObject, IAttr
 	{
 		private static readonly short FILEVER = (short)ResourceArrays.GetInt32Element(363);
 		private static readonly short EmbeddedFILEVER = (short)ResourceArrays.GetInt32Element(361);
@@ -96,6 +96,8 @@ namespace EVRALIX.Project.Design
 				return ObjectType.Item;
 			}
 		}
+		/// <summary>An item that is not an assembly is a component.</summary>
+		public ItemType DesignItemType => IsAssembly ? ItemType.Assembly : ItemType.Comp;
 		/// <summary>
 		/// Gets or sets the tree node.
 		/// </summary>

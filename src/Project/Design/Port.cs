@@ -272,7 +272,7 @@ namespace EVRALIX.Project.Design
             Side AtSide;
             float em_size = font.Size;
 
-            float min_text_height = (float)Resources.PORT_MIN_FONT_SIZE;
+            float min_text_height = Constants.PORT_MIN_FONT_SIZE;
             // The body always ends in return, so this loop runs at most once. It works as a guard:
             // nothing is drawn unless the font is larger than the minimum port font size and the
             // text is visible.

@@ -130,6 +130,9 @@ namespace EVRALIX.Project.Design.ports
             return 0;
         }
 
+        /// <summary>Side of a port and its distance from the edge it snaps to.</summary>
+        const int Size = 4, MarginWest = 0, MarginEast = 0, MarginNorth = 0, MarginSouth = 0;
+
         public Rectangle GetRectangle(Rectangle bounds) => ComputeBounds(bounds);
         public Rectangle GetPortRectangle(Rectangle bounds) => ComputeBounds(bounds);
 

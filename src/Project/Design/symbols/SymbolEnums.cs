@@ -46,4 +46,16 @@ namespace EVRALIX.Project.Design.symbols
         [StringValue("EMFImage")]
         EMFImage = 2,
     }
+
+    /// <summary>The shape kind of a flag symbol's direction arrow.</summary>
+    internal static class VectorShape
+    {
+        public const ShapeType DIRECTION = ShapeType.Polygon;
+    }
+
+    /// <summary>A direction arrow is a triangle: two base points sharing an X, and the tip.</summary>
+    internal enum SymbolDirectionVectors : byte
+    {
+        DIRECTION_COORD_COUNT = 3,
+    }
 }

@@ -154,11 +154,11 @@ namespace EVRALIX.Project.Types.Appearance
         {
             // Attribute names must stay "X", "Y" and "Order" so that Import recognises them when
             // reading back.
-            EVRALIX.Xml.XmlObjectWriter.sWriteStartObject( a_w, a_n );
+            EVRALIX.Xml.MlWriter.WriteStartElement( a_w, a_n );
             a_w.WriteAttributeString( "X", this.X.ToString() );
             a_w.WriteAttributeString( "Y", this.Y.ToString() );
             a_w.WriteAttributeString( "Order", this.Order.ToString() );
-            EVRALIX.Xml.XmlObjectWriter.sWriteEndObject( a_w );
+            EVRALIX.Xml.MlWriter.WriteEndElement( a_w );
         }
         #endregion
     }
