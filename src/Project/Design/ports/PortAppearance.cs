@@ -2,9 +2,6 @@ using System;
 using System.Drawing;
 using EVRALIX.Project.Types;
 using System.Windows.Forms;
-using EVRALIX.Structures;
-using EVRALIX.WinForms;
-using EVRALIX.WinForms.Controls;
 using EVRALIX.Reports;
 using EVRALIX.Draw;
 using EVRALIX.Serialization;
@@ -18,11 +15,8 @@ using EVRALIX.Project;
 using EVRALIX.Enums;
 using EVRALIX.Project.Design.nets;
 using EVRALIX.Project.Views;
-using EVRALIX.Classes;
 using System.Text;
-using Telerik.WinControls.UI.Export;
 using Telerik.WinControls;
-using Telerik.WinControls.RenderingDirect;
 
 
 namespace EVRALIX.Project.Design.ports
