@@ -95,6 +95,9 @@ namespace EVRALIX.Xml
             return obj;
         }
 
+        /// <summary>Fills <paramref name="obj"/> through <paramref name="import"/>, which takes each child of the current element.</summary>
+        public T ReadObjectData<T>(T obj, string tag, Import import) { ReadClassDataWithCallBack(import, tag, null); return obj; }
+
         /// <summary>Hands each child of the current element to <paramref name="import"/>; false if one of them reports failure.</summary>
         public bool ReadClassDataWithCallBack(Import import, string endNode, string error) => ReadElements(name => import(this, name), error);
         public bool ReadClassDataWithCallBack(Import2 import, string endNode, string error) => ReadElements(name => { bool ok = true; import(this, name, ref ok); return ok; }, error);
