@@ -39,4 +39,9 @@ namespace EVRALIX.Xml
         /// <summary>Written as plain element text, which MlReader.ReadString reads back.</summary>
         public static void WriteUserEncoded(this XmlWriter writer, string name, string value) => WriteElementString(writer, name, value);
     }
+
+    public static class MlsXmlSerialiser
+    {
+        public static void WriteSubNode(XmlWriter writer, string name, string value) => MlWriter.WriteElementString(writer, name, value);
+    }
 }
