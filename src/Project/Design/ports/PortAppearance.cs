@@ -2,9 +2,6 @@ using System;
 using System.Drawing;
 using EVRALIX.Project.Types;
 using System.Windows.Forms;
-using EVRALIX.Structures;
-using EVRALIX.WinForms;
-using EVRALIX.WinForms.Controls;
 using EVRALIX.Reports;
 using EVRALIX.Draw;
 using EVRALIX.Serialization;
@@ -18,11 +15,8 @@ using EVRALIX.Project;
 using EVRALIX.Enums;
 using EVRALIX.Project.Design.nets;
 using EVRALIX.Project.Views;
-using EVRALIX.Classes;
 using System.Text;
-using Telerik.WinControls.UI.Export;
 using Telerik.WinControls;
-using Telerik.WinControls.RenderingDirect;
 
 
 namespace EVRALIX.Project.Design.ports
@@ -129,6 +123,9 @@ namespace EVRALIX.Project.Design.ports
 
             return 0;
         }
+
+        /// <summary>Side of a port and its distance from the edge it snaps to.</summary>
+        const int Size = 4, MarginWest = 0, MarginEast = 0, MarginNorth = 0, MarginSouth = 0;
 
         public Rectangle GetRectangle(Rectangle bounds) => ComputeBounds(bounds);
         public Rectangle GetPortRectangle(Rectangle bounds) => ComputeBounds(bounds);
