@@ -420,6 +420,7 @@ namespace EVRALIX.Project
         /// Sorts the references by type and object.
         /// </summary>
         public void ReorderTheReferences() => SortByTypeAndObject();
+        public void CheckDefaultReferences() => SortByTypeAndObject();
 
         public void SortByTypeAndObject()
         {

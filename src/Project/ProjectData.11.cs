@@ -193,28 +193,28 @@ namespace EVRALIX.Project
                         {
                             case ComparisonType.Arithmetic:
                                 ComparisonArithmetic arithmetic = (ComparisonArithmetic)limit.Comparison;
-                                if (arithmetic.Comparison == ComparisonSource.Measurement && arithmetic.MeasurementIntID != 0)
+                                if (arithmetic.Comparison == ArithmeticComparisonType.check_value && arithmetic.MeasurementIntID != 0)
                                 {
                                     arithmetic.Measurement = Measurements.FindById(arithmetic.MeasurementIntID);
                                 }
                                 break;
                             case ComparisonType.PlusMinus:
                                 ComparisonPlusMinus plusMinus = (ComparisonPlusMinus)limit.Comparison;
-                                if (plusMinus.Comparison == ComparisonSource.Measurement && plusMinus.MeasurementIntID != 0)
+                                if (plusMinus.Comparison == ArithmeticComparisonType.ArithmeticEqual && plusMinus.MeasurementIntID != 0)
                                 {
                                     plusMinus.Measurement = Measurements.FindById(plusMinus.MeasurementIntID);
                                 }
                                 break;
                             case ComparisonType.BinaryCompare:
                                 ComparisonBinaryCompare binaryCompare = (ComparisonBinaryCompare)limit.Comparison;
-                                if (binaryCompare.Comparison == ComparisonSource.Measurement && binaryCompare.MeasurementIntID != 0)
+                                if (binaryCompare.Comparison == ArithmeticComparisonType.ReferenceMeasurement && binaryCompare.MeasurementIntID != 0)
                                 {
                                     binaryCompare.Measurement = Measurements.FindById(binaryCompare.MeasurementIntID);
                                 }
                                 break;
                             case ComparisonType.StringCompare:
                                 ComparisonStringCompare stringCompare = (ComparisonStringCompare)limit.Comparison;
-                                if (stringCompare.Comparison == ComparisonSource.Measurement && stringCompare.MeasurementIntID != 0)
+                                if (stringCompare.Comparison == ArithmeticComparisonType.WithMeasurement && stringCompare.MeasurementIntID != 0)
                                 {
                                     stringCompare.Measurement = Measurements.FindById(stringCompare.MeasurementIntID);
                                 }

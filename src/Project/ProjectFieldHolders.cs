@@ -126,7 +126,7 @@ namespace EVRALIX.Project
 
 namespace EVRALIX.Project
 {
-    internal static class ProjectStringExtensions
+    internal static partial class ProjectStringExtensions
     {
         /// <summary>Equal once every white-space character is left out of both.</summary>
         public static bool EqualsIgnoreWhitespace(this string a, string b)

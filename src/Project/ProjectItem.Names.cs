@@ -13,6 +13,13 @@ namespace EVRALIX.Project
             NODE_ITEM_TRDDEFINITIONS = "TRDDefinitions", NODE_ITEM_DASH = "DASHConverter",
             NODE_ITEM_BAEDIAGSHEET = EVRALIX.DataConverters.RALNERELDiagSheet.RALNERELDiagnosticSpreadsheetOptions.RALNERELDiagnosticSpreadsheetOptions_Name,
             NODE_ITEM_SORTPOSITION = "SortPosition";
+        // Messages, file names and sizes CreateDiagnostic, ConfirmDiagnosticFile and RelocateFiles use.
+        private const string FORMAT_ITEM_DIR_NOT_EXISTS = "The folder of this item does not exist. Choose OK to create it: ",
+            CAP_ITEM_DIR_NOT_EXISTS = "Folder Not Found", CAP_CREATE_DIAGNOSTIC_ERROR = "Create Diagnostic",
+            DESIGN_FILE_EXTENSION = ".dsd", DIAGNOSTIC_FILE_EXTENSION = ".wbtdiagx", COMPANION_FILE_SUFFIX = Constant.BackupFileExtension,
+            SECONDARY_PROCEDURES_REFERENCE_NAME = "Secondary Procedures";
+        private const int MAX_LEVEL = 100;
+        private const double DEFAULT_PANEL_SIZE = 0.5;
     }
 
     /// <summary>The element writer ProjectItem.WriteXml calls.</summary>

@@ -224,6 +224,20 @@ namespace EVRALIX.Project.Info
             this.AddInternal(FltgrInfoDesign, false);
         }
 
+        /// <summary>Reads an older file's section (BIT descriptions, BIT messages, subset exclusions): the designs
+        /// in it, under the element names WriteXml gives them, are added; anything else is skipped.</summary>
+        public void ConvertToDescriptions(MlReader estream, string tag) => estream.ReadClassDataWithCallBack(ConvertDesign, tag, null);
+        public void ConvertToMessages(MlReader estream, string tag) => ConvertToDescriptions(estream, tag);
+        public void ConvertToSelectionSets(MlReader estream, string tag) => ConvertToDescriptions(estream, tag);
+
+        private bool ConvertDesign(MlReader estream, string name)
+        {
+            if (name == ProjectReader.ELE_NAME_DESCRIPTION) ReadObjectInfoDesign(estream, name);
+            else if (name == InfoLabels.Label09) ReadTestInfoDesign(estream, name);
+            else if (name == Strings.EvralixDesignElementName) ReadFaultGroupInfoDesign(estream, name);
+            return true;
+        }
+
         /// <summary>
         /// Any state change in a contained design marks the whole collection as needing an update.
         /// </summary>

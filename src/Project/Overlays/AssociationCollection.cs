@@ -113,6 +113,9 @@ namespace EVRALIX.Project.Overlays
             return false;
         }
 
+        /// <summary>The associations that reference the item.</summary>
+        public List<Association> this[IReferenceObject item] => FindByReference(item);
+
         public List<Association> FindByReference(IReferenceObject item)
         {
             List<Association> list = new List<Association>();
@@ -235,6 +238,8 @@ namespace EVRALIX.Project.Overlays
             // Uses culture-sensitive comparison. A null name sorts before any other name.
             return string.Compare(a1.Name, a2.Name);
         }
+
+        public void AssociateObjectWithItemAspects(ProjectData project, EVRALIX.Project.Design.ItemAspectCollection aspects, int s) => ReinitializeAll(project, aspects, s);
 
         public void ReinitializeAll(ProjectData project, EVRALIX.Project.Design.ItemAspectCollection aspects, int s)
         {

@@ -623,6 +623,8 @@ namespace EVRALIX.Project.References
         /// <summary>
         /// Scan and verify located documents.
         /// </summary>
+        public void CheckAndCreateDefaults(WorkbenchDiagnostic diagnostic) => ReportDiagnostic(diagnostic);
+
         public void ReportDiagnostic(WorkbenchDiagnostic diagnostic)
         {
             foreach (DocumentReference oDocumentReference in this.references)

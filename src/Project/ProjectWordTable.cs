@@ -1,0 +1,13 @@
+namespace EVRALIX.Project
+{
+    /// <summary>Texts a design puts in the names it builds when there is nothing to build them from.</summary>
+    public sealed class ProjectWordTable
+    {
+        public string ErrorOccurred => "Error";
+    }
+
+    public sealed partial class ProjectData
+    {
+        public ProjectWordTable WordTable { get; } = new ProjectWordTable();
+    }
+}
