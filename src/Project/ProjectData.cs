@@ -117,6 +117,7 @@ namespace EVRALIX.Project
         public string DataKind { get; set; }
 
         public string Name { get; set; }
+        public ProjectWordTable WordTable { get; } = new ProjectWordTable();
 
         public string Description { get; set; }
 

@@ -5,7 +5,7 @@ using EVRALIX.Draw;
 
 namespace EVRALIX.Project
 {
-    partial class ProjectItemTreeNode
+    partial class ProjectItemTreeNode : Node
     {
         /// <summary>The largest picture a project item node shows; larger thumbnails are scaled to it.</summary>
         private static readonly Size thumbSize = new Size(64, 64);

@@ -5,9 +5,4 @@ namespace EVRALIX.Project
     {
         public string ErrorOccurred => "Error";
     }
-
-    public sealed partial class ProjectData
-    {
-        public ProjectWordTable WordTable { get; } = new ProjectWordTable();
-    }
 }
