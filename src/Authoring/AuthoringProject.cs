@@ -12,7 +12,6 @@ using EVRALIX.Project;
 using EVRALIX.Properties;
 using EVRALIX.Serialization;
 using EVRALIX.Workbench;
-using EVRALIX.Workbench.Utility;
 using EVRALIX.Project.Exceptions;
 using EVRALIX.Project.Publishing;
 using EVRALIX.Project.Types;

@@ -26,6 +26,12 @@ namespace EVRALIX.Controls
         public bool Professional2007Colors1 { get; set; }
         public bool Professional2007Hot1 { get; set; }
 
+        public bool AlternatingRowColors
+        {
+            get { return !AlternatingRowsDefaultCellStyle.BackColor.IsEmpty; }
+            set { AlternatingRowsDefaultCellStyle.BackColor = value ? ControlPaint.Light(SystemColors.ControlLight) : Color.Empty; }
+        }
+
         /// <summary>Paints the cell in full (the tree column adds its indent and glyph) and marks it painted.</summary>
         protected void DrawCellText(DataGridViewCellPaintingEventArgs e)
         {

@@ -14,14 +14,11 @@ using EVRALIX.Project.Views;
 using EVRALIX.Reports;
 using EVRALIX.Utility;
 
-using EVRALIX.DataConverters.DCR;
-using EVRALIX.DataConverters.DCR.DCRP2010AUD;
 using EVRALIX.DataConverters;
 using EVRALIX.Project;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Docking;
-using EVRALIX.PrintPreview.Controls;
 using DesignViewer.HelpResources;
 using Microsoft.Win32;
 using System.Media;

@@ -1,10 +1,7 @@
 using System;
 using System.Windows.Forms;
 using EVRALIX.Reports;
-using EVRALIX.Project.Workspace;
 using EVRALIX.Utility;
-using EVRALIX.Utility.Project;
-using EVRALIX.Project.Designs;
 using EVRALIX.Workbench;
 
 namespace DesignViewer

@@ -1,11 +1,9 @@
 using System;
-using EVRALIX.Common.FileIO;
 using System.IO;
 using EVRALIX.Common;
 using EVRALIX.Xml;
 using EVRALIX.Serialization;
 using EVRALIX.EmbeddedFormat;
-using EVRALIX.Common.SIIO;
 
 
 

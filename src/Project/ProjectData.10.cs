@@ -4,18 +4,13 @@ using System.IO;
 using System.Linq;
 
 using EVRALIX.Xml;
-using EVRALIX.Extensions;
 using EVRALIX.Serialization;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Forms;
-using EVRALIX.Project.Logics;
-using EVRALIX.Database;
 
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Maintenance;
-using EVRALIX.Project.Orders;
-using EVRALIX.Project.Snapshots;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Views;

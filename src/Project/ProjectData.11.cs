@@ -1,5 +1,4 @@
 using EVRALIX.Collections;
-using EVRALIX.Design;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Forms;
@@ -8,11 +7,7 @@ using EVRALIX.Project.Tests.Implement;
 using EVRALIX.Project.Types;
 using EVRALIX.Reports;
 using EVRALIX.Serialization;
-using EVRALIX.UI;
-using EVRALIX.UI.Forms;
-using EVRALIX.UI.Progress;
 using EVRALIX.Xml;
-using EVRALIX.Xml.ProjectFile.TestStand;
 using System;
 using System.Collections.Generic;
 

@@ -9,19 +9,13 @@ using System.IO.Compression;
 using System.ComponentModel;
 
 using EVRALIX.Serialization;
-using EVRALIX.Project.XmlHandlers;
 
 using EVRALIX.Xml;
 using EVRALIX.Project.Info;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Design;
-using EVRALIX.Project.Functions;
-using EVRALIX.Project.Notes;
-using EVRALIX.Project.ModelElements;
-using EVRALIX.Project.Statistics;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Maintenance;
-using EVRALIX.Project.Reports;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Workbench;
 

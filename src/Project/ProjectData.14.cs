@@ -3,38 +3,18 @@ using System.Collections.Generic;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Docking;
 using System.Windows.Forms;
-using Telerik.WinControls.Data;
 using Telerik.WinControls;
-using TXTextControl.DocumentServer.Export;
-using EVRALIX.PDFreport;
-using EVRALIX.PDFreport.Design;
-using EVRALIX.PDFreport.Diagnostics;
-using EVRALIX.PDFreport.Maintenance;
 using EVRALIX.Xml;
 using EVRALIX.Serialization;
 using EVRALIX.Controls;
-using EVRALIX.Txt;
-using EVRALIX.UndoRedo;
-using EVRALIX.Hyperlink;
-using EVRALIX.Windows;
-using EVRALIX.API;
 using EVRALIX.Project.Design;
-using EVRALIX.Project.Design.io;
 using EVRALIX.Project.Design.nets;
 using EVRALIX.Project.Design.symbols;
-using EVRALIX.Project.Design.functions;
 using EVRALIX.Project.Tests;
-using EVRALIX.Project.Tests.ProceduralModel;
 using EVRALIX.Project.Forms;
-using EVRALIX.Project.Forms.design.IOConnector;
-using DSII = EVRALIX.Project.Interface;
-using GridViewEventHandlers;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Maintenance;
-using EVRALIX.Project.Endorsement;
 using EVRALIX.Project.Types;
-using TXTextControl.DocumentServer;
-using TXTextControl.DocumentServer.PDF;
 
 namespace EVRALIX.Project
 {

@@ -6,11 +6,8 @@ using EVRALIX.Utilities;
 using EVRALIX.Xml;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.IDs;
-using EVRALIX.Exceptions;
 using EVRALIX.Collections;
-using EVRALIX.Collections.Sorted;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.DesignImportInfo;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.References;
 

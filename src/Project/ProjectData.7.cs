@@ -7,7 +7,6 @@ using EVRALIX.Xml;
 using EVRALIX.Workbench;
 using EVRALIX.Serialization;
 using EVRALIX.Project.IDs;
-using EVRALIX.Project.Help;
 using EVRALIX.Project.Maintenance;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Events;
@@ -16,7 +15,6 @@ using EVRALIX.Project.Tests.Implement;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.DataProvider;
 using EVRALIX.Project.Views;
 
 namespace EVRALIX.Project

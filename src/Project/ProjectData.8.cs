@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using EVRALIX.Serialization;
-using EVRALIX.Simulate;
 
 namespace EVRALIX.Project
 {

@@ -12,7 +12,6 @@ using EVRALIX.Project.Maintenance;
 using EVRALIX.Project.Publishing;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Implement;
-using EVRALIX.Utils;
 
 
 namespace EVRALIX.Project

@@ -1,4 +1,3 @@
-using EVRALIX.Project.Diagnostics.ComponentModel;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -7,14 +7,10 @@ using System.IO;
 
 using EVRALIX.Xml;
 using EVRALIX.Project.IDs;
-using EVRALIX.Project.Error;
 using EVRALIX.Project.Views;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.Reliability;
 using EVRALIX.Project.Maintenance;
-using EVRALIX.Project.Devices;
-using EVRALIX.Project.Connectivity;
 using EVRALIX.Reports;
 using EVRALIX.Documentation;
 

@@ -9,13 +9,8 @@ using EVRALIX.Project.Types.Appearance;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Design.ports;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.Meters;
-using EVRALIX.Project.Administration;
-using EVRALIX.Project.Administration.OldSecurity;
 using EVRALIX.Controls;
 using EVRALIX.Reports;
-using EVRALIX.Project.PathAnalysis;
-using EVRALIX.Project.ContingencyAnalysis;
 
 
 namespace EVRALIX.Redlining

@@ -133,3 +133,13 @@ namespace EVRALIX.Reports
         public const string HEIGHT = "Height";
     }
 }
+
+namespace EVRALIX.Reports
+{
+    /// <summary>Links from report documents back to project objects.</summary>
+    internal static class Navigate
+    {
+        /// <summary>Called when an association lets go of its handlers; no report keeps links to one here, so nothing is held to delete.</summary>
+        public static void DeleteUsagiData(object source) { }
+    }
+}

@@ -10,12 +10,6 @@ namespace EVRALIX.Workbench
     using System.Windows.Forms;
     using System.Reflection;
     using System.Xml;
-    using EVRALIX.Project.Diagnostics.Actions;
-    using EVRALIX.Project.Diagnostics.Links;
-    using EVRALIX.Project.Diagnostics.References;
-    using EVRALIX.Project.Diagnostics.Groups;
-    using EVRALIX.Project.Diagnostics.Steps;
-    using EVRALIX.Project.DASH;
     using EVRALIX.Xml;
     using EVRALIX.Reports;
     using EVRALIX.Workbench.PopupMessages;
@@ -86,7 +80,7 @@ namespace EVRALIX.Workbench
 
       foreach (EVRALIX.Project.Tests.TestDetails test in Tests)
       {
-        if (test.DescriptionSource.TextSource == EVRALIX.Project.Text.TextSource.File)
+        if (test.DescriptionSource.TextSource == EVRALIX.Project.Text.TextSourceType.File)
         {
           if (!String.IsNullOrEmpty(test.DescriptionSource.TextReference))
           {
@@ -106,7 +100,7 @@ namespace EVRALIX.Workbench
 
       foreach (EVRALIX.Project.Maintenance.FaultGroup faultGroup in FaultGroups)
       {
-        if (faultGroup.DescriptionSource.TextSource == EVRALIX.Project.Text.TextSource.File)
+        if (faultGroup.DescriptionSource.TextSource == EVRALIX.Project.Text.TextSourceType.File)
         {
           if (!String.IsNullOrEmpty(faultGroup.DescriptionSource.TextReference))
           {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using EDV.Theme;
 
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
@@ -14,7 +13,6 @@ using EVRALIX.Project.Common;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Scripting;
 using EVRALIX.Project.Views;
-using EVRALIX.Project.Views.Markers;
 using EVRALIX.Licensing;
 using EVRALIX.Xml;
 using EVRALIX.Workbench;

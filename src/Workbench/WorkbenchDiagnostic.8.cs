@@ -2,18 +2,11 @@ using System;
 
 using EVRALIX.Workbench.Defaults;
 using EVRALIX.Xml;
-using EVRALIX.SAO;
 using EVRALIX.Project;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Subsets;
-using EVRALIX.Project.Multimedia;
 using EVRALIX.Project.Views;
-using EVRALIX.Project.Reports;
-using EVRALIX.Project.Facts;
 using EVRALIX.Project.Text;
-using EVRALIX.Project.Semantics;
-using EVRALIX.Project.Analysis;
-using EVRALIX.Project.Incidents.Fields;
 using EVRALIX.Project.Tests.Results;
 
 namespace EVRALIX.Workbench

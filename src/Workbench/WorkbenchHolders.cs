@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using EVRALIX.Project.Diagnostics;
 
 namespace EVRALIX.Workbench
 {
@@ -15,5 +18,14 @@ namespace EVRALIX.Workbench
     {
         /// <summary>Reports a failure the caller recovers from to the trace listeners.</summary>
         public static void InternalWarning(string message, Exception error) => Trace.TraceWarning("{0}{1}{2}", message, Environment.NewLine, error);
+    }
+
+    internal static class DiagnosticServiceManager
+    {
+        internal static class ManufacturingInfo
+        {
+            /// <summary>The steps that lead on to another step (a step ID is set).</summary>
+            public static int CountNumberOfActiveTestSteps(List<NextTestStep> steps) => steps == null ? 0 : steps.Count(s => s.DiagnosticStep_ID != 0);
+        }
     }
 }

@@ -3,11 +3,9 @@ using System;
 using System.Xml;
 
 using EVRALIX.Xml;
-using EVRALIX.Extensions;
 
 using EVRALIX.Project.Diagnostics;
 
-using EVRALIX.Migration;
 using EVRALIX.Workbench.Defaults;
 
 namespace EVRALIX.Workbench

@@ -1,4 +1,3 @@
-using EVRALIX.DataConverters.LONGTEXT;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +5,6 @@ using System.Linq;
 using System.Runtime.InteropServices.ComTypes;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Docking;
-using DocumentEventArgs = EVRALIX.ProjectManager.DocumentEventArgs;
 
 
 namespace EVRALIX.Collections.SelectedObjects

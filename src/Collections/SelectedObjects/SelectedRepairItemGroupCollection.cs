@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using EVRALIX;
-using EVRALIX.Knowledge;
 using EVRALIX.Project.Maintenance;
 
 namespace EVRALIX.Collections.SelectedObjects

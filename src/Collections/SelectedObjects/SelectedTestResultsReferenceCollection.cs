@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EVRALIX.Project.Tests.Results;
 using System.Collections;
-using EVRALIX.Project.HashShares;
 
 namespace EVRALIX.Collections.SelectedObjects
 {

@@ -7,11 +7,9 @@ using EVRALIX.Project;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.Enums;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Project.Maintenance;
-using EVRALIX.Project.Art.ReferenceDesignator;
 using EVRALIX.Utility;
 
 namespace EVRALIX.Controls.DiagnosticFlow

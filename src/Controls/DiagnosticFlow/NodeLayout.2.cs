@@ -1,9 +1,6 @@
-using EVRALIX.Branding;
-using EVRALIX.DesignViewer;
 using EVRALIX.Project;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Utility;
-using EVRALIXWorkbench;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using EVRALIX.Extensions;
 using System.Collections.Generic;
 
 namespace EVRALIX.Controls.GridView

@@ -1,6 +1,4 @@
 using EVRALIX.Controls.GridView.ViewSettings;
-using EVRALIX.DataConverters.Structures;
-using EVRALIX.Project.Views.Figures;
 using EVRALIX.Workbench;
 using System;
 using System.ComponentModel;

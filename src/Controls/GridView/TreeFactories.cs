@@ -5,8 +5,6 @@ using EVRALIX.Project.Tests;
 using EVRALIX.Project.Diagnostics;
 using System.Collections;
 using System.Reflection;
-using EVRALIX.Workbench.CommonControls;
-using EVRALIX.Workbench.ModuleManager;
 using Telerik.WinControls.UI;
 
 namespace EVRALIX.Controls.GridView

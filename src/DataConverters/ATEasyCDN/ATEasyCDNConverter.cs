@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml;
 using EVRALIX;
 using EVRALIX.Project;
-using EVRALIX.Project.Analyze;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Utilities;
 using EVRALIX.Xml;

@@ -9,7 +9,6 @@ using EVRALIX.Xml;
 using EVRALIX.Collections;
 
 using EVRALIX.Project;
-using EVRALIX.Project.Accounts;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Types;

@@ -1,14 +1,9 @@
 using System;
 using System.Linq;
 using System.Text;
-using EVRALIX.DataConverters.Shared;
 using EVRALIX.Xml;
-using EVRALIX.Xml.Serialization;
-using EVRALIX.Xml.Serialization.List;
-using EVRALIX.Xml.Serialization.Attributes;
 using EVRALIX.Reports;
 using EVRALIX.Project.Views;
-using EVRALIX.Project.ProjectExplorer;
 using EVRALIX.Common;
 
 namespace EVRALIX.DataConverters.DASH

@@ -1,4 +1,3 @@
-using EVRALIX.Project.ProjectGraph;
 using EVRALIX.Xml;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,6 @@
-using EVRALIX.Diagram;
 using EVRALIX.DataConverters.DASH;
 using EVRALIX.Enums;
-using EVRALIX.Forms.Design.Variables;
-using EVRALIX.X.Expressions;
 using EVRALIX.Project;
-using EVRALIX.Type.Platform;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Xml;
 using EVRALIX.Xml;
 
-using EVRALIX.Xml.Importers;
 
 namespace EVRALIX.DataConverters.DASH
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Xml;
 
 using EVRALIX.Xml;
-using EVRALIX.DataConverters.CA;
 using System.Linq;
 
 namespace EVRALIX.DataConverters.DependencyMatrix

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using EVRALIX.Xml;
-using EVRALIX.Tables;
 using EVRALIX.Reports;
 using EVRALIX.Collections;
 using EVRALIX.Workbench;

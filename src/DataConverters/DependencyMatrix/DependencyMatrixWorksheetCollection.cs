@@ -5,7 +5,6 @@ using System.Xml;
 
 using EVRALIX.Xml;
 using EVRALIX.Reports;
-using EVRALIX.DataConverters.DependencyMatrix.Serialization;
 
 namespace EVRALIX.DataConverters.DependencyMatrix {
     /// <summary>

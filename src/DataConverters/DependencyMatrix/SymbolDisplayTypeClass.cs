@@ -1,5 +1,3 @@
-using EVRALIX.BasicTypeExtensions;
-using EVRALIX.Documents.FormattedText;
 using System;
 
 namespace EVRALIX.DataConverters.DependencyMatrix

@@ -1,4 +1,3 @@
-using EVRALIX.Documents.FormattedText;
 using EVRALIX.Enums;
 
 namespace EVRALIX.DataConverters.DependencyMatrix

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using EVRALIX.Xml     ;
-using EVRALIX.Xml.CrossSchema ;
 
 namespace EVRALIX.DataConverters.MSWordReports
    {

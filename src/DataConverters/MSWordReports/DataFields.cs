@@ -1,5 +1,4 @@
 using EVRALIX.Enums;
-using EVRALIX.Project.UI;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using System;
@@ -7,7 +6,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using EVRALIX.Project.UI.ProjectFileItems;
 
 namespace EVRALIX.DataConverters.MSWordReports
 {

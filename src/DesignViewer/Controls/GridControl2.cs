@@ -14,14 +14,9 @@ using Telerik.WinControls.UI;
 
 using EVRALIX.Collections.SelectedObjects;
 using EVRALIX.Common;
-using EVRALIX.Component;
 using EVRALIX.Controls.GridView;
-using EVRALIX.Controls.GridView.Columns;
-using EVRALIX.Controls.GridView.Filter;
 using EVRALIX.Controls.GridView.ViewSettings;
 using EVRALIX.Project;
-using EVRALIX.TestManager;
-using EVRALIX.ToolManager;
 using EVRALIX.Workbench;
 
 #endregion

@@ -8,7 +8,6 @@ using EVRALIX.Draw;
 using EVRALIX.Project;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.IDs;
-using EDVTheme;
 
 namespace DesignViewer.DesignProperties
 {

@@ -4,7 +4,6 @@ using Telerik.WinControls.UI;
 using EVRALIX.Project;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.IDs;
-using EVRALIX.Windows;
 
 namespace DesignViewer.DesignProperties
 {

@@ -1,7 +1,6 @@
 using EVRALIX.Controls;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Design.ports;
-using EVRALIX.Project.Design.systems;
 
 using System;
 using System.ComponentModel;

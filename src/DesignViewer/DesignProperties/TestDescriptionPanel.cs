@@ -9,10 +9,8 @@ using EVRALIX.Project.Tests;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Diagnostics;
 
-using static EVRALIX.DataConverters.TypeStuff;
 using EVRALIX.DataConverters.DASH;
 using EVRALIX.Reports;
-using EVRALIX.Maintenance;
 using EVRALIX.Collections;
 
 

@@ -14,23 +14,16 @@ using System.Xml.Serialization;
 using EVRALIX;
 using EVRALIX.DataConverters.DASH;
 using EVRALIX.Draw;
-using EVRALIX.Messages;
 using EVRALIX.Project;
-using EVRALIX.Project.Configuration;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.Loader;
 using EVRALIX.Project.Views;
 using EVRALIX.Reports;
-using EVRALIX.Theme;
 using EVRALIX.Utility;
 using EVRALIX.Workbench.Session;
 using EVRALIX.Xml;
 using DesignViewer.Themes;
 using Telerik.WinControls;
-using Telerik.WinControls.RadDock;
 using Telerik.WinControls.UI;
-using IsolationData = EVRALIX.Project.Isolation.Data;
-using PropertyEdit = EVRALIX.Project.Designing.PropertyEdit;
 
 namespace DesignViewer.DesignProperties
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Xml;
 using EVRALIX.Draw;
 using EVRALIX.Project.Design.nets;
-using EVRALIX.Project.Res;
 using EVRALIX.Serialization;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Types.Appearance;

@@ -8,7 +8,6 @@ using EVRALIX.Xml;
 using EVRALIX.Project;
 using EVRALIX.Project.IDs;
 
-using EVRALIX.ThreadSafeObjects;
 using EVRALIX.Reports;
 
 using EVRALIX.DataConverters;

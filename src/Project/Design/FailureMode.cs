@@ -1,11 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using EVRALIX.BaseType.Common;
 using EVRALIX.Collections;
 using EVRALIX.ComponentModel;
 using EVRALIX.Serialization;
-using EVRALIX.Utilities.Text;
 
 namespace EVRALIX.Project.Design
 {

@@ -17,7 +17,6 @@ using EVRALIX.Project.Overlays;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Types.Appearance;
 using EVRALIX.Project.Views;
-using EVRALIX.UI;
 
 namespace EVRALIX.Project.Design
 {

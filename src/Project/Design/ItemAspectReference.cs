@@ -1,5 +1,4 @@
 using System.Xml;
-using EVRALIX.FSI_Server;
 
 namespace EVRALIX.Project.Design
 {

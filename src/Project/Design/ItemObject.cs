@@ -9,13 +9,9 @@ using System.Xml.Serialization;
 using EVRALIX.Serialization;
 using EVRALIX.Reports;
 using EVRALIX.Collections;
-using EVRALIX.FileLink;
 using EVRALIX.Project.Info;
 using EVRALIX.Project.IDs;
 using EVRALIX.Project.Scripting;
-using EVRALIX.Project.Security;
-using EVRALIX.Project.Security.Policies;
-using EVRALIX.Project.Structure;
 using EVRALIX.Project.Types;
 using EVRALIX.Xml;
 

@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using EVRALIX.Project;
-using EVRALIX.Project.CollectionViews;
 using EVRALIX.Serialization;
-using EVRALIX.Topology;
-using EVRALIX.Data.Resource;
 using EVRALIX.DataConverters;
-using EVRALIX.Project.Design.Properties;
 using EVRALIX.Tools;
 
 namespace EVRALIX.Project.Design

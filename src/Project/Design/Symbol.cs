@@ -9,15 +9,11 @@ using System.Drawing;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 using System.Collections.Generic;
-using O2S.Components.PDFRender4NET.Win;
 using EVRALIX.Project.Views;
 using Telerik.WinControls;
-using EVRALIX.Project.Design.views;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Layout;
 using EVRALIX.Project.Design.symbols;
-using EVRALIX.Reports.Writers;
-using DesignViewer.views;
 
 namespace EVRALIX.Project.Design
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using EVRALIX.Common;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EVRALIX.Project.Reports.Compliance;
 using EVRALIX.Project.Scripting;
 using EVRALIX.Project.Maintenance;
 using EVRALIX.Project.Views;

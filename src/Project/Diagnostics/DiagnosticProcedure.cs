@@ -1,11 +1,7 @@
 using EVRALIX.Collections;
 using EVRALIX.DataConverters.DASH;
-using EVRALIX.Project.DocumentTxt;
 using EVRALIX.Project.Exceptions;
 using EVRALIX.Project.Forms;
-using EVRALIX.Project.Functions;
-using EVRALIX.Project.Functions.Actions;
-using EVRALIX.Project.Functions.Lists;
 using EVRALIX.Project.IDs;
 using EVRALIX.Project.Maintenance;
 using EVRALIX.Project.Scripting;

@@ -6,13 +6,11 @@ using EVRALIX.Project.IDs;
 using EVRALIX.Project.Maintenance;
 using EVRALIX.Project.Scripting;
 using EVRALIX.Project.Types;
-using EVRALIX.Project.Security;
 using EVRALIX.Xml;
 using EVRALIX.Serialization;
 using System.Drawing;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Views;
-using EVRALIX.Common.Windows;
 
 namespace EVRALIX.Project.Diagnostics
 {

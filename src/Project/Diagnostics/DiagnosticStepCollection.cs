@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using EVRALIX.Project.Base;
 using EVRALIX.Serialization;
-using ProjectStep_DSIlibrary;
 
 namespace EVRALIX.Project.Diagnostics
 {

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
-using EVRALIX.Project.Classes;
 using EVRALIX.Project.Tests;
-using EVRALIX.Project.UI.Dialogs;
-using EVRALIX.MapperXML;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.Utilities;
 using EVRALIX.Project.Scripting;
 using System.ComponentModel;
-using EVRALIX.Project.UI;
 using EVRALIX.Project.Design;
 
 namespace EVRALIX.Project.Diagnostics

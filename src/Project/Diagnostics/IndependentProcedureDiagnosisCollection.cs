@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using EVRALIX.Project.Controller;
-using EVRALIX.Project.Items;
-using EVRALIX.Project.Items.Steps;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Workbench.Session;
 

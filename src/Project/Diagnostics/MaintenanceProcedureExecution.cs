@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EVRALIX.Project.IDs;
-using EVRALIX.Project.Enums;
 using EVRALIX.Project.Maintenance;
 using EVRALIX.Project.Types;
 

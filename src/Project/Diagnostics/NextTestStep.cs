@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
 using EVRALIX.Xml;
 using EVRALIX.Reports;
-using EVRALIX.Project.ResultsLibrary;
-using EVRALIX.Project.Equipment;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.IDs;

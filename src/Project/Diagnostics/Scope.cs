@@ -1,8 +1,6 @@
-using DBIO.Serialization;
 using EVRALIX.Project.Design;
 using System.Collections.Generic;
 using EVRALIX.Serialization;
-using DBIO.Xml;
 using EVRALIX.Xml;
 
 namespace EVRALIX.Project.Diagnostics

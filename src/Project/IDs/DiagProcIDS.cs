@@ -4,7 +4,6 @@ using EVRALIX.Xml;
 using EVRALIX.Reports;
 using System.Windows.Forms;
 using EVRALIX.Project;
-using EVRALIX.Project.Relations;
 
 namespace EVRALIX.Project.IDs
 {

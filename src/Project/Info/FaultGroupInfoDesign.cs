@@ -5,7 +5,6 @@ using System.Linq;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.Knowledge;
 
 namespace EVRALIX.Project.Info
 {

@@ -1,14 +1,8 @@
-using EVRALIX.DataTypes;
 using EVRALIX.DataConverters;
-using EVRALIX.NodeUtils;
 using EVRALIX.Project.Design;
 using EVRALIX.Project;
 using EVRALIX.Project.Maintenance;
-using EVRALIX.Project.Management;
-using EVRALIX.Project.Reports;
-using EVRALIX.Project.Services;
 using EVRALIX.Project.Types;
-using EVRALIX.Project.UI.EventArguments;
 using EVRALIX.Project.Views;
 
 using System;
@@ -21,7 +15,6 @@ using System.Xml.Serialization;
 
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.Themes;
 
 namespace EVRALIX.Project.Info
 {

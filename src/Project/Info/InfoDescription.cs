@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 
 using EVRALIX.Events;
-using EVRALIX.Containers;
 using EVRALIX.Reports;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using EVRALIX.Project.Text;
 using EVRALIX.Xml;
 using System.Xml;
-using Telerik.WinControls.Data;
 
 namespace EVRALIX.Project.Info
 {

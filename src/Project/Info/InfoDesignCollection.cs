@@ -7,7 +7,6 @@ using System.Xml;
 using EVRALIX.Diagnostics;
 using EVRALIX.Enums;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.RichText;
 using EVRALIX.Serialization;
 using EVRALIX.Workbench;
 using EVRALIX.Xml;

@@ -4,10 +4,8 @@ using System.Drawing;
 using System.ComponentModel;
 
 using Telerik.WinControls;
-using Telerik.WinControls.Data;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.Enumerations;
-using Telerik.WinControls.UI.Data;
 
 using EVRALIX.Controls.GridView;
 using EVRALIX.Project.Maintenance;

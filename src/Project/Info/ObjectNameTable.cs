@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Maintenance;
-using EVRALIX.Project.Testing;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
 

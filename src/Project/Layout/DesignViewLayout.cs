@@ -6,14 +6,8 @@ using System.Drawing;
 using EVRALIX.Workbench.Session;
 using EVRALIX.Workbench;
 
-using EVRALIX.Release;
-using EVRALIX.Detect;
 using EVRALIX.Draw;
-using EVRALIX.Detect.Completion;
-using EVRALIX.Project.DetectAndDraw;
 using EVRALIX.Project.Design;
-using EVRALIX.Project.Design.Optimization;
-using EVRALIX.Project.Design.Optims;
 using EVRALIX.Project.Views;
 using EVRALIX.Project.Viewers;
 

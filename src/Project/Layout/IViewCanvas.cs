@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using EVRALIX;
-using EVRALIX.Telerik;
 
 namespace EVRALIX.Project.Layout
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using EVRALIX.Serialization;
-using EVRALIX.ProjectMgmt;
 using EVRALIX.Reports;
 using EVRALIX.Project.Diagnostics;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 
-using EVRALIX.Portability;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 

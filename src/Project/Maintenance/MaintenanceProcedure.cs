@@ -1,17 +1,9 @@
-using EVRALIX.Coordinates;
 using EVRALIX.DataConverters.DASH;
-using EVRALIX.DataType.DatabaseValue;
 using EVRALIX.Enums;
-using EVRALIX.FileIO;
-using EVRALIX.LocalSession;
-using EVRALIX.Measures;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.IDs;
-using EVRALIX.Project.Locations;
-using EVRALIX.Project.Locations.Absolute;
 using EVRALIX.Project.Types;
-using EVRALIX.Regex;
 using EVRALIX.Serialization;
 using EVRALIX.Workbench;
 using EVRALIX.Workbench.Defaults;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Xml;
 using EVRALIX.Draw;
-using EVRALIX.EVRALIXXml;
 using EVRALIX.Project.Layout;
 using EVRALIX.Project.Overlays.VectorElements;
 using EVRALIX.Xml;

@@ -4,7 +4,6 @@ using System.Xml.Schema;
 using EVRALIX.Project;
 using EVRALIX.Xml;
 using EVRALIX.Serialization;
-using EVRALIX.Project.Hierarchy;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Views;
 

@@ -5,8 +5,6 @@ using System.Xml;
 using EVRALIX.Enums;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EVRALIX.UI;
-using EVRALIX.Scripting;
 
 namespace EVRALIX.Project.Scripting
 {

@@ -1,5 +1,4 @@
 using EVRALIX;
-using EVRALIX.Telerik;
 
 namespace EVRALIX.Project.Scripting
 {

@@ -1,7 +1,5 @@
-using EVRALIX.Project.IO;
 using EVRALIX.Project.Tests;
 using EVRALIX.Serialization;
-using EVRALIX.Utilities.PropertyGridExtension;
 using EVRALIX.Xml;
 using System;
 using System.Collections.Generic;

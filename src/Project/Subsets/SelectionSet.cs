@@ -2,7 +2,6 @@ using EVRALIX.Collections;
 using EVRALIX.Project;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.Serialization;
 using EVRALIX.Project.Views;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;

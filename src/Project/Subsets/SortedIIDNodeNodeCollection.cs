@@ -1,19 +1,13 @@
 using EVRALIX.Project.Design;
 using EVRALIX.Project.IDs;
-using EVRALIX.Project.Component;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Views;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using EVRALIX.DataConverters.DASH;
-using EVRALIX.Project.Component.Pool;
 using EVRALIX;
-using EVRALIX.Project.Component.SafetyAnalysis;
-using EVRALIX.Project.Design.SafetyAnalysis;
 using EVRALIX.Controls;
-using EVRALIX.Project.Views.StructuralHierarchical;
-using EVRALIX.Project.Control.Page;
 namespace EVRALIX.Project.Subsets
 {
     internal class SortedIIDNodeNodeCollection : IEnumerable<IIDNode>, IEnumerable

@@ -7,10 +7,7 @@ using EVRALIX.Project.Diagnostics;
 using EVRALIX.DataConverters;
 using EVRALIX.Project.Views;
 using EVRALIX.Reports;
-using EVRALIX.DataConverters.TMDL;
-using EVRALIX.Common.RBD;
 using EVRALIX.Enums;
-using EVRALIX.DataConverters.DO254;
 using EVRALIX.Collections;
 
 namespace EVRALIX.Project.Tests

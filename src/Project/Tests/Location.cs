@@ -6,8 +6,6 @@ using EVRALIX.Project.Diagnostics;
 using EVRALIX.DataConverters;
 using EVRALIX.Project.Views;
 using EVRALIX.Reports;
-using EVRALIX.DataConverters.TMDL;
-using EVRALIX.Common.RBD;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Tests

@@ -1,16 +1,8 @@
-using Telerik.WinControls.Charting;
 using Telerik.WinControls.UI;
 using EVRALIX;
-using EVRALIX.Database;
 using EVRALIX.Project;
-using EVRALIX.Project.Connections;
-using EVRALIX.Project.Operations;
 using EVRALIX.Project.Tests;
-using EVRALIX.Project.Analysis;
-using EVRALIX.Project.Processes;
 using EVRALIX.Project.Types;
-using EVRALIX.Project.Storage;
-using EVRALIX.Project.Storage.ProjectStorage;
 using EVRALIX.DataConverters.DASH;
 
 namespace EVRALIX.Project.Tests

@@ -5,9 +5,7 @@ using System.Xml;
 using EVRALIX;
 using EVRALIX.Project;
 using EVRALIX.Reports;
-using EVRALIX.Project.Data;
 using TXTextControl;
-using EVRALIX.TextImage;
 
 namespace EVRALIX.Project.Text
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EVRALIX.DataTypes;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Types;
 using EVRALIX.Serialization;

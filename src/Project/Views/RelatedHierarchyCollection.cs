@@ -8,11 +8,7 @@ using EVRALIX.Project.Design;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.DataConverters.DASH;
 using EVRALIX.Project;
-using EVRALIX.Project.Core;
-using EVRALIX.Project.Data.Load.Literals;
-using EVRALIX.Project.ExecutionPlan.GeneratorErrorHandling;
 using EVRALIX.Reports;
-using EVRALIX.Cache;
 using System.Xml;
 
 namespace EVRALIX.Project.Views

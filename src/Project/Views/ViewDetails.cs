@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using EVRALIX.Collections;
-using EVRALIX.Controls.PDFRender;
-using EVRALIX.Project.CSE;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Events;
-using EVRALIX.Project.Formatting;
 using EVRALIX.Project.Overlays;
 using EVRALIX.Project.Types;
 using EVRALIX.Xml;

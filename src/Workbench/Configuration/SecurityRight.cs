@@ -1,5 +1,4 @@
 #nullable disable
-using EVRALIX.Project.Configuration;
 using EVRALIX.Project.Events;
 using EVRALIX.Serialization;
 using System;

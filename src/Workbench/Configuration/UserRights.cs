@@ -1,5 +1,4 @@
 using System;
-using EVRALIX.Workbench.Project;
 using EVRALIX.Project;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Serialization;

@@ -1,6 +1,5 @@
 using EVRALIX.Project.Events;
 using EVRALIX.Serialization;
-using EVRALIXTools;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -5,11 +5,8 @@ using EVRALIX.Project.Types;
 using System.Xml;
 using EVRALIX.Xml;
 using EVRALIX.DataConverters;
-using EVRALIX.Project.Types.Languages;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Debug;
 using EVRALIX.Project.Maintenance;
-using EVRALIX.Project.Types.Values;
 using EVRALIX.Rtf;
 
 namespace EVRALIX.Workbench.Defaults

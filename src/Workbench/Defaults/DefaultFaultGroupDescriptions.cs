@@ -7,22 +7,17 @@ using System.Threading;
 using EVRALIX.Project;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Design;
-using EVRALIX.Project.ProjectAttributes;
 using EVRALIX.Project.Maintenance;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Diagnostics.Suspects;
-using EVRALIX.Project.Session;
-using EVRALIX.Project.Extensions;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
-using EVRALIX.Workbench.Extensions;
 
 using EVRALIX.Xml;
 
 using EVRALIX.Rtf;
 
 using EVRALIX.Utility;
-using EVRALIX.OS;
 using EVRALIX.Workbench.Session;
 
 namespace EVRALIX.Workbench.Defaults

@@ -6,7 +6,6 @@ using EVRALIX.Xml;
 using EVRALIX.Rtf;
 using EVRALIX.Collections;
 using EVRALIX.Project;
-using EVRALIX.Project.IO;
 using EVRALIX.Project.Views;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Diagnostics.Suspects;

@@ -259,7 +259,7 @@ namespace EVRALIX.Workbench.PopupMessages
                             SortedIntList hashItemIDs = null;
                             foreach(var view in diag.AllViews)
                             {
-                                if(view.ViewType == ViewType.RelatedHierarchical)
+                                if(view.ViewType == ViewDetailsType.RelatedProjectView)
                                 {
                                     if(view.Overlay != null)
                                     {

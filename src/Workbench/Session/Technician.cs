@@ -7,7 +7,6 @@ using System.Xml;
 
 using EVRALIX.Workbench.Reports;
 using EVRALIX.Workbench.Session.Report;
-using EVRALIX.Backup;
 using EVRALIX.Serialization;
 using EVRALIX.Workbench.Customer;
 using EVRALIX.Project.Tests.Results;

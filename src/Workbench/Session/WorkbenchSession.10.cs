@@ -5,7 +5,6 @@ using EVRALIX.Project.Design;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
-using EVRALIX.Repository;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 

@@ -7,37 +7,25 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using Telerik.WinControls.Data;
 
 using EVRALIX;
 using EVRALIX.Common;
-using EVRALIX.Diagnoser;
 using EVRALIX.Project;
-using EVRALIX.Project.FailureInformation;
-using EVRALIX.DataConverters.ClassExtensions;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Media;
 using EVRALIX.Project.References;
-using EVRALIX.Project.Tables;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Project.Views;
 using EVRALIX.Project.Events;
 using EVRALIX.Reports;
 using EVRALIX.Serialization;
-using EVRALIX.Troubleshooter;
 using EVRALIX.Workbench.ActionLog;
 using EVRALIX.Workbench.Configuration;
 using EVRALIX.Workbench.Customer;
-using EVRALIX.Workbench.Database;
-using EVRALIX.Workbench.Database.Project;
-using EVRALIX.Workbench.Results;
 using EVRALIX.Workbench.Session;
-using EVRALIX.Workbench.TDI;
-using EVRALIX.Workbench.SplashScreens;
 using EVRALIX.Xml;
 
-using Signature = EVRALIX.Workbench.Session.Signature;
 
 namespace EVRALIX.Workbench.Session
 {

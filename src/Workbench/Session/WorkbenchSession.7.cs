@@ -6,8 +6,6 @@ using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Project.Types;
 using EVRALIX.Serialization;
-using EVRALIX.Types;
-using EVRALIX.UI;
 using EVRALIX.Workbench.Customer;
 using EVRALIX.Xml;
 using System;

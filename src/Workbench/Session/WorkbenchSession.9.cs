@@ -1,9 +1,6 @@
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
-using EVRALIX.Project.Tests.Results.Xml;
-using EVRALIX.Project.Tests.Xml;
-using EVRALIX.Project.Xml;
 using EVRALIX.Serialization;
 using EVRALIX.Utility;
 using EVRALIX.Xml;

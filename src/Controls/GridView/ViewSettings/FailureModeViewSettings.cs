@@ -11,7 +11,6 @@ using EVRALIX.DataConverters.DASH;
 using EVRALIX.Draw;
 using EVRALIX.Project;
 using EVRALIX.Project.Design;
-using EVRALIX.Project.Literals;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Views;

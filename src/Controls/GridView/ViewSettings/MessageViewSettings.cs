@@ -8,7 +8,6 @@ using EVRALIX.Workbench.PopupMessages;
 using EVRALIX.Collections.SelectedObjects;
 using EVRALIX.Workbench;
 using EVRALIX.Utility;
-using EVRALIX.Controls.Trees;
 using EVRALIX.Draw;
 using Message = EVRALIX.Workbench.PopupMessages.Message;
 

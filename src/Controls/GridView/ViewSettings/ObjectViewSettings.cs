@@ -7,17 +7,12 @@ using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Types.Appearance;
-using EVRALIX.Project.Workbench.Configuration;
 using EVRALIX.Workbench;
-using margs;
-using RTF;
-using Symbols;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using textblock;
 
 namespace EVRALIX.Controls.GridView.ViewSettings
 {

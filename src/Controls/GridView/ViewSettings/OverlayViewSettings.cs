@@ -1,13 +1,11 @@
 using EVRALIX.Collections.SelectedObjects;
 using EVRALIX.Draw;
 using EVRALIX.Project.Overlays;
-using EVRALIX.Text;
 using EVRALIX.Workbench;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using EVRALIX.ApplicationSettings;
 using Telerik.WinControls.UI;
 
 namespace EVRALIX.Controls.GridView.ViewSettings

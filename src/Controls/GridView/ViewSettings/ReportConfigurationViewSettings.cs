@@ -6,7 +6,6 @@ using EVRALIX.Project.Design;
 using EVRALIX.Project.Text;
 using EVRALIX.Workbench;
 using EVRALIX.Workbench.Reports;
-using EVRALIXUtilities;
 using Telerik.WinControls.UI;
 
 namespace EVRALIX.Controls.GridView.ViewSettings

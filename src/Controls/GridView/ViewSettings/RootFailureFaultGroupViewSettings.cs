@@ -13,7 +13,6 @@ using EVRALIX.Project.Types;
 using EVRALIX.Utility;
 using EVRALIX.Workbench;
 using Telerik.WinControls.UI;
-using ColumnHeader = EVRALIX.Project.DataModel.ColumnHeader;
 using StringUtil = EVRALIX.Project.Maintenance.StringUtil;
 
 namespace EVRALIX.Controls.GridView.ViewSettings

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using EVRALIX.Collections;
 using EVRALIX.Collections.SelectedObjects;
 using EVRALIX.Draw;
-using EVRALIX.ExceptionHandling;
 using EVRALIX.Project;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Info;

@@ -6,12 +6,10 @@ using System.Windows.Forms;
 
 using EVRALIX.Collections.SelectedObjects;
 using EVRALIX.Workbench;
-using EVRALIX.Controls.RenderToGraphics;
 using EVRALIX.Draw;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Views;
 
-using Telerik.WinControls.Data;
 using Telerik.WinControls.UI;
 
 using TN_prd = Telerik.WinControls.UI.RadTreeNode;

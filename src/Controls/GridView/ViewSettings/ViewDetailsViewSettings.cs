@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Telerik.WinControls.UI;
 
-using EVRALIX.Global;
 using EVRALIX.Collections.SelectedObjects;
 using EVRALIX.Project.Views;
 using EVRALIX.Project.Design;

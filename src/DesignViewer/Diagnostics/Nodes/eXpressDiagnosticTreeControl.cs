@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using EVRALIX.Draw;
 using EVRALIX.Project;
-using EVRALIX.Project.Data;
 using EVRALIX.Project.Diagnostics;
 using System.Diagnostics;
 using System.Linq;

@@ -9,7 +9,6 @@ using EVRALIX.Draw.EMF.GDI.BitmapRecords;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Types;
 using EVRALIX.Project.Views;
-using EVRALIX.Project.VisualBlocks;
 using EVRALIX.Reports;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Text;
 using EVRALIX.Project.Layout;
 using EVRALIX.Project.Types;
-using EVRALIX.UI;
 using EVRALIX.Project.Types.Appearance;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;

@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml;
 using EVRALIX.Draw;
-using DSII.Error;
 using EVRALIX.Project.Layout;
 
 namespace EVRALIX.Project.Overlays.VectorElements

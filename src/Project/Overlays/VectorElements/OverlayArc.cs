@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml;
-using EVRALIX.Database;
 using EVRALIX.Draw;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Serialization;

@@ -7,7 +7,6 @@ using System.Xml;
 
 using EVRALIX.Xml;
 using EVRALIX.Draw;
-using EVRALIX.Project.PlugIn;
 
 namespace EVRALIX.Project.Overlays.VectorElements
 {

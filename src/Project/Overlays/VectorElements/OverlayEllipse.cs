@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 
 using EVRALIX.Xml;
 using EVRALIX.Draw;
-using EVRALIX.Assorted;
 using EVRALIX.Serialization;
 
 namespace EVRALIX.Project.Overlays.VectorElements

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using EVRALIX.Serialization;
-using ProjectXml = DataLocation.ProjectXml;
 
 namespace EVRALIX.Project.Tests.Implement
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Xml;
 using EVRALIX.Xml;
-using EVRALIX.Project.Elements;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.ExpressionParser;
-using EVRALIX.Project.Resources;
 
 namespace EVRALIX.Project.Tests.Implement
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Xml;
 using EVRALIX.Xml;
-using EVRALIX.Project.Elements;
 using EVRALIX.Project.Diagnostics;
-using EVRALIX.Project.Resources;
 
 namespace EVRALIX.Project.Tests.Implement
 {

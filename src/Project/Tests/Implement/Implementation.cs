@@ -1,9 +1,6 @@
 using System.Xml;
 using System.Xml.Serialization;
 using EVRALIX.Collections;
-using EVRALIX.IDReferences;
-using ProjectIDs;
-using ProjectLoader;
 using EVRALIX.Enums;
 using EVRALIX.Xml;
 using EVRALIX.Serialization;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using EVRALIX.Serialization;
-using ProjectXml = DataLocation.ProjectXml;
 
 namespace EVRALIX.Project.Tests.Implement
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using ProjectLoader;
 namespace EVRALIX.Project.Tests.Implement
 {
 	#region ConditionType Method Class

@@ -2,14 +2,8 @@ using System;
 using System.Xml;
 using System.Xml.Serialization;
 
-using DSIPG;
-using AdExpert;
-using EVRALIX.VectorMath3D;
-using EVRALIX.DSXMinusTestInterface;
-using EVRALIX.CentralReference;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EVRALIX.Project.Tests.Implement.LimitCoupling;
 
 namespace EVRALIX.Project.Tests.Implement
 {

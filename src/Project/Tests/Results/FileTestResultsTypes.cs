@@ -1,5 +1,3 @@
-using EVRALIX.Project.Tests.Controls;
-using EVRALIX.Project.Tests.Controls.Dialogs;
 using EVRALIX.Xml;
 
 namespace EVRALIX.Project.Tests.Results

@@ -8,7 +8,6 @@ using EVRALIX.DataConverters.DASH;
 using EVRALIX.Enums;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Types;
-using EVRALIX.Text;
 using EVRALIX.Xml;
 
 #endregion

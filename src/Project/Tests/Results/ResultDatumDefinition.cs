@@ -1,5 +1,3 @@
-using EVRALIX.ClassManager.Controls.ItemProcessor;
-using EVRALIX.Data;
 using EVRALIX.Reports;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;

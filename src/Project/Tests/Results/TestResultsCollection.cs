@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using EVRALIX.Serialization;
 using EVRALIX.Workbench.Session;
 using EVRALIX.Workbench.Reports;
-using EVRALIX.Transmission.DV;
 using EVRALIX.Reports;
 using EVRALIX.Workbench.Session.Report;
 

@@ -1,6 +1,4 @@
 using EVRALIX.Diagnostics;
-using EVRALIX.General;
-using EVRALIX.Project.TestActivities;
 using System;
 using System.Collections.Generic;
 

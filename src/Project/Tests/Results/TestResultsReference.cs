@@ -1,12 +1,9 @@
 using System;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
-using EVRALIX.Project.Tests.Procedures;
 using System.Xml;
-using EVRALIX.Project.Tests.Types;
 using EVRALIX.Project.Text;
 using EVRALIX.Project.Types;
-using EVRALIX.Project.Tests.Diagnostics;
 using EVRALIX.Reports;
 
 namespace EVRALIX.Project.Tests.Results

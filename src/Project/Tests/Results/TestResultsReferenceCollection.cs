@@ -3,14 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using EVRALIX.Serialization;
-using EVRALIX.Project.Create;
 using System.Xml.XPath;
 using System.Xml.Xsl;
 using EVRALIX.Xml;
 using EVRALIX.Workbench;
 using EVRALIX.Project.Views;
 using EVRALIX.Common;
-using EVRALIX.Project.Test;
 
 namespace EVRALIX.Project.Tests.Results
 {

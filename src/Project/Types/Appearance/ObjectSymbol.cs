@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using EVRALIX.Draw;
-using EVRALIX.PDA;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Design.symbols;
 using EVRALIX.Reports;

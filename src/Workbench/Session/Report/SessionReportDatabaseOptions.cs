@@ -1,5 +1,4 @@
 using EVRALIX.DataConverters;
-using EVRALIX.IO.File;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Xml;
 using System;

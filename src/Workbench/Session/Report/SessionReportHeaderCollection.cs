@@ -6,8 +6,6 @@ using System.Text;
 using System.Xml;
 using EVRALIX.Xml;
 using EVRALIX.Reports;
-using EVRALIX.Project.Connections;
-using EVRALIX.Project.Injuries;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Workbench.Reports;

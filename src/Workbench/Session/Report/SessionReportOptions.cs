@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 
-using EVRALIX.Data;
 using EVRALIX.DataConverters;
 using EVRALIX.Xml;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Workbench.Reports;
 using EVRALIX.Workbench.Session;
-using EVRALIX.Workbench.Session.Script;
 
 using static EVRALIX.Workbench.Session.SessionReportUtilities;
 

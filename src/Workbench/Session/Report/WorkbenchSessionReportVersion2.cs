@@ -1,6 +1,5 @@
 using EVRALIX.Common;
 using EVRALIX.Draw;
-using EVRALIX.OS;
 using EVRALIX.Project;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Design.Suspects;
@@ -8,7 +7,6 @@ using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Reports;
 using EVRALIX.Workbench.Reports;
-using EVRALIX.WorkbenchProject.Shell;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
