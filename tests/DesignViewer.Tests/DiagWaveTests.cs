@@ -2,7 +2,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using EVRALIX.Collections;
+using EVRALIX.Project.Diagnostics;
+using EVRALIX.Project.Tests.Results;
+using EVRALIX.Xml;
 using EVRALIX.Project.Tests;
 using EVRALIX.Serialization;
 using Xunit;
@@ -66,6 +70,124 @@ namespace DesignViewer.Tests
             Assert.Equal(7, reader.ReadInt32());
             Assert.Equal(121, reader.ReadByte());
             Assert.Equal(3, reader.ReadInt32());
+        }
+
+        private static T RoundTrip<T>(T value) where T : IDSISerializer, new()
+        {
+            MemoryStream stream = new MemoryStream();
+            new ProjectWriter(stream, Encoding.UTF8).WriteObject(value);
+            stream.Position = 0;
+            return new ProjectReader(stream, Encoding.UTF8).ReadObject<T>();
+        }
+
+        [Fact]
+        public void TestsWrittenByTheirCollectionReadBackWholeAndEmbeddedWithoutExternalIds()
+        {
+            TestCollection tests = new TestCollection();
+            tests.AddTest(new Test { ID = 4, Ext_ID = 40, String_Ext_ID = "T-4", TestProcedure_ID = 9, TestGroup_ID = 2, Name = "Volts", Prompt = "Probe J1" });
+            tests.AddTest(new Test { ID = 7, Name = "Ohms" });
+
+            TestCollection read = RoundTrip(tests);
+            Assert.Equal(new[] { "Volts", "Ohms" }, read.Select(t => t.Name).ToArray());
+            Assert.Equal(new[] { 4, 40, 9, 2 }, new[] { read[0].ID, read[0].Ext_ID, read[0].TestProcedure_ID, read[0].TestGroup_ID });
+            Assert.Equal("T-4", read[0].String_Ext_ID);
+            Assert.Equal("Probe J1", read[0].Prompt);
+
+            MemoryStream stream = new MemoryStream();
+            new ProjectWriter(stream, Encoding.UTF8).WriteEmbeddedObject(tests);
+            stream.Position = 0;
+            TestCollection embedded = new ProjectReader(stream, Encoding.UTF8).ReadEmbeddedObject<TestCollection>();
+            Assert.Equal(new[] { 4, 7 }, embedded.Select(t => t.ID).ToArray());
+            Assert.Equal(9, embedded[0].TestProcedure_ID);
+            Assert.Equal(0, embedded[0].Ext_ID);
+            Assert.Equal("", embedded[0].String_Ext_ID);
+        }
+
+        [Fact]
+        public void DiagMLTestElementFillsTheTestAndSkipsUnknownChildren()
+        {
+            const string xml = "<Test><ExtID>42</ExtID><Name>Volts</Name><Unknown><Name>x</Name></Unknown><Prompt>Probe</Prompt><TestGroupID>3</TestGroupID></Test>";
+            using (MlReader reader = new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true })))
+            {
+                Test test = reader.ReadClassData<Test>("Test");
+                Assert.Equal(new[] { "42", "Volts", "Probe" }, new[] { test.String_Ext_ID, test.Name, test.Prompt });
+                Assert.Equal(42, test.Ext_ID);
+                Assert.Equal(3, test.TestGroup_ID);
+            }
+            using (MlReader reader = new MlReader(XmlReader.Create(new StringReader("<Test><ExtID>TP-9</ExtID></Test>"))))
+            {
+                Test test = reader.ReadClassData<Test>("Test");
+                Assert.Equal("TP-9", test.String_Ext_ID);
+                Assert.Equal(0, test.Ext_ID);
+            }
+        }
+
+        [Fact]
+        public void StrategyKeepsItsHeaderAndFindsNoStartProcedureWhenItHoldsNone()
+        {
+            DiagnosticStrategy strategy = new DiagnosticStrategy { Name = "Main", Description = "All faults", StartDiagnosticProcedure_ID = 12 };
+            DiagnosticStrategy read = RoundTrip(strategy);
+            Assert.Equal(new[] { "Main", "All faults" }, new[] { read.Name, read.Description });
+            Assert.Equal(12, read.StartDiagnosticProcedure_ID);
+            Assert.Empty(read.DiagnosticProcedures);
+            Assert.Null(read.StartDiagnosticProcedure);
+            Assert.False(read.IsMultipleProcedures);
+            Assert.Equal("Main", read.ToString());
+            Assert.Equal("All faults", new DiagnosticStrategy { Description = "All faults" }.ToString());
+        }
+
+        [Fact]
+        public void ResultSetKeepsItsSourceUnitAndAppliedState()
+        {
+            TestResults results = TestResults.NewManualEntry("M1", "B", "SN7", null);
+            results.IsApplied = false;
+            TestResults read = RoundTrip(results);
+            Assert.Equal(ResultBy.ManualEntry, read.ResultBy);
+            Assert.Equal(new[] { "M1", "B", "SN7" }, new[] { read.Model, read.ModelVersion, read.UnitID });
+            Assert.False(read.IsApplied);
+            Assert.Equal(results.PostedOn, read.PostedOn);
+            Assert.Empty(read.Results);
+        }
+
+        [Fact]
+        public void SuspectsStaySortedOnceEachAndOnlyGainIsolation()
+        {
+            SuspectedFailures suspects = new SuspectedFailures();
+            Assert.False(suspects.HasSuspects);
+            suspects.AddUpstreamConnection(new SuspectedConnection());
+            Assert.False(suspects.HasSuspects);
+
+            suspects.AddFunction(9, false);
+            suspects.AddFunction(2, false);
+            suspects.AddFunction(9, true);
+            suspects.AddFunction(9, false);
+            Assert.Equal(new[] { 2, 9 }, EnumerateIds(suspects.SuspectedFunctions));
+            Assert.True(suspects.SuspectedFunctions.FindBySuspect(9).Isolated);
+            Assert.True(suspects.HasSuspects);
+
+            suspects.MaintenanceCount = 2;
+            Assert.False(suspects.IsFullyIsolated);
+            suspects.MaintenanceCount = 1;
+            Assert.True(suspects.IsFullyIsolated);
+
+            suspects.AddRepairItem(5, false, 0.25);
+            SuspectedFailures copy = new SuspectedFailures();
+            copy.AddFunction(3, false);
+            copy.CopyFrom(suspects);
+            Assert.Equal(new[] { 2, 3, 9 }, EnumerateIds(copy.SuspectedFunctions));
+            Assert.Equal(0.25, copy.GetRepairItem(5).IsolatedFailProb);
+
+            suspects.Reset();
+            Assert.False(suspects.HasSuspects);
+            Assert.Equal(0, suspects.MaintenanceCount);
+            Assert.Equal(1, copy.UpdstreamConnections.Count);
+        }
+
+        private static int[] EnumerateIds(RootFailureCollection failures)
+        {
+            List<int> ids = new List<int>();
+            failures.ForEachFailure(f => ids.Add(f.SuspectID));
+            return ids.ToArray();
         }
     }
 }
