@@ -2,6 +2,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Text;
+using System.Xml;
+using EVRALIX.Project.Layout;
+using EVRALIX.Project.Views;
+using EVRALIX.Xml;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Design.nets;
 using EVRALIX.Project.Types;
@@ -12,9 +16,9 @@ using Xunit;
 namespace DesignViewer.Tests
 {
     /// <summary>
-    /// Design-file records written as ProjectData.Write writes them and read back as ProjectData.Read reads them.
-    /// (ProjectData, ProjectLoader and the item classes are not in the build yet, and DesignObject's constructor
-    /// reads ResourceArrays, so the save / read / DiagML load jobs themselves have no test here.)
+    /// Design-file records as ProjectData writes and reads them, and a design view drawn into a bitmap.
+    /// (new ProjectData(), DesignObject and ObjectSymbol read ResourceArrays, so saving, reading or loading a
+    /// whole design and drawing symbols have no test here.)
     /// </summary>
     public class DesignModelTests
     {
@@ -64,6 +68,86 @@ namespace DesignViewer.Tests
             group.Read(r);
             Assert.Equal(new[] { "12", "30.5" }, group.Values);
             Assert.Equal(stream.Length, stream.Position);
+        }
+
+        static HierData RedNetDesign()
+        {
+            var net = new NetAppearance { Color = Color.Red, SegmentWidth = 2 };
+            net.Segments.Add(new NetSegment { Point1 = new Point(10, 50), Point2 = new Point(90, 50) });
+            var design = new HierData(-1, null) { Bounds = new Rectangle(0, 0, 100, 100) };
+            design.NetAppearances.Add(net);
+            return design;
+        }
+
+        static int Count(Bitmap bmp, Color c)
+        {
+            int n = 0;
+            for (int x = 0; x < bmp.Width; x++) for (int y = 0; y < bmp.Height; y++) if (bmp.GetPixel(x, y).ToArgb() == c.ToArgb()) n++;
+            return n;
+        }
+
+        [Fact]
+        public void DesignViewLayoutDrawsTheDesignsNetsIntoABitmap()
+        {
+            // As the thumbnail and print preview do: a layout of a given size, redrawn into a bitmap.
+            using (var layout = new DesignViewLayout(null, null, null, new ViewDetails(RedNetDesign()), new Size(100, 100), DesignViewMode.DesignView))
+            using (var bmp = new Bitmap(100, 100))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                layout.Redraw(g, 1, 1);
+                Assert.InRange(Count(bmp, Color.Red), 100, 250);
+                Assert.Equal(255, bmp.GetPixel(0, 0).A); // the background is painted, not left transparent
+            }
+        }
+
+        [Fact]
+        public void ViewCanvasFitsTheDesignToItsWidthAndShowsIt()
+        {
+            // As ViewControl joins them: the canvas is the layout's IViewCanvas and shows that layout.
+            System.Type type = typeof(DesignViewLayout).Assembly.GetType("EVRALIX.Project.Viewers.ViewCanvas");
+            using (var canvas = (System.Windows.Forms.Control)System.Activator.CreateInstance(type, true))
+            using (var bmp = new Bitmap(120, 100))
+            {
+                canvas.Size = bmp.Size;
+                var layout = new DesignViewLayout(null, null, null, new ViewDetails(RedNetDesign()), (IViewCanvas)canvas, DesignViewMode.DesignView);
+                type.GetProperty("ViewLayout").SetValue(canvas, layout);
+                type.GetMethod("RefreshLayout").Invoke(canvas, null);
+                canvas.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+                Assert.True(layout.Zoom < 1);
+                Assert.InRange(Count(bmp, Color.Red), 50, 250);
+            }
+        }
+
+        static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
+
+        [Fact]
+        public void ClassificationCollectionWrittenByWriteXmlReadsBackItsHeader()
+        {
+            var sb = new StringBuilder();
+            var written = new ClassificationCollection { ID = 12, Name = "Faults", Description = "By kind" };
+            using (var w = XmlWriter.Create(sb)) written.WriteXml(w);
+            using (MlReader reader = Open(sb.ToString()))
+            {
+                ClassificationCollection read = reader.ReadClassData<ClassificationCollection>("block01");
+                Assert.Equal(new object[] { 12, "Faults", "By kind" }, new object[] { read.ID, read.Name, read.Description });
+            }
+        }
+
+        class AttributeScan : IXmlReader, IXmlReaderPreProcess
+        {
+            public readonly List<string> Log = new List<string>();
+            public void InitializeReader(MlReader reader) { while (reader.Read()) Log.Add(reader.Name + "=" + reader.ReadString()); }
+            public bool Import(MlReader reader, string nodeName) { Log.Add(nodeName + ":" + reader.ReadString(nodeName)); return true; }
+        }
+
+        [Fact]
+        public void ReadStepsThroughTheAttributesAndLeavesTheChildrenToImport()
+        {
+            using (MlReader reader = Open("<Options ID='3' Name='Daily'><Format>pdf</Format></Options>"))
+            {
+                AttributeScan read = reader.ReadClassData<AttributeScan>("Options");
+                Assert.Equal(new[] { "ID=3", "Name=Daily", "Format:pdf" }, read.Log);
+            }
         }
     }
 }

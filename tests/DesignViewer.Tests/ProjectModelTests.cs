@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using EVRALIX.Enums;
+using EVRALIX.Project;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Serialization;
@@ -46,7 +47,7 @@ namespace DesignViewer.Tests
                 Assert.Equal("d", read.Description);
             }
         }
-            [Fact]
+        [Fact]
         public void StoredResultTextsReadBackToTheirOwnValuesWhenMembersHaveSecondNames()
         {
             // Callers' second names (Failure, FaultCode, None) share the stored member's value and text.
@@ -65,6 +66,43 @@ namespace DesignViewer.Tests
             }
             Assert.DoesNotContain(Result.Inconclusive, new[] { Result.Pass, Result.Fail, Result.Aborted, Result.Unknown, Result.Skip });
             Assert.DoesNotContain(OutcomeType.Tested, new[] { OutcomeType.Sequence, OutcomeType.ODR, OutcomeType.ODF, OutcomeType.HM });
+        }
+
+        [Fact]
+        public void PublisherAndItsLogoWrittenToAProjectFileReadBack()
+        {
+            var publisher = new Publisher { Name = "ACME", Address = "1 Main St", SupportContact = "help@acme.test" };
+            publisher.Logo.Filename = "logo.png";
+            publisher.Logo.Position = LogoPosition.TopRight;
+            publisher.Logo.Display = false;
+            var stream = new MemoryStream();
+            publisher.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new Publisher();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            Assert.Equal(new[] { "ACME", "1 Main St", "help@acme.test" }, new[] { read.Name, read.Address, read.SupportContact });
+            Assert.Equal("logo.png", read.Logo.Filename);
+            Assert.Equal(LogoPosition.TopRight, read.Logo.Position);
+            Assert.False(read.Logo.Display);
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
+        public void ReleasedPublisherNoLongerHearsItsLogo()
+        {
+            var publisher = new Publisher();
+            int raised = 0;
+            publisher.StateChanged += (s, e) => raised++;
+            publisher.Logo.Filename = "a.png";
+            Assert.True(publisher.UpdateRequired);
+            Assert.Equal(1, raised);
+
+            publisher.RequestUpdate();
+            publisher.ReleaseResources(true);
+            publisher.Logo.Filename = "b.png";
+            Assert.False(publisher.UpdateRequired);
+            Assert.Equal(1, raised);
         }
     }
 }
