@@ -101,6 +101,33 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void OnlyLevelOrUprightNetSegmentsAreDrawn()
+        {
+            HierData design = RedNetDesign();
+            design.NetAppearances[0].Segments[0].Point2 = new Point(90, 90);
+            using (var layout = new DesignViewLayout(null, null, null, new ViewDetails(design), new Size(100, 100), DesignViewMode.DesignView))
+            using (var bmp = new Bitmap(100, 100))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                layout.Redraw(g, 1, 1);
+                Assert.Equal(0, Count(bmp, Color.Red));
+            }
+        }
+
+        [Fact]
+        public void LayoutOfAViewThatIsNoDesignHasNoSizeAndLeavesTheSurfaceAlone()
+        {
+            using (var layout = new DesignViewLayout(null, null, null, new ViewDetails(), new Size(100, 100), DesignViewMode.DesignView))
+            using (var bmp = new Bitmap(10, 10))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                layout.Redraw(g, 1, 1);
+                Assert.Equal(Size.Empty, layout.ViewSize);
+                Assert.Equal(0, bmp.GetPixel(0, 0).A);
+            }
+        }
+
+        [Fact]
         public void ViewCanvasFitsTheDesignToItsWidthAndShowsIt()
         {
             // As ViewControl joins them: the canvas is the layout's IViewCanvas and shows that layout.
