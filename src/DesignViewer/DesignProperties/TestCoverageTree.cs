@@ -51,7 +51,7 @@ namespace DesignViewer.DesignProperties
           {
             // Each coverage gets its own container node labelled with its test ID, even when a
             // container with the same label already exists.
-            _ContainerNode = new TreeNode(_Coverage.TestID);
+            _ContainerNode = new TreeNode(test.ID.ToString());
 
             switch (_Coverage.CoverageType)
             {
