@@ -2,13 +2,10 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 
-using EVRALIX.Data;
 using EVRALIX.Project;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Reports;
 using EVRALIX.Workbench;
-using EVRALIX.Workbench.Data;
-using EVRALIX.Workbench.DataControl;
 using L = EVRALIX.Workbench.Localization.WorkbenchResourceManager;
 
 namespace EVRALIX.Redlining

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using EVRALIX.Docking;
-using EVRALIX.Project.BIT;
 using EVRALIX.Workbench;
 
 namespace EVRALIX.Controls.GridView

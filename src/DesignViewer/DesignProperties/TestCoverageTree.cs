@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Telerik.WinControls.UI;
 
 using EVRALIX.Collections;
-using EVRALIX.UI;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Design;
@@ -16,7 +15,6 @@ using EVRALIX.Reports;
 
 using DesignViewer.Properties;
 
-using static EVRALIX.DataConverters.TypeStuff;
 
 namespace DesignViewer.DesignProperties
 {

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace EVRALIX.Workbench.Location
+namespace EVRALIX.Workbench.Session.Report
 {
     /// <summary>Whether the current user has administrator rights; reports then read their history from XML files.</summary>
     internal static class UserPermissionDetails

@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Workbench.Location;
 using System.IO;
 using System.Linq;
 

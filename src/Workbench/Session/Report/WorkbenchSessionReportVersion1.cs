@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using EVRALIX.Common;
-using EVRALIX.Common.Data;
 using EVRALIX.Draw;
 using EVRALIX.Project;
 using EVRALIX.Project.Design;
