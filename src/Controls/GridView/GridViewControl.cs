@@ -52,6 +52,11 @@ namespace EVRALIX.Controls.GridView
 
         #endregion
 
+        public GridViewControl()
+        {
+            InitializeComponent();
+        }
+
         #region Properties
 
         public GridViewType ViewType
