@@ -10,6 +10,10 @@ using System.Xml;
 using EVRALIX.Controls;
 using EVRALIX.Xml;
 using EVRALIX.Draw;
+using EVRALIX.Collections.SelectedObjects;
+using EVRALIX.Project;
+using EVRALIX.Project.Tests;
+using Telerik.WinControls.UI;
 using Xunit;
 
 namespace DesignViewer.Tests
@@ -132,6 +136,45 @@ namespace DesignViewer.Tests
             Assert.Equal("Bench <2>", t.GetProperty("Name").GetValue(read));
             Assert.Equal("Tech & review", t.GetProperty("Description").GetValue(read));
             Assert.False((bool)t.GetProperty("UpdateRequired").GetValue(read)); // reading sets no change flag
+        }
+
+        /// <summary>As the grid view joins them: the selection, the view settings' column tree (RadTreeView), the grid rows.</summary>
+        [Fact]
+        public void ASelectedTestGroupFillsTheGridWithTheColumnsTickedInATelerikTree()
+        {
+            using (var options = new RadTreeView())
+            using (var form = new Form())
+            {
+                var selected = new SelectedObjectCollection2(); // filled from a tree's nodes only with a design, which the hidden values stop
+                selected.AddTestGroup(new TestGroup { ID = 4, Name = "Power", Description = "Supply rails" });
+                Assert.Contains(Enum.Parse(App.GetType("EVRALIX.Controls.GridView.GridContentsType", true), "TestGroups"), ToArray(selected.GridContextTypes));
+
+                var settings = Activator.CreateInstance(App.GetType("EVRALIX.Controls.GridView.ViewSettings.TestGroupViewSettings", true), true);
+                Invoke(settings, "ApplyTreeSettings", options, null, selected.GridContextTypes);
+                var group = options.Nodes[0];
+                group.Checked = true;
+                Invoke(settings, "ApplyNodeSettings", group, null); // ticking the group adds all its columns
+                var grid = new DataGridView { AllowUserToAddRows = false };
+                form.Controls.Add(grid);
+                form.Show();
+                Invoke(settings, "ApplyGridSettings", grid);
+                Invoke(settings, "ApplyGridSelection", grid, selected, null, null);
+                Assert.Equal(1, grid.Rows.Count);
+                Assert.Equal("Power", grid.Rows[0].Cells[0].Value);
+                Assert.Equal("Supply rails", grid.Rows[0].Cells["Description"].Value);
+
+            }
+        }
+
+        static object Invoke(object o, string name, params object[] args)
+        {
+            foreach (var m in o.GetType().GetMethods())
+            {
+                var ps = m.GetParameters();
+                if (m.Name == name && ps.Length == args.Length && (args[0] == null || ps[0].ParameterType.IsInstanceOfType(args[0])))
+                    return m.Invoke(o, args);
+            }
+            throw new MissingMethodException(name);
         }
 
         static object[] ToArray(IEnumerable items) { var l = new ArrayList(); foreach (var i in items) l.Add(i); return l.ToArray(); }
