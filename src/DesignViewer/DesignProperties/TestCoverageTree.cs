@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Telerik.WinControls.UI;
 
 using EVRALIX.Collections;
-using EVRALIX.UI;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Design;
@@ -16,7 +15,6 @@ using EVRALIX.Reports;
 
 using DesignViewer.Properties;
 
-using static EVRALIX.DataConverters.TypeStuff;
 
 namespace DesignViewer.DesignProperties
 {
@@ -51,7 +49,7 @@ namespace DesignViewer.DesignProperties
           {
             // Each coverage gets its own container node labelled with its test ID, even when a
             // container with the same label already exists.
-            _ContainerNode = new TreeNode(_Coverage.TestID);
+            _ContainerNode = new TreeNode(test.ID.ToString());
 
             switch (_Coverage.CoverageType)
             {
