@@ -1,6 +1,7 @@
 using System.Drawing;
 using EVRALIX.Controls;
 using EVRALIX.Docking;
+using DesignViewer.DesignProperties;
 using Xunit;
 
 namespace DesignViewer.Tests
@@ -24,6 +25,16 @@ namespace DesignViewer.Tests
                 Assert.True(item.Nodes.Sorted);
                 Assert.False(tree.Nodes.Sorted);
                 Assert.Same(item, Assert.Single(folder.Nodes));
+            }
+        }
+
+        [Fact]
+        public void ThePropertiesPanelsNameTableHoldsItsTwoRowsAndFitsThem()
+        {
+            using (ObjectNameTable table = new ObjectNameTable())
+            {
+                Assert.Equal(2, table.RowCount);
+                Assert.Equal(table.ColumnHeadersHeight + table.Rows[0].Height + table.Rows[1].Height, table.Height);
             }
         }
 

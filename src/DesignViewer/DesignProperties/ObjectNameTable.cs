@@ -157,6 +157,8 @@ namespace DesignViewer.DesignProperties
             this.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing;
             this.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
             this.ReadOnly = true;
+            // .NET shows no new row in a read-only grid; Mono does, and fails sizing AllCells columns on it.
+            this.AllowUserToAddRows = false;
             this.SelectionMode = DataGridViewSelectionMode.CellSelect;
             this.Margin = new Padding(12, 21, 21, 21);
             this.ScrollBars = ScrollBars.Both;
