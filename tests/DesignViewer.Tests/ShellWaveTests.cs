@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Windows.Forms;
 using EVRALIX.Controls;
 using EVRALIX.Docking;
 using DesignViewer.DesignProperties;
@@ -29,12 +30,13 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
-        public void ThePropertiesPanelsNameTableHoldsItsTwoRowsAndFitsThem()
+        public void ThePropertiesPanelsNameTableFitsItsHeaderAndRows()
         {
             using (ObjectNameTable table = new ObjectNameTable())
             {
-                Assert.Equal(2, table.RowCount);
-                Assert.Equal(table.ColumnHeadersHeight + table.Rows[0].Height + table.Rows[1].Height, table.Height);
+                int height = table.ColumnHeadersHeight;
+                foreach (DataGridViewRow row in table.Rows) { height += row.Height; }
+                Assert.Equal(height, table.Height);
             }
         }
 

@@ -157,8 +157,6 @@ namespace DesignViewer.DesignProperties
             this.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.DisableResizing;
             this.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells;
             this.ReadOnly = true;
-            // .NET shows no new row in a read-only grid; Mono does, and fails sizing AllCells columns on it.
-            this.AllowUserToAddRows = false;
             this.SelectionMode = DataGridViewSelectionMode.CellSelect;
             this.Margin = new Padding(12, 21, 21, 21);
             this.ScrollBars = ScrollBars.Both;
@@ -171,11 +169,9 @@ namespace DesignViewer.DesignProperties
         private void SetupColumns()
         {
             this.CenterAlignedHeaderStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            this.NameColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
             this.NameColumn.HeaderText = "Name";
             this.NameColumn.ReadOnly = false;
             this.NameColumn.HeaderCell.Style = this.CenterAlignedHeaderStyle;
-            this.ContextColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
             this.ContextColumn.HeaderText = "Context";
             this.ContextColumn.ReadOnly = false;
             this.ContextColumn.HeaderCell.Style = this.CenterAlignedHeaderStyle;
@@ -191,6 +187,9 @@ namespace DesignViewer.DesignProperties
             this.CellStyle.SelectionForeColor = Colors.Black.ToColor();
             // Columns are added before the rows, because Rows.Add needs at least one column.
             this.Columns.AddRange(this.NameColumn, this.ContextColumn);
+            // Sized once both columns are in: Mono fails sizing an AllCells column before the new row has its cells.
+            this.NameColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            this.ContextColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
             // Exactly two rows: the object and its repair item.
             this.Rows.Add();
             this.Rows.Add();
