@@ -94,7 +94,7 @@ namespace DesignViewer.Tests
         public void AFileOnTheCommandLineThatHoldsNoDesignOpensNothingButIsListedFirst()
         {
             string file = NotADesign();
-            using (DesignViewerForm form = Start(file, Path.Combine(Path.GetTempPath(), "absent.dsd")))
+            using (DesignViewerForm form = Start(file, NotADesign()))
             {
                 Assert.Null(form.Controller);
                 Assert.Equal("DesignViewer", form.Text);
