@@ -1,6 +1,8 @@
 using System.Drawing;
+using System.Windows.Forms;
 using EVRALIX.Controls;
 using EVRALIX.Docking;
+using DesignViewer.DesignProperties;
 using Xunit;
 
 namespace DesignViewer.Tests
@@ -24,6 +26,17 @@ namespace DesignViewer.Tests
                 Assert.True(item.Nodes.Sorted);
                 Assert.False(tree.Nodes.Sorted);
                 Assert.Same(item, Assert.Single(folder.Nodes));
+            }
+        }
+
+        [Fact]
+        public void ThePropertiesPanelsNameTableFitsItsHeaderAndRows()
+        {
+            using (ObjectNameTable table = new ObjectNameTable())
+            {
+                int height = table.ColumnHeadersHeight;
+                foreach (DataGridViewRow row in table.Rows) { height += row.Height; }
+                Assert.Equal(height, table.Height);
             }
         }
 
