@@ -2,7 +2,17 @@ using System;
 using System.IO;
 using System.Text;
 using System.Xml;
+using System.Linq;
+using System.Reflection;
+using ClosedXML.Excel;
+using DocumentFormat.OpenXml.Packaging;
+using EVRALIX.DataConverters;
+using EVRALIX.DataConverters.ATEasyCDN;
 using EVRALIX.DataConverters.DASH;
+using EVRALIX.DataConverters.DependencyMatrix;
+using EVRALIX.DataConverters.MSWordReports;
+using EVRALIX.DataConverters.MSWordReports.DataFields;
+using EVRALIX.DataConverters.MSWordReports.TRDEngine;
 using EVRALIX.Xml;
 using Xunit;
 
@@ -65,6 +75,83 @@ namespace DesignViewer.Tests
                 Assert.Equal(PathType.NA, read.PathType);
                 Assert.Equal(target, read.NextNodeID);
             }
+        }
+
+        static string Temp(string extension) => Path.Combine(Path.GetTempPath(), "x9b-" + Guid.NewGuid() + extension);
+
+        [Fact]
+        public void TrdScriptItemRendersItsBreaksIntoAWordReportSavedAsDocx()
+        {
+            var item = new ScriptItem();
+            item.BreaksBefore.Add((byte)SlotKind.Next_page);
+            item.BreaksAfter.Add((byte)SlotKind.Page);
+            item.Filename = Temp(".docx"); // no such template: nothing is appended
+            object missing = Type.Missing;
+            FieldCollection report = new RangeSection().Documents.InvokeWithOptionalArgs(ref missing, ref missing, ref missing, ref missing);
+            EVRALIX.ITextContent range = ((IDocumentItem)report).Find(ref missing, ref missing);
+            range.Text = "Cover";
+            item.RenderTo(range, null, null);
+            string path = Temp(".docx");
+            try
+            {
+                report.SaveAs(path);
+                using (WordprocessingDocument doc = WordprocessingDocument.Open(path, false))
+                {
+                    var body = doc.MainDocumentPart.Document.Body;
+                    Assert.Equal(2, body.Descendants<DocumentFormat.OpenXml.Wordprocessing.SectionProperties>().Count());
+                    Assert.Single(body.Descendants<DocumentFormat.OpenXml.Wordprocessing.Break>());
+                    Assert.Equal("Cover", body.InnerText);
+                }
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void DependencyMatrixWorksheetsBuildIntoAnXlsxWorkbook()
+        {
+            var matrix = new DependencyMatrixConverter(1, "Matrix", "traceability");
+            matrix.Worksheets.CreateWorksheet("Failure modes", "by mode").DependencyType = DependencyType.FailureModes;
+            matrix.Worksheets.CreateWorksheet("Functions", "by function").DependencyType = DependencyType.Functions;
+            Assert.Equal("Functions", matrix.Worksheets.CreateWorksheet("Functions", "again").SheetName);
+            Assert.Equal(2, matrix.Worksheets.Count());
+
+            var book = new WorkbenchSource();
+            foreach (DependencyMatrixWorksheet sheet in matrix.Worksheets)
+                sheet.BuildWorksheets(book, null);
+            string path = Temp(".xlsx");
+            try
+            {
+                ((XLWorkbook)typeof(WorkbenchSource).GetField("Book", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(book)).SaveAs(path);
+                using (var read = new XLWorkbook(path))
+                    Assert.Equal(2, read.Worksheets.Count);
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void AteasyCdnProjectFileLoadsBackAndReportsItsConditionSet()
+        {
+            var converter = new ATEasyCDNConverter();
+            converter.ConditionSet.Name = "FailCS";
+            converter.ConditionSet.MaxNumberOfFaultsToDump = 7;
+            string path = Temp(".xml");
+            try
+            {
+                File.WriteAllText(path, Write(w => converter.WriteXml(w)));
+                ATEasyCDNConverter read = ATEasyCDNConverter.LoadConverter(path);
+                Assert.Equal("FailCS", read.ConditionSet.Name);
+                Assert.Equal(path, read.Filename);
+                File.WriteAllText(path, "<OTHER />");
+                Assert.Null(ATEasyCDNConverter.LoadConverter(path));
+            }
+            finally { File.Delete(path); }
+
+            // With no diagnostic attached the report holds the condition set's header and the trailer only.
+            string report = (string)typeof(ATEasyCDNConverter).GetMethod("GetStringConversion", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(converter, new object[] { "Golden.csv", false });
+            Assert.StartsWith("FailCSName = FailCS" + Environment.NewLine + "ProjectName = Golden.csv", report);
+            Assert.Contains("MaxNumberOfFaultsToDump = 7", report);
+            Assert.EndsWith("//End DiagnosticsReportToLog = FailCS" + Environment.NewLine, report);
         }
     }
 }

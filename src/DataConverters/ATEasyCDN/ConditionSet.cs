@@ -299,39 +299,39 @@ namespace EVRALIX.DataConverters.ATEasyCDN
         {
             if( 0 == string.Compare( name, "Name", false ) )
             {
-                this.name = reader.GetAttributeStringValue( name );
+                this.name = reader.ReadString( name );
             }
             else if( 0 == string.Compare( name, "DumpAnalyzeResultsToLog", false ) )
             {
-                dumpAnalyzeResultsToLog = reader.GetAttributeBoolValue( name );
+                dumpAnalyzeResultsToLog = reader.ReadBoolean( name );
             }
             else if( 0 == string.Compare( name, "DisplayAnalyzeDialog", false ) )
             {
-                displayAnalyzeDialog = reader.GetAttributeBoolValue( name );
+                displayAnalyzeDialog = reader.ReadBoolean( name );
             } 
             else if( 0 == string.Compare( name, "MaxNumberOfFaultsToDump", false ) )
             {
-                maxNumberOfFaultsToDump = reader.GetAttributeIntValue( name );
+                maxNumberOfFaultsToDump = reader.ReadInt32( name );
             }
             else if( 0 == string.Compare( name, "UseDetailsInstructions", false ) )
             {
-                useDetailsInstructions = reader.GetAttributeBoolValue( name );
+                useDetailsInstructions = reader.ReadBoolean( name );
             }
             else if( 0 == string.Compare( name, "DetailsAttribute", false ) )
             {
-                detailsAttribute = reader.GetAttributeStringValue( name );
+                detailsAttribute = reader.ReadString( name );
             }
             else if( 0 == string.Compare( name, "MatchType", false ) )
             {
-                matchType = MatchTypeClass.FromStringValue( reader.GetAttributeStringValue( name ) );
+                matchType = MatchTypeClass.FromStringValue( reader.ReadString( name ) );
             }
             else if( 0 == string.Compare( name, "AttributeName", false ) )
             {
-                attributeName = reader.GetAttributeStringValue( name );
+                attributeName = reader.ReadString( name );
             }
             else if( 0 == string.Compare( name, "RootFailuresCondition", false ) )
             {
-                rootFailuresCondition = RootFailuresConditionClass.FromStringValue( reader.GetAttributeStringValue( name ) );
+                rootFailuresCondition = RootFailuresConditionClass.FromStringValue( reader.ReadString( name ) );
             } 
             else if( 0 == string.Compare( name, "ConditionSet", false ) )
             {
