@@ -153,5 +153,13 @@ namespace DesignViewer.Tests
             Assert.Contains("MaxNumberOfFaultsToDump = 7", report);
             Assert.EndsWith("//End DiagnosticsReportToLog = FailCS" + Environment.NewLine, report);
         }
+
+        [Fact]
+        public void DashSubfunctionPrefixesCountUpInTheConvertersFormat()
+        {
+            var converter = new DASHConverter { PrefixFormat = "SF{0:D3}" };
+            Assert.Equal("SF001", converter.GetNextPrefix());
+            Assert.Equal("SF002", converter.GetNextPrefix());
+        }
     }
 }

@@ -62,6 +62,20 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void EmfLoadDropsRepeatedSelectsAndKeepsRecordsOfATruncatedStream()
+        {
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            byte[] small = SmallEmf();
+            w.Write(small, 0, small.Length - 44);        // all but the rectangle and EOF
+            Record(w, 37, 1);                            // the same brush selected again
+            Record(w, 43, 2, 2, 18, 18);
+            w.Write(14);                                 // EOF cut short
+            object emf = Activator.CreateInstance(App.GetType("EVRALIX.Draw.EMF.EMFImage", true), Any, null, new object[] { new MemoryStream(ms.ToArray()) }, null);
+            Assert.Equal(3, ((System.Collections.ICollection)Get(emf, "Records")).Count);
+        }
+
+        [Fact]
         public void PaletteGivesStateColoursAndParsesNamesAndRgbText()
         {
             Type colors = App.GetType("EVRALIX.Draw.Colors", true);
