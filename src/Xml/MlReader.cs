@@ -446,7 +446,6 @@ namespace EVRALIX.Xml
         public string GetAttribute(string name) => xr.GetAttribute(name);
         public int GetAttribute(string name, int defaultValue) { string s = xr.GetAttribute(name); return string.IsNullOrEmpty(s) ? defaultValue : ParseInt(s); }
         public static string GetAttribute(MlReader r, string name) => r.GetAttribute(name);
-        public string GetAttributeStringValue(string name) => GetAttribute(name);
         public string GetStringAttribute(string name) => GetAttribute(name);
         public string ReadAttributeString(string name) => GetAttribute(name);
         public string ReadAttribute(string name) => GetAttribute(name);
@@ -460,11 +459,9 @@ namespace EVRALIX.Xml
         public int ReadAttributeInt(string name) => GetAttribute(name, 0);
         public int ReadAttributeInt32(string name) => GetAttribute(name, 0);
         public int ReadAttributeInteger(string name) => GetAttribute(name, 0);
-        public int GetAttributeIntValue(string name) => GetAttribute(name, 0);
         public int ReadElementAttributeAsInt(string name) => GetAttribute(name, 0);
         public int ReadIntAttr(string name) => GetAttribute(name, 0);
-        public bool GetAttributeBoolValue(string name) => ParseBool(GetAttribute(name));
-        public bool ReadBooleanAttribute(string name) => GetAttributeBoolValue(name);
+        public bool ReadBooleanAttribute(string name) => ParseBool(GetAttribute(name));
         /// <summary>Attribute written as an ARGB number; Color.Empty when absent.</summary>
         public Color ReadColorData(string name) { string s = xr.GetAttribute(name); return string.IsNullOrEmpty(s) ? Color.Empty : Color.FromArgb(ParseInt(s)); }
         /// <summary>Element text as the colour writers leave it: ARGB number, "R-G-B" or palette name (ColorsExtensions.ParseColor).</summary>
