@@ -1,9 +1,16 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using System.Xml;
+using EVRALIX.Enums;
 using EVRALIX.Serialization;
 using EVRALIX.Workbench.Configuration;
 using EVRALIX.Workbench.Customer;
+using EVRALIX.Workbench.PopupMessages;
 using EVRALIX.Workbench.Session.Report;
 using EVRALIX.Xml;
 using Xunit;
@@ -109,6 +116,99 @@ namespace DesignViewer.Tests
             Assert.Equal("Springfield", records[3].Value);
             Assert.NotEqual(records[2].Caption, records[3].Caption);
             Assert.Equal(3, clone.Address.Count);
+        }
+        // Popup messages: the MessageControl paints the message it is given (caption band, icon, text).
+        static Bitmap PaintInControl(EVRALIX.Workbench.PopupMessages.Message message, string rootPath)
+        {
+            Type type = typeof(EVRALIX.Workbench.PopupMessages.Message).Assembly.GetType("EVRALIX.Workbench.PopupMessages.MessageControl");
+            using (var control = (Control)Activator.CreateInstance(type, true))
+            {
+                type.GetMethod("SetMessage").Invoke(control, new object[] { message, rootPath });
+                control.Size = new Size(420, 120);
+                var bmp = new Bitmap(420, 120);
+                control.DrawToBitmap(bmp, new Rectangle(0, 0, 420, 120));
+                return bmp;
+            }
+        }
+
+        [Fact]
+        public void MessageControlPaintsCaptionBandCustomIconAndText()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "wb-msg-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            using (var red = new Bitmap(32, 32))
+            {
+                using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
+                red.Save(Path.Combine(root, "stop.png"), System.Drawing.Imaging.ImageFormat.Png);
+            }
+            var message = new EVRALIX.Workbench.PopupMessages.Message(1, 0, "Caution", "Disconnect the power first") { Icon = MessageIcon.Custom, IconFile = "stop.png" };
+            using (Bitmap bmp = PaintInControl(message, root))
+            {
+                Assert.Equal(Color.CornflowerBlue.ToArgb(), bmp.GetPixel(300, 2).ToArgb());
+                int top = Enumerable.Range(0, 120).First(y => bmp.GetPixel(20, y).ToArgb() == Color.Red.ToArgb());
+                Assert.True(top > 8, "the icon sits below the caption band");
+                bool text = Enumerable.Range(45, 300).Any(x => Enumerable.Range(top, 32).Any(y => bmp.GetPixel(x, y).GetBrightness() < 0.3f));
+                Assert.True(text, "the message text is drawn right of the icon");
+            }
+        }
+
+        [Fact]
+        public void EveryBuiltInMessageIconHasAnImage()
+        {
+            var icons = (ImageList)typeof(EVRALIX.Workbench.PopupMessages.Message).Assembly.GetType("EVRALIX.Workbench.PopupMessages.MessageImages").GetField("Icons").GetValue(null);
+            foreach (var field in typeof(MessageIcon).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                foreach (object a in field.GetCustomAttributes(false).Where(a => a.GetType().Name == "IndexAttribute"))
+                    Assert.True((int)a.GetType().GetProperty("Index").GetValue(a) < icons.Images.Count, field.Name);
+            Assert.Equal(19, icons.Images.Count);
+        }
+
+        [Theory]
+        [InlineData(MessageDisplayStyle.CaptionAndText, true)]
+        [InlineData(MessageDisplayStyle.TextOnly, false)]
+        public void MessageCaptionBandOnlyWhenTheStyleShowsIt(MessageDisplayStyle style, bool band)
+        {
+            var message = new EVRALIX.Workbench.PopupMessages.Message(1, 0, "Caption", "Text") { DisplayStyle = style };
+            using (Bitmap bmp = PaintInControl(message, Path.GetTempPath()))
+                Assert.Equal(band, bmp.GetPixel(200, 2).ToArgb() == Color.CornflowerBlue.ToArgb());
+        }
+
+        [Fact]
+        public void FitWidthMessageGrowsToItsTextFixedWidthKeepsItsWidth()
+        {
+            using (var bmp = new Bitmap(10, 10))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                var fixedWidth = new EVRALIX.Workbench.PopupMessages.Message(1, 0, "C", new string('W', 120));
+                fixedWidth.PaintMessage(g, PointF.Empty, "", 1.5f, 1f, false);
+                Assert.Equal(600f, fixedWidth.GetMeasuredSize(g).Width);
+                var fit = new EVRALIX.Workbench.PopupMessages.Message(1, 0, "C", new string('W', 120)) { FitWidth = true };
+                fit.PaintMessage(g, PointF.Empty, "", 1f, 1f, false);
+                Assert.True(fit.GetMeasuredSize(g).Width > 600f);
+            }
+        }
+
+        // Message icons, display styles and icon sizes are shown and stored by their texts; every value must read back as itself.
+        [Theory]
+        [InlineData(typeof(MessageIcon))]
+        [InlineData(typeof(MessageDisplayStyle))]
+        [InlineData(typeof(IconSize))]
+        public void MessageEnumTextsReadBackAsTheSameValue(Type type)
+        {
+            var converter = new EnumValueConverter(type);
+            foreach (Enum value in Enum.GetValues(type))
+            {
+                string shown = (string)converter.ConvertTo(null, null, value, typeof(string));
+                Assert.Equal(value, converter.ConvertFrom(null, null, shown));
+                Assert.Equal(value, converter.ConvertFrom(null, null, value.GetStringValue()));
+            }
+        }
+
+        [Fact]
+        public void PropertyGridConvertsMessageIconByItsShownText()
+        {
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(MessageIcon));
+            Assert.Equal("Information Icon", converter.ConvertToString(MessageIcon.Info));
+            Assert.Equal(MessageIcon.Gear, converter.ConvertFromString("Gear Icon"));
         }
     }
 }
