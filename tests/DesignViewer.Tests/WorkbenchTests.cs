@@ -11,6 +11,7 @@ using EVRALIX.Serialization;
 using EVRALIX.Workbench.Configuration;
 using EVRALIX.Workbench.Customer;
 using EVRALIX.Workbench.PopupMessages;
+using EVRALIX.Workbench.Session;
 using EVRALIX.Workbench.Session.Report;
 using EVRALIX.Xml;
 using Xunit;
@@ -117,6 +118,40 @@ namespace DesignViewer.Tests
             Assert.NotEqual(records[2].Caption, records[3].Caption);
             Assert.Equal(3, clone.Address.Count);
         }
+        static SystemInfo Uut() => new SystemInfo { Model = "M-7", Version = "2.1", UnitID = "SN42", Location = "Bay 3", Comment = "fan noise" };
+
+        static void AssertUut(SystemInfo read)
+        {
+            Assert.Equal(new[] { "M-7", "2.1", "SN42", "Bay 3", "fan noise" }, new[] { read.Model, read.Version, read.UnitID, read.Location, read.Comment });
+        }
+
+        // The session file holds the unit under test as the UUT element its reader looks for.
+        [Fact]
+        public void SessionUnitUnderTestSavedAsXmlLoadsBack()
+        {
+            string xml = Xml(Uut().WriteXml);
+            Assert.Contains("<UUT>", xml);
+            AssertUut(ReadXml(new SystemInfo(), xml, "UUT"));
+        }
+
+        [Fact]
+        public void SessionUnitUnderTestSavedBinaryLoadsBackAndReportsTheNewUnitId()
+        {
+            var stream = new MemoryStream();
+            var writer = new ProjectWriter(stream, Encoding.UTF8);
+            writer.WriteClassData(Uut());
+            writer.Write("next");
+            stream.Position = 0;
+            var reader = new ProjectReader(stream, Encoding.UTF8);
+            var read = new SystemInfo();
+            int changed = 0;
+            read.UnitIdChanged += (s, e) => changed++;
+            reader.ReadClassData(read);
+            AssertUut(read);
+            Assert.Equal(1, changed);
+            Assert.Equal("next", reader.ReadString());
+        }
+
         // Popup messages: the MessageControl paints the message it is given (caption band, icon, text).
         static Bitmap PaintInControl(EVRALIX.Workbench.PopupMessages.Message message, string rootPath)
         {

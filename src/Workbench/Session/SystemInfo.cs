@@ -70,21 +70,21 @@ namespace EVRALIX.Workbench.Session
             };
         }
         /// <summary>
-        /// Returns true only for the five System: names this class owns, so the caller can offer
+        /// Returns true only for the five element names this class owns, so the caller can offer
         /// the name to other readers when false comes back. Setting _unitID directly means an XML
         /// import raises no UnitIdChanged.
         /// </summary>
         public bool Import(MlReader r, string name)
         {
-            if(name == "System:Model")
+            if(name == "Model")
                 Model = r.GetSingleNode(name);
-            else if(name == "System:Version")
+            else if(name == "Version")
                 Version = r.GetSingleNode(name);
-            else if(name == "System:UnitID")
+            else if(name == "UnitID")
                 _unitID = r.GetSingleNode(name);
-            else if(name == "System:Location")
+            else if(name == "Location")
                 Location = r.GetSingleNode(name);
-            else if(name == "System:Comment")
+            else if(name == "Comment")
                 Comment = r.GetSingleNode(name);
             else
                 return false;
@@ -93,12 +93,12 @@ namespace EVRALIX.Workbench.Session
         }
 
         /// <summary>
-        /// Writes a System element with children in a fixed order. The XML reader looks entries up
+        /// Writes the UUT element the session reads back, with children in a fixed order. The XML reader looks entries up
         /// by name, so order matters less here than in the binary form.
         /// </summary>
         public void WriteXml(XmlWriter w)
         {
-            w.WriteStartElement("System");
+            w.WriteStartElement("UUT");
 
             w.WriteElementString("Model", Model);
             w.WriteElementString("Version", Version);
@@ -199,9 +199,9 @@ namespace EVRALIX.Workbench.Session
         {
             int cbTotal = 0;
 
-            // Sets the version this block is stamped with; bump FILEVER when the field layout
-            // changes so Read can tell old files apart.
-            pw.CodeVersion = FILEVER;
+            // The version Read takes first; bump FILEVER when the field layout changes so Read
+            // can tell old files apart.
+            cbTotal += pw.WriteVersion(FILEVER);
 
             cbTotal += pw.Write(Model);
             cbTotal += pw.Write(Version);
