@@ -152,6 +152,22 @@ namespace DesignViewer.Tests
             Assert.Equal("next", reader.ReadString());
         }
 
+        // The session report's unit-under-test section: only with DisplayUUT, one row per displayed header, in field order.
+        [Fact]
+        public void SessionReportListsTheUnitUnderTestRowsItsHeadersDisplay()
+        {
+            var options = new SessionReportOptions();
+            options.Headers.AddHeader(new SessionHeaderOption("UnitID", true, "Serial", SessionHeaderOption.SourceValueConstant));
+            options.Headers.AddHeader(new SessionHeaderOption("Model", true, "Model", SessionHeaderOption.SourceValueConstant));
+            options.Headers.AddHeader(new SessionHeaderOption("Comment", false, "Comment", SessionHeaderOption.SourceValueConstant));
+            var results = new EVRALIX.Project.Tests.Results.TestResultsCollection();
+            options.GeneralOptions.DisplayUUT = false;
+            Assert.Empty(Uut().GetReportRecords(options, results));
+            options.GeneralOptions.DisplayUUT = true;
+            var rows = Uut().GetReportRecords(options, results);
+            Assert.Equal(new[] { "Model=M-7", "Serial=SN42" }, rows.Select(r => r.Caption + "=" + r.Value));
+        }
+
         // Popup messages: the MessageControl paints the message it is given (caption band, icon, text).
         static Bitmap PaintInControl(EVRALIX.Workbench.PopupMessages.Message message, string rootPath)
         {
