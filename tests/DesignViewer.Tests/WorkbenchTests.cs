@@ -238,6 +238,19 @@ namespace DesignViewer.Tests
             }
         }
 
+        [Fact]
+        public void MessagesKeepIdOrderRefuseRepeatedIdsAndNumberOnFromTheLast()
+        {
+            var messages = new MessagesCollection();
+            Assert.Equal(1, messages.NextId());
+            Assert.True(messages.Add(new EVRALIX.Workbench.PopupMessages.Message(7, 0, "b", "")));
+            Assert.True(messages.Add(new EVRALIX.Workbench.PopupMessages.Message(3, 0, "a", "")));
+            Assert.False(messages.Add(new EVRALIX.Workbench.PopupMessages.Message(7, 0, "again", "")));
+            Assert.Equal(new[] { 3, 7 }, new[] { messages[0].ID, messages[1].ID });
+            Assert.Equal("b", messages.GetMessage(7).CaptionText);
+            Assert.Equal(8, messages.AddNew(0).ID);
+        }
+
         // Message icons, display styles and icon sizes are shown and stored by their texts; every value must read back as itself.
         [Theory]
         [InlineData(typeof(MessageIcon))]
