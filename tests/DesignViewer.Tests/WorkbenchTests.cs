@@ -78,6 +78,33 @@ namespace DesignViewer.Tests
             Assert.Equal("Euro", read.CostLabel);
         }
 
+        static GuidedTroubleshootingConfiguration Guided() => new GuidedTroubleshootingConfiguration { ShowUUT = true, ShowDetectedFailure = false, UutLabel = "Unit" };
+
+        static void AssertGuided(GuidedTroubleshootingConfiguration read)
+        {
+            Assert.True(read.ShowUUT);
+            Assert.False(read.ShowDetectedFailure);
+            Assert.Equal("Unit", read.UutLabel);
+            Assert.Equal("S/N", read.SerialNumberLabel);
+        }
+
+        [Fact]
+        public void GuidedTroubleshootingSettingsSavedAsXmlLoadBack()
+        {
+            AssertGuided(ReadXml(new GuidedTroubleshootingConfiguration(), Xml(Guided().WriteXml), "GuidedTroubleshootingConfiguration"));
+        }
+
+        [Fact]
+        public void GuidedTroubleshootingSettingsSavedBinaryLoadBack()
+        {
+            var stream = new MemoryStream();
+            Guided().Write(new ProjectWriter(stream, Encoding.UTF8));
+            stream.Position = 0;
+            var read = new GuidedTroubleshootingConfiguration();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            AssertGuided(read);
+        }
+
         [Fact]
         public void ReportSettingsSavedAsXmlLoadBack()
         {

@@ -360,7 +360,7 @@ namespace EVRALIX.Workbench.Configuration
         /// <returns>true if the node was handled, false for an unknown node. </returns>
         public bool Import(EVRALIX.Xml.MlReader mlReader, string currentNode)
     {
-            // Node names match the attribute names WriteXml uses, so an exported element can be
+            // Node names match the element names WriteXml uses, so an exported element can be
             // read back; matching is case-sensitive.
             if (currentNode == "ShowUUT")
             {
@@ -413,15 +413,15 @@ namespace EVRALIX.Workbench.Configuration
             {
                 // Booleans are written with bool.ToString, giving "True" or "False".
                 xmlTextWriter.WriteStartElement("GuidedTroubleshootingConfiguration");
-                xmlTextWriter.WriteAttributeString("ShowUUT", ShowUUT.ToString());
-                xmlTextWriter.WriteAttributeString("ShowSerialNumber", ShowSerialNumber.ToString());
-                xmlTextWriter.WriteAttributeString("ShowDetectedFailure", ShowDetectedFailure.ToString());
-                // Labels are written as they are; a null label goes to WriteAttributeString as
-                // null.
-                xmlTextWriter.WriteAttributeString("UUTLabel", _uutLabel);
-                xmlTextWriter.WriteAttributeString("SerialNumberLabel", _serialNumberLabel);
-                xmlTextWriter.WriteAttributeString("DetectedFailureLabel", _detectedFailureLabel);
-                xmlTextWriter.WriteAttributeString("CurrentTestLabel", _currentTestLabel);
+                xmlTextWriter.WriteElementString("ShowUUT", ShowUUT.ToString());
+                xmlTextWriter.WriteElementString("ShowSerialNumber", ShowSerialNumber.ToString());
+                xmlTextWriter.WriteElementString("ShowDetectedFailure", ShowDetectedFailure.ToString());
+                // Labels are written as they are; a null label goes to WriteElementString as
+                // null and is written empty.
+                xmlTextWriter.WriteElementString("UUTLabel", _uutLabel);
+                xmlTextWriter.WriteElementString("SerialNumberLabel", _serialNumberLabel);
+                xmlTextWriter.WriteElementString("DetectedFailureLabel", _detectedFailureLabel);
+                xmlTextWriter.WriteElementString("CurrentTestLabel", _currentTestLabel);
                 xmlTextWriter.WriteEndElement();
             }
         #endregion
