@@ -531,11 +531,11 @@ namespace EVRALIX.Workbench.Configuration
 				reader.ReadObjectData(_resolutionHistoryConfiguration,node);
 			else if( node.Equals( "SuspectListConfiguration" ) )
 				reader.ReadObjectData(_suspectListConfiguration,node);
-			else if( node.Equals( "SuspectedConnectionsConfiguration" ) )
+			else if( node.Equals( "breadcrumbConfig" ) )
 				reader.ReadObjectData(_suspectedConnectionsConfiguration,node);
 			else if( node.Equals( "GuidedTroubleshootingConfiguration" ) )
 				reader.ReadObjectData(_guidedTroubleshootingConfiguration,node);
-			else if( node.Equals( "TestResultsConfiguration" ) )
+			else if( node.Equals( "TestResultsStartupConfiguration" ) )
 				reader.ReadObjectData(_testResultsConfiguration,node);
 			else if( node.Equals( "IsolationSequenceConfiguration" ) )
 				reader.ReadObjectData(_isolationSequenceConfiguration,node);
