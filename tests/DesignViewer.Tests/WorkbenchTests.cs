@@ -278,6 +278,19 @@ namespace DesignViewer.Tests
             Assert.Equal(8, messages.AddNew(0).ID);
         }
 
+        [Fact]
+        public void MessageSetsSavedWithTheDiagnosticLoadBack()
+        {
+            var sets = new MessageSetCollection();
+            sets.CreateMessageSet(4, "Safety").Description = "Hazard notes";
+            sets.CreateMessageSet(-1, "General");
+            MessageSetCollection read = ReadXml(new MessageSetCollection(), Xml(w => sets.WriteXml(w, "MessageSets")), "MessageSets");
+            Assert.Equal(2, read.Count);
+            MessageSet first = read.FindById(sets.GetFirstOrCreate().ID);
+            Assert.Equal(new object[] { "Safety", 4, "Hazard notes" }, new object[] { first.Name, first.ParentID, first.Description });
+            Assert.Equal(-1, read.FindById(first.ID + 1).ParentID);
+        }
+
         // Message icons, display styles and icon sizes are shown and stored by their texts; every value must read back as itself.
         [Theory]
         [InlineData(typeof(MessageIcon))]

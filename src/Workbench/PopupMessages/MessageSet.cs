@@ -17,7 +17,7 @@ namespace EVRALIX.Workbench.PopupMessages
         public MessageSet()
         {
             // The value -1 marks an unassigned ID, and WriteXml uses the same value to leave out
-            // the ParentID element.
+            // the parent element.
             _id = -1;
             _name = string.Empty;
             _parentID = -1;
@@ -246,15 +246,14 @@ namespace EVRALIX.Workbench.PopupMessages
 
         public void WriteXml(XmlWriter writer)
         {
-            writer.WriteStartElement("Set");
+            // Element, attribute and child names are the ones MessageSetCollection.Import,
+            // InitializeReader and Import read back.
+            writer.WriteStartElement("TA_Administration");
+            writer.WriteAttributeString("name", _name);
 
-            // Attribute names differ from the ones InitializeReader reads ("guid", "name"), and
-            // the parent is written as "ParentID" but imported from "DefaultLayoutName".
-            writer.WriteAttributeString("Name", _name);
-
-            writer.WriteAttributeString("id", _id.ToString());
+            writer.WriteAttributeString("guid", _id.ToString());
             if(_parentID != -1)
-                writer.WriteElementString("ParentID", _parentID.ToString());
+                writer.WriteElementString("DefaultLayoutName", _parentID.ToString());
             // A null or empty description is left out, and a missing element leaves it as
             // string.Empty on load.
             if(!string.IsNullOrEmpty(_description))
