@@ -119,6 +119,22 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void SessionReportConfigurationSavedAsXmlLoadsBack()
+        {
+            var options = new SessionReportOptions { Name = "Shift report", SaveXmlReport = true, XmlReportLocation = "/tmp/r" };
+            options.Headers.AddHeader(new SessionHeaderOption("Model", true, "Unit model", SessionHeaderOption.SourceValueConstant));
+            options.GeneralOptions.DisplayOperator = true;
+            options.DatabaseOptions.DaysBeforeHistory = 45;
+            SessionReportOptions read = ReadXml(new SessionReportOptions(), Xml(options.WriteXml), "x");
+            Assert.Equal("Shift report", read.Name);
+            Assert.True(read.SaveXmlReport);
+            Assert.Equal("/tmp/r", read.XmlReportLocation);
+            Assert.Equal("Unit model", read.Headers["Model"].Caption);
+            Assert.True(read.GeneralOptions.DisplayOperator);
+            Assert.Equal(45, read.DatabaseOptions.DaysBeforeHistory);
+        }
+
+        [Fact]
         public void ReportSettingsSavedToTheRegistryAreTheUsersDefaults()
         {
             var options = SessionReportGeneralOptions.CreateDefault();

@@ -6,14 +6,14 @@ namespace EVRALIX.Workbench.Session
         internal static class XmlElement
         {
             public const string CostSectionOptions = "CostSectionOptions";
-            public const string DatabaseSectionOptions = "DatabaseSectionOptions";
+            public const string DatabaseSectionOptions = "SessionReportDatabaseOptions";
             public const string DisplayCombinedSections = "DisplayCombinedSections";
             public const string DisplayFullTestResults = "DisplayFullTestResults";
             public const string DisplayNoTestResults = "DisplayNoTestResults";
             public const string DisplayRootFailures = "DisplayRootFailures";
             public const string DisplaySessionStatus = "DisplaySessionStatus";
             public const string DisplaySuspectedLinks = "DisplaySuspectedLinks";
-            public const string GeneralSectionOptions = "GeneralSectionOptions";
+            public const string GeneralSectionOptions = "Report_Settings";
             public const string Id = "Id";
             public const string Name = "Name";
             public const string ProbabilitySectionOptions = "ProbabilitySectionOptions";
@@ -23,8 +23,8 @@ namespace EVRALIX.Workbench.Session
             public const string SaveXMLReport = "SaveXMLReport";
             public const string TimeSectionOptions = "TimeSectionOptions";
             public const string XML_REPORT_OPTIONS = "SessionReportOptions";
-            public const string XmlReportHeader = "XmlReportHeader";
-            public const string XmlReportHeaders = "XmlReportHeaders";
+            public const string XmlReportHeader = "HeaderOption";
+            public const string XmlReportHeaders = "Workbench_Session_Report_Header_Collection";
             public const string XmlReportLocation = "XmlReportLocation";
         }
 

@@ -238,7 +238,7 @@ namespace EVRALIX.Workbench.Session.Report
         {
             // Any other node name is left to the caller by returning False, so nothing is added
             // for it.
-            if (nodeName != "Header Option") return false;
+            if (nodeName != "HeaderOption") return false;
             // Headers read from XML are appended in stored order without the name check in
             // AddHeader, so a repeated entry in the saved XML stays as a repeat.
             _list.Add(reader.ReadClassData<SessionHeaderOption>(nodeName));
