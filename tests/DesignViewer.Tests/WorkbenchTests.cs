@@ -266,6 +266,19 @@ namespace DesignViewer.Tests
                 Assert.Equal(band, bmp.GetPixel(200, 2).ToArgb() == Color.CornflowerBlue.ToArgb());
         }
 
+        [Theory]
+        [InlineData(EVRALIX.Utility.TextJustification.Left, 0, 100)]
+        [InlineData(EVRALIX.Utility.TextJustification.Right, 250, 400)]
+        public void MessageCaptionIsPlacedByItsJustification(EVRALIX.Utility.TextJustification justification, int from, int to)
+        {
+            var message = new EVRALIX.Workbench.PopupMessages.Message(1, 0, "Caution", "") { CaptionJustification = justification };
+            using (Bitmap bmp = PaintInControl(message, Path.GetTempPath()))
+            {
+                int first = Enumerable.Range(1, 398).First(x => Enumerable.Range(2, 10).Any(y => bmp.GetPixel(x, y).GetBrightness() < 0.3f));
+                Assert.InRange(first, from, to);
+            }
+        }
+
         [Fact]
         public void FitWidthMessageGrowsToItsTextFixedWidthKeepsItsWidth()
         {
