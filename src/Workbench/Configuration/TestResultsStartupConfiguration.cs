@@ -428,7 +428,7 @@ namespace EVRALIX.Workbench.Configuration
             {
                 _sortOrder = SortOrderByClass.FindSortOrderByString(f.ReadValue(e));
             }
-            else if (e == "TestResultsFilter")
+            else if (e == "Test_Results_Filter")
             {
                 // Fills the existing filter in place rather than replacing it, so the instance
                 // created in the constructor must be present.
@@ -497,7 +497,7 @@ namespace EVRALIX.Workbench.Configuration
             x.Write("SortOrder", SortOrderExtensions.GetStringValue(_sortOrder));
 
             // The filter writes its own element, which Import expects under the name
-            // TestResultsFilter.
+            // Test_Results_Filter.
             TestResultsFilter.WriteXml(x);
 
             if (_hideSourceDetails)
