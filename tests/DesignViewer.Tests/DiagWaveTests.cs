@@ -72,6 +72,22 @@ namespace DesignViewer.Tests
             Assert.Equal(3, reader.ReadInt32());
         }
 
+        // The test-results filter of the startup configuration: what WriteXml writes, Import reads back.
+        [Fact]
+        public void TestResultsFilterReadsBackItsXml()
+        {
+            var filter = new TestResultsFilter { PassedTests = false, FilterMethod = TestFilterMethod.AllTestsInSequence, TextFilter = "J4" };
+            var text = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(text)) filter.WriteXml(writer);
+            using (MlReader reader = new MlReader(XmlReader.Create(new StringReader(text.ToString()))))
+            {
+                TestResultsFilter read = reader.ReadClassData<TestResultsFilter>("Test_Results_Filter");
+                Assert.False(read.PassedTests);
+                Assert.Equal(TestFilterMethod.AllTestsInSequence, read.FilterMethod);
+                Assert.Equal("J4", read.TextFilter);
+            }
+        }
+
         private static T RoundTrip<T>(T value) where T : IDSISerializer, new()
         {
             MemoryStream stream = new MemoryStream();

@@ -908,7 +908,7 @@ namespace EVRALIX.Project.Tests.Results
         {
             // Each recognised element name sets one field and returns true; an unknown name
             // returns false so the caller can handle it. The XML names here must match the
-            // attribute names written by WriteXml, for example "Displaying" holds the pass flag.
+            // element names written by WriteXml, for example "Displaying" holds the pass flag.
             if (xml.Equals("Displaying"))
             {
                 passedTests = XmlBasicObjectReader.ReadBool(reader, xml);
@@ -935,7 +935,7 @@ namespace EVRALIX.Project.Tests.Results
                 // XML stays readable if enum values are renumbered.
                 filterMethod = TestFilterMethodClass.FromStringValue(XmlBasicObjectReader.ReadString(reader, xml));
             }
-            else if (xml.Equals("Test_Group_Selections"))
+            else if (xml.Equals("TestGroupSelections"))
             {
                 // Unlike the binary read, XML import loads data into the existing selection
                 // collection.
@@ -964,16 +964,14 @@ namespace EVRALIX.Project.Tests.Results
         public void WriteXml(System.Xml.XmlWriter writer)
         {
             writer.WriteStartElement("Test_Results_Filter"); // TestResultsFilter
-            writer.WriteAttributeString("Displaying", passedTests.ToString());
-            writer.WriteAttributeString("Failed_Tests", failedTests.ToString());
-            writer.WriteAttributeString("Unknown_Tests", unknownTests.ToString());
-            writer.WriteAttributeString("Detection", detectionTests.ToString());
-            writer.WriteAttributeString("Isolation", isolationTests.ToString());
-            writer.WriteAttributeString("Filter_By", TestFilterMethodExtensions.GetStringValue(filterMethod));
-            // The selections are written between the filter's own attributes and the text filter
-            // attribute, so the text filter attribute comes after whatever the collection writes.
+            writer.WriteElementString("Displaying", passedTests.ToString());
+            writer.WriteElementString("Failed_Tests", failedTests.ToString());
+            writer.WriteElementString("Unknown_Tests", unknownTests.ToString());
+            writer.WriteElementString("Detection", detectionTests.ToString());
+            writer.WriteElementString("Isolation", isolationTests.ToString());
+            writer.WriteElementString("Filter_By", TestFilterMethodExtensions.GetStringValue(filterMethod));
             TestGroupSelections.WriteXml(writer);
-            writer.WriteAttributeString("Text_Filter", textFilter);
+            writer.WriteElementString("Text_Filter", textFilter);
             writer.WriteEndElement();
         }   //  End WriteXml()
 
