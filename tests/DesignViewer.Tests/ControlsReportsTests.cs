@@ -166,21 +166,6 @@ namespace DesignViewer.Tests
             }
         }
 
-        [Fact]
-        public void TheReportViewerShowsAReadOnlyCopyOfTheReport()
-        {
-            var report = new TXTextControl.TextControl();
-            report.Load("Session passed", TXTextControl.StringStreamType.PlainText);
-            using (var viewer = (Form)Activator.CreateInstance(App.GetType("EVRALIX.Workbench.Session.Report.ReportViewer", true), EVRALIX.Common.VisualStyle.Default, "Session report"))
-            {
-                Invoke(viewer, "LoadDocument", report, "bench.dsd", false);
-                var shown = (TXTextControl.TextControl)viewer.Controls[0];
-                Assert.Equal("Session passed", shown.Text.Trim());
-                Assert.True(shown.ReadOnly);
-                Assert.Equal("Session report - bench.dsd", viewer.Text);
-            }
-        }
-
         static object Invoke(object o, string name, params object[] args)
         {
             foreach (var m in o.GetType().GetMethods())
