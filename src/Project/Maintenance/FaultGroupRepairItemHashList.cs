@@ -688,7 +688,7 @@ namespace EVRALIX.Project.Maintenance
             }
             else if (string.Equals(tagName, Tag.Messages))
             {
-                reader.ReadClassDataWithCallBack(ImportMessage, tagName, null);
+                reader.ReadObjectData(Messages, tagName, ImportMessage);
             }
             else if (string.Equals(tagName, Tag.HashCode))
             {

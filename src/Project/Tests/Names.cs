@@ -84,7 +84,6 @@ namespace EVRALIX.Project.Tests
     {
         /// <summary>The caller swallows the exception on purpose.</summary>
         public static void Ignore(System.Exception e) { }
-        public static void InternalWarning(string message, System.Exception e) => System.Diagnostics.Trace.TraceWarning(message);
     }
 }
 

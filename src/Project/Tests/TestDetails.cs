@@ -872,7 +872,7 @@ namespace EVRALIX.Project.Tests
             {
                 // A failure during setup is reported as an internal warning, and the object is
                 // still created.
-                Sys.InternalWarning(Name + ": " + e.Message , e);
+                EVRALIX.Workbench.Sys.InternalWarning(Name + ": " + e.Message , e);
             }
         }
 

@@ -426,7 +426,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             // Sorting keeps the text stable for display and for the Contains search in
             // ShouldApplyValue.
-            li.Sort(EVRALIX.Project.Maintenance.StringUtil.partcomp);
+            li.Sort(EVRALIX.Utility.StringUtil.partcomp);
 
             StringBuilder b = new StringBuilder();
 
