@@ -9,19 +9,32 @@ namespace DesignViewer.Tests
 {
     public class WorkbenchConfigTests
     {
-        [Fact]
-        public void UserAgreementsReadFromADiagnosticAreWrittenBackUnchanged()
+        static string Write(System.Action<XmlWriter> write)
         {
-            const string a1 = "<UserAgreement ID=\"1\" Index=\"0\"><Name>Safety</Name><IsLogin>true</IsLogin></UserAgreement>";
-            const string a2 = "<UserAgreement ID=\"2\" Index=\"1\"><Name>Export</Name></UserAgreement>";
-            var agreements = new UserAgreementCollection();
-            using (var r = new MlReader(XmlReader.Create(new StringReader("<UserAgreements>" + a1 + "<Other/>" + a2 + "</UserAgreements>"), new XmlReaderSettings { IgnoreWhitespace = true })))
-                r.ReadObjectData(agreements, "UserAgreements");
-            Assert.Equal(2, agreements.Count);
-
             var sb = new StringBuilder();
-            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true })) agreements.WriteXml(w);
-            Assert.Equal("<UserAgreements>" + a1 + a2 + "</UserAgreements>", sb.ToString());
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true, ConformanceLevel = ConformanceLevel.Fragment })) write(w);
+            return sb.ToString();
+        }
+
+        static MlReader Reader(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
+
+        [Fact]
+        public void UserAgreementsOfADiagnosticComeBackWithTheirPassphraseStoredCiphered()
+        {
+            var safety = new UserAgreement { Name = "Safety", RequiresPassphrase = true, Passphrase = "open sesame" };
+            var export = new UserAgreement { Name = "Export" };
+            string stored = Write(w => { w.WriteStartElement("UserAgreements"); safety.WriteXml(w); export.WriteXml(w); w.WriteEndElement(); });
+            Assert.DoesNotContain("open sesame", stored);
+
+            var agreements = new UserAgreementCollection();
+            using (var r = Reader(stored)) r.ReadObjectData(agreements, "UserAgreements");
+            string written = Write(agreements.WriteXml);
+            Assert.Equal(stored, written);
+
+            var read = new System.Collections.Generic.List<UserAgreement>();
+            using (var r = Reader(written))
+                r.ReadClassDataWithCallBack((reader, name) => { read.Add(reader.ReadClassData<UserAgreement>(name)); return true; }, "UserAgreements", null);
+            Assert.Equal(new[] { "Safety", "open sesame", "Export", "" }, new[] { read[0].Name, read[0].Passphrase, read[1].Name, read[1].Passphrase });
         }
     }
 }

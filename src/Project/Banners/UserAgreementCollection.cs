@@ -5,32 +5,36 @@ using EVRALIX.Xml;
 
 namespace EVRALIX.Project.Banners
 {
-    /// <summary>
-    /// The user agreements of a workbench diagnostic. Each UserAgreement element is kept as read and
-    /// written back unchanged, so opening and saving a diagnostic keeps its agreements.
-    /// </summary>
+    /// <summary>The user agreements of a workbench diagnostic, read and written as its UserAgreements element.</summary>
     public sealed class UserAgreementCollection : IXmlReader, IDisposable
     {
-        private readonly List<string> agreements = new List<string>();
+        private readonly List<UserAgreement> agreements = new List<UserAgreement>();
 
         public event EventHandler StateChanged;
 
-        public int Count => agreements.Count;
+        private void Agreement_StateChanged(object sender, EventArgs e) => StateChanged?.Invoke(this, e);
 
         public bool Import(MlReader reader, string nodeName)
         {
             if (nodeName != "UserAgreement") return false;
-            agreements.Add(reader.Reader.ReadOuterXml());
+            UserAgreement agreement = reader.ReadObjectData(new UserAgreement(), nodeName);
+            agreement.StateChanged += Agreement_StateChanged;
+            agreements.Add(agreement);
             return true;
         }
 
         public void WriteXml(XmlWriter writer)
         {
             writer.WriteStartElement("UserAgreements");
-            foreach (string agreement in agreements) writer.WriteRaw(agreement);
+            foreach (UserAgreement agreement in agreements) agreement.WriteXml(writer);
             writer.WriteEndElement();
         }
 
-        public void Dispose() { StateChanged = null; agreements.Clear(); }
+        public void Dispose()
+        {
+            foreach (UserAgreement agreement in agreements) agreement.Release();
+            agreements.Clear();
+            StateChanged = null;
+        }
     }
 }
