@@ -303,13 +303,14 @@ namespace EVRALIX.Authoring
                     try
                     {
                         // The new stream stays in ProjectStream after the write and is shared for
-                        // reading only. If creating it throws, the error is shown and
-                        // ProjectStream keeps its earlier value.
+                        // reading only. If creating it throws, the error is shown and the
+                        // save stops.
                         ProjectStream = new FileStream(filename, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
                     }
                     catch (System.Exception ex)
                     {
                         MessageBox.Show(ex.Message, "Project Save", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
                     }
 
                     // The XML goes out as UTF-16 with indentation, as set above. The writer is
@@ -332,9 +333,13 @@ namespace EVRALIX.Authoring
                     Project.Configuration.WriteWorkbench(root1, false, false);
                 }
 
-                // Close runs even when the user cancels the overwrite prompt. It clears the
-                // project contents and resets every update flag.
-                Close();
+                // After a completed write every update flag is reset. The project contents stay.
+                if (result == DialogResult.OK)
+                {
+                    _workbenchOptions.SnapshotOriginals();
+                    _DASHPublishingOptions.ResetUpdateRequired();
+                    _updateRequired = false;
+                }
             }
             catch (System.Exception ex)
             {
@@ -541,7 +546,7 @@ namespace EVRALIX.Authoring
                 if (erase > count)
                 {
                     Registry.SetValue(RecentFilesKey, string.Format("RecentFile{0}", count + 1),
-                        Registry.GetValue(RecentFilesKey, string.Format("RecentFile{0}", count), ""));
+                        Registry.GetValue(RecentFilesKey, string.Format("RecentFile{0}", count), "") ?? "");
                 }
             }
 
