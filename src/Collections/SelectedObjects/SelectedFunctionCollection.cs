@@ -58,9 +58,8 @@ namespace EVRALIX.Collections.SelectedObjects
 				else
 					max = mid;
 			}
-			// Returns the entry at the lower bound even when its ID differs, so a miss can still
-			// return a neighbour with a larger ID.
-			return (min < localMaxMin ? _list[min] : null);
+			// Returns the entry at the lower bound only when its ID matches; a miss returns null.
+			return (min < localMaxMin && _list[min].ID == ID ? _list[min] : null);
 		}
 
 		/// <summary>
@@ -172,8 +171,8 @@ namespace EVRALIX.Collections.SelectedObjects
 				return;
 			foreach (var function in item.Functions)
 				AddSorted(function);
-			// Objects are visited only when the item holds more than one.
-			if (item.Objects.Count > 1)
+			// Objects are visited only when the item holds at least one.
+			if (item.Objects.Count > 0)
 				foreach (var _object in item.Objects)
 					AddObjectFunctions(project, _object);
 		}
