@@ -138,9 +138,9 @@ namespace EVRALIX.Collections.SelectedObjects
             }
 
             if (low < _list.Count)
-                return _list[low] == type;
+                return _list[low] != type;
 
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -181,9 +181,9 @@ namespace EVRALIX.Collections.SelectedObjects
             if (item.FailureModes.Count > 0)
                 Add(SelectedObjectType.FailureMode);
 
-            // Schematic objects are walked only when the item holds more than one of them. With
-            // zero or one object, no SchematicComponent entry comes from this item.
-            if (item.Objects.Count > 1)
+            // Schematic objects are walked only when the item holds at least one of them. With
+            // zero objects, no SchematicComponent entry comes from this item.
+            if (item.Objects.Count > 0)
             {
                 foreach (EVRALIX.Project.Design.ItemObject itemObject in item.Objects)
                     AddItemObjectTypes(itemObject);
