@@ -62,7 +62,7 @@ namespace EVRALIX.Collections.SelectedObjects
 
             // We must check left and right each as the list CAN contain duplicate FilenameHash but different Filenames - collision
             int left = low - 1;
-            int right = low - 1;
+            int right = low + 1;
             // This walks left while the hash stays equal, and stops at index 0.
             while (left >= 0 && _list[left].FilenameHash == filenameHash)
             {
@@ -71,7 +71,7 @@ namespace EVRALIX.Collections.SelectedObjects
                 else
                     left--;
             }
-            // The right > = 0 guard stops the indexer from throwing when low is 0.
+            // The right < Count guard stops the indexer from throwing past the end of the list.
             while (right >= 0 && right < _list.Count && _list[right].FilenameHash == filenameHash)
             {
                 if (_list[right] == overlayReference)
@@ -135,7 +135,7 @@ namespace EVRALIX.Collections.SelectedObjects
                     {
                         // We must check left and right each as the list CAN contain duplicate FilenameHash but different Filenames - collision
                         int left = low - 1;
-                        int right = low - 1;
+                        int right = low + 1;
                         while (left >= 0 && _list[left].FilenameHash == filenameHash)
                         {
                             if (_list[left] == item)
@@ -221,7 +221,7 @@ namespace EVRALIX.Collections.SelectedObjects
 
             // We must check left and right each as the list CAN contain duplicate FilenameHash but different Filenames - collision
             int left = low - 1;
-            int right = low - 1;
+            int right = low + 1;
             // Each scan removes at most one element and returns at once, so the index shift caused
             // by RemoveAt never affects a later step.
             while (left >= 0 && _list[left].FilenameHash == filenameHash)
