@@ -56,8 +56,8 @@ namespace EVRALIX.Collections.SelectedObjects
 				else
 					max = mid;
 			}
-			// A miss can return the next entry with a larger ID rather than null.
-			return (min < localMaxMin ? _list[min] : null);
+			// A miss returns null.
+			return (min < localMaxMin && _list[min].ID == ID ? _list[min] : null);
 		}
 
 		public Port FindByName(string name)
@@ -164,8 +164,8 @@ namespace EVRALIX.Collections.SelectedObjects
 				return;
 			foreach (var port in item.Ports)
 				AddSorted(port);
-			// Object ports are added only when the item holds more than one object.
-			if (item.Objects.Count > 1)
+			// Object ports are added only when the item holds at least one object.
+			if (item.Objects.Count > 0)
 				foreach (var _object in item.Objects)
 					AddObjectPorts(project, _object);
 		}
