@@ -153,15 +153,14 @@ namespace EVRALIX.Controls.DiagnosticFlow
             {
                 using (Brush drawbrush = new SolidBrush(text))
                 {
-                    // In icon mode, text is drawn only when GetIcon returns an image. With no
-                    // icon, nothing is written in this band, although the box is still filled and
-                    // outlined.
-                    if (ShowsIcon(settings))
+                    // In icon mode, text is drawn beside the icon when GetIcon returns an image.
+                    // With no icon, the text is drawn by the plain text path below.
+                    Image icon = ShowsIcon(settings) ? GetIcon(act, horizontalScale, verticalScale) : null;
+                    if (icon != null)
                     {
                         // make a paragraph, also draw an icon
                         RectangleF textarea3 = new RectangleF(textarea.Left + Convert.ToInt32(3 * horizontalScale), textarea.Top,
                             textarea.Width - Convert.ToInt32(4 * horizontalScale), textarea.Height);
-                        Image icon = GetIcon(act, horizontalScale, verticalScale);
                         if (icon != null)
                         {
                             // RemoveEmptyEntries drops blank paragraphs, so consecutive separators
