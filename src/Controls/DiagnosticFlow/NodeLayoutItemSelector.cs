@@ -182,7 +182,8 @@ namespace EVRALIX.Controls.DiagnosticFlow
 
         private void Button_MoveRight_Click(object sender, EventArgs e)
         {
-            if (ListBox_Selected.SelectedItems == null ||
+            if (NotSelected == null ||
+                ListBox_Selected.SelectedItems == null ||
                 ListBox_Selected.SelectedItems.Count == 0)
             {
                 return;
@@ -210,7 +211,8 @@ namespace EVRALIX.Controls.DiagnosticFlow
 
         private void Button_MoveLeft_Click(object sender, EventArgs e)
         {
-            if (ListBox_NotSelected.SelectedItems == null ||
+            if (Selected == null ||
+                ListBox_NotSelected.SelectedItems == null ||
                 ListBox_NotSelected.SelectedItems.Count == 0)
             {
                 return;
@@ -238,11 +240,12 @@ namespace EVRALIX.Controls.DiagnosticFlow
 
         /// <summary>
         /// Works from Items rather than SelectedItems, so it needs no selection. It returns early
-        /// only when the list is empty.
+        /// when the list is empty or there is no collection to move into.
         /// </summary>
         private void Button_MoveAllRight_Click(object sender, EventArgs e)
         {
-            if (ListBox_Selected.Items == null ||
+            if (NotSelected == null ||
+                ListBox_Selected.Items == null ||
                 ListBox_Selected.Items.Count == 0)
             {
                 return;
@@ -266,7 +269,8 @@ namespace EVRALIX.Controls.DiagnosticFlow
 
         private void Button_MoveAllLeft_Click(object sender, EventArgs e)
         {
-            if (ListBox_NotSelected.Items == null ||
+            if (Selected == null ||
+                ListBox_NotSelected.Items == null ||
                 ListBox_NotSelected.Items.Count == 0)
             {
                 return;
