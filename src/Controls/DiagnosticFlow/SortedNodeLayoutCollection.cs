@@ -79,7 +79,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 			if( AllNodes.Count > min )
 			{
 				curNode = AllNodes[min];
-				if( curNode.DiagnosticStep_ID == oID.Step.ID )
+				if( ( ( (long)curNode.FailOutcome << 32 ) | (long)curNode.DiagnosticStep_ID ) == index )
 				{
 					if( curNode.FailOutcome == oID.OutcomeID )
 						return AllNodes[min];
