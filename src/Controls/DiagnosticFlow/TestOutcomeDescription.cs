@@ -175,10 +175,10 @@ namespace EVRALIX.Controls.DiagnosticFlow
 			
             if(!string.IsNullOrEmpty(text))
 			{
-			    // Measurement is scaled by DpiX / 11, and the result is divided back. For example,
-			    // at 96 DPI the multiplier is about 8.73, so the wrap width is about 8.73 times
+			    // Measurement is scaled by DpiX / 96, and the result is divided back. For example,
+			    // at 96 DPI the multiplier is 1, so the wrap width equals
 			    // NodeWidth.
-			    const float DPIForSpecifiedFont = 11;
+			    const float DPIForSpecifiedFont = 96;
                 float dpiMultiplier = g.DpiX / DPIForSpecifiedFont;
 
 			    // The font name and FontSize here must match what is used for drawing, or the
