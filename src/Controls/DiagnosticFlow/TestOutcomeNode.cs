@@ -173,9 +173,9 @@ namespace EVRALIX.Controls.DiagnosticFlow
 			
             if(!string.IsNullOrEmpty(text))
 			{
-			    // Measurement is scaled by DpiX / 11, and the result is divided back. For example,
-			    // at 110 DPI the multiplier is 10, so the wrap width is NodeWidth * 10.
-			    const float DPIForSpecifiedFont = 11;
+			    // Measurement is scaled by DpiX / 96, and the result is divided back. For example,
+			    // at 192 DPI the multiplier is 2, so the wrap width is NodeWidth * 2.
+			    const float DPIForSpecifiedFont = 96;
                 float dpiMultiplier = g.DpiX / DPIForSpecifiedFont;
 
 			    using (Font font = new Font("Segoe UI", FontSize, FontStyle.Regular))
