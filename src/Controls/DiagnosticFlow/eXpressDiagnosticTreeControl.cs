@@ -158,6 +158,9 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 // The nodes are rebuilt for each new design. Setting the same design again does
                 // nothing.
                 AllNodes.Clear();
+                CurrentNodes.Clear();
+                currentNode = null;
+                Invalidate();
                 if (_design == null)
                 {
                     // we have cleared the design
@@ -336,7 +339,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 {
                     // The clip is the region of the tree that is currently visible in the parent
                     // panel. AutoScrollPosition is negative, so its absolute value is used.
-                    Rectangle clip = new Rectangle(Math.Abs(AutoScrollPosition.X), Math.Abs(AutoScrollPosition.Y),
+                    Rectangle clip = new Rectangle(Math.Abs(stepPanel.AutoScrollPosition.X), Math.Abs(stepPanel.AutoScrollPosition.Y),
                                                    stepPanel.Size.Width, stepPanel.Size.Height);
 
                     int targetLeft = 0;
