@@ -179,6 +179,8 @@ namespace EVRALIX.Controls.GridView
             Multiline = false;
         }
 
+        private readonly List<ClassificationItemDisplayCollection> subscribedCollections = new List<ClassificationItemDisplayCollection>();
+
         private void Classification_NameChanged(object sender, EventArgs e)
         {
             ColumnName = Classification.Name;
@@ -189,6 +191,7 @@ namespace EVRALIX.Controls.GridView
             // Subscribes to every nested collection, not only the top level, so a change at any
             // depth rebuilds the whole dropdown list.
             items.CollectionChangedEvent += Items_CollectionChanged;
+            subscribedCollections.Add(items);
 
             // Items are added depth-first: a parent comes before its children, so a tree A(A1,
             // A2), B gives the list A, A1, A2, B.
@@ -216,8 +219,8 @@ namespace EVRALIX.Controls.GridView
                 if (item.ChildItems.Count > 0)
                 {
                     // Recursing through AddClassificationItemsToComboBox subscribes the nested
-                    // collections again on every rebuild, so each later change raises this handler
-                    // once more per nested collection.
+                    // collections again on every rebuild; the earlier nested subscriptions are
+                    // dropped by Items_CollectionChanged before this runs.
                     AddClassificationItemsToComboBox(item.ChildItems);
                 }
             }
@@ -232,6 +235,13 @@ namespace EVRALIX.Controls.GridView
         {
             ComboBoxItems.Clear();
             ValueColors.Clear();
+            ClassificationItemDisplayCollection root = Classification != null ? Classification.ChildItems : null;
+            for (int i = subscribedCollections.Count - 1; i >= 0; i--)
+            {
+                if (ReferenceEquals(subscribedCollections[i], root)) continue;
+                subscribedCollections[i].CollectionChangedEvent -= Items_CollectionChanged;
+                subscribedCollections.RemoveAt(i);
+            }
             if (Classification != null)
             {
                 UpdateClassificationComboBox(Classification.ChildItems);
