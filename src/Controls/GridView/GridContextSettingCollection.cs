@@ -102,7 +102,7 @@ namespace EVRALIX.Controls.GridView
             if (node.Tag == this)
             {
                 // Update the context columns' visibility
-                if (node.Checked)
+                if (!node.Checked)
                 {
                     // Hiding the group clears its children and sets every setting hidden, keeping
                     // it consistent with PopulateTree, which leaves unchecked groups empty.
