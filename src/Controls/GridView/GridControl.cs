@@ -507,7 +507,7 @@ namespace EVRALIX.Controls.GridView
                         if (null != node.Parent && !node.Parent.Checked)
                             node.Checked = false;
                         else
-                            node.Checked = (!node.Checked);
+                            node.Checked = true;
                         UpdatingTreeControl = false;
                         vs.ApplyNodeSettings(node, Diagnostic);
                     }
