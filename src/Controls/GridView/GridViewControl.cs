@@ -409,7 +409,7 @@ namespace EVRALIX.Controls.GridView
                 y = cellbounds.Top + cellbounds.Height / 2 - 2;
                 g.DrawImage(Properties.Resources.GridViewDownArrow, x, y);//Draw the image in the cell 
                 // Color.FromArgb throws ArgumentException for components above 255.
-                using (Pen pen1 = new Pen(Color.FromArgb(278, 278, 278)))
+                using (Pen pen1 = new Pen(Color.FromArgb(255, 255, 255)))
                 {
                     g.DrawLine(pen1, cellbounds.Right - 21, cellbounds.Top + cellbounds.Height - 2, cellbounds.Right - 2, cellbounds.Top + cellbounds.Height - 2);
                     g.DrawLine(pen1, cellbounds.Right - 2, cellbounds.Top, cellbounds.Right - 2, cellbounds.Top + cellbounds.Height - 2);
@@ -1036,7 +1036,7 @@ namespace EVRALIX.Controls.GridView
                 // type's default value. Float and Decimal cells are set to integer 0, and Date
                 // cells to DateTime's default. Types not listed are left unchanged. Every column
                 // Tag must be a GridContextItem, since a missing one throws here.
-                if (isCut)
+                if (isCut && !DataGrid.ReadOnly)
                 {
                     countCells++;
 
