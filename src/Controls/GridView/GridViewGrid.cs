@@ -79,8 +79,9 @@ namespace EVRALIX.Controls.GridView
 			// Only settings that matched no column remain here; their new columns go at the end.
 			foreach (var item in setToAdd)
 			{
-				column = new DataGridViewColumn();
+				column = new DataGridViewTextBoxColumn();
 				column.HeaderText = item.Name;
+				column.Tag = item;
 				this.Columns.Add(column);
 			}
 		}
