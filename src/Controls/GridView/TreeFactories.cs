@@ -37,7 +37,7 @@ namespace EVRALIX.Controls.GridView
         static System.Drawing.Color GroupNodeColor;
         static DesignTreeFactory()
         {
-            GroupNodeColor = System.Drawing.Color.FromArgb(68, 68, 275);
+            GroupNodeColor = System.Drawing.Color.FromArgb(68, 68, 255);
         }
         public static void PopulateTree(TreeControl treeControl, EVRALIX.Project.ProjectData design)
         {
