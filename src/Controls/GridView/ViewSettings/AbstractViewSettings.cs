@@ -501,6 +501,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 if (!hasAlpha)
                     alpha = 255;
 
+                // A component outside 0 to 255 drops the edit in the same way as a missing channel.
+                if (alpha < 0 || alpha > 255 || red < 0 || red > 255 || green < 0 || green > 255 || blue < 0 || blue > 255)
+                    return;
+
                 // Color.FromArgb throws if any component is outside 0 to 255.
                 value = Color.FromArgb(alpha, red, green, blue);
             }
@@ -796,8 +800,6 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             }
             else
             {
-                SelectedColumns.Clear();
-
                 foreach (Telerik.WinControls.UI.RadTreeNode child in node.Nodes)
                 {
                     if (child.Checked)
