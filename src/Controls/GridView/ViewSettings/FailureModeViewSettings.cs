@@ -271,12 +271,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 						switch (colName)
 						{
 						case GridFields.HasItem:
-							gridColValues[c + 2] = currFM.ParentItemObject.Name;
+							gridColValues[c + 2] = currFM.ParentItemObject != null ? currFM.ParentItemObject.Name : String.Empty;
 							validityFlags[c] = false;
 							break;
 
 						case GridFields.FailureModeKey:
-							gridColValues[c + 2] = currFM.ParentItemObject.GetContextPath();
+							gridColValues[c + 2] = currFM.ParentItemObject != null ? currFM.ParentItemObject.GetContextPath() : String.Empty;
 							validityFlags[c] = false;
 							break;
 
@@ -468,6 +468,27 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         case GridFields.UnitDesignation:
                             return MatchesFilter(fm.UnitDesignation, normalizedFilter);
 
+                        case GridFields.Contexts:
+                            ProjectData design = activeDiagnostic == null ? null : activeDiagnostic.Design;
+                            if (design == null)
+                                return true;
+                            var funcs = new List<Function>();
+                            foreach (int fnId in fm.Function_IDs)
+                            {
+                                Function func = design.Functions.GetFunction(fnId);
+                                if (func != null)
+                                    funcs.Add(func);
+                            }
+                            funcs.Sort(delegate (Function f1, Function f2) { return String.Compare(f1.Name, f2.Name, StringComparison.CurrentCulture); });
+                            StringBuilder fnList = new StringBuilder();
+                            foreach (Function f in funcs)
+                            {
+                                if (fnList.Length > 0)
+                                    fnList.Append(", ");
+                                fnList.Append(f.Name);
+                            }
+                            return MatchesFilter(fnList.ToString(), normalizedFilter);
+
                         // The names are joined with ", " as in the Systems column, so a filter
                         // that spans the separator, for example "a, b", can match.
                         case GridFields.Systems:
@@ -481,7 +502,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             }
                             return MatchesFilter(list.ToString(), normalizedFilter);
                     }
-                    // A fixed-value column with no case here, such as Contexts, hides every row
+                    // A fixed-value column with no case here hides every row
                     // while a filter is set.
                     return false;
 
