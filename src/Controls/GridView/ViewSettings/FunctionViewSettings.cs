@@ -56,8 +56,8 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 new GridContextItem("Relative Failure Probability", GridDataType.Double, ContextItemType.Column, false, htmlColor),
             };
 
-            // The Relationships entries are column definitions, but ApplyGridSelection fills none
-            // of these names, so they appear empty.
+            // The Relationships entries are column definitions that ApplyGridSelection fills
+            // through the matching detail cases.
             _functionRelationships = new GridContextItem[]
             {
                 new GridContextItem("Functions -> Items (Same/Greater Abs Level)", GridDataType.String, ContextItemType.Column, true),
@@ -257,6 +257,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 switch (colName)
                                 {
                                     case "Item":
+                                    case "Functions -> Items (Same/Greater Abs Level)":
                                         rowData[j + 2] = function.ParentItemObject.Name;
                                         break;
                                     case "Equipment Hierarchy":
@@ -269,13 +270,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                         rowData[j + 2] = function.FaultGroupMessage;
                                         break;
                                     case "Relative Failure Probability":
-                                        // The value is stored as text with a percent sign
-                                        // appended. For example, 12.5 becomes "12.5%", so this
-                                        // cell holds a string, not the double the column is
+                                        // The value is stored as the double the column is
                                         // declared with.
-                                        rowData[j + 2] = $"{function.RelativeFailProb}%";
+                                        rowData[j + 2] = function.RelativeFailProb;
                                         break;
                                     case "Aspect Name(s)":
+                                    case "Functions -> Aspects (Same Item/Greater Abs Level)":
                                         System.Text.StringBuilder aspects = new StringBuilder();
                                         foreach (ItemAspect aspect in function.Aspects)
                                         {
@@ -289,11 +289,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                         rowData[j + 2] = aspects;
                                         break;
                                     case "Failure Mode Name(s)":
+                                    case "Functions -> Failure Modes (Same/Greater Abs Level)":
                                         System.Text.StringBuilder failureModes = new StringBuilder();
                                         var fmList = new List<EVRALIX.Project.Design.FailureMode>();
                                         // IDs with no matching failure mode in the design are
-                                        // skipped silently. This dereferences design, so it needs
-                                        // a non-null diagnostic.
+                                        // skipped silently. Without a design none are listed.
+                                        if (design != null)
                                         foreach (int fmID in function.FailureMode_IDs)
                                         {
                                             var fmObj = design.FailureModes.FindByIDOrDefault(fmID);
@@ -312,6 +313,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                         rowData[j + 2] = failureModes;
                                         break;
                                     case "Port(s)":
+                                    case "Functions -> Ports (Same Item/Greater Abs Level)":
                                         System.Text.StringBuilder ports = new StringBuilder();
                                         Item parentItem = null;
                                         // When the function's parent is an ItemObject, ports are
@@ -351,6 +353,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                     case "Parent Function(s)":
                                         System.Text.StringBuilder parentFunctions = new StringBuilder();
                                         var pFunList = new List<string>();
+                                        if (design != null)
                                         foreach (int pfunID in function.Parent_IDs)
                                         {
                                             var pFunObj = design.Functions.FindByIDOrDefault(pfunID);
@@ -441,8 +444,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             return valueAsString.ToLower().Contains(normalizedFilter);
                         return false;
                     case "Relative Failure Probability":
-                        // This matches the raw number without the "%" that the grid cell displays.
-                        // So the filter "%" never matches, even though the cell text contains it.
+                        // This matches the raw number as the grid cell displays it.
                         valueAsString = function.RelativeFailProb.ToString();
                         if (!string.IsNullOrWhiteSpace(valueAsString))
                             return valueAsString.ToLower().Contains(normalizedFilter);
@@ -513,11 +515,11 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 }
                 else if (colName == "Fault Group Message?")
                 {
-                    // Only the string path marks the design as needing an update. A direct bool or
-                    // double assignment leaves UpdateRequired untouched.
+                    // Every accepted value marks the design as needing an update.
                     if (value is bool)
                     {
                         function.FaultGroupMessage = (bool)value;
+                        if (design != null) design.UpdateRequired = true;
                     }
                     else if (value is string)
                     {
@@ -533,13 +535,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     if (value is double)
                     {
                         function.RelativeFailProb = (double)value;
+                        if (design != null) design.UpdateRequired = true;
                     }
                     else if (value is string)
                     {
                         double valD;
                         // This parses with the current culture, so "12.5" may fail where the
-                        // decimal separator is a comma. A value like "12.5%" as shown in the grid
-                        // does not parse either.
+                        // decimal separator is a comma. A value like "12.5%" does not parse
+                        // either.
                         if (!Double.TryParse((string)value, out valD))
                             return;
                         function.RelativeFailProb = valD;
