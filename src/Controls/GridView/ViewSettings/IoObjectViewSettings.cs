@@ -614,7 +614,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                     }
                                     break;
                                 case "Symbol's Views":
-                                    if (obj.Appearance != null && obj.Appearance.Symbol != null)
+                                    if (obj.Appearance != null && obj.Appearance.Symbol != null && obj.Appearance.Symbol.Symbol != null)
                                     {
                                         ObjectSymbol symbol = obj.Appearance.Symbol;
                                         var sb = new System.Text.StringBuilder(300);
@@ -1318,6 +1318,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                     break;
                                 text9.XAnchor = point.X;
                                 text9.YAnchor = point.Y;
+
+                                if (design != null)
+                                    design.UpdateRequired = true;
                                 // This case returns directly rather than breaking.
                                 return;
                         }
