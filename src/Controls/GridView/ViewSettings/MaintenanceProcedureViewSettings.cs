@@ -275,7 +275,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             List<MaintenanceAction> actions = new List<MaintenanceAction>(mp.Actions);
             actions.Sort(new Comparison<MaintenanceAction>(this.SortActionsByProbabilityDescending));
 
-            if (str.StrEquiv("NAME"))
+            if (str.StrEquiv("NAME") || str.StrEquiv("PROCEDURE_NAME"))
                 return mp.Name.ToUpperInvariant().Contains(filter);
 
             if (str.StrEquiv("APPLICABLE_ITEMS"))
@@ -304,7 +304,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 return stringBuilder.ToString().ToUpperInvariant().Contains(filter);
             }
 
-            if (str.StrEquiv("APPLICABLE_ITEMS_BY_NAME"))
+            if (str.StrEquiv("APPLICABLE_ITEMS_BY_NAME") || str.StrEquiv("PROBABILITY"))
             {
                 stringBuilder.Clear();
                 // This branch builds the probability list in the actions' own order, not the
