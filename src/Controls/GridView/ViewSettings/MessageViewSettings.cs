@@ -612,9 +612,16 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				else if (val is string)
 				{
 					// ColorTranslator.FromHtml accepts HTML colour text such as "#FF0000" or a
-					// colour name, and throws on text it cannot parse. Unlike the other branches,
-					// there is no try-parse guard here.
-					message.CaptionTextColor = ColorTranslator.FromHtml((string)val);
+					// colour name, and throws on text it cannot parse. Such text leaves the
+					// colour as it was.
+					try
+					{
+						message.CaptionTextColor = ColorTranslator.FromHtml((string)val);
+					}
+					catch (Exception)
+					{
+						// The property keeps its previous value.
+					}
 				}
 			}
 			else if (name == StringResolver.GetString(126198))
@@ -625,7 +632,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				}
 				else if (val is string)
 				{
-					message.CaptionBackgroundColor = ColorTranslator.FromHtml((string)val);
+					try
+					{
+						message.CaptionBackgroundColor = ColorTranslator.FromHtml((string)val);
+					}
+					catch (Exception)
+					{
+						// The property keeps its previous value.
+					}
 				}
 			}
 			else if (name == StringResolver.GetString(124712))
@@ -674,7 +688,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				}
 				else if (val is string)
 				{
-					message.MessageTextColor = ColorTranslator.FromHtml((string)val);
+					try
+					{
+						message.MessageTextColor = ColorTranslator.FromHtml((string)val);
+					}
+					catch (Exception)
+					{
+						// The property keeps its previous value.
+					}
 				}
 			}
 			else if (name == StringResolver.GetString(127097))
@@ -685,7 +706,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				}
 				else if (val is string)
 				{
-					message.MessageBackgroundColor = ColorTranslator.FromHtml((string)val);
+					try
+					{
+						message.MessageBackgroundColor = ColorTranslator.FromHtml((string)val);
+					}
+					catch (Exception)
+					{
+						// The property keeps its previous value.
+					}
 				}
 			}
 			else if (name == StringResolver.GetString(127480))
