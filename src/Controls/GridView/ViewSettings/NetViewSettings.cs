@@ -188,7 +188,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 newItem[i + 2] = ItemObject.GetContextPath();
                         }
                     }
-                    else if (selection == "Port(s)")
+                    else if (selection == "Ports")
                     {
                         // One builder is reused for every net, so it has to be cleared before each
                         // port list is built.
@@ -254,7 +254,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             return StringExtentions.BracketToAngle(objecRet.GetContextPath()).MatchPattern(tmp);
                     }
                     return false;
-                case "Port(s)":
+                case "Ports":
                     // The filter joins ports with "," and no space, unlike the ", " shown in the
                     // grid, so a pattern written with the displayed spacing can fail to match
                     // here.
