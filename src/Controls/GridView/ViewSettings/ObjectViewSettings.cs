@@ -1689,12 +1689,16 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 						{
 							Point point;
 
-							// Unlike the other edits, moving the anchor does not set
-							// UpdateRequired.
+							// Moving the anchor sets UpdateRequired like the other edits.
 							if(theObject.Appearance != null && theObject.Appearance.TextFormat != null && newValue is string && TryParsePoint((string)newValue, out point))
 							{
 								theObject.Appearance.TextFormat.XAnchor = point.X;
 								theObject.Appearance.TextFormat.YAnchor = point.Y;
+
+								if(project != null)
+								{
+									project.UpdateRequired = true;
+								}
 							}
 						}
 							break;
@@ -1883,19 +1887,19 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 							{
 								string val = (string)newValue;
 
-								// "Bold Italic" text contains "Bold", so it is caught by the first
-								// test.
-								if(val.Contains("Bold"))
+								// Bold italic text contains both "Bold" and "Italic", so it is
+								// tested first.
+								if(val.Contains("Bold") && val.Contains("Italic"))
+								{
+									UpdateTextStyleCell(cell, TextStyle.BoldItalic);
+								}
+								else if(val.Contains("Bold"))
 								{
 									UpdateTextStyleCell(cell, TextStyle.Bold);
 								}
 								else if(val.Contains("Italic"))
 								{
 									UpdateTextStyleCell(cell, TextStyle.Italic);
-								}
-								else if(val.Contains("Bold Italic"))
-								{
-									UpdateTextStyleCell(cell, TextStyle.BoldItalic);
 								}
 							}
 							break;
