@@ -74,6 +74,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 		public override void ApplyTreeSettings(RadTreeView tree, WorkbenchDiagnostic diagnostic, SelectedObjectGridContextTypeCollection selectedColumns)
 	{
 			RadTreeNode node = new RadTreeNode(ContextItemTypes.CI_OVERLAY);
+			node.Name = ContextItemTypes.CI_OVERLAY;
 
 			tree.Nodes.Add(node);
 			ApplySelectedItemsToTreeNode(node, _overlayDetails);
