@@ -574,6 +574,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
                         return;
                     }
+                    if (s == "Description")
+                    {
+                        if (value is string)
+                        {
+                            faultGroup.Description = (string)value;
+                        }
+                        return;
+                    }
                     if (s == "Button Text")
                     {
                         if (value is string)
@@ -676,6 +684,13 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             }
                         }
                     }
+                    else if (s == "Description")
+                    {
+                        if (value is string)
+                        {
+                            cell.Value = (string)value;
+                        }
+                    }
                     else if (s == "Button Text")
                     {
                         if (value is string)
@@ -717,9 +732,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     {
                         if (value is ViewPanelLayout)
                         {
-                            // The cell receives the layout ID, not the layout object, and -1 when
-                            // no layout is given.
-                            cell.Value = ((ViewPanelLayout)value).ID;
+                            // The cell receives the layout object, and -1 when no layout is
+                            // given.
+                            cell.Value = (ViewPanelLayout)value;
                         }
                         else
                         {
