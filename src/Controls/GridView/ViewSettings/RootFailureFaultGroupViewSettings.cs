@@ -606,9 +606,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 							}
 							break;
 						case ColumnHeader.LayoutName:
-							// The cell receives the layout's ID, or -1 when the value is not a
+							// The cell receives the layout itself, or null when the value is not a
 							// ViewPanelLayout.
-							cell.Value = (someValue is ViewPanelLayout) ? ((ViewPanelLayout)someValue).ID : -1;
+							cell.Value = (someValue is ViewPanelLayout) ? someValue : null;
 							break;
 						case "Use Repair Item Settings":
 							if (someValue is bool)
@@ -833,7 +833,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 						case ColumnHeader.LayoutName:
 							// Layouts are found by the stored ID. An ID of -1 or an unknown ID
 							// finds no layout and never matches.
-							ViewPanelLayout layout = diagnostic.Layouts.GetLayout(faultGroup.ScreenLayoutID);
+							ViewPanelLayout layout = (diagnostic == null) ? null : diagnostic.Layouts.GetLayout(faultGroup.ScreenLayoutID);
 							if (layout != null)
 							{
 								return layout.Name.ToUpper().IndexOf(desired) >= 0;
@@ -914,7 +914,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				// The layout combo box choices are rebuilt from the diagnostic's layouts on every
 				// fill. This means a layout added or removed since the last fill shows up here,
 				// and the list never accumulates duplicates.
-				if (currItem.ColumnName == ColumnHeader.LayoutName)
+				if (currItem.ColumnName == ColumnHeader.LayoutName && diagnostic != null)
 				{
 					currItem.ComboBoxItems.Clear();
 					foreach (ViewPanelLayout layout in diagnostic.Layouts)
@@ -995,7 +995,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 							checkCells[k] = true;
 							break;
 						case ColumnHeader.LayoutName:
-							dataToAdd[k + 2] = diagnostic.Layouts.GetLayout(fault.ScreenLayoutID);
+							dataToAdd[k + 2] = (diagnostic == null) ? null : diagnostic.Layouts.GetLayout(fault.ScreenLayoutID);
 							checkCells[k] = true;
 							break;
 						case "Repair Items":
