@@ -649,7 +649,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             // is shown in bold.
                             if ((int)testDefaults.ParameterBehaviorSource == 0)
                             {
-                                Attr attr = test.Attributes.afof(testDefaults.ParameterAttribute);
+                                Attr attr = test != null ? test.Attributes.afof(testDefaults.ParameterAttribute) : null;
                                 string attrText = string.Empty;
                                 if (attr != null)
                                     attrText = InstanceHolder07.ovo(attr);
