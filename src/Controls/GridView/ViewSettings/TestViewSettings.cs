@@ -92,7 +92,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings {
             new GridContextItem("Prompt", GridDataType.Text, ContextItemType.Generic, false, ((drawColors)204).ToColor(), 161),
             new GridContextItem("Outcomes", GridDataType.Text, ContextItemType.Generic, false, ((drawColors)204).ToColor(), 161),
             new GridContextItem("Pass Outcome", GridDataType.Text, ContextItemType.Generic, false, ((drawColors)204).ToColor(), 161),
-            new GridContextItem("Outcomes", GridDataType.Text, ContextItemType.Generic, false, ((drawColors)204).ToColor(), 161)
+            new GridContextItem("Pass Outcome Descriptions", GridDataType.Text, ContextItemType.Generic, false, ((drawColors)204).ToColor(), 161)
         };
 
         #endregion
@@ -184,16 +184,16 @@ namespace EVRALIX.Controls.GridView.ViewSettings {
         public override void ApplyNodeSettings(Node node, WorkbenchDiagnostic details) {
             ProjectData projectData = details != null ? details.Design : null;
 
-            // A null node is ignored; projectData is read above but only used by the "Test
+            // A null node is ignored; projectData is read above but only used by the "Project
             // Attributes" branch, which assumes it is not null.
             if (node == null) { return; }
 
             string text = node.Text;
 
             if (text.Equals("Tests")) { AddRemoveChildren(node, _testDetails); return; }
-            // The tree builds its attribute node as "Project Attributes", so this "Test
-            // Attributes" branch is reached only by a node with that exact text.
-            if (text.Equals("Test Attributes")) {
+            // The tree builds its attribute node as "Project Attributes", so this branch is
+            // reached only by a node with that exact text.
+            if (text.Equals("Project Attributes")) {
                 List<ValueTemplate> templates = new List<ValueTemplate>();
                 foreach (ValueTemplate template in projectData.Attributes) {
                     // Only templates whose Entity has all flag bits set become attribute children.
@@ -227,7 +227,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings {
 
             if (text.Equals("Tests")) { AddRemoveChildren(node, _testDetails); return; }
             // Same rule as the Node overload; projectData must not be null when this text is seen.
-            if (text.Equals("Test Attributes")) {
+            if (text.Equals("Project Attributes")) {
                 List<ValueTemplate> templates = new List<ValueTemplate>();
                 foreach (ValueTemplate template in projectData.Attributes) {
                     if (template.Entity.HasAllFlagBits()) { templates.Add(template); }
@@ -354,13 +354,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings {
                                 headers[column] = true;
                                 break;
                             case "Name":
-                                // The "Name" column is filled from the test's Description, not its
-                                // Name.
-                                nuRow[column + 2] = test.Description;
+                                // The "Name" column is filled from the test's Name.
+                                nuRow[column + 2] = test.Name;
                                 break;
                             case "Description":
-                                // The "Description" column is filled from the test's Prompt.
-                                nuRow[column + 2] = test.Prompt;
+                                // The "Description" column is filled from the test's Description.
+                                nuRow[column + 2] = test.Description;
                                 break;
                             // Only the first pass outcome is used; if no outcome is a pass the
                             // cell stays null.
