@@ -200,11 +200,11 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 for (int j = 0; j < columnCount; j++)
                 {
                     // Grid column 0 is skipped, so selected column j is read from grid column j +
-                    // 1; the description is written only where that header matches the items
-                    // string.
+                    // 1; the description is written only where the selected column is the
+                    // description column.
                     var columnName = grid.Columns[j + 1].HeaderText;
                     var columnNameProperty = SelectedColumns[j].ColumnName;
-                    if (columnName == GridContextDataTypeString_items)
+                    if (columnNameProperty == ConstantsProject.DescriptionName)
                         row[j + 2] =UC.Description;
                 }
                 instanceRows.Add(row);
@@ -230,9 +230,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             
             // Get property from selected object and value
             if (propertyName == ConstantsProject.NameName)
-                return (UC.Name.ToUpper().Trim()).CompareTo(upperCaseCond) >= 0;
+                return (UC.Name.ToUpper().Trim()).Contains(upperCaseCond);
             else if (propertyName == ConstantsProject.DescriptionName)
-                return (UC.Description.ToUpper().Trim()).CompareTo(upperCaseCond) >= 0;
+                return (UC.Description.ToUpper().Trim()).Contains(upperCaseCond);
             else
                 return false;
         }
