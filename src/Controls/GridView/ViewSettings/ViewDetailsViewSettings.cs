@@ -53,7 +53,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             // This single instance sits in the detail column list and is flagged as the selection
             // column.
             GridContextItem readOnlyColumn =
-                new GridContextItem("ViewType", GridDataType.OblectWithValues, ContextItemType.GridColumn, false, readOnlyBackcolor);
+                new GridContextItem("ViewCategory", GridDataType.OblectWithValues, ContextItemType.GridColumn, false, readOnlyBackcolor);
             readOnlyColumn.IsSelection = true;
 
             Color LightYellow = Color.FromArgb(241, 241, 241);
