@@ -378,8 +378,8 @@ namespace EVRALIX.DataConverters.ATEasyCDN
         }
 
         /// <summary>
-        /// The report is written only to a rooted path, and write errors are swallowed without
-        /// notice. An existing file is replaced without a prompt, because OverwritePrompt is off.
+        /// The report is written only to a rooted path, and write errors are reported in a
+        /// message box. An existing file is replaced without a prompt, because OverwritePrompt is off.
         /// </summary>
         public void WriteToFile(string initialDirectory, string projectName, bool licensed)
         {
@@ -408,8 +408,11 @@ namespace EVRALIX.DataConverters.ATEasyCDN
                             writer.WriteLine(GetStringConversion(projectName, licensed));
                         }
                     }
-                    catch
-                    { }
+                    catch (Exception ex)
+                    {
+                        string caption = string.Format("Export Exception: {0}", this.GetType().ToString());
+                        MessageBox.Show(Utilities.ExceptionMessage(ex), caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    }
                 }
             }
         }
@@ -646,6 +649,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
 
             diagBriefDump.Append(lineFeed);
             diagBriefDump.Append("//End Diagnostics");
+            diagBriefDump.Append(lineFeed);
             diagBriefDump.Append(string.Format("ReportToLog = {0}", this.ConditionSet.Name));
             diagBriefDump.Append(lineFeed);
             return diagBriefDump.ToString();
