@@ -303,7 +303,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
             IItemObject parent = func.ParentItemObject;
             //disallow root function conditions for top-level items
             if ((parent is Item && ((Item)parent).Functions.Count > 0)
-              || (parent is ItemObject && ((Item)parent).Functions.Count > 0))  //empty functions at the top level has trouble resolving itself
+              || (parent is ItemObject && ((ItemObject)parent).ParentItem.Functions.Count > 0))  //empty functions at the top level has trouble resolving itself
             {
               FRoots.Add(new fRoot(func, dp.RepairItems));
             }
@@ -333,7 +333,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
             IItemObject parent = fm.ParentItemObject;
             //disallow root function conditions for top-level items
             if ((parent is Item && ((Item)parent).FailureModes.Count > 0)
-              || (parent is ItemObject && ((Item)parent).FailureModes.Count > 0))  //empty functions at the top level has trouble resolving itself
+              || (parent is ItemObject && ((ItemObject)parent).ParentItem.FailureModes.Count > 0))  //empty functions at the top level has trouble resolving itself
             {
               FRoots.Add(new fRoot(fm, dp.RepairItems));
             }
@@ -423,7 +423,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
                 // string collected so far gains 2 more spaces, so deeper entries end up further
                 // indented. Example: failure mode fm under object io under the item. fm ends with
                 // offset 4 and io with offset 2.
-                while (pTree is fRoot || ((fItem)pTree).ItemObject != item || pTree.ParentfTreeItem != null)  //Traverse to the item or root node
+                while (pTree is fRoot || (((fItem)pTree).ItemObject != item && pTree.ParentfTreeItem != null))  //Traverse to the item or root node
                 {
                   if (pTree is fRoot)
                   {
