@@ -90,7 +90,7 @@ namespace EVRALIX.DataConverters.DASH
 		{
 			base.ScanAttributes(Name, String);
 			// Attribute names match case-insensitively through ToUpper; Name must not be null.
-			if (Name.ToUpper() == "FAULTCODE")
+			if (Name.ToUpper() == "FAULTCODE" || Name.ToUpper() == "CODE")
 			{
 				this.FaultCode = String;
 			}
@@ -99,8 +99,7 @@ namespace EVRALIX.DataConverters.DASH
 		public override void WriteXml(XmlWriter writer)
 		{
 			base.WriteXml(writer);
-			// Written as attribute "Code", while ScanAttributes reads "FAULTCODE", so the written
-			// name and the scanned name differ.
+			// Written as attribute "Code", which ScanAttributes reads along with "FAULTCODE".
 			writer.WriteAttributeString("Code", this.FaultCode);
 		}
 
