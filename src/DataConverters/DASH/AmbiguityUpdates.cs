@@ -297,7 +297,7 @@ namespace EVRALIX.DataConverters.DASH
 				}
 				else if( execution.Execution.ExecutionKind == ExecutionType.DiagnosticProcedure )
 				{
-					DiagnosticProcedureExecution exec	= step.Execution as DiagnosticProcedureExecution;
+					DiagnosticProcedureExecution exec	= execution.Execution as DiagnosticProcedureExecution;
 					test								= exec.Procedure.Test;
 					if( test == null )
 					{
