@@ -36,7 +36,7 @@ namespace EVRALIX.DataConverters.DASH
 			{
 				var count = Buttons.Count;
 
-				if (count != OriginalCount || GoVisible != OriginalGoVisible)
+				if (count != OriginalCount || GoVisible != OriginalGoVisible || BackVisible != OriginalBackVisible)
 					return true;
 
 				foreach (var button in Buttons)
