@@ -953,8 +953,8 @@ namespace EVRALIX.DataConverters.DASH
             {
                 if (!string.IsNullOrWhiteSpace(temp) && !label.Equals(temp))
                 {
-                    // A non-empty name that is not a Guid is ignored here. The shape keeps the
-                    // prior path's target and the name is not added to the lookup.
+                    // A non-empty name that is not a Guid is added to the lookup with the prior
+                    // path's target, or, if already known, the path is retargeted to its Guid.
                     if (Guid.TryParse(temp, out guid))
                     {
                         if (priorPath.NextNodeID != guid)
@@ -963,7 +963,12 @@ namespace EVRALIX.DataConverters.DASH
                             subfunctionNames.Add(temp, guid);
                         shape.Name = guid;
                     }
-                    else shape.Name = priorPath.NextNodeID;
+                    else
+                    {
+                        if (subfunctionNames.ContainsKey(temp)) priorPath.NextNodeID = subfunctionNames[temp];
+                        else subfunctionNames.Add(temp, priorPath.NextNodeID);
+                        shape.Name = priorPath.NextNodeID;
+                    }
                 }
                 else shape.Name = priorPath.NextNodeID;
             }
