@@ -70,7 +70,7 @@ namespace EVRALIX.DataConverters.DASH
                     case Constant.S_0040_Subfunction:
                         // A second subfunction element in the same block replaces the earlier one;
                         // only the last is added.
-                        subfunction = reader.ReadClassData<DASHSubfunction>(nodeName);
+                        subfunction = reader.ReadClassData<DASHSubfunction>(Constant.S_0040_Subfunction);
                         break;
                     case Constant.S_0011_SubFunctionName:
                         convertedSubfunctionName = reader.ReadElementString(Constant.S_0011_SubFunctionName);
