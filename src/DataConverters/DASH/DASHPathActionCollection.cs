@@ -90,10 +90,10 @@ namespace EVRALIX.DataConverters.DASH
             }
             else if (tag.StartsWith("PATH_RESTORATION_IND_PROCEDURE"))   // Convert decision path action
             {
-                // The first 28 characters are the tag prefix minus its trailing "E", so
-                // "PATH_RESTORATION_IND_PROCEDURE1" gives "E1", which fails to parse and returns
-                // false; only the exact prefix followed by digits, or a sign and digits, parses.
-                if (int.TryParse(tag.Substring(28), out pt))
+                // The first 30 characters are the tag prefix, so
+                // "PATH_RESTORATION_IND_PROCEDURE1" gives "1"; anything else that fails to parse
+                // returns false; only the exact prefix followed by digits, or a sign and digits, parses.
+                if (int.TryParse(tag.Substring(30), out pt))
                 {
                     var item = readerEX.ReadClassData<DASHShapeCollection>(tag);
                     if (item != null)
