@@ -366,11 +366,10 @@ namespace EVRALIX.DataConverters.DASH
         protected virtual void WriteOriginalValues(XmlWriter writer)
         {
 
-            // The current node id and name are written here rather than the saved ones, so after a
-            // reload the saved values match the current ones and HasChanged reports no name
-            // change.
-            writer.WriteElementString("NodeID", NodeID.ToString());
-            writer.WriteElementString("Name", Name.ToString());
+            // The saved node id and name are written here, so after a reload HasChanged still
+            // reports a shape that was not yet stored or was renamed.
+            writer.WriteElementString("NodeID", OriginalNodeID.ToString());
+            writer.WriteElementString("Name", OriginalName.ToString());
             // An empty saved test instruction is left out, and on import the saved value then
             // keeps whatever it was before.
             if (!string.IsNullOrEmpty(OriginalTestInstructions))
