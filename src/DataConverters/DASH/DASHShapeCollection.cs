@@ -126,9 +126,9 @@ namespace EVRALIX.DataConverters.DASH
         {
             // Both '!' and ':' are rewritten before splitting. Every '!' becomes the split
             // character, so "$A!B" gives "$A" and "B", and empty pieces from "!!" are dropped.
-            // Each ':' becomes the character reference text "&#256;", not a separator, so field
-            // text that holds a colon is never split on it.
-            string a = actions.Replace('!', '\u00DF').Replace(":", "&#256;");
+            // Each ':' becomes the field separator character, so every piece is then split into
+            // its fields on it.
+            string a = actions.Replace('!', '\u00DF').Replace(':', '\u010F');
             string[] parms = a.Split(new char[] { '\u00DF' }, StringSplitOptions.RemoveEmptyEntries);
 
             char[] sep = new char[] { '\u010F' };
