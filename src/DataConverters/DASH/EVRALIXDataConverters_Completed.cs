@@ -403,9 +403,9 @@ namespace EVRALIX.DataConverters.DASH
         /// <returns>A new TestConditionCollection containing the conditions read from sconditions</returns>
         private static TestConditionCollection ParseShorthandConditions(string sconditions)
         {
-            // Every '7' is turned into the '!' separator before splitting, so a '7' inside a
-            // condition also splits it.
-            string cond = sconditions.Replace('7', '!').Replace(awspStringLiterals.Defined_as_, awspStringLiterals.Defined_as);
+            // Only the '!' separator splits the string, so other characters inside a condition
+            // are kept whole.
+            string cond = sconditions.Replace(awspStringLiterals.Defined_as_, awspStringLiterals.Defined_as);
             string[] fields = cond.Split(new char[] { '!' });
             TestConditionCollection conditions = new TestConditionCollection();
 
