@@ -258,10 +258,9 @@ namespace EVRALIX.DataConverters.DASH
 
 		private void ParseShorthandParameters(List<DASHShape> shapes, string parameters, ref int nodeID)
 		{
-			// Undo the escapes before splitting: "_colon_" becomes ":" and "_sjU_" becomes a
-			// literal "_". Since the split on "_" comes after this, a "_" restored from "_sjU_"
-			// also separates tokens.
-			parameters = parameters.Replace("_colon_", ":").Replace("_sjU_", "_");
+			// Before splitting, "_colon_" becomes ":" and "_sjU_" becomes a placeholder that is
+			// turned into a literal "_" in each name and value, so it does not separate tokens.
+			parameters = parameters.Replace("_colon_", ":").Replace("_sjU_", "\u0001");
 			// RemoveEmptyEntries drops the empty pieces from doubled or leading underscores, so
 			// "a~1__b~2" gives two tokens.
 			string[] allParameters = parameters.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
@@ -275,8 +274,8 @@ namespace EVRALIX.DataConverters.DASH
 				// Only tokens with exactly one "~" count; "a~b~c" and "a" are skipped without
 				// error.
 				if (equalsBits.Length != 2) continue;
-				string name = equalsBits[0].ReplaceXmlEntities();
-				string value = equalsBits[1].ReplaceXmlEntities();
+				string name = equalsBits[0].Replace('\u0001', '_').ReplaceXmlEntities();
+				string value = equalsBits[1].Replace('\u0001', '_').ReplaceXmlEntities();
 				// Pairs with an empty name or value are dropped, so "a~" adds nothing.
 				if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(value)) continue;
 				this.Parameters.Add(new IBITParameter(name, value));
