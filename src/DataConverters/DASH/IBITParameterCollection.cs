@@ -184,7 +184,7 @@ namespace EVRALIX.DataConverters.DASH
 
             foreach (var param in _list) param.AppendIndented(xml, indentCount + 1);
 
-            xml.Append("  <IBITParameterCollection>");
+            xml.AppendLine();
 
             if (indentCount > 0)
             {
