@@ -168,15 +168,14 @@ namespace EVRALIX.DataConverters.DASH
         }
 
         /// <summary>
-        /// Creates a fault filter shape holding the variables.
+        /// Creates an input variables shape holding the variables.
         /// </summary>
         public override DASHShape Clone()
         {
-            // Produces an AddFaultFilters shape, not an InputVariables, with the variable names
-            // carried over as fault codes.
-            AddFaultFilters Clone = new AddFaultFilters();
-            Clone.FaultCodes.AddRange(Variables);
-            // Copies the base shape state after the fault codes are set.
+            // Produces an InputVariables shape with the variable names carried over.
+            InputVariables Clone = new InputVariables();
+            Clone.Variables.AddRange(Variables);
+            // Copies the base shape state after the variables are set.
             UpdateBaseClassClone(Clone);
             return Clone;
         }
@@ -208,12 +207,12 @@ namespace EVRALIX.DataConverters.DASH
         public override void CreateXMLLayout(StringBuilder builder, int depth) { }
 
         /// <summary>
-        /// Returns false only when the name is not "DASHShape" and the base class also does not
+        /// Returns false only when the name is not "variables" and the base class also does not
         /// handle it.
         /// </summary>
         public override bool Import(MlReader reader, string name)
         {
-            if (name == "DASHShape")
+            if (name == "variables")
             {
                 // Empty entries are dropped, so ",," or an empty string adds no variables.
                 string[] splitVariables = reader.DecodeEventString(name).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
