@@ -145,7 +145,7 @@ namespace EVRALIX.DataConverters.DASH
             {
                 // True when the base reports a change or any of the three fields differs from its
                 // saved value. For example, Detail "X" against a saved "Y" gives true.
-                return !base.HasLimitedChange
+                return base.HasLimitedChange
                     || Action != this.OriginalAction
                     || Category != this.OriginalCategory
                     || Detail != this.OriginalDetail;
