@@ -224,7 +224,8 @@ namespace EVRALIX.DataConverters.DASH
                 case "value":
                     _value = value;
                     break;
-                // The "nextnodeid" attribute fills the snapshot's next node id, not the live one.
+                // The "nextnodeid" and "originalnextnodeid" attributes fill the snapshot's next node id, not the live one.
+                case "originalnextnodeid":
                 case "nextnodeid":
                     Guid nextNodeID;
                     bool flag2 = Guid.TryParse(value, out nextNodeID);
@@ -269,7 +270,7 @@ namespace EVRALIX.DataConverters.DASH
                 bool flag3 = xmlStream.Length > 0;
                 if (flag3)
                 {
-                    xmlStream.Append("r");
+                    xmlStream.Append(" ");
                 }
                 xmlStream.AppendFormat("field=\"{0}\"", Mask);
             }
@@ -291,7 +292,7 @@ namespace EVRALIX.DataConverters.DASH
                     xmlStream.Append("ge=");
                     break;
                 case DecisionOperator.NE:
-                    xmlStream.Append("eq=");
+                    xmlStream.Append("ne=");
                     break;
                 // EXISTS returns straight after its marker, so the value is never written for it.
                 case DecisionOperator.EXISTS:
@@ -326,7 +327,7 @@ namespace EVRALIX.DataConverters.DASH
             StringBuilder stringBuilder = new StringBuilder(inLine.Length);
             string text = string.Empty;
             int start = 0;
-            int length = inLine.Length - 1;
+            int length = inLine.Length;
             GetNextField(stringBuilder, inLine, ref start, length);
             string o = string.Empty;
             DecisionOperator oper = DecisionOperator.DEFAULT;
@@ -413,9 +414,8 @@ namespace EVRALIX.DataConverters.DASH
         }
         /// <summary>
         /// Reads one field of name, from start up to but not including end, into buffer (cleared
-        /// first) and moves start past what was consumed. Space, '=' and '&lt;' act as separators.
-        /// Once a separator has been seen, the first non-separator character ends the field and
-        /// start is left on it, so the next call begins there.
+        /// first) and moves start past what was consumed. Spaces separate fields; a run of '=',
+        /// '&lt;' and '&gt;' is a field of its own, and the first other character ends it.
         /// </summary>
         private static void GetNextField(StringBuilder buffer, string name, ref int start, int end)
         {
@@ -425,13 +425,13 @@ namespace EVRALIX.DataConverters.DASH
             char c = ' ';
             for (int i = start; i < end; i++)
             {
-                bool flag2 = separatorSeen && name[i] != ' ' && name[i] != '=' && name[i] != '<';
+                bool flag2 = separatorSeen && name[i] != '>' && name[i] != '=' && name[i] != '<';
                 if (flag2)
                 {
                     start = i;
                     return;
                 }
-                bool flag3 = name[i] == ' ' || name[i] == '=' || name[i] == '<';
+                bool flag3 = name[i] == '>' || name[i] == '=' || name[i] == '<';
                 if (flag3)
                 {
                     if (flag)
