@@ -25,17 +25,18 @@ namespace EVRALIX.DataConverters.DASH
         //
         public PathErrorNode(PathType pathType, PathErrorReason er) : base(pathType)
         {
-            // The constructor argument fills ErrorReason, while ErrorReasonValue is the field that
-            // ScanAttributes sets and WriteAttributes emits, so the two can differ.
+            // The constructor argument fills ErrorReason and ErrorReasonValue; ScanAttributes sets only
+            // ErrorReasonValue, which WriteAttributes emits, so the two can differ.
             ErrorReason = er;
-            ErrorReasonValue = PathErrorReason.None;
+            ErrorReasonValue = er;
         }
         /// <summary>
-        /// ErrorReasonValue is not assigned here, so it keeps the default value of PathErrorReason.
+        /// ErrorReasonValue is assigned from the constructor argument, as is ErrorReason.
         /// </summary>
         public PathErrorNode(PathType pathType, PathErrorReason er, Guid nextNodeID) : base(pathType , nextNodeID)
         {
             ErrorReason = er;
+            ErrorReasonValue = er;
         }
         //
         // Scan attribute for interfaces
@@ -50,9 +51,19 @@ namespace EVRALIX.DataConverters.DASH
             //
             if (attrName == Constants.XML_ATTR_REASON)
             {
-                // This parses enum member names, not the string values used by WriteAttributes. An
+                // This matches the string values used by WriteAttributes, then enum member names. An
                 // unparsable value leaves ErrorReasonValue unchanged.
-                if (Enum.TryParse<PathErrorReason>(attrValue, out PathErrorReason p))
+                bool matched = false;
+                foreach (PathErrorReason r in Enum.GetValues(typeof(PathErrorReason)))
+                {
+                    if (r.GetErrorReasonStringValue() == attrValue)
+                    {
+                        ErrorReasonValue = r;
+                        matched = true;
+                        break;
+                    }
+                }
+                if (!matched && Enum.TryParse<PathErrorReason>(attrValue, out PathErrorReason p))
                     ErrorReasonValue = p;
             }
         }
