@@ -44,13 +44,13 @@ namespace EVRALIX.DataConverters.DASH
         {
             get
             {
-                // Reports true only when neither the base shape nor the return value differs from
-                // the saved originals.
+                // Reports true when the base shape or the return value differs from the saved
+                // originals.
                 if (base.HasLimitedChange || Value != OriginalValue)
                 {
-                    return false;
+                    return true;
                 }
-                return true;
+                return false;
             }
         }
 
