@@ -70,8 +70,8 @@ namespace EVRALIX.DataConverters.DASH
         {
             get
             {
-                // Any module, function or parameter edit reports true, but only when the base
-                // shape reports no limited change; otherwise the result is false.
+                // Any module, function or parameter edit reports true, as does a limited change
+                // reported by the base shape; otherwise the result is false.
                 if (!base.HasLimitedChange)
                 {
                     if ((ModulePath != OriginalModulePath) || Function != OriginalFunction)
@@ -85,7 +85,7 @@ namespace EVRALIX.DataConverters.DASH
                     }
                 }
 
-                return false;
+                return base.HasLimitedChange;
             }
         }
 
@@ -177,8 +177,8 @@ namespace EVRALIX.DataConverters.DASH
             }
 
             // Unlike the other attributes, this name is compared on the raw attribute name with
-            // case-sensitive string equality, not the lowercased one.
-            if (string.Equals(n, StringResolver.GetString(102657)))
+            // case-insensitive string equality, not the lowercased one.
+            if (string.Equals(n, StringResolver.GetString(102657), StringComparison.OrdinalIgnoreCase))
             {
                 // An unparsable value keeps the current flag.
                 if (bool.TryParse(v, out bool flag))
