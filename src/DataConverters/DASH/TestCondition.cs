@@ -212,7 +212,7 @@ namespace EVRALIX.DataConverters.DASH
 			}
 
 			// Fields now contain the path, an optional mask, the operator and the value.
-			int length = sPath.Length - 1;
+			int length = sPath.Length;
 			StringBuilder field = new StringBuilder(sPath.Length);
 			int index1 = 0;
 
