@@ -45,7 +45,7 @@ namespace EVRALIX.DataConverters.DASH
            // Indent width is two tab characters per level.
            sb.Append('\t', tabs * 2);
 
-           sb.Append(string.Format("<key value =\"{0}\">{1}<key>", Key, Value));
+           sb.Append(string.Format("<key value =\"{0}\">{1}</key></var>", Key, Value));
         }
         
         public Variable Clone()
