@@ -580,15 +580,19 @@ namespace EVRALIX.DataConverters.DependencyMatrix
         private DependencyMatrixWorksheet(string sheetName, string sheetDescription, SortedIntList includedGroups, DependencyType dependencyType, string detectedSymbol, string notDetectedSymbol, string provenSymbol, string notProvenSymbol,
             SelectionType selectionType, int subsetID, BackGroundColorType backgroundColorType, MatrixOrientation orientation)
         {
-            // ID, the collections and the update flag are not copied. The clone has ID 0, null
-            // IncludedTests, IncludedFailures, FunctionChildren and FailureItemTests, and no
-            // handler on its own IncludedGroups.
+            // ID, the collections and the update flag are not copied. The clone has ID 0, empty
+            // IncludedTests, IncludedFailures, FunctionChildren and FailureItemTests.
+            IncludedTests = new List<Project.Tests.Test>();
+            IncludedFailures = new List<Project.Design.FailureItem>();
+            FunctionChildren = new SortedFunctionChildrenCollection();
+            FailureItemTests = new Project.Design.FailureItemTestsCollection();
             _sheetName = sheetName;
             _sheetDescription = sheetDescription;
             IncludedGroups = new SortedIntList();
             // The groups are copied into a new list, so edits to the clone's groups do not touch
             // this one.
             IncludedGroups.AddRange(includedGroups);
+            IncludedGroups.UpdateStateChanged += new EventHandler(Object_UpdateStateChanged);
             _dependencyType = dependencyType;
             _detectedSymbol = detectedSymbol;
             _notDetectedSymbol = notDetectedSymbol;
@@ -605,7 +609,9 @@ namespace EVRALIX.DataConverters.DependencyMatrix
         /// </summary>
         public DependencyMatrixWorksheet Clone()
         {
-            return new DependencyMatrixWorksheet(_sheetName, _sheetDescription, IncludedGroups, _dependencyType, _detectedSymbol, _notDetectedSymbol, _provenSymbol, _notProvenSymbol, _selectionType, _subsetID, _backgroundColorType, _orientation);
+            DependencyMatrixWorksheet clone = new DependencyMatrixWorksheet(_sheetName, _sheetDescription, IncludedGroups, _dependencyType, _detectedSymbol, _notDetectedSymbol, _provenSymbol, _notProvenSymbol, _selectionType, _subsetID, _backgroundColorType, _orientation);
+            clone._symbolDisplayType = _symbolDisplayType;
+            return clone;
         }
 
         #region UpdateWorksheet
