@@ -312,10 +312,11 @@ namespace EVRALIX.DataConverters.DependencyMatrix {
             ClearWorksheets();
 
             foreach (DependencyMatrixWorksheet wksht in wkshts) {
-                // Clones go straight into the list: no name check, no UpdateStateNotified
-                // subscription and no change events, so the order and uniqueness come from the
-                // source collection being sorted.
-                _list.Add(wksht.Clone());
+                // Clones go straight into the list: no name check and no change events, so the
+                // order and uniqueness come from the source collection being sorted.
+                DependencyMatrixWorksheet copy = wksht.Clone();
+                copy.UpdateStateNotified += new EventHandler(Object_UpdateStateChanged);
+                _list.Add(copy);
             }
         }
 
@@ -347,9 +348,12 @@ namespace EVRALIX.DataConverters.DependencyMatrix {
             if (element != DependencyMatrixWorksheet.XmlName)
                 return false;
 
-            // Appends at the end without sorting or subscribing to UpdateStateNotified, so the
-            // searches rely on the XML listing worksheets already in name order.
-            _list.Add(reader.ReadClassData<DependencyMatrixWorksheet>(element));
+            // Appends at the end without sorting, so the searches rely on the XML listing
+            // worksheets already in name order.
+            DependencyMatrixWorksheet imported = reader.ReadClassData<DependencyMatrixWorksheet>(element);
+            if (imported != null)
+                imported.UpdateStateNotified += new EventHandler(Object_UpdateStateChanged);
+            _list.Add(imported);
             return true;
         }
 
