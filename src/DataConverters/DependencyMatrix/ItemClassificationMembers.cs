@@ -186,7 +186,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
         /// <summary>
         /// Handles one XML attribute or child named by d and returns false for unknown names.
         /// Fields are set directly, so loading does not mark the group as changed. Loaded members
-        /// are appended without sorting and without a StateChanged subscription.
+        /// are inserted in ID order, skipping duplicate IDs, and subscribed for state changes.
         /// </summary>
         public bool ReadFromXml(MlReader a, string d)
         {
@@ -204,7 +204,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
                 case "mem":
                     var classData = a.ReadClassData<Classification>(d);
                     if (classData != null)
-                        this._members.Add(classData);
+                        this.AddMember(classData, false);
                     break;
                 default:
                     return false;
