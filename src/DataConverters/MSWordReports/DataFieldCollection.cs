@@ -290,7 +290,7 @@ namespace EVRALIX.DataConverters.MSWordReports
          result = _hashList[index];
          if (result == field)
             return result;
-         bool result1 = (result.Name == _hashList[index].Name);
+         bool result1 = (result.Name == field.Name);
          if (result1 == false)
             return null;
          return result;
@@ -439,8 +439,8 @@ namespace EVRALIX.DataConverters.MSWordReports
 				}
 			}
       /// <summary>
-      /// Returns false for a null Name or when no field of that name is held. The field passed in
-      /// is removed from _NameList by instance.
+      /// Returns false for a null Name or when no field of that name is held. The held field is
+      /// taken out of both lists.
       /// </summary>
       public bool ReplaceField(DataField field)
 		{
@@ -472,8 +472,8 @@ namespace EVRALIX.DataConverters.MSWordReports
 				{
 				if (_hashList[index2].Name == name)
 				   {
+                   _NameList.Remove(_hashList[index2]);
 				   _hashList.RemoveAt(index2);
-                   _NameList.Remove(field);
 				   return true;
 				   }
 				else
@@ -483,8 +483,8 @@ namespace EVRALIX.DataConverters.MSWordReports
 				      {
 						if (_hashList[arrayIndex].Name == name)
 						   {
-						   _hashList.RemoveAt(index2);
-                           _NameList.Remove(field);
+                           _NameList.Remove(_hashList[arrayIndex]);
+						   _hashList.RemoveAt(arrayIndex);
 						   return true;
 						   }
 						arrayIndex--;
@@ -496,8 +496,8 @@ namespace EVRALIX.DataConverters.MSWordReports
 					{
 						if (_hashList[arrayIndex].Name == name)
 							{
-							_hashList.RemoveAt(index2);
-                            _NameList.Remove(field);
+                            _NameList.Remove(_hashList[arrayIndex]);
+							_hashList.RemoveAt(arrayIndex);
 							return true;
 							}
 						arrayIndex++;
