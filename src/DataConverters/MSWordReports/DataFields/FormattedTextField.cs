@@ -42,6 +42,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
             : base(ff)
         {
             _format = ff._format;
+            SavedFields = new DataFieldCollection();
             using (IEnumerator<DataField> fields = ff.Fields.Enumerate())
             {
                 while (fields.MoveNext())
