@@ -133,6 +133,8 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
         public ScriptItem(int sortPosition, string trdFilename, string scriptName)
         {
             _sortPosition = sortPosition;
+            Filename = trdFilename;
+            Name = scriptName;
             BreaksBefore = new List<byte>();
             BreaksAfter = new List<byte>();
             _copyHeadersToNewSection = false;
