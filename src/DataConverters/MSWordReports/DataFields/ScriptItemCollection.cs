@@ -186,6 +186,7 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
 			{
 				list.RemoveAt(sortPosition);
 				list.Insert(d, a);
+				UpdateSortPositions();
 				return;
 			}
 		}
