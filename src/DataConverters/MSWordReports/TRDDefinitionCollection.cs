@@ -430,6 +430,7 @@ namespace EVRALIX.DataConverters.MSWordReports
             // sorted order and is never rejected as a duplicate unless the maximum is
             // int.MaxValue, where the addition overflows.
             var newDef = new TRDDefinition(this.NextStepID, stepName, stepDescription, definition);
+            newDef.UpdateStateChanged3 += new EventHandler(Object_UpdateStateChanged);
             this.InsertSorted(newDef);
             return newDef;
         }
