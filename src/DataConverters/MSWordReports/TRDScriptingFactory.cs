@@ -95,11 +95,11 @@ namespace EVRALIX.DataConverters.MSWordReports
             ((IDocumentItem)templateReport).Find(ref missing, ref missing).Commit();
 
             target.Root.Refresh();
-            // The break comes before the move to the end of the story.
-            word.Selection.InsertBreak(ref missing);
+            // The move to the end of the story comes before the break.
             object unit = LevelKind.wdStory;
             object extend = ToggleState2.wdMove;
             word.Selection.Compare(ref unit, ref extend);
+            word.Selection.InsertBreak(ref missing);
             word.Selection.Paste();
 
             if (copyHeaders || copyFooters)
@@ -120,7 +120,7 @@ namespace EVRALIX.DataConverters.MSWordReports
                     if (templateSection.Geometry.DifferentFirstPageHeaderFooter != 0)
                         CopyHeaderOrFooter(newSection.Rows, templateSection.Rows, StepKind.wdHeaderFooterFirstPage);
                     CopyHeaderOrFooter(newSection.Rows, templateSection.Rows, StepKind.wdHeaderFooterPrimary);
-                    if (target.Root.Position.OddAndEvenPagesHeaderFooter == 0)
+                    if (target.Root.Position.OddAndEvenPagesHeaderFooter != 0)
                         CopyHeaderOrFooter(newSection.Rows, templateSection.Rows, StepKind.wdHeaderFooterEvenPages);
                 }
                 if (copyFooters)
@@ -128,7 +128,7 @@ namespace EVRALIX.DataConverters.MSWordReports
                     if (templateSection.Geometry.DifferentFirstPageHeaderFooter != 0)
                         CopyHeaderOrFooter(newSection.Columns, templateSection.Columns, StepKind.wdHeaderFooterFirstPage);
                     CopyHeaderOrFooter(newSection.Columns, templateSection.Columns, StepKind.wdHeaderFooterPrimary);
-                    if (target.Root.Position.OddAndEvenPagesHeaderFooter == 0)
+                    if (target.Root.Position.OddAndEvenPagesHeaderFooter != 0)
                         CopyHeaderOrFooter(newSection.Columns, templateSection.Columns, StepKind.wdHeaderFooterEvenPages);
                 }
             }
