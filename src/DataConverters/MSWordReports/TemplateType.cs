@@ -111,8 +111,8 @@ namespace EVRALIX.DataConverters.MSWordReports
         /// A TemplateType that is a isolation steps template.
         /// </summary>
         /// <remarks>Since: Version 2.0 (Initial release).  Revisions: None.</remarks>
-        [StringValue("DetectionStepsTemplate")]
-        [DisplayValue("The data field is a MS Word document to format all detection steps.")]
+        [StringValue("IsolationStepsTemplate")]
+        [DisplayValue("The data field is a MS Word document to format all isolation steps.")]
         IsolationStepsTemplate,
 
         /// <summary>
