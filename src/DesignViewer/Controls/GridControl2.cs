@@ -652,7 +652,7 @@ namespace DesignViewer.Controls
             else
             {
               // Other checked nodes are changed too: children of unticked parents are cleared and
-              // the rest are flipped. Each one is then applied.
+              // the rest stay ticked. Each one is then applied.
               UpdatingTreeControl = true;
               if ( ( node.Parent != null ) && !node.Parent.Checked )
               {
@@ -660,7 +660,7 @@ namespace DesignViewer.Controls
               }
               else
               {
-                node.Checked = !node.Checked;
+                node.Checked = true;
               }
               UpdatingTreeControl = false;
 
