@@ -940,11 +940,12 @@ namespace DesignViewer.Controls
                 }
                 else
                     value = (cell.Value == null) ? string.Empty : cell.Value.ToString();
-                s.Append(value);
+                if (!value.Contains("\r\n"))
+                    s.Append(value);
 
                 GridContextItem item = GridView.Columns[cell.ColumnIndex].Tag as GridContextItem;
 
-                if (isCut)
+                if (isCut && !GridView.ReadOnly)
                 {
                     count += 1;
 
@@ -981,8 +982,8 @@ namespace DesignViewer.Controls
                     else
                         nonemptyCells = false;
                 }
-                // A value that contains CRLF is appended a second time, wrapped in the
-                // resource-defined quoting, after the plain copy that was already appended.
+                // A value that contains CRLF is appended only here, wrapped in the
+                // resource-defined quoting, instead of as a plain copy.
                 if (value.Contains("\r\n"))
                 {
                     value = value.Replace(StringResolver.GetString(21128), "");
