@@ -30,11 +30,11 @@ namespace DesignViewer.DesignProperties
 						string value2 = attr.Value;
 						if (string.IsNullOrEmpty(value2) || value2 == null)
 							value2 = "(blank)";
-						// Cells go in column order, so the attribute value lands in column 0 and
-						// the template name in column 1.
-						Rows.Add(new object[] { value2, attr.Template.Name });
+						// Cells go in column order, so the template name lands in column 0 and
+						// the attribute value in column 1.
+						Rows.Add(new object[] { attr.Template.Name, value2 });
 					}
-					// Sorting with a custom comparer orders rows by column 1, which holds the
+					// Sorting with a custom comparer orders rows by column 0, which holds the
 					// template name.
 					Sort(new RowSorter());
 				}
@@ -59,11 +59,11 @@ namespace DesignViewer.DesignProperties
 				string yValue = string.Empty;
 
 				// A null cell counts as an empty string, so such rows sort ahead of any named row.
-				if (xRow.Cells[1].Value != null)
-					xValue = xRow.Cells[1].Value.ToString();
+				if (xRow.Cells[0].Value != null)
+					xValue = xRow.Cells[0].Value.ToString();
 
-				if (yRow.Cells[1].Value != null)
-					yValue = yRow.Cells[1].Value.ToString();
+				if (yRow.Cells[0].Value != null)
+					yValue = yRow.Cells[0].Value.ToString();
 
 				// This is a culture-sensitive string comparison, so casing and locale decide the
 				// order.
