@@ -243,8 +243,9 @@ namespace DesignViewer.DesignProperties
                 splitContainer2.Splitters[0].Fixed = true;
                 splitContainer2.SplitterDistance = Label_UUT.Height;
                 using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(@"\Resources\^.png"))
+                using (Image image = Image.FromStream(stream))
                 {
-                    Button_UUTExpander.Image = Image.FromStream(stream);
+                    Button_UUTExpander.Image = new Bitmap(image);
                 }
             }
             else
@@ -273,8 +274,9 @@ namespace DesignViewer.DesignProperties
                 splitContainer2.SplitterDistance = uutOpenSize;
 
                 using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(@"\Resources\V.png"))
+                using (Image image = Image.FromStream(stream))
                 {
-                    Button_UUTExpander.Image = Image.FromStream(stream);
+                    Button_UUTExpander.Image = new Bitmap(image);
                 }
             }
             ResumeLayout(true);
@@ -323,8 +325,9 @@ namespace DesignViewer.DesignProperties
                 splitContainer2.Splitters[0].Fixed = true;
                 splitContainer2.SplitterWidth = 0;
                 using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(@"\Resources\^.png"))
+                using (Image image = Image.FromStream(stream))
                 {
-                    Button_AssemblyExpander.Image = Image.FromStream(stream);
+                    Button_AssemblyExpander.Image = new Bitmap(image);
                 }
             }
             else
@@ -346,8 +349,9 @@ namespace DesignViewer.DesignProperties
                 splitPanel4.SizeInfo.MaximumSize = new Size(0, asOpenSize);
 
                 using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(@"\Resources\V.png"))
+                using (Image image = Image.FromStream(stream))
                 {
-                    Button_AssemblyExpander.Image = Image.FromStream(stream);
+                    Button_AssemblyExpander.Image = new Bitmap(image);
                 }
             }
             ResumeLayout(true);
