@@ -18,9 +18,9 @@ namespace DesignViewer.DesignProperties
             get
             {
                 // Row 0 holds the whole-design rate and row 1 the in-scope rate; both rows are
-                // made in SetupColumns. Reading before a value is set throws, since Value is still
-                // null.
-                return Rows[0].Cells[0].Value.ToString();
+                // made in SetupColumns. Reading before a value is set gives an empty string, since
+                // Value is still null.
+                return Convert.ToString(Rows[0].Cells[0].Value);
             }
             set
             {
@@ -32,7 +32,7 @@ namespace DesignViewer.DesignProperties
         {
             get
             {
-                return Rows[1].Cells[0].Value.ToString();
+                return Convert.ToString(Rows[1].Cells[0].Value);
             }
             set
             {
@@ -48,7 +48,7 @@ namespace DesignViewer.DesignProperties
         {
             get
             {
-                return Font.Size;
+                return CellStyle.Font != null ? CellStyle.Font.Size : Font.Size;
             }
             set
             {
@@ -120,13 +120,12 @@ namespace DesignViewer.DesignProperties
             AllowUserToResizeColumns = false;
             AllowUserToResizeRows = false;
             ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
-            // Row headers are hidden, but a width of 1 keeps them from taking space if they are
-            // ever shown.
-            RowHeadersWidth = 1;
+            // Row headers are hidden, but the minimum width of 4 keeps them from taking space if
+            // they are ever shown.
+            RowHeadersWidth = 4;
             ColumnHeadersVisible = false;
             RowHeadersVisible = false;
             ScrollBars = ScrollBars.None;
-            Width = 143;
             ShowEditingIcon = false;
             BorderStyle = BorderStyle.FixedSingle;
             RowHeadersBorderStyle = DataGridViewHeaderBorderStyle.None;
