@@ -22,7 +22,7 @@ namespace DesignViewer.DesignProperties
         {
             get
             {
-                return this[0, 0].Value.ToString();
+                return Convert.ToString(this[0, 0].Value);
             }
             set
             {
@@ -34,7 +34,7 @@ namespace DesignViewer.DesignProperties
         {
             get
             {
-                return this[0, 1].Value.ToString();
+                return Convert.ToString(this[0, 1].Value);
             }
             set
             {
@@ -46,7 +46,7 @@ namespace DesignViewer.DesignProperties
         {
             get
             {
-                return this[1, 0].Value.ToString();
+                return Convert.ToString(this[1, 0].Value);
             }
             set
             {
@@ -61,7 +61,7 @@ namespace DesignViewer.DesignProperties
         {
             get
             {
-                return this[1, 1].Value.ToString();
+                return Convert.ToString(this[1, 1].Value);
             }
             set
             {
@@ -95,7 +95,7 @@ namespace DesignViewer.DesignProperties
         {
             get
             {
-                return this.Font.Size;
+                return CellStyle != null && CellStyle.Font != null ? CellStyle.Font.Size : this.Font.Size;
             }
             // Header fonts keep their style (bold) when rescaled. Cell fonts are rebuilt at the
             // new size with the default style. Height is refitted afterwards because row and
