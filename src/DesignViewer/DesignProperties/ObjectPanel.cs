@@ -220,9 +220,10 @@ namespace DesignViewer.DesignProperties
 
         private void TitleBar_ObjectDetails_FontDownClicked(object sender, EventArgs e)
         {
-            // The size is not bounded here, so repeated clicks keep shrinking it. A value of zero
+            // The size is only reduced while it stays above zero, since a value of zero
             // or less makes the Font constructor throw.
-            this.FontSize -= 1;
+            if (this.FontSize - 1 > 0)
+                this.FontSize -= 1;
         }
 
         private void TitleBar_ObjectDetails_FontUpClicked(object sender, EventArgs e)
