@@ -104,6 +104,7 @@ namespace DesignViewer.DesignProperties
 
                     // Top-level rows follow name order, not the order in the incoming list.
                     portNodes.Sort(PortNodeComparer);
+                    portCount = portNodes.Count;
 
                     for(i = 0; i < portCount; i++)
                     {
@@ -132,6 +133,7 @@ namespace DesignViewer.DesignProperties
                         }
 
                         functionNodes.Sort(FunctionComparer);
+                        functionCount = functionNodes.Count;
                         
                         for(j = 0; j < functionCount; j++)
                         {
