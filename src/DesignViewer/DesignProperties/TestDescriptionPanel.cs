@@ -84,6 +84,7 @@ namespace DesignViewer.DesignProperties
         // The title is docked to the top but the description box is not docked, so its height is
         // set here to fill the space below the title. With a 300-pixel panel and a 20-pixel title,
         // the box is 280 pixels high. Its width is not changed.
+        TextBox_Description.Top = TitleBar_TestName.Bottom;
         TextBox_Description.Height = this.Size.Height - TitleBar_TestName.Height;
       }
     }
