@@ -259,7 +259,7 @@ namespace DesignViewer
         {
             // check for an existing view for this file
             bool found = false;
-            foreach (ViewControlDockForm form in Views)
+            foreach (ViewControlDockForm form in Views.ToArray())
             {
                 ViewControl vc = form.ViewControl;
                 // A view whose control or layout is missing is skipped rather than matched.
