@@ -90,11 +90,11 @@ namespace DesignViewer.Diagnostics
                             foreach (DiagnosticProcedureDiagnosis diagnosis in this.Controller.Session.Diagnoses)
                             {
                                 // Inside each session diagnosis, the first independent diagnosis
-                                // whose procedure ID equals that diagnosis's own procedure ID is
+                                // whose procedure ID equals the selected procedure's ID is
                                 // taken. The outer loop stops at the first match.
                                 foreach (IndependentProcedureDiagnosis independentProcedureDiagnosis in diagnosis.IndependentDiagnosis)
                                 {
-                                    if (independentProcedureDiagnosis.IndependentProcedure.ID == diagnosis.Procedure.ID)
+                                    if (independentProcedureDiagnosis.IndependentProcedure.ID == selectedProcedure.ID)
                                     {
                                         foundDiagnosis = independentProcedureDiagnosis;
                                         break;
@@ -204,8 +204,8 @@ namespace DesignViewer.Diagnostics
             RadTreeNode stepNode = new RadTreeNode();
 
             stepNode.Tag = step;
-            // The label is assigned to Name rather than Text.
-            stepNode.Name = this.GetStepNodeName(step);
+            // The label is assigned to Text.
+            stepNode.Text = this.GetStepNodeName(step);
 
             if (step.Execution.ExecutionKind == ExecutionType.DiagnosticProcedure)
             {
