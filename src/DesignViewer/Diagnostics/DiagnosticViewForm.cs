@@ -276,7 +276,6 @@ namespace DesignViewer.Diagnostics
             // step even when the test has no procedure.
             Controller.Session.SelectedTest = test;
             if (test.Procedure == null) return;
-            Grid_TestParameters.Rows.Add(test.Procedure.Parameters.Count);
             for (int pi = 0; pi < test.Procedure.Parameters.Count; pi++)
             {
                 Parameter p = test.Procedure.Parameters[pi];
@@ -458,8 +457,8 @@ namespace DesignViewer.Diagnostics
         }
         /// <summary>
         /// Handles a node chosen in the flow view. The order matters: the results are rebuilt
-        /// first, then the suspects are computed from them. After that the diagnoses are set, and
-        /// item statuses are rebuilt last, from both.
+        /// first, then the main diagnosis is set and the suspects are computed from them. After
+        /// that the selected diagnosis is set, and item statuses are rebuilt last, from both.
         /// </summary>
         private void eXpressDiagnosticViewPort1_NodeSelected(object sender, NodeSelectedArgs e)
         {
@@ -493,12 +492,12 @@ namespace DesignViewer.Diagnostics
                     }
                 }
                 FillTestResults(currentMainDiagnosis, nodeLayout2);
+                // The current main diagnosis is assigned before the suspects are computed, because
+                // both that and SetSelectedDiagnosis read it. This raises the change event, which
+                // refreshes the statistics.
+                Controller.Session.CurrentMainDiagnosis = currentMainDiagnosis;
                 CalculateAvailableSuspectsFromStep(nodeLayout2);
                 SetSelectedDiagnosis(currentMainDiagnosis, step);
-                Controller.Session.CurrentMainDiagnosis = currentMainDiagnosis;
-                // The current main diagnosis is assigned only after SetSelectedDiagnosis has run.
-                // This raises the change event, which refreshes the statistics, once the state is
-                // complete.
                 Controller.Session.RebuildItemStatuses();
                 ExecutionType execType = step.Execution.ExecutionKind;
                 switch (execType)
@@ -1282,8 +1281,8 @@ namespace DesignViewer.Diagnostics
                                 foreach (IndependentProcedureDiagnosis ind in paramd.IndependentDiagnosis)
                                 {
                                     // The chosen sub-diagnosis is the one whose independent
-                                    // procedure has the same ID as its parent's procedure.
-                                    if (ind.IndependentProcedure.ID != paramd.Procedure.ID) continue;
+                                    // procedure has the same ID as the selected procedure.
+                                    if (ind.IndependentProcedure.ID != selectedProcedure.ID) continue;
                                     currentMainDiagnosis = ind;
                                     break;
                                 }
@@ -1307,7 +1306,7 @@ namespace DesignViewer.Diagnostics
             DiagnosticStep atstep = (step == null ? null : step.GetDiagnosticStep());
             // With no new diagnosis found, the previous current main diagnosis is moved to the
             // step.
-            DiagnosticProcedureDiagnosis groupDiagnosis =  Controller.Session.CurrentMainDiagnosis;
+            DiagnosticProcedureDiagnosis groupDiagnosis =  Controller == null ? null : Controller.Session.CurrentMainDiagnosis;
             if (groupDiagnosis != null)
             {
                 TestResults collectedResults = (Controller.Session == null ? null : Controller.Session.CollectedTestResults.CompiledResults);
