@@ -42,14 +42,16 @@ namespace DesignViewer.Diagnostics
 
 		protected override void OnSelectionChanged(EventArgs e)
 		{
-			// The selection is cleared before the base call, so handlers of SelectionChanged read
-			// null rather than the previous procedure. It stays null when nothing is selected or
+			// The selection is resolved before the base call, so handlers of SelectionChanged read
+			// the newly selected procedure. It stays null when nothing is selected or
 			// the row's Tag is not a MaintenanceProcedure.
 			_selectedProcedure = null;
-			base.OnSelectionChanged(e);
 
 			if (SelectedCells.Count == 0)
+			{
+				base.OnSelectionChanged(e);
 				return;
+			}
 
 			// MultiSelect is off, so the first selected cell identifies the single selected row.
 			// The bounds check guards against a stale index while rows are being rebuilt.
@@ -59,6 +61,7 @@ namespace DesignViewer.Diagnostics
 				var row = Rows[index];
 				_selectedProcedure = row.Tag as MaintenanceProcedure;
 			}
+			base.OnSelectionChanged(e);
 		}
 
 		protected override void OnSortCompare(DataGridViewSortCompareEventArgs e)
