@@ -89,7 +89,7 @@ namespace DesignViewer.Diagnostics.Nodes
                         if (proc != null)
                         {
                             // One unit per action, counted even when the action's item is not
-                            // found, matching PaintDescription which advances x for every action.
+                            // found, matching PaintDescription which advances y for every action.
                             fg = fg + (proc.Actions.Count * NodeLayout.MIN_NODE_HEIGHT);
                         }
                         break;
@@ -111,10 +111,13 @@ namespace DesignViewer.Diagnostics.Nodes
                         }
                         text = components.ToString();
                         break;
+
+                    case FaultGroupDescriptionType.DefaultFaultGroupDescription:
+                        text = new DefaultFaultGroupDescriptions(new DiagnosticDefaults()).GetFaultGroupDescription(design, node.CurrentStep.GetDiagnosticStep().FaultGroup);
+                        break;
                 }
 
-                // The default description leaves text empty here, so it adds no height even though
-                // PaintDescription draws it.
+                // The default description is measured here the same way PaintDescription draws it.
                 if (!string.IsNullOrEmpty(text))
                 {
                     // Must match the font PaintDescription draws with, or the measured height will
@@ -186,9 +189,9 @@ namespace DesignViewer.Diagnostics.Nodes
                                     g.DrawString(componentDesignator,
                                         description, Brushes.Black, rec, format);
                                 }
-                                // Each action moves one unit to the right, including actions whose
+                                // Each action moves one unit down, including actions whose
                                 // item is missing, so gaps keep their place.
-                                x += NodeLayout.MIN_NODE_HEIGHT;
+                                y += NodeLayout.MIN_NODE_HEIGHT;
                             }
                         }
                         break;
