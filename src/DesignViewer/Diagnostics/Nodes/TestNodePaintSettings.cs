@@ -72,7 +72,7 @@ namespace DesignViewer.Diagnostics.Nodes
 					
 					// FailOutcome is treated as 1-based, so an outcome equal to the FailSteps
 					// count still maps to the last fail step.
-					if (PaintOutcomeDescription && node.FailOutcome <= testExecution.FailSteps.Count)
+					if (PaintOutcomeDescription && node.FailOutcome >= 1 && node.FailOutcome <= testExecution.FailSteps.Count)
 					{
 						NextTestStep failStep = testExecution.FailSteps[node.FailOutcome - 1];
 
