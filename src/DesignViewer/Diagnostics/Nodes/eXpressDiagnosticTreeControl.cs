@@ -1165,6 +1165,10 @@ namespace DesignViewer.Diagnostics.Nodes
                     {
                         this.MoveNodeDown(node, i, column);
                     }
+                    else
+                    {
+                        this.MaxColumnHeight[column - 1] = y + node.Height;
+                    }
                 }
                 else
                 {
