@@ -70,7 +70,7 @@ namespace DesignViewer.Diagnostics
                     Cost = itemattributes[i].GetDoubleValue();
                     continue;
                 }
-                else if (templatename != "Cost")
+                else if (templatename != "Time")
                     continue;
                 Time = itemattributes[i].GetDoubleValue();
             }
@@ -125,7 +125,8 @@ namespace DesignViewer.Diagnostics
                 {
                     if (repairItems[i].SuspectID == Item.ID)
                     {
-                        value = ((RepairItem)repairItems[i]).IsolatedFailProb;
+                        if (repairItems[i] is RepairItem)
+                            value = ((RepairItem)repairItems[i]).IsolatedFailProb;
                         break;
                     }
                 }
@@ -183,7 +184,8 @@ namespace DesignViewer.Diagnostics
             {
                 if (repairItems[i].SuspectID == nextHigher.ID)
                 {
-                    value = ((RepairItem)repairItems[i]).IsolatedFailProb;
+                    if (repairItems[i] is RepairItem)
+                        value = ((RepairItem)repairItems[i]).IsolatedFailProb;
                     break;
                 }
             }
