@@ -30,7 +30,7 @@ namespace DesignViewer.Diagnostics
                 _test = value;
                 if (_test == null)
                 {
-                    Label_NameLabel.Text = "";
+                    Label_NameValue.Text = "";
                     TextBox_Description.Text = string.Empty;
                 }
                 else
@@ -95,7 +95,7 @@ namespace DesignViewer.Diagnostics
             // Stretches to the right edge with the same 49 margin as the left; a 254-wide client
             // gives 254 - 49 - 49 = 156.
             TextBox_Description.Width = size.Width - TextBox_Description.Left - 49;
-            TextBox_Description.Height = size.Height - 80;
+            TextBox_Description.Height = size.Height - TextBox_Description.Top - 49;
             ResumeLayout(false);
         }
 
