@@ -46,7 +46,6 @@ namespace DesignViewer.HelpResources
                 if (string.IsNullOrEmpty(Program.BuildExtension)) {
                     return string.Format(EDVResources.Text_Version1Params, assemblyVersion.Major, assemblyVersion.Minor, assemblyVersion.Build);
                 } else {
-                    assemblyVersion = new Version(2, 2, 4, 0);
                     return string.Format(EDVResources.Text_Version2Params, assemblyVersion.Major, assemblyVersion.Minor, assemblyVersion.Build, Program.BuildExtension);
                 }
             }
