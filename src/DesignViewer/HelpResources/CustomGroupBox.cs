@@ -28,11 +28,11 @@ namespace DesignViewer.HelpResources
             Rectangle rectBorder;
             Size szTextSize = TextRenderer.MeasureText(Text, Font);
 
-            rectBorder = e.ClipRectangle;
+            rectBorder = ClientRectangle;
 
             // Moves the top edge down by half the caption height so the border passes through the
             // middle of the caption.
-            rectBorder.Y = e.ClipRectangle.Y + szTextSize.Height / 2;
+            rectBorder.Y = ClientRectangle.Y + szTextSize.Height / 2;
             rectBorder.Height = rectBorder.Height - szTextSize.Height / 2;
             ControlPaint.DrawBorder(e.Graphics, rectBorder, _borderColor, ButtonBorderStyle.Solid);
 
@@ -44,8 +44,8 @@ namespace DesignViewer.HelpResources
 
             e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
 
-            Rectangle rectText = e.ClipRectangle;
-            // The caption starts 8 pixels in from the left edge of the clipped area.
+            Rectangle rectText = ClientRectangle;
+            // The caption starts 8 pixels in from the left edge of the box.
             rectText.X = rectText.X + 8;
             rectText.Width = szTextSize.Width;
             rectText.Height = szTextSize.Height;
