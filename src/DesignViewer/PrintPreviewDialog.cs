@@ -177,7 +177,7 @@ namespace DesignViewer
         /// </summary>
         private void FitWidth()
         {
-            PageSettings pageSettings = printPreviewControl1.Document.PrinterSettings.DefaultPageSettings;
+            PageSettings pageSettings = printPreviewControl1.Document.DefaultPageSettings;
             PaperSize paperSize = pageSettings.PaperSize;
             // In landscape the paper's height is the visible width, so the dimensions are swapped.
             int pageWidth = pageSettings.Landscape ? paperSize.Height : paperSize.Width;
@@ -196,7 +196,7 @@ namespace DesignViewer
         /// </summary>
         private void FitExtents()
         {
-            PageSettings pageSettings = printPreviewControl1.Document.PrinterSettings.DefaultPageSettings;
+            PageSettings pageSettings = printPreviewControl1.Document.DefaultPageSettings;
             PaperSize paperSize = pageSettings.PaperSize;
             int pageWidth = pageSettings.Landscape ? paperSize.Height : paperSize.Width;
             int pageHeight = pageSettings.Landscape ? paperSize.Width : paperSize.Height;
@@ -320,7 +320,7 @@ namespace DesignViewer
             // 
             // printPreviewControl1
             // 
-            this.printPreviewControl1.Dock = System.Windows.Forms.DockStyle.Top;
+            this.printPreviewControl1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.printPreviewControl1.Location = new System.Drawing.Point(1, 73);
             this.printPreviewControl1.Name = "printPreviewControl1";
             this.printPreviewControl1.Size = new System.Drawing.Size(597, 305);
