@@ -34,8 +34,8 @@ namespace DesignViewer
       this.Controls.Add(this.ViewControl);
       // The font is copied after the control is added, so the view uses this form's Segoe UI font.
       this.ViewControl.Font = this.Font;
-      // The view docks to the top, so its height sets the area it fills.
-      this.ViewControl.Dock = DockStyle.Top;
+      // The view fills the form and resizes with it.
+      this.ViewControl.Dock = DockStyle.Fill;
       this.Text = designView.Name;
       this.CloseButton = canClose;
       this.CloseButtonVisible = canClose;
