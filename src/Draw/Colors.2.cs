@@ -213,8 +213,8 @@ namespace EVRALIX.Draw
         [StringValue("Light Blue")]
         LightBlue,
 
-        /// <summary>Color value of ARGB 7F 00 00.</summary>
-        [ColorValue((int)0x7f0000)]
+        /// <summary>Color value of ARGB 00 00 7F.</summary>
+        [ColorValue((int)0x00007f)]
         [StringValue("Dark Blue")]
         DarkBlue,
 
