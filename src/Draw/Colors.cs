@@ -88,9 +88,9 @@ namespace EVRALIX.Draw
         }
         public static Color WithDefaultAlpha(this Color color)
         {
-            // This inverts the colour as well as setting alpha 255; e.g. (10, 20, 30) becomes
-            // (245, 235, 225).
-            return InvertWithAlpha(color, 0xFF);
+            // This keeps the colour and sets alpha 255; e.g. (10, 20, 30) stays
+            // (10, 20, 30).
+            return WithAlpha(color, 0xFF);
         }
 
 
