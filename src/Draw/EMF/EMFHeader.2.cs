@@ -131,7 +131,7 @@ namespace EVRALIX.Draw.EMF
             if (g == null)
                 return;
             double width = g.Width;
-            double num = g.Width;
+            double num = frame.Width;
             // The scale is a ratio of image size to frame size, or the inverse. For example, an
             // image 200 wide with a frame 400 wide gives 0.5. A frame width of zero makes the
             // division infinite.
@@ -147,7 +147,7 @@ namespace EVRALIX.Draw.EMF
             // Same ratio as for x, taken from heights. A frame height of zero gives an infinite
             // scale.
             float yScale;
-            if (g.Height >= g.Height)
+            if (g.Height < frame.Height)
             {
                 //image is larger than metafile, shrink image
                 yScale = (float)((double)g.Height / (double)frame.Height);
