@@ -374,6 +374,7 @@ namespace EVRALIX.Draw.EMF
         public Matrix InitialTransform { get; set; }
         public bool ROP2PenIsStock { get; set; }
         private Stack<DeviceContext> DCs = new Stack<DeviceContext>();
+        private HashSet<EMFRecord> substitutedSelects = new HashSet<EMFRecord>();
         /// <summary>
         /// Both constructors load and trim the records at once, so the stream is fully read before
         /// the constructor returns. Drawing happens later, in PlayRecords.
@@ -642,7 +643,7 @@ namespace EVRALIX.Draw.EMF
                         {
                             try
                             {
-                                if (((EMR_SelectObject)this.Records[j]).ObjectIndex == OriginalIndex)
+                                if (((EMR_SelectObject)this.Records[j]).ObjectIndex == OriginalIndex && this.substitutedSelects.Add(this.Records[j]))
                                     ((EMR_SelectObject)this.Records[j]).ObjectIndex = NewIndex;
                             }
                             catch { }
@@ -701,7 +702,7 @@ namespace EVRALIX.Draw.EMF
             this.ForegroundColor = Color.Black;
             this.PolyFillMode = FillMode.Alternate;
             this.BackgroundMode = BackgroundMode.OPAQUE;
-            this.ROP2Mode = EVRALIX.Draw.EMF.GDI.RasterOp.R2_BLACK;
+            this.ROP2Mode = EVRALIX.Draw.EMF.GDI.RasterOp.R2_COPYPEN;
             this.ICMMode = ICMMode.ICM_OFF;
             this.ArcDirection = ArcDirection.Clockwise;
             this.ColorFilter = ColorFilter;
@@ -728,11 +729,17 @@ namespace EVRALIX.Draw.EMF
                     int recLength = (int)rd.EMR_internal_ReadDWord();
                     try
                     {
-                        // If a record cannot be created, the exception is ignored and record keeps
-                        // the previous value.
+                        // If a record cannot be created, the exception is ignored and the record
+                        // is skipped.
                         record = EMFRecord.Create(recType, recLength, this);
                     }
-                    catch { }
+                    catch { record = null; }
+                    if (record == null)
+                    {
+                        cRecord += recLength;
+                        if (recType == RecordType.EMR_EOF) break;
+                        continue;
+                    }
                     if (recType == RecordType.EMR_HEADER)
                         this.Header = (EMFHeader)record;
                     bool addRecordToList = true;
@@ -826,9 +833,9 @@ namespace EVRALIX.Draw.EMF
                 w = (float)this.viewportSize.Width / (float)this.windowSize.Width;
                 h = (float)this.viewportSize.Height / (float)this.windowSize.Height;
 
-                // Scaling is skipped when either ratio is infinite or zero, and also when either
-                // ratio is exactly 1.
-                if (!float.IsInfinity(w) && w != 0f && !float.IsInfinity(h) && h != 0f && w != 1f && h != 1f)
+                // Scaling is skipped when either ratio is infinite or zero, and also when both
+                // ratios are exactly 1.
+                if (!float.IsInfinity(w) && w != 0f && !float.IsInfinity(h) && h != 0f && (w != 1f || h != 1f))
                 {
                     this.Graphics.ScaleTransform(w, h);
                 }
@@ -836,9 +843,9 @@ namespace EVRALIX.Draw.EMF
 
             if (!(this.windowOrigin == Point.Empty))
             {
-                // Origins are divided by the scale, so they are given in device units. With a
-                // window origin X of 100 and w = 0.5, the shift is -200.
-                this.Graphics.TranslateTransform(-this.windowOrigin.X / w, -this.windowOrigin.Y / h);
+                // The window origin is in logical units and is not divided by the scale. The
+                // viewport origin is divided by it, so it is given in device units.
+                this.Graphics.TranslateTransform(-this.windowOrigin.X, -this.windowOrigin.Y);
             }
             if (!(this.viewportOrigin == Point.Empty))
             {
