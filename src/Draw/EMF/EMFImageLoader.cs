@@ -101,10 +101,10 @@ namespace EVRALIX.Draw.EMF
         public static Bitmap ReadImage(EMFReader reader, int type, int totalLength)
         {
             byte[] bytes = new byte[totalLength];
-            bytes[0] = (byte)((type >> 24) & 0xFF);
-            bytes[1] = (byte)((type >> 16) & 0xFF);
-            bytes[2] = (byte)((type >> 8) & 0xFF);
-            bytes[3] = (byte)(type & 0xFF);
+            bytes[0] = (byte)(type & 0xFF);
+            bytes[1] = (byte)((type >> 8) & 0xFF);
+            bytes[2] = (byte)((type >> 16) & 0xFF);
+            bytes[3] = (byte)((type >> 24) & 0xFF);
             for (int i = 4; i < totalLength; i++)
             {
                 // 获取单位字节
@@ -120,7 +120,7 @@ namespace EVRALIX.Draw.EMF
                (char)'M'
             };
             bitmapFileHeader.size = headerLength + totalLength;
-            bitmapFileHeader.offBits = headerLength + type;
+            bitmapFileHeader.offBits = headerLength + type + PaletteLength(bytes, type);
             byte[] data = new byte[bitmapFileHeader.size];
             RawSerializeInto(bitmapFileHeader, data);
             //拷贝流
@@ -133,6 +133,17 @@ namespace EVRALIX.Draw.EMF
             ms.Flush();
 
             return result;
+        }
+
+        private static int PaletteLength(byte[] bytes, int type)
+        {
+            int bitCount = type == 12 ? BitConverter.ToInt16(bytes, 10) : BitConverter.ToInt16(bytes, 14);
+            int colors = type >= 36 ? BitConverter.ToInt32(bytes, 32) : 0;
+            if (colors == 0 && bitCount > 0 && bitCount <= 8)
+            {
+                colors = 1 << bitCount;
+            }
+            return colors * (type == 12 ? 3 : 4);
         }
 
         private static void RawSerializeInto(object anything, Byte[] datas)
@@ -192,7 +203,7 @@ namespace EVRALIX.Draw.EMF
                 ImageSize = reader.ReadInt();
                 if (ImageSize == 0)
                 {
-                    ImageSize = (((Width * BitCount + 31) & ~31) >> 3) * Height;
+                    ImageSize = (((Width * BitCount + 31) & ~31) >> 3) * Math.Abs(Height);
                 }
                 XPixelsPerMeter = reader.ReadInt();
                 YPixelsPerMeter = reader.ReadInt();
