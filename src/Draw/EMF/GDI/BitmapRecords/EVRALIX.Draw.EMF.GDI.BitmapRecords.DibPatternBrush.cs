@@ -73,7 +73,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
             // The TextureBrush is built from this record's Bitmap, so the Bitmap has to stay alive
             // as long as the brush is in use.
             image.CurrentBrush = new TextureBrush(this.Bitmap);
-            image.OwnsCurrentBrush = false;
+            image.OwnsCurrentBrush = true;
         }
         /// <summary>Returns a string that represents the object</summary>
         public override string ToString()
