@@ -62,17 +62,17 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 				}
 				else
 				{
-					if (HasStyle(PenStyle.PenStyleDash))
+					if (HasStyle(PenStyle.PenStyleDashDot))
+					{
+						pen.DashStyle = DashStyle.DashDot;
+					}
+					else if (HasStyle(PenStyle.PenStyleDash))
 					{
 						pen.DashStyle = DashStyle.Dash;
 					}
 					else if (HasStyle(PenStyle.PenStyleDot))
 					{
 						pen.DashStyle = DashStyle.Dot;
-					}
-					else if (HasStyle(PenStyle.PenStyleDashDot))
-					{
-						pen.DashStyle = DashStyle.DashDot;
 					}
 					else if (HasStyle(PenStyle.PenStyleDashDotDot))
 					{
@@ -320,9 +320,9 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			}
 			// The flags are checked from broadest to most specific; a later match overwrites the
 			// dash style chosen earlier.
-			if (HasStyle(PenStyle.PenStyleSolid))
+			if (HasStyle(PenStyle.PenStyleDashDot))
 			{
-				pen.DashStyle = DashStyle.Solid;
+				pen.DashStyle = DashStyle.DashDot;
 			}
 			else if (HasStyle(PenStyle.PenStyleDash))
 			{
@@ -332,15 +332,15 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			{
 				pen.DashStyle = DashStyle.Dot;
 			}
-			else if (HasStyle(PenStyle.PenStyleDashDot))
-			{
-				pen.DashStyle = DashStyle.DashDot;
-			}
 			else if (HasStyle(PenStyle.PenStyleDashDotDot))
 			{
 				pen.DashStyle = DashStyle.DashDotDot;
 			}
-			if (HasStyle(PenStyle.PenStyleNull))
+			else
+			{
+				pen.DashStyle = DashStyle.Solid;
+			}
+			if (HasStyle(PenStyle.PenStyleNull) && !HasStyle(PenStyle.PenStyleUserStyle))
 			{
 				// This is reached only when the null bits are part of a different style value,
 				// because the exact null value has already returned.
