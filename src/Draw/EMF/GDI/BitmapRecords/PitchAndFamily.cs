@@ -7,14 +7,14 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
         /// </summary>
         public static FamilyFont GetFamilyFont(byte input)
         {
-            // The low four bits carry the family; for example an input of 0x25 gives family value
-            // 5.
-            return (FamilyFont)(input & 0x0F);
+            // The high four bits carry the family; for example an input of 0x25 gives family value
+            // 2.
+            return (FamilyFont)((input >> 4) & 0x0F);
         }
         public static PitchFont GetPitchFont(byte input)
         {
-            // Bits 4 and 5 carry the pitch; for 0x25, (0x25 & 0x30) >> 4 gives 2.
-            return (PitchFont)((input & 0x30) >> 4);
+            // Bits 0 and 1 carry the pitch; for 0x25, 0x25 & 0x03 gives 1.
+            return (PitchFont)(input & 0x03);
         }
 
     }
