@@ -25,7 +25,7 @@ namespace EVRALIX.Draw.EMF.GDI
                 d = o - 360;
             }
 
-            if (a.CurrentPen == null)
+            if (a.CurrentPen == null && (!(this is EMR_ArcTo) || a.Path == null))
             {
                 return;
             }
@@ -67,7 +67,7 @@ namespace EVRALIX.Draw.EMF.GDI
             double x = Math.Abs(a.X - d.X);
             double e = Math.Abs(a.Y - d.Y);
             double g = Math.Sqrt((double)(x * x) + e * e);
-            h = (int)Math.Round((Math.Acos(e / g) * 180.0) / Math.PI);
+            h = (int)Math.Round((Math.Acos(x / g) * 180.0) / Math.PI);
             if (a.X > d.X)
             {
                 h = 180 - h;
