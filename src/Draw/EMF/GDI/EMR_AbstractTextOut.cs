@@ -122,10 +122,9 @@ namespace EVRALIX.Draw.EMF.GDI
             Brush p2 = new SolidBrush(image.TextColor);
             try
             {
-                // Text is drawn only when the bounds have positive size and start to the right of
-                // x = 0. Text touching or left of the origin is skipped, although the opaque
-                // background above is still painted.
-                if (layoutRectangle.Height > 0f && layoutRectangle.Width > 0f && layoutRectangle.Left > 0f && layoutRectangle.Right > 0f)
+                // Text is drawn only when the bounds have positive size and end to the right of
+                // x = 0.
+                if (layoutRectangle.Height > 0f && layoutRectangle.Width > 0f && layoutRectangle.Right > 0f)
                 {
                     image.Graphics.DrawString(EmrText.Text, image.Font, p2, layoutRectangle, stringFormat);
                 }
