@@ -26,8 +26,8 @@ namespace EVRALIX.Draw.EMF.GDI
             Box = new Rectangle(centerPoint.X - x, centerPoint.Y - x, 2 * x, 2 * x);
             // The start is turned to 360 - start, then the sweep is taken off it. For example,
             // start 30 and sweep 60 give 270.
-            StartAngle = 360 - reader.ReadInt32();
-            SweepAngle = reader.ReadInt32();
+            StartAngle = 360 - (int)reader.ReadSingle();
+            SweepAngle = (int)reader.ReadSingle();
             StartAngle -= SweepAngle;
 
             // The fixed fields take 28 bytes; any extra bytes are skipped so the reader stays in
