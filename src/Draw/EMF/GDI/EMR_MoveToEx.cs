@@ -36,8 +36,8 @@ namespace EVRALIX.Draw.EMF.GDI
             GraphicsPath path = img.Path;
             if (path != null)
             {
-                // Closing the open figure keeps the next segment from joining the previous one.
-                path.CloseFigure();
+                // Starting a new figure keeps the next segment from joining the previous one.
+                path.StartFigure();
             }
             img.CurrentPosition = Offset;
         }
