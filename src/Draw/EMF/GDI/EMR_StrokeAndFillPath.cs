@@ -38,6 +38,10 @@ namespace EVRALIX.Draw.EMF.GDI
 		public override void Play(EMFImage image)
 		{
 			GraphicsPath path = image.Path;
+			if (path == null)
+			{
+				return;
+			}
 			// Closing every figure first makes the outline match the filled area instead of
 			// leaving open edges.
 			path.CloseAllFigures();
