@@ -55,14 +55,19 @@ namespace EVRALIX.Draw
             graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
             graphics.DrawImage(source, x, y, num, num2);
             graphics.Flush();
-			// The icon is built from an HICON taken from the bitmap, so the icon depends on that
-			// native handle, not on the bitmap object.
-			return Icon.FromHandle(bitmap.GetHicon());
+			// The icon is copied from an HICON taken from the bitmap, and that native handle is
+			// then released.
+			IntPtr hIcon = bitmap.GetHicon();
+			Icon icon = (Icon)Icon.FromHandle(hIcon).Clone();
+			DestroyIcon(hIcon);
+			return icon;
         }
         [DllImport("shell32.dll", EntryPoint = "SHGetFileInfo")]
         public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags);
         [DllImport("shell32.dll", EntryPoint = "SHGetFileInfo", CharSet = CharSet.Auto)]
         public static extern int SHGetFileInfo(string pszPath, FileAttribute dwFileAttributes, out SHFILEINFO psfi, uint cbFileInfo, SHGFI uFlags);
+        [DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
 		/// <summary>
 		/// With UseFileAttributes the shell picks the icon from the name and attributes alone, so
@@ -78,7 +83,9 @@ namespace EVRALIX.Draw
 
 			SHGetFileInfo(sFile, (FileAttribute)DefaultFileAttribute, out info, (uint)cbFileInfo, flags);
 
-			return Icon.FromHandle(info.Icon);
+			Icon icon = (Icon)Icon.FromHandle(info.Icon).Clone();
+			DestroyIcon(info.Icon);
+			return icon;
 		}
 	}
 }
