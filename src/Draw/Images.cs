@@ -41,7 +41,7 @@ namespace EVRALIX.Draw
             {
                 height = height2;
             }
-        return image.GetThumbnailImage(width, height, null, IntPtr.Zero);
+        return image.GetThumbnailImage(Math.Max(1, width), Math.Max(1, height), null, IntPtr.Zero);
         }
 		public static Image ResizeImage(Image image, Size size)
 		{
@@ -60,10 +60,10 @@ namespace EVRALIX.Draw
 
 			float num = Math.Min(((float)width / (float)width2), ((float)height / (float)height2));
 
-			// Truncation can yield 0 for a very thin image, and a zero-sized Bitmap throws.
-			int width3 = (int)((float)width2 * num);
+			// Truncation can yield 0 for a very thin image, and a zero-sized Bitmap throws, so each side is kept at least 1.
+			int width3 = Math.Max(1, (int)((float)width2 * num));
 
-			int height3 = (int)((float)height2 * num);
+			int height3 = Math.Max(1, (int)((float)height2 * num));
 			Bitmap bitmap2 = new Bitmap(width3, height3);
 
 			Graphics graphics2 = Graphics.FromImage(bitmap2);
