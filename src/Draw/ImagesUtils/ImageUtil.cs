@@ -409,7 +409,7 @@ namespace EVRALIX.Draw.ImagesUtils
             EncoderParameter pValue = null;
             // The temp file takes the original name with the current tick count inserted before
             // ".tif", so it sits in the same folder and the final move does not cross volumes.
-            string pTempPath = pFilePath.Replace(".tif", DateTime.Now.Ticks.ToString() + ".tif");
+            string pTempPath = Path.Combine(Path.GetDirectoryName(pFilePath), Path.GetFileNameWithoutExtension(pFilePath) + DateTime.Now.Ticks.ToString() + Path.GetExtension(pFilePath));
             pSourceImage = (Bitmap)Image.FromFile(pFilePath);
             int num = pSourceImage.GetFrameCount(FrameDimension.Page);
             pEncoderParameters = new EncoderParameters(2);
@@ -439,8 +439,8 @@ namespace EVRALIX.Draw.ImagesUtils
             // The source must be disposed first, because Image.FromFile keeps the file locked and
             // the delete below would otherwise fail.
             pSourceImage.Dispose();
-            // The delete is retried until the file is gone, so the loop only ends once no other
-            // handle still holds it.
+            // If the delete fails, the temp copy is removed and the error is passed on to the
+            // caller.
             while (File.Exists(pFilePath))
             {
                 try
@@ -449,6 +449,8 @@ namespace EVRALIX.Draw.ImagesUtils
                 }
                 catch
                 {
+                    File.Delete(pTempPath);
+                    throw;
                 }
             }
             // The original path is only replaced once the whole recompressed copy has been
