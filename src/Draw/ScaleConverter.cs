@@ -24,8 +24,8 @@ namespace EVRALIX.Draw
 		}
 
 		/// <summary>
-		/// InstanceDescriptor support is declared; conversion to it falls through to the base
-		/// class.
+		/// InstanceDescriptor support is declared; ConvertTo builds it from the two-float
+		/// constructor.
 		/// </summary>
 		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
 		{
@@ -34,6 +34,20 @@ namespace EVRALIX.Draw
 				return base.CanConvertTo(context, destinationType);
 			}
 			return true;
+		}
+
+		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+		{
+			if (destinationType == typeof(InstanceDescriptor) && value is Scale)
+			{
+				Scale scale = (Scale)value;
+				ConstructorInfo constructor = typeof(Scale).GetConstructor(new Type[2] { typeof(float), typeof(float) });
+				if (constructor != null)
+				{
+					return new InstanceDescriptor(constructor, new object[2] { scale.XScale, scale.YScale });
+				}
+			}
+			return base.ConvertTo(context, culture, value, destinationType);
 		}
 
 		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
