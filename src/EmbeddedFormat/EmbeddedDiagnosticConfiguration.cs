@@ -440,9 +440,9 @@ namespace EVRALIX.EmbeddedFormat
                 writer.Write((byte)1);
                 if (_contextAttribute.Contains(" "))
                 {
-                    // A name containing a space is written only from index 11 onward. The
-                    // Substring call needs the value to be at least 11 characters long.
-                    string tempC = _contextAttribute.Substring(11);
+                    // A name containing a space is written only from index 11 onward. A shorter
+                    // value is written as an empty string.
+                    string tempC = _contextAttribute.Substring(Math.Min(11, _contextAttribute.Length));
                     size += writer.Write(tempC);
                 }
                 else
@@ -466,7 +466,7 @@ namespace EVRALIX.EmbeddedFormat
                 {
                     // Same rule as the context name: text from index 11 onward is written when the
                     // value contains a space.
-                    string tempC = _testCodeAttribute.Substring(11);
+                    string tempC = _testCodeAttribute.Substring(Math.Min(11, _testCodeAttribute.Length));
                     size += writer.Write(tempC);
                 }
                 else
@@ -486,7 +486,7 @@ namespace EVRALIX.EmbeddedFormat
                 if (_faultCodeAttribute.Contains(" "))
                 {
                     // Same index-11 rule as the context and test code names.
-                    string tempC = _faultCodeAttribute.Substring(11);
+                    string tempC = _faultCodeAttribute.Substring(Math.Min(11, _faultCodeAttribute.Length));
                     size += writer.Write(tempC);
                 }
                 else
@@ -520,10 +520,10 @@ namespace EVRALIX.EmbeddedFormat
             else if (_repairInstructionsAttribute.Contains(" "))
             {
                 // Flag 2 marks a value containing a space. Only the text from index 160 (32 * 5)
-                // onward is written, so the value must be at least 160 characters long.
+                // onward is written; a shorter value is written as an empty string.
                 writer.Write((byte)2);
                 String line;
-                line = _repairInstructionsAttribute.Substring(32 * 5);
+                line = _repairInstructionsAttribute.Substring(Math.Min(32 * 5, _repairInstructionsAttribute.Length));
                 size += writer.Write(line);
             }
             else if (_repairInstructionsAttribute.Contains("\n"))
@@ -532,7 +532,7 @@ namespace EVRALIX.EmbeddedFormat
                 // offset applies.
                 writer.Write((byte)0x12);
                 String temp;
-                temp = _repairInstructionsAttribute.Substring(32 * 5);
+                temp = _repairInstructionsAttribute.Substring(Math.Min(32 * 5, _repairInstructionsAttribute.Length));
                 size += writer.Write(temp);
             }
             else
