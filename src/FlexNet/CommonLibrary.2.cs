@@ -26,6 +26,11 @@ namespace FlexNet
         private bool disposed;
 
         /// <summary>
+        /// The status callback passed to the native library, held so it stays alive.
+        /// </summary>
+        private StatusCallback statusCallback;
+
+        /// <summary>
         /// Initialize the library.
         /// </summary>
         /// <param name="runtimepath">The runtime path.</param>
@@ -230,6 +235,8 @@ namespace FlexNet
             {
                 throw new CloseHandleException(Properties.Resources.FailedToCloseHandle);
             }
+
+            this.Handle = IntPtr.Zero;
         }
 
         /// <summary>
@@ -371,6 +378,7 @@ namespace FlexNet
         /// <param name="callerData">A callback data pointer.</param>
         public void SetStatusCallback(StatusCallback callback, IntPtr callerData)
         {
+            this.statusCallback = callback;
             if (flxActCommonHandleSetStatusCallback(this.Handle, callback, callerData) == FlexFalse)
             {
                 throw new SetCallbackException(this.GetErrorMessage());
