@@ -177,7 +177,7 @@ namespace EVRALIX.Project.Banners
         /// <param name="e">Information about the generating event.</param>
         private void Banner_PropertyChanged(object sender, PropertyChangedArgs e)
         {
-            if (e.Is("ImageFile"))
+            if (e.Is("Visible"))
             {
                 this.Visible = (bool)e.Value;
             }
@@ -232,7 +232,10 @@ namespace EVRALIX.Project.Banners
                 // is disposed only after the text box has been given its replacement.
                 this.TextBox_RestrictionsDescription.Font = new Font(this.Font.FontFamily.Name, this._banner.FontSize, FontStyle.Regular);
 
-                F.Dispose();
+                if (!object.ReferenceEquals(F, this.Font))
+                {
+                    F.Dispose();
+                }
             }
             else if (e.Is("ImageScaling"))
             {
