@@ -313,7 +313,7 @@ namespace EVRALIX.Project.Banners
             // Fields are assigned directly after initialization, so construction raises no change
             // events and leaves UpdateRequired false.
             this._position = position;
-            this._fontSize = height;
+            this._height = height;
         }
         /// <summary/>
         public void InitializeFields()
@@ -369,7 +369,7 @@ namespace EVRALIX.Project.Banners
             this._displayInDiagnostics = reader.readBoolean();
             this._height = reader.readInt32();
             this._description = reader.readUnicodeString();
-            this._fontSize = reader.readInt32();
+            this._fontSize = BitConverter.ToSingle(BitConverter.GetBytes(reader.readInt32()), 0);
             this._imageFilename = reader.readUnicodeString();
             this._imageSize = reader.readSize();
             this._alignment = (ImageAlignment)reader.readByte();
@@ -408,13 +408,16 @@ namespace EVRALIX.Project.Banners
         /// <summary/>
         public void InitializeReader(MlReader reader)
         {
-            // The attribute value is matched as a whole string. Either menu spelling sets the menu
-            // flag, and only "DisplayInDiagnostics" sets the diagnostics flag.
+            // The attribute value is matched as a whole string. Either menu spelling, "System" or
+            // "File" sets the menu flag; "DisplayInDiagnostics", "System" or "Workbench" sets the
+            // diagnostics flag.
             var nodeName = reader.ElementValue("DisplayInSystemMenu").Trim();
             switch (nodeName)
             {
                 case "DisplayInSystemMenu":
                 case "DisplayInFileMenu":
+                case "System":
+                case "File":
                     // These switches only ever set flags to true and never clear them, so the
                     // object should start from InitializeFields defaults before import.
                     this._displayInSystemMenu = true;
@@ -423,6 +426,8 @@ namespace EVRALIX.Project.Banners
             switch (nodeName)
             {
                 case "DisplayInDiagnostics":
+                case "System":
+                case "Workbench":
                     this._displayInDiagnostics = true;
                     break;
             }
@@ -436,6 +441,7 @@ namespace EVRALIX.Project.Banners
                 case "Description": this._description = reader.GetString(NodeName); break;
                 case "FontSize": this._fontSize = reader.GetFloat32(NodeName); break;
                 case "ImageFilename":
+                case "Image":
                     this._imageFilename = reader.GetString(NodeName);
                     // The size comes from the "Size" value that accompanies the image file name,
                     // so both are imported in one step.
