@@ -113,8 +113,8 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
         // keep their defaults.
         if (_rtf.Length > 0)
         {
-            writer.WriteElementString("POSITION", BannerPositionExtensions.GetStringValue(_position));
             XmlAttributeWriter.WriteAttribute(writer, ("VISIBLE"), _visibile.ToString());
+            writer.WriteElementString("POSITION", BannerPositionExtensions.GetStringValue(_position));
             writer.WriteElementString(("HEIGHT"), _height + string.Empty);
             writer.WriteElementString(("RIFFDATA"), _rtf);
         }
