@@ -430,11 +430,10 @@ namespace EVRALIX.Project.Design
                 Classification item = reader.ReadClassData<Classification>(name);
                 if (item != null)
                 {
-                    // Items read from XML are appended without sorting, duplicate checks or a
-                    // StateChanged subscription, so FindByID and GetNextID assume the file already
-                    // lists them in ascending ID order. Edits to loaded items do not mark this
+                    // Items read from XML are inserted in ascending ID order and subscribed to
+                    // StateChanged; duplicate IDs are dropped. Loading itself does not mark this
                     // collection as needing an update.
-                    _list.Add(item);
+                    InsertClassification(item, true);
                 }
             }
             else
