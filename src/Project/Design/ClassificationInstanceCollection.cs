@@ -213,7 +213,12 @@ namespace EVRALIX.Project.Design
                     low = median + 1;
             }
             if ( low < length && _list[ low ].ClassificationID == classificationid )
+            {
+                _list[ low ].StateChanged -= Object_UpdateStateChanged;
                 _list.RemoveAt( low );
+                UpdateRequired = true;
+                OnCollectionChanged( EventArgs.Empty );
+            }
         }
 
         /// <summary>
@@ -312,7 +317,7 @@ namespace EVRALIX.Project.Design
 
             ClassificationInstance temp = reader.ReadClassData<ClassificationInstance>( baseEF );
             if(temp != null)
-                _list.Add( temp );
+                InsertOrUpdateInstance( temp, false );
 
             return true;
         }
@@ -341,7 +346,10 @@ namespace EVRALIX.Project.Design
 
                 ClassificationInstance temp = reader.ReadObject<ClassificationInstance>();
                 if ( temp != null)
+                {
                     _list.Add(temp);
+                    temp.StateChanged += Object_UpdateStateChanged;
+                }
             }
 
         }
