@@ -270,9 +270,8 @@ namespace EVRALIX.Project.Design
 
             if (CallFollowUps)
             {
-                // Removal clears the update flag rather than setting it, unlike adding and
-                // clearing.
-                UpdateRequired = false;
+                // Removal sets the update flag, like adding and clearing.
+                UpdateRequired = true;
                 // Signal to all please update your recommendations
                 OnCollectionChanged(EventArgs.Empty);
             }
@@ -374,9 +373,8 @@ namespace EVRALIX.Project.Design
 
         #region Reading and Writing
         /// <summary>
-        /// Appends without the sorted insert or the duplicate check of AddItem, and without
-        /// subscribing to StateChanged, so imported items must arrive in ascending ID order for the
-        /// ID lookups to work, and their changes do not set UpdateRequired.
+        /// Appends without the sorted insert or the duplicate check of AddItem, so imported items
+        /// must arrive in ascending ID order for the ID lookups to work.
         /// </summary>
         public bool Import(EVRALIX.Xml.MlReader ready, string nextElement)
         {
@@ -385,7 +383,10 @@ namespace EVRALIX.Project.Design
             {
                 ClassificationItem cpn = ready.ReadClassData<ClassificationItem>(nextElement);
                 if (cpn != null)
+                {
                     _list.Add(cpn);
+                    cpn.StateChanged += new EventHandler(Object_UpdateStateChanged);
+                }
 
                 // The element is reported as handled even when reading yields no item.
                 return true;
