@@ -152,7 +152,7 @@ namespace EVRALIX.Project.Design
                 }
             }
             //see if the found index hold that value
-            if (idxMin < _list.Count && _list[idxMin].Index == indexOfA)
+            if (idxMin < _list.Count && _list[idxMin].Index == indexOfA && _list[idxMin] == a)
             {
                 _list.RemoveAt(idxMin);
 
