@@ -60,6 +60,7 @@ namespace EVRALIX.Project.Design
         /// </summary>
         public void Read(ProjectReader r)
         {
+            r.ReadInt16();
             r.ReadClassData<ColorLabelCollection>(Object_Labels);
 
             r.ReadClassData<ColorLabelCollection>(IO_Labels);
