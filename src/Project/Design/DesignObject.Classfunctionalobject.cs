@@ -102,6 +102,8 @@ namespace EVRALIX.Project.Design {
                 port.DrawPort(g, outline, color, font, fontIncrement);
             }
 
+            font.Dispose();
+
             // The accented label is drawn last so it sits over the normal labels. It needs
             // fontSize above 9, which means zoom 1.25 or more.
             if (accentedPort != null && fontSize * 2 > 18) {
@@ -111,6 +113,7 @@ namespace EVRALIX.Project.Design {
                 Rectangle accentSize = accentedPort.Appearance.GetRectangle(outline);
 
                 accentedPort.DrawLabel(g, accentSize, DesignConstants.DefaultDrawingColor, accentFont, fontIncrement, true);
+                accentFont.Dispose();
             }
         }
         //- Public IXMLReader, Read/Write Methods ---------------
