@@ -222,6 +222,8 @@ namespace EVRALIX.Project.Design
             Design = currentData.Design;
             Name = currentData.Name;
             ParentID = currentData.ParentID;
+            Hier_Ext_ID = currentData.Hier_Ext_ID;
+            MinimumMargin = currentData.MinimumMargin;
             // The backing field is set directly so the copy raises no OpenedChanged event.
             isOpen = currentData.isOpen;
         }
