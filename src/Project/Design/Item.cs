@@ -11,6 +11,7 @@ using EVRALIX.Project.Types;
 using EVRALIX.Serialization;
 using EVRALIX.Xml;
 using System.Xml;
+using System.Globalization;
 
 namespace EVRALIX.Project.Design
 {
@@ -442,9 +443,9 @@ namespace EVRALIX.Project.Design
 				{
 					this.Distribution.WriteXml(xw, "Distribution");
 				}
-				// Doubles are written with the current culture's formatting.
-				xw.WriteElementString("FailureRate", this.FailureRate.ToString());
-				xw.WriteElementString("RelativeFailProbability", RelativeFailProb.ToString());
+				// Doubles are written with invariant culture formatting.
+				xw.WriteElementString("FailureRate", this.FailureRate.ToString(CultureInfo.InvariantCulture));
+				xw.WriteElementString("RelativeFailProbability", RelativeFailProb.ToString(CultureInfo.InvariantCulture));
 				foreach (Port port in Ports)
 				{
 					port.WriteXml(xw, "Port");
@@ -542,6 +543,7 @@ namespace EVRALIX.Project.Design
 				catch (System.Exception)
 				{
 				}
+				throw;
 			}
 		}
 	}
