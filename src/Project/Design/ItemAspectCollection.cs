@@ -185,7 +185,6 @@ namespace EVRALIX.Project.Design
         public ItemAspect AddItem(string name)
         {
             ItemAspect retval = new ItemAspect(this.NextID, name);
-            retval.UpdateStateChangedEvent += new EventHandler(itemAspect_UpdateStateChanged);
             this.InsertItem(retval);
             UpdateRequired = true;
             return retval;
