@@ -393,7 +393,7 @@ namespace EVRALIX.Project.Design
 			if( this.IsRelative )
 			{
 				keyTextColor = System.Drawing.Color.Crimson;
-				return string.Format("Unresolved relative reference", refObj.Name); 
+				return string.Format("Unresolved relative reference", refObj?.Name); 
 			}
 
 			keyTextColor = System.Drawing.SystemColors.ControlText;
