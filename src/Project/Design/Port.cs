@@ -409,10 +409,10 @@ namespace EVRALIX.Project.Design
             }
             if (FunctionIDs.Count != 0)
             {
-                // Every function ID is written as an attribute under the same name, one per entry.
+                // Every function ID is written as a child element under the same name, one per entry.
                 foreach (int An_Address in FunctionIDs)
                 {
-                    Writer.WriteAttributeString(StringResolver.GetString(115935), An_Address.ToString());
+                    Writer.WriteElementString(StringResolver.GetString(115935), An_Address.ToString());
                 }
             }
             
