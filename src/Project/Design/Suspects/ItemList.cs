@@ -26,7 +26,7 @@ namespace EVRALIX.Project.Design.Suspects
 
         public IItemObject Item;
         public List<object> Children;
-        public bool HasChildren => Children != null && Children.Count > 1;
+        public bool HasChildren => Children != null && Children.Count > 0;
 
         #endregion
 
