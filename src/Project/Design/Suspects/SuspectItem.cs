@@ -98,13 +98,16 @@ namespace EVRALIX.Project.Design.Suspects
             }
             ItemList list = (ItemList)N;
             IItemObject data = list.Item;
-            // Defaults to 0.0 when no root failure matches. The cast throws if the match is not a
+            // Defaults to 0.0 when no root failure matches, or when the match is not a
             // RepairItem.
             for (int j = RFC.Count - 1; j >= 0; j--)
             {
                 if (RFC[j].SuspectID == data.ID)
                 {
-                    isolatedFailProb = ((RepairItem)RFC[j]).IsolatedFailProb;
+                    if (RFC[j] is RepairItem)
+                    {
+                        isolatedFailProb = ((RepairItem)RFC[j]).IsolatedFailProb;
+                    }
                     break;
                 }
             }
