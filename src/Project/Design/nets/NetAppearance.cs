@@ -122,8 +122,8 @@ namespace EVRALIX.Project.Design.nets
 			int len = 0;
 			writer.Write(FILEVER);
 
-			writer.Write(SegmentWidth);
-			writer.Write(BorderWidth);
+			writer.Write((byte)SegmentWidth);
+			writer.Write((byte)BorderWidth);
 
 			writer.Write((byte)LabelStyle);
 			writer.Write((byte)ArrowStyle);
@@ -401,7 +401,7 @@ namespace EVRALIX.Project.Design.nets
 			// means a zoom below about 0.15.
 			if (fontSize > .3)
 			{
-				f = new Font("Arial", fontSize, FontStyle.Bold, GraphicsUnit.Pixel);
+				using (f = new Font("Arial", fontSize, FontStyle.Bold, GraphicsUnit.Pixel))
 				if (Labels.Count > 0)
 				{
 					// Every label shows the trimmed net name. With a null or blank name, nothing
@@ -544,7 +544,7 @@ namespace EVRALIX.Project.Design.nets
 			{
 				this.ArrowStyle = ArrowStyleClass.ParseArrowStyle(reader.GetString(nodeName));
 			}
-			else if (nodeName == "NodeStyle")
+			else if (nodeName == "NodeStyle" || nodeName == "JunctionStyle")
 			{
 				this.JunctionStyle = JunctionStyleClass.ParseJunctionStyle(reader.GetString(nodeName));
 			}
@@ -554,21 +554,21 @@ namespace EVRALIX.Project.Design.nets
 				// A missing colour falls back to white.
 				this.Color = X == null?System.Drawing.Color.White:EVRALIX.Draw.ColorsExtensions.ParseColor(X);
 			}
-			else if (nodeName == "NetSegments")
+			else if (nodeName == "NetSegments" || nodeName == "NetSegment")
 			{
 				// Items are appended, not replaced. Importing into a net that already holds items
 				// adds to them.
 				Segments.Add(reader.ReadClassData<NetSegment>(nodeName));
 			}
-			else if (nodeName == "NetJunctions")
+			else if (nodeName == "NetJunctions" || nodeName == "NetJunction")
 			{
 				Junctions.Add(reader.ReadClassData<NetJunction>(nodeName));
 			}
-			else if (nodeName == "NetArrows")
+			else if (nodeName == "NetArrows" || nodeName == "NetArrow")
 			{
 				Arrows.Add(reader.ReadClassData<NetArrow>(nodeName));
 			}
-			else if (nodeName == "NetLabels")
+			else if (nodeName == "NetLabels" || nodeName == "NetLabel")
 			{
 				Labels.Add(reader.ReadClassData<NetLabel>(nodeName));
 			}
@@ -642,8 +642,8 @@ namespace EVRALIX.Project.Design.nets
 			int size = 0;
 			writer.Write(EmbeddedFILEVER);
 
-			writer.Write(SegmentWidth);
-			writer.Write(BorderWidth);
+			writer.Write((byte)SegmentWidth);
+			writer.Write((byte)BorderWidth);
 
 			writer.Write((byte)LabelStyle);
 			writer.Write((byte)ArrowStyle);
