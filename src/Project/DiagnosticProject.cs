@@ -854,7 +854,9 @@ namespace EVRALIX.Project
 			loading = false;
 			projectItems.SetParentProjects( this, null, true );
 
+			databaseConfiguration.StateChanged -= new EventHandler( MemberChanged );
 			databaseConfiguration = reader.ReadObject<ProjectDatabase>();
+			databaseConfiguration.StateChanged += new EventHandler( MemberChanged );
 
 			reader.ReadClassData<ProjectBanner>( topBanner );
 			reader.ReadClassData<ProjectBanner>( bottomBanner );
@@ -1421,7 +1423,7 @@ namespace EVRALIX.Project
 		{
 			// Only the element names listed here are taken in; returning false for any other name
 			// leaves that name to the reader.
-			if (NodeName == "ProjectReference")
+			if (NodeName == "ProjectReference" || NodeName == "Reference")
 				project_ID = reader.ReadInt32( NodeName );
 			else if (NodeName == "GUID")
 			{
