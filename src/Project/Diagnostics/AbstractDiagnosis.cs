@@ -120,7 +120,7 @@ namespace EVRALIX.Project.Diagnostics
                             checkStep = currDiagnosis.CallingStep;
                             currDiagnosis = currDiagnosis.CallingProcedureDiagnosis;
                         }
-                    } while (!hasDual && checkStep != null);
+                    } while (checkStep != null);
                 }
             }
 
@@ -454,7 +454,7 @@ namespace EVRALIX.Project.Diagnostics
                             // branch is reached.
                             par = diag.CallingProcedureDiagnosis.Procedure.DiagnosticSteps.FindByID(completePass.DiagnosticStep_ID);
                         }
-                        else if (currentStep is ChildStep)
+                        else if (par == null && currentStep is ChildStep)
                         {
                             par = ((ChildStep)currentStep).Parent.NextPassStep;
                         }
