@@ -382,20 +382,12 @@ namespace EVRALIX.Project.Diagnostics
                 {
                     if (os.ScriptAction.type != actionType) continue;
 
-                    foreach (ObjectScript o in objectScripts)
+                    // A step script is added unless the list already holds it.
+                    if (!objectScripts.Contains(os))
                     {
-                        // A step script is only added when the list already holds another script
-                        // of the same action type. An empty objectScripts therefore never gains
-                        // entries here.
-                        if (o.ScriptAction.type == actionType && !o.Equals(os))
-                        {
-                            // add this script
-                            objectScripts.Add(os);
-
-                            // For description types one addition is enough. Each break leaves only
-                            // the innermost loop, and the check after the loop ends the walk.
-                            if (isDescription) break;
-                        }
+                        // add this script. For description types one addition is enough, and
+                        // the checks below end the walk.
+                        objectScripts.Add(os);
                     }
 
                     // skip this obj if it has been executed before
