@@ -300,7 +300,7 @@ namespace EVRALIX.Project.Diagnostics
 				// startingDiagnosticProcedure and diagnosticProcedure, which throw without it.
 				EVRALIX.Project.IDs.DiagStratIDs.StratIDs = ProjectLoader.loader.FindDiagnosticStrategyIDs(Name);
 			}
-			else if (String.Equals(NodeName, "description_"))
+			else if (String.Equals(NodeName, "description"))
 				Description = MlReader.rnst(reader, NodeName);
 			else if (String.Equals(NodeName, "version"))
 				Version = reader.ReadClassData<EVRALIX.Project.Types.DiagMLVersion>(NodeName);
