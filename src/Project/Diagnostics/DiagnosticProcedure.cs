@@ -963,7 +963,7 @@ namespace EVRALIX.Project.Diagnostics
         public void UnmarkUsedTests()
         {
             List<EVRALIX.Project.Tests.Test> temp = UsedTests;
-            temp.IfNotNullPerformActionOnElement(new Action<EVRALIX.Project.Tests.Test>((EVRALIX.Project.Tests.Test test) => { test.IsUsed = true; }));
+            temp.IfNotNullPerformActionOnElement(new Action<EVRALIX.Project.Tests.Test>((EVRALIX.Project.Tests.Test test) => { test.IsUsed = false; }));
         }
 
         public void ResetUsedTestFlags()
