@@ -657,6 +657,9 @@ namespace EVRALIX.Project.Diagnostics
             ProjectData design = null;
             this.mcount = 0;
 
+            this.SuspectedFailures.ClearFaultCodes();
+            this.ItemStatuses.ClearStatuses();
+
             // If at a test step, fill the suspects from the failures
             this.FillSuspectedFailuresFromStep(this._currentStep, results, design, ref this.mcount);
 
@@ -670,9 +673,6 @@ namespace EVRALIX.Project.Diagnostics
 
             this.SuspectedFailures.CalculateSuspectsPassValues(this.mcount == 1);
                 this.ItemStatuses.CalculateStepStatuses(this.CurrentStep, this.SuspectedFailures, design);
-
-                this.SuspectedFailures.ClearFaultCodes();
-                this.ItemStatuses.ClearStatuses();
 
                 this.SuspectedFailures.DownstreamConnections.Sort();
                 this.SuspectedFailures.UpdstreamConnections.Sort();
@@ -1000,7 +1000,10 @@ namespace EVRALIX.Project.Diagnostics
                 result.Result == TestResult.Pass ||
                 result.Result == TestResult.Indeterminate)
             {
-                this.AddToAppliedSteps(step.NextPassStep, guidedResults);
+                if (step.NextPassStep != null)
+                {
+                    this.AddToAppliedSteps(step.NextPassStep, guidedResults);
+                }
             }
 
             // only failed or indeterminate results follow the fault path
