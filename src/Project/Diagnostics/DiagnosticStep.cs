@@ -268,9 +268,9 @@ namespace EVRALIX.Project.Diagnostics
 		public override string ToString()
 		{
 			string toStr = Name;
-			// Description must not be null here. Steps built through the constructors start with
+			// Description can be null here. Steps built through the constructors start with
 			// an empty string, but an import can set it from ReadStringOrNull.
-			if (Description.Length > 0)
+			if (!string.IsNullOrEmpty(Description))
 			{
 				toStr += " - " + Description;
 			}
@@ -438,6 +438,9 @@ namespace EVRALIX.Project.Diagnostics
         public string GetAttributeValue(string typeID)
         {
             Attr typeAttr = null;
+
+            if (Execution == null)
+                return String.Empty;
 
             // get the attribute depending on the story type
             switch (Execution.ExecutionKind)
