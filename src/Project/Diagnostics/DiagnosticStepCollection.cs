@@ -87,7 +87,9 @@ namespace EVRALIX.Project.Diagnostics
 
         public DiagnosticStepCollection(IEnumerable<AbstractStep> steps)
         {
+            CollectionType = StepCollectionType.IDSorted;
             List = new List<AbstractStep>(steps);
+            List.Sort(CompareByID);
         }
 
         public AbstractStep this[int index]
