@@ -147,9 +147,9 @@ namespace EVRALIX.Project.Diagnostics {
             // object ends up with UpdateRequired true.
             Name = string.Empty;
             Description = string.Empty;
-            // These stay null until a Scenario step fills them through FillRootFailures.
-            RootFunction_IDs = null;
-            RootFailureMode_IDs = null;
+            // These stay empty until a Scenario step fills them through FillRootFailures.
+            RootFunction_IDs = new SortedIntList();
+            RootFailureMode_IDs = new SortedIntList();
             this.Scripts = new ScriptedObjectObjectScriptCollection();
             this.list = new List<AbstractStep>();
         }
