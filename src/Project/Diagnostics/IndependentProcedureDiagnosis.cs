@@ -166,10 +166,12 @@ namespace EVRALIX.Project.Diagnostics
                                     } 
                                     else if (nextStep.NextFailSteps.Count > 1)
                                     {
+                                        didNotWork = true;
                                         foreach (AbstractStep eachStep in nextStep.NextFailSteps)
                                             if (eachStep.IsFailingResult(result))
                                             {
                                                 nextStep = eachStep as ChildStep;
+                                                didNotWork = false;
                                                 break;
                                             }
                                     }
@@ -211,8 +213,10 @@ namespace EVRALIX.Project.Diagnostics
                                         NextTestStep reloopStep = procedureExecution.NextSteps.Find(ns => ns.StepType == StepType.reloop);
                                         if (reloopStep != null)
                                         {
-                                            Procedure.DiagnosticSteps.FindByID(reloopStep.DiagnosticStep_ID);
+                                            nextStep = Procedure.DiagnosticSteps.FindByID(reloopStep.DiagnosticStep_ID);
                                         }
+                                        else
+                                            nextStep = null;
                                     }
 
                                     if (nextStep == null)
