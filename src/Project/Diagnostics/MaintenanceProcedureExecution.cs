@@ -210,9 +210,9 @@ namespace EVRALIX.Project.Diagnostics
             writer.Write(FailureModesHashCode);
             writer.Write(FunctionsHashCode);
 
-            // The constant 10 counts the fixed fields written directly: the short version (2
-            // bytes) plus ID and DiagnosticStep_ID (4 bytes each).
-            return 10 + size;
+            // The constant 18 counts the fixed fields written directly: the short version (2
+            // bytes) plus ID, DiagnosticStep_ID and the two hashes (4 bytes each).
+            return 18 + size;
         }
         #endregion
 
