@@ -202,6 +202,8 @@ namespace EVRALIX.Project.Diagnostics
         /// </summary>
         private void ClearList()
         {
+            SetSelectedDiagnosis(null);
+
             foreach (AbstractDiagnosis diagnosis in _list)
             {
                 diagnosis.ParentList = null;
