@@ -96,8 +96,8 @@ namespace EVRALIX.Project.Diagnostics
         w.WriteInt(ExcludedObjects[i].ID);
       }
       
-      // The size is a fixed resource value plus the bytes written for the name.
-      return ResourceArrays.GetInt32Element(84) + nameLength;
+      // The size is a fixed resource value plus the bytes written for the name and the excluded objects.
+      return ResourceArrays.GetInt32Element(84) + nameLength + ExcludedObjectsCount * (sizeof(bool) + sizeof(int));
     }
     
     public override string ToString()
