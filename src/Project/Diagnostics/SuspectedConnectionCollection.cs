@@ -71,7 +71,7 @@ namespace EVRALIX.Project.Diagnostics
             FG_Item_ID = reader.ReadInt32();
             // InputType is stored as a single byte, so its numeric values must fit in 0 to 255.
             InputType = (InputType)reader.ReadByte();
-            if (ver > 5)
+            if (ver >= 1)
             {
                 Probability = reader.ReadDouble();
             }
@@ -90,7 +90,7 @@ namespace EVRALIX.Project.Diagnostics
             writer.Write(FG_Item_ID);
             writer.Write((byte)InputType);
             writer.Write(Probability);
-            return 1+4+4+1+8;
+            return 2+4+4+1+8;
         }
 
         #endregion
@@ -166,7 +166,7 @@ namespace EVRALIX.Project.Diagnostics
             writer.Write(FG_Item_ID);
             writer.Write((byte)InputType);
             writer.Write(Probability);
-            return 1 + 4 + 4 + 1 + 8;
+            return 2 + 4 + 4 + 1 + 8;
         }
 
         #endregion
@@ -468,7 +468,7 @@ namespace EVRALIX.Project.Diagnostics
                 len += ((IDSIEmbeddedSerializer)_list[i]).WriteEmbeddedFormat(writer);
             }
             // The 2 and 4 are the version short and the count int; for example, three entries that
-            // each report 18 bytes give 2 + 4 + 54 = 60.
+            // each report 19 bytes give 2 + 4 + 57 = 63.
             return 2 + 4 + len;
         }
 
