@@ -117,7 +117,9 @@ namespace EVRALIX.Project.Diagnostics
 
             // The first fail step is always stored apart from the counted ones, so it is read
             // unconditionally, matching Write.
-            FailSteps.Add(rdr.ReadObject<NextTestStep>());
+            NextTestStep firstFail = rdr.ReadObject<NextTestStep>();
+            if (null != firstFail)
+                FailSteps.Add(firstFail);
 
             // Files before version 11 end after the first fail step, so the count is read only
             // when the version allows it and bytes remain.
