@@ -167,27 +167,26 @@ namespace EVRALIX.DataConverters.DASH
                //
                //Check for removed elements.
                //
-               if (base.HasLimitedChange) return false;
-               // Any difference in the fault code from the snapshot means this is not a limited
-               // change.
+               if (base.HasLimitedChange) return true;
+               // Any difference in the fault code from the snapshot is a limited change.
                if (FaultCode != OriginalFaultCode)
                {
-                   return false;
+                   return true;
                }
 
                // The lists are compared by count and then position by position, so the same
                // suspects in a different order still count as a change.
-               if (AmbiguityList.Count != OriginalAmbiguityList.Count) return false;
+               if (AmbiguityList.Count != OriginalAmbiguityList.Count) return true;
 
                for (int i = 0; i < AmbiguityList.Count; i++)
                {
                    if (AmbiguityList[i] != OriginalAmbiguityList[i])
                    {
-                       return false;
+                       return true;
                    }
                }
 
-               return true;
+               return false;
            }
        }
 
