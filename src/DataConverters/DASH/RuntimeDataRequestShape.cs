@@ -109,7 +109,7 @@ namespace EVRALIX.DataConverters.DASH
             {
                 // True when the base reports a change or either identifier differs from its saved
                 // value.
-                return !base.HasLimitedChange
+                return base.HasLimitedChange
                     || LRU_Identity != OriginalLRU_Identity
                     || RTD_ID != OriginalRTD_ID;
             }
