@@ -80,7 +80,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			ImageSize = Holder070.uaj(a);
 			if (ImageSize == 0)
 			{
-				ImageSize = ((Width * (int)BitCount + 31 & -32) >> 3) * Height;
+				ImageSize = ((Width * (int)BitCount + 31 & -32) >> 3) * System.Math.Abs(Height);
 			}
 			XPelsPerMeter = Holder070.uaj(a);
 			YPelsPerMeter = Holder070.uaj(a);
