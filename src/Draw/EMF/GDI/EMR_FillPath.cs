@@ -30,6 +30,8 @@ namespace EVRALIX.Draw.EMF.GDI
         public override void Play(EMFImage img)
         {
             GraphicsPath path = img.Path;
+            if (path == null)
+                return;
             // Open figures are closed first so every subpath fills as a closed shape.
             path.CloseAllFigures();
             // With no brush selected nothing is filled, but the path is still discarded.
