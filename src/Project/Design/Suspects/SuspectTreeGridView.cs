@@ -381,7 +381,8 @@ namespace EVRALIX.Project.Design.Suspects
                 {
                     if (repairItems[i].SuspectID == child.ID)
                     {
-                        repairFailProb = ((RepairItem)repairItems[i]).IsolatedFailProb;
+                        if (repairItems[i] is RepairItem)
+                            repairFailProb = ((RepairItem)repairItems[i]).IsolatedFailProb;
                         break;
                     }
                 }
@@ -409,7 +410,8 @@ namespace EVRALIX.Project.Design.Suspects
                 {
                     if (repairItems[i].SuspectID == parent.ID)
                     {
-                        repairFailProb = ((RepairItem)repairItems[i]).IsolatedFailProb;
+                        if (repairItems[i] is RepairItem)
+                            repairFailProb = ((RepairItem)repairItems[i]).IsolatedFailProb;
                         break;
                     }
                 }
