@@ -166,6 +166,67 @@ namespace DesignViewer.Tests
             }
         }
 
+        [Fact]
+        public void ViewCategoriesFilterByTheTextTheyContain()
+        {
+            var settings = (EVRALIX.Controls.GridView.ViewSettings.AbstractViewSettings)Activator.CreateInstance(App.GetType("EVRALIX.Controls.GridView.ViewSettings.ViewCategoryViewSettings", true), true);
+            var name = new EVRALIX.Controls.GridView.GridContextItem("Name", EVRALIX.Controls.GridView.GridDataType.String, EVRALIX.Controls.GridView.ContextItemType.RequiredProperty, false);
+            Assert.True(settings.ShouldApplyValue(new EVRALIX.Project.Views.ViewCategory("Power rails", 1), "rail", name, null));
+            Assert.False(settings.ShouldApplyValue(new EVRALIX.Project.Views.ViewCategory("Wiring", 2), "pow", name, null));
+        }
+
+        [Fact]
+        public void AColourTypedWithAChannelAbove255LeavesTheCellAsItWas()
+        {
+            var settings = (EVRALIX.Controls.GridView.ViewSettings.AbstractViewSettings)Activator.CreateInstance(App.GetType("EVRALIX.Controls.GridView.ViewSettings.ViewCategoryViewSettings", true), true);
+            using (var grid = new DataGridView { AllowUserToAddRows = false })
+            {
+                grid.Columns.Add(new DataGridViewTextBoxColumn { Tag = new EVRALIX.Controls.GridView.GridContextItem("Colour", EVRALIX.Controls.GridView.GridDataType.Color, EVRALIX.Controls.GridView.ContextItemType.Generic, false) });
+                grid.Rows.Add(1);
+                settings.ApplyCellValue(grid, 0, 0, "300,10,20", null);
+                Assert.Null(grid.Rows[0].Cells[0].Value);
+            }
+        }
+
+        /// <summary>The column-visibility settings (internal): a group node in a TreeControl, and the grid whose columns follow them.</summary>
+        [Fact]
+        public void ClickingASettingsGroupShowsThenHidesItsColumns()
+        {
+            Type contents = App.GetType("EVRALIX.Controls.GridView.GridContentsType", true);
+            object columns = Activator.CreateInstance(App.GetType("EVRALIX.Controls.GridView.GridContextSettingCollection", true), Enum.Parse(contents, "Tests"));
+            Call(columns, "AddSetting", "Name");
+            using (var tree = new TreeControl())
+            {
+                Call(columns, "PopulateTree", tree);
+                Node group = tree.Nodes[0];
+                Assert.False(group.Checked); // nothing shown yet
+                Call(columns, "SetShowInGrid", group);
+                Assert.True(group.Checked);
+                Assert.Equal(1, group.Nodes.Count);
+                Call(columns, "SetShowInGrid", group);
+                Assert.False(group.Checked);
+                Assert.Equal(0, group.Nodes.Count);
+            }
+        }
+
+        [Fact]
+        public void GridColumnsAddedForSettingsAreKeptOnTheNextSync()
+        {
+            Type contents = App.GetType("EVRALIX.Controls.GridView.GridContentsType", true);
+            object columns = Activator.CreateInstance(App.GetType("EVRALIX.Controls.GridView.GridContextSettingCollection", true), Enum.Parse(contents, "Tests"));
+            Call(columns, "AddSetting", "Name");
+            using (var grid = (DataGridView)Activator.CreateInstance(App.GetType("EVRALIX.Controls.GridView.GridViewGrid", true), true))
+            {
+                grid.GetType().GetProperty("GridColumns").SetValue(grid, columns);
+                Call(grid, "SyncColumns");
+                DataGridViewColumn added = grid.Columns[0];
+                Call(grid, "SyncColumns");
+                Assert.Equal(1, grid.Columns.Count);
+                Assert.Same(added, grid.Columns[0]);
+                Assert.Equal("Name", added.HeaderText);
+            }
+        }
+
         static object Invoke(object o, string name, params object[] args)
         {
             foreach (var m in o.GetType().GetMethods())

@@ -77,6 +77,30 @@ namespace DesignViewer.Tests
             }
         }
 
+        [Fact]
+        public void DashDecisionRuleLineReadsItsOperatorAndValue()
+        {
+            PathDecision read = PathDecision.Parse('_', "Amount gt 5", string.Empty);
+            Assert.Equal("Amount", read.FieldPath);
+            Assert.Equal(DecisionOperator.GT, read.Operator);
+            Assert.Equal("5", read.Value);
+        }
+
+        [Fact]
+        public void DashAddFaultShapeKeepsItsFaultCodeThroughXml()
+        {
+            Type type = typeof(DASHShape).Assembly.GetType("EVRALIX.DataConverters.DASH.AddFaultShape");
+            var shape = (DASHShape)Activator.CreateInstance(type, true);
+            type.GetProperty("FaultCode").SetValue(shape, "F042");
+            string xml = Write(w => shape.CreateXML(w));
+
+            using (MlReader reader = Open(xml))
+            {
+                var read = reader.ReadObjectData((DASHShape)Activator.CreateInstance(type, true), "Shape");
+                Assert.Equal("F042", type.GetProperty("FaultCode").GetValue(read));
+            }
+        }
+
         static string Temp(string extension) => Path.Combine(Path.GetTempPath(), "x9b-" + Guid.NewGuid() + extension);
 
         [Fact]
@@ -107,6 +131,19 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void TrdScriptItemsMovedForwardTwiceKeepEveryItemOnce()
+        {
+            var items = new ScriptItemCollection();
+            ScriptItem a = items.CreateItem("a.docx", "A");
+            ScriptItem b = items.CreateItem("b.docx", "B");
+            ScriptItem c = items.CreateItem("c.docx", "C");
+            items.MoveItem(c, 0);
+            items.MoveItem(b, 0);
+            Assert.Equal(new[] { b, c, a }, items.ToArray());
+            Assert.Equal("a.docx", a.Filename);
+        }
+
+        [Fact]
         public void DependencyMatrixWorksheetsBuildIntoAnXlsxWorkbook()
         {
             var matrix = new DependencyMatrixConverter(1, "Matrix", "traceability");
@@ -126,6 +163,20 @@ namespace DesignViewer.Tests
                     Assert.Equal(2, read.Worksheets.Count);
             }
             finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void CopiedDependencyMatrixKeepsSymbolDisplayAndReportsLaterEdits()
+        {
+            var matrix = new DependencyMatrixConverter(1, "Matrix", "traceability");
+            matrix.Worksheets.CreateWorksheet("Functions", "by function").SymbolDisplayType = SymbolDisplayType.ShowOnlyProvenSymbols;
+            var copy = new DependencyMatrixConverter(2, "Copy", string.Empty);
+            copy.CopyFrom(matrix);
+            copy.Worksheets.UpdateWorksheets();
+            DependencyMatrixWorksheet sheet = copy.Worksheets.FindWorksheet("Functions");
+            Assert.Equal(SymbolDisplayType.ShowOnlyProvenSymbols, sheet.SymbolDisplayType);
+            sheet.SymbolDisplayType = SymbolDisplayType.ShowBothDetectedAndProvenSymbols;
+            Assert.True(copy.Worksheets.UpdateRequired);
         }
 
         [Fact]
@@ -151,7 +202,7 @@ namespace DesignViewer.Tests
                 .Invoke(converter, new object[] { "Golden.csv", false });
             Assert.StartsWith("FailCSName = FailCS" + Environment.NewLine + "ProjectName = Golden.csv", report);
             Assert.Contains("MaxNumberOfFaultsToDump = 7", report);
-            Assert.EndsWith("//End DiagnosticsReportToLog = FailCS" + Environment.NewLine, report);
+            Assert.EndsWith("//End Diagnostics" + Environment.NewLine + "ReportToLog = FailCS" + Environment.NewLine, report);
         }
 
         [Fact]

@@ -70,6 +70,21 @@ namespace DesignViewer.Tests
             Assert.Equal(stream.Length, stream.Position);
         }
 
+        [Fact]
+        public void NetAppearanceReadsBackItsWidthsColourAndSegmentsAsWritten()
+        {
+            var stream = new MemoryStream();
+            var net = new NetAppearance { SegmentWidth = 3, BorderWidth = 2, Color = Color.Red };
+            net.Segments.Add(new NetSegment { Point1 = new Point(1, 2), Point2 = new Point(30, 40) });
+            new ProjectWriter(stream, Encoding.UTF8).WriteObject(net);
+
+            stream.Position = 0;
+            NetAppearance read = new ProjectReader(stream, Encoding.UTF8).ReadObject<NetAppearance>();
+            Assert.Equal(new object[] { 3, 2, Color.Red.ToArgb() }, new object[] { read.SegmentWidth, read.BorderWidth, read.Color.ToArgb() });
+            Assert.Equal(new Point(30, 40), Assert.Single(read.Segments).Point2);
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
         static HierData RedNetDesign()
         {
             var net = new NetAppearance { Color = Color.Red, SegmentWidth = 2 };
@@ -157,6 +172,50 @@ namespace DesignViewer.Tests
             {
                 ClassificationCollection read = reader.ReadClassData<ClassificationCollection>("block01");
                 Assert.Equal(new object[] { 12, "Faults", "By kind" }, new object[] { read.ID, read.Name, read.Description });
+            }
+        }
+
+        [Fact]
+        public void ClassificationsLoadedOutOfOrderAreFoundByIDAndTheirEditsMarkTheCollection()
+        {
+            using (MlReader reader = Open("<block01><block06><ID>10005</ID><Name>Kind</Name></block06><block06><ID>10000</ID><Name>Zone</Name></block06></block01>"))
+            {
+                ClassificationCollection read = reader.ReadClassData<ClassificationCollection>("block01");
+                Assert.Equal("Zone", read.FindByID(10000)?.Name);
+                Assert.False(read.UpdateRequired);
+                read.FindByID(10005).Name = "Type";
+                Assert.True(read.UpdateRequired);
+            }
+        }
+
+        [Fact]
+        public void EditingOrRemovingALoadedClassificationItemMarksTheCollection()
+        {
+            using (MlReader reader = Open("<ClassItems><ClassItem ID='64' Index='0' Name='Wiring' /><ClassItem ID='65' Index='1' Name='Fuse' /></ClassItems>"))
+            {
+                var items = new ClassificationItemCollection();
+                reader.ReadObjectData(items, "ClassItems");
+                Assert.False(items.UpdateRequired);
+                items[0].Name = "Harness";
+                Assert.True(items.UpdateRequired);
+                items.ClearUpdateRequired();
+                Assert.True(items.RemoveItem(items[1], true));
+                Assert.True(items.UpdateRequired);
+            }
+        }
+
+        [Fact]
+        public void NetAppearanceExportedToXmlImportsBackItsJunctionStyleAndSegments()
+        {
+            var sb = new StringBuilder();
+            var net = new NetAppearance { JunctionStyle = JunctionStyle.DiamondJunctions };
+            net.Segments.Add(new NetSegment { Point1 = new Point(1, 2), Point2 = new Point(30, 40) });
+            using (var w = XmlWriter.Create(sb)) net.WriteXml(w, "Appearance");
+            using (MlReader reader = Open(sb.ToString()))
+            {
+                NetAppearance read = reader.ReadClassData<NetAppearance>("Appearance");
+                Assert.Equal(JunctionStyle.DiamondJunctions, read.JunctionStyle);
+                Assert.Equal(new Point(30, 40), Assert.Single(read.Segments).Point2);
             }
         }
 

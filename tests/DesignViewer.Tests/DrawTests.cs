@@ -75,6 +75,54 @@ namespace DesignViewer.Tests
             Assert.Equal(3, ((System.Collections.ICollection)Get(emf, "Records")).Count);
         }
 
+        /// <summary>SmallEmf without its rectangle and EOF, the given records, then the rectangle and EOF, played on white.</summary>
+        static Bitmap PlaySmallEmfWith(Action<BinaryWriter> records)
+        {
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            byte[] small = SmallEmf();
+            w.Write(small, 0, small.Length - 44);
+            records(w);
+            Record(w, 43, 2, 2, 18, 18);
+            Record(w, 14, 0, 16, 20);
+            object emf = Activator.CreateInstance(App.GetType("EVRALIX.Draw.EMF.EMFImage", true), Any, null, new object[] { new MemoryStream(ms.ToArray()) }, null);
+            var bmp = new Bitmap(24, 24);
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                emf.GetType().GetMethod("PlayRecords").Invoke(emf, new object[] { g });
+            }
+            return bmp;
+        }
+
+        [Fact]
+        public void EmfRectangleOutlineTakesTheSelectedPenColour()
+        {
+            // Pen #3 becomes table entry 1 and handle #1 is then reused, which must not take over pen #3's select.
+            using (Bitmap bmp = PlaySmallEmfWith(w =>
+            {
+                Record(w, 38, 3, 0, 1, 0, 0x00FF00);     // EMR_CREATEPEN #3: solid, width 1, COLORREF green
+                Record(w, 40, 1);                        // EMR_DELETEOBJECT #1 (the red brush stays selected)
+                Record(w, 39, 1, 0, 0xFF0000, 0);        // EMR_CREATEBRUSHINDIRECT #1: solid blue
+                Record(w, 37, 3);                        // EMR_SELECTOBJECT #3
+            }))
+            {
+                Assert.Equal(Color.Lime.ToArgb(), bmp.GetPixel(2, 10).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 10).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void EmfClipRegionLimitsLaterDrawing()
+        {
+            // EMR_EXTSELECTCLIPRGN, RGN_COPY, with one rectangle (0,0)-(10,24) in its RGNDATA.
+            using (Bitmap bmp = PlaySmallEmfWith(w => Record(w, 75, 48, 5, 32, 1, 1, 16, 0, 0, 10, 24, 0, 0, 10, 24)))
+            {
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(6, 10).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(14, 10).ToArgb());
+            }
+        }
+
         [Fact]
         public void PaletteGivesStateColoursAndParsesNamesAndRgbText()
         {

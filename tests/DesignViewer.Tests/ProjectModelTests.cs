@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using EVRALIX.Enums;
 using EVRALIX.Project;
+using EVRALIX.Project.Diagnostics;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Serialization;
@@ -89,6 +90,23 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void MenuBannerWithTextWrittenToXmlReadsBack()
+        {
+            var banner = new EVRALIX.Project.Banners.RtfProjectMenuBanner(EVRALIX.Project.Banners.BannerPosition.Top) { Visible = true, Height = 40, RtF = "{\\rtf1 Hello}" };
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                banner.WriteXml(w, "WB5_TopBanner");
+
+            using (MlReader reader = Open(sb.ToString()))
+            {
+                var read = reader.ReadObjectData(new EVRALIX.Project.Banners.RtfProjectMenuBanner(), "WB5_TopBanner");
+                Assert.True(read.Visible);
+                Assert.Equal(40, read.Height);
+                Assert.Equal(banner.RtF, read.RtF);
+            }
+        }
+
+        [Fact]
         public void ReleasedPublisherNoLongerHearsItsLogo()
         {
             var publisher = new Publisher();
@@ -103,6 +121,44 @@ namespace DesignViewer.Tests
             publisher.Logo.Filename = "b.png";
             Assert.False(publisher.UpdateRequired);
             Assert.Equal(1, raised);
+        }
+
+        [Fact]
+        public void SuspectedConnectionWrittenToAProjectFileReadsBackItsProbability()
+        {
+            var connection = new SuspectedConnection { PortID = 4, FG_Item_ID = 7, Probability = 0.25 };
+            var stream = new MemoryStream();
+            int size = connection.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new SuspectedConnection();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            Assert.Equal(new[] { 4, 7 }, new[] { read.PortID, read.FG_Item_ID });
+            Assert.Equal(0.25, read.Probability);
+            Assert.Equal(stream.Length, stream.Position);
+            Assert.Equal(stream.Length, size);
+        }
+
+        [Fact]
+        public void TestStepWithoutFailStepsReadsBackWithNone()
+        {
+            var execution = new TestExecution { ID = 12, Purpose = "Check J1" };
+            var stream = new MemoryStream();
+            execution.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new TestExecution();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            Assert.Equal(12, read.ID);
+            Assert.Empty(read.FailSteps);
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
+        public void StrategyImportsItsDescriptionElement()
+        {
+            using (MlReader reader = Open("<diagnosticStrategy><description>Power faults</description></diagnosticStrategy>"))
+                Assert.Equal("Power faults", reader.ReadClassData<DiagnosticStrategy>("diagnosticStrategy").Description);
         }
     }
 }

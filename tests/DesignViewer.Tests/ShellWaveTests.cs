@@ -1,10 +1,13 @@
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Forms;
 using DesignViewer.DesignProperties;
+using EVRALIX.Project.Types;
 using Xunit;
 
 namespace DesignViewer.Tests
 {
-    /// <summary>The name table of the main window's Properties panel.</summary>
+    /// <summary>The tables of the main window's Properties panel.</summary>
     public class ShellWaveTests
     {
         [Fact]
@@ -15,6 +18,30 @@ namespace DesignViewer.Tests
                 int height = table.ColumnHeadersHeight;
                 foreach (DataGridViewRow row in table.Rows) { height += row.Height; }
                 Assert.Equal(height, table.Height);
+            }
+        }
+
+        [Fact]
+        public void ThePropertiesPanelsFailRateTableFitsItsHeaderAndRows()
+        {
+            using (FailRateTable table = new FailRateTable())
+            {
+                Assert.Equal(143, table.Width);
+                int height = table.ColumnHeadersHeight;
+                foreach (DataGridViewRow row in table.Rows) { height += row.Height; }
+                Assert.Equal(height, table.Height);
+            }
+        }
+
+        [Fact]
+        public void ThePropertiesPanelsAttributesTableShowsEachNameBesideItsValue()
+        {
+            using (AttributesTable table = new AttributesTable())
+            {
+                ((ISupportInitialize)table).EndInit();
+                table.Attributes = new List<Attr> { new Attr { Template = new ValueTemplate(1, "Cost", "Cost") } };
+                Assert.Equal("Cost", table.Rows[0].Cells["Name"].Value);
+                Assert.Equal("(blank)", table.Rows[0].Cells["Value"].Value);
             }
         }
     }

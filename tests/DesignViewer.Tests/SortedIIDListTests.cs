@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using EVRALIX.Controls.DiagnosticFlow;
 using EVRALIX.Project.IDs;
 using Xunit;
 
@@ -31,6 +32,14 @@ namespace DesignViewer.Tests
             Assert.True(list.Remove(new Keyed(7, "g")));
             Assert.Null(list.FindByID(7));
             Assert.Equal("i", list.GetByName("i").Name);
+        }
+
+        [Fact]
+        public void NodeLayoutsFindNoNodeForAnOutcomeWithoutAStep()
+        {
+            var nodes = new SortedNodeLayoutCollection();
+            nodes.TryAdd(new NodeLayout(null, 3, 3, null, null, null, null, true));
+            Assert.Null(nodes.FindNode(new StepOutcomeID(null, 2)));
         }
     }
 }
