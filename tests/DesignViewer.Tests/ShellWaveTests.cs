@@ -15,9 +15,7 @@ namespace DesignViewer.Tests
         {
             using (ObjectNameTable table = new ObjectNameTable())
             {
-                int height = table.ColumnHeadersHeight;
-                foreach (DataGridViewRow row in table.Rows) { height += row.Height; }
-                Assert.Equal(height, table.Height);
+                AssertFitsHeaderAndRows(table);
             }
         }
 
@@ -27,9 +25,7 @@ namespace DesignViewer.Tests
             using (FailRateTable table = new FailRateTable())
             {
                 Assert.Equal(143, table.Width);
-                int height = table.ColumnHeadersHeight;
-                foreach (DataGridViewRow row in table.Rows) { height += row.Height; }
-                Assert.Equal(height, table.Height);
+                AssertFitsHeaderAndRows(table);
             }
         }
 
@@ -43,6 +39,13 @@ namespace DesignViewer.Tests
                 Assert.Equal("Cost", table.Rows[0].Cells["Name"].Value);
                 Assert.Equal("(blank)", table.Rows[0].Cells["Value"].Value);
             }
+        }
+
+        private static void AssertFitsHeaderAndRows(DataGridView table)
+        {
+            int height = table.ColumnHeadersHeight;
+            foreach (DataGridViewRow row in table.Rows) { height += row.Height; }
+            Assert.Equal(height, table.Height);
         }
     }
 }

@@ -369,7 +369,7 @@ namespace EVRALIX.Project.Banners
             this._displayInDiagnostics = reader.readBoolean();
             this._height = reader.readInt32();
             this._description = reader.readUnicodeString();
-            this._fontSize = BitConverter.ToSingle(BitConverter.GetBytes(reader.readInt32()), 0);
+            this._fontSize = reader.ReadSingle();
             this._imageFilename = reader.readUnicodeString();
             this._imageSize = reader.readSize();
             this._alignment = (ImageAlignment)reader.readByte();

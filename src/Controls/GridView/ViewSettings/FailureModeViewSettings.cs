@@ -323,32 +323,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
 						case GridFields.Contexts:
 							// Show list of Functions
-							StringBuilder list = new StringBuilder();
-							var currFuncs = new List<Function>();
-
-                            foreach (int fnId in currFM.Function_IDs)
-                            {
-                                // Function ids that do not resolve are skipped rather than shown,
-                                // so the list holds only functions found in the design.
-                                Function func = design.Functions.GetFunction(fnId);
-                                if (func != null)
-                                    currFuncs.Add(func);
-                            }
-
-							// Names are sorted with the current culture so the comma list reads in
-							// the user's alphabetical order; the Systems list below keeps the
-							// order of Aspects.
-							currFuncs.Sort(delegate (Function f1, Function f2) { return String.Compare(f1.Name, f2.Name, StringComparison.CurrentCulture); });
-
-                            foreach (Function f in currFuncs)
-							{
-								if (list.Length > 0)
-									list.Append(", ");
-								list.Append(f.Name);
-							}
 							// The StringBuilder itself is stored as the cell value, not its
 							// string; whatever displays or compares the cell sees that object.
-							gridColValues[c + 2] = list;
+							gridColValues[c + 2] = FunctionList(design, currFM);
 							validityFlags[c] = true;
 							break;
 
@@ -472,22 +449,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             ProjectData design = activeDiagnostic == null ? null : activeDiagnostic.Design;
                             if (design == null)
                                 return true;
-                            var funcs = new List<Function>();
-                            foreach (int fnId in fm.Function_IDs)
-                            {
-                                Function func = design.Functions.GetFunction(fnId);
-                                if (func != null)
-                                    funcs.Add(func);
-                            }
-                            funcs.Sort(delegate (Function f1, Function f2) { return String.Compare(f1.Name, f2.Name, StringComparison.CurrentCulture); });
-                            StringBuilder fnList = new StringBuilder();
-                            foreach (Function f in funcs)
-                            {
-                                if (fnList.Length > 0)
-                                    fnList.Append(", ");
-                                fnList.Append(f.Name);
-                            }
-                            return MatchesFilter(fnList.ToString(), normalizedFilter);
+                            return MatchesFilter(FunctionList(design, fm).ToString(), normalizedFilter);
 
                         // The names are joined with ", " as in the Systems column, so a filter
                         // that spans the separator, for example "a, b", can match.
@@ -524,6 +486,35 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             if (String.IsNullOrEmpty(value))
                 return true;
             return value.ToLower().Contains(normalizedFilter);
+        }
+
+        /// <summary>The names of the failure mode's functions in the design, joined with ", ".</summary>
+        private static StringBuilder FunctionList(ProjectData design, FailureMode currFM)
+        {
+            StringBuilder list = new StringBuilder();
+            var currFuncs = new List<Function>();
+
+            foreach (int fnId in currFM.Function_IDs)
+            {
+                // Function ids that do not resolve are skipped rather than shown,
+                // so the list holds only functions found in the design.
+                Function func = design.Functions.GetFunction(fnId);
+                if (func != null)
+                    currFuncs.Add(func);
+            }
+
+            // Names are sorted with the current culture so the comma list reads in
+            // the user's alphabetical order; the Systems list keeps the
+            // order of Aspects.
+            currFuncs.Sort(delegate (Function f1, Function f2) { return String.Compare(f1.Name, f2.Name, StringComparison.CurrentCulture); });
+
+            foreach (Function f in currFuncs)
+            {
+                if (list.Length > 0)
+                    list.Append(", ");
+                list.Append(f.Name);
+            }
+            return list;
         }
 
 

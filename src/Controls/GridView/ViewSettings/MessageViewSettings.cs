@@ -609,19 +609,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.CaptionTextColor = (Color)val;
 				}
-				else if (val is string)
+				else if (val is string && TryParseHtmlColor((string)val, out Color color))
 				{
-					// ColorTranslator.FromHtml accepts HTML colour text such as "#FF0000" or a
-					// colour name, and throws on text it cannot parse. Such text leaves the
-					// colour as it was.
-					try
-					{
-						message.CaptionTextColor = ColorTranslator.FromHtml((string)val);
-					}
-					catch (Exception)
-					{
-						// The property keeps its previous value.
-					}
+					message.CaptionTextColor = color;
 				}
 			}
 			else if (name == StringResolver.GetString(126198))
@@ -630,16 +620,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.CaptionBackgroundColor = (Color)val;
 				}
-				else if (val is string)
+				else if (val is string && TryParseHtmlColor((string)val, out Color color2))
 				{
-					try
-					{
-						message.CaptionBackgroundColor = ColorTranslator.FromHtml((string)val);
-					}
-					catch (Exception)
-					{
-						// The property keeps its previous value.
-					}
+					message.CaptionBackgroundColor = color2;
 				}
 			}
 			else if (name == StringResolver.GetString(124712))
@@ -686,16 +669,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.MessageTextColor = (Color)val;
 				}
-				else if (val is string)
+				else if (val is string && TryParseHtmlColor((string)val, out Color color3))
 				{
-					try
-					{
-						message.MessageTextColor = ColorTranslator.FromHtml((string)val);
-					}
-					catch (Exception)
-					{
-						// The property keeps its previous value.
-					}
+					message.MessageTextColor = color3;
 				}
 			}
 			else if (name == StringResolver.GetString(127097))
@@ -704,16 +680,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.MessageBackgroundColor = (Color)val;
 				}
-				else if (val is string)
+				else if (val is string && TryParseHtmlColor((string)val, out Color color4))
 				{
-					try
-					{
-						message.MessageBackgroundColor = ColorTranslator.FromHtml((string)val);
-					}
-					catch (Exception)
-					{
-						// The property keeps its previous value.
-					}
+					message.MessageBackgroundColor = color4;
 				}
 			}
 			else if (name == StringResolver.GetString(127480))
@@ -1042,6 +1011,24 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 			{
 				cell.Value = result;
 				return;
+			}
+		}
+
+		/// <summary>
+		/// Reads HTML colour text such as "#FF0000" or a colour name. ColorTranslator.FromHtml throws on
+		/// text it cannot parse, so such text gives false and the colour is left as it was.
+		/// </summary>
+		private static bool TryParseHtmlColor(string value, out Color color)
+		{
+			try
+			{
+				color = ColorTranslator.FromHtml(value);
+				return true;
+			}
+			catch (Exception)
+			{
+				color = Color.Empty;
+				return false;
 			}
 		}
 	}
