@@ -46,6 +46,11 @@ namespace EVRALIX.Project.Forms
             while (index < DatumTypeItems.Length)
             {
                 DatumTypeItem dt = DatumTypeItems[index];
+                if (dt == null)
+                {
+                    ++index;
+                    continue;
+                }
                 // Sub-type rows get a marker prefix before the label so they read as children of
                 // the row above.
                 String text = (dt.IsSubType ? "â†³" : "") + dt.DatumType.GetStringValue();
