@@ -121,9 +121,10 @@ namespace EVRALIX.Project.IDs
 
         private bool ImportStepIDs(MlReader reader, string NodeName, ref bool succeeded)
         {
-            // Once the step list is known to be non-numeric, the remaining reference contents are
+            // Once the step list is known to be non-numeric, other reference contents are
             // skipped without being read.
-            if(SortedStepIDs.CanParse == false)
+            if(SortedStepIDs.CanParse == false && NodeName != DiagML.DiagID && NodeName != DiagML.QA_IsUsed &&
+               NodeName != DiagML.Use && NodeName != DiagML.Type)
             {
                 ExtendedDataImporter.SkipNode(reader, NodeName);
                 succeeded = true;
