@@ -854,6 +854,7 @@ namespace EVRALIX.Project.Info
         {
             // Updates the "of N" label once the PDF view reports its page count.
             this.PageCount = this.pdfViewBox.PageCount;
+            this.TSButton_PageDown.Enabled = (this.currentPage < this.pageCount);
         } // HandlePdfPageCountChanged
 
         /// Handles the TextChanged event of the TSTextBox_SearchText control.
@@ -930,8 +931,8 @@ namespace EVRALIX.Project.Info
 
             if (double.TryParse(txt, out pct))
             {
-                // The percentage number is assigned to Zoom as it is.
-                this.pdfViewBox.Zoom = pct;
+                // The percentage number is converted to a zoom factor before it is assigned.
+                this.pdfViewBox.Zoom = pct / 100.0;
                 this.SetZoomMode(O2S.Components.PDFView4NET.PDFZoomMode.Custom);
             } // if
             else if (txt == "Page Fit")
