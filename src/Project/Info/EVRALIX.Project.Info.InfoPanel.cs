@@ -545,9 +545,9 @@ namespace EVRALIX.Project.Info
                 if (scripts.Count == 0)
                     description = IScriptedObjectExtensions.GetRepairDetails(scriptedObject, _design, infoDesign);
 
-                // Assumes GetRepairDetails never returns null; scripts being found leaves
-                // description empty and falls back too.
-                if (description.Length <= 0)
+                // A null or empty result from GetRepairDetails falls back; scripts being found
+                // leaves description empty and falls back too.
+                if (string.IsNullOrEmpty(description))
                     return infoObject.Description;
 
                 return description;
@@ -785,7 +785,7 @@ namespace EVRALIX.Project.Info
             // only if the design changes during this call.
             this.Visible = this.infoDesign != null;
 
-            if (!this.Visible)
+            if (this.infoDesign == null)
                 return;
 
             if (this.InfoDesign == null)
