@@ -505,6 +505,7 @@ namespace EVRALIX.Project.Info
                 foreach (int rootFunctionID in FaultGroup.RootFunction_IDs)
                 {
                     EVRALIX.Project.Design.Function function = Design.Functions.FindByID(rootFunctionID);
+                    if (function == null) continue;
                     IItemObject functionParent = function.ParentItemObject;
 
                     list.Clear();
@@ -521,7 +522,7 @@ namespace EVRALIX.Project.Info
                         list.Add(function.Name);
                         // This condition matches the fourth column only for RepairTable or
                         // GroupLayout. Other display types do not create that column.
-                        if (this.InfoDesign.DisplayRepairDetails && this.InfoDesign.DisplayRootFailureDetails)
+                        if (rootFailuresTemplate.Columns.Count > 3)
                         {
                             Attr attribut = existingItem.Attributes.FindByName(InfoDesign.FailureAttribute);
                             if (attribut != null)
@@ -536,6 +537,7 @@ namespace EVRALIX.Project.Info
                 foreach (int failureModeID in FaultGroup.RootFailureMode_IDs)
                 {
                     EVRALIX.Project.Design.FailureMode failure = Design.FailureModes.FindByID(failureModeID);
+                    if (failure == null) continue;
                     IItemObject failureParent = failure.ParentItemObject;
 
                     list.Clear();
