@@ -96,7 +96,7 @@ namespace EVRALIX.Project.Info
             {
                 if (description != value)
                 {
-                    PropertyChangedArgs args = new PropertyChangedArgs("DisplayName", description, value);
+                    PropertyChangedArgs args = new PropertyChangedArgs("Description", description, value);
                     description = value;
                     UpdateRequired = true;
                     OnPropertyChanged(args);
@@ -164,7 +164,7 @@ namespace EVRALIX.Project.Info
             {
                 if (sortOrder != value)
                 {
-                    PropertyChangedArgs args = new PropertyChangedArgs("Context", sortOrder, value);
+                    PropertyChangedArgs args = new PropertyChangedArgs("SortOrder", sortOrder, value);
                     UpdateRequired = true;
                     sortOrder = value;
                     OnPropertyChanged(args);
