@@ -221,9 +221,11 @@ public sealed class InfoDescriptionCollection : IDSISerializer, IEnumerable<Info
     {
     // The version number is read only to advance the stream; its value is not checked.
     pr.ReadInt16();
-    // The loaded list replaces the old one without hooking StateChanged on the items, so item
-    // edits after a binary load do not set UpdateRequired.
+    // The loaded list replaces the old one and StateChanged is hooked on each loaded item, so item
+    // edits after a binary load set UpdateRequired.
     infoItems = pr.ReadList<InfoDescription>();
+    foreach (InfoDescription id in infoItems)
+      id.StateChanged += new EventHandler(NodeView_UpdateStateChanged);
     }
 
   public int Write(ProjectWriter pw)
