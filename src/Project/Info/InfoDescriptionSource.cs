@@ -244,7 +244,7 @@ namespace EVRALIX.Project.Info
 		{
 			reader.ReadStartElement();
 
-			sourceType = (SourceType) reader.ReadInt16();
+			sourceType = (SourceType) reader.ReadByte();
 			name = reader.ReadText();
 		}
 
