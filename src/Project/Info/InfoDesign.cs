@@ -307,9 +307,9 @@ namespace EVRALIX.Project.Info
             writer.Write((byte)usage);
 
             // The returned size counts only the string and list byte counts from the writer, plus
-            // 12 for the fixed fields written without counting them. Changing the field list means
+            // 8 for the fixed fields written without counting them. Changing the field list means
             // changing this constant.
-            return count + 12;
+            return count + 8;
         }
 
         /// <summary>
