@@ -170,9 +170,7 @@ namespace EVRALIX.Project.Info
 
         public void Clear(Boolean suppressEvents)
         {
-            if (!suppressEvents)
-                return;
-            if (StateChanged != null)
+            if (suppressEvents && StateChanged != null)
             {
                 // The invocation list is copied before the loop, so removing handlers one by one
                 // does not disturb the iteration.
@@ -183,7 +181,7 @@ namespace EVRALIX.Project.Info
                     this.StateChanged -= itemUnReged;
                 }
             }
-            if (ItemsChanged != null)
+            if (suppressEvents && ItemsChanged != null)
             {
                 var listEventCol = ItemsChanged.GetInvocationList();
                 for (Int32 index = 0; index < listEventCol.Length; index++)
@@ -193,12 +191,17 @@ namespace EVRALIX.Project.Info
                 }
             }
             // Each design is disposed before the list is emptied. After this call the collection
-            // holds no items and no subscribers.
+            // holds no items, and no subscribers when events are suppressed.
             foreach (InfoDesign data in this.infoDesigns)
             {
                 data.Dispose();
             }
             infoDesigns.Clear();
+            if (!suppressEvents)
+            {
+                this.OnCollectionChanged(EventArgs.Empty);
+                this.UpdateRequired = true;
+            }
         }
 
         public InfoDesign this[int index] => this.infoDesigns[index];
@@ -271,9 +274,9 @@ namespace EVRALIX.Project.Info
                 // The kind byte written before each entry selects the type to read: any non-zero
                 // value reads a TestInfoDesign, and zero reads an ObjectInfoDesign.
                 if (nstream.ReadByte() != 0)
-                    nstream.ReadObject<TestInfoDesign>();
+                    this.AddInternal(nstream.ReadObject<TestInfoDesign>(), false);
                 else
-                    nstream.ReadObject<ObjectInfoDesign>();
+                    this.AddInternal(nstream.ReadObject<ObjectInfoDesign>(), false);
             }
         }
 
