@@ -136,7 +136,7 @@ namespace EVRALIX.Project.Info
                 else if (e.PropName == "Description")
                     continue;
                 else if (e.PropName == "Value")
-                    item1.ToolTipText = description.Description;
+                    item[0] = infoPanel.GetAttrValue(description);
                 else if (e.PropName == "ToolTip")
                     item[0] = infoPanel.GetAttrValue(description);
             }
