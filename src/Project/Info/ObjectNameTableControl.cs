@@ -64,7 +64,7 @@ namespace EVRALIX.Project.Info
                 if (infoDesign != null)
                 {
                     // The info type selects which captions are shown. With only the second field
-                    // enabled, the first label takes the "Repair Item:" text so no gap is left
+                    // enabled, the first label takes the second field's caption so no gap is left
                     // above it.
                     if ((byte)infoDesign.InfoType == 0)
                     {
@@ -120,8 +120,8 @@ namespace EVRALIX.Project.Info
                             {
                                 if (!label_repairItem.Visible)
                                     label_repairItem.Visible = true;
-                                if (label_repairItem.Text != "Repair Item:")
-                                    label_repairItem.Text = "Repair Item:";
+                                if (label_repairItem.Text != "Test Group:")
+                                    label_repairItem.Text = "Test Group:";
                             }
                             else
                             {
@@ -133,8 +133,8 @@ namespace EVRALIX.Project.Info
                         {
                             if (!label_object1.Visible)
                                 label_object1.Visible = true;
-                            if (label_object1.Text != "Repair Item:")
-                                label_object1.Text = "Repair Item:";
+                            if (label_object1.Text != "Test Group:")
+                                label_object1.Text = "Test Group:";
                             if (label_repairItem.Visible)
                                 label_repairItem.Visible = false;
                         }
