@@ -123,7 +123,7 @@ namespace EVRALIX.Project.Info
 
         private void PageViewer_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Control && e.KeyValue == 113)
+            if (e.Control && e.KeyCode == Keys.C)
                 if (selection != null)
                     CopierUtility.Copy(selection.SelectedText);
         }
@@ -173,7 +173,10 @@ namespace EVRALIX.Project.Info
                     pageViewer.GoToPageNumber(CurrentPage - 1);
                 }
                 else
+                {
                     pageViewer.Document.LoadFile(content);
+                    pageViewer.GoToPageNumber(CurrentPage - 1);
+                }
             }
             else
             {
@@ -183,6 +186,7 @@ namespace EVRALIX.Project.Info
                 pageViewer.Document.LoadFile(content);
 
                 pageViewer.PageLayout = PDFPageDisplayLayout.Continuous;
+                pageViewer.GoToPageNumber(CurrentPage - 1);
             }
 
             ControlFunctionality.SetEnabled(this, true);
@@ -250,6 +254,7 @@ namespace EVRALIX.Project.Info
                     startSearchPage = this.currentPage - 1;
                     currentSearchText = text;
                     foundText = false;
+                    currentSearchPosition = -1;
                 }
 
                 // If the user moved to another page since the last search, the next search starts
@@ -301,6 +306,7 @@ namespace EVRALIX.Project.Info
                             }
 
                             pageViewer.HighlightSearchResult(textResult);
+                            this.foundText = true;
                             break;
                         }
 
@@ -314,6 +320,7 @@ namespace EVRALIX.Project.Info
 
                             pageViewer.ScrollPositionTo(textResult);
                             pageViewer.HighlightSearchResult(textResult);
+                            this.foundText = true;
                             break;
                         }
                     }
