@@ -73,6 +73,9 @@ namespace EVRALIX.Project.Info
         {
             base.Read(r);
 
+            // The version number written ahead of this class's fields is read first.
+            r.ReadInt16();
+
             // The byte for the location is read before the boolean, matching the order Write emits
             // them; swapping either side corrupts every later field.
             testGroupLocation = (DisplayLocation)r.ReadByte();  displayTestGroup = r.ReadBoolean();
