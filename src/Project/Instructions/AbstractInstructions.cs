@@ -210,6 +210,7 @@ namespace EVRALIX.Project.Instructions
             this.description = reader.ReadString();
             this.instructionFile = reader.ReadString();
             this.Steps = reader.ReadObject<InstructionStepCollection>();
+            this.Steps.StateChanged += Steps_UpdateStateChanged;
 
             int count = reader.ReadInt32();
             this.RequirementIDs.Capacity = count;
