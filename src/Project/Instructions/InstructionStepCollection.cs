@@ -194,9 +194,13 @@ namespace EVRALIX.Project.Instructions
     public void Read(EVRALIX.Serialization.ProjectReader reader)
     {
       var fVersion = reader.ReadVersion();
-      // Replaces the list outright; the new steps get no StateChanged subscription, so their later
-      // changes do not reach UpdateRequired.
+      // Replaces the list outright; each new step is subscribed to StateChanged, so its later
+      // changes reach UpdateRequired.
       this.steps = reader.ReadList<InstructionStep>();
+      foreach (var s in this.steps)
+      {
+        s.StateChanged += new EventHandler(InstructionStep_UpdateStateChanged);
+      }
     }
 
     /// <summary>
