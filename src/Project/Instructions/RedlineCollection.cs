@@ -135,9 +135,13 @@ namespace EVRALIX.Project.Instructions
             // The version is consumed only to keep the stream aligned; all versions are read the
             // same way.
             reader.ReadShort(); // Read and ignore the file version.
-            // The list is replaced wholesale and the loaded items get no StateChanged handler, so
-            // later changes to them do not set UpdateRequired.
+            // The list is replaced wholesale and each loaded item gets the StateChanged handler, so
+            // later changes to them set UpdateRequired.
             redlines = reader.ReadList<Redline>();
+            for (int i = 0; i < redlines.Count; i++)
+            {
+                redlines[i].StateChanged += new EventHandler(Redline_UpdateStateChanged);
+            }
         }
 
         private static readonly short FILEVER = 2;
