@@ -218,10 +218,10 @@ namespace EVRALIX.Project.Instructions
             writer.WriteElementString(RIXmlTags.RemediationItemID, ItemId.ToString());
             writer.WriteElementString(RIXmlTags.RemediationObjectID, ObjectId.ToString());
             writer.WriteElementString(RIXmlTags.RemediationType, RemediationKind.GetValue());
-            // ToString uses the current culture, so the decimal separator depends on the machine
-            // that writes the file.
-            writer.WriteElementString(RIXmlTags.ExpectedTime, Time.ToString());
-            writer.WriteElementString(RIXmlTags.ExpectedCost, Cost.ToString());
+            // XmlConvert uses an invariant format, so the decimal separator does not depend on the
+            // machine that writes the file.
+            writer.WriteElementString(RIXmlTags.ExpectedTime, XmlConvert.ToString(Time));
+            writer.WriteElementString(RIXmlTags.ExpectedCost, XmlConvert.ToString(Cost));
             writer.WriteEndElement();
         }
 
