@@ -100,9 +100,9 @@ namespace EVRALIX.Project.Instructions
             int count = SetupIDs.Count;
             for (int i = 0; i < count; i++)
             {
-                // One attribute per id with the same name, matching how Import appends each
+                // One child node per id with the same name, matching how Import appends each
                 // occurrence.
-                XmlFunctions.WriteScalarAttribute(writer, MlNames.SETUP_IDS, SetupIDs[i]);
+                writer.WriteElementString(MlNames.SETUP_IDS, XmlConvert.ToString(SetupIDs[i]));
             }
             XmlFunctions.WriteEndNode(writer);
         }
