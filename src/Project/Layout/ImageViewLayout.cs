@@ -551,7 +551,7 @@ namespace EVRALIX.Project.Layout
         {
             // The loaded image is turned in place and the cache is dropped, so the next Render
             // rebuilds the cache from the rotated image.
-            this.image.RotateFlip(RotateFlipType.Rotate90FlipNone);
+            if (this.image != null) this.image.RotateFlip(RotateFlipType.Rotate90FlipNone);
             if (this.scaledImage != null)
             {
                 try
@@ -581,7 +581,7 @@ namespace EVRALIX.Project.Layout
         /// </summary>
         public void RotateCounterclockwise()
         {
-            this.image.RotateFlip(RotateFlipType.Rotate270FlipNone);
+            if (this.image != null) this.image.RotateFlip(RotateFlipType.Rotate270FlipNone);
             if (this.scaledImage != null)
             {
                 try
