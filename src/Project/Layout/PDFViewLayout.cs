@@ -289,12 +289,12 @@ namespace EVRALIX.Project.Layout
                 this.CurrentPage -= 1;
         }
         /// <summary>
-        /// The page is assigned for any page of zero or more, even past PageCount. It returns true
-        /// only for 0..PageCount, so page 0 is assigned and reported as success.
+        /// The page is assigned only for 1..PageCount, and true is returned then. Any other page
+        /// leaves the current page as it is and returns false.
         /// </summary>
         public bool TryGoToPage(int page)
         {
-            if (page >= 0)
+            if (page >= 1 && page <= this.PageCount)
             {
                 this.CurrentPage = page;
 
