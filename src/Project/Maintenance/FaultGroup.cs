@@ -796,6 +796,8 @@ namespace EVRALIX.Project.Maintenance
 			AssignedMaintenanceProcedure.Name = temp;
 			this.Description = temp = ReadAndWriteSupport.ReadSerializedString(reader);
 			AssignedMaintenanceProcedure.Description = temp;
+			// The repair instructions are read only to move past them; their value is not kept.
+			ReadAndWriteSupport.ReadSerializedString(reader);
 			
 			ReadAndWriteSupport.CheckAndThrowFileVersionNumberTwoBytes(reader);
 			
