@@ -223,8 +223,8 @@ namespace EVRALIX.Project.Maintenance
 
         public bool IsMultipleGroups
         {
-            // True whenever at least one fault group is held.
-            get { return FaultGroups.Count > 0; }
+            // True whenever more than one fault group is held.
+            get { return FaultGroups.Count > 1; }
         }
 
         public FaultGroupRepairItemHashList()
