@@ -125,8 +125,7 @@ namespace EVRALIX.Project.Maintenance
         public void AddOrMergeGroup(FaultGroup faultGroup, ProjectData projectData)
         {
             FaultGroupRepairItemHashList item;
-            // This method keys on RepairItemsHashCode, while AddOrMergeGroups keys on
-            // FaultGroupHashCode.
+            // This method keys on RepairItemsHashCode, as AddOrMergeGroups does.
             int hashValue = faultGroup.RepairItemsHashCode;
 
             // Compute the Repair Items Hash Code when it has not been set yet
@@ -208,9 +207,13 @@ namespace EVRALIX.Project.Maintenance
 
                 first = 0;
                 last = _list.Count;
-                // Groups are keyed here by FaultGroupHashCode, not by RepairItemsHashCode as in
-                // AddOrMergeGroup.
-                faultGroupHashCode = faultGroup.FaultGroupHashCode;
+                // Groups are keyed here by RepairItemsHashCode, as in AddOrMergeGroup.
+                faultGroupHashCode = faultGroup.RepairItemsHashCode;
+                if (faultGroupHashCode == 0)
+                {
+                    faultGroup.ClearRepairItemsHashCode();
+                    faultGroupHashCode = faultGroup.RepairItemsHashCode;
+                }
 
                 // Find the lowest index of a Fault Group Hash Code in the List that matches faultGroup
                 while (first < last)
