@@ -328,7 +328,8 @@ namespace EVRALIX.Project.Maintenance
             //Get the repair strategy or procedure and defaults.
             l = null;
             s = d.WorkbenchStrategies.GetStrategyById(e.FirstStrategy);
-            p = s.WorkbenchProcedures.GetProcedureById(e.FirstProcedure);
+            p = (s == null) ? null
+                : s.WorkbenchProcedures.GetProcedureById(e.FirstProcedure);
             // The procedure's own defaults are used unless it asks for the strategy's and a
             // strategy was found. With no procedure, l stays null and the built-in fallback text
             // is used.
@@ -524,7 +525,8 @@ namespace EVRALIX.Project.Maintenance
             //Get the repair strategy or procedure and defaults.
             l = null;
             s = d.WorkbenchStrategies.GetStrategyById(e.FirstStrategy);
-            p = s.WorkbenchProcedures.GetProcedureById(e.FirstProcedure);
+            p = (s == null) ? null
+                : s.WorkbenchProcedures.GetProcedureById(e.FirstProcedure);
             if (p != null)
             {
                 if (p.UseStrategyDefaults && s != null)
