@@ -194,11 +194,11 @@ namespace EVRALIX.Project.Maintenance
 
             // Write the attributes
             if (_id >= 0) writer.WriteAttributeString("MaintenanceTypeID", _id.ToString());
-            // Description is written as an attribute, while Import reads it as a child element;
-            // Name is never written.
-            if (!string.IsNullOrEmpty(_description)) writer.WriteAttributeString("Description", _description);
+            // Name and Description are written as child elements, matching what Import reads.
 
             // Write the elements
+            if (!string.IsNullOrEmpty(_name)) writer.WriteElementString("Name", _name);
+            if (!string.IsNullOrEmpty(_description)) writer.WriteElementString("Description", _description);
             writer.WriteElementString("DiagMLMaintenanceType", _diagMLMaintenanceType.GetStringValue());
 
             // Finish
