@@ -121,10 +121,14 @@ namespace EVRALIX.Project.Media
     private static readonly short FILEVER = (short)ResourceArrays.GetInt32Element(5);
     public void Read(ProjectReader pr)
     {
-      // The stored version number is read and ignored. Media read here get no StateChanged
-      // handler, so their later changes do not mark the collection dirty.
+      // The stored version number is read and ignored. Media read here get the StateChanged
+      // handler, so their later changes mark the collection dirty.
       pr.ReadShort();
       media = pr.ReadList<Medium>();
+      foreach (Medium medium in media)
+      {
+        medium.StateChanged += Medium_UpdateStateChanged;
+      }
     }
     public int Write(ProjectWriter pw)
     {
