@@ -142,20 +142,21 @@ namespace EVRALIX.Project
         public void Read (ProjectReader evralixReader)
           {
             evralixReader.ReadHeader();
-            // The list read from the stream replaces the current one; views read this way get no
-            // StateChanged subscription from this collection, so their later edits do not set
-            // UpdateRequired.
+            // The list read from the stream replaces the current one; each view read this way is
+            // subscribed to StateChanged, so its later edits set UpdateRequired.
             views = evralixReader.ReadList<NodeView>();
+            foreach (NodeView view in views)
+              view.StateChanged += new EventHandler (NodeView_UpdateStateChanged);
           }
 
         /// <summary>Writes a serialized instance of this object.</summary>
         public int Write (ProjectWriter evralixWriter)
           {
             int MemUsage = 0;
-            // The list is written before the header; the returned size counts the header as one
+            // The header is written before the list; the returned size counts the header as one
             // short plus what WriteList reports.
-            MemUsage += evralixWriter.WriteList (views);
             evralixWriter.WriteHeader(FILEVER);
+            MemUsage += evralixWriter.WriteList (views);
             return sizeof (short) + MemUsage;
           }
 
