@@ -221,12 +221,10 @@ namespace EVRALIX.Project.Overlays
             List<UsageStruct> list = null;
             bool filter = false;
 
-            // Dereferences layout before the null check below, so a null layout throws here and
-            // the filter-free path further down is never reached.
-            layout.FillColor = this.FillColor;
-            
+            // A null layout skips the styling and takes the filter-free path further down.
             if (layout != null)
             {
+                layout.FillColor = this.FillColor;
                 layout.DrawOutline = this.DrawOutline;
                 filter = true;
                 list = layout.Usages;
