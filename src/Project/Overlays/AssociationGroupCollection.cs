@@ -287,8 +287,9 @@ namespace EVRALIX.Project.Overlays
                 group.Associations.AddRange(Associations);
             }
             // Appending keeps the order sorted, because NextID is always larger than every ID
-            // already in the list. The new group is not subscribed to StateChanged, unlike groups
+            // already in the list. The new group is subscribed to StateChanged, like groups
             // added through InsertGroup.
+            group.StateChanged += new System.EventHandler(AsssociationGroup_UpdateStateChange);
             _list.Add(group);
             UpdateRequired = true;
 
@@ -517,8 +518,9 @@ namespace EVRALIX.Project.Overlays
                 AssociationGroup g = reader.ReadClassData<AssociationGroup>(NodeName);
                 if (g != null)
                 {
-                    // The group is appended unsorted and without a StateChanged subscription or a
+                    // The group is appended unsorted, with a StateChanged subscription but without a
                     // change flag. Order is restored later by ReaderPostProcessing.
+                    g.StateChanged += new System.EventHandler(AsssociationGroup_UpdateStateChange);
                     this._list.Add(g);
                 }
             }
