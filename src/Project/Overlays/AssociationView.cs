@@ -415,9 +415,8 @@ namespace EVRALIX.Project.Overlays
 
 		/// <summary>
 		/// The first vector contributes its transformed path and later vectors their raw paths,
-		/// each plus its hotspot bounds. The scan of each element list runs from the end and stops
-		/// the whole method at the first element that is not a hotspot, so later vectors are then
-		/// left out of the region.
+		/// each plus its hotspot bounds. The scan of each element list runs from the end and skips
+		/// elements that are not hotspots.
 		/// </summary>
 		public void UpdateRegion(ImageViewLayout il)
 		{
@@ -427,7 +426,7 @@ namespace EVRALIX.Project.Overlays
 			{
 				OverlayHotspot hs = vector.VectorElements[j] as OverlayHotspot;
 				if (hs == null)
-					return;
+					continue;
 				Region.Union(hs.ComputeInverseViewBounds(il));
 			}
 			for (int i = this.Vectors.Count - 1; i >= 1; i--)
@@ -438,7 +437,7 @@ namespace EVRALIX.Project.Overlays
 				{
 					OverlayHotspot v = vector.VectorElements[j] as OverlayHotspot;
 					if (v == null)
-						return;
+						continue;
 					RectangleF spotRect = v.ComputeInverseViewBounds(il);
 					Region.Union(spotRect);
 				}
