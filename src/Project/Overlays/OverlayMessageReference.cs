@@ -264,6 +264,12 @@ namespace EVRALIX.Project.Overlays
                 }
             }
 
+            if (minimum > maximum)
+            {
+                //no leader lines, so center on the message box
+                minimum = maximum = left + boxWidth / 2;
+            }
+
             //message box location should be centered at leader line origins
             float x = (minimum + (maximum - minimum) / 2) / imageScale.XScale;
 
