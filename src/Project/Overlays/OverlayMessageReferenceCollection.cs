@@ -387,13 +387,16 @@ namespace EVRALIX.Project.Overlays
         {
             if (NodeName == "ReportMessage")
             {
-                // Entries are appended in file order with no sort and no event hook here;
+                // Entries are appended in file order with no sort here;
                 // ReaderPostProcessing sorts them afterwards, and the binary searches depend on
                 // that.
                 OverlayMessageReference r = reader.ReadClassData<OverlayMessageReference>(NodeName);
                 // A null result from the reader is skipped, so nothing null is added to the list.
                 if (r != null)
+                {
+                    r.StateChanged += new EventHandler(Message_UpdateStateChange);
                     _list.Add(r);
+                }
                 return true;
             }
             return false;
