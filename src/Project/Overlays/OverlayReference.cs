@@ -356,6 +356,7 @@ namespace EVRALIX.Project.Overlays
             // Fields are set directly, so no StateChanged or ViewsChanged is raised while the
             // object is built.
             this.filename = filename;
+            this.filenameHash = (filename == null) ? 0 : filename.GetHashCode();
             this.page = Page;
             // Leaves the new reference with the update flag cleared and raises no event.
             this.SetUpdateRequired();
