@@ -398,9 +398,6 @@ namespace EVRALIX.Project.Overlays
         public bool HitTest(ref Point oriPoint, Rotation rotation, Point newPosition)
         {
             GraphicsPath transformedPath = GetRotatedPath(path, rotation, newPosition);
-            Matrix scaleTransform = new Matrix();
-            scaleTransform.Scale(scale.XScale, scale.YScale);
-            transformedPath.Transform(scaleTransform);
             // Vertices are scanned from last to first, so later vertices win where boxes overlap.
             for (int cnt = transformedPath.PointCount; --cnt >= 0;)
             {
