@@ -283,12 +283,12 @@ namespace EVRALIX.Project.Overlays.VectorElements
 		/// <param name="p">The point.</param>
 		protected void PaintPinPoint(Graphics g, PointF p)
 		{
-			// The square is ImageViewLayout.LastDrawX by LastDrawY in size and is offset by 46
-			// times those values from p.
+			// The square is 92 times ImageViewLayout.LastDrawX by LastDrawY in size and is
+			// centred on p.
 			g.FillRectangle(Brushes.Red, p.X - 46 * ImageViewLayout.LastDrawX, p.Y - 46 * ImageViewLayout.LastDrawY, 
-				ImageViewLayout.LastDrawX, ImageViewLayout.LastDrawY);
+				92 * ImageViewLayout.LastDrawX, 92 * ImageViewLayout.LastDrawY);
 			g.DrawRectangle(Pens.Black, p.X - 46 * ImageViewLayout.LastDrawX, p.Y - 46 * ImageViewLayout.LastDrawY, 
-				ImageViewLayout.LastDrawX, ImageViewLayout.LastDrawY);
+				92 * ImageViewLayout.LastDrawX, 92 * ImageViewLayout.LastDrawY);
 		}
 
 		#endregion
@@ -624,7 +624,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 			if (EditType == EditType.ElementDrag)
 			{
 				// p was selected in the middle of the rectangle
-				editPoint = new PointF(p.X * scale.XScale, p.Y * scale.YScale);
+				editPoint = new PointF(p.X / scale.XScale, p.Y / scale.YScale);
 				return;
 			}
 
