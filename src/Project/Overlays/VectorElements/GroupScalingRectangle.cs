@@ -324,7 +324,12 @@ namespace EVRALIX.Project.Overlays.VectorElements
 
       public override AbstractVectorElement Clone()
       {
-         return new GroupScalingRectangle();
+         GroupScalingRectangle clone = new GroupScalingRectangle();
+         clone.rectangle = this.rectangle;
+         clone.Group = this.Group;
+         clone.Layout = this.Layout;
+         clone.OriginalScalingRectangle = this.OriginalScalingRectangle;
+         return clone;
       }
 
       /// <summary>
