@@ -180,7 +180,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
             // Scales the rectangle about scalePoint, so a corner on scalePoint stays put. With
             // scalePoint.X 100, Left 120 and xScale 2, the new left is 100 + 20*2 = 140 and the
             // width doubles.
-            RectangleF tempRect = new RectangleF(scalePoint.X + (rectangle.Left - scalePoint.X)*xScale, scalePoint.Y + (rectangle.Top - scalePoint.Y)*yScale, rectangle.Width*xScale, rectangle.Height*yScale);
+            RectangleF tempRect = new RectangleF(xDrag + scalePoint.X + (rectangle.Left - scalePoint.X)*xScale, yDrag + scalePoint.Y + (rectangle.Top - scalePoint.Y)*yScale, rectangle.Width*xScale, rectangle.Height*yScale);
             pth.AddArc(tempRect, startAngle, sweepAngle);
         }
 
@@ -239,6 +239,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
                     // point. Nothing moves until the next input.
                     case EditType.Unspecified:
                         SetEditTypeByPoint(p, scale);
+                        editPoint = new PointF(xnew, ynew);
                         break;
                     case EditType.TopLeft:
                         DragTopLeft(new PointF(xnew, ynew));
@@ -265,9 +266,10 @@ namespace EVRALIX.Project.Overlays.VectorElements
                         DragRight(xnew);
                         break;
                     case EditType.ElementDrag:
-                        // The converted point is passed on as the offset, and MoveBy adds it to
-                        // the current position.
-                        MoveBy(xnew, ynew);
+                        // The change since the last converted point is passed on as the offset,
+                        // and MoveBy adds it to the current position.
+                        MoveBy(xnew - editPoint.X, ynew - editPoint.Y);
+                        editPoint = new PointF(xnew, ynew);
                         break;
                 }
             }
