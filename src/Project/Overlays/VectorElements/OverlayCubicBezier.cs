@@ -56,7 +56,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 
         public override void AppendOutline(GraphicsPath path)
         {
-            path.AddBezier(this.point1, this.point2, this.point3, this.point4);
+            path.AddBezier(this.point1, this.point3, this.point4, this.point2);
         }
 
         public override void AppendRegion(GraphicsPath path, PointF offset, float r1, float r2, float s1, float s2)
@@ -195,6 +195,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
                 {
                     case EditType.None:
                         this.SetEditTypeByPoint(start, scale);
+                        editPoint = offset;
                         break;
                     case EditType.Point:
                         // Indices 0 to 3 follow the order of the array built in
@@ -218,9 +219,10 @@ namespace EVRALIX.Project.Overlays.VectorElements
                         this.UpdateRequired = true;
                         break;
                     case EditType.Object:
-                        // The converted position is applied as a shift in unscaled units, not as
-                        // an absolute location.
-                        MoveBy(offset.X, offset.Y);
+                        // The change since the last converted position is applied as a shift in
+                        // unscaled units.
+                        MoveBy(offset.X - editPoint.X, offset.Y - editPoint.Y);
+                        editPoint = offset;
                         break;
                 }
             }
