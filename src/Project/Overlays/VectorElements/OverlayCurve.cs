@@ -68,7 +68,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
         {
             // GraphicsPath.AddCurve needs at least two points and throws on an empty array, so a
             // curve whose first point has not been placed cannot be outlined.
-            path.AddCurve(points.ToArray(), size);
+            if (points.Count >= 2)
+                path.AddCurve(points.ToArray(), size);
         }
 
         /// <summary>
@@ -231,6 +232,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
                 if (type == EditType.Adjustment)
                 {
                     SetEditTypeByPoint(mouse, scale);
+                    editPoint = point;
                 }
                 else if (type == EditType.Point)
                 {
@@ -241,12 +243,12 @@ namespace EVRALIX.Project.Overlays.VectorElements
                 }
                 else if (type == EditType.Vertex)
                 {
-                    // The mouse position in document units is passed to MoveBy as an offset, not
-                    // as a target. Each call shifts every point by that amount, so this is not a
-                    // move to the mouse position.
+                    // The change of the mouse position in document units since the last input is
+                    // passed to MoveBy, so the curve follows the mouse.
                     PointF center = point;
 
-                    MoveBy((center.X), (center.Y));
+                    MoveBy((center.X - editPoint.X), (center.Y - editPoint.Y));
+                    editPoint = center;
                 }
             }
             RaiseInvalidated();
