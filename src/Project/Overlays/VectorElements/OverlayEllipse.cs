@@ -104,7 +104,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 		/// </summary>
 		/// <param name="path">The GraphicsPath to add the OverlayEllipse to</param>
 		public override void AppendOutline(GraphicsPath path) {
-			path.AddRectangle(rectangle);
+			path.AddEllipse(rectangle);
 		}
 
 		/// <summary>
@@ -124,7 +124,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 						y = negyScale + pt.Y + (rectangle.Top - pt.Y) * yScale,
 						width = rectangle.Width * xScale,
 						height = rectangle.Height * yScale;
-			path.AddRectangle(new RectangleF(x, y, width, height));
+			path.AddEllipse(new RectangleF(x, y, width, height));
 		}
 
 		/// <summary>
