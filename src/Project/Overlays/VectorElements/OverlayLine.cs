@@ -20,6 +20,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 
         private PointF point1; //[-], [-], Start point, in original file coords.
         private PointF point2; //[-], [-], End point, in original file coords.
+        private PointF lastDragPoint; //[-], [-], Previous input point while moving the whole line, in file coords.
 
         #endregion Fields
 
@@ -161,6 +162,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
                     case EditType.None:
 
                         this.SetEditTypeByPoint(p, scale);
+                        this.lastDragPoint = fp;
 
                         break;
 
@@ -183,7 +185,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
 
                     case EditType.Line_XAndY:
 
-                        this.MoveBy(fp.X, fp.Y);
+                        this.MoveBy(fp.X - this.lastDragPoint.X, fp.Y - this.lastDragPoint.Y);
+                        this.lastDragPoint = fp;
 
                         break;
                 }
