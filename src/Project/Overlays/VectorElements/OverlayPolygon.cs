@@ -96,6 +96,22 @@ namespace EVRALIX.Project.Overlays.VectorElements
 			return pointArray;
 		}
 
+		private static PointF[] PadToBezier(PointF[] pts)
+		{
+			var extra = (3 - (pts.Length - 1) % 3) % 3;
+			if (extra == 0)
+			{
+				return pts;
+			}
+			var padded = new PointF[pts.Length + extra];
+			Array.Copy(pts, padded, pts.Length);
+			for (var k = pts.Length; k < padded.Length; k += 1)
+			{
+				padded[k] = pts[pts.Length - 1];
+			}
+			return padded;
+		}
+
 		private int GetRunLength(int start, SegmentType currType)
 		{
 			var run = 1;
@@ -134,8 +150,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
 				else
 				{
 					// AddBeziers expects 3n+1 points, so a curve run whose length is not a
-					// multiple of three makes GDI+ throw.
-					path.AddBeziers(pointArray);
+					// multiple of three is padded by repeating its last point.
+					path.AddBeziers(PadToBezier(pointArray));
 				}
 
 				// The last point of this run becomes the first point of the next, so consecutive
@@ -183,7 +199,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 				}
 				else
 				{
-					path.AddBeziers(scaled);
+					path.AddBeziers(PadToBezier(scaled));
 				}
 
 				// The next run starts from the unscaled point, because the next pointArray is
