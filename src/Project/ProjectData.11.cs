@@ -64,8 +64,8 @@ namespace EVRALIX.Project
         }
 
         /// <summary>
-        /// Loading is reported before the read and completion after it. Any exception is swallowed,
-        /// so on failure the loading status is not followed by a completion.
+        /// Loading is reported before the read and completion after it. Any exception is passed on
+        /// to the caller, so on failure the loading status is not followed by a completion.
         /// </summary>
         private void ParseDiagnosticData(MlReader reader, string NodeName)
         {
@@ -77,7 +77,7 @@ namespace EVRALIX.Project
             }
             catch (Exception e)
             {
-
+                throw;
             }
         }
 
