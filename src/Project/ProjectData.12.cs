@@ -26,19 +26,19 @@ namespace EVRALIX.Project
 
         /// <summary>
         /// Fills each condition's Int_Exclusion_IDs with the positions of its excluded conditions,
-        /// sorted by Condition_ID. The work is done only when every condition's two exclusion lists
-        /// have equal counts, which holds when both are empty.
+        /// sorted by Condition_ID. The work is done only when every condition's Int_Exclusion_IDs
+        /// list is still empty.
         /// </summary>
         private void CheckSystemConditions()
         {
             bool countsMatch = true;
             foreach (SystemCondition cond in Conditions)
             {
-                if (cond.Exclusion_IDs.Count != cond.Int_Exclusion_IDs.Count)
+                if (cond.Int_Exclusion_IDs.Count != 0)
                 {
                     countsMatch = false;
-                    // One condition with differing counts is enough to skip the fill for all
-                    // conditions.
+                    // One condition with an already filled index list is enough to skip the fill
+                    // for all conditions.
                     break;
                 }
             }
