@@ -144,9 +144,9 @@ namespace EVRALIX.Project
         /// <param name="MakeBackup">True if a backup is to be made to the backup file first</param>
         public void SaveEmbeddedFromUri(System.Uri embeddedFile, bool ConfirmOverwrite, bool MakeBackup, WorkbenchDiagnostic diag)
         {
-            // AbsolutePath keeps URI escaping, so a path with spaces arrives here as %20 and not
-            // as a space.
-            this.EmbeddedFilename = embeddedFile.AbsolutePath;
+            // LocalPath removes URI escaping, so a path with spaces arrives here with spaces and
+            // not as %20.
+            this.EmbeddedFilename = embeddedFile.LocalPath;
             SaveEmbedded(ConfirmOverwrite, MakeBackup, diag);
         }
 
@@ -346,7 +346,7 @@ namespace EVRALIX.Project
 
         public static ProjectData LoadProjectFromUri(Uri fileUri)
         {
-            return ReadProjectFile(fileUri.AbsolutePath);
+            return ReadProjectFile(fileUri.LocalPath);
         }
 
         public static ProjectData ReadProjectFile(string filePath)
