@@ -187,8 +187,8 @@ namespace EVRALIX.Project
 
             // The configured fault code attribute chooses the source. An empty value gives an
             // empty code, and "Name" gives the fault group name. A value starting with "Fault
-            // Information" looks up a maintenance procedure attribute, using the text from the
-            // twelfth character on as its name. Anything else gives an empty code.
+            // Information" looks up a maintenance procedure attribute, using the text after that
+            // prefix as its name. Anything else gives an empty code.
             if (fc == null || fc == string.Empty)
             {
                 fcValue = string.Empty;
@@ -199,7 +199,7 @@ namespace EVRALIX.Project
             }
             else if (fc.StartsWith("Fault Information"))
             {
-                string aname = fc.Substring(11);
+                string aname = fc.Substring("Fault Information".Length);
                 // With no maintenance procedure, or no attribute of that name, the code is an
                 // empty string rather than null.
                 if (mp == null)
