@@ -333,9 +333,10 @@ namespace EVRALIX.Project
             #endregion
 
             #region clean up project.
-            // This clears the shared static snapshot unconditionally, even when it points to a
-            // different ProjectData than the one being disposed.
-            project = null;
+            // This clears the shared static snapshot only when it points to the ProjectData
+            // being disposed.
+            if (ReferenceEquals(project, this))
+                project = null;
             #endregion
 
             // clear any selected object.
