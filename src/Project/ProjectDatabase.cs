@@ -265,12 +265,12 @@ namespace EVRALIX.Project
             startTicketID = ticketID;
             saveSessionsToDatabase = true;
             requireUserLogins = true;
-            configurationFile = string.Empty;
+            configurationFile = configFile;
             _historyOnly = historyOnly;
             useTroubleshootingTickets = true;
-            // The configFile argument is stored as the ticket format, while configurationFile
-            // stays empty.
-            ticketFormat = configFile;
+            // The configFile argument is stored as the configuration file, and the ticket format
+            // starts empty.
+            ticketFormat = string.Empty;
         }
         public void Dispose()
         {
@@ -343,11 +343,11 @@ namespace EVRALIX.Project
             // Fields must be read in the exact order the binary stream holds them. There are no
             // names to match on.
             a.ReadVersion();
-            requireUserLogins = a.ReadBool();
             saveSessionsToDatabase = a.ReadBool();
+            requireUserLogins = a.ReadBool();
             useTroubleshootingTickets = a.ReadBool();
-            _useDatabase = a.ReadBool();
             configurationFile = a.ReadString();
+            _useDatabase = a.ReadBool();
         }
         /// <summary>
         /// Returns a byte count made of a fixed resource value plus the length reported by
