@@ -389,8 +389,9 @@ namespace EVRALIX.Project
             {
                 //Read our Row (has sub rows);
                 ProjectItem item = reader.ReadObject<ProjectItem>();
-                // The item read here is not added to this collection by this method; only its
+                // The item read here is added to this collection without raising events, and its
                 // sub-items are read into its own SubItems.
+                this.InsertItem(item, false);
                 item.SubItems.Read(reader);
             }
         }
