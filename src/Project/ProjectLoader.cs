@@ -123,7 +123,7 @@ namespace EVRALIX.Project
         private Encoding GetXmlEncoding(string Filename)
         {
             string FirstLine = string.Empty;
-            using (FileStream stream = File.Open(Filename, FileMode.Open))
+            using (FileStream stream = File.Open(Filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 int count;
                 // At most the first 100 bytes are read, and a shorter file is read whole.
@@ -134,7 +134,7 @@ namespace EVRALIX.Project
 
                 byte[] bytes = new byte[count];
                 stream.Read(bytes, 0, count);
-                FirstLine = System.Text.Encoding.Default.GetString(bytes);
+                FirstLine = BitConverter.ToString(bytes).ToLowerInvariant();
             }
 
             if (FirstLine.Contains("3c-3f-78-6d-6c"))
@@ -384,11 +384,16 @@ namespace EVRALIX.Project
             {
                 string FullName = reader.ReadStringData(NodeName);
                 // The Ext_ID is the text before the first hierarchy separator. A full name with no
-                // separator makes IndexOf return -1 and Substring throw.
+                // separator is used whole.
+                int Separator = FullName.IndexOf(EDVGlobal.HIERARCHY_SEPARATOR);
+                string ExtName = Separator < 0 ? FullName : FullName.Substring(0, Separator);
                 if (id == null)
-                    id = new IDExt("", FullName.Substring(0, FullName.IndexOf(EDVGlobal.HIERARCHY_SEPARATOR)));
+                {
+                    id = new IDExt("", ExtName);
+                    ItemIDs.Add(id);
+                }
                 else
-                    id.Ext_ID = FullName.Substring(0, FullName.IndexOf(EDVGlobal.HIERARCHY_SEPARATOR));
+                    id.Ext_ID = ExtName;
 
                 // The hierarchy entry is built from the last separator, not the first, so it
                 // records the item's direct parent path.
@@ -1047,8 +1052,9 @@ namespace EVRALIX.Project
             for (int i = ParentChildIDs.Count - 1; i >= 0; --i)
             {
                 int Parent = ParentChildIDs[i].Parent_ID;
+                int Requested;
 
-                if (Int32.TryParse(ChildID, out Parent))
+                if (Int32.TryParse(ChildID, out Requested) && Requested == Parent)
                     return ParentChildIDs[i].Child_ID;
             }
             return 0;
