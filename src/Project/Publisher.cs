@@ -159,7 +159,10 @@ namespace EVRALIX.Project
             // flag is cleared as well, which keeps the two flags in step.
             updateRequired = false;
 
-            logo.ClearUpdateRequired();
+            if (logo != null)
+            {
+                logo.ClearUpdateRequired();
+            }
         }
         #endregion //RequestUpdate
 
@@ -270,7 +273,15 @@ namespace EVRALIX.Project
             // Fields are read back in exactly the order Write emits them: version, name, logo,
             // address, support contact. Changing the order on one side without the other misaligns
             // every field that follows.
+            if (logo != null)
+            {
+                logo.StateChanged -= logo_UpdateStateChanged;
+            }
             logo = reader.ReadObject<Logo>();
+            if (logo != null)
+            {
+                logo.StateChanged += logo_UpdateStateChanged;
+            }
             address = reader.ReadString();
             supportContact = reader.ReadString();
         }
@@ -325,13 +336,16 @@ namespace EVRALIX.Project
         /// <param name="XmlOut">The output stream</param>
         public void WriteXml(XmlWriter XmlOut)
         {
-            XmlOut.WriteStartElement("Publsher");
+            XmlOut.WriteStartElement("Publisher");
 
             //Export the Publisher name
             XMLUtility.WriteSafeElement(XmlOut, "name", name);
 
             //Export the logo
-            logo.WriteXml(XmlOut, "logo");
+            if (logo != null)
+            {
+                logo.WriteXml(XmlOut, "logo");
+            }
 
             //Export the Publisher address
             if (address.Trim().Length > 0)
@@ -369,6 +383,7 @@ namespace EVRALIX.Project
         {
             switch (NodeName)
             {
+                case "name":
                 case "Name":
                     // Import assigns the backing fields directly rather than going through the
                     // setters, so importing a value never sets UpdateRequired and never raises
@@ -376,6 +391,7 @@ namespace EVRALIX.Project
                     name = reader.ReadXMLElement(NodeName);
                     break;
 
+                case "logo":
                 case "Logo":
                     if (logo != null)
                     {
@@ -388,10 +404,12 @@ namespace EVRALIX.Project
                     logo.StateChanged += logo_UpdateStateChanged;
                     break;
 
+                case "address":
                 case "Address":
                     address = reader.ReadXMLElement(NodeName);
                     break;
 
+                case "supportContact":
                 case "SupportContact":
                     supportContact = reader.ReadXMLElement(NodeName);
                     break;
