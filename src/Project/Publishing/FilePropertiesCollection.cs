@@ -236,11 +236,12 @@ namespace EVRALIX.Project.Publishing
 			short fileVersion;
 			fileVersion = reader.ReadInt16();
 			count = reader.ReadInt32();
-			// Each object is read to advance the stream but is not added, so the collection stays
-			// unchanged after Read.
+			// Each object is read and added as already published state, so loading does not set
+			// UpdateRequired.
 			for (int i = 0; i < count; i++)
 			{
 				FileProperties fp = reader.ReadObject<FileProperties>();
+				Add(fp, false);
 			}
 		}
 
