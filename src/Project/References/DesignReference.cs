@@ -348,6 +348,7 @@ namespace EVRALIX.Project.References
                     break;
 
                 case ReferenceObject.Test:
+                    this.ReferencedObject = null;
                     foreach (Test loopVariableToBeNamedBetter in design.Tests)
                     {
                         var check = loopVariableToBeNamedBetter;
@@ -570,7 +571,7 @@ namespace EVRALIX.Project.References
 
             string[] ex ={ extention, ".rtf", ".txt", ".xml" };
 
-            string exptVal = GetClassesRootKeyDefaultValue(string.Concat(ex));
+            string exptVal = GetClassesRootKeyDefaultValue(extention);
             if (exptVal == null)
             {
                 captiontxt = null;
@@ -627,7 +628,7 @@ namespace EVRALIX.Project.References
             {
                 if (RegKey != null)
                 {
-                    string keyValList = (string)RegKey.GetValue("a");
+                    string keyValList = (string)RegKey.GetValue("MRUList");
                     if (keyValList != null)
                     {
 
@@ -749,13 +750,13 @@ namespace EVRALIX.Project.References
                         {
                             var len = command.ToLower().IndexOf("%1");
 
-                            if (command[len + 4] == '"')
+                            if (len + 4 < command.Length && command[len + 4] == '"')
                             {
                                 shell1 = command.Substring(0, len + 5);
                             }
                             else
                             {
-                                shell1 = command.Substring(0, len + 4);
+                                shell1 = command.Substring(0, Math.Min(len + 4, command.Length));
                             }
                             break;
                         }
@@ -765,13 +766,13 @@ namespace EVRALIX.Project.References
 
                         int commPathLen = command.ToLower().IndexOf("%1");
 
-                        if (command[commPathLen + 4] == '"')
+                        if (commPathLen + 4 < command.Length && command[commPathLen + 4] == '"')
                         {
                             shell1 = command.Substring(0, commPathLen + 5);
                         }
                         else
                         {
-                            shell1 = command.Substring(0, commPathLen + 4);
+                            shell1 = command.Substring(0, Math.Min(commPathLen + 4, command.Length));
                         }
                     }
 
