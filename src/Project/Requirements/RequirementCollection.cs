@@ -180,9 +180,11 @@ namespace EVRALIX.Project.Requirements
 
             for (int i = 0; i < Count; ++i)
             {
-                // Items read from a binary file are added without hooking StateChanged, so later
-                // changes to them do not set this collection's UpdateRequired.
-                AddInternal(reader.ReadObject<Requirement>(), false);
+                // Items read from a binary file are added without raising ContentChanged or setting
+                // UpdateRequired; the handler is hooked separately so their state changes still propagate.
+                Requirement requirement = reader.ReadObject<Requirement>();
+                AddInternal(requirement, false);
+                requirement.StateChanged += Requirement_UpdateStateChanged;
             }
         }
         #endregion
