@@ -114,32 +114,35 @@ namespace EVRALIX.Project.Scripting
 
         public void RemoveScriptedObject(ObjectScript id)
         {
-            var count = IDScriptLists.Count;
-            var targetID = id.ID;
-
-            // Search for the ids and object in the collection.
-            var low = 0;
-            var high = count;
-            // Same lower-bound search as in AddScriptedObject. A match removes the whole group at
-            // that position, not just one script, and raises Changed. A miss leaves the list
-            // untouched and raises nothing.
-            while (low < high)
+            foreach (var scriptedObject in id.ScriptObjects)
             {
-                var mid = low + ((high - low) / 2);
-                if (IDScriptLists[mid].ScriptedObject.ID < targetID)
-                {
-                    low = mid + 1;
-                }
-                else
-                {
-                    high = mid;
-                }
-            }
+                var count = IDScriptLists.Count;
+                var targetID = scriptedObject.ID;
 
-            if ((low < count) && (IDScriptLists[low].ScriptedObject.ID == targetID))
-            {
-                IDScriptLists.RemoveAt(low);
-                OnCollectionChanged(EventArgs.Empty);
+                // Search for the ids and object in the collection.
+                var low = 0;
+                var high = count;
+                // Same lower-bound search as in AddScriptedObject. A match removes the whole group at
+                // that position, not just one script, and raises Changed. A miss leaves the list
+                // untouched and raises nothing.
+                while (low < high)
+                {
+                    var mid = low + ((high - low) / 2);
+                    if (IDScriptLists[mid].ScriptedObject.ID < targetID)
+                    {
+                        low = mid + 1;
+                    }
+                    else
+                    {
+                        high = mid;
+                    }
+                }
+
+                if ((low < count) && (IDScriptLists[low].ScriptedObject.ID == targetID))
+                {
+                    IDScriptLists.RemoveAt(low);
+                    OnCollectionChanged(EventArgs.Empty);
+                }
             }
         }
 
