@@ -486,8 +486,12 @@ namespace EVRALIX.Project.Scripting
             else if (elem == "ScriptAction")
             {
                 // The loaded action is stored in the field, not through the property, so its
-                // StateChanged is not wired to MemberChanged.
+                // StateChanged is wired to MemberChanged here.
+                if (_scriptAction != null)
+                    _scriptAction.StateChanged -= MemberChanged;
                 _scriptAction = ScriptAction.ReadFromXml(r, elem);
+                if (_scriptAction != null)
+                    _scriptAction.StateChanged += MemberChanged;
             }
             else if (elem == "ScopeRule")
             {
