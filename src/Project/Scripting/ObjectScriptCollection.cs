@@ -420,7 +420,7 @@ namespace EVRALIX.Project.Scripting
             int count = xmlReader.UnpackNum();
             while (index < count)
             {
-                xmlReader.ReadObject<ObjectScript>();
+                objectScripts.Add(xmlReader.ReadObject<ObjectScript>());
                 ++index;
             }
         }
