@@ -135,14 +135,16 @@ namespace EVRALIX.Project.Scripting
             // with the same layout.
             short nfileVer = reader.BeginVersion();
 
-            // The read order must match the order Write uses. Write writes Object, EquivalentStep,
-            // Step, Test, but this reads Object, Test, EquivalentStep, Step.
+            // The read order must match the order Write uses: Object, EquivalentStep, Step, Test.
             this.ObjectScripts = reader.ReadObject<ObjectScriptCollection>();
-            this.TestScripts = reader.ReadObject<ObjectScriptCollection>();
             this.EquivalentStepScripts = reader.ReadObject<ObjectScriptCollection>();
-            // The collections are replaced here without subscribing to StateChanged, so changes in
-            // loaded collections do not set UpdateRequired.
             this.StepScripts = reader.ReadObject<ObjectScriptCollection>();
+            this.TestScripts = reader.ReadObject<ObjectScriptCollection>();
+            // The loaded collections are subscribed to StateChanged, so their changes set UpdateRequired.
+            this.ObjectScripts.StateChanged += StepScripts_UpdateStateChanged;
+            this.EquivalentStepScripts.StateChanged += StepScripts_UpdateStateChanged;
+            this.StepScripts.StateChanged += StepScripts_UpdateStateChanged;
+            this.TestScripts.StateChanged += StepScripts_UpdateStateChanged;
             }
 
         public int Write(ProjectWriter writer)
