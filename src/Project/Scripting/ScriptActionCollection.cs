@@ -234,9 +234,10 @@ namespace EVRALIX.Project.Scripting
 
 				if (item != null)
 				{
-					// Loaded items are added without subscribing to StateChanged, so their changes
-					// never set UpdateRequired.
+					// Loaded items are added with a StateChanged subscription, so their changes
+					// set UpdateRequired.
 					references.Add(item);
+					item.StateChanged += new EventHandler(Item_UpdateStateChanged);
 				}
 				i++;
 			}
