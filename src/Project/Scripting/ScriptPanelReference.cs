@@ -119,8 +119,11 @@ namespace EVRALIX.Project.Scripting
             base.WriteMembers(writer);
             writer.WriteAttributeString(ScriptActionTag.panelActionTag, PanelActionExtensions.GetStringValue(this.action));
             // Writes the dock reference as part of this element. A null dock reference, as left by
-            // the constructor, reaches this call unchanged.
-            this.dockReference.SaveXml(writer);
+            // the constructor, is skipped.
+            if (this.dockReference != null)
+            {
+                this.dockReference.SaveXml(writer);
+            }
             writer.WriteAttributeString(ScriptActionTag.panelTypeTag, PanelTypeExtensions.GetStringValue(this.panelType));
         }
 
