@@ -289,6 +289,7 @@ namespace EVRALIX.Project.Scripting
             for (int i = 0; i < count; i++)
             {
                 var os = reader.ReadObject<ObjectScript>();
+                this.InsertSorted(os, false);
             }
         }
 
