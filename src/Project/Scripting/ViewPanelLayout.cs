@@ -90,7 +90,9 @@ namespace EVRALIX.Project.Scripting
         }
         while (ViewConfigurations.Count < layoutType.GetCount())
         {
-          ViewConfigurations.Add(new ViewPanelConfiguration(ViewConfigurations.Count + 1));
+          var config = new ViewPanelConfiguration(ViewConfigurations.Count + 1);
+          config.StateChanged += config_UpdateStateChanged;
+          ViewConfigurations.Add(config);
         }
         UpdateRequired = true;
       }
@@ -217,7 +219,9 @@ namespace EVRALIX.Project.Scripting
       this.panelConfigurations = new List<ViewPanelConfiguration>();
       // A single-panel layout starts with one configuration for panel 1, which keeps the list
       // count equal to the split type's count.
-      this.panelConfigurations.Add(new ViewPanelConfiguration(1));
+      var config = new ViewPanelConfiguration(1);
+      config.StateChanged += config_UpdateStateChanged;
+      this.panelConfigurations.Add(config);
     }
 
     public ViewPanelLayout(int id)
@@ -229,7 +233,9 @@ namespace EVRALIX.Project.Scripting
       this.name = "ProPlan.viewpanellayout";
       this.layoutType = PanelLayoutType.One;
       this.panelConfigurations = new List<ViewPanelConfiguration>();
-      this.panelConfigurations.Add(new ViewPanelConfiguration(1));
+      var config = new ViewPanelConfiguration(1);
+      config.StateChanged += config_UpdateStateChanged;
+      this.panelConfigurations.Add(config);
     }
 
     public void Dispose()
