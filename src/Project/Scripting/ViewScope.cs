@@ -31,7 +31,7 @@ namespace EVRALIX.Project.Scripting
     {
         /// <summary>
         /// Values are tried in enum order, and the first match wins. Text that matches nothing
-        /// falls back to SingleTagDMSignal, so callers cannot tell it apart from a real match.
+        /// falls back to ThisStepOnly, so callers cannot tell it apart from a real match.
         /// </summary>
         public static ViewScope FindByStringValue(string s)
         {
@@ -40,11 +40,11 @@ namespace EVRALIX.Project.Scripting
                 if (value.GetStringValue() == s) return value;
             }
 
-            return ViewScope.SingleTagDMSignal;
+            return ViewScope.ThisStepOnly;
         }
 
         /// <summary>
-        /// Any text not matching a DisplayValue also yields SingleTagDMSignal.
+        /// Any text not matching a DisplayValue also yields ThisStepOnly.
         /// </summary>
         public static ViewScope FindByDisplayValue(string s)
         {
@@ -53,7 +53,7 @@ namespace EVRALIX.Project.Scripting
                 if (value.GetDisplayValue() == s) return value;
             }
 
-            return ViewScope.SingleTagDMSignal;
+            return ViewScope.ThisStepOnly;
         }
     }
 }
