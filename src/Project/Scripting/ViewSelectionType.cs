@@ -31,7 +31,7 @@ namespace EVRALIX.Project.Scripting
     {
         /// <summary>
         /// Values are tried in enum order, and the first match is returned. Text that matches
-        /// nothing falls back to SelectOne, which is indistinguishable from a real SelectOne match.
+        /// nothing falls back to SelectedOnly, which is indistinguishable from a real SelectedOnly match.
         /// </summary>
         public static ViewSelectionType FindByStringValue(string s)
         {
@@ -40,11 +40,11 @@ namespace EVRALIX.Project.Scripting
                 if (value.GetStringValue() == s) return value;
             }
 
-            return ViewSelectionType.SelectOne;
+            return ViewSelectionType.SelectedOnly;
         }
 
         /// <summary>
-        /// Any text not matching a DisplayValue also yields SelectOne.
+        /// Any text not matching a DisplayValue also yields SelectedOnly.
         /// </summary>
         public static ViewSelectionType FindByDisplayValue(string s)
         {
@@ -53,7 +53,7 @@ namespace EVRALIX.Project.Scripting
                 if (value.GetDisplayValue() == s) return value;
             }
 
-            return ViewSelectionType.SelectOne;
+            return ViewSelectionType.SelectedOnly;
         }
     }
 }
