@@ -209,7 +209,7 @@ namespace EVRALIX.Project.Subsets
         public override void InitializeReader(MlReader reader)
         {
             ID = reader.GetValue<int>("ID");
-            Name = reader.GetValue<string>("N");
+            Name = reader.GetValue<string>("Name");
         }
 
         public override bool Import(MlReader reader, string nodeName)
