@@ -235,12 +235,14 @@ namespace EVRALIX.Project.Subsets
                 IItemObject currentObject = design.ParentItemObject;
                 IIDNode newHierarchy;
                 IIDNode currentInserted = newNode;
+                IIDNode existingParent = null;
                 // Climbs the parents until reaching the root or an ancestor whose node is already
                 // in this list.
                 while (currentObject != null)
                 {
                     //Check if the object is in the scope
-                    if (FindById(currentObject.ID) != null)
+                    existingParent = FindById(currentObject.ID);
+                    if (existingParent != null)
                     {
                         break;
                     }
@@ -259,10 +261,16 @@ namespace EVRALIX.Project.Subsets
                 // has no parent or its parent is already in the list.
                 if (currentInserted != null)
                 {
-                    // The new chain is always attached at the page root, even when the loop
-                    // stopped at an ancestor that already has a node. It is not grafted under that
-                    // existing node.
-                    pageNodes.Add(currentInserted);
+                    // The new chain is attached under the ancestor node where the loop stopped, or
+                    // at the page root when no ancestor already has a node.
+                    if (existingParent != null)
+                    {
+                        existingParent.Nodes.Add(currentInserted);
+                    }
+                    else
+                    {
+                        pageNodes.Add(currentInserted);
+                    }
                 }
             }
             //Check if safety analysis writing
