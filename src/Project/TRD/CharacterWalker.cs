@@ -30,7 +30,7 @@ namespace EVRALIX.Project.TRD
         /// <returns>true if there are more characters to scan.</returns>
         public bool TryReadChar(out char refChar)
         {
-            for (int iCounter = Position + 1; iCounter <= Length; iCounter++)
+            for (int iCounter = Position; iCounter <= Length; iCounter++)
             {
                 if (iCounter >= Length)
                 {
@@ -40,7 +40,7 @@ namespace EVRALIX.Project.TRD
 
                 refChar = Html[iCounter];
 
-                Position = iCounter;
+                Position = iCounter + 1;
 
                 return true;
             }
