@@ -107,7 +107,7 @@ namespace EVRALIX.Project.TRD
             {
                 reader.ReadObjectData<TRDDetails>(this.TRDDetails, elementName);
             }
-            if (elementName == StringResolver.GetString(74839))
+            else if (elementName == StringResolver.GetString(74839))
             {
                 reader.ReadObjectData<UUTDetails>(this.UUTDetails, elementName);
             }
