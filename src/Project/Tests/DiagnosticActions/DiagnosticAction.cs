@@ -33,9 +33,9 @@ namespace EVRALIX.Project.Tests.DiagnosticActions
     internal class DoNothing : DiagnosticAction
         {
         /// <summary>
-        /// The action that the None type maps to.
+        /// The action that the DoNothing type maps to.
         /// </summary>
-        public override DiagnosticActionType type { get { return DiagnosticActionType.None; } }
+        public override DiagnosticActionType type { get { return DiagnosticActionType.DoNothing; } }
 
         public DoNothing()
             {
