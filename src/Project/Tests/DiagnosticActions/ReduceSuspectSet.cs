@@ -25,7 +25,7 @@ namespace EVRALIX.Project.Tests.DiagnosticActions
         public void InitializeFields()
         {
             // These defaults stand when a load never sets the two properties.
-            this.Modifier = ModifierType.Replace;
+            this.Modifier = ModifierType.Remove;
             this.CoverageType = CoverageType.CompleteCoverage;
         }
 
