@@ -100,7 +100,7 @@ namespace EVRALIX.Project.Tests
 
                 if (expressionString.Length <= 9)
                 {
-                    ExpressionValue opExpression_01 = new ExpressionValue(ExpressionOperator.EVALUATE, expressionString.Substring(9), 0, 0, string.Empty, string.Empty, 0, string.Empty);
+                    ExpressionValue opExpression_01 = new ExpressionValue(ExpressionOperator.EVALUATE, string.Empty, 0, 0, string.Empty, string.Empty, 0, string.Empty);
                     values = unitsString.Split(new char[] { '&', ']' });
                     ind = 0;
                     for (; ind < values.Length; ind++)
@@ -369,7 +369,7 @@ namespace EVRALIX.Project.Tests
                         case ExpressionOperator.NOM_PER:
                             // limit2 is a fraction of the nominal; e.g. 10 and 0.05 give delta
                             // 0.5, so 9.5 to 10.5 pass.
-                            double delta = (limit1 * limit2);
+                            double delta = Math.Abs(limit1 * limit2);
 
                             if (limit1 - delta <= tmp)
                             {
