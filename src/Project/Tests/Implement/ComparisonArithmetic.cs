@@ -61,7 +61,7 @@ namespace EVRALIX.Project.Tests.Implement
         public ComparisonArithmetic()
         {
             Operator = ComparisonOperator.Unspecified;
-            Comparison = ArithmeticComparisonType.EQ;
+            Comparison = default(ArithmeticComparisonType);
             MeasurementIntID = 0;
             CompareWith = string.Empty;
             SignificantDigits = 0;
