@@ -81,7 +81,7 @@ namespace EVRALIX.Project.Tests.Implement
                 if (this.Comparison == ArithmeticComparisonType.ReferenceMeasurement)
                     this.MeasurementIntID = ProjectLoader.loader.SortedMeasurementIDs[this.CompareWith];
             }
-            else if (string.Compare(elementName, "Problem") == 0)
+            else if (string.Compare(elementName, "Mask") == 0)
             {
                 MaskType mt;
                 string tempStr;
@@ -132,9 +132,8 @@ namespace EVRALIX.Project.Tests.Implement
                 outWriter.WriteRawXmlChars(this.CompareWith);
             }
             outWriter.WriteEndElement();
-            // The Mask element is written only for a non-empty, non-hex mask. A hex mask therefore
-            // does not appear in this XML output.
-            if (!string.IsNullOrEmpty(this.StringMask) && this.MaskType != MaskType.Hex)
+            // The Mask element is written only for a non-empty mask.
+            if (!string.IsNullOrEmpty(this.StringMask))
             {
                 outWriter.WriteStartElement("Mask");
                 outWriter.WriteElementString("MaskType", MaskTypeClass.GetStringValue(this.MaskType));
@@ -310,9 +309,9 @@ namespace EVRALIX.Project.Tests.Implement
                 }
                 else
                 {
-                    // The scan covers bits 0 to 6 only (toCheck runs 0x1 to 0x40) and stops when
-                    // it reaches 0x80. Higher bits never decide the result in this branch.
-                    uint tempmask = 0x80;
+                    // The scan covers bits 0 to 31 (toCheck runs 0x1 to 0x80000000) and stops when
+                    // the shift carries it out to 0.
+                    uint tempmask = 0x0;
                     uint toCheck = 0x1;
                     while (true)
                     {
