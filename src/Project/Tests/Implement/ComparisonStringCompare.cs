@@ -53,9 +53,9 @@ namespace EVRALIX.Project.Tests.Implement
             writer.Write((Byte)Comparison);
             writer.Write(MeasurementIntID);
             count += (writer.Write(CompareWith));
-            // 18 is the fixed amount added for the version word, case flag, comparison byte and
+            // 8 is the fixed amount added for the version word, case flag, comparison byte and
             // measurement id.
-            return count + 18;
+            return count + 8;
         }
 
         public Boolean Import(EVRALIX.Xml.MlReader node, string name)
