@@ -138,7 +138,7 @@ namespace EVRALIX.Project.Tests.Implement
         {
             // Element names match those Import accepts, so an exported location reads back into
             // the same fields.
-            writer.WriteStartElement("measurementLocation");
+            writer.WriteStartElement("Location");
 
             writer.WriteElementString("Location_Label", this.Location_Label);
 
