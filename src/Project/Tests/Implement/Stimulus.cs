@@ -80,10 +80,13 @@ namespace EVRALIX.Project.Tests.Implement
                     // Registers using the Stimulus_ID already held, so the ID depends on
                     // "Stimulus_ID" having been read before "Stimulus_DisplayID". This element's
                     // content is not read here.
-                    ID = ProjectLoader.loader.SortedStimuliIDs.Add(Stimulus_ID, this);
+                    if (ID == 0)
+                        ID = ProjectLoader.loader.SortedStimuliIDs.Add(Stimulus_ID, this);
                     break;
                 case "Stimulus_ID":
                     Stimulus_ID = reader.ReadElementContentAsString(NodeName);
+                    if (ID == 0)
+                        ID = ProjectLoader.loader.SortedStimuliIDs.Add(Stimulus_ID, this);
                     break;
                 case "Stimulus_Ext_ID":
                     Stimulus_Ext_ID = reader.ReadElementContentAsString(NodeName);
@@ -95,6 +98,7 @@ namespace EVRALIX.Project.Tests.Implement
                     Description = reader.ReadElementContentAsString(NodeName);
                     break;
                 case "Stimulus_Location":
+                case "Location":
                     reader.ReadObjectData(this.Location, NodeName);
                     break;
                 case "Channel_Expression":
