@@ -116,6 +116,18 @@ namespace EVRALIX.Project.Tests.Results
 				if (Enum.TryParse(reader.GetXmlProperty(propertyName), out temp_limitsType))
 					_limitsType = temp_limitsType;
 			}
+			else if (string.Equals(propertyName, "LimitsType"))
+			{
+				string limitsText = reader.GetXmlProperty(propertyName);
+				foreach (TestLimitType limitValue in Enum.GetValues(typeof(TestLimitType)))
+				{
+					if (string.Equals(limitValue.GetStringValue(), limitsText))
+					{
+						_limitsType = limitValue;
+						break;
+					}
+				}
+			}
 			else if (string.Equals(propertyName, "BasisValue1"))
 			{
 				// The text is converted with the current _dataType, so DataType must be imported
@@ -141,8 +153,8 @@ namespace EVRALIX.Project.Tests.Results
 
 			writer.WriteAttributeString("DataType", _dataType.ToString());
 
-			// Written under the name "LimitsType" using GetStringValue, while Import reads the
-			// limits from "FirstIntervalOpenDescription" with Enum.TryParse.
+			// Written under the name "LimitsType" using GetStringValue, which Import matches
+			// back against the string value of each limit type.
 			writer.WriteAttributeString("LimitsType", _limitsType.GetStringValue());
 
 			// write the basis data values if there are basis data values
