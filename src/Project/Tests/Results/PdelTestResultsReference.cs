@@ -134,7 +134,7 @@ namespace EVRALIX.Project.Tests.Results {
 			// The base class gets the first chance at each element; only elements it does not
 			// consume are handled here.
 			if (base.Import(reader, element)) { return true; }
-			if (Str.Identical(element, XmlConstants.PDEL_TEST_RESULTS)) {
+			if (Str.Identical(element, XmlConstants.PDEL_TEST_RESULTS) || Str.Identical(element, XmlConstants.PDEL_LIMITS)) {
 				try {
 					// A missing or unrecognised limits type is swallowed and the previous value
 					// kept, so the filename is still read.
@@ -208,14 +208,15 @@ namespace EVRALIX.Project.Tests.Results {
 		/// </summary>
 		public override void BuildMatches(ProjectData pd) {
 			base.BuildMatches(pd);
+			if (TestResultMatches == null) { TestResultMatches = new TestMatchesCollection(); }
 			TestMatchesCollection matches = TestResultMatches;
 			matches.Clear();
 			bool delimit = DelimitWithLineFeeds;
 			string[] delimeters;
 			if (delimit) {
-				delimeters = new string[] { "\r\n" };
+				delimeters = new string[] { "\r" };
 			} else {
-				delimeters = new string[] { MatchDelimeter }; ;
+				delimeters = Array.ConvertAll(MatchDelimeter.ToCharArray(), c => c.ToString());
 			}
 			switch (_pdelTestResultsType) {
 				// FileReference matching adds nothing for any result type.
@@ -234,9 +235,8 @@ namespace EVRALIX.Project.Tests.Results {
 										if (UseMatchList) {
 											if (delimit) {
 												// With line-feed delimiting, '~' becomes '!' and
-												// CRLF collapses to CR before splitting on "\r\n",
-												// so the split finds no separator and the whole
-												// value is added as one match.
+												// CRLF collapses to CR before splitting on "\r",
+												// so each line is added as a separate match.
 												s = s.Replace('~', '!').Replace("\r\n", "\r");
 											}
 											string[] fields = s.Split(delimeters, StringSplitOptions.None);
