@@ -450,11 +450,16 @@ namespace EVRALIX.Project.Tests.Results
 		/// <returns>the value</returns>
 		private string ReadString(Byte[] data, ref int index)
 		{
-			// BitConverter.ToString gives hex pairs joined by dashes, so the step below uses the
-			// length of that text, not the raw byte count.
-			string s = BitConverter.ToString(data, index);
+			// The text is two bytes per character and ends with a two-byte zero, so the step
+			// below moves past the characters and then the terminator.
+			int end = index;
+			while (end + 1 < data.Length && (data[end] != 0 || data[end + 1] != 0))
+			{
+				end = end + 2;
+			}
+			string s = (end > index) ? Encoding.Unicode.GetString(data, index, end - index) : string.Empty;
 
-			index = index + 2 * s.Length;
+			index = end;
 			index = index + 2;
 
 			return s;
