@@ -99,7 +99,7 @@ namespace EVRALIX.Project.Tests.Results
 			for(int i = 0; i < this.Count; i++)
 				bytes += writer.WriteEVRALIXObject(_list[i]);
 
-			return 2 + bytes;
+			return 2 + 4 + bytes;
 		}
 
 		public int WriteEmbeddedFormat(ProjectWriter writer)
@@ -111,7 +111,7 @@ namespace EVRALIX.Project.Tests.Results
 			for(int i = 0; i < this.Count; i++)
 				bytes += _list[i].WriteEmbeddedFormat(writer);
 
-			return 2 + bytes;
+			return 2 + 4 + bytes;
 		}
 
 		/// <summary>
