@@ -239,6 +239,7 @@ namespace EVRALIX.Project.Tests.Results
                 var val = this._list[i];
                 val.WriteXml(writer);
             }
+            writer.WriteEndElement();
         }
     }
 }
