@@ -118,7 +118,7 @@ namespace EVRALIX.Project.Tests.Results
     }
 
     /// <summary>
-    /// Any text that matches no member becomes UnitSerial.
+    /// Any text that matches no member becomes Filename.
     /// </summary>
     class ResultsReferenceTypeClass
     {
@@ -129,7 +129,7 @@ namespace EVRALIX.Project.Tests.Results
             {
                 if (a == m.GetStringValue()) return m;
             }
-            return ResultsReferenceType.UnitSerial;
+            return ResultsReferenceType.Filename;
         }
     }
     #endregion
