@@ -30,9 +30,12 @@ namespace EVRALIX.Project.Tests.Results
 
 					if (ar.NodeType == XmlNodeType.Element)
 					{
-						// Reading an element's text here consumes it, so the text branch only sees
-						// text outside such reads.
-						ar.ReadString();
+						// Reading an element's text here consumes it, so it is compared here and the
+						// text branch only sees text outside such reads.
+						if (ar.ReadString() == curdata)
+						{
+							break;
+						}
 					}
 
 					else if (ar.NodeType == XmlNodeType.Text)
