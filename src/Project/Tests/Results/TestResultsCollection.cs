@@ -775,14 +775,22 @@ namespace EVRALIX.Project.Tests.Results
                 return;
             }
 
-            // The same kind edits the compiled entry in place. The false arguments are passed to
-            // each setter.
+            // The same kind edits the compiled entry and its applied source entry in place. The
+            // false arguments are passed to each setter.
             if (process.ResultBy == resultByType)
             {
                 process.SetResultAndOutcome(result, outcome, false);
                 process.SetStartDateTime(startTime, false);
                 process.SetEndDateTime(endTime, false);
                 process.SetFailOutcomeID(comment, false);
+                TestResult source = this.FindResultsBy(resultByType)?.GetTestResult(test.ID);
+                if (source != null)
+                {
+                    source.SetResultAndOutcome(result, outcome, false);
+                    source.SetStartDateTime(startTime, false);
+                    source.SetEndDateTime(endTime, false);
+                    source.SetFailOutcomeID(comment, false);
+                }
                 return;
             }
 
