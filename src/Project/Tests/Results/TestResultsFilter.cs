@@ -824,14 +824,16 @@ namespace EVRALIX.Project.Tests.Results
             // The enum is read back with ReadEnum while Write stores it as a single byte, so the
             // two calls must stay matched or every later field will be read from the wrong offset.
             filterMethod = (TestFilterMethod)reader.ReadEnum();
+            // Write stores the selections as one object: presence flag, its version, then the count.
+            reader.ReadBoolean();
+            reader.ReadFileVer();
             int count = reader.ReadInt();
             int counter = 0;
             while (counter < count)
             {
-                // Each group selection object is read to keep the stream position aligned with
-                // what Write produced, but the returned object is not stored, so
-                // TestGroupSelections is left unchanged by a binary read.
-                reader.ReadObject<TestGroupSelection>();
+                // Each group selection object is read in the order Write produced and added to
+                // TestGroupSelections.
+                TestGroupSelections.AddOrUpdateSelection(reader.ReadObject<TestGroupSelection>());
                 counter++;
             }
             // The text filter was appended last in the layout, so older files can still be read by
