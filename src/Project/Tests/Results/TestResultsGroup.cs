@@ -111,14 +111,16 @@ namespace EVRALIX.Project.Tests.Results
                 ApplyResults(this.FaultCodes);
             }
 
-            if (guidedResults != null)
+            TestResults guided = this.GuidedTroubleshootingResults ?? guidedResults;
+            if (guided != null)
             {
-                ApplyResults(guidedResults);
+                ApplyResults(guided);
             }
 
-            if (manualResults != null)
+            TestResults manual = this.ManualEntryResults ?? manualResults;
+            if (manual != null)
             {
-                ApplyResults(manualResults);
+                ApplyResults(manual);
             }
 
             if (triggerTestResultsChanged)
