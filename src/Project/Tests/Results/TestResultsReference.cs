@@ -684,9 +684,13 @@ namespace EVRALIX.Project.Tests.Results
           }
           else
           {
-            // The whole MatchDelimeter string is one separator here, not a set of single
-            // characters. With ",." a value "a,b" does not split; only the sequence ",." does.
-            matchDelimiters = new String[] { _matchDelimeter };
+            // Each character of MatchDelimeter is a separator of its own. With ",." a value
+            // "a,b" and a value "a.b" both split into a and b.
+            matchDelimiters = new String[_matchDelimeter.Length];
+            for (int i = 0; i < _matchDelimeter.Length; i++)
+            {
+              matchDelimiters[i] = _matchDelimeter[i].ToString();
+            }
           }
 
           foreach (Test test in project.Tests)
