@@ -239,7 +239,7 @@ namespace EVRALIX.Project.Tests.Results
 		/// <param name="reference"></param>
 		public void Add(TestResultsReference reference)
 		{
-			Add(reference, true);
+			Add(reference, false);
 		}
 
 		/// <summary>
