@@ -357,11 +357,10 @@ namespace EVRALIX.Project.Tests
                 if (!object.Equals(name , value))
                 {
                     name = value;
-                    // Handlers run before defaultName is cleared. A handler that reads Name during
-                    // this notice, when switching away from the default, still gets the default
-                    // name.
-                    OnNameChanged();
+                    // defaultName is cleared before handlers run, so a handler that reads Name
+                    // during this notice gets the new name.
                     defaultName = false;
+                    OnNameChanged();
                     UpdateRequired = true;
                 }
             }
@@ -379,7 +378,7 @@ namespace EVRALIX.Project.Tests
                 {
                     defaultName = value;
                     // Switching the default on empties the stored name. Switching it off with no
-                    // stored name copies the test's current name, which needs Test to be set.
+                    // stored name copies the name shown under the default.
                     if (value)
                     {
                         if (!string.IsNullOrEmpty(name))
@@ -390,7 +389,7 @@ namespace EVRALIX.Project.Tests
                     }
                     else if (string.IsNullOrEmpty(name))
                     {
-                        name = Test.Name;
+                        name = (Test != null) ? Test.Name : "Test Details";
                         OnNameChanged();
                     }
                     UpdateRequired = true;
