@@ -266,13 +266,17 @@ namespace EVRALIX.Project.Tests
 				}
 				else if (num >= _list.Count)
 				{
-					// Clones so the two collections never share instances; merged items get no
-					// SelectionChanged handler and the merge does not set UpdateRequired.
+					// Clones so the two collections never share instances; each added clone is
+					// subscribed and marks the collection for update.
 					_list.Add(current.Clone());
+					_list[num].SelectionChanged += TestGroupSelection_SelectedChanged;
+					UpdateRequired = true;
 				}
 				else
 				{
 					_list.Insert(num, current.Clone());
+					_list[num].SelectionChanged += TestGroupSelection_SelectedChanged;
+					UpdateRequired = true;
 				}
 			}
 		}
@@ -312,6 +316,7 @@ namespace EVRALIX.Project.Tests
 				if (item != null)
 				{
 					_list.Add(item);
+					item.SelectionChanged += TestGroupSelection_SelectedChanged;
 				}
 			}
 		}
@@ -336,9 +341,9 @@ namespace EVRALIX.Project.Tests
 			{
 				if (mlr.ReadClassData<TestGroupSelection>(path) is TestGroupSelection item)
 				{
-					// Appended without sorting or subscribing, so imports must arrive in ascending
-					// ID order.
+					// Appended without sorting, so imports must arrive in ascending ID order.
 					_list.Add(item);
+					item.SelectionChanged += TestGroupSelection_SelectedChanged;
 				}
 				return true;
 			}
