@@ -78,8 +78,8 @@ namespace EVRALIX.Project.Tests
 			}
 		/// <summary>
 		/// The flag is never read. This constructor gives the test a fresh GUID identity, but it
-		/// leaves ID, Name, Description, the types, Version and Parameters at their defaults.
-		/// Parameters stays null here.
+		/// leaves ID, Name, Description, the types and Version at their defaults.
+		/// Parameters starts as an empty list.
 		/// </summary>
 		public TestProcedure( Boolean setDefaults )
 			{
@@ -94,6 +94,7 @@ namespace EVRALIX.Project.Tests
 		
 			// Needs to initialize or things crash when they try to add an outcome
 			Outcomes = new EVRALIX.Project.Types.TestOutcomeCollection();
+			Parameters = new List<EVRALIX.Project.Types.Parameter>();
 
 			Implementation = new EVRALIX.Project.Tests.Implement.Implementation();
 
@@ -161,8 +162,8 @@ namespace EVRALIX.Project.Tests
 			// finally loaded.
 			Ext_ID_Hash = String_Ext_ID.GetHashCode();
 
-			// As above, (Int32)3.63 * 100 gives a threshold of 300.
-			if ( FileVersion >= ((Int32) 3.63 * 100) )
+			// Implementation is present in records written at FILEVER.
+			if ( FileVersion >= FILEVER )
 				reader.ReadClassData( Implementation );
 
 			if ( FileVersion >= 52 ) ReverseIsolation = reader.ReadBoolean();
@@ -275,14 +276,14 @@ namespace EVRALIX.Project.Tests
 			writer.WriteStartElement(NodeName);
 
 			writer.WriteElementString( "ID", ID.ToString() );
-			writer.WriteElementString( "ExtID", Ext_ID.ToString() );
+			writer.WriteElementString( "ExtID", String_Ext_ID );
 			writer.WriteElementString("Context", Context);
 			writer.WriteElementString( "Name", Name );
 			writer.WriteElementString( "Description", Description );
 			writer.WriteElementString("Prompt", Prompt);
 			// The composite form with a slash is written only when a complex subtype is set.
 			if ( ComplexTextType != TestType.Undefined )
-				writer.WriteElementString("Type", TestTypeExtensions.GetTestTypeStringValue(ComplexTextType) + "/" + TestTypeExtensions.GetTestTypeStringValue(TestType));
+				writer.WriteElementString("Type", TestTypeExtensions.GetTestTypeStringValue(TestType) + "/" + TestTypeExtensions.GetTestTypeStringValue(ComplexTextType));
 			else
 				writer.WriteElementString( "Type", TestTypeExtensions.GetTestTypeStringValue(TestType) );
 			// A missing Version is omitted entirely rather than written empty.
