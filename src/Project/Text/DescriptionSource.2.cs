@@ -428,14 +428,19 @@ namespace EVRALIX.Project.Text
         public bool Import(MlReader reader, string name)
         {
             // This reads the legacy collection element name and appends the item straight to the
-            // list. It does not subscribe to the item's StateChanged, raise ItemsChanged or set
-            // UpdateRequired.
+            // list. The item gets the parent passed as the reader's first parameter, if any, and
+            // is subscribed to, but ItemsChanged is not raised and UpdateRequired is not set.
             if (name == "EVRALIX.Project.Mapping.SequenceCollection")
             {
                 DescriptionSource item = reader.ReadClassData<DescriptionSource>(name);
                 if (item != null)
                 {
+                    if (reader.Parameters != null && reader.Parameters.Length > 0)
+                    {
+                        item.Parent = reader.Parameters[0] as IDescriptionSourceObject;
+                    }
                     _list.Add(item);
+                    item.StateChanged += new EventHandler(Item_UpdateStateChanged);
                 }
                 return (true);
             }
