@@ -80,9 +80,9 @@ namespace EVRALIX.Project.Types.Appearance
             a_w.WriteInt32( X );
             a_w.WriteInt32( Y );
             a_w.WriteInt32( Order );
-            // The returned count does not follow from the bytes written here, which are one Int16
+            // The returned count is the bytes written here, which are one Int16
             // and three Int32 values.
-            return 7;
+            return 14;
         }
         #endregion
         #region IDSIEmbeddedSerializer Members
@@ -112,7 +112,7 @@ namespace EVRALIX.Project.Types.Appearance
             a_w.WriteInt32( X );
             a_w.WriteInt32( Y );
             a_w.WriteInt32( Order );
-            return 7;
+            return 14;
         }
         #endregion
         #region IXmlReader Members
