@@ -120,8 +120,8 @@ namespace EVRALIX.Project.Types {
             switch(name) {
                 case "FAILURE_ID":
                     {
-                        // The numeric ID is read from the attribute named like the element.
-                        int failureID = reader.GetAttribValueInt(name);
+                        // The numeric ID is read from the element text.
+                        int failureID = int.Parse(reader.ReadElementContentString(name));
 
                         // The element name carries the ID kind, so FAILURE_ID and FID build
                         // different reference types.
@@ -130,7 +130,7 @@ namespace EVRALIX.Project.Types {
                     break;
                 case "FID":
                     {
-                        int failureID = reader.GetAttribValueInt(name);
+                        int failureID = int.Parse(reader.ReadElementContentString(name));
 
                         FailureID = new Prerequisites.PrerequisiteFailureID(Prerequisites.FailureIDType.FID, failureID);
                     }
