@@ -111,13 +111,16 @@ namespace EVRALIX.Project.Types
             if (!(tag == "MLArgVal")) return true;
 
             if (!m_reader.ReadElement("CustomVal", ref tag)) return false;
-            // Only one child, ProgID or Val, is read per call; any other name fails the import.
+            // Each child, ProgID or Val, is read in turn; any other name fails the import.
+            do
+            {
             if (tag.Equals("ProgID"))  ProgID = XmlStringReader2.ReadString(m_reader, tag);
             else if (tag.Equals("Val"))  SerialData = SingletonHolder418.ToBytes(SingletonHolder417.ReadText(m_reader, tag));
             else return false;
 
             // The empty name reads the closing element; failing to do so fails the import.
             if (!m_reader.ReadElement("", ref tag)) return false;
+            } while (tag.Equals("ProgID") || tag.Equals("Val"));
 
             return true;
         }
@@ -129,7 +132,7 @@ namespace EVRALIX.Project.Types
             Holder242.WriteElement(xWriter, "ProgID", ProgID);
 
             // An empty byte array is skipped, so only ProgID is written.
-            if (SerialData.Length > 0) SingletonHolder419.Encode(SerialData);
+            if (SerialData.Length > 0) Holder242.WriteElement(xWriter, "Val", SingletonHolder419.Encode(SerialData));
             
             XmlEndWriter.EndElement(xWriter);
         }
