@@ -360,9 +360,9 @@ namespace EVRALIX.Project.Types
                                 purpose = EVRALIX.Xml.StringML.XmlToString(reader, NodeName);
                             }
                             else
-                                if (NodeName == "DImpact")
+                                if (NodeName == "DImpact" || NodeName == "History")
                                 {
-                                    // The "DImpact" node is the one that fills history.
+                                    // The "DImpact" and "History" nodes are the ones that fill history.
                                     history = EVRALIX.Xml.StringML.XmlToString(reader, NodeName);
                                 }
                                 else
