@@ -144,9 +144,9 @@ namespace EVRALIX.Project.Types
         /// <returns>A string that represents the entry's value as string</returns>
         public override string ToString()
         {
-            // Throws when Value is null, which InitializeDefaults and a false flag in the file
-            // both leave it as.
-            return this.Value.ToString();
+            // Returns an empty string when Value is null, which InitializeDefaults and a false
+            // flag in the file both leave it as.
+            return this.Value == null ? "" : this.Value.ToString();
         }
 
 
