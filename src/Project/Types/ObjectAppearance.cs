@@ -644,9 +644,9 @@ namespace EVRALIX.Project.Types
         {
             writer.WriteStartElement(elementName);
 
-            Symbol.WriteXml(writer, StringResolver.GetString(89623));
-            Placement.WriteXml(writer, StringResolver.GetString(89663));
-            TextFormat.WriteXml(writer, StringResolver.GetString(89635));
+            Symbol?.WriteXml(writer, StringResolver.GetString(89623));
+            Placement?.WriteXml(writer, StringResolver.GetString(89663));
+            TextFormat?.WriteXml(writer, StringResolver.GetString(89635));
 
             writer.WriteEndElement();
         }
