@@ -299,9 +299,11 @@ namespace EVRALIX.Project.Types
 
       if (DefaultValue != null)
       {
-        // The default value is written under the element name ImportPrimValue whatever its
-        // concrete type is.
-        DefaultValue.WriteXml(writer, "ImportPrimValue");
+        // The default value is written inside a VALUE element, under ImportPrimValue or
+        // ImportCustomValue according to its concrete type.
+        writer.WriteStartElement("VALUE");
+        DefaultValue.WriteXml(writer, (byte)DefaultValue.ValueType == 0 ? "ImportPrimValue" : "ImportCustomValue");
+        writer.WriteEndElement();
       }
 
       // The usage is written as its StringValue text, and ParseUsage turns that text back into the
