@@ -198,6 +198,11 @@ namespace EVRALIX.Project.Types
                 }
             }
 
+            for (Int32 ii = 0; ii < Operators.Count; ii++)
+            {
+                aWriter.WriteElementString(StringResolver.GetString(84739), Operators[ii].ToString());
+            }
+
             aWriter.WriteEndElement();
         }
 
