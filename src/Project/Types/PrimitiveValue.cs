@@ -384,7 +384,7 @@ namespace EVRALIX.Project.Types
                 // space and an empty list prints as an empty string.
                 if (sb.Length > 0)
                     sb.Append(' ');
-                sb.Append(values[i].ToString());
+                sb.Append(values[i]);
             }
             return sb.ToString();
         }
@@ -538,7 +538,7 @@ namespace EVRALIX.Project.Types
                     Double.TryParse((val != null) ? val.ToString() : string.Empty, out seconds);
                     // The input is taken as seconds and rounded to whole ticks. For example, 1.5
                     // gives 15,000,000 ticks.
-                    v = new TimeSpan((Int64)Math.Round(seconds * TimeSpan.TicksPerSecond));
+                    v = new TimeSpan((Int64)Math.Round(seconds * TimeSpan.TicksPerSecond)).ToString();
                     break;
                 case PrimType.DateTime:
                     if (val is DateTime) v = (DateTime)val;
@@ -549,6 +549,7 @@ namespace EVRALIX.Project.Types
                         try { v = DateTime.ParseExact((val != null) ? val.ToString() : string.Empty, formatStr, System.Globalization.CultureInfo.CurrentCulture); }
                         catch { v = default(DateTime); }
                     }
+                    v = v.ToString();
                     break;
                 case PrimType.SignedByte:
                     // Input that already has the target type is used directly. Anything else goes
