@@ -76,9 +76,13 @@ namespace EVRALIX.Project.Types
 
             IsPass = reader.ReadByte() == 1;
 
+            Name = reader.ReadString();
+            Description = reader.ReadString();
+            _expression = null;
+
             PrimitiveValue pv = new PrimitiveValue(PrimType.String);
-            // The pass flag is read back and one string becomes the value.
-            pv.values[0] = reader.ReadString();
+            // The pass flag, name and description are read back and the name becomes the value.
+            pv.values[0] = Name;
             Value = pv;
         }
         public int WriteEmbeddedFormat(ProjectWriter writer)
@@ -91,8 +95,7 @@ namespace EVRALIX.Project.Types
             else
                 writer.Write((byte)0);
 
-            // Writes name then description after the flag, but the reader takes only one string,
-            // so the two formats do not round-trip.
+            // Writes name then description after the flag, in the order the reader takes them.
             int size = writer.Write(Name);
             size += writer.Write(Description);
 
@@ -105,7 +108,7 @@ namespace EVRALIX.Project.Types
         #region Methods
         public override string ToString()
         {
-            return Value.ToString();
+            return Value == null ? "" : Value.ToString();
         }
 
         public override bool Import(MlReader reader, string filename)
