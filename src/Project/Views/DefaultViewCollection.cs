@@ -29,6 +29,10 @@ internal sealed class DefaultViewCollection : IDSISerializer
         // The version is read but not checked, so every stored version is read the same way.
         short _ = a.ReadVersion();
         this.views = a.ReadList<DefaultView>();
+        foreach (DefaultView v in this.views)
+        {
+            v.StateChanged += new EventHandler(this.DefaultView_UpdateStateChanged);
+        }
     }
 
     public int Write(ProjectWriter a)
