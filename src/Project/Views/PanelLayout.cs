@@ -487,7 +487,7 @@ namespace EVRALIX.Project.Views
             this.location = location;
             this.allSucceedingNodes = allSucceedingNodes;
             this.proportion = proportion;
-            this.canClose = true;
+            this.canClose = canClose;
             this.autoHide = autoHide;
             this.availableModes = DiagnosticOpenMode.All;
             // The new layout starts clean and no event is raised while it is built.
@@ -688,6 +688,7 @@ namespace EVRALIX.Project.Views
             _writer.WriteAttributeString("Proportion", proportion.ToString());
             _writer.WriteAttributeString("CanClose", canClose.ToString());
             _writer.WriteAttributeString("AutoHide", autoHide.ToString());
+            _writer.WriteAttributeString("Mode", ((Int32)availableModes).ToString());
             _writer.WriteEndElement();
         }
 
@@ -838,7 +839,7 @@ namespace EVRALIX.Project.Views
                                                  DefaultViewType.Diagnostic,
                                                  panelType,
                                                  1,
-                                                 DockLocation.LeftTop,
+                                                 location,
                                                  true,      //Nominal here
                                                  0.5,       //Nominal here
                                                  true,
@@ -866,7 +867,7 @@ namespace EVRALIX.Project.Views
                                                  DefaultViewType.Diagnostic,
                                                  panelType,
                                                  1,
-                                                 DockLocation.LeftTop,
+                                                 location,
                                                  true,      //Nominal here
                                                  0.5,       //Nominal here
                                                  true,
