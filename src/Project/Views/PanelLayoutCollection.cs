@@ -153,10 +153,13 @@ namespace EVRALIX.Project.Views
         {
             Contract.Requires(reader);
 
-            // Replaces the list wholesale, so views read here get no StateChanged subscription
-            // from this collection; changes to them will not set UpdateRequired unless they are
-            // subscribed elsewhere.
+            // Replaces the list wholesale; the old views are unsubscribed and the views read here
+            // are subscribed, so changes to them set UpdateRequired.
+            foreach (PanelLayout view in views)
+                view.StateChanged -= DefaultView_UpdateStateChanged;
             views = reader.ReadList<PanelLayout>();
+            foreach (PanelLayout view in views)
+                view.StateChanged += DefaultView_UpdateStateChanged;
         }
 
         /// <summary>Writes the contents of this instance to writer.</summary>
