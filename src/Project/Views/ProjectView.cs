@@ -178,6 +178,7 @@ namespace EVRALIX.Project.Views
                         }
                     }
 
+                    UpdateRequired = true;
                     OnViewListChanged(EventArgs.Empty);
                 }
             }
@@ -793,7 +794,7 @@ namespace EVRALIX.Project.Views
         {
             try
             {
-                File.Delete(ResolvePath(ViewFilename));
+                System.Diagnostics.Process.Start(ResolvePath(ViewFilename));
             }
             catch (Exception ex)
             {
