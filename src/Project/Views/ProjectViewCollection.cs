@@ -265,9 +265,14 @@ namespace EVRALIX.Project.Views
         {
             projectViews.Insert(index, view);
 
-            // Every view is renumbered to its list index across all levels, so SortPosition stays
-            // unique after an insert.
-            RenumberSortPositions();
+            // The new view's siblings are renumbered in list order, so SortPosition stays a
+            // contiguous sibling index after an insert.
+            int position = 0;
+
+            for (int x = 0; x < Count; x++)
+            {
+                if (this[x].Parent == view.Parent) this[x].SortPosition = position++;
+            }
 
             view.StateChanged += new EventHandler(View_UpdateStateChanged);
 
@@ -425,8 +430,11 @@ namespace EVRALIX.Project.Views
 
         public void RemoveChild(int index, ProjectView parent)
         {
-            // Removal and renumbering act on a new sublist of the parent's children.
+            // The view is removed from this collection; renumbering acts on a new sublist of the
+            // parent's children.
             ProjectViewCollection list = GetSubList(parent);
+
+            projectViews.Remove(list[index]);
 
             list[index].StateChanged -= new EventHandler(View_UpdateStateChanged);
 
@@ -442,9 +450,9 @@ namespace EVRALIX.Project.Views
                 list[x].SortPosition = x;
             }
 
-            list.OnCollectionChanged(EventArgs.Empty);
+            OnCollectionChanged(EventArgs.Empty);
 
-            list.UpdateRequired = true;
+            UpdateRequired = true;
         }
 
         public System.Collections.IEnumerator GetViewEnumerator()
