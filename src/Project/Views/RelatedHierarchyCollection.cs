@@ -404,10 +404,14 @@ namespace EVRALIX.Project.Views
 		{
 			if(reader == null) 
 				throw new ArgumentNullException();
-			// Replaces the list wholesale: handlers are not attached to the loaded views, so their
-			// StateChanged and ViewListModified do not reach this collection, and no ItemsChanged
+			// Replaces the list wholesale and attaches handlers to the loaded views; no ItemsChanged
 			// or StateChanged event is raised.
 			views = reader.ReadList<RelatedHierarchy>();
+			foreach( RelatedHierarchy view in views )
+			{
+				view.StateChanged += new EventHandler( View_UpdateStateChanged );
+				view.ViewListModified += new EventHandler( view_ViewListChanged );
+			}
 		}
 
 		/// <summary>
