@@ -264,6 +264,7 @@ namespace EVRALIX.Project.Views
             // Backing fields are assigned directly rather than through the properties, so loading
             // raises no StateChanged or ViewListModified and leaves UpdateRequired unchanged.
             id = reader.ReadInt32();
+            Items = new ItemReferenceCollection();
             reader.ReadClassData<ItemReferenceCollection>(Items);
             hierID = reader.ReadInt32();
         }
@@ -426,7 +427,7 @@ namespace EVRALIX.Project.Views
 
         public override string ToString()
         {
-            return this.ViewDetails.Name;
+            return this.Name;
         }
     }
 
