@@ -411,11 +411,26 @@ namespace EVRALIX.Project.Views
 
                 return (ViewDetails)list[index];
             }
-            // The setter swaps the entry without moving event subscriptions or updating SortOrder.
-            // The old view stays subscribed, and the new one is not subscribed.
+            // The setter swaps the entry, moves event subscriptions to the new view and updates SortOrder.
             set
             {
+                ViewDetails oldDetail = list[index];
+
+                oldDetail.StateChanged -= new EventHandler(Object_UpdateStateChanged);
+
+                oldDetail.ViewsChanged -= new EventHandler(viewDetails_ViewListChanged);
+
                 list[index] = (ViewDetails)value;
+
+                ReOrderDetails();
+
+                value.StateChanged += new EventHandler(Object_UpdateStateChanged);
+
+                value.ViewsChanged += new EventHandler(viewDetails_ViewListChanged);
+
+                OnCollectionChanged(EventArgs.Empty);
+
+                UpdateRequired = true;
             }
         }
 
