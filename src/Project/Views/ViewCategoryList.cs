@@ -161,7 +161,7 @@ namespace EVRALIX.Project.Views
       {
         // Only the default category's ID is stored here. It is resolved in ReaderPostProcessing,
         // once every ViewCategory element has been read.
-        defaultID = reader.ReadIntAttr(name);
+        defaultID = reader.ReadIntAttr("Default");
       }
       else if (name.Equals("ViewCategory"))
       {
