@@ -782,7 +782,7 @@ namespace EVRALIX.Project.Views
         public void RebuildItemReferences(WorkbenchDiagnostic workbenchDiagnostic)
         {
             ItemReferences.Clear();
-            if (workbenchDiagnostic != null && Overlay == null)
+            if (workbenchDiagnostic != null && Overlay == null && OverlayReference != null)
                 Overlay = Overlay.LoadFromFile(OverlayReference, workbenchDiagnostic.ResolvePath(OverlayReference.Filename), workbenchDiagnostic, true);
             if (workbenchDiagnostic == null || Overlay == null)
                 return;
@@ -883,6 +883,8 @@ namespace EVRALIX.Project.Views
         /// </summary>
         public ViewDetails(ViewDetails source)
         {
+            AlternateViews = new List<ViewDetails>();
+            ItemIDs = new SortedIntList();
             if (source.View != null)
                 View = source.View.Clone();
             if (source.overlay != null)
@@ -899,9 +901,9 @@ namespace EVRALIX.Project.Views
             updateRequired = false;
             displayType = source.displayType;
             ResolveFilename = source.ResolveFilename;
-            // These two list objects are the source's own instances.
-            ItemIDs = source.ItemIDs;
-            ItemReferences = source.ItemReferences;
+            // These two lists are copied, so the entries do not share them.
+            ItemIDs = new SortedIntList(source.ItemIDs);
+            ItemReferences = new List<HierItemReference>(source.ItemReferences);
         }
 
         public ViewDetails Clone()
