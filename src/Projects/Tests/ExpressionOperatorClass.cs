@@ -10,8 +10,8 @@ namespace EVRALIX.Projects.Tests
     internal static class ExpressionOperatorClass
     {
         /// <summary>
-        /// Matching is case-insensitive only on the input side: the input is lowercased and
-        /// trimmed, then compared exactly, so an attribute string with upper case never matches. A
+        /// Matching is case-insensitive: the input is lowercased and trimmed, then compared
+        /// ignoring case, so an attribute string with upper case still matches. A
         /// null value throws.
         /// </summary>
         public static Boolean TryParse(string value, ref ExpressionOperator conditionOper)
@@ -27,7 +27,7 @@ namespace EVRALIX.Projects.Tests
 
                 // The first operator in enum order whose string matches wins. An operator with no
                 // attribute has an empty string, so a blank input matches it.
-                if (checkOperator.Equals(enumCheck))
+                if (checkOperator.Equals(enumCheck, StringComparison.OrdinalIgnoreCase))
                 {
                     // if the string name for the operator matches the 
                     // passed in value then they're looking for this enum
