@@ -11,7 +11,7 @@ namespace EVRALIX.Reports
             if (s == null)
                 return string.Empty;
             else
-                return s.Replace("$", "$DOLLARSIGN$").Replace("/r", "$CARRIAGERETURN$");
+                return s.Replace("$", "$DOLLARSIGN$").Replace("\r", "$CARRIAGERETURN$");
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace EVRALIX.Reports
             if (s == null)
                 return string.Empty;
             else
-                return s.Replace("$CARRIAGERETURN$", "/r").Replace("$DOLLARSIGN$", "$").Replace("&amp;", "&");
+                return s.Replace("$CARRIAGERETURN$", "\r").Replace("$DOLLARSIGN$", "$").Replace("&amp;", "&");
         }
     }
 }
