@@ -211,10 +211,10 @@ namespace EVRALIX.Utility
 
 		private void fileItem_Click(object sender, EventArgs e)
 		{
-			// The menu number is read back from the second character of the caption, which the
-			// builder writes as "&" plus the 1-based slot. Only one digit is read, so a slot of 10
-			// or more maps to the wrong entry or fails to parse.
-			int i = int.Parse(((RadMenuItem)sender).Text.Substring(1, 1)) - 1;
+			// The menu number is read back from the caption, which the builder writes as "&" plus
+			// the 1-based slot followed by a space; every digit before that space is read.
+			string text = ((RadMenuItem)sender).Text;
+			int i = int.Parse(text.Substring(1, text.IndexOf(' ') - 1)) - 1;
 			RecentFile value = this.RecentProjectFiles[i];
 			if (File.Exists(value.Path))
 			{
