@@ -15,7 +15,7 @@ namespace EVRALIX.Win32
         const int MAX_PATH = 260;
         const int MAX_TYPE = 80;
         public IntPtr Icon;
-        public IntPtr IconIndex;
+        public int IconIndex;
         public uint Attributes;
 
         [MarshalAs( UnmanagedType.ByValTStr, SizeConst = MAX_PATH )]
@@ -30,7 +30,7 @@ namespace EVRALIX.Win32
         public SHFILEINFO( bool initialize )
         {
             Icon = IntPtr.Zero;
-            IconIndex = IntPtr.Zero;
+            IconIndex = 0;
             Attributes = 0;
             DisplayName = string.Empty;
             TypeName = string.Empty;
