@@ -243,9 +243,9 @@ namespace EVRALIX.Workbench.Configuration
 		{
 			get
 			{
-				// The case is picked by tab position. Any index not listed here falls back to
-				// Project.
-				switch (this.RightsTabs.SelectedIndex)
+				// The case is picked by tab position, counted as if the Project tab were shown.
+				// Any index not listed here falls back to Project.
+				switch (this.RightsTabs.SelectedIndex + (this.isProjectRights == true ? 0 : 1))
 				{
 					case 0:
 					default:
@@ -872,7 +872,7 @@ namespace EVRALIX.Workbench.Configuration
 
 			// "null" removes the user's own entry. The applied right then takes the inherited
 			// value, or the built-in value for the right if there are no inherited rights.
-			if (displayValue == "null")
+			if (displayValue == "null" || displayValue == "undefined")
 			{
 				SecurityRight userRight = this.configuration.CurrentUser.Rights.GetSecurityRightfromRightsID(right.RightID);
 
