@@ -456,6 +456,8 @@ namespace EVRALIX.Workbench.Configuration
             // show the rows read-only.
             GroupBox_CustomPanels.Enabled = GroupBox_ActiveFeatures.Enabled = ((mode == OperatingMode.Custom) == true);
 
+            if (diagnostic == null || diagnostic.Startup == null) return;
+
             // A user choice resets the defaults first. Every panel row is cleared, DefaultViews
             // returns to its defaults, and both feature switches are turned off before the mode
             // adds its own panels.
@@ -610,14 +612,16 @@ namespace EVRALIX.Workbench.Configuration
         /// </summary>
         private void CheckBox_ModeMonitor_CheckedChanged(object sender, EventArgs e)
         {
-            if (diagnostic == null) return;
+            if (clearingValues || settingValues) return;
+            if (diagnostic == null || diagnostic.Startup == null) return;
             if (diagnostic.Startup.MonitorModeActive == CheckBox_ModeMonitor.Checked) return;
             diagnostic.Startup.MonitorModeActive = CheckBox_ModeMonitor.Checked;
         }
 
         private void CheckBox_ModeViewToolTips_CheckedChanged(object sender, EventArgs e)
         {
-            if (diagnostic == null) return;
+            if (clearingValues || settingValues) return;
+            if (diagnostic == null || diagnostic.Startup == null) return;
             if (diagnostic.Startup.ViewToolTipsActive == CheckBox_ModeViewToolTips.Checked) return;
             diagnostic.Startup.ViewToolTipsActive = CheckBox_ModeViewToolTips.Checked;
         }
