@@ -60,7 +60,7 @@ namespace EVRALIX.Workbench.Configuration
             // TextBox_ResolutionHistoryCount
             // 
             this.TextBox_ResolutionHistoryCount.Enabled = false;
-            this.TextBox_ResolutionHistoryCount.Location = new System.Drawing.Point( 136, 50 );
+            this.TextBox_ResolutionHistoryCount.Location = new System.Drawing.Point( 136, 77 );
             this.TextBox_ResolutionHistoryCount.Name = "TextBox_ResolutionHistoryCount";
             this.TextBox_ResolutionHistoryCount.Size = new System.Drawing.Size( 100, 20 );
             this.TextBox_ResolutionHistoryCount.TabIndex = 2;
@@ -69,7 +69,7 @@ namespace EVRALIX.Workbench.Configuration
             // 
             this.Label_ResolutionHistoryCount.AutoSize = true;
             this.Label_ResolutionHistoryCount.Enabled = false;
-            this.Label_ResolutionHistoryCount.Location = new System.Drawing.Point( 20, 53 );
+            this.Label_ResolutionHistoryCount.Location = new System.Drawing.Point( 20, 80 );
             this.Label_ResolutionHistoryCount.Name = "Label_ResolutionHistoryCount";
             this.Label_ResolutionHistoryCount.Size = new System.Drawing.Size( 93, 13 );
             this.Label_ResolutionHistoryCount.TabIndex = 3;
