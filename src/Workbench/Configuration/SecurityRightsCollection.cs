@@ -185,11 +185,11 @@ namespace EVRALIX.Workbench.Configuration
                     _list.Insert(i1, right);
                 UpdateRequired = true;
 			}
-            // Only reached on insert. The event argument carries suspendUpdate, not valueChanged.
+            // Only reached on insert. The event argument carries valueChanged.
             if (notify)
             {
                 if (SecurityRightValueChanged != null)
-                    SecurityRightValueChanged(right, new SecurityRightValueChangedArgs(suspendUpdate));
+                    SecurityRightValueChanged(right, new SecurityRightValueChangedArgs(valueChanged));
             }
 		}
         public void SetSecurityRight(SecurityRight right, bool suspendUpdate, bool valueChanged, bool notify) => Set(right, suspendUpdate, valueChanged, notify);
