@@ -144,12 +144,16 @@ namespace EVRALIX.Workbench.Configuration
 			set
 			{
 				// For the reference-typed members this compares references by default. Replacing
-				// one with a new object always flags an update and does not move the child
+				// one with a new object always flags an update and moves the child
 				// subscription to the new object.
 				if (this._startupProportions == value)
 					return;
 
+				if (this._startupProportions != null)
+					this._startupProportions.StateChanged -= new EventHandler(this.Member_UpdateStateChanged);
 				this._startupProportions = value;
+				if (this._startupProportions != null)
+					this._startupProportions.StateChanged += new EventHandler(this.Member_UpdateStateChanged);
 				this.UpdateRequired = true;
 			}
 		}
@@ -193,7 +197,11 @@ namespace EVRALIX.Workbench.Configuration
 				if (this._guidedTroubleshootingConfiguration == value)
 					return;
 
+				if (this._guidedTroubleshootingConfiguration != null)
+					this._guidedTroubleshootingConfiguration.StateChanged -= new EventHandler(this.Member_UpdateStateChanged);
 				this._guidedTroubleshootingConfiguration = value;
+				if (this._guidedTroubleshootingConfiguration != null)
+					this._guidedTroubleshootingConfiguration.StateChanged += new EventHandler(this.Member_UpdateStateChanged);
 				this.UpdateRequired = true;
 			}
 		}
@@ -210,7 +218,11 @@ namespace EVRALIX.Workbench.Configuration
 				if (this._resolutionHistoryConfiguration == value)
 					return;
 
+				if (this._resolutionHistoryConfiguration != null)
+					this._resolutionHistoryConfiguration.StateChanged -= new EventHandler(this.Member_UpdateStateChanged);
 				this._resolutionHistoryConfiguration = value;
+				if (this._resolutionHistoryConfiguration != null)
+					this._resolutionHistoryConfiguration.StateChanged += new EventHandler(this.Member_UpdateStateChanged);
 				this.UpdateRequired = true;
 			}
 		}
@@ -227,7 +239,11 @@ namespace EVRALIX.Workbench.Configuration
 				if (this._suspectListConfiguration == value)
 					return;
 
+				if (this._suspectListConfiguration != null)
+					this._suspectListConfiguration.StateChanged -= new EventHandler(this.Member_UpdateStateChanged);
 				this._suspectListConfiguration = value;
+				if (this._suspectListConfiguration != null)
+					this._suspectListConfiguration.StateChanged += new EventHandler(this.Member_UpdateStateChanged);
 				this.UpdateRequired = true;
 			}
 		}
@@ -244,7 +260,11 @@ namespace EVRALIX.Workbench.Configuration
 				if (this._suspectedConnectionsConfiguration == value)
 					return;
 
+				if (this._suspectedConnectionsConfiguration != null)
+					this._suspectedConnectionsConfiguration.StateChanged -= new EventHandler(this.Member_UpdateStateChanged);
 				this._suspectedConnectionsConfiguration = value;
+				if (this._suspectedConnectionsConfiguration != null)
+					this._suspectedConnectionsConfiguration.StateChanged += new EventHandler(this.Member_UpdateStateChanged);
 				this.UpdateRequired = true;
 			}
 		}
@@ -261,7 +281,11 @@ namespace EVRALIX.Workbench.Configuration
 				if (this._testResultsConfiguration == value)
 					return;
 
+				if (this._testResultsConfiguration != null)
+					this._testResultsConfiguration.StateChanged -= new EventHandler(this.Member_UpdateStateChanged);
 				this._testResultsConfiguration = value;
+				if (this._testResultsConfiguration != null)
+					this._testResultsConfiguration.StateChanged += new EventHandler(this.Member_UpdateStateChanged);
 				this.UpdateRequired = true;
 			}
 		}
@@ -278,7 +302,11 @@ namespace EVRALIX.Workbench.Configuration
 				if (this._isolationSequenceConfiguration == value)
 					return;
 
+				if (this._isolationSequenceConfiguration != null)
+					this._isolationSequenceConfiguration.StateChanged -= new EventHandler(this.Member_UpdateStateChanged);
 				this._isolationSequenceConfiguration = value;
+				if (this._isolationSequenceConfiguration != null)
+					this._isolationSequenceConfiguration.StateChanged += new EventHandler(this.Member_UpdateStateChanged);
 				this.UpdateRequired = true;
 			}
 		}
@@ -459,8 +487,8 @@ namespace EVRALIX.Workbench.Configuration
 			this._defaultLayoutID = pr.ReadI(); // project extraction requirement
 
 			pr.ReadClassData(this._resolutionHistoryConfiguration);
-			pr.ReadClassData(this._suspectedConnectionsConfiguration);
 			pr.ReadClassData(this._suspectListConfiguration);
+			pr.ReadClassData(this._suspectedConnectionsConfiguration);
 			pr.ReadClassData(this._guidedTroubleshootingConfiguration);
 			pr.ReadClassData(this._testResultsConfiguration);
 			pr.ReadClassData(this._isolationSequenceConfiguration);
@@ -556,6 +584,7 @@ namespace EVRALIX.Workbench.Configuration
 			writer.WriteStartElement("StartupConfiguration");
 			// The mode is written by name, which is the form Import parses back with Enum.Parse.
 			writer.WriteElementString("Mode", _mode.ToString());
+			writer.WriteElementString("DefaultLayout", _defaultLayout);
 			writer.WriteElementString("DefaultLayoutID", _defaultLayoutID.ToString() );
 
 			// Boolean.ToString gives "True" or "False".
