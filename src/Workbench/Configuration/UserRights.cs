@@ -92,11 +92,13 @@ namespace EVRALIX.Workbench.Configuration
                SecurityRightValueChanged -= (SecurityRightValueChangedHandler)delList[i];
          }
          // A fresh delegate for the same instance method still matches the one added in the
-         // constructor, so the collection's events are detached here. Nothing in this class
-         // attaches them again.
+         // constructor, so the collection's events are detached here while clearing. This method
+         // attaches them again after the collection has been cleared.
          Rights.StateChanged -= new EventHandler(Member_UpdateStateChanged);
          Rights.RightValueChanged -= new SecurityRightValueChangedHandler(Rights_SecurityRightValueChanged);
          Rights.Clear();
+         Rights.StateChanged += new EventHandler(Member_UpdateStateChanged);
+         Rights.RightValueChanged += new SecurityRightValueChangedHandler(Rights_SecurityRightValueChanged);
       }
 
       /// <summary>
