@@ -178,10 +178,10 @@ namespace EVRALIX.Workbench.Configuration
 				// A null entry is skipped, so the loaded list can be shorter than count.
 				if (item != null)
 				{
-					// Entries loaded from the file get only the update handler, not
-					// SecurityRightValueChanged, and are added in file order without the sort or
-					// duplicate check.
+					// Entries loaded from the file get both handlers, and are added in file order
+					// without the sort or duplicate check.
 					item.UpdateStateChanged += right_UpdateStateChanged;
+					item.SecurityRightValueChanged += userRights_SecurityRightValueChanged;
 
 					_list.Add(item);
 				}
