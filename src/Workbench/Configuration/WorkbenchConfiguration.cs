@@ -530,7 +530,7 @@ namespace EVRALIX.Workbench.Configuration
                 {
                     try
                     {
-                        using (var inStream = File.Open(filename, FileMode.Open))
+                        using (var inStream = File.Open(filename, FileMode.Open, FileAccess.Read))
                         {
                             using (var bufferedStream = new BufferedStream(inStream))
                             {
@@ -547,7 +547,7 @@ namespace EVRALIX.Workbench.Configuration
                     {
                         try
                         {
-                            using (var inStream = File.Open(filename, FileMode.Open))
+                            using (var inStream = File.Open(filename, FileMode.Open, FileAccess.Read))
                             {
                                 using (var bufferedStream = new BufferedStream(inStream))
                                 {
@@ -673,9 +673,9 @@ namespace EVRALIX.Workbench.Configuration
         public WorkbenchConfiguration CloneConfiguration()
         {
             WorkbenchConfiguration instance = new WorkbenchConfiguration();
-            instance.DefaultUser.UpdateStateChanged += new EventHandler(instance.Member_UpdateStateChanged);
-            instance.DefaultUser = this.DefaultUser.Clone();
             instance.DefaultUser.UpdateStateChanged -= new EventHandler(instance.Member_UpdateStateChanged);
+            instance.DefaultUser = this.DefaultUser.Clone();
+            instance.DefaultUser.UpdateStateChanged += new EventHandler(instance.Member_UpdateStateChanged);
 
             if (this.CurrentUser == null)
             {
