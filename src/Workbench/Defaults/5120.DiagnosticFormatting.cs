@@ -435,7 +435,12 @@ namespace EVRALIX.Workbench.Defaults
 				i = p3;
 				i++;
 			}
-			return string.Format(sb.ToString(), inlines.ToArray());
+			string result = sb.ToString();
+			for (int k = inlines.Count - 1; k >= 0; k--)
+			{
+				result = result.Replace("<[" + k + "]>", Convert.ToString(inlines[k]));
+			}
+			return result;
 		}
 
 		internal string FormatForWindowsControls(string text)
