@@ -526,9 +526,9 @@ namespace EVRALIX.Workbench.Defaults
 
         public List<object> FormatRootFailures(FaultGroup faultGroup, FailureItem item)
         {
-            // Only failure items that carry a fault group message produce root failure text. All
-            // others produce an empty list.
-            if (!item.FaultGroupMessage)
+            // Failure items that carry a fault group message are reported in the message section
+            // and produce an empty list here. All others produce root failure text.
+            if (item.FaultGroupMessage)
                 return new List<object>();
 
             //get the root failure information....
