@@ -224,11 +224,11 @@ namespace EVRALIX.Workbench.Defaults
 			{
 				_testStepName = reader.LoadString(tagName);
 			}
-            else if (tagName == "FaultGroup")
+            else if (tagName == "FaultGroup" || tagName == "FaultGroupStepName")
 			{
 				_faultGroupStepName = reader.LoadString(tagName);
 			}
-            else if (tagName == "DiagnosticProcedure")
+            else if (tagName == "DiagnosticProcedure" || tagName == "DiagnosticProcedureStepName")
 			{
 				_diagnosticProcedureStepName = reader.LoadString(tagName);
 			}
@@ -598,7 +598,7 @@ namespace EVRALIX.Workbench.Defaults
             }
             // The formatted step name is passed as the step name and the found test's name as the
             // test name.
-            return FormatProcedureTitle(testName, name, testDescription, diagnosticProcedureName, diagnosticProcedureDescription);
+            return FormatProcedureTitle(name, testName, testDescription, diagnosticProcedureName, diagnosticProcedureDescription);
         }
         /// <summary>
         /// Gets the name of the procedure. Replacing any macros that can be replaced. Runs the macro replacing on the value
