@@ -716,7 +716,7 @@ namespace EVRALIX.Workbench.Defaults
                     // written in the template with its angle brackets, as "|<Requires>}".
                     if (string.Compare(attributeName, requires) == 0)
                     {
-                        RtfDescriptionsHelper.AppendFormattedText(doc, test.Procedure.Description);
+                        RtfDescriptionsHelper.AppendFormattedText(doc, (test.Procedure != null) ? test.Procedure.Description : string.Empty);
                     }
                     else if (string.Compare(attributeName, location) == 0)
                     {
@@ -1172,15 +1172,23 @@ namespace EVRALIX.Workbench.Defaults
             {
                 foreach (int id in coverage.TestFunction_IDs)
                 {
-                    suspectedFailures.SuspectedFunctions.SetValue(id, false);
                     EVRALIX.Project.Design.Function function = design.Functions.FindByID(id);
+                    if (function == null)
+                    {
+                        continue;
+                    }
+                    suspectedFailures.SuspectedFunctions.SetValue(id, false);
                     suspectedFailures.RepairItems.SetValue(function.Item_ID, false);
                 }
 
                 foreach (int id in coverage.TestFailureMode_IDs)
                 {
-                    suspectedFailures.SuspectedFailureModes.SetValue(id, false);
                     EVRALIX.Project.Design.FailureMode failureMode = design.FailureModes.FindByID(id);
+                    if (failureMode == null)
+                    {
+                        continue;
+                    }
+                    suspectedFailures.SuspectedFailureModes.SetValue(id, false);
                     suspectedFailures.RepairItems.SetValue(failureMode.Item_ID, false);
                 }
             }
