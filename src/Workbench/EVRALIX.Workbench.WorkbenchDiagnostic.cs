@@ -247,7 +247,7 @@ namespace EVRALIX.Workbench
                             {
                                 text = "Diagnostic";
                             }
-                            text = Path.Combine(Path.Combine(rootPath, parentItem.SubDirectory), text + ".thumbnail.jpg");
+                            text = Path.Combine((parentItem != null) ? Path.Combine(rootPath, parentItem.SubDirectory) : rootPath, text + ".thumbnail.jpg");
                             // Any earlier thumbnail at the same path is deleted before the new one
                             // is saved.
                             if (File.Exists(text))
