@@ -134,7 +134,7 @@ namespace EVRALIX.Workbench
       {
         if (System.IO.File.Exists(target))
         {
-          using (System.IO.FileStream f = System.IO.File.Open(target, System.IO.FileMode.Open))
+          using (System.IO.FileStream f = System.IO.File.Open(target, System.IO.FileMode.Open, System.IO.FileAccess.Read))
           {
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new DiagnosticSerializationBinder();
