@@ -1062,14 +1062,14 @@ namespace EVRALIX.Workbench.PopupMessages
             xmlWriter.WriteElementString(StringResolver.GetString(51241), _captionBackgroundColor.ToArgb().ToString());
             xmlWriter.WriteElementString(StringResolver.GetString(51225), JustificationConverter.GetStringValue(_captionJustification));
             xmlWriter.WriteElementString(StringResolver.GetString(53150), _captionFontName);
-            // Font sizes are written with the current culture's number format.
-            xmlWriter.WriteElementString(StringResolver.GetString(63737), _captionFontSize.ToString());
+            // Font sizes are written with the invariant culture's number format.
+            xmlWriter.WriteElementString(StringResolver.GetString(63737), _captionFontSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
             xmlWriter.WriteElementString(StringResolver.GetString(53197), _messageText);
             xmlWriter.WriteElementString(StringResolver.GetString(64142), _messageTextColor.ToArgb().ToString());
             xmlWriter.WriteElementString(StringResolver.GetString(63180), _messageBackgroundColor.ToArgb().ToString());
             xmlWriter.WriteElementString(StringResolver.GetString(61992), JustificationConverter.GetStringValue(_messageJustification));
             xmlWriter.WriteElementString(StringResolver.GetString(50203), _messageFontName);
-            xmlWriter.WriteElementString(StringResolver.GetString(63645), _messageFontSize.ToString());
+            xmlWriter.WriteElementString(StringResolver.GetString(63645), _messageFontSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
             xmlWriter.WriteElementString(StringResolver.GetString(63789), MessageIconExtensions.GetStringValue(_messageIcon));
             xmlWriter.WriteElementString(StringResolver.GetString(51218), _iconFile);
             xmlWriter.WriteElementString(StringResolver.GetString(63004), IconSizeExtensions.GetStringValue(_iconSize));
