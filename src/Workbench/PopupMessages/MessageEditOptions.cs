@@ -126,7 +126,7 @@ namespace EVRALIX.Workbench.PopupMessages
                 case MessageTextSource.TestName: strCaption = tTest.Name; break;
                 case MessageTextSource.TestDescription: strCaption = tTest.Description; break;
                 case MessageTextSource.AttributeValue:
-                    var attribute = tTest.Attributes[CaptionAttribute.ID];
+                    var attribute = CaptionAttribute != null ? tTest.Attributes[CaptionAttribute.ID] : null;
                     strCaption = attribute != null ? attribute.ToString() : tTest.Name;
                     break;
 
