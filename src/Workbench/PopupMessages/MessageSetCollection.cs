@@ -120,7 +120,7 @@ namespace EVRALIX.Workbench.PopupMessages
 			// Only elements with this name are read; for any other name this returns false.
 			if (xmlName != "TA_Administration") return false;
 
-			this._list.Add(reader.ReadClassData<MessageSet>(xmlName));
+			Add(reader.ReadClassData<MessageSet>(xmlName));
 			return true;
 		}
 
