@@ -49,10 +49,10 @@ namespace EVRALIX.Workbench.Reports
                                 columnWidth = size.Width;
                             }
                         }
-                        // Adds 5 units of slack before dividing by the bitmap's DPI; at 96 DPI a
-                        // 91-pixel caption gives (91 + 5) / 96 = 1.0.
+                        // Adds 5 units of slack before dividing by the bitmap's DPI and converting
+                        // to points; at 96 DPI a 91-pixel caption gives (91 + 5) / 96 * 72 = 72.
                         columnWidth += 5;
-                        columnWidth = columnWidth / graphics.DpiX;
+                        columnWidth = columnWidth / graphics.DpiX * 72.0f;
                     }
                 }
             }
@@ -137,7 +137,7 @@ namespace EVRALIX.Workbench.Reports
             textControl.Selection.Length = cell.Length;
             //Set cell spacing
             cell.CellFormat.LeftTextDistance = cell.CellFormat.TopTextDistance = cell.CellFormat.RightTextDistance = cell.CellFormat.BottomTextDistance = 1;
-            // The selection set above is what WriteCellValue formats, so this order must be kept.
+            // WriteCellValue reselects the cell after setting its text and formats that selection.
             cell.WriteCellValue(text, textControl, horizontalAlignment, bold, verticalAlignment);
         }
 
@@ -154,6 +154,8 @@ namespace EVRALIX.Workbench.Reports
             }
 
             cell.Text = string.IsNullOrWhiteSpace(text) ? "" : text;
+            textControl.Selection.Start = cell.Start - 1;
+            textControl.Selection.Length = cell.Length;
             cell.CellFormat.VerticalAlignment = verticalAlignment;
             //Make text bold or not            
             textControl.Selection.Bold = bold;
@@ -161,8 +163,7 @@ namespace EVRALIX.Workbench.Reports
             textControl.Selection.FontSize = ToHundredths(7.5f);
             //Set text alignment            
             textControl.Selection.ParagraphFormat.Alignment = horizontalAlignment;
-            // The formatting above applies to whatever selection was current on entry; these two
-            // lines then reselect the cell only to be collapsed right after.
+            // These two lines reselect the cell only to be collapsed right after.
             textControl.Selection.Start = cell.Start - 1;
             textControl.Selection.Length = cell.Length;
             //Unselect everything
