@@ -188,7 +188,7 @@ namespace EVRALIX.Workbench.Session.Report
             option.SourceField = SourceField;
             option.LastSource = LastSource;
             option.LastSourceField = LastSourceField;
-            ClearUpdateRequired();
+            option.ClearUpdateRequired();
             return option;
         }
 
