@@ -152,6 +152,8 @@ namespace EVRALIX.Workbench.Session.Report
                 StringResolver.GetString(97381), StringResolver.GetString(46372), ""));
             _list.Add(new SessionHeaderOption(StringResolver.GetString(97406), true,
                 StringResolver.GetString(97696), StringResolver.GetString(46372), ""));
+            foreach (SessionHeaderOption header in _list)
+                header.StateChanged += new EventHandler(header_UpdateStateChanged);
         }
 
         /// <summary>
@@ -241,7 +243,9 @@ namespace EVRALIX.Workbench.Session.Report
             if (nodeName != "HeaderOption") return false;
             // Headers read from XML are appended in stored order without the name check in
             // AddHeader, so a repeated entry in the saved XML stays as a repeat.
-            _list.Add(reader.ReadClassData<SessionHeaderOption>(nodeName));
+            SessionHeaderOption header = reader.ReadClassData<SessionHeaderOption>(nodeName);
+            _list.Add(header);
+            header.StateChanged += new EventHandler(header_UpdateStateChanged);
             return true;
 
         }
