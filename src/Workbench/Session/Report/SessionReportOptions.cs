@@ -581,6 +581,7 @@ namespace EVRALIX.Workbench.Session.Report
                         nameRead = true;
                         break;
                     case XmlAttribute.IsDefault:
+                    case XmlAttribute.DefaultConfiguration:
                         bool defaultConfiguration;
                         if (bool.TryParse(reader.ReadString(), out defaultConfiguration))
                             _isDefault = defaultConfiguration;
