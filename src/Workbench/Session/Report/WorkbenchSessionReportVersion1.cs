@@ -252,7 +252,8 @@ namespace EVRALIX.Workbench.Session.Report
             }
             catch (Exception er)
             {
-                ErrorUtilities.HandleGeneralException(er);
+                var error = ErrorUtilities.HandleGeneralException(er);
+                error.Display();
             }
 
             TextControlExtensions.RestoreSelection(control);
@@ -1182,6 +1183,8 @@ namespace EVRALIX.Workbench.Session.Report
                 }
                 else if (passResult.Result == Result.Fail)
                 {
+                    var failedStep = currentStep;
+
                     if (currentStep.NextFailSteps.Count == 1)
                     {
                         currentStep = currentStep.NextFailSteps[0];
@@ -1196,6 +1199,11 @@ namespace EVRALIX.Workbench.Session.Report
                                 break;
                             }
                         }
+                    }
+
+                    if (currentStep == failedStep)
+                    {
+                        currentStep = null;
                     }
                 }
                 else
