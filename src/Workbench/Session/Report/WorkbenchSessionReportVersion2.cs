@@ -480,9 +480,10 @@ namespace EVRALIX.Workbench.Session.Report
 						nextStep = nextStep.NextFailSteps[0];
 					else if (nextStep.NextFailSteps.Count > 1)
 					{
-						// If no fail branch matches, nextStep stays the same step, so the next
-						// lookup returns the same result again.
-						foreach (AbstractStep step in nextStep.NextFailSteps)
+						// If no fail branch matches, nextStep becomes null and the walk ends.
+						AbstractStep failedStep = nextStep;
+						nextStep = null;
+						foreach (AbstractStep step in failedStep.NextFailSteps)
 						{
 							if (step.IsFailingResult(result))
 							{
@@ -491,6 +492,8 @@ namespace EVRALIX.Workbench.Session.Report
 							}
 						}
 					}
+					else
+						nextStep = null;
 				}
 				else
 					nextStep = null;
