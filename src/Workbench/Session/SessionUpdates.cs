@@ -158,7 +158,7 @@ namespace EVRALIX.Workbench.Session
 
             foreach (var result in Session.CollectedTestResults.CompiledResults)
             {
-                TestResult orig = OriginalResults.GetTestResult(result.Test.ID);
+                TestResult orig = (OriginalResults == null) ? null : OriginalResults.GetTestResult(result.Test.ID);
                 // Keeps a result only if its test was absent from the originals or its outcome
                 // differs; e.g. an original pass now failed is kept, a pass still passing is
                 // skipped.
@@ -212,6 +212,7 @@ namespace EVRALIX.Workbench.Session
             }
             catch
             {
+                throw;
             }
         }
 
