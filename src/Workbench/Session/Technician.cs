@@ -201,7 +201,7 @@ namespace EVRALIX.Workbench.Session
             PrincipalContext domain = new PrincipalContext(ContextType.Machine);
             try
             {
-                tech.ID = domain.UserName;
+                tech.ID = Environment.UserName;
             }
             catch (Exception ex)
             {
