@@ -5,17 +5,17 @@ namespace EVRALIX.Workbench.Session
     using EVRALIX.Enums;
 
     /// <summary>
-    /// These values are sequential rather than powers of two, so OR gives overlapping results: All
-    /// is 1|2|3|4|5 = 7, and Version|UnitID equals UnitID.
+    /// These values are distinct bits, also apart from the flags below, so OR gives distinct
+    /// results: All is 1|2|4|1024|2048, and each combination can be told apart.
     /// </summary>
     internal enum UUTDisplay
     {
         None = 0,
         Model = 1,
         Version = 2,
-        UnitID = 3,
-        Location = 4,
-        Comment = 5,
+        UnitID = 4,
+        Location = 1024,
+        Comment = 2048,
         MODEL = 8,
         DESCRIPTION = 16,
         SERIAL_NUMBER = 32,
