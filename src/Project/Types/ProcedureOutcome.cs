@@ -44,7 +44,7 @@ namespace EVRALIX.Project.Types
 
         public override string ToString()
         {
-            return Value.ToString();
+            return Value == null ? "" : Value.ToString();
         }
 
         public override Boolean Import(MlReader aReader, String aNodeName)
