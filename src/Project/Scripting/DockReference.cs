@@ -193,9 +193,9 @@ namespace EVRALIX.Project.Scripting
 			writer.WriteStartElement("InnerDock");
 			if (_innerDock != null)
                 _innerDock.SaveXml(writer);
-			// Uses the current culture, so a decimal separator written on one machine may not
-			// parse on another.
-			writer.WriteElementString("Proportion", _dockProportion.ToString());
+			// XmlConvert uses an invariant format, so the decimal separator does not depend on the
+			// machine that writes the file.
+			writer.WriteElementString("Proportion", XmlConvert.ToString(_dockProportion));
 			MLReaderWriter.WritePointValue(writer, "FloatLocation", _floatLocation);
             writer.WriteElementString("Type", _dockType.GetStringValue());
 			MLReaderWriter.WriteSizeValue(writer, "PreferedFloatSize", _preferedFloatSize);
