@@ -88,9 +88,9 @@ namespace EVRALIX.Workbench.Session
         {
             if (diagnosticFilenameUri != null && diagnosticFilenameUri.IsFile && File.Exists(diagnosticFilenameUri.LocalPath))
             {
-                // The data directory is taken from AbsolutePath, which is still escaped, while the
-                // file itself is read from LocalPath.
-                string dataDir = FileSystem.Common.GetFilePath(diagnosticFilenameUri.AbsolutePath);
+                // The data directory is taken from LocalPath, which is unescaped, like the file
+                // itself.
+                string dataDir = FileSystem.Common.GetFilePath(diagnosticFilenameUri.LocalPath);
 
                 return ReadFromFile(diagnostic, diagnosticFilenameUri.LocalPath, loadOnlyGuid, dataDir, true);
             }
