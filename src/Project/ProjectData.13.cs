@@ -357,7 +357,7 @@ namespace EVRALIX.Project
             {
                 if (File.Exists(filePath))
                 {
-                    using (FileStream fs = File.Open(filePath, FileMode.Open))
+                    using (FileStream fs = File.Open(filePath, FileMode.Open, FileAccess.Read))
                     using (BufferedStream bs = new BufferedStream(fs))
                     using (GZipStream gzs = new GZipStream(bs, CompressionMode.Decompress, true))
                     {
@@ -409,7 +409,7 @@ namespace EVRALIX.Project
             {
                 if (File.Exists(filePath))
                 {
-                    using (FileStream fs = File.Open(filePath, FileMode.Open))
+                    using (FileStream fs = File.Open(filePath, FileMode.Open, FileAccess.Read))
                     using (BufferedStream bs = new BufferedStream(fs))
                     using (GZipStream gzs = new GZipStream(bs, CompressionMode.Decompress, true))
                     {
