@@ -383,7 +383,7 @@ namespace EVRALIX.Authoring
                 if (File.Exists(filename))
                 {
 
-                    using (FileStream fin = File.Open(filename, FileMode.Open))
+                    using (FileStream fin = File.Open(filename, FileMode.Open, FileAccess.Read))
                     {
                         pro = (AuthoringProject)EDSerializer.Read(typeof(AuthoringProject), fin);
                         pro.Filename = filename;
