@@ -302,7 +302,7 @@ namespace EVRALIX.Workbench.Session
         	WorkbenchSession workbenchSession = null;
 			try {
 				if (System.IO.File.Exists(path)) {
-					using (System.IO.FileStream input = System.IO.File.Open(path, FileMode.Open)) {
+					using (System.IO.FileStream input = System.IO.File.Open(path, FileMode.Open, FileAccess.Read)) {
 						using (System.IO.BufferedStream input2 = new System.IO.BufferedStream(input)) {
 							// The file is gzip-compressed, and the GZipStream owns the streams
 							// below it once it is disposed.
