@@ -72,6 +72,19 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void SavedReportKeepsCarriageReturnsInText()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            var report = New("TXTextReport", "Session 2", New("PageMargins", 0.5, 0.5, 0.5, 0.5));
+            ((IList)Get(report, "DocumentObjects")).Add(New("TextObject", "Line 1\r\nLine 2", FontStyle.Regular, 10f, Color.Black, Enum.Parse(T("HorizontalAlignment"), "Left"), "Verdana"));
+
+            Call(report, "Save", file);
+            var read = T("TXTextReport").GetMethod("Load", new[] { typeof(string) }).Invoke(null, new object[] { file });
+
+            Assert.Equal("Line 1\r\nLine 2", Get(((IList)Get(read, "DocumentObjects"))[0], "Text"));
+        }
+
+        [Fact]
         public void TreeGridShowsChildRowsUnderTheirParentWhileExpanded()
         {
             using (var grid = new TreeGridView())

@@ -9,6 +9,7 @@ using EVRALIX.Xml;
 using EVRALIX.Project.Design;
 using EVRALIX.Project.Design.nets;
 using EVRALIX.Project.Types;
+using EVRALIX.Project.Types.Appearance;
 using EVRALIX.Project.Types.PrimitiveTypes;
 using EVRALIX.Serialization;
 using Xunit;
@@ -85,6 +86,14 @@ namespace DesignViewer.Tests
             Assert.Equal(stream.Length, stream.Position);
         }
 
+        [Fact]
+        public void ObjectPlacementReportsTheBytesItWrites()
+        {
+            var stream = new MemoryStream();
+            int size = new ObjectPlacement { X = 1, Y = 2, Order = 3 }.Write(new ProjectWriter(stream, Encoding.UTF8));
+            Assert.Equal(stream.Length, size);
+        }
+
         static HierData RedNetDesign()
         {
             var net = new NetAppearance { Color = Color.Red, SegmentWidth = 2 };
@@ -99,6 +108,18 @@ namespace DesignViewer.Tests
             int n = 0;
             for (int x = 0; x < bmp.Width; x++) for (int y = 0; y < bmp.Height; y++) if (bmp.GetPixel(x, y).ToArgb() == c.ToArgb()) n++;
             return n;
+        }
+
+        [Fact]
+        public void ClonedViewDetailsOfADesignKeepsItsOwnItemIDs()
+        {
+            var details = new ViewDetails(RedNetDesign());
+            details.ItemIDs.Add(5);
+            ViewDetails copy = details.Clone();
+            copy.ItemIDs.Add(7);
+            Assert.Equal(new[] { 5 }, details.ItemIDs);
+            Assert.Equal(new[] { 5, 7 }, copy.ItemIDs);
+            Assert.NotSame(details.ItemReferences, copy.ItemReferences);
         }
 
         [Fact]

@@ -1,9 +1,12 @@
 using System;
+using System.Drawing.Drawing2D;
 using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Xml;
+using EVRALIX.Draw;
 using EVRALIX.Project.Overlays;
+using EVRALIX.Project.Overlays.VectorElements;
 using EVRALIX.Project.Text;
 using EVRALIX.Project.Views;
 using EVRALIX.Xml;
@@ -38,6 +41,42 @@ namespace DesignViewer.Tests
             Assert.Equal(UsageType.Global, general.UsageType);
             Assert.True(general.HasUsage(UsageType.Test | UsageType.Remediation));
         }
+        [Fact]
+        public void PolygonWithACurvedSegmentReadFromXmlGivesAnOutline()
+        {
+            Type polygonType = typeof(Usage).Assembly.GetType("EVRALIX.Project.Overlays.VectorElements.OverlayPolygon", true);
+            const string xml = "<Polygon><Origin X=\"0\" Y=\"0\"/><Origin X=\"40\" Y=\"10\"/><Origin X=\"20\" Y=\"30\"/><type>CURVE</type><type>CURVE</type><closebyline>True</closebyline></Polygon>";
+            var polygon = (AbstractVectorElement)Activator.CreateInstance(polygonType);
+            using (var reader = new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true })))
+                reader.ReadObjectData(polygon, "Polygon");
+            using (var path = new GraphicsPath())
+            {
+                polygon.AppendOutline(path);
+                Assert.True(path.PointCount >= 4);
+            }
+        }
+
+        [Fact]
+        public void ZoomedOverlayVectorIsHitAtItsVertexOnScreen()
+        {
+            var polygon = (AbstractVectorElement)Activator.CreateInstance(typeof(Usage).Assembly.GetType("EVRALIX.Project.Overlays.VectorElements.OverlayPolygon", true));
+            const string xml = "<Polygon><Origin X=\"10\" Y=\"10\"/><Origin X=\"50\" Y=\"10\"/><Origin X=\"30\" Y=\"40\"/><type>LINE</type><type>LINE</type><closebyline>True</closebyline></Polygon>";
+            using (var reader = new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true })))
+                reader.ReadObjectData(polygon, "Polygon");
+            var vector = new OverlayVector();
+            vector.AddElement(polygon, false);
+            vector.UpdatePath();
+            Scale old = OverlayVector.scale;
+            OverlayVector.scale = new Scale(2f, 2f);
+            try
+            {
+                var p = new System.Drawing.Point(101, 21);
+                Assert.True(vector.HitTest(ref p, EVRALIX.Project.Layout.Rotation.Rotate0, System.Drawing.Point.Empty));
+                Assert.Equal(new System.Drawing.Point(100, 20), p);
+            }
+            finally { OverlayVector.scale = old; }
+        }
+
         static DescriptionSourceDefinition ReadDefinition(string xml)
         {
             using (var reader = new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true })))
@@ -56,6 +95,17 @@ namespace DesignViewer.Tests
             DescriptionSourceDefinition read = ReadDefinition(sb.ToString());
             Assert.Equal(new object[] { 4, 2, true, "Wiring", DescriptionSourceType.ReferenceDocument, 9 },
                 new object[] { read.ID, read.SortOrder, read.IsDefault, read.Name, read.SourceType, read.ReferenceDocumentID });
+        }
+
+        [Fact]
+        public void DescriptionSourceReadFromTheLegacyElementMarksItsCollectionWhenChanged()
+        {
+            DescriptionSourceCollection sources;
+            using (var reader = new MlReader(XmlReader.Create(new StringReader("<DescriptionSources><EVRALIX.Project.Mapping.SequenceCollection SourceDefinitionID=\"3\"><Page>2</Page></EVRALIX.Project.Mapping.SequenceCollection></DescriptionSources>"), new XmlReaderSettings { IgnoreWhitespace = true })))
+                sources = reader.ReadClassData<DescriptionSourceCollection>("DescriptionSources");
+            Assert.False(sources.UpdateRequired);
+            sources[0].Page = 4;
+            Assert.True(sources.UpdateRequired);
         }
 
         [Fact]

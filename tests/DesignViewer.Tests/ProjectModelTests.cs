@@ -1,10 +1,15 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
 using System.Xml;
 using EVRALIX.Enums;
 using EVRALIX.Project;
 using EVRALIX.Project.Diagnostics;
+using EVRALIX.Project.Info;
+using EVRALIX.Project.Instructions;
 using EVRALIX.Project.Tests;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Serialization;
@@ -89,6 +94,73 @@ namespace DesignViewer.Tests
             Assert.Equal(stream.Length, stream.Position);
         }
 
+        // Makes an internal class of T's namespace, such as TestInfoDesign or TestInstructions.
+        static T NewInternal<T>(string type) => (T)Activator.CreateInstance(typeof(T).Assembly.GetType(typeof(T).Namespace + "." + type, true), true);
+
+        [Fact]
+        public void InfoDesignsWrittenToAProjectFileReadBackAndReportTheirSize()
+        {
+            InfoDesign test = NewInternal<InfoDesign>("TestInfoDesign");
+            test.Name = "Tests panel";
+            test.GetType().GetProperty("TestGroupLocation").SetValue(test, DisplayLocation.Property);
+            test.GetType().GetProperty("DisplayTestGroup").SetValue(test, false);
+            InfoDesign obj = NewInternal<InfoDesign>("ObjectInfoDesign");
+            obj.Name = "Objects panel";
+            obj.GetType().GetProperty("DisplayRepairItem").SetValue(obj, true);
+            var stream = new MemoryStream();
+            var writer = new ProjectWriter(stream, Encoding.UTF8);
+            test.Write(writer);
+            long start = stream.Position;
+            int size = obj.Write(writer);
+            Assert.Equal(stream.Position - start, size);
+
+            stream.Position = 0;
+            var reader = new ProjectReader(stream, Encoding.UTF8);
+            InfoDesign readTest = NewInternal<InfoDesign>("TestInfoDesign");
+            readTest.Read(reader);
+            InfoDesign readObj = NewInternal<InfoDesign>("ObjectInfoDesign");
+            readObj.Read(reader);
+            Assert.Equal(new[] { "Tests panel", "Objects panel" }, new[] { readTest.Name, readObj.Name });
+            Assert.Equal(DisplayLocation.Property, readTest.GetType().GetProperty("TestGroupLocation").GetValue(readTest));
+            Assert.Equal(false, readTest.GetType().GetProperty("DisplayTestGroup").GetValue(readTest));
+            Assert.Equal(true, readObj.GetType().GetProperty("DisplayRepairItem").GetValue(readObj));
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
+        public void InfoDescriptionEditedAfterProjectFileLoadMarksItsListChanged()
+        {
+            var list = new InfoDescriptionCollection();
+            list.AddItem(new InfoDescription { DisplayName = "Part number" });
+            var stream = new MemoryStream();
+            list.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new InfoDescriptionCollection();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            // As after a save: the list and its items are marked clean.
+            read.ResetItems();
+            read[0].DisplayName = "Serial number";
+            Assert.True(read.UpdateRequired);
+        }
+
+        [Fact]
+        public void PublisherExportedToXmlImportsItsFields()
+        {
+            var publisher = new Publisher { Name = "ACME", Address = "1 Main St", SupportContact = "help@acme.test" };
+            publisher.Logo.Filename = "logo.png";
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                publisher.WriteXml(w);
+
+            using (MlReader reader = Open(sb.ToString()))
+            {
+                Publisher read = reader.ReadClassData<Publisher>("Publisher");
+                Assert.Equal(new[] { "ACME", "1 Main St", "help@acme.test" }, new[] { read.Name, read.Address, read.SupportContact });
+                Assert.Equal("logo.png", read.Logo.Filename);
+            }
+        }
+
         [Fact]
         public void MenuBannerWithTextWrittenToXmlReadsBack()
         {
@@ -104,6 +176,19 @@ namespace DesignViewer.Tests
                 Assert.Equal(40, read.Height);
                 Assert.Equal(banner.RtF, read.RtF);
             }
+        }
+
+        [Fact]
+        public void PublisherReadFromAProjectFileHearsItsNewLogo()
+        {
+            var stream = new MemoryStream();
+            new Publisher { Name = "ACME" }.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new Publisher();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            read.Logo.Filename = "new.png";
+            Assert.True(read.UpdateRequired);
         }
 
         [Fact]
@@ -124,6 +209,87 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void TestInstructionsWithSetupIdsExportToXmlAndReadBack()
+        {
+            AbstractInstructions instructions = NewInternal<AbstractInstructions>("TestInstructions");
+            instructions.Reset();
+            instructions.Name = "Power check";
+            var ids = (List<int>)instructions.GetType().GetProperty("SetupIDs").GetValue(instructions);
+            ids.AddRange(new[] { 4, 9 });
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                instructions.WriteXml(w);
+
+            AbstractInstructions read = NewInternal<AbstractInstructions>("TestInstructions");
+            read.Reset();
+            using (MlReader reader = Open(sb.ToString()))
+                reader.ReadObjectData(read, "TEST");
+            Assert.Equal("Power check", read.Name);
+            Assert.Equal(new[] { 4, 9 }, (List<int>)read.GetType().GetProperty("SetupIDs").GetValue(read));
+        }
+
+        [Fact]
+        public void RemediationTimeAndCostWrittenUnderACommaCultureReadBack()
+        {
+            AbstractInstructions remediation = NewInternal<AbstractInstructions>("RemediationInstructions");
+            remediation.GetType().GetProperty("ExpectedTime").SetValue(remediation, 1.5);
+            remediation.GetType().GetProperty("ExpectedCost").SetValue(remediation, 20.25);
+            var sb = new StringBuilder();
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                    remediation.WriteXml(w);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            AbstractInstructions read = NewInternal<AbstractInstructions>("RemediationInstructions");
+            using (MlReader reader = Open(sb.ToString()))
+                reader.ReadObjectData(read, "XrsHeader");
+            Assert.Equal(1.5, read.GetType().GetProperty("ExpectedTime").GetValue(read));
+            Assert.Equal(20.25, read.GetType().GetProperty("ExpectedCost").GetValue(read));
+        }
+
+        [Fact]
+        public void RedlineEditedAfterLoadingMarksItsCollectionChanged()
+        {
+            var redlines = new RedlineCollection();
+            redlines.Add(new Redline { StartPosition = 2, EndPosition = 5, Detail = "abc" });
+            var stream = new MemoryStream();
+            redlines.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new RedlineCollection();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            Assert.Equal(1, read.Count);
+            Assert.False(read.UpdateRequired);
+            read[0].Detail = "abcd";
+            Assert.True(read.UpdateRequired);
+        }
+
+        [Fact]
+        public void ViewCategoryHearsAViewPutInPlaceOfAnother()
+        {
+            var category = new EVRALIX.Project.Views.ViewCategory("Power rails", 1);
+            category.Insert(0, new EVRALIX.Project.Views.ViewDetails());
+            category.Insert(1, new EVRALIX.Project.Views.ViewDetails());
+            category.UpdateRequired = false;
+            var details = new EVRALIX.Project.Views.ViewDetails();
+            category[1] = details;
+            Assert.True(category.UpdateRequired);
+            Assert.Equal(1, details.SortOrder);
+
+            details.UpdateRequired = false;
+            category.UpdateRequired = false;
+            details.UpdateRequired = true;
+            Assert.True(category.UpdateRequired);
+        }
+
+        [Fact]
         public void SuspectedConnectionWrittenToAProjectFileReadsBackItsProbability()
         {
             var connection = new SuspectedConnection { PortID = 4, FG_Item_ID = 7, Probability = 0.25 };
@@ -137,6 +303,52 @@ namespace DesignViewer.Tests
             Assert.Equal(0.25, read.Probability);
             Assert.Equal(stream.Length, stream.Position);
             Assert.Equal(stream.Length, size);
+        }
+
+        [Fact]
+        public void TestResultsFilterGroupSelectionsReadBackAfterSave()
+        {
+            var filter = new TestResultsFilter();
+            filter.TestGroupSelections.AddOrUpdateSelection(new TestGroupSelection(3));
+            filter.TestGroupSelections.AddOrUpdateSelection(new TestGroupSelection(8) { Selected = false });
+            filter.TextFilter = "volt";
+            var stream = new MemoryStream();
+            filter.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new TestResultsFilter();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            Assert.True(read.GetGroupSelection(3).Selected);
+            Assert.False(read.GetGroupSelection(8).Selected);
+            Assert.Equal("volt", read.TextFilter);
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
+        public void GroupSelectionChangedAfterLoadMarksTheSelectionsForUpdate()
+        {
+            var selections = new TestGroupSelectionCollection();
+            selections.AddOrUpdateSelection(new TestGroupSelection(3));
+            var stream = new MemoryStream();
+            new ProjectWriter(stream, Encoding.UTF8).WriteObject(selections);
+
+            stream.Position = 0;
+            var read = new ProjectReader(stream, Encoding.UTF8).ReadObject<TestGroupSelectionCollection>();
+            int changes = 0;
+            read.StateChanged += (s, e) => changes++;
+            read.FindByGroupID(3).Selected = false;
+            Assert.True(read.UpdateRequired);
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void PercentToleranceAroundANegativeNominalPassesTheNominal()
+        {
+            ExpressionValue expression = ExpressionValue.ParseExpression("NOM_PER(V,-10,0.05)", string.Empty);
+            bool unknown;
+            Assert.True(expression.TryEvaluate(new List<string> { "-10" }, out unknown));
+            Assert.True(expression.TryEvaluate(new List<string> { "-9.6" }, out unknown));
+            Assert.False(expression.TryEvaluate(new List<string> { "-11" }, out unknown));
         }
 
         [Fact]

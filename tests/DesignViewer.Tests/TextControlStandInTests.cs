@@ -53,6 +53,23 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void ReportTableCaptionColumnFitsItsBoldCaptions()
+        {
+            using (var report = new TextControl())
+            {
+                var records = new[] { new EVRALIX.Workbench.Reports.ReportRecord("Serial number", "A-100", false, null) };
+                Call("EVRALIX.Workbench.Reports.TextControlExtensions", "FillReportTable", report, records, 234f);
+                Table table = report.Tables.GetItem(0);
+                // A caption of some 60 pixels at 96 DPI is close to 50 points, i.e. about 1000 twips.
+                Assert.InRange(table.Columns.GetItem(1).Width, 600, 2000);
+                report.Selection.Start = table.Cells.GetItem(1, 1).Start;
+                Assert.True(report.Selection.Bold);
+                report.Selection.Start = table.Cells.GetItem(1, 2).Start;
+                Assert.False(report.Selection.Bold);
+            }
+        }
+
+        [Fact]
         public void TextSavedAsPdfCountsItsPagesThroughImageUtil()
         {
             string pdf = Temp(".pdf");

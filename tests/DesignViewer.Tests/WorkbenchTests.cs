@@ -106,6 +106,25 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void StepNameTemplatesSavedAsXmlLoadBack()
+        {
+            var names = new EVRALIX.Workbench.Defaults.DiagnosticDefaults().DefaultStepNames;
+            names.FaultGroupStepName = "Replace {?NAME?}";
+            names.DiagnosticProcedureStepName = "Call {?NAME?}";
+            var read = ReadXml(new EVRALIX.Workbench.Defaults.DiagnosticDefaults().DefaultStepNames, Xml(names.WriteXml), "DefaultStepNames");
+            Assert.Equal("Replace {?NAME?}", read.FaultGroupStepName);
+            Assert.Equal("Call {?NAME?}", read.DiagnosticProcedureStepName);
+        }
+
+        [Fact]
+        public void ProcedureTitleFillsInItsMacros()
+        {
+            var names = new EVRALIX.Workbench.Defaults.DiagnosticDefaults().DefaultStepNames;
+            names.DiagnosticProcedureTitle = "{?PROCEDURE-NAME?}: {?NAME?} ({?MEASURE-NAME?})";
+            Assert.Equal("Align: Step 1 (Voltage)", names.FormatProcedureTitle("Step 1", "Voltage", "", "Align", ""));
+        }
+
+        [Fact]
         public void ReportSettingsSavedAsXmlLoadBack()
         {
             var options = SessionReportGeneralOptions.CreateDefault();
@@ -132,6 +151,14 @@ namespace DesignViewer.Tests
             Assert.Equal("Unit model", read.Headers["Model"].Caption);
             Assert.True(read.GeneralOptions.DisplayOperator);
             Assert.Equal(45, read.DatabaseOptions.DaysBeforeHistory);
+        }
+
+        [Fact]
+        public void DefaultSessionReportConfigurationStaysTheDefaultAfterLoading()
+        {
+            var options = new SessionReportOptions { Name = "Shift report", IsDefault = true };
+            SessionReportOptions read = ReadXml(new SessionReportOptions(), Xml(options.WriteXml), "x");
+            Assert.True(read.IsDefault);
         }
 
         [Fact]
@@ -305,6 +332,18 @@ namespace DesignViewer.Tests
             Assert.Equal(new[] { 3, 7 }, new[] { messages[0].ID, messages[1].ID });
             Assert.Equal("b", messages.GetMessage(7).CaptionText);
             Assert.Equal(8, messages.AddNew(0).ID);
+        }
+
+        // A message set loaded from the diagnostic and then edited marks the collection for saving.
+        [Fact]
+        public void MessageSetEditedAfterLoadingMarksTheCollectionForSaving()
+        {
+            var sets = new MessageSetCollection();
+            sets.CreateMessageSet(4, "Safety");
+            MessageSetCollection read = ReadXml(new MessageSetCollection(), Xml(w => sets.WriteXml(w, "MessageSets")), "MessageSets");
+            read.ClearUpdateRequired();
+            read.FindById(sets.GetFirstOrCreate().ID).Description = "Hazard notes";
+            Assert.True(read.UpdateRequired);
         }
 
         [Fact]
