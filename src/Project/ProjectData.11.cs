@@ -69,16 +69,9 @@ namespace EVRALIX.Project
         /// </summary>
         private void ParseDiagnosticData(MlReader reader, string NodeName)
         {
-            try
-            {
-                StatusLoading?.Invoke(DatumType.DiagnosticData);
-                reader.pReadNode(new MlReader.Import(ImportDiagnosticData), NodeName, ProjectData.Error_DiagnosticData);
-                StatusComplete?.Invoke(DatumType.DiagnosticData);
-            }
-            catch (Exception e)
-            {
-                throw;
-            }
+            StatusLoading?.Invoke(DatumType.DiagnosticData);
+            reader.pReadNode(new MlReader.Import(ImportDiagnosticData), NodeName, ProjectData.Error_DiagnosticData);
+            StatusComplete?.Invoke(DatumType.DiagnosticData);
         }
 
         private void DiagnosticPostImport()

@@ -165,18 +165,13 @@ namespace EVRALIX.Project.Info
 
             if (pageViewer.Document != null)
             {
-                // The same file is already open, so only the page changes; GoToPageNumber takes a
-                // zero-based index.
+                // The same file is already open, so only the page changes.
                 if (string.Equals(pageViewer.Document.FileName, content))
                 {
                     pageViewer.Focus();
-                    pageViewer.GoToPageNumber(CurrentPage - 1);
                 }
                 else
-                {
                     pageViewer.Document.LoadFile(content);
-                    pageViewer.GoToPageNumber(CurrentPage - 1);
-                }
             }
             else
             {
@@ -186,8 +181,10 @@ namespace EVRALIX.Project.Info
                 pageViewer.Document.LoadFile(content);
 
                 pageViewer.PageLayout = PDFPageDisplayLayout.Continuous;
-                pageViewer.GoToPageNumber(CurrentPage - 1);
             }
+
+            // Every branch goes to the requested page; GoToPageNumber takes a zero-based index.
+            pageViewer.GoToPageNumber(CurrentPage - 1);
 
             ControlFunctionality.SetEnabled(this, true);
 

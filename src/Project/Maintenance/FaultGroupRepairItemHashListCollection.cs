@@ -125,7 +125,7 @@ namespace EVRALIX.Project.Maintenance
         public void AddOrMergeGroup(FaultGroup faultGroup, ProjectData projectData)
         {
             FaultGroupRepairItemHashList item;
-            // This method keys on RepairItemsHashCode, as AddOrMergeGroups does.
+            // This method keys on RepairItemsHashCode.
             int hashValue = faultGroup.RepairItemsHashCode;
 
             // Compute the Repair Items Hash Code when it has not been set yet
@@ -190,65 +190,13 @@ namespace EVRALIX.Project.Maintenance
         /// <param name="projectData">Reference to the test's project data instance</param>
         public void AddOrMergeGroups(FaultGroupCollection faultGroups, ProjectData projectData)
         {
-            FaultGroupRepairItemHashList item;
-            int faultGroupHashCode;
-
-            int first;
-            int last;
-            int mid;
-
             // The input groups are walked from last to first. The first group met for a hash
             // creates the entry and takes the ID, and later groups with that hash are only linked
             // to it.
             int i = faultGroups.Count;
             while (--i >= 0)
             {
-                FaultGroup faultGroup = faultGroups[i];
-
-                first = 0;
-                last = _list.Count;
-                // Groups are keyed here by RepairItemsHashCode, as in AddOrMergeGroup.
-                faultGroupHashCode = faultGroup.RepairItemsHashCode;
-                if (faultGroupHashCode == 0)
-                {
-                    faultGroup.ClearRepairItemsHashCode();
-                    faultGroupHashCode = faultGroup.RepairItemsHashCode;
-                }
-
-                // Find the lowest index of a Fault Group Hash Code in the List that matches faultGroup
-                while (first < last)
-                {
-                    mid = (last + first) / 2;
-
-                    if (_list[mid].HashCode >= faultGroupHashCode)
-                    {
-                        last = mid;
-                    }
-                    else
-                    {
-                        first = mid + 1;
-                    }
-                }
-
-                // A FaultGroupHashCode match found
-                if (first < _list.Count && _list[first].HashCode == faultGroupHashCode)
-                {
-                    _list[first].AddLink(faultGroup);
-                    continue;
-                }
-
-                // No match found, create a new item to insert into the list at the location pointed to by the first 
-                // variable
-                item = new FaultGroupRepairItemHashList(NextStepID, faultGroup, projectData);
-                if (first == _list.Count)
-                {
-                    _list.Add(item);
-                }
-                else
-                {
-                    _list.Insert(first, item);
-                }
-                item.UpdateStateChanged += new EventHandler(FaultGroupRepairItemHashList_UpdateStateChanged);
+                AddOrMergeGroup(faultGroups[i], projectData);
             }
         }
 

@@ -116,33 +116,37 @@ namespace EVRALIX.Project.Scripting
         {
             foreach (var scriptedObject in id.ScriptObjects)
             {
-                var count = IDScriptLists.Count;
-                var targetID = scriptedObject.ID;
+                RemoveScriptedObject(scriptedObject.ID);
+            }
+        }
 
-                // Search for the ids and object in the collection.
-                var low = 0;
-                var high = count;
-                // Same lower-bound search as in AddScriptedObject. A match removes the whole group at
-                // that position, not just one script, and raises Changed. A miss leaves the list
-                // untouched and raises nothing.
-                while (low < high)
-                {
-                    var mid = low + ((high - low) / 2);
-                    if (IDScriptLists[mid].ScriptedObject.ID < targetID)
-                    {
-                        low = mid + 1;
-                    }
-                    else
-                    {
-                        high = mid;
-                    }
-                }
+        private void RemoveScriptedObject(int targetID)
+        {
+            var count = IDScriptLists.Count;
 
-                if ((low < count) && (IDScriptLists[low].ScriptedObject.ID == targetID))
+            // Search for the ids and object in the collection.
+            var low = 0;
+            var high = count;
+            // Same lower-bound search as in AddScriptedObject. A match removes the whole group at
+            // that position, not just one script, and raises Changed. A miss leaves the list
+            // untouched and raises nothing.
+            while (low < high)
+            {
+                var mid = low + ((high - low) / 2);
+                if (IDScriptLists[mid].ScriptedObject.ID < targetID)
                 {
-                    IDScriptLists.RemoveAt(low);
-                    OnCollectionChanged(EventArgs.Empty);
+                    low = mid + 1;
                 }
+                else
+                {
+                    high = mid;
+                }
+            }
+
+            if ((low < count) && (IDScriptLists[low].ScriptedObject.ID == targetID))
+            {
+                IDScriptLists.RemoveAt(low);
+                OnCollectionChanged(EventArgs.Empty);
             }
         }
 

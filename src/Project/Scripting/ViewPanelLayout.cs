@@ -90,9 +90,7 @@ namespace EVRALIX.Project.Scripting
         }
         while (ViewConfigurations.Count < layoutType.GetCount())
         {
-          var config = new ViewPanelConfiguration(ViewConfigurations.Count + 1);
-          config.StateChanged += config_UpdateStateChanged;
-          ViewConfigurations.Add(config);
+          AddConfiguration(new ViewPanelConfiguration(ViewConfigurations.Count + 1));
         }
         UpdateRequired = true;
       }
@@ -154,12 +152,16 @@ namespace EVRALIX.Project.Scripting
       }
       while (panelConfigurations.Count < maximum)
       {
-        // Added entries are hooked so that a change in any panel marks the whole layout as needing
-        // an update.
-        var config = new ViewPanelConfiguration();
-        config.StateChanged += config_UpdateStateChanged;
-        panelConfigurations.Add(config);
+        AddConfiguration(new ViewPanelConfiguration());
       }
+    }
+
+    private void AddConfiguration(ViewPanelConfiguration config)
+    {
+      // Added entries are hooked so that a change in any panel marks the whole layout as needing
+      // an update.
+      config.StateChanged += config_UpdateStateChanged;
+      panelConfigurations.Add(config);
     }
 
     public ViewPanelConfiguration GetConfigurationForPanel(int panel)
@@ -219,9 +221,7 @@ namespace EVRALIX.Project.Scripting
       this.panelConfigurations = new List<ViewPanelConfiguration>();
       // A single-panel layout starts with one configuration for panel 1, which keeps the list
       // count equal to the split type's count.
-      var config = new ViewPanelConfiguration(1);
-      config.StateChanged += config_UpdateStateChanged;
-      this.panelConfigurations.Add(config);
+      AddConfiguration(new ViewPanelConfiguration(1));
     }
 
     public ViewPanelLayout(int id)
@@ -233,9 +233,7 @@ namespace EVRALIX.Project.Scripting
       this.name = "ProPlan.viewpanellayout";
       this.layoutType = PanelLayoutType.One;
       this.panelConfigurations = new List<ViewPanelConfiguration>();
-      var config = new ViewPanelConfiguration(1);
-      config.StateChanged += config_UpdateStateChanged;
-      this.panelConfigurations.Add(config);
+      AddConfiguration(new ViewPanelConfiguration(1));
     }
 
     public void Dispose()

@@ -154,6 +154,7 @@ namespace EVRALIX.Workbench.Reports
             }
 
             cell.Text = string.IsNullOrWhiteSpace(text) ? "" : text;
+            // The cell is selected after its text is set, so the formatting below applies to it.
             textControl.Selection.Start = cell.Start - 1;
             textControl.Selection.Length = cell.Length;
             cell.CellFormat.VerticalAlignment = verticalAlignment;
@@ -163,9 +164,6 @@ namespace EVRALIX.Workbench.Reports
             textControl.Selection.FontSize = ToHundredths(7.5f);
             //Set text alignment            
             textControl.Selection.ParagraphFormat.Alignment = horizontalAlignment;
-            // These two lines reselect the cell only to be collapsed right after.
-            textControl.Selection.Start = cell.Start - 1;
-            textControl.Selection.Length = cell.Length;
             //Unselect everything
             textControl.Selection.Length = 0;
         }

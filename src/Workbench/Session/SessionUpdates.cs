@@ -188,31 +188,24 @@ namespace EVRALIX.Workbench.Session
             if (this.Filename != filename)
                 this.Filename = filename;
 
-            try
+            if (File.Exists(filename))
             {
+                File.Delete(filename);
+                // If the old file could not be removed, nothing is written.
                 if (File.Exists(filename))
                 {
-                    File.Delete(filename);
-                    // If the old file could not be removed, nothing is written.
-                    if (File.Exists(filename))
-                    {
-                        return;
-                    }
-                }
-                XmlWriterSettings xml_settings = new XmlWriterSettings();
-                xml_settings.Indent = true;
-                XmlWriter writer = XmlWriter.Create(filename, xml_settings);
-                using (writer)
-                {
-                    writer.WriteStartDocument();
-                    this.WriteXml(writer);
-                    writer.WriteEndDocument();
-                    writer.Flush();
+                    return;
                 }
             }
-            catch
+            XmlWriterSettings xml_settings = new XmlWriterSettings();
+            xml_settings.Indent = true;
+            XmlWriter writer = XmlWriter.Create(filename, xml_settings);
+            using (writer)
             {
-                throw;
+                writer.WriteStartDocument();
+                this.WriteXml(writer);
+                writer.WriteEndDocument();
+                writer.Flush();
             }
         }
 

@@ -779,17 +779,15 @@ namespace EVRALIX.Project.Tests.Results
             // false arguments are passed to each setter.
             if (process.ResultBy == resultByType)
             {
-                process.SetResultAndOutcome(result, outcome, false);
-                process.SetStartDateTime(startTime, false);
-                process.SetEndDateTime(endTime, false);
-                process.SetFailOutcomeID(comment, false);
                 TestResult source = this.FindResultsBy(resultByType)?.GetTestResult(test.ID);
-                if (source != null)
+                foreach (TestResult entry in new[] { process, source })
                 {
-                    source.SetResultAndOutcome(result, outcome, false);
-                    source.SetStartDateTime(startTime, false);
-                    source.SetEndDateTime(endTime, false);
-                    source.SetFailOutcomeID(comment, false);
+                    if (entry == null)
+                        continue;
+                    entry.SetResultAndOutcome(result, outcome, false);
+                    entry.SetStartDateTime(startTime, false);
+                    entry.SetEndDateTime(endTime, false);
+                    entry.SetFailOutcomeID(comment, false);
                 }
                 return;
             }

@@ -686,11 +686,7 @@ namespace EVRALIX.Project.Tests.Results
           {
             // Each character of MatchDelimeter is a separator of its own. With ",." a value
             // "a,b" and a value "a.b" both split into a and b.
-            matchDelimiters = new String[_matchDelimeter.Length];
-            for (int i = 0; i < _matchDelimeter.Length; i++)
-            {
-              matchDelimiters[i] = _matchDelimeter[i].ToString();
-            }
+            matchDelimiters = Array.ConvertAll(_matchDelimeter.ToCharArray(), c => c.ToString());
           }
 
           foreach (Test test in project.Tests)
