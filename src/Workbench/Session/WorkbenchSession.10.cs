@@ -96,10 +96,15 @@ namespace EVRALIX.Workbench.Session
         /// </summary>
         public void ApplyDiagnosisSequence()
         {
+            if (Design == null)
+            {
+                return;
+            }
+
             TestCollection tests = Design.Tests;
 
-            // Reading Design.Tests above runs before this null check, so a null Design fails
-            // there; the check only separates dynamic procedures from the rest.
+            // A null Design has already returned above; the check only separates dynamic
+            // procedures from the rest.
             if (Design != null && Design.IsDynamicProcedure)
             {
                 // Dynamic procedures keep no fixed sequence, so every test is taken out of
@@ -111,11 +116,11 @@ namespace EVRALIX.Workbench.Session
                 return;
             }
 
-            // Every test starts in sequence before the branches below set flags; the branches only
+            // Every test starts out of sequence before the branches below set flags; the branches only
             // ever set InSequence to true, so a test already flagged stays flagged.
             foreach (Test test in tests)
             {
-                test.InSequence = true;
+                test.InSequence = false;
             }
 
             if (CurrentMainDiagnosis != null)
