@@ -395,10 +395,9 @@ namespace EVRALIX.Workbench.Session
                         AbstractStep currentStep = design.DynamicProcedure.DiagnosticSteps.GetStepFromID(stepIndex);
                         if (currentStep != null)
                         {
-                            // The repeat check runs only when the sequence holds more than one
-                            // step. With zero or one step the step is always appended, so the same
-                            // step can appear twice at the start, for example [A, A].
-                            if (DynamicTroubleshootingSequence.Count > 1)
+                            // The repeat check runs whenever the sequence already holds a step.
+                            // With an empty sequence the step is simply appended.
+                            if (DynamicTroubleshootingSequence.Count > 0)
                             {
                                 AbstractStep laststep = DynamicTroubleshootingSequence[DynamicTroubleshootingSequence.Count - 1];
                                 if (currentStep != laststep)
@@ -423,7 +422,7 @@ namespace EVRALIX.Workbench.Session
                         AbstractStep currentStep = design.DynamicProcedure.DiagnosticSteps.GetStepFromID(stepIndex);
                         if (currentStep != null)
                         {
-                            if (DynamicTroubleshootingSequence.Count > 1)
+                            if (DynamicTroubleshootingSequence.Count > 0)
                             {
                                 AbstractStep laststep = DynamicTroubleshootingSequence[DynamicTroubleshootingSequence.Count - 1];
                                 if (currentStep != laststep)
