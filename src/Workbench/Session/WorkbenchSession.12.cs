@@ -132,8 +132,11 @@ namespace EVRALIX.Workbench.Session
         }
         public void RecordComment(string testId, string prompID, string functionID, string comment)
         {
-            // The comment action is built but not added to the action log.
+            // The comment action is built and added to the action log.
             SessionAction action = SessionAction.GetSessionActionForComment(testId, prompID, functionID, comment, DateTime.Now);
+
+            if (action != null)
+                ActionLog.Add(action);
         }
 
         #endregion Session Structural Events
