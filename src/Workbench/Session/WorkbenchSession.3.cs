@@ -299,9 +299,8 @@ namespace EVRALIX.Workbench.Session
                 nextStepVote = IsStepPassed(currentStep.NextPassStep, collectedResults, currentStepTestId);
             }
 
-            // With zero or one fail step, the pass-branch vote stands and that single fail step is
-            // not visited.
-            if (nextStepVote || currentStep.NextFailSteps.Count <= 1)
+            // With no fail steps, the pass-branch vote stands.
+            if (nextStepVote || currentStep.NextFailSteps.Count == 0)
             {
                 return nextStepVote;
             }
