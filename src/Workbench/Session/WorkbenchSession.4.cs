@@ -30,7 +30,7 @@ namespace EVRALIX.Workbench.Session
 			{
 				DiagnosticProcedureDiagnosis diagnosis = CurrentMainDiagnosis;
 				
-				if(Design.IsDynamicProcedure == true)
+				if(Design != null && Design.IsDynamicProcedure == true)
 				{
 					return Design.DynamicProcedure.ScopeName;
 				}
@@ -358,19 +358,17 @@ namespace EVRALIX.Workbench.Session
         /// <summary>
         /// Applies a diagnosis and its selection as one operation. While exclusiveSelect is set,
         /// the public CurrentMainDiagnosis and SelectedDiagnosis setters do nothing, so event
-        /// handlers reacting to the intermediate changes cannot override the result. Nothing
-        /// changes the main diagnosis when none is current yet; only the selection is then cleared
-        /// to null.
+        /// handlers reacting to the intermediate changes cannot override the result. When the
+        /// applied diagnosis is null, the selection is cleared to null.
         /// </summary>
         public void ApplyDiagnosisSelection(DiagnosticProcedureDiagnosis diagnosis)
         {
             exclusiveSelect = true;
 
             AbstractDiagnosis selected = null;
+            SetCurrentMainDiagnosis(diagnosis);
             if (_currentMainDiagnosis != null)
             {
-                SetCurrentMainDiagnosis(diagnosis);
-
                 if (Design != null && Design.IsDynamicProcedure == false && _currentMainDiagnosis.DiagnosticProcedure.IsIndependentProcedures == true)
                 {
                     if (ProcedureSelectionMethod == IndependentProcedureSelection.Automatic)
