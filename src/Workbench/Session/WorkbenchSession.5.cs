@@ -304,6 +304,7 @@ namespace EVRALIX.Workbench.Session
         public WorkbenchSession(WorkbenchDiagnostic diagnostic, DiagnosticProcedure procedure, bool isSessionForWorkbench)
         {
             Initialize();
+            IsSessionForWorkbench = isSessionForWorkbench;
             Diagnostic = diagnostic;
 
             if (procedure != null)
