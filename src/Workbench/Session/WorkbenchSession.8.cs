@@ -408,7 +408,7 @@ namespace EVRALIX.Workbench.Session
             // or recompiled.
             if (SuspendUpdates) { return; }
 
-            if (Design.IsDynamicProcedure)
+            if (Design != null && Design.IsDynamicProcedure)
             {
                 OnSendTroubleshootingCommand(new SendTroubleshootingCommandArgs(MessageCommand.MoveToGroundCommonEnd));
 
