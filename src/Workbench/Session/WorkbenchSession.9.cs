@@ -17,16 +17,17 @@ namespace EVRALIX.Workbench.Session
     /// </summary>
     public void UpdateTestResults(TestResultsCollection results)
     {
-      // Re-attach the current collection to this session's design before it is replaced or read,
-      // so it is never resolved against a stale design.
-      if (CollectedTestResults != null && CollectedTestResults.Design != Design)
-        CollectedTestResults.Design = Design;
+      // Attach the incoming collection to this session's design before it replaces the current one
+      // or is read, so it is never resolved against a stale design.
+      if (results != null && results.Design != Design)
+        results.Design = Design;
 
       // Passing the collection already held skips the swap; disposing it here would leave the
       // session pointing at a disposed object.
       if (collectedTestResults != results)
       {
-        collectedTestResults.Dispose();
+        if (collectedTestResults != null)
+          collectedTestResults.Dispose();
         collectedTestResults = results;
       }
 
