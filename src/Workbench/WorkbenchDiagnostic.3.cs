@@ -281,7 +281,7 @@ namespace EVRALIX.Workbench
 		public void ClearCollections()
 		{
 			// The backing field is set directly, so no update-state event is raised here.
-			_updateRequired = true;
+			_updateRequired = false;
 			// Each collection is reset in turn; the order runs from views through tests, with
 			// Tests initialised last.
 			Views.InitializeViews();
