@@ -117,13 +117,14 @@ namespace EVRALIX.Workbench
             // The default address and port are handed to each TestDetails reader through
             // Parameters. Because of this, DEFAULT_IP_ADDRESS and DEFAULT_TCP_PORT only affect
             // tests that come after them in the file.
+            Object[] previousParameters = reader.Parameters;
             reader.Parameters = new Object[] { _defaultIPAddress, _defaultTcpPort };
 
             Tests.Add(reader.ReadClassData<TestDetails>(NodeName));
 
-            // Parameters is reset to null after each test. Any later node that casts Parameters to
-            // Object[] cannot rely on it holding a value.
-            reader.Parameters = null;
+            // Parameters is restored to its previous value after each test, so any later node that
+            // casts Parameters to Object[] sees the same value it would have seen before.
+            reader.Parameters = previousParameters;
          }
          else if (NodeName == TestResultsXGMML.SECTION_TestResults)
          {
