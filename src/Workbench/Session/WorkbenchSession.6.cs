@@ -359,9 +359,9 @@ namespace EVRALIX.Workbench.Session
                     {
                         FailureMode mode = design.FailureModes.GetItemByGuid(Failures[i].SuspectID);
 
-                        // Suspects whose failure mode or function has no parent item are left out
-                        // of the saved output.
-                        if (mode.ParentItemObject == null)
+                        // Suspects whose failure mode or function is not in the design or has no
+                        // parent item are left out of the saved output.
+                        if (mode == null || mode.ParentItemObject == null)
                             continue;
 
                         SuspectItem tempItem = SuspectItem.FindSuspect(mode, subSuspects.RepairItems, subSuspects);
@@ -374,7 +374,7 @@ namespace EVRALIX.Workbench.Session
                     {
                         Function func = design.Functions.GetItemByGuid(Failures[i].SuspectID);
 
-                        if (func.ParentItemObject == null)
+                        if (func == null || func.ParentItemObject == null)
                             continue;
 
                         SuspectItem tempItem = SuspectItem.FindSuspect(func, subSuspects.RepairItems, subSuspects);
