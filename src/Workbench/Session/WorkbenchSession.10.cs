@@ -103,9 +103,7 @@ namespace EVRALIX.Workbench.Session
 
             TestCollection tests = Design.Tests;
 
-            // A null Design has already returned above; the check only separates dynamic
-            // procedures from the rest.
-            if (Design != null && Design.IsDynamicProcedure)
+            if (Design.IsDynamicProcedure)
             {
                 // Dynamic procedures keep no fixed sequence, so every test is taken out of
                 // sequence and nothing below runs.
