@@ -1,368 +1,415 @@
-using System;
 using System.Drawing;
-using System.Linq;
-using EVRALIX.DataConverters;
 using EVRALIX.Enums;
-using EVRALIX.Project.Diagnostics;
-
-#pragma warning disable CA1062
-#pragma warning disable CA1822
 
 namespace EVRALIX.Draw
 {
-    internal class ColorValueAttribute : Attribute
+    /// <summary>
+    /// Defines the options available for colors.
+    /// </summary>
+    internal enum Colors
     {
-        public Color ColorValue { get; protected set; }
+        /// <summary>Color value of ARGB 00 00 00.</summary>
+        [StringValue("Black")]
+        [ColorValue((int)0x000000)]
+        Black,
 
-        public ColorValueAttribute(int s)
-        {
-            // Forces alpha to 255, so attribute values are given as 0xRRGGBB only.
-            ColorValue = Color.FromArgb(s | unchecked((int)0xFF000000));
-        }
-    }
+        /// <summary>Color value of ARGB FF FF FF.</summary>
+        [StringValue("White")]
+        [ColorValue((int)0xffffff)]
+        White,
 
-    internal class DefaultColors
-    {
-        public static Color Session => Colors.Session.ToColor();
+        /// <summary>Color value of ARGB A8 A8 A8.</summary>
+        [ColorValue((int)0xa8a8a8)]
+        [StringValue("Gray")]
+        Gray,
 
-        public static Color DarkSession => Colors.DarkSession.ToColor();
+        /// <summary>Color value of ARGB 55 55 55.</summary>
+        [ColorValue((int)0x555555)]
+        [StringValue("Dark Gray")]
+        DarkGray,
 
-        public static Color Good => Colors.Good.ToColor();
+        /// <summary>Color value of ARGB C0 C0 C0.</summary>
+        [ColorValue((int)0xc0c0c0)]
+        [StringValue("Nice Gray")]
+        NiceGray,
 
-        public static Color Covered => Colors.Covered.ToColor();
+        /// <summary>Color value of ARGB 1A 1A 1A.</summary>
+        [ColorValue((int)0x1a1a1a)]
+        [StringValue("Gray90")]
+        Gray90,
 
-        public static Color Interference => Colors.Interference.ToColor();
+        /// <summary>Color value of ARGB 33 33 33.</summary>
+        [ColorValue((int)0x333333)]
+        [StringValue("Gray80")]
+        Gray80,
 
-        public static Color PartiallyGood => Colors.PartiallyGood.ToColor();
+        /// <summary>Color value of ARGB 4D 4D 4D.</summary>
+        [ColorValue((int)0x4d4d4d)]
+        [StringValue("Grey")]
+        Gray70,
 
-        public static Color PrimarySuspect => Colors.PrimarySuspect.ToColor();
+        /// <summary>Color value of ARGB 66 66 66.</summary>
+        [ColorValue((int)0x666666)]
+        [StringValue("Gray60")]
+        Gray60,
 
-        public static Color SecondarySuspect => Colors.SecondarySuspect.ToColor();
+        /// <summary>Color value of ARGB 80 80 80.</summary>
+        [ColorValue((int)0x808080)]
+        [StringValue("Gray50")]
+        Gray50,
 
-        public static Color Isolated => Colors.Isolated.ToColor();
+        /// <summary>Color value of ARGB 99 99 99.</summary>
+        [ColorValue((int)0x999999)]
+        [StringValue("Gray40")]
+        Gray40,
 
-        /// <summary>
-        /// Same colour as Isolated, so the two cannot be told apart.
-        /// </summary>
-        public static Color IsolatedWithin => Colors.Isolated.ToColor();
+        /// <summary>Color value of ARGB B3 B3 B3.</summary>
+        [ColorValue((int)0xB3B3B3)]
+        [StringValue("Silver")]
+        Gray30,
 
-        public static Color Location => Colors.Location.ToColor();
+        /// <summary>Color value of ARGB CC CC CC.</summary>
+        [ColorValue((int)0xCCCCCC)]
+        [StringValue("Gray20")]
+        Gray20,
 
-        public static Color Stimuli => Colors.Stimuli.ToColor();
+        /// <summary>Color value of ARGB D9 D9 D9.</summary>
+        [ColorValue((int)0xD9D9D9)]
+        [StringValue("Gray15")]
+        Gray15,
 
-        public static Color SelectionBackgroundColor => Colors.Session.ToColor();
+        /// <summary>Color value of ARGB E6 E6 E6.</summary>
+        [ColorValue((int)0xE6E6E6)]
+        [StringValue("Gray10")]
+        Gray10,
 
-        public static Color SelectionForegroundColor => Color.White;
+        /// <summary>Color value of ARGB F3 F3 F3.</summary>
+        [ColorValue((int)0xF3F3F3)]
+        [StringValue("Gray5")]
+        Gray5,
 
-        public static Color Object => Colors.Stimuli.ToColor();
+        /// <summary>Color value of ARGB A8 00 00.</summary>
+        [ColorValue((int)0xa80000)]
+        [StringValue("Red")]
+        Red,
 
-        public static Color AnnoObjectSession => Colors.AnnoObjectSession.ToColor();
+        /// <summary>Color value of ARGB FF 55 55.</summary>
+        [ColorValue((int)0xff5555)]
+        [StringValue("Light Red")]
+        LightRed,
 
-        public static Color ControlBackground => Color.FromArgb(109, 109, 109);
+        /// <summary>Color value of ARGB AD 00 00.</summary>
+        [ColorValue((int)0xad0000)]
+        [StringValue("Dark Red")]
+        DarkRed,
 
-        public static Color AssemblyGrip => Colors.AssemblyGrip.ToColor();
+        /// <summary>Color value of ARGB FF B4 B4.</summary>
+        [ColorValue((int)0xffb4b4)]
+        [StringValue("Pale Red")]
+        PaleRed,
 
-        public static Color ComponentGrip => Colors.Covered.ToColor();
+        /// <summary>Color value of ARGB FF E1 E1.</summary>
+        [ColorValue((int)0xffe1e1)]
+        [StringValue("Very Light Red")]
+        VeryLightRed,
 
-        public static Color DrawingBackground => Color.FromArgb(167, 167, 167);
+        /// <summary>Color value of ARGB A8 00 A8.</summary>
+        [ColorValue((int)0xa800a8)]
+        [StringValue("Magenta")]
+        Magenta,
 
-        public static Color RelatedNet => Colors.RelatedNet.ToColor();
+        /// <summary>Color value of ARGB FF 55 FF.</summary>
+        [ColorValue((int)0xff55ff)]
+        [StringValue("Light Magenta")]
+        LightMagenta,
 
-        /// <summary>The fill an association has under the mouse (the association default, Gold).</summary>
-        public static Color MouseInside => Colors.Gold.ToColor();
-    }
+        /// <summary>Color value of ARGB FF BE 00.</summary>
+        [ColorValue((int)0xffbe00)]
+        [StringValue("Orange")]
+        Orange,
 
-    /// <summary>Colours of a drawing put on paper.</summary>
-    internal static class PrintingColors
-    {
-        public static Color DrawingBackground => Color.White;
-    }
+        /// <summary>Color value of ARGB FF 7D 00.</summary>
+        [ColorValue((int)0xff7d00)]
+        [StringValue("Dark Orange")]
+        DarkOrange,
 
-    internal static class ColorsExtensions
-    {
-        public static Color Black => Colors.Black.ToColor();
+        /// <summary>Color value of ARGB FF 00 7B.</summary>
+        [ColorValue((int)0xff007b)]
+        [StringValue("Fuchsia")]
+        Fuchsia,
 
-        public static Color WithAlpha( this Color color, byte alpha)
-        {
-            return Color.FromArgb(alpha, color.R, color.G, color.B);
-        }
-        public static Color WithDefaultAlpha(this Color color)
-        {
-            // This keeps the colour and sets alpha 255; e.g. (10, 20, 30) stays
-            // (10, 20, 30).
-            return WithAlpha(color, 0xFF);
-        }
+        /// <summary>Color value of ARGB FF 7D BD.</summary>
+        [ColorValue((int)0xff7dbd)]
+        [StringValue("Pink")]
+        Pink,
 
+        /// <summary>Color value of ARGB FF 00 BD.</summary>
+        [ColorValue((int)0xff00bd)]
+        [StringValue("Hot Pink")]
+        HotPink,
 
-        public static Color InvertWithAlpha(this Color color, byte alpha)
-        {
-            // Bitwise NOT on a byte gives 255 minus the channel.
-            var red   = (byte)(~color.R);
-            var green = (byte)(~color.G);
-            var blue  = (byte)(~color.B);
-            return Color.FromArgb(alpha, red, green, blue);
-        }
+        /// <summary>Color value of ARGB FF B6 DE.</summary>
+        [ColorValue((int)0xffb6de)]
+        [StringValue("Baby Pink")]
+        BabyPink,
 
-        public static Color ToColor( this Colors colors )
-        {
-            // Looks up the enum field by name, so a value with no named member makes GetField
-            // return null.
-            ColorValueAttribute[] attributes = (ColorValueAttribute[])
-                                               typeof( Colors ).GetField( colors.ToString() ).GetCustomAttributes( typeof( ColorValueAttribute ),  true );
+        /// <summary>Color value of ARGB BD 7D FF.</summary>
+        [ColorValue((int)0xbd7dff)]
+        [StringValue("Lavender")]
+        Lavender,
 
-            if(attributes.Length == 0)
-            {
-                // Members without a ColorValue attribute fall back to light grey (225, 225, 225).
-                return Color.FromArgb(0xE1, 0xE1, 0xE1);
-            }
+        /// <summary>Color value of ARGB 73 00 73.</summary>
+        [ColorValue((int)0x730073)]
+        [StringValue("Dark Purple")]
+        DarkPurple,
 
-            return attributes[ 0 ].ColorValue;
-        }
-        public static string GetStringValue(this Colors colors)
-        {
-            StringValueAttribute[] attributes = (StringValueAttribute[])
-                                               typeof( Colors ).GetField( colors.ToString() ).GetCustomAttributes( typeof( StringValueAttribute ),  true );
+        /// <summary>Color value of ARGB 00 A8 00.</summary>
+        [ColorValue((int)0x00a800)]
+        [StringValue("Green")]
+        Green,
 
-            if (attributes.Length == 0)
-            {
-                return "";
-            }
+        /// <summary>Color value of ARGB 55 FF 55.</summary>
+        [ColorValue((int)0x55ff55)]
+        [StringValue("Light Green")]
+        LightGreen,
 
-            return attributes[ 0 ].StringValue;
-        }
+        /// <summary>Color value of ARGB 00 73 00.</summary>
+        [ColorValue((int)0x007300)]
+        [StringValue("Dark Green")]
+        DarkGreen,
 
-        /// <summary>
-        /// Parses a color given as a number, as "R-G-B" or as the name of a predefined color.
-        /// </summary>
-        /// <param name="str"></param>
-        /// <returns></returns>
-        public static Color ParseColor( this string str )
-        {
-            if( str == null || str.Length == 0 )
-            {
-                return Color.Black;
-            }
+        /// <summary>Color value of ARGB 52 FF 52.</summary>
+        [ColorValue((int)0x52ff52)]
+        [StringValue("Fluorescent Green")]
+        FluorescentGreen,
 
-            // A plain number (a leading minus is its sign, as ToArgb writes opaque colours) is read
-            // as a packed ARGB int, so "16711680" has alpha 0 and is fully transparent.
-            if(str.IndexOf( '-', 1 ) < 0)
-            {
-                if( int.TryParse( str, out var arg ) )
-                {
-                    return Color.FromArgb( arg );
-                }
-            }
+        /// <summary>Color value of ARGB 00 FF BD.</summary>
+        [ColorValue((int)0x00ffbd)]
+        [StringValue("Sea Green")]
+        SeaGreen,
 
-            var split = str.Split( new[] { '-' } );
+        /// <summary>Color value of ARGB C6 FF B5.</summary>
+        [ColorValue((int)0xc6ffb5)]
+        [StringValue("Pale Green")]
+        PaleGreen,
 
-            // Extra parts after the third are ignored; "10-20-30-40" gives (10, 20, 30). Channels
-            // outside 0..255 throw from FromArgb.
-            if(split.Length >= 3)
-            {
-                int[]  c   = new int[ 3 ];
-                bool isError = false;
-                for( int i = 0; i < 3; ++i )
-                {
-                    if(int.TryParse( split[ i ], out c[ i ] ) == false)
-                    {
-                        isError = true;
-                        break;
-                    }
-                }
+        /// <summary>Color value of ARGB B5 FF DE.</summary>
+        [ColorValue((int)0xb5ffde)]
+        [StringValue("Baby Green")]
+        BabyGreen,
 
-                if( !isError )
-                {
-                    return Color.FromArgb( c[ 0 ], c[ 1 ], c[ 2 ] );
-                }
-            }
+        /// <summary>Color value of ARGB E1 FF E1.</summary>
+        [ColorValue((int)0xe1ffe1)]
+        [StringValue("Very Light Green")]
+        VeryLightGreen,
 
-            var colors = typeof( Colors );
-            if (Enum.IsDefined( colors, str ))
-            {
-                return ( (Colors) Enum.Parse( colors, str ) ).ToColor();
-            }
+        /// <summary>Color value of ARGB 00 00 A8.</summary>
+        [ColorValue((int)0x0000a8)]
+        [StringValue("Blue")]
+        Blue,
 
-            // A name written by GetColorName matches exactly above; otherwise the first enum name
-            // (in declaration order) that contains the text. The match is case sensitive.
-            foreach (var enumeration in colors.GetEnumNames())
-            {
-                if (enumeration.Contains( str ))
-                {
-                    return ( (Colors) Enum.Parse(colors, enumeration) ).ToColor();
-                }
-            }
+        /// <summary>Color value of ARGB 55 55 FF.</summary>
+        [ColorValue((int)0x5555ff)]
+        [StringValue("Light Blue")]
+        LightBlue,
 
-            return Color.Black;
-        }
+        /// <summary>Color value of ARGB 00 00 7F.</summary>
+        [ColorValue((int)0x00007f)]
+        [StringValue("Dark Blue")]
+        DarkBlue,
 
-        /// <summary>
-        /// Lighten the specified value by multiplying the R,G,B values by (5 + lightenAmount) / 5
-        /// </summary>
-        /// <param name="color"></param>
-        /// <param name="lightenAmount"></param>
-        /// <returns>Returns a value that has been shifted lighter, limited to 255 per channel</returns>
-        public static Color Lighten( this Color color, int lightenAmount )
-        {
-            // Scales each channel by (5 + amount) / 5 with integer division; e.g. 100 with amount
-            // 1 gives 120. A negative amount below -5 makes channels negative and FromArgb throws.
-            int r = (color.R * (5 + lightenAmount)) / 5; if(r > 255) { r = 255; }
-            var g = (color.G * (5 + lightenAmount)) / 5; if(g > 255) { g = 255; }
-            var b = (color.B * (5 + lightenAmount)) / 5; if(b > 255) { b = 255; }
+        /// <summary>Color value of ARGB B5 EB FF.</summary>
+        [ColorValue((int)0xb5ebff)]
+        [StringValue("Pale Blue")]
+        PaleBlue,
 
-            return Color.FromArgb( r,g,b );
-        }
+        /// <summary>Color value of ARGB 00 A8 A8.</summary>
+        [ColorValue((int)0x00a8a8)]
+        [StringValue("Dark Cyan")]
+        Cyan,
 
-        /// <summary>
-        /// Darken the specified value by multiplying the R,G,B values by (5 - darkenAmount) / 5
-        /// </summary>
-        /// <param name="color"></param>
-        /// <param name="darkenAmount"></param>
-        /// <returns>Returns a value that has been shifted darker, limited to 0 per channel</returns>
-        public static Color Darken(this Color color, int darkenAmount)
-        {
-            // With amount 5 the result is black; amounts above 5 are clamped to 0, while a
-            // negative amount can push channels past 255 and throw.
-            int r = (color.R * (5 - darkenAmount)) / 5; if (r < 0) { r = 0; }
-            var g = (color.G * (5 - darkenAmount)) / 5; if (g < 0) { g = 0; }
-            var b = (color.B * (5 - darkenAmount)) / 5; if (b < 0) { b = 0; }
+        /// <summary>Color value of ARGB 00 AA AD.</summary>
+        [ColorValue((int)0x00aaad)]
+        [StringValue("Teal")]
+        Teal,
 
-            return Color.FromArgb(r, g, b);
-        }
+        /// <summary>Color value of ARGB A6 CA F0.</summary>
+        [ColorValue((int)0xa6caf0)]
+        [StringValue("Nice Cyan")]
+        NiceCyan,
 
-        public static int GetLuminance(this Color color)
-        {
-            // Weighted sum of the channels, range 0..255; e.g. pure green gives 149.
-            return (int)((color.R * 0.299) + (color.G * 0.587) + (color.B * 0.114));
-        }
-        /// <summary>
-        /// 
-        /// </summary>
-        /// <param name="color"></param>
-        /// <returns></returns>
-        public static string GetColorName(this Color color)
-        {
-            var colors = typeof(Colors);
+        /// <summary>Color value of ARGB 55 FF FF.</summary>
+        [ColorValue((int)0x55ffff)]
+        [StringValue("Cyan")]
+        LightCyan,
 
-            foreach (var enumeration in colors.GetEnumNames())
-            {
-                // Compares by Color equality, which also compares names and known-colour state, so
-                // a colour read from a number may not match an equal-looking enum colour.
-                if (((Colors)Enum.Parse(colors, enumeration)).ToColor() == color)
-                {
-                    return enumeration;
-                }
-            }
+        /// <summary>Color value of ARGB 00 BE FF.</summary>
+        [ColorValue((int)0x00beff)]
+        [StringValue("Sky Blue")]
+        SkyBlue,
 
-            // Falls back to the "R-G-B" form, which ParseColor reads back; alpha is dropped.
-            return $"{color.R}-{color.G}-{color.B}";
-        }
+        /// <summary>Color value of ARGB 00 00 AD.</summary>
+        [ColorValue((int)0x0000ad)]
+        [StringValue("Navy Blue")]
+        NavyBlue,
 
-        #region HSV
-        /// <summary>
-        /// Converts an HSL color value into RGB.
-        /// </summary>
-        /// <param name="h">The Hue value, in degrees.</param>
-        /// <param name="s">The saturation value.</param>
-        /// <param name="l">The lumanance.</param>
-        /// <returns></returns>
-        public static Color FromHsl(float h, float s, float l)
-        {
-            float red = 0.0f;
-            float green = 0.0f;
-            float blue = 0.0f;
+        /// <summary>Color value of ARGB B5 EB FF.</summary>
+        [ColorValue((int)0xb5ebff)]
+        [StringValue("Baby Blue")]
+        BabyBlue,
 
-            // Standard HSL to RGB: s and l are expected in 0..1 and h in degrees 0..360; e.g. h=0,
-            // s=1, l=0.5 gives chroma 1 and pure red.
-            float chroma = (1.0f - Math.Abs(2.0f * l - 1.0f)) * s;
-            float match = l - chroma / 2.0f;
-            float second = chroma * (1.0f - Math.Abs(h / 60.0f % 2.0f - 1.0f));
+        /// <summary>Color value of ARGB E1 E1 FF.</summary>
+        [ColorValue((int)0xe1e1ff)]
+        [StringValue("Very Light Blue")]
+        VeryLightBlue,
 
-            // A hue outside 0..360 matches no branch and yields the grey level of match alone.
-            if (0.0f <= h && h < 60.0f)
-            {
-                red = chroma;
-                green = second;
-            }
-            else if (60.0f <= h && h < 120.0f)
-            {
-                red = second;
-                green = chroma;
-            }
-            else if (120.0f <= h && h < 180.0f)
-            {
-                green = chroma;
-                blue = second;
-            }
-            else if (180.0f <= h && h < 240.0f)
-            {
-                green = second;
-                blue = chroma;
-            }
-            else if (240.0f <= h && h < 300.0f)
-            {
-                red = second;
-                blue = chroma;
-            }
-            else if (300.0f <= h && h < 360.0f)
-            {
-                red = chroma;
-                blue = second;
-            }
+        /// <summary>Color value of ARGB FF FF 55.</summary>
+        [ColorValue((int)0xffff55)]
+        [StringValue("Yellow")]
+        Yellow,
 
-            red = (red + match) * 255.0f;
-            green = (green + match) * 255.0f;
-            blue = (blue + match) * 255.0f;
+        /// <summary>Color value of ARGB BD FF 00.</summary>
+        [ColorValue((int)0xbdff00)]
+        [StringValue("Chartreuse")]
+        Chartreuse,
 
-            // Truncation rather than rounding can give a channel one below the exact value.
-            return Color.FromArgb((int)red, (int)green, (int)blue);
-        }
+        /// <summary>Color value of ARGB FF FF B5.</summary>
+        [ColorValue((int)0xffffb5)]
+        [StringValue("Pale Yellow")]
+        PaleYellow,
 
-        /// <summary>
-        /// Raises the lightness of a color by (128 + dimOrIntensify) / 128, limited to 0..1
-        /// </summary>
-        /// <param name="color"></param>
-        /// <param name="dimOrIntensify"></param>
-        /// <returns></returns>
-        public static Color IncreaseLightness(this Color color, int dimOrIntensify)
-        {
-            // GetBrightness returns HSL lightness, so this scales lightness; e.g. 0.5 with +64
-            // gives 0.75.
-            float newBrightness = (color.GetBrightness() * (128.0f + dimOrIntensify)) / 128.0f;
-            if (newBrightness > 1.0f)
-            {
-                newBrightness = 1.0f;
-            }
-            if (newBrightness < 0.0f)
-            {
-                newBrightness = 0.0f;
-            }
+        /// <summary>Color value of ARGB FF DF 7B.</summary>
+        [ColorValue((int)0xffdf7b)]
+        [StringValue("Goldenrod")]
+        Goldenrod,
 
-            return FromHsl(color.GetHue(), color.GetSaturation(), newBrightness);
-        }
+        /// <summary>Color value of ARGB A8 55 00.</summary>
+        [ColorValue((int)0xa85500)]
+        [StringValue("Brown")]
+        Brown,
 
-        /// <summary>
-        /// Lowers the lightness of a color by (128 - dimOrIntensify) / 128, limited to 0..1
-        /// </summary>
-        /// <param name="color"></param>
-        /// <param name="dimOrIntensify"></param>
-        /// <returns></returns>
-        public static Color DecreaseLightness(this Color color, int dimOrIntensify)
-        {
-            // With 128 the lightness becomes 0 (black); values above 128 are clamped to 0.
-            float newBrightness = (color.GetBrightness() * (128.0f - dimOrIntensify)) / 128.0f;
-            if (newBrightness > 1.0f)
-            {
-                newBrightness = 1.0f;
-            }
-            if (newBrightness < 0.0f)
-            {
-                newBrightness = 0.0f;
-            }
+        /// <summary>Color value of ARGB FF DB B5.</summary>
+        [ColorValue((int)0xffdbb5)]
+        [StringValue("Tan")]
+        Tan,
 
-            return FromHsl(color.GetHue(), color.GetSaturation(), newBrightness);
-        }
-        #endregion
+        /// <summary>Color value of ARGB FF BE 7B.</summary>
+        [ColorValue((int)0xffbe7b)]
+        [StringValue("Light Brown")]
+        LightBrown,
+
+        /// <summary>Color value of ARGB 73 55 39.</summary>
+        [ColorValue((int)0x735539)]
+        [StringValue("DarkBrown")]
+        FlatBrown,
+
+        /// <summary>Color value of ARGB FF D8 B4.</summary>
+        [ColorValue((int)0xffd8b4)]
+        [StringValue("Pale Brown")]
+        PaleBrown,
+
+        /// <summary>Color value of ARGB FF BE 7B.</summary>
+        [ColorValue((int)0xffbe7b)]
+        [StringValue("Peach")]
+        Peach,
+
+        /// <summary>Color value of ARGB B0C4DE.</summary>
+        [ColorValue((int)0xb0c4de)]
+        [StringValue("LightSteelBlue")]
+        LightSteelBlue,
+
+        /// <summary>Color value of ARGB FFFAF0.</summary>
+        [ColorValue((int)0xfffaf0)]
+        [StringValue("FloralWhite")]
+        FloralWhite,
+
+        /// <summary>Color value of ARGB F0F7FF.</summary>
+        [ColorValue((int)0xf0f7ff)]
+        [StringValue("AliceBlue")]
+        AliceBlue,
+
+        /// <summary>Color value of ARGB DCDCDC.</summary>
+        [ColorValue((int)0xdcdcdc)]
+        [StringValue("Gainsboro")]
+        Gainsboro,
+
+        /// <summary>Color value of ARGB FF4500.</summary>
+        [ColorValue((int)0xff4500)]
+        [StringValue("OrangeRed")]
+        OrangeRed,
+
+        /// <summary>Color value of ARGB D2691E.</summary>
+        [ColorValue((int)0xd2691e)]
+        [StringValue("Chocolate")]
+        Chocolate,
+
+        /// <summary>Color value of ARGB B94513.</summary>
+        [ColorValue((int)0xb94513)]
+        [StringValue("WebBrown")]
+        WebBrown,
+
+        /// <summary>Color value of ARGB FF7F50.</summary>
+        [ColorValue((int)0xff7f50)]
+        [StringValue("Coral")]
+        Coral,
+
+        /// <summary>Color value of ARGB 636C87.</summary>
+        [ColorValue((int)0x636c87)]
+        [StringValue("MediaPlayerBackground")]
+        MediaPlayerBackground,
+
+        // Colours of the diagnostic states, the grids and the overlays.
+        [ColorValue(0x3399ff)] [StringValue("Session")] Session,
+        [ColorValue(0x0066cc)] [StringValue("Dark Session")] DarkSession,
+        [ColorValue(0x00a800)] [StringValue("Good")] Good,
+        [ColorValue(0x5555ff)] [StringValue("Covered")] Covered,
+        [ColorValue(0xffff55)] [StringValue("Interference")] Interference,
+        [ColorValue(0x55ff55)] [StringValue("Partially Good")] PartiallyGood,
+        [ColorValue(0xff5555)] [StringValue("Primary Suspect")] PrimarySuspect,
+        [ColorValue(0xffbe00)] [StringValue("Secondary Suspect")] SecondarySuspect,
+        [ColorValue(0xa800a8)] [StringValue("Isolated")] Isolated,
+        [ColorValue(0x00beff)] [StringValue("Location")] Location,
+        [ColorValue(0x00aaad)] [StringValue("Stimuli")] Stimuli,
+        [ColorValue(0xffe680)] [StringValue("Annotation Object Session")] AnnoObjectSession,
+        [ColorValue(0x555555)] [StringValue("Assembly Grip")] AssemblyGrip,
+        [ColorValue(0xff7f50)] [StringValue("Related Net")] RelatedNet,
+        [ColorValue(0xfaebd7)] [StringValue("AntiqueWhite")] AntiqueWhite,
+        [ColorValue(0xe9967a)] [StringValue("DarkSalmon")] DarkSalmon,
+        [ColorValue(0xffd700)] [StringValue("Gold")] Gold,
+        [ColorValue(0xadff2f)] [StringValue("GreenYellow")] GreenYellow,
+        [ColorValue(0x7cfc00)] [StringValue("LawnGreen")] LawnGreen,
+        [ColorValue(0xd3d3d3)] [StringValue("LightGray")] LightGray,
+        [ColorValue(0xffffe0)] [StringValue("LightYellow")] LightYellow,
+        [ColorValue(0xfaf0e6)] [StringValue("Linen")] Linen,
+        [ColorValue(0x800000)] [StringValue("Maroon")] Maroon,
+        [ColorValue(0x000080)] [StringValue("Navy")] Navy,
+        [ColorValue(0x808000)] [StringValue("Olive")] Olive,
+        [ColorValue(0xda70d6)] [StringValue("Orchid")] Orchid,
+        [ColorValue(0xffdab9)] [StringValue("PeachPuff")] PeachPuff,
+        [ColorValue(0x800080)] [StringValue("Purple")] Purple,
+        [ColorValue(0xf5f5f5)] [StringValue("WhiteSmoke")] WhiteSmoke,
+        [ColorValue(0xffffff)] [StringValue("Transparent")] Transparent,
+        [ColorValue(0xfbceb1)] [StringValue("Apricot")] Apricot,
+        [ColorValue(0xffdd80)] [StringValue("Custard")] Custard,
+        [ColorValue(0xcc7722)] [StringValue("Ochre")] Ochre,
+        [ColorValue(0xb6d1ea)] [StringValue("Spindle")] Spindle,
+        [ColorValue(0xcae6da)] [StringValue("Skeptic")] Skeptic,
+        [ColorValue(0x4f42b5)] [StringValue("Ocean Blue")] OceanBlue,
+        [ColorValue(0x708090)] [StringValue("Slate")] Slate,
+        [ColorValue(0xc8e6c9)] [StringValue("Almond Cream Green")] AlmondCreamGreen,
+        [ColorValue(0x101010)] [StringValue("Black Smoke")] BlackSmoke,
+        [ColorValue(0x6d6d6d)] [StringValue("Control Background")] ControlBackground,
+        [ColorValue(0x3399ff)] [StringValue("Highlight")] Highlight,
+        [ColorValue(0xa80000)] [StringValue("Failure Mode Text")] FailureModeText,
+        [ColorValue(0x0000a8)] [StringValue("Function Text")] FunctionText,
+        [ColorValue(0xffd5d5)] [StringValue("Failure Mode Light")] FailureModeLight,
+        [ColorValue(0xd5e5ff)] [StringValue("Function Light")] FunctionLight,
+        [ColorValue(0xe6f0ff)] [StringValue("Functions Row Style")] FunctionsRowStyle,
+        [ColorValue(0xf0f0f0)] [StringValue("Form Element")] FormElementColor,
+        [ColorValue(0x00a800)] [StringValue("Net")] Net,
+        [ColorValue(0xc0c0c0)] [StringValue("Node Normal")] NodeNormalColor,
+        [ColorValue(0x808080)] [StringValue("Node Normal Dark")] NodeNormalDarkColor,
+        [ColorValue(0xe1e1e1)] [StringValue("Non Existent")] NonExistent,
+        [ColorValue(0xfefefe)] [StringValue("White2")] White2,
     }
 }
-#pragma warning restore CA1822
-#pragma warning restore CA1062
