@@ -1,77 +1,22 @@
-using System;
-using EVRALIX.Enums;
-using EVRALIX.Xml;
-using System.Xml;
-
 namespace EVRALIX.Project.Tests.Results
 {
-    class ReasonerStatusClass
-    {
-
-        /// <summary>
-        /// Matches the exact member name; an unrecognised name gives NORUN, the same as a test that
-        /// did not run.
-        /// </summary>
-        public static ReasonerStatus FromName(string name)
-        {
-            foreach (ReasonerStatus status in Enum.GetValues(typeof(ReasonerStatus)))
-            {
-                if (status.ToString() == name)
-                    return status;
-            }
-            return ReasonerStatus.NORUN;
-        }
-
-    }
-
-
-    class ReasonerTestStatus: IXmlReader, IXmlReaderPreProcess
-    {
-        public int TestID { get; private set; }
-        public ReasonerStatus Status { get; set; }
-
-        /// <summary>
-        /// TestID of -1 marks that no usable TestID attribute was read.
-        /// </summary>
-        public ReasonerTestStatus()
-            : base()
-        {
-            TestID = -1;
-            Status = ReasonerStatus.NORUN;
-        }
-
-
-        #region IXmlReader Members
-
-        /// <summary>
-        /// All state comes from the attributes of the current element; a missing or non-numeric
-        /// attribute keeps its default.
-        /// </summary>
-        public void InitializeReader(MlReader reader)
-        {
-            int tID;
-            XmlReader xmlDoc = reader.GetReader();
-            string str = xmlDoc.GetAttribute("TestID");
-            if(! string.IsNullOrEmpty(str) && int.TryParse(str, out tID))
-                this.TestID = tID;
-
-            str = xmlDoc.GetAttribute("Status");
-            if (!string.IsNullOrEmpty(str))
-                this.Status = ReasonerStatusClass.FromName(str);
-
-        }
-
-        /// <summary>
-        /// Child nodes are accepted and nothing is read from them, since the data is taken from
-        /// attributes in InitializeReader.
-        /// </summary>
-        public bool Import(EVRALIX.Xml.MlReader reader, string NodeName)
-        {
-            return true;
-        }
-
-        #endregion
-
-    }
-
+   /// <summary>
+   /// These members carry no StringValue, so only their names or numbers can identify them.
+   /// </summary>
+   enum ReasonerStatus
+   {
+      Undetermined,    // undetermined
+      Unknown,    // unknown
+      Skip,
+      Pass,
+      Fail,
+      /// <summary>
+      /// The _HM and _OD forms split Pass and Fail by outcome source.
+      /// </summary>
+      Pass_HM,
+      Fail_HM,
+      Pass_OD,
+      Fail_OD,
+      NORUN
+   }
 }
