@@ -1,57 +1,62 @@
-using System;
-using System.Diagnostics;
-using EVRALIX.ComponentModel;
-using EVRALIX.DataConverters;
 using EVRALIX.Enums;
 
 namespace EVRALIX.Project.Types
 {
-    #region Extensions
-
-    internal static class PrimTypeExtensions
-    {
-        #region Methods
-
-        public static string GetStringValue(this PrimType type)
-        {
-            // Reads the StringValueAttribute on the enum field of the same name; a value with no
-            // attribute yields "", which FindByStringValue can then match.
-            StringValueAttribute[] attributes = (StringValueAttribute[])type.GetType()
-                .GetField(type.ToString()).GetCustomAttributes(typeof(StringValueAttribute), false);
-
-            return attributes.Length > 0 ? attributes[0].StringValue : "";
-        }
-
-        #endregion
-    }
-
-    #endregion
-
-    #region Classes
-
-    internal class PrimTypeClass
-    {
-        #region Methods
-
-        /// <summary>
-        /// Linear scan over every PrimType; an unknown string trips the debug assert and falls back
-        /// to String in release builds.
-        /// </summary>
-        public static PrimType FindByStringValue(string s)
-        {
-            foreach (PrimType enumType in Enum.GetValues(typeof(PrimType)))
-            {
-                if (enumType.GetStringValue() == s)
-                {
-                    return enumType;
-                }
-            }
-            Debug.Assert(false);
-            return PrimType.String;
-        }
-
-        #endregion
-    }
-
-    #endregion
+   /// <summary>
+   /// Enumeration of primitive types in attribute value set.
+   /// </summary>
+   public enum PrimType : byte
+   {
+      /// <summary>
+      /// The keys are lower-case type names, such as "int" and "unsignedLong", not the member
+      /// names.
+      /// </summary>
+      [StringValue("URI")]
+      URI = 0,
+      [StringValue("base64Binary")]
+      Base64Binary,
+      /// <summary>
+      /// The key is spelled "elaspedTime", and stored data must match that spelling.
+      /// </summary>
+      [StringValue("elaspedTime")]
+      ElaspedTime,
+      [StringValue("dateTime")]
+      DateTime,
+      [StringValue("file")]
+      File,
+      /// <summary>
+      /// The key "byte" maps to SignedByte; "unsignedByte" is the unsigned form.
+      /// </summary>
+      [StringValue("byte")]
+      SignedByte,
+      [StringValue("unsignedByte")]
+      UnsignedByte,
+      [StringValue("short")]
+      SignedShort,
+      [StringValue("unsignedShort")]
+      UnsignedShort,
+      [StringValue("int")]
+      SignedInt,
+      [StringValue("unsignedInt")]
+      UnsignedInt,
+      [StringValue("long")]
+      SignedLong,
+      [StringValue("unsignedLong")]
+      UnsignedLong,
+      [StringValue("float")]
+      Float,
+      [StringValue("double")]
+      Double,
+      [StringValue("string")]
+      String,
+      /// <summary>
+      /// Array and Group hold several values rather than a single one.
+      /// </summary>
+      [StringValue("array")]
+      Array,
+      [StringValue("group")]
+      Group,
+      [StringValue("null")]
+      Null
+   }
 }
