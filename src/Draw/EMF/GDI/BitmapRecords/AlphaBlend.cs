@@ -57,26 +57,26 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 
 		public AlphaBlend(EMFReader a, int d)
 		{
-			Bounds = a.afgr();
-			Destination = new Rectangle(a.hkk(), a.afgs());
-			Holder076.uav(a);
-			Holder076.uav(a);
+			Bounds = a.ReadRectangle();
+			Destination = new Rectangle(a.ReadPoint(), a.ReadSize());
+			a.ReadByte();
+			a.ReadByte();
 			BlendFunction = new BlendFunction(a);
-			int sourceX = Holder070.uaj(a);
-			int sourceY = Holder070.uaj(a);
-			Transform = a.afgt();
-			BackgroundColor = a.afgq();
-			UsageSource = (DIBColors)Holder070.uaj(a);
-			int headerOffset = Holder070.uaj(a);
-			int headerSize = Holder070.uaj(a);
-			int bitsOffset = Holder070.uaj(a);
-			int bitsSize = Holder070.uaj(a);
-			Source = new Rectangle(sourceX, sourceY, Holder070.uaj(a), Holder070.uaj(a));
+			int sourceX = a.ReadInt32();
+			int sourceY = a.ReadInt32();
+			Transform = a.ReadXform();
+			BackgroundColor = a.ReadColorRef();
+			UsageSource = (DIBColors)a.ReadInt32();
+			int headerOffset = a.ReadInt32();
+			int headerSize = a.ReadInt32();
+			int bitsOffset = a.ReadInt32();
+			int bitsSize = a.ReadInt32();
+			Source = new Rectangle(sourceX, sourceY, a.ReadInt32(), a.ReadInt32());
 			int bytesRead = ResourceArrays.GetInt32Element(5);
 			Image = EMFImageLoader.ReadImage(a, headerOffset, headerSize, bitsOffset, bitsSize, d, ref bytesRead);
 			if (bytesRead < d)
 			{
-				Holder022.twr(a, d - bytesRead);
+				a.ReadBytes(d - bytesRead);
 			}
 		}
 

@@ -71,21 +71,21 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 
 		public BitmapHeader(EMFReader a)
 		{
-			HeaderSize = Holder070.uaj(a);
-			Width = Holder070.uaj(a);
-			Height = Holder070.uaj(a);
-			ColorPlanes = Holder083.ubj(a);
-			BitCount = Holder083.ubj(a);
-			CompressionMethod = (CompressionMethod)Holder070.uaj(a);
-			ImageSize = Holder070.uaj(a);
+			HeaderSize = a.ReadInt32();
+			Width = a.ReadInt32();
+			Height = a.ReadInt32();
+			ColorPlanes = a.ReadInt16();
+			BitCount = a.ReadInt16();
+			CompressionMethod = (CompressionMethod)a.ReadInt32();
+			ImageSize = a.ReadInt32();
 			if (ImageSize == 0)
 			{
 				ImageSize = ((Width * (int)BitCount + 31 & -32) >> 3) * System.Math.Abs(Height);
 			}
-			XPelsPerMeter = Holder070.uaj(a);
-			YPelsPerMeter = Holder070.uaj(a);
-			ColorsUsed = Holder070.uaj(a);
-			ImportantColors = Holder070.uaj(a);
+			XPelsPerMeter = a.ReadInt32();
+			YPelsPerMeter = a.ReadInt32();
+			ColorsUsed = a.ReadInt32();
+			ImportantColors = a.ReadInt32();
 		}
 	}
 }

@@ -13,8 +13,8 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 
 		public static BitmapRecord ReadRecord(EMFReader a, ref int d)
 		{
-			Holder020.twn(a);
-			Holder020.twn(a);
+			a.ReadUInt32();
+			a.ReadUInt32();
 			d += ResourceArrays.GetInt32Element(25);
 			return null;
 		}

@@ -30,10 +30,10 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 
 		public BlendFunction(EMFReader a)
 		{
-			BlendOperation = Holder076.uav(a);
-			BlendFlags = Holder076.uav(a);
-			SourceConstantAlpha = Holder076.uav(a);
-			UseConstantAlpha = (Holder076.uav(a) == ResourceArrays.GetInt32Element(1));
+			BlendOperation = a.ReadByte();
+			BlendFlags = a.ReadByte();
+			SourceConstantAlpha = a.ReadByte();
+			UseConstantAlpha = (a.ReadByte() == ResourceArrays.GetInt32Element(1));
 		}
 	}
 }

@@ -24,12 +24,12 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 
 		public DesignVector(EMFReader a)
 		{
-			Signature = Holder020.twn(a);
-			uint axisCount = Holder020.twn(a);
+			Signature = a.ReadUInt32();
+			uint axisCount = a.ReadUInt32();
 			List<int> axis = new List<int>();
 			for (uint i = (uint)ResourceArrays.GetInt32Element(1); i < axisCount; i += (uint)ResourceArrays.GetInt32Element(0))
 			{
-				axis.Add(Holder070.uaj(a));
+				axis.Add(a.ReadInt32());
 			}
 			Axis = axis.ToArray();
 			Size = ResourceArrays.GetInt32Element(25) + (int)axisCount * ResourceArrays.GetInt32Element(20);
