@@ -20,8 +20,8 @@ namespace EVRALIX.Draw.EMF.GDI.SpoolRecords
 
 		public EMRI_EngineFont(EMFReader a, int d)
 		{
-			Type1ID = Holder020.twn(a);
-			uint fileCount = Holder020.twn(a);
+			Type1ID = a.ReadUInt32();
+			uint fileCount = a.ReadUInt32();
 			if ((long)fileCount * 4L > d)
 			{
 				throw new InvalidDataException();
@@ -32,7 +32,7 @@ namespace EVRALIX.Draw.EMF.GDI.SpoolRecords
 			long declaredSize = 0L;
 			for (uint i = (uint)ResourceArrays.GetInt32Element(1); i < fileCount; i += (uint)ResourceArrays.GetInt32Element(0))
 			{
-				fileSizes[i] = Holder020.twn(a);
+				fileSizes[i] = a.ReadUInt32();
 				declaredSize += fileSizes[i];
 				if (declaredSize > d)
 				{
@@ -43,11 +43,11 @@ namespace EVRALIX.Draw.EMF.GDI.SpoolRecords
 			int padding = (int)(totalSize % (uint)ResourceArrays.GetInt32Element(25));
 			if (padding > ResourceArrays.GetInt32Element(1))
 			{
-				Holder022.twr(a, padding);
+				a.ReadBytes(padding);
 			}
 			for (uint i = (uint)ResourceArrays.GetInt32Element(1); i < fileCount; i += (uint)ResourceArrays.GetInt32Element(0))
 			{
-				Fonts[i] = Holder022.twr(a, (int)fileSizes[i]);
+				Fonts[i] = a.ReadBytes((int)fileSizes[i]);
 			}
 		}
 	}
