@@ -57,10 +57,10 @@ namespace EVRALIX.Draw.EMF.GDI
 
         public EMR_ArcTo(EMFReader reader, int dataSize)
         {
-            Box = reader.afgr();
+            Box = reader.ReadRectangle();
             PointF centre = new PointF(Box.Left + Box.Width / 2, Box.Top + Box.Height / 2);
-            StartAngle = ComputeAngle(centre, reader.hkm());
-            SweepAngle = StartAngle - ComputeAngle(centre, reader.hkm());
+            StartAngle = ComputeAngle(centre, reader.ReadPoint());
+            SweepAngle = StartAngle - ComputeAngle(centre, reader.ReadPoint());
         }
     }
 

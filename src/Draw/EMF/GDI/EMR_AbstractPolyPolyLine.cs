@@ -26,7 +26,7 @@ namespace EVRALIX.Draw.EMF.GDI
 
                     try
                     {
-                        Holder092.ucb(image.Graphics, streamPen, polyPolyLine);
+                        image.Graphics.DrawLines(streamPen, polyPolyLine);
                     }
                     finally
                     {
@@ -42,7 +42,7 @@ namespace EVRALIX.Draw.EMF.GDI
         /// <returns>A <see cref="System.String"/> that represents this instance.</returns>
         public override string ToString()
         {
-            return StringFormatter3.poi("(POLYPOLYLINES)", Points.Length);
+            return string.Concat("(POLYPOLYLINES)", Points.Length);
         }
     }
 }

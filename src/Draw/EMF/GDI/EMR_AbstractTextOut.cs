@@ -21,10 +21,10 @@ namespace EVRALIX.Draw.EMF.GDI
         /// </summary>
         public EMR_AbstractTextOut(EMFReader reader, int dataSize)
         {
-            Bounds = reader.afgr();
+            Bounds = reader.ReadRectangle();
             iGraphicsMode = (GraphicsMode)reader.ReadInt32();
-            exScale = reader.ury();
-            eyScale = reader.ury();
+            exScale = reader.ReadSingle();
+            eyScale = reader.ReadSingle();
         }
 
         public override void Play(EMFImage image)

@@ -19,7 +19,7 @@ namespace EVRALIX.Draw.EMF.GDI
         public EMR_AngleArc(EMFReader reader, int dataSize)
         {
             int x;
-            Point centerPoint = reader.hkm();
+            Point centerPoint = reader.ReadPoint();
             x = reader.ReadInt32();
             // Square box around the centre. For example, centre (10,20) and radius 5 give a box at
             // (5,15) of size 10x10.
@@ -34,7 +34,7 @@ namespace EVRALIX.Draw.EMF.GDI
             // step.
             if (dataSize > 28)
             {
-                reader.afge(dataSize - 28);
+                reader.Skip(dataSize - 28);
             }
         }
     }

@@ -20,13 +20,13 @@ namespace EVRALIX.Draw.EMF.GDI
         {
             int g = default(int);
             int h = default(int);
-            Box = reader.afgr();
+            Box = reader.ReadRectangle();
             Rectangle box = Box;
             // The centre uses integer halving, so an odd width or height is rounded down. For
             // example, a box at 0 with width 5 gives centre x 2.
             PointF point = new PointF(box.Left + box.Width / 2, box.Top + box.Height / 2);
-            StartAngle = ComputeAngle(point, reader.hkm());
-            g = ComputeAngle(point, reader.hkm());
+            StartAngle = ComputeAngle(point, reader.ReadPoint());
+            g = ComputeAngle(point, reader.ReadPoint());
             // The sweep is start minus end. For example, start 90 and end 30 give a sweep of 60.
             SweepAngle = StartAngle - g;
             // The box plus two points take 40 bytes; any extra bytes are skipped.
@@ -34,7 +34,7 @@ namespace EVRALIX.Draw.EMF.GDI
 
             if (h < dataSize)
             {
-                reader.afge(dataSize - h);
+                reader.Skip(dataSize - h);
             }
         }
     }

@@ -64,38 +64,38 @@ namespace EVRALIX.Draw.EMF.GDI
         /// <param name="size">The original record size.</param>
         public EMR_BITBLT(EMFReader reader, int size)
         {
-            Bounds = reader.afgr();
+            Bounds = reader.ReadRectangle();
 
-            int x = Holder070.uaj(reader);
-            int y = Holder070.uaj(reader);
-            int width = Holder070.uaj(reader);
-            int height = Holder070.uaj(reader);
+            int x = reader.ReadInt32();
+            int y = reader.ReadInt32();
+            int width = reader.ReadInt32();
+            int height = reader.ReadInt32();
 
             Destination = new Rectangle(x, y, width, height);
 
-            BitBltRasterOperation = (EMF.GDI.BitmapRecords.TernaryRasterOperation)Holder070.uaj(reader);
+            BitBltRasterOperation = (EMF.GDI.BitmapRecords.TernaryRasterOperation)reader.ReadInt32();
 
-            var xSrc = Holder070.uaj(reader);
-            var ySrc = Holder070.uaj(reader);
+            var xSrc = reader.ReadInt32();
+            var ySrc = reader.ReadInt32();
 
             Source = new Rectangle(xSrc, ySrc, width, height);
 
-            xformSrc = reader.afgt();
+            xformSrc = reader.ReadXform();
 
-            Background = reader.afgq();
-            Usage = (EMF.GDI.BitmapRecords.DIBColors)Holder070.uaj(reader);
+            Background = reader.ReadColorRef();
+            Usage = (EMF.GDI.BitmapRecords.DIBColors)reader.ReadInt32();
 
-            var offBmiSrc = Holder070.uaj(reader);
-            var cbBmiSrc = Holder070.uaj(reader);
-            var offBitsSrc = Holder070.uaj(reader);
-            var cbBitsSrc = Holder070.uaj(reader);
+            var offBmiSrc = reader.ReadInt32();
+            var cbBmiSrc = reader.ReadInt32();
+            var offBitsSrc = reader.ReadInt32();
+            var cbBitsSrc = reader.ReadInt32();
 
             var read = ResourceArrays.GetInt32Element(5);
             Image = EMFImageLoader.ReadImage(reader, offBmiSrc, cbBmiSrc, offBitsSrc, cbBitsSrc, size, ref read);
 
             if (read < size)
             {
-                Holder022.twr(reader, size - read);
+                reader.ReadBytes(size - read);
             }
         }
 

@@ -27,16 +27,16 @@ namespace EVRALIX.Draw.EMF.GDI
 		/// <param name="image">The Metafile being constructed</param>
 		public EMR_PolyPolyLine16(EMFReader reader, int size, EMFImage image)
 		{
-			Bounds = reader.afgr();
-			var numPolys = Holder070.uaj(reader);
-			Holder070.uaj(reader);
+			Bounds = reader.ReadRectangle();
+			var numPolys = reader.ReadInt32();
+			reader.ReadInt32();
 
 			if (numPolys < 0 || numPolys > (size - ResourceArrays.GetInt32Element(11)) / ResourceArrays.GetInt32Element(20))
 				throw new InvalidDataException();
 
 			var numPoints = new int[numPolys];
             for (var index = ResourceArrays.GetInt32Element(1); index < numPolys; index += ResourceArrays.GetInt32Element(0))
-                numPoints[index] = Holder070.uaj(reader);
+                numPoints[index] = reader.ReadInt32();
 
 			/* Allocate array of arrays with number of elements of each. */
             var bytesRead = ResourceArrays.GetInt32Element(11) + numPolys * ResourceArrays.GetInt32Element(20);
@@ -49,7 +49,7 @@ namespace EVRALIX.Draw.EMF.GDI
 					throw new InvalidDataException();
 
 				/* Allocate array for this Points array */
-				Points[number] = reader.hkl(numPoints[number]);
+				Points[number] = reader.Read16BitPoints(numPoints[number]);
 				image.IncludePoints(Points[number]);
 				bytesRead += numPoints[number] * ResourceArrays.GetInt32Element(20);
 			}
@@ -57,7 +57,7 @@ namespace EVRALIX.Draw.EMF.GDI
 			/* Advance to required location if not there. */
 			if (bytesRead < size)
 			{
-				Holder022.twr(reader, size - bytesRead);
+				reader.ReadBytes(size - bytesRead);
 			}
 		}
 	}

@@ -29,11 +29,11 @@ namespace EVRALIX.Draw.EMF.GDI
         /// <param name="size">The original record size.</param>
         public EMR_SetICMMode(EMFReader reader, int size)
         {
-            ICMMode = (ICMMode)Holder070.uaj(reader);
+            ICMMode = (ICMMode)reader.ReadInt32();
             var read = ResourceArrays.GetInt32Element(80);
             if (read < size)
             {
-                Holder022.twr(reader, size - read);
+                reader.ReadBytes(size - read);
             }
 		}
 
@@ -52,7 +52,7 @@ namespace EVRALIX.Draw.EMF.GDI
         /// <returns>A <see cref="System.String"/> that represents this instance.</returns>
         public override String ToString()
 		{
-            return TextFormatter.rvh("(SetICMMODE) ", ICMMode.ToString());
+            return "(SetICMMODE) " + ICMMode.ToString();
 		}
 	}
 }

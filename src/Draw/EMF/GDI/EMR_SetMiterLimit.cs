@@ -29,11 +29,11 @@ namespace EVRALIX.Draw.EMF.GDI
 		/// <param name="size">The original record size.</param>
 		public EMR_SetMiterLimit(EMFReader reader, int size)
 		{
-			MiterLimit = Holder020.twn(reader);
+			MiterLimit = reader.ReadUInt32();
             var read = ResourceArrays.GetInt32Element(80);
 			if (read < size)
 			{
-				Holder022.twr(reader, size - read);
+				reader.ReadBytes(size - read);
 			}
         }
 
@@ -53,7 +53,7 @@ namespace EVRALIX.Draw.EMF.GDI
         public override String ToString()
 		{
 			uint miterLimit = MiterLimit;
-			return TextFormatter.rvh("(SETMITERLIMIT) ", Holder093.ucd(ref miterLimit));
+			return "(SETMITERLIMIT) " + miterLimit.ToString();
 		}
 	}
 }

@@ -32,11 +32,11 @@ namespace EVRALIX.Draw.EMF.GDI
 		/// <param name="size">The original record size.</param>
 		public EMR_StrokePath(EMFReader reader, int size)
 		{
-			Bounds = reader.afgr();
+			Bounds = reader.ReadRectangle();
             var read = ResourceArrays.GetInt32Element(47);
 			if (read < size)
 			{
-				Holder022.twr(reader, size - read);
+				reader.ReadBytes(size - read);
 			}
 		}
 
@@ -50,13 +50,13 @@ namespace EVRALIX.Draw.EMF.GDI
             var pen = image.GetRop2Pen();
             try
             {
-                GraphicsDrawer2.sza(image.Graphics, pen, image.Path);
+                image.Graphics.DrawPath(pen, image.Path);
             }
             finally
             {
                 if (pen != null) EnumeratorDisposer.DisposeEnumerator(pen);
             }
-            Holder032.txl(image.Path);
+            image.Path?.Reset();
             image.Path = null;
         }
 
@@ -66,7 +66,7 @@ namespace EVRALIX.Draw.EMF.GDI
         /// <returns>A <see cref="System.String"/> that represents this instance.</returns>
         public override String ToString()
 		{
-			return TextFormatter.rvh("(STROKEPATH) ", Bounds.ToString());
+			return "(STROKEPATH) " + Bounds.ToString();
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Drawing;
 using EVRALIX.Draw.EMF.GDI.BitmapRecords;
 
 namespace EVRALIX.Draw.EMF.GDI
@@ -91,15 +92,15 @@ namespace EVRALIX.Draw.EMF.GDI
 
 		static StockObjects()
 		{
-			WhiteBrush = new LogBrush(BrushStyle.BS_SOLID, BrushColorSource.ozw(), (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
-			LightGrayBrush = new LogBrush(BrushStyle.BS_SOLID, Holder129.uex(), (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
-			GrayBrush = new LogBrush(BrushStyle.BS_SOLID, Holder130.uez(), (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
-			DarkGrayBrush = new LogBrush(BrushStyle.BS_SOLID, Holder131.ufb(), (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
-			BlackBrush = new LogBrush(BrushStyle.BS_SOLID, ColorFactory.qio(), (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
-			NullBrush = new LogBrush(BrushStyle.BS_SOLID, DefaultColorProvider.pwm(), (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
-			WhitePen = new LogPen(PenStyle.PS_SOLID, ResourceArrays.GetInt32Element(0), BrushColorSource.ozw());
-			BlackPen = new LogPen(PenStyle.PS_SOLID, ResourceArrays.GetInt32Element(0), ColorFactory.qio());
-			NullPen = new LogPen(PenStyle.PS_SOLID, ResourceArrays.GetInt32Element(0), DefaultColorProvider.pwm());
+			WhiteBrush = new LogBrush(BrushStyle.BS_SOLID, Color.White, (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
+			LightGrayBrush = new LogBrush(BrushStyle.BS_SOLID, Color.LightGray, (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
+			GrayBrush = new LogBrush(BrushStyle.BS_SOLID, Color.Gray, (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
+			DarkGrayBrush = new LogBrush(BrushStyle.BS_SOLID, Color.DarkGray, (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
+			BlackBrush = new LogBrush(BrushStyle.BS_SOLID, Color.Black, (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
+			NullBrush = new LogBrush(BrushStyle.BS_SOLID, Color.Transparent, (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
+			WhitePen = new LogPen(PenStyle.PS_SOLID, ResourceArrays.GetInt32Element(0), Color.White);
+			BlackPen = new LogPen(PenStyle.PS_SOLID, ResourceArrays.GetInt32Element(0), Color.Black);
+			NullPen = new LogPen(PenStyle.PS_SOLID, ResourceArrays.GetInt32Element(0), Color.Transparent);
 			OemFixedFont = new LogFont(StringResolver.GetString(23186), ResourceArrays.GetInt32Element(80), (FontCharSet)(byte)ResourceArrays.GetInt32Element(225));
 			AnsiFixedFont = new LogFont(StringResolver.GetString(23186), ResourceArrays.GetInt32Element(80), (FontCharSet)(byte)ResourceArrays.GetInt32Element(1));
 			AnsiVarFont = new LogFont(StringResolver.GetString(23086), ResourceArrays.GetInt32Element(80), (FontCharSet)(byte)ResourceArrays.GetInt32Element(1));
@@ -108,8 +109,8 @@ namespace EVRALIX.Draw.EMF.GDI
 			DefaultPalette = null;
 			SystemFixedFont = new LogFont(StringResolver.GetString(23186), ResourceArrays.GetInt32Element(80), (FontCharSet)(byte)ResourceArrays.GetInt32Element(1));
 			DefaultGuiFont = new LogFont(StringResolver.GetString(23086), ResourceArrays.GetInt32Element(80), (FontCharSet)(byte)ResourceArrays.GetInt32Element(1));
-			DcBrush = new LogBrush(BrushStyle.BS_SOLID, BrushColorSource.ozw(), (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
-			DcPen = new LogPen(PenStyle.PS_SOLID, ResourceArrays.GetInt32Element(0), ColorFactory.qio());
+			DcBrush = new LogBrush(BrushStyle.BS_SOLID, Color.White, (EMRHatchStyle)ResourceArrays.GetInt32Element(49));
+			DcPen = new LogPen(PenStyle.PS_SOLID, ResourceArrays.GetInt32Element(0), Color.Black);
 		}
 	}
 }
