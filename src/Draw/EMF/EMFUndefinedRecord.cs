@@ -36,7 +36,7 @@ namespace EVRALIX.Draw.EMF
 
             if (read < size)
             {
-                Holder022.twr(reader, size - read);
+                reader.ReadBytes(size - read);
             }
         }
 
@@ -55,7 +55,7 @@ namespace EVRALIX.Draw.EMF
         /// <returns>A <see cref="System.String"/> that represents this instance.</returns>
         public override String ToString()
         {
-            return HeaderFormatter.qfu(StringResolver.GetString(19509), ShouldBe.ToString(), StringResolver.GetString(17444));
+            return StringResolver.GetString(19509) + ShouldBe.ToString() + StringResolver.GetString(17444);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Text;
 using EVRALIX.Draw.EMF.GDI;
 
 namespace EVRALIX.Draw.EMF
@@ -50,42 +51,42 @@ namespace EVRALIX.Draw.EMF
         /// <param name="preferedEncoding">The encoding the text is decoded with.</param>
         public EMRText(EMFReader reader, int recordSize, ref int dataRead, EncodingType preferedEncoding)
         {
-            Reference = reader.hkm();
-            var characters = Holder070.uaj(reader);
-            var offText = Holder070.uaj(reader);
-            Options = (ExtTextOutOptions)Holder070.uaj(reader);
-            Clip = reader.afgr();
-            var offDX = Holder070.uaj(reader);
+            Reference = reader.ReadPoint();
+            var characters = reader.ReadInt32();
+            var offText = reader.ReadInt32();
+            Options = (ExtTextOutOptions)reader.ReadInt32();
+            Clip = reader.ReadRectangle();
+            var offDX = reader.ReadInt32();
 
             dataRead = dataRead + ResourceArrays.GetInt32Element(94); // 32bit values read + Reference read
 
             if (dataRead < offText)
             {
-                Holder022.twr(reader, offText - dataRead);
+                reader.ReadBytes(offText - dataRead);
                 dataRead = offText;
             }
 
             if (preferedEncoding.Equals(EncodingType.ANSI))
             {
-                Text = Holder089.ubv(Holder088.ubt(ResourceArrays.GetInt32Element(297)), Holder022.twr(reader, characters));
+                Text = Encoding.GetEncoding(ResourceArrays.GetInt32Element(297)).GetString(reader.ReadBytes(characters));
                 dataRead = dataRead + characters;
             }
             else
             {
-                Text = Holder089.ubv(Holder023.twt(), Holder022.twr(reader, characters * ResourceArrays.GetInt32Element(2)));
+                Text = Encoding.Unicode.GetString(reader.ReadBytes(characters * ResourceArrays.GetInt32Element(2)));
                 dataRead = dataRead + (characters * ResourceArrays.GetInt32Element(2));
             }
 
             if ((offDX > ResourceArrays.GetInt32Element(1)) && (dataRead < offDX))
             {
-                Holder022.twr(reader, offDX - dataRead);
+                reader.ReadBytes(offDX - dataRead);
                 dataRead = offDX;
             }
 
-            OutputDX = ListFactory4.svw();
+            OutputDX = new List<int>();
             while (dataRead < recordSize)
             {
-                ListAppender2.sxk(OutputDX, Holder070.uaj(reader));
+                OutputDX.Add(reader.ReadInt32());
                 dataRead += ResourceArrays.GetInt32Element(20);
             }
         }

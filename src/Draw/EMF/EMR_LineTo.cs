@@ -67,12 +67,12 @@ namespace EVRALIX.Draw.EMF
         /// <param name="image">The Metafile being constructed</param>
         public EMR_LineTo(EMFReader reader, int size, EMFImage image)
 		{
-			EndPoint = reader.hkm();
+			EndPoint = reader.ReadPoint();
             image.IncludePoint(EndPoint);
             var read = ResourceArrays.GetInt32Element(63);
             if (read < size)
             {
-                Holder022.twr(reader, size - read);
+                reader.ReadBytes(size - read);
             }
         }
 
@@ -84,13 +84,13 @@ namespace EVRALIX.Draw.EMF
         {
             if (image.Path != null)
             {
-                Holder090.ubx(image.Path, image.CurrentPosition, Holder048.tyr(EndPoint));
+                image.Path.AddLine(image.CurrentPosition, EndPoint);
             }
             else
             {
-                Holder091.ubz(image.Graphics, image.CurrentPen, image.CurrentPosition, Holder048.tyr(EndPoint));
+                image.Graphics.DrawLine(image.CurrentPen, image.CurrentPosition, EndPoint);
             }
-            image.CurrentPosition = Holder048.tyr(EndPoint);
+            image.CurrentPosition = EndPoint;
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace EVRALIX.Draw.EMF
         /// <returns>A <see cref="System.String"/> that represents this instance.</returns>
         public override string ToString()
         {
-            return StringFormatter3.poi("(LINETO) ", EndPoint.ToString());
+            return string.Concat("(LINETO) ", EndPoint.ToString());
         }
     }
 }
