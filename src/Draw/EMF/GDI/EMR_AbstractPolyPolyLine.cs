@@ -30,7 +30,7 @@ namespace EVRALIX.Draw.EMF.GDI
                     }
                     finally
                     {
-                        if (streamPen != null) EnumeratorDisposer.DisposeEnumerator(streamPen);
+                        if (streamPen != null) streamPen.Dispose();
                     }
                 }
             }

@@ -54,7 +54,7 @@ namespace EVRALIX.Draw.EMF.GDI
             }
             finally
             {
-                if (pen != null) EnumeratorDisposer.DisposeEnumerator(pen);
+                if (pen != null) pen.Dispose();
             }
             image.Path?.Reset();
             image.Path = null;
