@@ -191,7 +191,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 default:
                     fillColor = LightGrey;
                     borderColor = DarkGrey;
-                    textColor = ColorFactory.qio();
+                    textColor = Color.Black;
                     borderWidth = ResourceArrays.GetSingleElement(46);
                     return;
             }

@@ -53,19 +53,19 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 case DiagSeqState.TestPass:
                     fillColor = DarkGreen;
                     borderColor = DarkGreen;
-                    textColor = BrushColorSource.ozw();
+                    textColor = Color.White;
                     borderWidth = ResourceArrays.GetSingleElement(1);
                     return;
                 case DiagSeqState.TestFail:
                     fillColor = DarkRed;
                     borderColor = DarkRed;
-                    textColor = BrushColorSource.ozw();
+                    textColor = Color.White;
                     borderWidth = ResourceArrays.GetSingleElement(1);
                     return;
                 case DiagSeqState.TestInProgress:
                     fillColor = DarkBlue;
                     borderColor = DarkBlue;
-                    textColor = BrushColorSource.ozw();
+                    textColor = Color.White;
                     borderWidth = ResourceArrays.GetSingleElement(1);
                     return;
 
@@ -74,7 +74,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 default:
                     fillColor = DarkGrey;
                     borderColor = DarkGrey;
-                    textColor = BrushColorSource.ozw();
+                    textColor = Color.White;
                     borderWidth = ResourceArrays.GetSingleElement(46);
                     return;
             }
