@@ -132,7 +132,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 ColumnRemover.Remove(SelectedColumns, item);
                 return;
             }
-            ColumnAdder2.Add(SelectedColumns, item);
+            SelectedColumns.Add(item);
         }
 
         public override void ApplyNodeSettings(RadTreeNode node, WorkbenchDiagnostic diagnostic)
@@ -159,7 +159,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 ColumnRemover.Remove(SelectedColumns, item);
                 return;
             }
-            ColumnAdder2.Add(SelectedColumns, item);
+            SelectedColumns.Add(item);
         }
 
         public override void ApplyGridSettings(DataGridView grid)
@@ -217,7 +217,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     // Grid column 0 is the fixed column added in ApplyGridSettings, so selected
                     // column i is read from grid column i + 1. A column whose name matches none of
                     // the branches below leaves its slot null.
-                    string columnName = InstanceHolder157.GetName(InstanceHolder155.GetAt(GridColumnsAccessor.GetColumns(grid), columnIndex + 1));
+                    string columnName = GridColumnsAccessor.GetColumns(grid)[columnIndex + 1].HeaderText;
 
                     if (StringMatcher.Matches(columnName, StringResolver.GetString(48413)))
                     {
@@ -370,7 +370,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             // Only edits in the name column are written back to the port. Any other column, or a
             // value that is not a string, leaves the port untouched.
-            if (!InstanceHolder1710.AreEqual(item.ColumnName, StringResolver.GetString(35816)))
+            if (!string.Equals(item.ColumnName, StringResolver.GetString(35816)))
             {
                 return;
             }
@@ -399,9 +399,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             // The cell takes the new text only for the name column. The refresh below still runs
             // for any cell whose value is a Port.
-            if (InstanceHolder1710.AreEqual(item.ColumnName, StringResolver.GetString(34026)) && newValue is string)
+            if (string.Equals(item.ColumnName, StringResolver.GetString(34026)) && newValue is string)
             {
-                InstanceHolder18.SetValue(cell, (string)newValue);
+                cell.Value = (string)newValue;
             }
 
             // A cell not yet attached to a grid has no owner to refresh.
