@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
+using System.Xml;
 using EVRALIX.Collections;
 using EVRALIX.Collections.SelectedObjects;
 using EVRALIX.Draw;
@@ -308,11 +309,11 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             ProjectData projectData = design != null ? design.Design : null;
 
             Node tests = new Node(StringResolver.GetString(74957));
-            TreeNodeAdder.wrc(TreeViewAccessor.wqs(tree), tests);
+            tree.Nodes.Add(tests);
             ApplySelectedItemsToNode(tests, _testDetails);
 
             Node guided = new Node(StringResolver.GetString(75812));
-            TreeNodeAdder.wrc(TreeViewAccessor.wqs(tree), guided);
+            tree.Nodes.Add(guided);
             ApplySelectedItemsToNode(guided, _guidedTroubleshootingDetails);
 
             // The attribute group appears only when the design has at least one test attribute, so
@@ -320,7 +321,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             if (projectData != null && projectData.TestAttributes.Count > 0)
             {
                 Node general = new Node(StringResolver.GetString(75715));
-                TreeNodeAdder.wrc(TreeViewAccessor.wqs(tree), general);
+                tree.Nodes.Add(general);
                 ApplyAttributesToNode(general, projectData.TestAttributes);
             }
         }
@@ -359,7 +360,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             if (item == null)
                 return;
 
-            string text = NodeTextProvider.wxu(item);
+            string text = item.Text;
             // Group nodes are recognised by their display text, so these strings must match the
             // ones used when the groups were created.
             if (text == StringResolver.GetString(80950))
@@ -377,7 +378,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             if (text == StringResolver.GetString(80034))
             {
                 List<ValueTemplate> templates = new List<ValueTemplate>();
-                using (IEnumerator<ValueTemplate> enumerator = projectData.Attributes.afod())
+                using (IEnumerator<ValueTemplate> enumerator = projectData.Attributes.GetTemplateEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {
@@ -391,12 +392,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             }
 
             // Nodes without a GridContextItem tag, and unmatched group nodes, change nothing.
-            GridContextItem column = NodeTagReader.qiw(item) as GridContextItem;
+            GridContextItem column = item.Tag as GridContextItem;
             if (column == null)
                 return;
 
             // A node that reads as checked removes its column, and an unchecked node adds it.
-            if (NodeChecker.wtg(item))
+            if (item.Checked)
                 SelectedColumns.Remove(column);
             else
                 SelectedColumns.Add(column);
@@ -412,7 +413,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             if (item == null)
                 return;
 
-            string text = NodeKeyResolver.qgq(item);
+            string text = item.Text;
             if (text == StringResolver.GetString(79478))
             {
                 AddRemoveChildren(item, _testDetails);
@@ -426,7 +427,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             if (text == StringResolver.GetString(79665))
             {
                 List<ValueTemplate> templates = new List<ValueTemplate>();
-                using (IEnumerator<ValueTemplate> enumerator = projectData.Attributes.afod())
+                using (IEnumerator<ValueTemplate> enumerator = projectData.Attributes.GetTemplateEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {
@@ -459,7 +460,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
             column.HeaderText = StringResolver.GetString(69572);
             column.Visible = false;
-            ColumnAppender.scv(column, new GridContextItem(StringResolver.GetString(69572), GridDataType.Text, ContextItemType.Value, false, ColorsExtensions.ToColor((Colors)ResourceArrays.GetInt32Element(95))));
+            column.Tag = new GridContextItem(StringResolver.GetString(69572), GridDataType.Text, ContextItemType.Value, false, ColorsExtensions.ToColor((Colors)ResourceArrays.GetInt32Element(95)));
             column.Width = ResourceArrays.GetInt32Element(5);
             grid.Columns.Add(column);
             jre(grid);
@@ -511,7 +512,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 else if (columnName == StringResolver.GetString(67261))
                 {
                     item.ComboBoxItems.Clear();
-                    using (IEnumerator<ViewPanelLayout> enumerator2 = wd.Layouts.afkp())
+                    using (IEnumerator<ViewPanelLayout> enumerator2 = wd.Layouts.GetEnumerator())
                     {
                         while (enumerator2.MoveNext())
                         {
@@ -544,7 +545,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     {
                         // The grid column for selected column k sits at k + 1 because of the
                         // hidden first column. Its text is the key used to pick a value.
-                        string text = InstanceHolder157.rfv(InstanceHolder155.rfr(grid.Columns, k + 1));
+                        string text = grid.Columns[k + 1].HeaderText;
                         GridContextItem item2 = SelectedColumns[k];
                         ContextItemType itemType = item2.ItemType;
                         // Attribute columns take the attribute named by the column text. When the
@@ -556,7 +557,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             {
                                 if (test != null)
                                 {
-                                    Attr attr = test.Attributes.afof(text);
+                                    Attr attr = test.Attributes.FindByName(text);
                                     if (attr != null)
                                         row[k + 2] = attr.Value.AttrValue;
                                 }
@@ -609,7 +610,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         {
                             // The stored layout ID is resolved to the layout object. An unknown ID
                             // becomes empty text. The cell is always bold.
-                            ViewPanelLayout layout = wd.Layouts.afks(testDetails2.ScreenLayoutID);
+                            ViewPanelLayout layout = wd.Layouts.FindById(testDetails2.ScreenLayoutID);
                             if (layout != null)
                                 row[k + 2] = layout;
                             else
@@ -649,10 +650,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             // is shown in bold.
                             if ((int)testDefaults.ParameterBehaviorSource == 0)
                             {
-                                Attr attr = test != null ? test.Attributes.afof(testDefaults.ParameterAttribute) : null;
+                                Attr attr = test != null ? test.Attributes.FindByName(testDefaults.ParameterAttribute) : null;
                                 string attrText = string.Empty;
                                 if (attr != null)
-                                    attrText = InstanceHolder07.ovo(attr);
+                                    attrText = attr.ToString();
                                 TestParameterBehavior behavior;
                                 if (TestParameterBehaviorClass.TryParse(attrText, out behavior))
                                     row[k + 2] = behavior;
@@ -717,7 +718,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             // Both sides go through the same normalisation before matching, so matching follows
             // whatever TextNormalizer.sui does to case and spacing.
-            string normalizedFilter = TextNormalizer.sui(filter);
+            string normalizedFilter = TextNormalizer.Normalize(filter);
             string columnName = gci.ColumnName;
             EVRALIX.Project.Tests.TestDetails testDetails = item as EVRALIX.Project.Tests.TestDetails;
             if (testDetails == null)
@@ -730,21 +731,21 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 return true;
 
             if (columnName == StringResolver.GetString(129132))
-                return TextMatcher.scf(TextNormalizer.sui(testDetails.Name), normalizedFilter);
+                return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Name), normalizedFilter);
 
             if (columnName == StringResolver.GetString(129464))
             {
                 // Enum columns are matched on their display text from ValueToString, not on the
                 // enum name.
                 if (testProcedure != null)
-                    return TextMatcher.scf(TextNormalizer.sui(gci.ValueToString(testProcedure.TestType)), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testProcedure.TestType)), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(129422))
             {
                 bool defaultName = testDetails.DefaultName;
-                return TextMatcher.scf(TextNormalizer.sui(Holder243.unr(ref defaultName)), normalizedFilter);
+                return TextMatcher.scf(TextNormalizer.Normalize(XmlConvert.ToString(defaultName)), normalizedFilter);
             }
 
             if (columnName == StringResolver.GetString(129439))
@@ -752,77 +753,77 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 // A blank text field never matches, even when the filter could match an empty
                 // string.
                 if (!StringChecker.IsBlank(testDetails.Button1Text))
-                    return TextMatcher.scf(TextNormalizer.sui(testDetails.Button1Text), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button1Text), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(129490))
             {
                 if (!StringChecker.IsBlank(testDetails.Button2Text))
-                    return TextMatcher.scf(TextNormalizer.sui(testDetails.Button2Text), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button2Text), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(129332))
             {
                 if (!StringChecker.IsBlank(testDetails.InfoDesignName))
-                    return TextMatcher.scf(TextNormalizer.sui(testDetails.InfoDesignName), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.InfoDesignName), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(128001))
-                return TextMatcher.scf(TextNormalizer.sui(gci.ValueToString(testDetails.ButtonIcon)), normalizedFilter);
+                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.ButtonIcon)), normalizedFilter);
 
             if (columnName == StringResolver.GetString(128961))
             {
                 // This column is matched against the procedure description, and a missing
                 // procedure or blank description fails.
                 if (testProcedure != null && !StringChecker.IsBlank(testProcedure.Description))
-                    return TextMatcher.scf(TextNormalizer.sui(testProcedure.Description), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(testProcedure.Description), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(116432))
             {
                 // Matched on the layout name. An ID with no layout fails.
-                ViewPanelLayout layout = wd.Layouts.afks(testDetails.ScreenLayoutID);
+                ViewPanelLayout layout = wd.Layouts.FindById(testDetails.ScreenLayoutID);
                 if (layout != null)
-                    return TextMatcher.scf(TextNormalizer.sui(layout.Name), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(layout.Name), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(115071))
-                return TextMatcher.scf(TextNormalizer.sui(gci.ValueToString(testDetails.TestBehavior)), normalizedFilter);
+                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.TestBehavior)), normalizedFilter);
 
             if (columnName == StringResolver.GetString(115616))
-                return TextMatcher.scf(TextNormalizer.sui(gci.ValueToString(testDetails.GuidedTroubleshootingDescriptionType)), normalizedFilter);
+                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.GuidedTroubleshootingDescriptionType)), normalizedFilter);
 
             if (columnName == StringResolver.GetString(122739))
             {
                 if (!StringChecker.IsBlank(testDetails.Button1IconFile))
-                    return TextMatcher.scf(TextNormalizer.sui(testDetails.Button1IconFile), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button1IconFile), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(121245))
             {
                 if (!StringChecker.IsBlank(testDetails.Button2IconFile))
-                    return TextMatcher.scf(TextNormalizer.sui(testDetails.Button2IconFile), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button2IconFile), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(128987))
             {
                 if (testProcedure != null)
-                    return TextMatcher.scf(TextNormalizer.sui(gci.ValueToString(testProcedure.TreeTestType)), normalizedFilter);
+                    return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testProcedure.TreeTestType)), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(119864))
-                return TextMatcher.scf(TextNormalizer.sui(gci.ValueToString(testDetails.RetestBehavior)), normalizedFilter);
+                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.RetestBehavior)), normalizedFilter);
 
             if (columnName == StringResolver.GetString(119909))
-                return TextMatcher.scf(TextNormalizer.sui(gci.ValueToString(testDetails.ParameterBehavior)), normalizedFilter);
+                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.ParameterBehavior)), normalizedFilter);
 
             return true;
         }
@@ -865,7 +866,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 {
                     if (((GridContextItem)column.Tag).ColumnName == StringResolver.GetString(109986))
                     {
-                        InstanceHolder18.qvc(row.Cells[column.Index], false);
+                        row.Cells[column.Index].Value = false;
                         return;
                     }
                 }
@@ -885,7 +886,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 // While the default-name flag is set, the current name is written into the row's
                 // first cell.
                 if (testDetails.DefaultName)
-                    InstanceHolder18.qvc(row.Cells[0], testDetails.Name);
+                    row.Cells[0].Value = testDetails.Name;
             }
             else if (columnName == StringResolver.GetString(110177))
             {
@@ -1066,7 +1067,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 case TestBehavior.ConfigurationTest:
                     if (dataGridViewCell != null)
                     {
-                        InstanceHolder18.qvc(dataGridViewCell, EVRALIX.WinFormStrings.IsNotConfiguration);
+                        dataGridViewCell.Value = EVRALIX.WinFormStrings.IsNotConfiguration;
                     }
                     else
                     {
@@ -1074,7 +1075,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     }
                     if (dataGridViewCell2 != null)
                     {
-                        InstanceHolder18.qvc(dataGridViewCell2, EVRALIX.WinFormStrings.IsConfiguration);
+                        dataGridViewCell2.Value = EVRALIX.WinFormStrings.IsConfiguration;
                     }
                     else
                     {
@@ -1084,7 +1085,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 case TestBehavior.RepairTest:
                     if (dataGridViewCell != null)
                     {
-                        InstanceHolder18.qvc(dataGridViewCell, EVRALIX.WinFormStrings.RepairAndRetest);
+                        dataGridViewCell.Value = EVRALIX.WinFormStrings.RepairAndRetest;
                     }
                     else
                     {
@@ -1093,7 +1094,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     // Repair behaviours have no second caption, so the second button is cleared.
                     if (dataGridViewCell2 != null)
                     {
-                        InstanceHolder18.qvc(dataGridViewCell2, string.Empty);
+                        dataGridViewCell2.Value = string.Empty;
                     }
                     else
                     {
@@ -1103,7 +1104,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 case TestBehavior.RepairOnly:
                     if (dataGridViewCell != null)
                     {
-                        InstanceHolder18.qvc(dataGridViewCell, EVRALIX.WinFormStrings.RepairAndContinue);
+                        dataGridViewCell.Value = EVRALIX.WinFormStrings.RepairAndContinue;
                     }
                     else
                     {
@@ -1111,7 +1112,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     }
                     if (dataGridViewCell2 != null)
                     {
-                        InstanceHolder18.qvc(dataGridViewCell2, string.Empty);
+                        dataGridViewCell2.Value = string.Empty;
                     }
                     else
                     {
@@ -1123,7 +1124,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             }
             if (dataGridViewCell != null)
             {
-                InstanceHolder18.qvc(dataGridViewCell, EVRALIX.WinFormStrings.PassText1);
+                dataGridViewCell.Value = EVRALIX.WinFormStrings.PassText1;
             }
             else
             {
@@ -1131,7 +1132,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             }
             if (dataGridViewCell2 != null)
             {
-                InstanceHolder18.qvc(dataGridViewCell2, EVRALIX.WinFormStrings.FailText1);
+                dataGridViewCell2.Value = EVRALIX.WinFormStrings.FailText1;
             }
             else
             {
@@ -1163,9 +1164,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         // The attribute is updated first and then read back, so the cell shows the
                         // stored attribute value.
                         UpdateAttribute(gci, test.Attributes, value, projectData);
-                        Attr attr = test.Attributes.afof(gci.ColumnName);
+                        Attr attr = test.Attributes.FindByName(gci.ColumnName);
                         if (attr != null)
-                            InstanceHolder18.qvc(cell, attr.Value.AttrValue);
+                            cell.Value = attr.Value.AttrValue;
                     }
                 }
             }
@@ -1173,7 +1174,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             {
                 if (value is string)
                 {
-                    InstanceHolder18.qvc(cell, value);
+                    cell.Value = value;
                     testDetails.DefaultName = false;
                     // The selected column at index i is grid column i + 1 because of the hidden
                     // first column.
@@ -1182,7 +1183,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     {
                         if (SelectedColumns[i].ColumnName == StringResolver.GetString(98785))
                         {
-                            InstanceHolder18.qvc(cell.OwningRow.Cells[i + 1], false);
+                            cell.OwningRow.Cells[i + 1].Value = false;
                             break;
                         }
                     }
@@ -1192,49 +1193,49 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             {
                 if (value is bool)
                 {
-                    InstanceHolder18.qvc(cell, (bool)value);
+                    cell.Value = (bool)value;
                 }
                 else if (value is string)
                 {
                     bool parsed;
                     if (bool.TryParse((string)value, out parsed))
-                        InstanceHolder18.qvc(cell, parsed);
+                        cell.Value = parsed;
                 }
                 // Reads the model's flag, not the value just written to the cell.
                 if (testDetails.DefaultName)
-                    InstanceHolder18.qvc(cell.OwningRow.Cells[0], testDetails.Name);
+                    cell.OwningRow.Cells[0].Value = testDetails.Name;
             }
             else if (columnName == StringResolver.GetString(98802))
             {
                 if (value is InfoDesign)
                 {
-                    InstanceHolder18.qvc(cell, (InfoDesign)value);
+                    cell.Value = (InfoDesign)value;
                 }
                 else if (value is string)
                 {
                     // A name with no matching InfoDesign shows as empty text.
                     InfoDesign infoDesign = wd.InfoDesigns.FindByName((string)value);
                     if (infoDesign != null)
-                        InstanceHolder18.qvc(cell, infoDesign);
+                        cell.Value = infoDesign;
                     else
-                        InstanceHolder18.qvc(cell, string.Empty);
+                        cell.Value = string.Empty;
                 }
             }
             else if (columnName == StringResolver.GetString(105829))
             {
                 if (value is string)
-                    InstanceHolder18.qvc(cell, (string)value);
+                    cell.Value = (string)value;
             }
             else if (columnName == StringResolver.GetString(105833))
             {
                 if (value is string)
-                    InstanceHolder18.qvc(cell, (string)value);
+                    cell.Value = (string)value;
             }
             else if (columnName == StringResolver.GetString(105849))
             {
                 if (value is ViewPanelLayout)
                 {
-                    InstanceHolder18.qvc(cell, (ViewPanelLayout)value);
+                    cell.Value = (ViewPanelLayout)value;
                 }
                 else if (value is string)
                 {
@@ -1245,7 +1246,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     {
                         if (entry is ViewPanelLayout && ((ViewPanelLayout)entry).Name == layoutName)
                         {
-                            InstanceHolder18.qvc(cell, entry);
+                            cell.Value = entry;
                             break;
                         }
                     }
@@ -1253,49 +1254,49 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 else
                 {
                     // Any value that is neither a layout nor a string clears the cell.
-                    InstanceHolder18.qvc(cell, null);
+                    cell.Value = null;
                 }
             }
             else if (columnName == StringResolver.GetString(105803))
             {
                 if (value is GuidedTroubleshootingDescriptionType)
-                    InstanceHolder18.qvc(cell, (GuidedTroubleshootingDescriptionType)value);
+                    cell.Value = (GuidedTroubleshootingDescriptionType)value;
                 else if (value is string)
-                    InstanceHolder18.qvc(cell, GuidedTroubleshootingDescriptionTypeClass.FromDescription((string)value));
+                    cell.Value = GuidedTroubleshootingDescriptionTypeClass.FromDescription((string)value);
             }
             else if (columnName == StringResolver.GetString(104864))
             {
                 if (value is TestBehavior)
                 {
-                    InstanceHolder18.qvc(cell, (TestBehavior)value);
+                    cell.Value = (TestBehavior)value;
                 }
                 else if (value is string)
                 {
                     TestBehavior behavior;
                     if (TestBehaviorClass.TryParseByDisplayValue((string)value, out behavior)
                         || TestBehaviorClass.TryParseByStringValue((string)value, out behavior))
-                        InstanceHolder18.qvc(cell, behavior);
+                        cell.Value = behavior;
                 }
             }
             else if (columnName == StringResolver.GetString(104882))
             {
                 if (value is RetestBehavior)
                 {
-                    InstanceHolder18.qvc(cell, (RetestBehavior)value);
+                    cell.Value = (RetestBehavior)value;
                 }
                 else if (value is string)
                 {
                     RetestBehavior behavior;
                     if (RetestBehaviorClass.TryParseByDisplayValue((string)value, out behavior)
                         || RetestBehaviorClass.TryParseByStringValue((string)value, out behavior))
-                        InstanceHolder18.qvc(cell, behavior);
+                        cell.Value = behavior;
                 }
             }
             else if (columnName == StringResolver.GetString(104851))
             {
                 if (value is TestParameterBehavior)
                 {
-                    InstanceHolder18.qvc(cell, (TestParameterBehavior)value);
+                    cell.Value = (TestParameterBehavior)value;
                 }
                 else if (value is string)
                 {
@@ -1303,51 +1304,51 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     if (TestParameterBehaviorClass.TryParse((string)value, out behavior)
                         || TestParameterBehaviorClass.TryParseAlternate((string)value, out behavior)
                         || TestParameterBehaviorClass.TryParseLegacy((string)value, out behavior))
-                        InstanceHolder18.qvc(cell, behavior);
+                        cell.Value = behavior;
                 }
             }
             else if (columnName == StringResolver.GetString(104730))
             {
                 if (value is ButtonIconType)
                 {
-                    InstanceHolder18.qvc(cell, (ButtonIconType)value);
+                    cell.Value = (ButtonIconType)value;
                 }
                 else if (value is string)
                 {
                     ButtonIconType icon;
                     if (ButtonIconTypeClass.TryParse((string)value, out icon))
-                        InstanceHolder18.qvc(cell, icon);
+                        cell.Value = icon;
                 }
             }
             else if (columnName == StringResolver.GetString(104814))
             {
                 if (value is string)
-                    InstanceHolder18.qvc(cell, (string)value);
+                    cell.Value = (string)value;
             }
             else if (columnName == StringResolver.GetString(104831))
             {
                 if (value is Color)
-                    InstanceHolder18.qvc(cell, (Color)value);
+                    cell.Value = (Color)value;
             }
             else if (columnName == StringResolver.GetString(104780))
             {
                 if (value is string)
-                    InstanceHolder18.qvc(cell, (string)value);
+                    cell.Value = (string)value;
             }
             else if (columnName == StringResolver.GetString(104794))
             {
                 if (value is string)
-                    InstanceHolder18.qvc(cell, (string)value);
+                    cell.Value = (string)value;
             }
             else if (columnName == StringResolver.GetString(105148))
             {
                 if (value is Color)
-                    InstanceHolder18.qvc(cell, (Color)value);
+                    cell.Value = (Color)value;
             }
             else if (columnName == StringResolver.GetString(105177))
             {
                 if (value is string)
-                    InstanceHolder18.qvc(cell, (string)value);
+                    cell.Value = (string)value;
             }
 
             // After any change, the cell is passed to CellBinder.tfq for its grid. Cells not in a
@@ -1373,7 +1374,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 if (item.ColumnName != StringResolver.GetString(103380) && item.ColumnName != StringResolver.GetString(103285))
                     continue;
 
-                InstanceHolder18.qvc(current, string.Empty);
+                current.Value = string.Empty;
                 if (current.DataGridView != null)
                     CellBinder.tfq(current.DataGridView, current);
             }
