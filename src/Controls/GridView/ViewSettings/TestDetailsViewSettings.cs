@@ -463,7 +463,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             column.Tag = new GridContextItem(StringResolver.GetString(69572), GridDataType.Text, ContextItemType.Value, false, ColorsExtensions.ToColor((Colors)ResourceArrays.GetInt32Element(95)));
             column.Width = ResourceArrays.GetInt32Element(5);
             grid.Columns.Add(column);
-            jre(grid);
+            AddSelectedColumns(grid);
         }
 
         /// <summary>
