@@ -80,15 +80,15 @@ namespace EVRALIX.Controls.DiagnosticFlow
         static NodeLayoutItem()
         {
             #region Colors
-            DarkGrey = ColorUtils.FromArgb(225, 50, 50, 50);
-            MidGrey = ColorUtils.FromArgb(225, 100, 100, 100);
-            LightGrey = ColorUtils.FromArgb(225, 160, 160, 160);
-            DarkRed = ColorUtils.FromArgb(225, 180, 0, 0);
-            LightRed = ColorUtils.FromArgb(225, 250, 200, 200);
-            DarkGreen = ColorUtils.FromArgb(225, 0, 147, 0);
-            LightGreen = ColorUtils.FromArgb(225, 200, 250, 200);
-            DarkBlue = ColorUtils.FromArgb(225, 0, 0, 147);
-            LightBlue = ColorUtils.FromArgb(225, 200, 200, 250);
+            DarkGrey = Color.FromArgb(225, 50, 50, 50);
+            MidGrey = Color.FromArgb(225, 100, 100, 100);
+            LightGrey = Color.FromArgb(225, 160, 160, 160);
+            DarkRed = Color.FromArgb(225, 180, 0, 0);
+            LightRed = Color.FromArgb(225, 250, 200, 200);
+            DarkGreen = Color.FromArgb(225, 0, 147, 0);
+            LightGreen = Color.FromArgb(225, 200, 250, 200);
+            DarkBlue = Color.FromArgb(225, 0, 0, 147);
+            LightBlue = Color.FromArgb(225, 200, 200, 250);
             #endregion
         }
 

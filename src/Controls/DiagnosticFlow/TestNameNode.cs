@@ -206,7 +206,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
         {
             string txt = GetDisplayText(layout, options);
 
-            if (StringChecker.IsBlank(txt)) return ResourceArrays.GetInt32Element(1);
+            if (string.IsNullOrWhiteSpace(txt)) return ResourceArrays.GetInt32Element(1);
 
             // Scales layout units to device pixels, so measuring at the device DPI matches what is
             // drawn and the result converts back afterwards.
