@@ -68,7 +68,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             if (node == null)
                 return;
 
-            string str = TreeControlExtensions.NodeName(node);
+            string str = node.Text;
             if (str.StrEquiv("FAULT_GROUP_DETAILS"))
             {
                 AddRemoveChildren(node, MaintenanceProcedureViewSettings.FaultGroupDetails);

@@ -195,7 +195,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 			{
 				return;
 			}
-			string text = RadTreeViewHelpers.GetText(node);
+			string text = node.Text;
 			if (text == StringResolver.GetString(80132))
 			{
 				AddRemoveChildren(node, _messageDetails);
@@ -216,12 +216,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				AddRemoveChildren(node, _messageIcon);
 				return;
 			}
-			GridContextItem item = RadTreeViewHelpers.GetTag(node) as GridContextItem;
+			GridContextItem item = node.Tag as GridContextItem;
 			if (item == null)
 			{
 				return;
 			}
-			if (RadTreeViewHelpers.IsChecked(node))
+			if (node.Checked)
 			{
 				SelectedColumns.RemoveColumn(item);
 			}

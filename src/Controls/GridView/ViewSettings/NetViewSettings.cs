@@ -137,7 +137,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             int total_props = SelectedColumns.Count;
             List<object[]> dataSourceList = new List<object[]>(totaobjcs);
-            StringBuilder sb = StringBuilderExtensions.New();
+            StringBuilder sb = new StringBuilder();
 
             IItemObject ItemObject;
             for (index = 0; index < totaobjcs; index++)
@@ -258,7 +258,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     // The filter joins ports with "," and no space, unlike the ", " shown in the
                     // grid, so a pattern written with the displayed spacing can fail to match
                     // here.
-                    StringBuilder sb = StringBuilderExtensions.New(5);
+                    StringBuilder sb = new StringBuilder(5);
                     foreach (EVRALIX.Project.Design.Port port in objTestee.Ports)
                     {
                         if (sb.Length > 0)

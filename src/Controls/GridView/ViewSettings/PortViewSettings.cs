@@ -91,15 +91,15 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
         public override void ApplyTreeSettings(TreeControl tree, WorkbenchDiagnostic diagnostic, SelectedObjectGridContextTypeCollection contextTypes)
         {
-            Node rootNode = TreeNodeFactory.Create(StringResolver.GetString(55007));
-            TreeNodeAdder.Add(TreeViewAccessor.GetNodes(tree), rootNode);
+            Node rootNode = new Node(StringResolver.GetString(55007));
+            tree.Nodes.Add(rootNode);
             ApplySelectedItemsToNode(rootNode, _portDetails);
         }
 
         public override void ApplyTreeSettings(RadTreeView tree, WorkbenchDiagnostic diagnostic, SelectedObjectGridContextTypeCollection contextTypes)
         {
-            RadTreeNode rootNode = RadTreeNodeFactory.Create(StringResolver.GetString(54909));
-            RadTreeNodeAdder.Add(RadTreeViewAccessor.GetNodes(tree), rootNode);
+            RadTreeNode rootNode = new RadTreeNode(StringResolver.GetString(54909));
+            tree.Nodes.Add(rootNode);
             ApplySelectedItemsToTreeNode(rootNode, _portDetails);
         }
 
@@ -112,14 +112,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             // The root node only adds or removes the child entries for PortDetails. Every other
             // node toggles a single column through the GridContextItem stored in its tag.
-            if (StringMatcher.Matches(NodeTextProvider.GetText(node), StringResolver.GetString(54130)))
+            if (string.Equals(node.Text, StringResolver.GetString(54130)))
             {
                 AddRemoveChildren(node, PortDetails);
                 return;
             }
 
             // A node whose tag is not a GridContextItem changes nothing.
-            GridContextItem item = NodeTagReader.GetTag(node) as GridContextItem;
+            GridContextItem item = node.Tag as GridContextItem;
             if (item == null)
             {
                 return;
@@ -127,9 +127,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             // A node that is currently checked removes its column and an unchecked one adds it, so
             // each call flips the column's presence in SelectedColumns.
-            if (NodeChecker.IsChecked(node))
+            if (node.Checked)
             {
-                ColumnRemover.Remove(SelectedColumns, item);
+                SelectedColumns.Remove(item);
                 return;
             }
             SelectedColumns.Add(item);
@@ -142,21 +142,21 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 return;
             }
 
-            if (StringMatcher.Matches(NodeKeyResolver.GetKey(node), StringResolver.GetString(54088)))
+            if (string.Equals(node.Text, StringResolver.GetString(54088)))
             {
                 AddRemoveChildren(node, PortDetails);
                 return;
             }
 
-            GridContextItem item = RadNodeTagReader.GetTag(node) as GridContextItem;
+            GridContextItem item = node.Tag as GridContextItem;
             if (item == null)
             {
                 return;
             }
 
-            if (RadNodeChecker.IsChecked(node))
+            if (node.Checked)
             {
-                ColumnRemover.Remove(SelectedColumns, item);
+                SelectedColumns.Remove(item);
                 return;
             }
             SelectedColumns.Add(item);
@@ -164,14 +164,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
         public override void ApplyGridSettings(DataGridView grid)
         {
-            DataGridViewTextBoxColumn objectColumn = TextColumnFactory.Create();
-            ColumnHeaderSetter.SetHeaderText(objectColumn, StringResolver.GetString(41439));
-            ColumnVisibilitySetter.SetVisible(objectColumn, true);
+            DataGridViewTextBoxColumn objectColumn = new DataGridViewTextBoxColumn();
+            objectColumn.HeaderText = StringResolver.GetString(41439);
+            objectColumn.Visible = true;
             // This tag is built with false in the fourth argument, unlike the PortDetails entries,
             // so this fixed first column is kept apart from the checkable columns.
-            ColumnAppender.SetTag(objectColumn, new GridContextItem(StringResolver.GetString(41439), (GridDataType)ResourceArrays.GetInt32Element(1),
-                (ContextItemType)ResourceArrays.GetInt32Element(1), false, ColorsExtensions.ToColor((Colors)ResourceArrays.GetInt32Element(204))));
-            ColumnAdder.Add(GridColumnsAccessor.GetColumns(grid), objectColumn);
+            objectColumn.Tag = new GridContextItem(StringResolver.GetString(41439), (GridDataType)ResourceArrays.GetInt32Element(1),
+                (ContextItemType)ResourceArrays.GetInt32Element(1), false, ColorsExtensions.ToColor((Colors)ResourceArrays.GetInt32Element(204)));
+            grid.Columns.Add(objectColumn);
             // The fixed column is added first, and the row filling below relies on selected
             // columns starting at index 1.
             ApplySelectedColumns(grid);
@@ -190,10 +190,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             SelectedPortCollection ports = selection.Ports;
             int portCount = ports.Count;
-            int columnCount = ColumnCounter.Count(SelectedColumns);
+            int columnCount = SelectedColumns.Count;
             // Sized for every port, but rows rejected by the filter are never added, so the list
             // can end up shorter.
-            List<object[]> rows = ObjectRowListFactory.Create(portCount);
+            List<object[]> rows = new List<object[]>(portCount);
 
             for (int portIndex = 0; portIndex < portCount; portIndex++)
             {
@@ -208,7 +208,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 // index i + 2. The array is sized from a fresh column count while the loop bound
                 // uses the count taken before the loop, and both must agree for the writes to stay
                 // in range.
-                object[] row = new object[ColumnCounter.Count(SelectedColumns) + 2];
+                object[] row = new object[SelectedColumns.Count + 2];
                 row[0] = port;
                 row[1] = port.Name;
 
@@ -217,14 +217,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     // Grid column 0 is the fixed column added in ApplyGridSettings, so selected
                     // column i is read from grid column i + 1. A column whose name matches none of
                     // the branches below leaves its slot null.
-                    string columnName = GridColumnsAccessor.GetColumns(grid)[columnIndex + 1].HeaderText;
+                    string columnName = grid.Columns[columnIndex + 1].HeaderText;
 
-                    if (StringMatcher.Matches(columnName, StringResolver.GetString(48413)))
+                    if (string.Equals(columnName, StringResolver.GetString(48413)))
                     {
                         // A port with no parent object shows a fallback text instead of a name.
                         row[columnIndex + 2] = port.ParentObject != null ? port.ParentObject.Name : StringResolver.GetString(47630);
                     }
-                    else if (StringMatcher.Matches(columnName, StringResolver.GetString(48482)))
+                    else if (string.Equals(columnName, StringResolver.GetString(48482)))
                     {
                         FunctionalObject parent = port.ParentObject;
                         IItemObject itemParent = parent as IItemObject;
@@ -242,7 +242,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             row[columnIndex + 2] = string.Empty;
                         }
                     }
-                    else if (StringMatcher.Matches(columnName, StringResolver.GetString(47805)))
+                    else if (string.Equals(columnName, StringResolver.GetString(47805)))
                     {
                         FunctionalObject parent = port.ParentObject;
                         // Both the interface and the concrete type are tested, so a parent that is
@@ -260,18 +260,18 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             row[columnIndex + 2] = (ObjectType)ResourceArrays.GetInt32Element(1);
                         }
                     }
-                    else if (StringMatcher.Matches(columnName, StringResolver.GetString(47823)))
+                    else if (string.Equals(columnName, StringResolver.GetString(47823)))
                     {
                         row[columnIndex + 2] = port.PortType;
                     }
-                    else if (StringMatcher.Matches(columnName, StringResolver.GetString(47618)))
+                    else if (string.Equals(columnName, StringResolver.GetString(47618)))
                     {
                         Net net = design != null ? design.Nets.FindById(port.NetID) : null;
                         row[columnIndex + 2] = net != null ? net.Name : StringResolver.GetString(47682);
                     }
                 }
 
-                RowAdder.Add(rows, row);
+                rows.Add(row);
             }
 
             PostFillAndSelect(grid, rows, filterItem, selectedRow, null);
@@ -281,7 +281,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
         {
             // A blank filter or a missing filter column lets every value through. Past this point
             // value is assumed to be a Port, since port is dereferenced without a null check.
-            if (StringChecker.IsBlank(filter) || filterItem == null)
+            if (string.IsNullOrWhiteSpace(filter) || filterItem == null)
             {
                 return true;
             }
@@ -291,17 +291,17 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             Port port = value as Port;
             ProjectData design = diagnostic != null ? diagnostic.Design : null;
 
-            if (StringMatcher.Matches(columnName, StringResolver.GetString(46204)))
+            if (string.Equals(columnName, StringResolver.GetString(46204)))
             {
                 return TextMatcher.Contains(TextNormalizer.Normalize(port.Name), normalizedFilter);
             }
 
-            if (StringMatcher.Matches(columnName, StringResolver.GetString(45308)))
+            if (string.Equals(columnName, StringResolver.GetString(45308)))
             {
                 return TextMatcher.Contains(TextNormalizer.Normalize(port.ParentObject != null ? port.ParentObject.Name : StringResolver.GetString(34942)), normalizedFilter);
             }
 
-            if (StringMatcher.Matches(columnName, StringResolver.GetString(36602)))
+            if (string.Equals(columnName, StringResolver.GetString(36602)))
             {
                 FunctionalObject parent = port.ParentObject;
                 IItemObject itemParent = parent as IItemObject;
@@ -319,7 +319,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 return false;
             }
 
-            if (StringMatcher.Matches(columnName, StringResolver.GetString(36405)))
+            if (string.Equals(columnName, StringResolver.GetString(36405)))
             {
                 FunctionalObject parent = port.ParentObject;
                 if (parent is IItemObject || parent is ItemObject)
@@ -335,12 +335,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 return TextMatcher.Contains(TextNormalizer.Normalize(filterItem.ValueToString((ObjectType)ResourceArrays.GetInt32Element(1))), normalizedFilter);
             }
 
-            if (StringMatcher.Matches(columnName, StringResolver.GetString(36713)))
+            if (string.Equals(columnName, StringResolver.GetString(36713)))
             {
                 return TextMatcher.Contains(TextNormalizer.Normalize(filterItem.ValueToString(port.PortType)), normalizedFilter);
             }
 
-            if (StringMatcher.Matches(columnName, StringResolver.GetString(35001)))
+            if (string.Equals(columnName, StringResolver.GetString(35001)))
             {
                 if (design != null)
                 {
@@ -405,9 +405,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             }
 
             // A cell not yet attached to a grid has no owner to refresh.
-            if (CellOwnerGetter.GetOwner(cell) != null)
+            if (cell.DataGridView != null)
             {
-                CellBinder.Refresh(CellOwnerGetter.GetOwner(cell), cell);
+                CellBinder.Refresh(cell.DataGridView, cell);
             }
         }
     }

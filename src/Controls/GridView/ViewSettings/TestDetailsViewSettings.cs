@@ -711,7 +711,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
         /// </summary>
         public override bool ShouldApplyValue(object item, string filter, GridContextItem gci, WorkbenchDiagnostic wd)
         {
-            if (StringChecker.IsBlank(filter))
+            if (string.IsNullOrWhiteSpace(filter))
                 return true;
             if (gci == null)
                 return true;
@@ -752,21 +752,21 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             {
                 // A blank text field never matches, even when the filter could match an empty
                 // string.
-                if (!StringChecker.IsBlank(testDetails.Button1Text))
+                if (!string.IsNullOrWhiteSpace(testDetails.Button1Text))
                     return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button1Text), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(129490))
             {
-                if (!StringChecker.IsBlank(testDetails.Button2Text))
+                if (!string.IsNullOrWhiteSpace(testDetails.Button2Text))
                     return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button2Text), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(129332))
             {
-                if (!StringChecker.IsBlank(testDetails.InfoDesignName))
+                if (!string.IsNullOrWhiteSpace(testDetails.InfoDesignName))
                     return TextMatcher.scf(TextNormalizer.Normalize(testDetails.InfoDesignName), normalizedFilter);
                 return false;
             }
@@ -778,7 +778,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             {
                 // This column is matched against the procedure description, and a missing
                 // procedure or blank description fails.
-                if (testProcedure != null && !StringChecker.IsBlank(testProcedure.Description))
+                if (testProcedure != null && !string.IsNullOrWhiteSpace(testProcedure.Description))
                     return TextMatcher.scf(TextNormalizer.Normalize(testProcedure.Description), normalizedFilter);
                 return false;
             }
@@ -800,14 +800,14 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             if (columnName == StringResolver.GetString(122739))
             {
-                if (!StringChecker.IsBlank(testDetails.Button1IconFile))
+                if (!string.IsNullOrWhiteSpace(testDetails.Button1IconFile))
                     return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button1IconFile), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(121245))
             {
-                if (!StringChecker.IsBlank(testDetails.Button2IconFile))
+                if (!string.IsNullOrWhiteSpace(testDetails.Button2IconFile))
                     return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button2IconFile), normalizedFilter);
                 return false;
             }
