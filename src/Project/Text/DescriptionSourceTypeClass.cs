@@ -4,7 +4,7 @@ using TextSource = EVRALIX.Project.Text.TextSourceType;
 
 namespace EVRALIX.Project.Text
 {
-    // The enum DescriptionSourceType itself is in DescriptionSourceType.2.cs.
+    // The enum DescriptionSourceType itself is in DescriptionSourceType.cs.
     internal static class DescriptionSourceTypeExtensions
     {
         /// <summary>
