@@ -58,20 +58,20 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     {
         // Fields are read in the same order Write stores them: version, text, visibility, height,
         // position. Changing either method alone breaks every saved file.
-        Holder083.ReadVersion(reader);
-        _rtf = Holder523.ReadString(reader);
+        reader.ReadVersion();
+        _rtf = reader.ReadString();
         _visibile = BoolReader.ReadBoolean(reader);
-        _height = Holder070.ReadInt32(reader);
+        _height = reader.ReadInt32();
         // Position is stored as a single byte, so its values must stay within 0 to 255 to
         // round-trip.
-        _position = (BannerPosition)Holder076.ReadByte(reader);
+        _position = (BannerPosition)reader.ReadByte();
     }
     public int Write(ProjectWriter writer)
     {
         int start;
         // The version is written first so that Read can consume it before the fields.
         VersionWriter.WriteVersion(writer, FILEVER);
-        start = Holder524.WriteString(writer, _rtf);
+        start = writer.Write(_rtf);
         BoolWriter.WriteBoolean(writer, _visibile);
         IntWriter.WriteInt32(writer, _height);
         ByteWriter.WriteByte(writer, (byte)_position);
@@ -93,13 +93,13 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
         switch (NodeName)
         {
             case "POSITION":
-                _position = BannerPositionClass.ParsePosition(XmlStringReader2.ReadString(reader, NodeName));
+                _position = BannerPositionClass.ParsePosition(reader.ReadString(NodeName));
                 break;
             case "HEIGHT":
                 _height = XmlIntReader.ReadInt32(reader, NodeName);
                 break;
             case "RIFFDATA":
-                _rtf = XmlStringReader2.ReadString(reader, NodeName);
+                _rtf = reader.ReadString(NodeName);
                 break;
             default:
                 return false;
