@@ -366,11 +366,11 @@ namespace EVRALIX.Project.Design
                 // IDs from XML are mapped through the loader's sorted ID tables instead of being
                 // stored as read. This requires ProjectLoader.loader to be populated before
                 // import.
-                ID = ProjectLoader.loader.SortedPortIDs.lpk(reader.ReadString(NodeName), null);
+                ID = ProjectLoader.loader.SortedPortIDs.GetID(reader.ReadString(NodeName), null);
             }
             else if (NodeName == StringResolver.GetString(128372))
             {
-                NetID = ProjectLoader.loader.SortedNetIDs.lpk(reader.ReadString(NodeName), null);
+                NetID = ProjectLoader.loader.SortedNetIDs.GetID(reader.ReadString(NodeName), null);
             }
             else if (NodeName == StringResolver.GetString(128381))
             {

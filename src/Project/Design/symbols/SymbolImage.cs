@@ -283,23 +283,23 @@ namespace EVRALIX.Project.Design.symbols
 
 		bool IXmlReader.Import(MlReader reader, string NodeName)
 		{
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(127688)))
+			if (string.Equals(NodeName, StringResolver.GetString(127688)))
 			{
 				ImageType = ImageTypeClass.Parse(reader.GetStringAttribute(NodeName));
 			}
-			else if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(127532)))
+			else if (string.Equals(NodeName, StringResolver.GetString(127532)))
 			{
 				Filename = reader.GetStringAttribute(NodeName);
 			}
-			else if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(127539)))
+			else if (string.Equals(NodeName, StringResolver.GetString(127539)))
 			{
 				ImageSize = reader.GetIntAttribute(NodeName);
 			}
-			else if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(127545)))
+			else if (string.Equals(NodeName, StringResolver.GetString(127545)))
 			{
 				ImageData = csObjectSerializerHelper.ImgBase64ToByteArray(reader.GetStringAttribute(NodeName));
 			}
-			else if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(121991)))
+			else if (string.Equals(NodeName, StringResolver.GetString(121991)))
 			{
 				if (Coordinates.Count > 0)
 				{
@@ -310,7 +310,7 @@ namespace EVRALIX.Project.Design.symbols
 					Coordinates.AddPoint(csObjectSerializerHelper.CteatePointFromXML(reader, NodeName));
 				}
 			}
-			else if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(120994)))
+			else if (string.Equals(NodeName, StringResolver.GetString(120994)))
 			{
 				Coordinates.AddPoint(csObjectSerializerHelper.CteatePointFromXML(reader, NodeName));
 			}
