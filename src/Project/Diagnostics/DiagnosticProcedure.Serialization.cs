@@ -295,18 +295,18 @@ namespace EVRALIX.Project.Diagnostics
 
 			if (String.Equals(NodeName, "name"))
 			{
-				Name = MlReader.rnst(reader, NodeName);
+				Name = reader.ReadString(NodeName);
 				// The ID map is found by strategy name. The name element must therefore precede
 				// startingDiagnosticProcedure and diagnosticProcedure, which throw without it.
 				EVRALIX.Project.IDs.DiagStratIDs.StratIDs = ProjectLoader.loader.FindDiagnosticStrategyIDs(Name);
 			}
 			else if (String.Equals(NodeName, "description"))
-				Description = MlReader.rnst(reader, NodeName);
+				Description = reader.ReadString(NodeName);
 			else if (String.Equals(NodeName, "version"))
 				Version = reader.ReadClassData<EVRALIX.Project.Types.DiagMLVersion>(NodeName);
 			else if (String.Equals(NodeName, "startingDiagnosticProcedure"))
 				if (EVRALIX.Project.IDs.DiagStratIDs.StratIDs != null)
-					StartDiagnosticProcedure_ID = EVRALIX.Project.IDs.DiagStratIDs.StratIDs.GetIntID(MlReader.rnst(reader, NodeName));
+					StartDiagnosticProcedure_ID = EVRALIX.Project.IDs.DiagStratIDs.StratIDs.GetIntID(reader.ReadString(NodeName));
 				else
 					throw new Exceptions.InvalidDiagMLStructureException("No EquipmentStratID found prior to startingDiagnosticProcedure.");
 			else if (String.Equals(NodeName, "diagnosticProcedure"))

@@ -391,7 +391,7 @@ namespace EVRALIX.Project.Diagnostics
                     // and a RootFailureCollection at index 1. Any other shape throws here.
                     ProjectData project = (ProjectData)((object[])reader.Parameters)[0];
                     var repairs = (RootFailureCollection)((object[])reader.Parameters)[1];
-                    function = project.Functions.afns(functionID);
+                    function = project.Functions.FindByID(functionID);
                     if (function != null)
                     {
                         EVRALIX.Project.Design.IItemObject parent = function.ParentItemObject;
@@ -436,7 +436,7 @@ namespace EVRALIX.Project.Diagnostics
                     var repairs = (RootFailureCollection)((object[])reader.Parameters)[1];
                     // If the ID is not found in the project, only the failure mode is recorded and
                     // no probability is spread.
-                    var failureMode = project.FailureModes.afns(failureModeID);
+                    var failureMode = project.FailureModes.FindByID(failureModeID);
                     if (failureMode != null)
                     {
                         EVRALIX.Project.Design.IItemObject parent = failureMode.ParentItemObject;

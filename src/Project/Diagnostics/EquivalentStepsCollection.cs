@@ -157,7 +157,7 @@ namespace EVRALIX.Project.Diagnostics
             EquivalentSteps retVal = new EquivalentSteps(stepID, step, pointer);
             // The step is registered on the new entry before the entry becomes visible through the
             // list.
-            retVal.myi(step);
+            retVal.InsertStep(step);
 
             list.Add(retVal);
 
