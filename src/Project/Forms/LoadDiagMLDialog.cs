@@ -66,27 +66,27 @@ namespace EVRALIX.Project.Forms
             //
             // CheckBox_StatusBox
             //
-            CheckBoxFlagSetter.wil(this.CheckBox_StatusBox, ResourceArrays.GetInt32Element(0) != 0);
+            this.CheckBox_StatusBox.AutoSize = ResourceArrays.GetInt32Element(0) != 0;
             this.CheckBox_StatusBox.Location = new Point(ResourceArrays.GetInt32Element(452), -1);
             this.CheckBox_StatusBox.Name = StringResolver.GetString(91236);
             this.CheckBox_StatusBox.Padding = new Padding(ResourceArrays.GetInt32Element(18), ResourceArrays.GetInt32Element(1), ResourceArrays.GetInt32Element(18), ResourceArrays.GetInt32Element(18));
             this.CheckBox_StatusBox.Size = new Size(ResourceArrays.GetInt32Element(105), ResourceArrays.GetInt32Element(84));
             this.CheckBox_StatusBox.TabIndex = ResourceArrays.GetInt32Element(1);
             this.CheckBox_StatusBox.Text = StringResolver.GetString(91386);
-            InstanceHolder602.ozq(this.CheckBox_StatusBox, ResourceArrays.GetInt32Element(0) != 0);
+            this.CheckBox_StatusBox.UseVisualStyleBackColor = ResourceArrays.GetInt32Element(0) != 0;
             //
             // LoadDiagMLDialog
             //
             this.AutoScaleDimensions = new SizeF(ResourceArrays.GetSingleElement(4), ResourceArrays.GetSingleElement(16));
             this.AutoScaleMode = (AutoScaleMode)ResourceArrays.GetInt32Element(0);
             this.Controls.Add(this.CheckBox_StatusBox);
-            AddonWindowLocationSetter.ykt(this, (FileDialogExtenders.AddonWindowLocation)ResourceArrays.GetInt32Element(2));
-            FormTitleSetter.ycz(this, StringResolver.GetString(91214));
-            FormHelpTextSetter.ydb(this, StringResolver.GetString(91578));
+            this.AddonLocation = (FileDialogExtenders.AddonWindowLocation)ResourceArrays.GetInt32Element(2);
+            this.Title = StringResolver.GetString(91214);
+            this.DefaultButtonText = StringResolver.GetString(91578);
             this.Text = StringResolver.GetString(91220);
             this.Size = new Size(ResourceArrays.GetInt32Element(59), ResourceArrays.GetInt32Element(50));
             this.ResumeLayout(ResourceArrays.GetInt32Element(1) != 0);
-            ControlEventRaiser.pbq(this);
+            this.PerformLayout();
         }
 
         #endregion
