@@ -12,14 +12,14 @@ namespace EVRALIX.Project.IDs
 
         public SortedIIDHashList()
         {
-            this._list = SingletonHolder288.zud();
+            this._list = new List<IIDHashList>();
         }
 
         public void SortHashLists()
         {
             // Needed after any change that breaks hash order, since lookups binary search on
             // HashCode.
-            SingletonHolder289.zuf(_list);
+            _list.Sort((a, b) => a.HashCode.CompareTo(b.HashCode));
         }
 
 
@@ -107,7 +107,7 @@ namespace EVRALIX.Project.IDs
                 return _list[l].GetMatchingObjects(ids);
             }
 
-            return SingletonHolder276.ztf();
+            return new List<IIDListObject>();
         }
     }
 }

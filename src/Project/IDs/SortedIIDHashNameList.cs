@@ -14,19 +14,19 @@ namespace EVRALIX.Project.IDs
 
         public SortedIIDHashNameList()
         {
-            this._list = SingletonHolder282.ztr();
+            this._list = new List<IIDHashCollection>();
         }
 
         public void SortHashCollections()
         {
             // Needed after any change that breaks hash order, since lookups binary search on
             // HashCode.
-            SingletonHolder283.ztt(_list);
+            _list.Sort((a, b) => a.HashCode.CompareTo(b.HashCode));
         }
 
         public void AddOrMerge(T item)
         {
-            int hash = StringHasher.qmq(item.Name);
+            int hash = StringHasher.Hash(item.Name);
             
             // Binary Searching
             int l = 0;
@@ -74,7 +74,7 @@ namespace EVRALIX.Project.IDs
         /// </summary>
         public T FindByName(string name)
         {
-            int hash = StringHasher.qmq(name);
+            int hash = StringHasher.Hash(name);
 
 
             // Binary Searching
