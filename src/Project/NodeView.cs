@@ -131,8 +131,8 @@ namespace EVRALIX.Project
 
             // The handlers are attached after the new lists are created; the previous lists, if
             // any, are simply dropped.
-            dqd.xke(this.StepIDs, new EventHandler(CollectionChanged));
-            dqd.xke(this.ViewIDs, new EventHandler(CollectionChanged));
+            this.StepIDs.CollectionChanged += new EventHandler(CollectionChanged);
+            this.ViewIDs.CollectionChanged += new EventHandler(CollectionChanged);
         }
 
         private void CollectionChanged(object sender, EventArgs e)
@@ -148,7 +148,7 @@ namespace EVRALIX.Project
         {
             ClearStateChangedHandlers(true);
 
-            ObjectReleaser.pkv(this);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
@@ -190,13 +190,13 @@ namespace EVRALIX.Project
             // Fields are set directly, so loading from XML never raises StateChanged or sets
             // UpdateRequired. Unknown element names return false so the caller can handle them.
             if (node == "StrategyID")
-                strategyID = XmlIntReader.tjz(reader, node);
+                strategyID = reader.ReadInt32(node);
             else if (node == "ProcedureID")
-                procedureID = XmlIntReader.tjz(reader, node);
+                procedureID = reader.ReadInt32(node);
             else if (node == "StepID")
-                StepIDs.Add(XmlIntReader.tjz(reader, node));
+                StepIDs.Add(reader.ReadInt32(node));
             else if (node == "ViewID")
-                ViewIDs.Add(XmlIntReader.tjz(reader, node));
+                ViewIDs.Add(reader.ReadInt32(node));
             else
                 return false;
 
@@ -212,23 +212,23 @@ namespace EVRALIX.Project
         public void WriteXml(XmlWriter writer)
         {
             XmlElementWriter.StartElement(writer, "NodeView");
-            Holder242.unp(writer, "StrategyID", IntFormatter.pfj(ref strategyID));
-            Holder242.unp(writer, "ProcedureID", IntFormatter.pfj(ref procedureID));
-            int count = CollectionCounter.qju(StepIDs);
+            writer.WriteElementString("StrategyID", XmlConvert.ToString(strategyID));
+            writer.WriteElementString("ProcedureID", XmlConvert.ToString(procedureID));
+            int count = StepIDs.Count;
             int id;
             // Each ID becomes its own element, written in the list's order; an empty list writes
             // no elements.
             for (int i = 0; i < count; i++)
             {
-                id = IntListIndexer.qjw(this.StepIDs, i);
-                Holder242.unp(writer, "StepID", IntFormatter.pfj(ref id));
+                id = this.StepIDs[i];
+                writer.WriteElementString("StepID", XmlConvert.ToString(id));
             }
 
-            count = CollectionCounter.qju(ViewIDs);
+            count = ViewIDs.Count;
             for (int i = 0; i < count; i++)
             {
-                id = IntListIndexer.qjw(this.ViewIDs, i);
-                Holder242.unp(writer, "ViewID", IntFormatter.pfj(ref id));
+                id = this.ViewIDs[i];
+                writer.WriteElementString("ViewID", XmlConvert.ToString(id));
             }
 
             XmlEndWriter.EndElement(writer);
@@ -244,17 +244,17 @@ namespace EVRALIX.Project
         {
             // The version value must be consumed first, matching the order in which Write emits
             // it; the remaining reads follow Write's field order exactly.
-            Holder083.ubj(reader);
+            reader.ReadInt16();
             // Fields are assigned directly, bypassing the setters, so reading a file does not mark
             // the view as needing an update.
-            this.strategyID = Holder070.uaj(reader);
-            this.procedureID = Holder070.uaj(reader);
+            this.strategyID = reader.ReadInt32();
+            this.procedureID = reader.ReadInt32();
             // The lists are replaced by newly read objects, so the change handler has to be
             // attached to each new list again. Otherwise later edits would not set UpdateRequired.
             StepIDs = reader.ReadObject<SortedIntList>();
-            dqd.xke(StepIDs, new EventHandler(CollectionChanged));
+            StepIDs.CollectionChanged += new EventHandler(CollectionChanged);
             ViewIDs = reader.ReadObject<SortedIntList>();
-            dqd.xke(ViewIDs, new EventHandler(CollectionChanged));
+            ViewIDs.CollectionChanged += new EventHandler(CollectionChanged);
         }
 
         /// <summary>
@@ -271,11 +271,11 @@ namespace EVRALIX.Project
             int size = 0;
             // The version comes first and the field order must stay identical to Read, or older
             // and newer files will be misread.
-            VersionWriter.tnp(writer, FILEVER);
-            IntWriter.tnr(writer, this.strategyID);
-            IntWriter.tnr(writer, this.procedureID);
-            size += Holder525.vkf(writer, this.StepIDs);
-            size += Holder525.vkf(writer, this.ViewIDs);
+            writer.Write(FILEVER);
+            writer.Write(this.strategyID);
+            writer.Write(this.procedureID);
+            size += writer.WriteObject(this.StepIDs);
+            size += writer.WriteObject(this.ViewIDs);
 
             // The result is a fixed amount plus the sizes reported for the two lists; the two ID
             // writes are not added to size here.

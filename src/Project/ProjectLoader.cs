@@ -204,20 +204,20 @@ namespace EVRALIX.Project
 
                         // The sorted ID lists are reset after the ID pass and before the full
                         // read. This happens whether or not the pass succeeded.
-                        SortedAnnoObjectIDs.lpk(); //Reset for the next time.
-                        SortedConditionIDs.lpk();
-                        SortedFailureModeIDs.lpk();
-                        SortedFunctionIDs.lpk();
-                        SortedIoObjectIDs.lpk();
-                        SortedMaintenanceProcedureIDs.lpk();
-                        SortedMeasurementIDs.lpk();
-                        SortedNetIDs.lpk();
-                        SortedObjectIDs.lpk();
-                        SortedPortIDs.lpk();
-                        SortedResourceIDs.lpk();
-                        SortedStimuliIDs.lpk();
-                        SortedTestIDs.lpk();
-                        SortedTestProcedureIDs.lpk();
+                        SortedAnnoObjectIDs.RecalculateAllIDS(); //Reset for the next time.
+                        SortedConditionIDs.RecalculateAllIDS();
+                        SortedFailureModeIDs.RecalculateAllIDS();
+                        SortedFunctionIDs.RecalculateAllIDS();
+                        SortedIoObjectIDs.RecalculateAllIDS();
+                        SortedMaintenanceProcedureIDs.RecalculateAllIDS();
+                        SortedMeasurementIDs.RecalculateAllIDS();
+                        SortedNetIDs.RecalculateAllIDS();
+                        SortedObjectIDs.RecalculateAllIDS();
+                        SortedPortIDs.RecalculateAllIDS();
+                        SortedResourceIDs.RecalculateAllIDS();
+                        SortedStimuliIDs.RecalculateAllIDS();
+                        SortedTestIDs.RecalculateAllIDS();
+                        SortedTestProcedureIDs.RecalculateAllIDS();
                         // The first reader and stream are closed before the file is reopened for
                         // the second pass.
                         reader.Dispose();
@@ -455,7 +455,7 @@ namespace EVRALIX.Project
         {
             if (String.CompareOrdinal(NodeName, NodeTag.f_PortID) == 0)
             {
-                SortedPortIDs.lpk(reader.ReadStringData(NodeName));
+                SortedPortIDs.GetID(reader.ReadStringData(NodeName), null);
                 succeeded = true;
             }
             else
@@ -468,7 +468,7 @@ namespace EVRALIX.Project
         {
             if (String.CompareOrdinal(NodeName, NodeTag.f_ObjectID) == 0)
             {
-                SortedObjectIDs.lpk(reader.ReadStringData(NodeName));
+                SortedObjectIDs.GetID(reader.ReadStringData(NodeName), null);
                 succeeded = true;
             }
             else if (String.CompareOrdinal(NodeName, NodeTag.f_PortData) == 0)
@@ -484,7 +484,7 @@ namespace EVRALIX.Project
             if (String.CompareOrdinal(NodeName, NodeTag.f_IoObjectID) == 0)
             {
                 succeeded = true;
-                SortedIoObjectIDs.lpk(reader.ReadStringData(NodeName));
+                SortedIoObjectIDs.GetID(reader.ReadStringData(NodeName), null);
             }
             else
                 return false;
@@ -496,7 +496,7 @@ namespace EVRALIX.Project
         {
             if (String.CompareOrdinal(NodeName, NodeTag.f_AnnoObjectID) == 0)
             {
-                SortedAnnoObjectIDs.lpk(reader.ReadStringData(NodeName));
+                SortedAnnoObjectIDs.GetID(reader.ReadStringData(NodeName), null);
                 succeeded = true;
             }
             else
@@ -510,7 +510,7 @@ namespace EVRALIX.Project
             if (String.CompareOrdinal(NodeName, NodeTag.f_FunctionID) == 0)
             {
                 succeeded = true;
-                SortedFunctionIDs.lpk(reader.ReadStringData(NodeName));
+                SortedFunctionIDs.GetID(reader.ReadStringData(NodeName), null);
             }
             else
                 return false;
@@ -522,7 +522,7 @@ namespace EVRALIX.Project
         {
             if (String.CompareOrdinal(NodeName, NodeTag.f_FailureModeID) == 0)
             {
-                SortedFailureModeIDs.lpk(reader.ReadStringData(NodeName));
+                SortedFailureModeIDs.GetID(reader.ReadStringData(NodeName), null);
                 succeeded = true;
             }
             else if (String.CompareOrdinal(NodeName, NodeTag.f_Severity) == 0)
@@ -553,7 +553,7 @@ namespace EVRALIX.Project
             if (String.CompareOrdinal(NodeName, NodeTag.f_NetID) == 0)
             {
                 succeeded = true;
-                SortedNetIDs.lpk(reader.ReadStringData(NodeName));
+                SortedNetIDs.GetID(reader.ReadStringData(NodeName), null);
             }
             else
                 return false;
@@ -612,7 +612,7 @@ namespace EVRALIX.Project
         {
             if (String.CompareOrdinal(NodeName, NodeTag.f_MaintenanceProcedureID) == 0)
             {
-                SortedMaintenanceProcedureIDs.lpk(reader.ReadStringData(NodeName));
+                SortedMaintenanceProcedureIDs.GetID(reader.ReadStringData(NodeName), null);
                 succeeded = true;
             }
             else
@@ -677,7 +677,7 @@ namespace EVRALIX.Project
             if (String.CompareOrdinal(NodeName, NodeTag.f_TestProcedureID) == 0)
             {
                 succeeded = true;
-                SortedTestProcedureIDs.lpk(reader.ReadStringData(NodeName));
+                SortedTestProcedureIDs.GetID(reader.ReadStringData(NodeName), null);
             }
             else if (String.CompareOrdinal(NodeName, NodeTag.f_TestDecisionPath) == 0)
                 ParseTestOutcomeIDs(reader.reader, NodeName);
@@ -767,7 +767,7 @@ namespace EVRALIX.Project
             if (String.CompareOrdinal(NodeName, NodeTag.f_TestID) == 0)
             {
                 succeeded = true;
-                SortedTestIDs.lpk(reader.ReadStringData(NodeName));
+                SortedTestIDs.GetID(reader.ReadStringData(NodeName), null);
             }
             else
                 return false;
@@ -840,7 +840,7 @@ namespace EVRALIX.Project
         {
             if (String.CompareOrdinal(NodeName, NodeTag.f_MeasureID) == 0)
             {
-                SortedMeasurementIDs.lpk(reader.ReadStringData(NodeName));
+                SortedMeasurementIDs.GetID(reader.ReadStringData(NodeName), null);
                 succeeded = true;
             }
             else
@@ -859,7 +859,7 @@ namespace EVRALIX.Project
             if (String.CompareOrdinal(NodeName, NodeTag.f_StimID) == 0)
             {
                 succeeded = true;
-                SortedStimuliIDs.lpk(reader.ReadStringData(NodeName));
+                SortedStimuliIDs.GetID(reader.ReadStringData(NodeName), null);
             }
             else
                 return false;
@@ -871,7 +871,7 @@ namespace EVRALIX.Project
         {
             if (String.CompareOrdinal(NodeName, NodeTag.f_ResourceID) == 0)
             {
-                SortedResourceIDs.lpk(reader.ReadStringData(NodeName));
+                SortedResourceIDs.GetID(reader.ReadStringData(NodeName), null);
                 succeeded = true;
             }
             else
@@ -889,7 +889,7 @@ namespace EVRALIX.Project
         {
             if (String.CompareOrdinal(NodeName, NodeTag.f_ConditionID) == 0)
             {
-                SortedConditionIDs.lpk(reader.ReadStringData(NodeName));
+                SortedConditionIDs.GetID(reader.ReadStringData(NodeName), null);
                 succeeded = true;
             }
             else
