@@ -570,7 +570,7 @@ namespace EVRALIX.Project.Overlays
             else if (path.InvStringCompare(StringResolver.GetString(88848)))
             {
                 // This path sets Shape to null after the extended data is handled.
-                ExtendedDataImporter.wpa(reader, path);
+                reader.SkipUnknownElement(path);
                 Shape = null;
             }
             else if (path.InvStringCompare("_Shape6/_ShapeEllipse"))

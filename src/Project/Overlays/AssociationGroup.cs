@@ -189,7 +189,7 @@ public class AssociationGroup : IXmlReader
 		// Handlers are detached before the object is passed on, so StateChanged has no subscribers
 		// afterwards.
 		DetachStateHandlers(true);
-		ObjectReleaser.pkv(this);
+		GC.SuppressFinalize(this);
 	}
 
 	public void DetachStateHandlers(bool detach)
@@ -218,17 +218,17 @@ public class AssociationGroup : IXmlReader
 	{
 		// Writes the backing fields directly, so loading neither marks the group as needing a save
 		// nor raises events. Returns false for any node name it does not handle.
-		if (NodeName == StringResolver.GetString(89510)) { _id = XmlIntReader.tjz(reader, NodeName); } else if (NodeName == StringResolver.GetString(89981)) { _name = XmlStringReader2.tjv(reader, NodeName); } else if (NodeName == StringResolver.GetString(88104)) { _filename = XmlStringReader2.tjv(reader, NodeName); } else { return false; } return true;
+		if (NodeName == StringResolver.GetString(89510)) { _id = reader.ReadInt32(NodeName); } else if (NodeName == StringResolver.GetString(89981)) { _name = reader.ReadString(NodeName); } else if (NodeName == StringResolver.GetString(88104)) { _filename = reader.ReadString(NodeName); } else { return false; } return true;
 	}
 
 	public void WriteXml(XmlWriter Xmlwriter)
 	{
 		XmlElementWriter.StartElement(Xmlwriter, StringResolver.GetString(88490));
-		Holder242.unp(Xmlwriter, StringResolver.GetString(88464), _id.ToString());
+		Xmlwriter.WriteElementString(StringResolver.GetString(88464), _id.ToString());
 		// Name and filename are written only when the check on them fails; the ID is always
 		// written.
-		if (!InstanceHolder1310.owa(Name)) { Holder242.unp(Xmlwriter, StringResolver.GetString(88923), _name); }
-		if (!InstanceHolder1310.owa(Filename)) { Holder242.unp(Xmlwriter, StringResolver.GetString(86918), _filename); }
+		if (!string.IsNullOrEmpty(Name)) { Xmlwriter.WriteElementString(StringResolver.GetString(88923), _name); }
+		if (!string.IsNullOrEmpty(Filename)) { Xmlwriter.WriteElementString(StringResolver.GetString(86918), _filename); }
 		XmlEndWriter.EndElement(Xmlwriter);
 	}
 	#endregion

@@ -82,11 +82,11 @@ namespace EVRALIX.Project.Overlays.VectorElements
             // node itself.
             if (NodeName.Equals("XmlLineStart"))
             {
-                this.point1 = Xml9.ReadPointF(reader, NodeName);
+                this.point1 = reader.ReadPoint(NodeName);
             }
             else if (NodeName.Equals("XmlLineEnd"))
             {
-                this.point2 = Xml9.ReadPointF(reader, NodeName);
+                this.point2 = reader.ReadPoint(NodeName);
             }
             else
             {
@@ -114,8 +114,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
             // with their default end points.
             writer.WriteStartElement("Line");
 
-            Xml9.WritePointF(writer, this.point1, "XmlLineStart");
-            Xml9.WritePointF(writer, this.point2, "XmlLineEnd");
+            writer.WritePoint(this.point1, "XmlLineStart");
+            writer.WritePoint(this.point2, "XmlLineEnd");
 
             writer.WriteEndElement();
         }
