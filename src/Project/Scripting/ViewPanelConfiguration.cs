@@ -352,21 +352,21 @@ namespace EVRALIX.Project.Scripting
             // unknown name returns false and leaves every field unchanged, so the caller can
             // handle or skip it. SortOrder has no element and is never imported.
             if (name == "Panel")
-                panel = EVRALIX.Xml.MlReaderX1.ReadInt32( reader, name );
+                panel = reader.ReadInt32( name );
             else if (name == "ViewCategoryID")
-                viewCategoryID = EVRALIX.Xml.MlReaderX1.ReadInt32( reader, name );
+                viewCategoryID = reader.ReadInt32( name );
             else if (name == "SelectionType")
-                selectionType = ViewSelectionTypeClass.FindByStringValue( EVRALIX.Xml.MlReaderX1.ReadString( reader, name ) );
+                selectionType = ViewSelectionTypeClass.FindByStringValue( reader.ReadString( name ) );
             else if (name == "ViewDetailsID")
-                viewDetailsID = EVRALIX.Xml.MlReaderX1.ReadInt32( reader, name );
+                viewDetailsID = reader.ReadInt32( name );
             else if (name == "ViewDetailsHierID")
-                viewDetailsHierID = EVRALIX.Xml.MlReaderX1.ReadInt32( reader, name );
+                viewDetailsHierID = reader.ReadInt32( name );
             else if (name == "Scope")
-                scope = ViewScopeClass.FindByStringValue( EVRALIX.Xml.MlReaderX1.ReadString( reader, name ) );
+                scope = ViewScopeClass.FindByStringValue( reader.ReadString( name ) );
             else if (name == "Page")
-                page = EVRALIX.Xml.MlReaderX1.ReadInt32( reader, name );
+                page = reader.ReadInt32( name );
             else if (name == "IsDefault")
-                isDefault = EVRALIX.Xml.MlReaderX1.ReadBoolean( reader, name );
+                isDefault = reader.ReadBoolean( name );
             else
                 return false;
             // Import assigns fields directly, so loading from XML never sets UpdateRequired or
