@@ -217,7 +217,7 @@ namespace EVRALIX.Project.TRD
 		_changeNumber=string.Empty;
 		// The date starts from the clock value, not DateTime.MinValue, so a new entry already
 		// carries a usable date before anything is imported.
-		_date=Clock.scr();
+		_date=DateTime.Now;
 		_requestNumberLabel=string.Empty;
 		_reasonForChange=string.Empty;
 		_revisionLabel=string.Empty;
