@@ -27,7 +27,7 @@ namespace EVRALIX.Project.Tests {
         // this element is imported.
         Item_ID = ProjectLoader.loader.FindItemIntID(r.Content(ele));
       } else if(r.CompareElement(ele,"object")) {
-        Object_ID = ProjectLoader.loader.SortedObjectIDs.lpk(r.Content(ele));
+        Object_ID = ProjectLoader.loader.SortedObjectIDs.GetID(r.Content(ele), null);
       } else if(r.CompareElement(ele,"view")) {
         ViewName = r.Content(ele);
       } else return false;

@@ -11,7 +11,7 @@ namespace EVRALIX.Project.Tests.Results
             StringValueAttribute[] objArray = (StringValueAttribute[])option.GetType().GetField(option.ToString()).GetCustomAttributes(typeof(StringValueAttribute), false);
             if (objArray.Length == 0)
                 return "";
-            return Holder250.GetValue(objArray[0]);
+            return objArray[0].Value;
         }
 
         public static string GetDescription(this ATMLMatchType option)
@@ -20,7 +20,7 @@ namespace EVRALIX.Project.Tests.Results
             DescriptionAttribute[] objArray = (DescriptionAttribute[])option.GetType().GetField(option.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
             if (objArray.Length == 0)
                 return "";
-            return Holder251.GetDescription(objArray[0]);
+            return objArray[0].Description;
         }
     }
 }

@@ -200,20 +200,20 @@ namespace EVRALIX.Project.Tests.Results
             {
                 // Fields are assigned directly rather than through the properties, so loading
                 // never sets UpdateRequired.
-                this._displayTestName = Holder225.ReadBoolean(xmlClass, qName);
+                this._displayTestName = xmlClass.ReadBooleanData(qName);
             }
             else if (string.Equals(qName, StringResolver.GetString(67787)))
             {
                 // The two secondary-assignment elements may arrive in either order; whichever
                 // comes first creates the rule and the second only fills in its own field.
                 if (this.SecondaryAssignment != null)
-                    this.SecondaryAssignment.Required = Holder225.ReadBoolean(xmlClass, qName);
+                    this.SecondaryAssignment.Required = xmlClass.ReadBooleanData(qName);
                 else
-                    this.SecondaryAssignment = new ProcedureEntryReference.SecondaryAssignmentRule(Holder225.ReadBoolean(xmlClass, qName));
+                    this.SecondaryAssignment = new ProcedureEntryReference.SecondaryAssignmentRule(xmlClass.ReadBooleanData(qName));
             }
             else if (string.Equals(qName, StringResolver.GetString(66708)))
             {
-                this._promptToLoad = Holder225.ReadBoolean(xmlClass, qName);
+                this._promptToLoad = xmlClass.ReadBooleanData(qName);
             }
             else if (string.Equals(qName, StringResolver.GetString(66797)))
             {
@@ -224,19 +224,19 @@ namespace EVRALIX.Project.Tests.Results
             }
             else if (string.Equals(qName, StringResolver.GetString(67511)))
             {
-                this._codeName = XmlStringReader2.ReadString(xmlClass, qName);
+                this._codeName = xmlClass.ReadStringData(qName);
             }
             else if (string.Equals(qName, StringResolver.GetString(67457)))
             {
-                this._codeDescription = XmlStringReader2.ReadString(xmlClass, qName);
+                this._codeDescription = xmlClass.ReadStringData(qName);
             }
             else if (string.Equals(qName, StringResolver.GetString(67556)))
             {
-                this._buttonText = XmlStringReader2.ReadString(xmlClass, qName);
+                this._buttonText = xmlClass.ReadStringData(qName);
             }
             else if (string.Equals(qName, StringResolver.GetString(66108)))
             {
-                this._formTitle = XmlStringReader2.ReadString(xmlClass, qName);
+                this._formTitle = xmlClass.ReadStringData(qName);
             }
             else
             {
