@@ -47,8 +47,8 @@ namespace EVRALIX.Project.Types
 
         public void Read(ProjectReader reader)
         {
-            Holder083.ReadVersion(reader);
-            ProgID     = Holder523.ReadString(reader);
+            reader.ReadInt16();
+            ProgID     = reader.ReadString();
             SerialData = BinarySerializer.ReadBytes(reader);
         }
 
@@ -58,8 +58,8 @@ namespace EVRALIX.Project.Types
             int ret = 0;
 
             VersionWriter.WriteVersion(writer, FILEVER);
-            ret += Holder524.WriteString(writer, ProgID);
-            ret += SingletonHolder416.WriteBytes(writer, SerialData);
+            ret += writer.WriteString(ProgID);
+            ret += writer.Write(SerialData);
     
             // The returned count adds 2 to the string and byte counts, which are summed without
             // the version.
@@ -72,8 +72,8 @@ namespace EVRALIX.Project.Types
         /// </summary>
         public void ReadEmbeddedFormat(ProjectReader reader)
         {
-            Holder083.ReadVersion(reader);
-            ProgID     = Holder523.ReadString(reader);
+            reader.ReadInt16();
+            ProgID     = reader.ReadString();
             SerialData = BinarySerializer.ReadBytes(reader);
         }
     
@@ -82,8 +82,8 @@ namespace EVRALIX.Project.Types
             int ret = 0;
             VersionWriter.WriteVersion(writer, EmbeddedFILEVER);
 
-            ret += Holder524.WriteString(writer, ProgID);
-            ret += SingletonHolder416.WriteBytes(writer, SerialData);
+            ret += writer.WriteString(ProgID);
+            ret += writer.Write(SerialData);
 
             return ret + 2;
         }
@@ -114,8 +114,8 @@ namespace EVRALIX.Project.Types
             // Each child, ProgID or Val, is read in turn; any other name fails the import.
             do
             {
-            if (tag.Equals("ProgID"))  ProgID = XmlStringReader2.ReadString(m_reader, tag);
-            else if (tag.Equals("Val"))  SerialData = SingletonHolder418.ToBytes(SingletonHolder417.ReadText(m_reader, tag));
+            if (tag.Equals("ProgID"))  ProgID = m_reader.ReadString(tag);
+            else if (tag.Equals("Val"))  SerialData = Convert.FromBase64String(m_reader.ReadString(tag) ?? string.Empty);
             else return false;
 
             // The empty name reads the closing element; failing to do so fails the import.
@@ -129,10 +129,10 @@ namespace EVRALIX.Project.Types
         public override void WriteXml(XmlWriter xWriter, string group)
         {
             XmlElementWriter.StartElement(xWriter, group);
-            Holder242.WriteElement(xWriter, "ProgID", ProgID);
+            xWriter.WriteElementString("ProgID", ProgID);
 
             // An empty byte array is skipped, so only ProgID is written.
-            if (SerialData.Length > 0) Holder242.WriteElement(xWriter, "Val", SingletonHolder419.Encode(SerialData));
+            if (SerialData.Length > 0) xWriter.WriteElementString("Val", Convert.ToBase64String(SerialData));
             
             XmlEndWriter.EndElement(xWriter);
         }

@@ -47,13 +47,13 @@ namespace EVRALIX.Project.Types
 		/// </summary>
 		public override void Read(ProjectReader binaryReader)
 		{
-			Holder083.ubj(binaryReader);
-			this.TestGroup_ID = Holder070.uaj(binaryReader);
+			binaryReader.ReadInt16();
+			this.TestGroup_ID = binaryReader.ReadInt32();
 			// Status, scope and condition are each stored as one byte, so their enum values must
 			// stay within byte range.
-			this.Status = (PrequisiteStatus)Holder076.uav(binaryReader);
-			this.Scope = (PrequisiteScope)Holder076.uav(binaryReader);
-			this.Condition = (PrequisiteCondition)Holder076.uav(binaryReader);
+			this.Status = (PrequisiteStatus)binaryReader.ReadByte();
+			this.Scope = (PrequisiteScope)binaryReader.ReadByte();
+			this.Condition = (PrequisiteCondition)binaryReader.ReadByte();
 		}
 
 		/// <summary>
@@ -62,11 +62,11 @@ namespace EVRALIX.Project.Types
 		/// </summary>
 		public override int Write(ProjectWriter binaryWriter)
 		{
-			VersionWriter.tnp(binaryWriter, TestPrerequisiteType.FILEVER);
-			IntWriter.tnr(binaryWriter, this.TestGroup_ID);
-			ByteWriter.wid(binaryWriter, (byte)this.Status);
-			ByteWriter.wid(binaryWriter, (byte)this.Scope);
-			ByteWriter.wid(binaryWriter, (byte)this.Condition);
+			binaryWriter.Write(TestPrerequisiteType.FILEVER);
+			binaryWriter.Write(this.TestGroup_ID);
+			binaryWriter.Write((byte)this.Status);
+			binaryWriter.Write((byte)this.Scope);
+			binaryWriter.Write((byte)this.Condition);
 			return 9;
 		}
 
@@ -76,36 +76,36 @@ namespace EVRALIX.Project.Types
 		/// </summary>
 		public override bool Import(MlReader reader, string NodeName)
 		{
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(76594)))
+			if (string.Equals(NodeName, StringResolver.GetString(76594)))
 			{
 				// The XML holds the group's external key, which is turned into the internal
 				// integer ID through the loader, so the group must already be known when this
 				// runs.
-				this.TestGroup_ID = ProjectLoader.loader.FindTestGroupIntID(XmlStringReader2.tjv(reader, NodeName));
+				this.TestGroup_ID = ProjectLoader.loader.FindTestGroupIntID(reader.ReadString(NodeName));
 				return true;
 			}
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(76556)))
+			if (string.Equals(NodeName, StringResolver.GetString(76556)))
 			{
 				PrequisiteStatus status;
-				if (PrequisiteStatusClass.TryParse(XmlStringReader2.tjv(reader, NodeName), out status))
+				if (PrequisiteStatusClass.TryParse(reader.ReadString(NodeName), out status))
 				{
 					this.Status = status;
 				}
 				return true;
 			}
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(75327)))
+			if (string.Equals(NodeName, StringResolver.GetString(75327)))
 			{
 				PrequisiteScope scope;
-				if (PrequisiteScopeClass.TryParse(XmlStringReader2.tjv(reader, NodeName), out scope))
+				if (PrequisiteScopeClass.TryParse(reader.ReadString(NodeName), out scope))
 				{
 					this.Scope = scope;
 				}
 				return true;
 			}
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(75265)))
+			if (string.Equals(NodeName, StringResolver.GetString(75265)))
 			{
 				PrequisiteCondition condition;
-				if (PrerequisiteConditionClass.TryParseStringValue(XmlStringReader2.tjv(reader, NodeName), out condition))
+				if (PrerequisiteConditionClass.TryParseStringValue(reader.ReadString(NodeName), out condition))
 				{
 					this.Condition = condition;
 				}
@@ -118,10 +118,10 @@ namespace EVRALIX.Project.Types
 		{
 			XmlElementWriter.StartElement(writer, name);
 			int testGroupId = this.TestGroup_ID;
-			Holder242.unp(writer, StringResolver.GetString(75383), IntFormatter.pfj(ref testGroupId));
-			Holder242.unp(writer, StringResolver.GetString(81210), PrequisiteStatusExtensions.GetStringValue(this.Status));
-			Holder242.unp(writer, StringResolver.GetString(75353), PrequisiteScopeExtensions.GetStringValue(this.Scope));
-			Holder242.unp(writer, StringResolver.GetString(81155), PrerequisiteConditionExtensions.GetStringValue(this.Condition));
+			writer.WriteElementString(StringResolver.GetString(75383), XmlConvert.ToString(testGroupId));
+			writer.WriteElementString(StringResolver.GetString(81210), PrequisiteStatusExtensions.GetStringValue(this.Status));
+			writer.WriteElementString(StringResolver.GetString(75353), PrequisiteScopeExtensions.GetStringValue(this.Scope));
+			writer.WriteElementString(StringResolver.GetString(81155), PrerequisiteConditionExtensions.GetStringValue(this.Condition));
 			XmlEndWriter.EndElement(writer);
 		}
 
