@@ -1,3 +1,4 @@
+using System.IO;
 using EVRALIX.Project.Design;
 
 namespace EVRALIX.Project.Views;
@@ -9,7 +10,7 @@ internal static class IProjectViewExtensions
     /// </summary>
     public static string GetDisplayName(this IProjectView a)
     {
-        return a is ProjectView ? ((ProjectView)a).Name : (a is HierData ? InstanceHolder07.ovo((HierData)a) : string.Empty);
+        return a is ProjectView ? ((ProjectView)a).Name : (a is HierData ? ((HierData)a).Name : string.Empty);
     }
 
     /// <summary>
@@ -17,6 +18,6 @@ internal static class IProjectViewExtensions
     /// </summary>
     public static string GetDisplayFileName(this IProjectView a)
     {
-        return a is ProjectView ? Holder434.vdf(((ProjectView)a).ViewFilename) : (a is HierData ? InstanceHolder07.ovo((HierData)a) : string.Empty);
+        return a is ProjectView ? Path.GetFileName(((ProjectView)a).ViewFilename) : (a is HierData ? ((HierData)a).Name : string.Empty);
     }
 }
