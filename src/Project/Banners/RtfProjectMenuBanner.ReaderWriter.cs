@@ -83,7 +83,7 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     /// </summary>
     public void InitializeReader(EVRALIX.Xml.MlReader reader)
     {
-        _visibile = Holder335.ReadBoolean(reader, "VISIBLE");
+        _visibile = bool.TryParse(reader.GetXmlReader().GetAttribute("VISIBLE"), out bool value) && value;
     }
     /// <summary>
     /// Returning false tells the caller that this node is not one of the banner's nodes.
