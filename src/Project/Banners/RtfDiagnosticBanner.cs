@@ -336,18 +336,18 @@ internal sealed class RtfDiagnosticBanner : IDSISerializer, IXmlReader, IXmlRead
 
     public void WriteXml(XmlWriter writer, string element)
     {
-        XmlIO.WriteElementStartTag(writer, element);
+        writer.WriteStartElement(element);
         // The display style is written as an attribute of the element, not as a child element.
         // InitializeReader reads it back separately from Import.
         writer.WriteAttributeString(Strings.DISPLAY_STYLE, DiagnosticBannerDisplayClass.GetStringValue(this._displayStyle));
         writer.WriteElementString(Strings.POSITION, this._position.GetStringValue());
-        writer.WriteElementString(EVRALIX.Reports.Strings.HEIGHT, XmlConverter.ToString(ref this._height));
+        writer.WriteElementString(EVRALIX.Reports.Strings.HEIGHT, XmlConvert.ToString(this._height));
         // An Rtf that is empty or only whitespace is left out of the XML. On import, _rtf then
         // keeps the value it already had, which is string.Empty after InitializeDefaults.
         if (this._rtf.Trim().Length > 0)
         {
             writer.WriteElementString(EVRALIX.Report.Database.Strings.RTF, this._rtf);
         }
-        XmlIO.WriteElementEndTag(writer);
+        writer.WriteEndElement();
     }
 }

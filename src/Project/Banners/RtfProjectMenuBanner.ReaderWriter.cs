@@ -34,7 +34,7 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     public void Refresh()
     {
         ClearStateChangedHandlers(true);
-        ObjectReleaser.Release(this);
+        System.GC.SuppressFinalize(this);
     }
     public void ClearStateChangedHandlers(bool postOnlyIfZero)
     {
@@ -108,17 +108,17 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     }
     public void WriteXml(System.Xml.XmlWriter writer, string nodeName)
     {
-        XmlElementWriter.StartElement(writer, nodeName);
+        writer.WriteStartElement(nodeName);
         // A banner with empty text is saved as an empty element. On load, the loaded fields then
         // keep their defaults.
         if (_rtf.Length > 0)
         {
-            XmlAttributeWriter.WriteAttribute(writer, ("VISIBLE"), _visibile.ToString());
+            writer.WriteAttributeString(("VISIBLE"), _visibile.ToString());
             writer.WriteElementString("POSITION", BannerPositionExtensions.GetStringValue(_position));
             writer.WriteElementString(("HEIGHT"), _height + string.Empty);
             writer.WriteElementString(("RIFFDATA"), _rtf);
         }
-        XmlEndWriter.EndElement(writer);
+        writer.WriteEndElement();
     }
 }
 #pragma warning restore

@@ -492,17 +492,17 @@ namespace EVRALIX.Project.Banners
 
         public void WriteXml(System.Xml.XmlWriter XMLOut)
         {
-            XmlUtils.WriteStartElement(XMLOut, "UserAgreement");
+            XMLOut.WriteStartElement("UserAgreement");
             {
-                XmlUtils.WriteAttributeString(XMLOut, "ID", XmlUtils.IntToString(ref _id));
-                XmlUtils.WriteAttributeString(XMLOut, "Index", XmlUtils.IntToString(ref _index));
+                XMLOut.WriteAttributeString("ID", System.Xml.XmlConvert.ToString(_id));
+                XMLOut.WriteAttributeString("Index", System.Xml.XmlConvert.ToString(_index));
                 XMLOut.WriteElementString("Name", _name);
                 if (string.IsNullOrEmpty(_description) == false)
                     XMLOut.WriteElementString("Description", _description);
                 if (_agreementIsLogin == true)
-                    XMLOut.WriteElementString("IsLogin", XmlUtils.BooleanToString(ref _agreementIsLogin));
+                    XMLOut.WriteElementString("IsLogin", System.Xml.XmlConvert.ToString(_agreementIsLogin));
                 if (_requiresPassphrase == true)
-                    XMLOut.WriteElementString("RequiresPassphrase", XmlUtils.BooleanToString(ref _requiresPassphrase));
+                    XMLOut.WriteElementString("RequiresPassphrase", System.Xml.XmlConvert.ToString(_requiresPassphrase));
                 if (string.IsNullOrEmpty(_passphraseTitle) == false)
                     XMLOut.WriteElementString("PassphraseTitle", _passphraseTitle);
                 if (string.IsNullOrEmpty(_passphrase) == false)
@@ -520,10 +520,10 @@ namespace EVRALIX.Project.Banners
                 if (string.IsNullOrEmpty(_cancelButtonText) == false)
                     XMLOut.WriteElementString("CancelButtonText", _cancelButtonText);
                 if (_hideCancelButton == true)
-                    XMLOut.WriteElementString("HideCancelButton", XmlUtils.BooleanToString(ref _hideCancelButton));
+                    XMLOut.WriteElementString("HideCancelButton", System.Xml.XmlConvert.ToString(_hideCancelButton));
                 XmlUtils.WriteElementSizeF(XMLOut, "DialogProportions", DialogProportions);
             }
-            XmlUtils.WriteEndElement(XMLOut);
+            XMLOut.WriteEndElement();
 
             return;
         }
