@@ -121,7 +121,7 @@ namespace EVRALIX.Project.Design
         /// </summary>
         public void WriteLabelsXml(XmlWriter w, string name)
         {
-            XmlElementWriter.StartElement(w, name);
+            w.WriteStartElement(name);
 
             Object_Labels.WriteXml(w, "Object_Labels");
 
@@ -129,7 +129,7 @@ namespace EVRALIX.Project.Design
 
             Net_Labels.WriteXml(w, "Net_Labels");
 
-            XmlEndWriter.EndElement(w);
+            w.WriteEndElement();
         }
         #endregion
 
