@@ -471,7 +471,7 @@ namespace EVRALIX.Project
 			}
 			catch ( Exception x )
 			{
-				System.Diagnostics.Trace.WriteLine( Exceptional.ErrorInfo.PreferredMessage( x ), "EVRALIX Workbench" );
+				System.Diagnostics.Trace.WriteLine( x.Message, "EVRALIX Workbench" );
 			}
 			return result;
 		}
@@ -1096,7 +1096,7 @@ namespace EVRALIX.Project
 			}
 			catch ( System.Exception x )
 			{
-				MessageBox.Show( Exceptional.ErrorInfo.PreferredMessage( x ), "EVRALIX Workbench", MessageBoxButtons.OK, MessageBoxIcon.Error );
+				MessageBox.Show( x.Message, "EVRALIX Workbench", MessageBoxButtons.OK, MessageBoxIcon.Error );
 				return false;
 			}
 		}
@@ -1185,7 +1185,7 @@ namespace EVRALIX.Project
 			}
 			catch ( Exception x )
 			{
-				MessageBox.Show(Exceptional.ErrorInfo.PreferredMessage(x), "EVRALIX Workbench", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(x.Message, "EVRALIX Workbench", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			
 			return project;
@@ -1272,7 +1272,7 @@ namespace EVRALIX.Project
 			}
 			catch ( Exception x )
 			{
-				MessageBox.Show(Exceptional.ErrorInfo.PreferredMessage(x), "EVRALIX Workbench", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(x.Message, "EVRALIX Workbench", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 
 			// Update the most recent Workbench projects list

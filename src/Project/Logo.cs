@@ -188,7 +188,7 @@ namespace EVRALIX.Project
         {
             aStrm.WriteStartElement(Corder);
             aStrm.WriteElementString(VXmlStringDefinitions.Xml_Logo_Filename, filename);
-            aStrm.WriteElementString(VXmlStringDefinitions.Xml_Logo_Display, ProjectXmlReader.B2stringTF(ref display));
+            aStrm.WriteElementString(VXmlStringDefinitions.Xml_Logo_Display, System.Xml.XmlConvert.ToString(display));
             aStrm.WriteElementString(VXmlStringDefinitions.Xml_Logo_Position, position.ToString());
             aStrm.WriteEndElement();
         }

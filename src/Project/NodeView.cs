@@ -211,7 +211,7 @@ namespace EVRALIX.Project
         /// </param>
         public void WriteXml(XmlWriter writer)
         {
-            XmlElementWriter.StartElement(writer, "NodeView");
+            writer.WriteStartElement("NodeView");
             writer.WriteElementString("StrategyID", XmlConvert.ToString(strategyID));
             writer.WriteElementString("ProcedureID", XmlConvert.ToString(procedureID));
             int count = StepIDs.Count;
@@ -231,7 +231,7 @@ namespace EVRALIX.Project
                 writer.WriteElementString("ViewID", XmlConvert.ToString(id));
             }
 
-            XmlEndWriter.EndElement(writer);
+            writer.WriteEndElement();
         }
 
         /// <summary>
