@@ -87,7 +87,7 @@ namespace EVRALIX.Project.IDs
         /// </summary>
         public ID GetID(String xPath)
         {
-            Boolean isXPath = !StringChecker.IsBlank(xPath);
+            Boolean isXPath = !string.IsNullOrWhiteSpace(xPath);
 
             if (!isXPath)
             {
