@@ -223,13 +223,13 @@ public class AssociationGroup : IXmlReader
 
 	public void WriteXml(XmlWriter Xmlwriter)
 	{
-		XmlElementWriter.StartElement(Xmlwriter, StringResolver.GetString(88490));
+		Xmlwriter.WriteStartElement(StringResolver.GetString(88490));
 		Xmlwriter.WriteElementString(StringResolver.GetString(88464), _id.ToString());
 		// Name and filename are written only when the check on them fails; the ID is always
 		// written.
 		if (!string.IsNullOrEmpty(Name)) { Xmlwriter.WriteElementString(StringResolver.GetString(88923), _name); }
 		if (!string.IsNullOrEmpty(Filename)) { Xmlwriter.WriteElementString(StringResolver.GetString(86918), _filename); }
-		XmlEndWriter.EndElement(Xmlwriter);
+		Xmlwriter.WriteEndElement();
 	}
 	#endregion
 

@@ -444,7 +444,7 @@ namespace EVRALIX.Project.Overlays
 
                 // A 16 px pen is used regardless of OutlineWidth, with the same transform as the
                 // elements painted below.
-                using (Pen dotPen = new Pen(DefaultManager.OverlayPropertyColor, 16F))
+                using (Pen dotPen = new Pen(Color.Orange, 16F))
                 {
                     g.DrawPath(dotPen, transformedPath);
                 }
@@ -480,7 +480,7 @@ namespace EVRALIX.Project.Overlays
             using (GraphicsPath transformedPath = GetRotatedPath(path, layout.Rotation, newPosition))
             {
                 // A 1 px dotted pen keeps the preview thin at any zoom level.
-                using (Pen dotPen = new Pen(DefaultManager.OverlayPropertyColor, 1F))
+                using (Pen dotPen = new Pen(Color.Orange, 1F))
                 {
                     dotPen.DashStyle = DashStyle.Dot;
                     layout.Graphics.DrawPath(dotPen, transformedPath);
@@ -519,7 +519,7 @@ namespace EVRALIX.Project.Overlays
             using (GraphicsPath transformedPath = GetRotatedPath(path, layout.Rotation, newPosition))
             {
 
-                using (Pen selectedPen = new Pen(DefaultManager.SelectedOverlayLineColor, 3F))
+                using (Pen selectedPen = new Pen(Color.Blue, 3F))
                 {
                     selectedPen.DashStyle = DashStyle.Dot;
                     layout.Graphics.DrawPath(selectedPen, transformedPath);

@@ -108,7 +108,7 @@ namespace EVRALIX.Project.Overlays
 		public void WriteXml(XmlWriter writer)
 		{
 			// Attribute names here must match the names read in InitializeReader.
-			XmlHelpers.StartNode(writer, "HierItemReference");
+			writer.WriteStartElement("HierItemReference");
 
 			//ItemID
 			writer.WriteAttributeString("ItemID", ItemID.ToString());
@@ -119,7 +119,7 @@ namespace EVRALIX.Project.Overlays
             //ObjectID	
 			writer.WriteAttributeString("ObjectID", ObjectID.ToString());
 
-			XmlHelpers.CloseNode(writer);
+			writer.WriteEndElement();
 		}
 
 		#endregion
@@ -298,10 +298,10 @@ namespace EVRALIX.Project.Overlays
         #region IXmlWriter implementation
         public void WriteXml(XmlWriter writer)
         {
-            XmlHelpers.StartNode(writer, "ParallelView");
-            XmlHelpers.WriteElement(writer, "HierID", hierID.ToString());
-            XmlHelpers.WriteElement(writer, "ViewName", viewName);
-            XmlHelpers.CloseNode(writer);
+            writer.WriteStartElement("ParallelView");
+            writer.WriteElementString("HierID", hierID.ToString());
+            writer.WriteElementString("ViewName", viewName);
+            writer.WriteEndElement();
         }
         #endregion
 

@@ -142,7 +142,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 			}
 			catch (Exception ex)
 			{
-				HandleException.Process(ex);
+				System.Diagnostics.Trace.WriteLine(ex);
 			}
 		}
 

@@ -73,7 +73,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 
 		public override void AppendOutline(GraphicsPath path)
 		{
-			DrawUtils.AddRectangle(path, this.rectangle);
+			path.AddRectangle(this.rectangle);
 		}
 
 		/// <summary>
@@ -99,7 +99,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 				num2 = -num2;
 				y -= num2;
 			}
-			DrawUtils.AddRectangle(path, new RectangleF(x, y, num, num2));
+			path.AddRectangle(new RectangleF(x, y, num, num2));
 		}
 
 		public override string ToString()
