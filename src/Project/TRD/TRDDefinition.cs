@@ -85,7 +85,7 @@ namespace EVRALIX.Project.TRD
         {
             // Handlers are removed before release so subscribers get no further notifications.
             DetachStateHandlers(true);
-            ObjectReleaser.Release(this);
+            GC.SuppressFinalize(this);
         }
 
         public void DetachStateHandlers(bool detach)

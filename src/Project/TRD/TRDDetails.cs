@@ -340,7 +340,7 @@ namespace EVRALIX.Project.TRD
     /// <param name="writer"></param>
     public void WriteXml(XmlWriter writer)
     {
-      XmlWrite.ElementStart(writer, "TRDDetails");
+      writer.WriteStartElement("TRDDetails");
 
       // Labels are written before values. Import handles each tag on its own, so it accepts these
       // elements in any order.
@@ -360,7 +360,7 @@ namespace EVRALIX.Project.TRD
       XmlWrite.ElementContent(writer, "Preparer", _preparer);
       XmlWrite.ElementContent(writer, "ContractNumber", _contractNumber);
 
-      XmlWrite.ElementEnd(writer); // </TRDDetails>
+      writer.WriteEndElement(); // </TRDDetails>
     }
     /// <summary>
     /// This method uses methods of <paramref name="reader"/> to import from <paramref name="elementTag"/> into this instance.
