@@ -614,7 +614,7 @@ namespace EVRALIX.Project.Tests.Implement
 
 					// Moving through the attributes leaves the navigator on an attribute. It must
 					// return to the element before GetNodeInt reads the node value.
-					reader.Nav.MoveToParent();
+					reader.Nav.MoveToElement();
 				}
 				// A Match with no Type attribute, or one that cannot be parsed, is still added
 				// with ConditionType.None rather than being rejected.

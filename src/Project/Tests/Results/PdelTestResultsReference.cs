@@ -186,12 +186,12 @@ namespace EVRALIX.Project.Tests.Results {
 		}
 
 		private void WriteLimits(XmlWriter writer) {
-			DXmlSerialize.OpenElement(writer, XmlConstants.PDEL_LIMITS);
-			DXmlSerialize.WriteElement(writer, XmlConstants.LIMITS_TYPE, _limitsType.ToString());
+			writer.WriteStartElement(XmlConstants.PDEL_LIMITS);
+			writer.WriteElementString(XmlConstants.LIMITS_TYPE, _limitsType.ToString());
 			// With PdelCriteria limits the filename is never written, even if one is set.
 			if (_limitsType != LimitsType.PdelCriteria) {
 				if (Str.NotEmpty(_limitsFilename)) {
-					DXmlSerialize.WriteCDataElement(writer, _limitsFilename);
+					writer.WriteCData(_limitsFilename);
 				}
 			}
 			// Closes the element opened by OpenElement above.
@@ -340,7 +340,7 @@ namespace EVRALIX.Project.Tests.Results {
 					return null;
 				}
 				int value;
-				if (Int.TryParse(name.Substring(last + 1), out value)) {
+				if (int.TryParse(name.Substring(last + 1), out value)) {
 					int countFailOutcomes = 0;
 					for ( int i = 0, itemCount = proc.Outcomes.Count; i < itemCount; i++) {
 						TestOutcome outcome = proc.Outcomes[i];
@@ -366,7 +366,7 @@ namespace EVRALIX.Project.Tests.Results {
 					return null;
 				}
 				int value;
-				if (Int.TryParse(name.Substring(last + 1), out value)) {
+				if (int.TryParse(name.Substring(last + 1), out value)) {
 					// Lookup is keyed by the hash code of the text before the last '#', so "Run#2"
 					// finds the matches stored for "Run"; the number only has to parse and is
 					// otherwise ignored here.

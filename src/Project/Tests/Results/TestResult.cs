@@ -495,7 +495,7 @@ namespace EVRALIX.Project.Tests.Results
             // FailOutcomeID, Comment and ErrorMessage are written only when non-empty, so on
             // import they keep their defaults: null for FailOutcomeID after Reset, empty for the
             // others.
-            if( FailOutcomeID.IsEmpty() == false )
+            if( string.IsNullOrEmpty(FailOutcomeID) == false )
             {
                 writer.WriteElementString( ResultsConstants.FAILOUTCOMEID, this.FailOutcomeID );
             }
@@ -511,8 +511,8 @@ namespace EVRALIX.Project.Tests.Results
                 writer.WriteElementString( ResultsConstants.RESULTVALUE, this.ResultValue );
                 writer.WriteElementString( ResultsConstants.CLASSIFICATION, this.Classification );
             }
-            if( !this.Comment.IsEmpty() ) writer.WriteElementString( ResultsConstants.COMMENT, this.Comment );
-            if( !this.ErrorMessage.IsEmpty() ) writer.WriteElementString( ResultsConstants.ERRORMESSAGE, this.ErrorMessage );
+            if( !string.IsNullOrEmpty(this.Comment) ) writer.WriteElementString( ResultsConstants.COMMENT, this.Comment );
+            if( !string.IsNullOrEmpty(this.ErrorMessage) ) writer.WriteElementString( ResultsConstants.ERRORMESSAGE, this.ErrorMessage );
 
             // Times are written with DateTime.ToString(), which uses the current culture, so
             // reading them back relies on a matching culture in reader.GetDate.
@@ -546,8 +546,8 @@ namespace EVRALIX.Project.Tests.Results
             this.Comment = reader.ReadString();
             this.ErrorMessage = reader.ReadString();
             this.ResultBy = ( ResultBy )reader.ReadByte();
-            this.StartDateTime = DateTimeExts.Create( reader.ReadLong() );
-            this.EndDateTime = DateTimeExts.Create( reader.ReadLong() );
+            this.StartDateTime = DateTime.FromBinary( reader.ReadLong() );
+            this.EndDateTime = DateTime.FromBinary( reader.ReadLong() );
             // OutcomeType is stored twice, after LimitType and again after the two dates; the
             // second byte overwrites the first. Keep both reads so the stream stays aligned with
             // Write.
@@ -587,10 +587,10 @@ namespace EVRALIX.Project.Tests.Results
             writer.Write( (byte)this.ResultBy );
 
             DateTime dt = StartDateTime;
-            writer.Write( dt.ToLong() );
+            writer.Write( dt.ToBinary() );
 
             dt = EndDateTime;
-            writer.Write( dt.ToLong() );
+            writer.Write( dt.ToBinary() );
 
             // This repeats the OutcomeType byte already written after Result. Read consumes it
             // last, so removing either copy shifts every field that follows.

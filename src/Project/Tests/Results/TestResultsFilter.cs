@@ -879,7 +879,7 @@ namespace EVRALIX.Project.Tests.Results
             // so callers relying on it get this formula and not a measured length.
             return totalBytesWritten
                         + 18/* bytes*/
-                        + (2 + TestResultsFilter.FILEVER.GetBytes().Length);
+                        + (2 + BitConverter.GetBytes(TestResultsFilter.FILEVER).Length);
         }   // <- Write()
 
 
