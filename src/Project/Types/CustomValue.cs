@@ -128,13 +128,13 @@ namespace EVRALIX.Project.Types
         public override void WriteXml(XmlWriter xWriter) => WriteXml(xWriter, "CustomVal");
         public override void WriteXml(XmlWriter xWriter, string group)
         {
-            XmlElementWriter.StartElement(xWriter, group);
+            xWriter.WriteStartElement(group);
             xWriter.WriteElementString("ProgID", ProgID);
 
             // An empty byte array is skipped, so only ProgID is written.
             if (SerialData.Length > 0) xWriter.WriteElementString("Val", Convert.ToBase64String(SerialData));
             
-            XmlEndWriter.EndElement(xWriter);
+            xWriter.WriteEndElement();
         }
         #endregion
     }

@@ -116,13 +116,13 @@ namespace EVRALIX.Project.Types
 
 		public override void WriteXml(XmlWriter writer, string name)
 		{
-			XmlElementWriter.StartElement(writer, name);
+			writer.WriteStartElement(name);
 			int testGroupId = this.TestGroup_ID;
 			writer.WriteElementString(StringResolver.GetString(75383), XmlConvert.ToString(testGroupId));
 			writer.WriteElementString(StringResolver.GetString(81210), PrequisiteStatusExtensions.GetStringValue(this.Status));
 			writer.WriteElementString(StringResolver.GetString(75353), PrequisiteScopeExtensions.GetStringValue(this.Scope));
 			writer.WriteElementString(StringResolver.GetString(81155), PrerequisiteConditionExtensions.GetStringValue(this.Condition));
-			XmlEndWriter.EndElement(writer);
+			writer.WriteEndElement();
 		}
 
 		private static readonly short FILEVER = (short)ResourceArrays.GetInt32Element(5);
