@@ -34,7 +34,7 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     public void Refresh()
     {
         ClearStateChangedHandlers(true);
-        ObjectReleaser.Release(this);
+        System.GC.SuppressFinalize(this);
     }
     public void ClearStateChangedHandlers(bool postOnlyIfZero)
     {
@@ -58,20 +58,20 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     {
         // Fields are read in the same order Write stores them: version, text, visibility, height,
         // position. Changing either method alone breaks every saved file.
-        Holder083.ReadVersion(reader);
-        _rtf = Holder523.ReadString(reader);
+        reader.ReadVersion();
+        _rtf = reader.ReadString();
         _visibile = BoolReader.ReadBoolean(reader);
-        _height = Holder070.ReadInt32(reader);
+        _height = reader.ReadInt32();
         // Position is stored as a single byte, so its values must stay within 0 to 255 to
         // round-trip.
-        _position = (BannerPosition)Holder076.ReadByte(reader);
+        _position = (BannerPosition)reader.ReadByte();
     }
     public int Write(ProjectWriter writer)
     {
         int start;
         // The version is written first so that Read can consume it before the fields.
         VersionWriter.WriteVersion(writer, FILEVER);
-        start = Holder524.WriteString(writer, _rtf);
+        start = writer.Write(_rtf);
         BoolWriter.WriteBoolean(writer, _visibile);
         IntWriter.WriteInt32(writer, _height);
         ByteWriter.WriteByte(writer, (byte)_position);
@@ -83,7 +83,7 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     /// </summary>
     public void InitializeReader(EVRALIX.Xml.MlReader reader)
     {
-        _visibile = Holder335.ReadBoolean(reader, "VISIBLE");
+        _visibile = bool.TryParse(reader.GetXmlReader().GetAttribute("VISIBLE"), out bool value) && value;
     }
     /// <summary>
     /// Returning false tells the caller that this node is not one of the banner's nodes.
@@ -93,13 +93,13 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
         switch (NodeName)
         {
             case "POSITION":
-                _position = BannerPositionClass.ParsePosition(XmlStringReader2.ReadString(reader, NodeName));
+                _position = BannerPositionClass.ParsePosition(reader.ReadString(NodeName));
                 break;
             case "HEIGHT":
                 _height = XmlIntReader.ReadInt32(reader, NodeName);
                 break;
             case "RIFFDATA":
-                _rtf = XmlStringReader2.ReadString(reader, NodeName);
+                _rtf = reader.ReadString(NodeName);
                 break;
             default:
                 return false;
@@ -108,17 +108,17 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     }
     public void WriteXml(System.Xml.XmlWriter writer, string nodeName)
     {
-        XmlElementWriter.StartElement(writer, nodeName);
+        writer.WriteStartElement(nodeName);
         // A banner with empty text is saved as an empty element. On load, the loaded fields then
         // keep their defaults.
         if (_rtf.Length > 0)
         {
-            XmlAttributeWriter.WriteAttribute(writer, ("VISIBLE"), _visibile.ToString());
+            writer.WriteAttributeString(("VISIBLE"), _visibile.ToString());
             writer.WriteElementString("POSITION", BannerPositionExtensions.GetStringValue(_position));
             writer.WriteElementString(("HEIGHT"), _height + string.Empty);
             writer.WriteElementString(("RIFFDATA"), _rtf);
         }
-        XmlEndWriter.EndElement(writer);
+        writer.WriteEndElement();
     }
 }
 #pragma warning restore
