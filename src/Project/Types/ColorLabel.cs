@@ -74,7 +74,7 @@ namespace EVRALIX.Project.Types
 		{
 			this.Parent_Item_ID = ResourceArrays.GetInt32Element(64);
 			this.Parent_Object_ID = 0;
-			this.Color = BrushColorSource.ozw();
+			this.Color = Color.Black;
 			this.Label = string.Empty;
 			this.IsPipe = false;
 			this.LabelType = default(ColorLabelType);
@@ -98,22 +98,22 @@ namespace EVRALIX.Project.Types
 		/// </summary>
 		public void Read(ProjectReader reader)
 		{
-			Holder083.ubj(reader);
-			this.Parent_Item_ID = Holder070.uaj(reader);
-			this.Parent_Object_ID = Holder070.uaj(reader);
-			this.Color = SingletonHolder400.aact(reader);
-			this.Label = Holder523.vkb(reader);
-			this.IsPipe = BoolReader.whz(reader);
+			reader.ReadInt16();
+			this.Parent_Item_ID = reader.ReadInt32();
+			this.Parent_Object_ID = reader.ReadInt32();
+			this.Color = Color.FromArgb(reader.ReadInt32());
+			this.Label = reader.ReadString();
+			this.IsPipe = reader.ReadBoolean();
 		}
 
 		public int Write(ProjectWriter writer)
 		{
-			VersionWriter.tnp(writer, ColorLabel.FILEVER);
-			IntWriter.tnr(writer, this.Parent_Item_ID);
-			IntWriter.tnr(writer, this.Parent_Object_ID);
-			SingletonHolder401.aacv(writer, this.Color);
-			int result = Holder524.vkd(writer, this.Label);
-			BoolWriter.wib(writer, this.IsPipe);
+			writer.Write(ColorLabel.FILEVER);
+			writer.Write(this.Parent_Item_ID);
+			writer.Write(this.Parent_Object_ID);
+			writer.Write(this.Color.ToArgb());
+			int result = writer.WriteString(this.Label);
+			writer.Write(this.IsPipe);
 			// The label's length varies, so the total is the fixed part plus what the string
 			// writer reports.
 			return ResourceArrays.GetInt32Element(32) + result;
@@ -125,29 +125,29 @@ namespace EVRALIX.Project.Types
 		/// </summary>
 		bool IXmlReader.Import(MlReader reader, string NodeName)
 		{
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(81267)))
+			if (string.Equals(NodeName, StringResolver.GetString(81267)))
 			{
-				this.Parent_Item_ID = ProjectLoader.loader.FindItemIntID(XmlStringReader2.tjv(reader, NodeName));
+				this.Parent_Item_ID = ProjectLoader.loader.FindItemIntID(reader.ReadString(NodeName));
 				return true;
 			}
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(81625)))
+			if (string.Equals(NodeName, StringResolver.GetString(81625)))
 			{
-				this.Parent_Object_ID = ProjectLoader.loader.SortedObjectIDs.lpk(XmlStringReader2.tjv(reader, NodeName), null);
+				this.Parent_Object_ID = ProjectLoader.loader.SortedObjectIDs.GetID(reader.ReadString(NodeName), null);
 				return true;
 			}
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(81448)))
+			if (string.Equals(NodeName, StringResolver.GetString(81448)))
 			{
 				this.Color = XmlReaderWriterExtensions.ReadPackedColor(reader, NodeName);
 				return true;
 			}
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(81458)))
+			if (string.Equals(NodeName, StringResolver.GetString(81458)))
 			{
-				this.Label = XmlStringReader2.tjv(reader, NodeName);
+				this.Label = reader.ReadString(NodeName);
 				return true;
 			}
-			if (InstanceHolder1710.AreEqual(NodeName, StringResolver.GetString(81429)))
+			if (string.Equals(NodeName, StringResolver.GetString(81429)))
 			{
-				this.IsPipe = Holder225.umh(reader, NodeName);
+				this.IsPipe = reader.ReadBoolean(NodeName);
 				return true;
 			}
 			return false;
@@ -155,17 +155,17 @@ namespace EVRALIX.Project.Types
 
 		public void WriteXml(XmlWriter writer, string NodeName)
 		{
-			XmlElementWriter.StartElement(writer, NodeName);
+			writer.WriteStartElement(NodeName);
 			int id = this.Parent_Item_ID;
-			Holder242.unp(writer, StringResolver.GetString(80889), IntFormatter.pfj(ref id));
+			writer.WriteElementString(StringResolver.GetString(80889), XmlConvert.ToString(id));
 			id = this.Parent_Object_ID;
-			Holder242.unp(writer, StringResolver.GetString(81521), IntFormatter.pfj(ref id));
+			writer.WriteElementString(StringResolver.GetString(81521), XmlConvert.ToString(id));
 			// The colour is written by name here but read back as a packed colour on import.
-			Holder242.unp(writer, StringResolver.GetString(80057), ColorsExtensions.GetColorName(this.Color));
-			Holder242.unp(writer, StringResolver.GetString(81433), this.Label);
+			writer.WriteElementString(StringResolver.GetString(80057), ColorsExtensions.GetColorName(this.Color));
+			writer.WriteElementString(StringResolver.GetString(81433), this.Label);
 			bool isPipe = this.IsPipe;
-			Holder242.unp(writer, StringResolver.GetString(81490), Holder243.unr(ref isPipe));
-			XmlEndWriter.EndElement(writer);
+			writer.WriteElementString(StringResolver.GetString(81490), XmlConvert.ToString(isPipe));
+			writer.WriteEndElement();
 		}
 
 		private static readonly short FILEVER = (short)ResourceArrays.GetInt32Element(5);
