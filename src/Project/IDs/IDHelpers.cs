@@ -51,9 +51,9 @@ namespace EVRALIX.Project.IDs
         public static void zuf(List<IIDHashList> list) => list.Sort((a, b) => a.HashCode.CompareTo(b.HashCode));
     }
 
-    internal static class SingletonHolder290
+    internal static class IDListHash
     {
-        public static int zuh(SortedIntList ids)
+        public static int Compute(SortedIntList ids)
         {
             unchecked
             {

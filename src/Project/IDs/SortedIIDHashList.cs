@@ -31,7 +31,7 @@ namespace EVRALIX.Project.IDs
 
             // Same hash function as FindBySortedIds, so stored and searched lists land in one
             // bucket.
-            int hash = SingletonHolder290.zuh(item.IDList);
+            int hash = IDListHash.Compute(item.IDList);
 
 
             // Binary Searching
@@ -79,7 +79,7 @@ namespace EVRALIX.Project.IDs
         /// </summary>
         public List<IIDListObject> FindBySortedIds(EVRALIX.Collections.SortedIntList ids)
         {
-            int hash = SingletonHolder290.zuh(ids);
+            int hash = IDListHash.Compute(ids);
 
 
             // Binary Searching

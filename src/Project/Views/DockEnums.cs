@@ -28,7 +28,7 @@ namespace EVRALIX.Project.Views
     internal static class DockStateConverter
     {
         /// <summary>The alignment that goes with a dock state: left and right states keep to their side.</summary>
-        public static DockAlignment yvp(DockState state)
+        public static DockAlignment ToDockAlignment(DockState state)
         {
             switch (state)
             {
@@ -51,7 +51,7 @@ namespace EVRALIX.Project.Views
     {
         internal const string Root = @"Software\Document Science";
 
-        public static string vpv(string subKey, string name, string defaultValue)
+        public static string ReadValue(string subKey, string name, string defaultValue)
         {
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(subKey.Length == 0 ? Root : Root + "\\" + subKey))
             {
@@ -62,7 +62,7 @@ namespace EVRALIX.Project.Views
 
     internal static class RegistryWriter
     {
-        public static void vpz(string subKey, string name, string value)
+        public static void WriteValue(string subKey, string name, string value)
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(subKey.Length == 0 ? RegistryReader.Root : RegistryReader.Root + "\\" + subKey))
             {

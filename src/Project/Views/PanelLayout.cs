@@ -413,7 +413,7 @@ namespace EVRALIX.Project.Views
                     viewState = value;
                     // A new dock state also brings its matching alignment, so both registry values
                     // stay consistent when only the state is set.
-                    viewAlignment = DockStateConverter.yvp(value);
+                    viewAlignment = DockStateConverter.ToDockAlignment(value);
                     // Every real change of state is written to the registry at once, under keys
                     // built from the panel name.
                     SaveLastPanelState();
@@ -799,8 +799,8 @@ namespace EVRALIX.Project.Views
             // The stored registry text is parsed back as an enum member name. The current state is
             // passed along as the default text. Enum.Parse throws when the text is not a name or
             // number of a DockState member.
-            viewState = (DockState)Enum.Parse(typeof(DockState), RegistryReader.vpv("", name + "_State", defaultState.ToString()));
-            viewAlignment = (DockAlignment)Enum.Parse(typeof(DockAlignment), RegistryReader.vpv("", name + "_Alignment", defaultAlignment.ToString()));
+            viewState = (DockState)Enum.Parse(typeof(DockState), RegistryReader.ReadValue("", name + "_State", defaultState.ToString()));
+            viewAlignment = (DockAlignment)Enum.Parse(typeof(DockAlignment), RegistryReader.ReadValue("", name + "_Alignment", defaultAlignment.ToString()));
         }
 
         /// <summary>
@@ -810,8 +810,8 @@ namespace EVRALIX.Project.Views
         {
             // Keys are the panel name plus "_State" and "_Alignment", so two layouts with the same
             // name read and overwrite the same stored state.
-            RegistryWriter.vpz("", name + "_State", viewState.ToString());
-            RegistryWriter.vpz("", name + "_Alignment", viewAlignment.ToString());
+            RegistryWriter.WriteValue("", name + "_State", viewState.ToString());
+            RegistryWriter.WriteValue("", name + "_Alignment", viewAlignment.ToString());
         }
 
         /// <summary>
@@ -821,8 +821,8 @@ namespace EVRALIX.Project.Views
         /// <param name="alignment">Alignment state.</param>
         private void SaveLastPanelState(DockState state, DockAlignment alignment)
         {
-            RegistryWriter.vpz("", name + "_State", state.ToString());
-            RegistryWriter.vpz("", name + "_Alignment", alignment.ToString());
+            RegistryWriter.WriteValue("", name + "_State", state.ToString());
+            RegistryWriter.WriteValue("", name + "_Alignment", alignment.ToString());
         }
 
         /// <summary>        

@@ -717,7 +717,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 return true;
 
             // Both sides go through the same normalisation before matching, so matching follows
-            // whatever TextNormalizer.sui does to case and spacing.
+            // whatever TextNormalizer.Normalize does to case and spacing.
             string normalizedFilter = TextNormalizer.Normalize(filter);
             string columnName = gci.ColumnName;
             EVRALIX.Project.Tests.TestDetails testDetails = item as EVRALIX.Project.Tests.TestDetails;
@@ -731,21 +731,21 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 return true;
 
             if (columnName == StringResolver.GetString(129132))
-                return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Name), normalizedFilter);
+                return TextMatcher.Contains(TextNormalizer.Normalize(testDetails.Name), normalizedFilter);
 
             if (columnName == StringResolver.GetString(129464))
             {
                 // Enum columns are matched on their display text from ValueToString, not on the
                 // enum name.
                 if (testProcedure != null)
-                    return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testProcedure.TestType)), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(gci.ValueToString(testProcedure.TestType)), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(129422))
             {
                 bool defaultName = testDetails.DefaultName;
-                return TextMatcher.scf(TextNormalizer.Normalize(XmlConvert.ToString(defaultName)), normalizedFilter);
+                return TextMatcher.Contains(TextNormalizer.Normalize(XmlConvert.ToString(defaultName)), normalizedFilter);
             }
 
             if (columnName == StringResolver.GetString(129439))
@@ -753,33 +753,33 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 // A blank text field never matches, even when the filter could match an empty
                 // string.
                 if (!string.IsNullOrWhiteSpace(testDetails.Button1Text))
-                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button1Text), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(testDetails.Button1Text), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(129490))
             {
                 if (!string.IsNullOrWhiteSpace(testDetails.Button2Text))
-                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button2Text), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(testDetails.Button2Text), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(129332))
             {
                 if (!string.IsNullOrWhiteSpace(testDetails.InfoDesignName))
-                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.InfoDesignName), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(testDetails.InfoDesignName), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(128001))
-                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.ButtonIcon)), normalizedFilter);
+                return TextMatcher.Contains(TextNormalizer.Normalize(gci.ValueToString(testDetails.ButtonIcon)), normalizedFilter);
 
             if (columnName == StringResolver.GetString(128961))
             {
                 // This column is matched against the procedure description, and a missing
                 // procedure or blank description fails.
                 if (testProcedure != null && !string.IsNullOrWhiteSpace(testProcedure.Description))
-                    return TextMatcher.scf(TextNormalizer.Normalize(testProcedure.Description), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(testProcedure.Description), normalizedFilter);
                 return false;
             }
 
@@ -788,42 +788,42 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 // Matched on the layout name. An ID with no layout fails.
                 ViewPanelLayout layout = wd.Layouts.FindById(testDetails.ScreenLayoutID);
                 if (layout != null)
-                    return TextMatcher.scf(TextNormalizer.Normalize(layout.Name), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(layout.Name), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(115071))
-                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.TestBehavior)), normalizedFilter);
+                return TextMatcher.Contains(TextNormalizer.Normalize(gci.ValueToString(testDetails.TestBehavior)), normalizedFilter);
 
             if (columnName == StringResolver.GetString(115616))
-                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.GuidedTroubleshootingDescriptionType)), normalizedFilter);
+                return TextMatcher.Contains(TextNormalizer.Normalize(gci.ValueToString(testDetails.GuidedTroubleshootingDescriptionType)), normalizedFilter);
 
             if (columnName == StringResolver.GetString(122739))
             {
                 if (!string.IsNullOrWhiteSpace(testDetails.Button1IconFile))
-                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button1IconFile), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(testDetails.Button1IconFile), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(121245))
             {
                 if (!string.IsNullOrWhiteSpace(testDetails.Button2IconFile))
-                    return TextMatcher.scf(TextNormalizer.Normalize(testDetails.Button2IconFile), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(testDetails.Button2IconFile), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(128987))
             {
                 if (testProcedure != null)
-                    return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testProcedure.TreeTestType)), normalizedFilter);
+                    return TextMatcher.Contains(TextNormalizer.Normalize(gci.ValueToString(testProcedure.TreeTestType)), normalizedFilter);
                 return false;
             }
 
             if (columnName == StringResolver.GetString(119864))
-                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.RetestBehavior)), normalizedFilter);
+                return TextMatcher.Contains(TextNormalizer.Normalize(gci.ValueToString(testDetails.RetestBehavior)), normalizedFilter);
 
             if (columnName == StringResolver.GetString(119909))
-                return TextMatcher.scf(TextNormalizer.Normalize(gci.ValueToString(testDetails.ParameterBehavior)), normalizedFilter);
+                return TextMatcher.Contains(TextNormalizer.Normalize(gci.ValueToString(testDetails.ParameterBehavior)), normalizedFilter);
 
             return true;
         }
@@ -1351,10 +1351,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     cell.Value = (string)value;
             }
 
-            // After any change, the cell is passed to CellBinder.tfq for its grid. Cells not in a
+            // After any change, the cell is passed to CellBinder.Refresh for its grid. Cells not in a
             // grid are skipped.
             if (cell.DataGridView != null)
-                CellBinder.tfq(cell.DataGridView, cell);
+                CellBinder.Refresh(cell.DataGridView, cell);
         }
 
         /// <summary>
@@ -1376,7 +1376,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
                 current.Value = string.Empty;
                 if (current.DataGridView != null)
-                    CellBinder.tfq(current.DataGridView, current);
+                    CellBinder.Refresh(current.DataGridView, current);
             }
         }
 

@@ -43,7 +43,7 @@ namespace EVRALIX.Controls.GridView
         public static void SetColumnReadOnly(this DataGridViewColumn column, bool readOnly) { column.ReadOnly = readOnly; }
 
         /// <summary>Repaints a cell whose value was set in code.</summary>
-        public static void MarkForRefresh(this DataGridView grid, DataGridViewCell cell) { CellBinder.tfq(grid, cell); }
+        public static void MarkForRefresh(this DataGridView grid, DataGridViewCell cell) { CellBinder.Refresh(grid, cell); }
         public static void BindCell(this DataGridViewRow row, DataGridViewCell cell) { if (row.DataGridView != null) row.DataGridView.MarkForRefresh(cell); }
         public static void SetHasChanges(this DataGridViewRow row, DataGridViewCell cell) { row.BindCell(cell); }
         public static void CorrectDataGridViewCellStyleOfRow(this DataGridViewRow row, DataGridViewCell cell) { row.BindCell(cell); }

@@ -21,13 +21,12 @@ internal static partial class InstanceHolder18
 /// <summary>Filter matching: the text holds the filter, without regard to case.</summary>
 internal static partial class TextMatcher
 {
-    public static bool scf(string text, string filter) { return (text ?? string.Empty).IndexOf(filter ?? string.Empty, StringComparison.OrdinalIgnoreCase) >= 0; }
-    public static bool Contains(string text, string filter) { return scf(text, filter); }
+    public static bool Contains(string text, string filter) { return (text ?? string.Empty).IndexOf(filter ?? string.Empty, StringComparison.OrdinalIgnoreCase) >= 0; }
 }
 
 internal static partial class ResourceMessageResolver
 {
-    public static bool Contains(string text, string filter) { return TextMatcher.scf(text, filter); }
+    public static bool Contains(string text, string filter) { return TextMatcher.Contains(text, filter); }
 }
 
 internal static partial class TextNormalizer
@@ -199,8 +198,7 @@ internal static partial class CellOwnerGetter
 /// <summary>Repaints a cell whose value was set.</summary>
 internal static partial class CellBinder
 {
-    public static void tfq(DataGridView grid, DataGridViewCell cell) { if (cell.RowIndex >= 0 && cell.ColumnIndex >= 0) grid.InvalidateCell(cell); }
-    public static void Refresh(DataGridView grid, DataGridViewCell cell) { tfq(grid, cell); }
+    public static void Refresh(DataGridView grid, DataGridViewCell cell) { if (cell.RowIndex >= 0 && cell.ColumnIndex >= 0) grid.InvalidateCell(cell); }
 }
 
 /// <summary>Property names shared by the grids.</summary>
@@ -230,7 +228,7 @@ namespace EVRALIX.Controls.GridView
         public static bool IsEqual(this string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
         public static bool IsNullOrBlank(this string s) { return string.IsNullOrWhiteSpace(s); }
         public static bool IsNothingOrEmptyTrim(this string s) { return s.IsNullOrBlank(); }
-        public static bool ContainsIgnoreCase(this string s, string part) { return TextMatcher.scf(s, part); }
+        public static bool ContainsIgnoreCase(this string s, string part) { return TextMatcher.Contains(s, part); }
 
         /// <summary>Reads "True"/"False" (any case) or 1/0.</summary>
         public static bool FromTrueFalse(this string s, out bool value)
