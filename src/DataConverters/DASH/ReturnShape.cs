@@ -60,7 +60,7 @@ namespace EVRALIX.DataConverters.DASH
             string str = n.ToLower();
             // Attribute names are lowercased before comparison; an unparsable value leaves the
             // current value unchanged.
-            if (InstanceHolder1710.AreEqual(str, StringResolver.GetString(98781)))
+            if (string.Equals(str, StringResolver.GetString(98781)))
             {
                 if (ReturnValueClass.TryParse(v, out ReturnValue returnValue))
                 {
@@ -70,7 +70,7 @@ namespace EVRALIX.DataConverters.DASH
                 return;
             }
 
-            if (InstanceHolder1710.AreEqual(str, StringResolver.GetString(98611)) && ReturnValueClass.TryParse(v, out ReturnValue returnValue2))
+            if (string.Equals(str, StringResolver.GetString(98611)) && ReturnValueClass.TryParse(v, out ReturnValue returnValue2))
             {
                 OriginalValue = returnValue2;
             }

@@ -158,19 +158,19 @@ namespace EVRALIX.DataConverters.DASH
         {
             base.ScanAttributes(n, v);
             string str = n.ToLower();
-            if (InstanceHolder1710.AreEqual(str, StringResolver.GetString(102689)))
+            if (string.Equals(str, StringResolver.GetString(102689)))
             {
                 ModulePath = v;
                 return;
             }
 
-            if (InstanceHolder1710.AreEqual(str, StringResolver.GetString(102709)))
+            if (string.Equals(str, StringResolver.GetString(102709)))
             {
                 Function = v;
                 return;
             }
 
-            if (InstanceHolder1710.AreEqual(str, StringResolver.GetString(102716)))
+            if (string.Equals(str, StringResolver.GetString(102716)))
             {
                 Parameters = v;
                 return;
@@ -189,19 +189,19 @@ namespace EVRALIX.DataConverters.DASH
                 return;
             }
 
-            if (InstanceHolder1710.AreEqual(str, StringResolver.GetString(102670)))
+            if (string.Equals(str, StringResolver.GetString(102670)))
             {
                 OriginalModulePath = v;
                 return;
             }
 
-            if (InstanceHolder1710.AreEqual(str, StringResolver.GetString(102667)))
+            if (string.Equals(str, StringResolver.GetString(102667)))
             {
                 OriginalFunction = v;
                 return;
             }
 
-            if (InstanceHolder1710.AreEqual(str, StringResolver.GetString(102664)))
+            if (string.Equals(str, StringResolver.GetString(102664)))
             {
                 OriginalParameters = v;
             }

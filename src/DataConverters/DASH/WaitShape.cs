@@ -13,7 +13,7 @@ namespace EVRALIX.DataConverters.DASH
         private bool OriginalProgressBar;
 
         public override string TypeName => StringResolver.GetString(108000);
-        public override string HeaderText => StringFormatter3.Format(StringResolver.GetString(107227), NodeID);
+        public override string HeaderText => string.Format(StringResolver.GetString(107227), NodeID);
         /// <summary>
         /// The description lists statement key, time and progress flag; the function is left out
         /// here, though AppendDescription includes it.
@@ -28,8 +28,8 @@ namespace EVRALIX.DataConverters.DASH
                 bool progressBar = ProgressBar;
                 // The flag is copied to a local because BoolToString takes it by ref; this keeps
                 // the property itself out of the call.
-                ClauseWriter.AppendClause(stringBuilder, StringResolver.GetString(107486), Holder215.FormatText(Holder243.BoolToString(ref progressBar)));
-                return InstanceHolder07.ToText(stringBuilder);
+                ClauseWriter.AppendClause(stringBuilder, StringResolver.GetString(107486), progressBar.ToString());
+                return stringBuilder.ToString();
             }
         }
 
@@ -51,7 +51,7 @@ namespace EVRALIX.DataConverters.DASH
         public override bool HasLimitedChange => base.HasLimitedChange
             || StringEquality.AreDifferent(Function, OriginalFunction)
             || StringEquality.AreDifferent(Time, OriginalTime)
-            || (Statement == null ? OriginalStatement != null : (OriginalStatement == null || !Holder146.AreEqual(Statement, OriginalStatement)))
+            || (Statement == null ? OriginalStatement != null : (OriginalStatement == null || !Equals(Statement, OriginalStatement)))
             || ProgressBar != OriginalProgressBar;
 
         public WaitShape()
@@ -127,7 +127,7 @@ namespace EVRALIX.DataConverters.DASH
             if (ProgressBar)
             {
                 bool progressBar = ProgressBar;
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114547), Holder215.FormatText(Holder243.BoolToString(ref progressBar)));
+                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114547), progressBar.ToString());
             }
             // The original values are written under their own attribute names so that a round trip
             // through XML keeps the change detection in HasLimitedChange.
@@ -159,18 +159,18 @@ namespace EVRALIX.DataConverters.DASH
             {
                 // Here the field is passed by ref directly, which the call is allowed to change,
                 // unlike the copied local used for ProgressBar above.
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(112865), Holder243.BoolToString(ref OriginalProgressBar));
+                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(112865), OriginalProgressBar.ToString());
             }
         }
 
         public override void AppendDescription(StringBuilder text)
         {
             base.AppendDescription(text);
-            StringBuilderAppender.AppendLine(text, StringFormatter3.Format(StringResolver.GetString(113046), Function));
-            StringBuilderAppender.AppendLine(text, StringFormatter3.Format(StringResolver.GetString(113128), Statement.Key));
-            StringBuilderAppender.AppendLine(text, StringFormatter3.Format(StringResolver.GetString(112735), Time));
+            StringBuilderAppender.AppendLine(text, string.Format(StringResolver.GetString(113046), Function));
+            StringBuilderAppender.AppendLine(text, string.Format(StringResolver.GetString(113128), Statement.Key));
+            StringBuilderAppender.AppendLine(text, string.Format(StringResolver.GetString(112735), Time));
             bool progressBar = ProgressBar;
-            StringBuilderAppender.AppendLine(text, StringFormatter3.Format(StringResolver.GetString(113065), Holder215.FormatText(Holder243.BoolToString(ref progressBar))));
+            StringBuilderAppender.AppendLine(text, string.Format(StringResolver.GetString(113065), progressBar.ToString()));
         }
 
         /// <summary>
@@ -267,20 +267,20 @@ namespace EVRALIX.DataConverters.DASH
             {
                 return;
             }
-            string function = InstanceHolder2010.Clean(shapeData[ResourceArrays.GetInt32Element(0)]);
-            string time = InstanceHolder2010.Clean(shapeData[ResourceArrays.GetInt32Element(2)]);
-            string boolString = InstanceHolder2010.Clean(shapeData[ResourceArrays.GetInt32Element(18)]);
+            string function = shapeData[ResourceArrays.GetInt32Element(0)]?.Trim();
+            string time = shapeData[ResourceArrays.GetInt32Element(2)]?.Trim();
+            string boolString = shapeData[ResourceArrays.GetInt32Element(18)]?.Trim();
             bool progressBar = false;
             // A value that does not parse leaves progressBar false, so an unreadable flag gives a
             // shape without a progress bar rather than an error.
             BoolParser.TryParse(boolString, ref progressBar);
-            string file = InstanceHolder2010.Clean(shapeData[ResourceArrays.GetInt32Element(20)]);
-            string statementPart1 = InstanceHolder2010.Clean(shapeData[ResourceArrays.GetInt32Element(22)]);
-            string statementPart2 = InstanceHolder2010.Clean(shapeData[ResourceArrays.GetInt32Element(49)]);
+            string file = shapeData[ResourceArrays.GetInt32Element(20)]?.Trim();
+            string statementPart1 = shapeData[ResourceArrays.GetInt32Element(22)]?.Trim();
+            string statementPart2 = shapeData[ResourceArrays.GetInt32Element(49)]?.Trim();
             // The element used for the length check is also used here as an index, so if the two
             // resolve to the same number this read is past the end of the array; keep the check
             // and these indices consistent.
-            string statementPart3 = InstanceHolder2010.Clean(shapeData[ResourceArrays.GetInt32Element(48)]);
+            string statementPart3 = shapeData[ResourceArrays.GetInt32Element(48)]?.Trim();
             Statement statement = new Statement(file, statementPart1, statementPart2, statementPart3);
             // A shape is added only when function, file and time are all non-blank; the statement
             // parts may be blank. When nothing is added, id and curNode are passed on untouched.

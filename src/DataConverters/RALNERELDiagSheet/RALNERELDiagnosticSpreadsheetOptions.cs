@@ -563,7 +563,7 @@ public partial class RALNERELDiagnosticSpreadsheetOptions : IXmlReader, IDisposa
             // If the stored text does not parse, the current value stays, so a bad value in a file
             // falls back to the constructor default or an earlier value rather than failing the
             // load. Every enum branch below follows the same rule.
-            if (ProcedureTitleSourceClass.TryParseTitleSource(XmlStringReader2.Element_Value(xmlReader, elementName),
+            if (ProcedureTitleSourceClass.TryParseTitleSource(xmlReader.ReadString(elementName),
                     out eTitleSource))
             {
                 _ProcedureTitleSource = eTitleSource;
@@ -573,149 +573,149 @@ public partial class RALNERELDiagnosticSpreadsheetOptions : IXmlReader, IDisposa
         {
             // String elements are taken as they are, with no check for empty text. An empty
             // element in the file therefore replaces the default.
-            _ProcedureTitleAttribute = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureTitleAttribute = xmlReader.ReadString(elementName);
         }
         else if (ProcedureTitleExplicit_Name == elementName)
         {
-            _ProcedureTitleExplicit = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureTitleExplicit = xmlReader.ReadString(elementName);
         }
         else if (ProcedureAuthorSource_Name == elementName)
         {
             eAuthorSource = new ProcedureAuthorSource();
-            if (ProcedureAuthorSourceClass.TryParseAuthorSource(XmlStringReader2.Element_Value(xmlReader, elementName), out eAuthorSource))
+            if (ProcedureAuthorSourceClass.TryParseAuthorSource(xmlReader.ReadString(elementName), out eAuthorSource))
             {
                 _ProcedureAuthorSource = eAuthorSource;
             }
         }
         else if (ProcedureAuthorAttribute_Name == elementName)
         {
-            _ProcedureAuthorAttribute = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureAuthorAttribute = xmlReader.ReadString(elementName);
         }
         else if (ProcedureAuthorExplicit_Name == elementName)
         {
-            _ProcedureAuthorExplicit = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureAuthorExplicit = xmlReader.ReadString(elementName);
         }
         else if (ProcedureFCSource_Name == elementName)
         {
             eFCSource = ProcedureFCSource.None;
-            if (ProcedureFCSourceClass.TryParseFCSource(XmlStringReader2.Element_Value(xmlReader, elementName), out eFCSource))
+            if (ProcedureFCSourceClass.TryParseFCSource(xmlReader.ReadString(elementName), out eFCSource))
             {
                 _ProcedureFCSource = eFCSource;
             }
         }
         else if (ProcedureFCAttribute_Name == elementName)
         {
-            _ProcedureFCAttribute = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureFCAttribute = xmlReader.ReadString(elementName);
         }
         else if (ProcedureFCExplicit_Name == elementName)
         {
-            _ProcedureFCExplicit = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureFCExplicit = xmlReader.ReadString(elementName);
         }
         else if (ProcedureTaskSource_Name == elementName)
         {
             eTaskSource = ProcedureTaskSource.None;
-            if (ProcedureTaskSourceClass.TryParseTaskSource(XmlStringReader2.Element_Value(xmlReader, elementName), out eTaskSource))
+            if (ProcedureTaskSourceClass.TryParseTaskSource(xmlReader.ReadString(elementName), out eTaskSource))
             {
                 _ProcedureTaskSource = eTaskSource;
             }
         }
         else if (ProcedureTaskAttribute_Name == elementName)
         {
-            _ProcedureTaskAttribute = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureTaskAttribute = xmlReader.ReadString(elementName);
         }
         else if (ProcedureTaskExplicit_Name == elementName)
         {
-            _ProcedureTaskExplicit = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureTaskExplicit = xmlReader.ReadString(elementName);
         }
         else if (ProcedureConditionSource_Name == elementName)
         {
             eConditionSource = ProcedureConditionSource.None;
-            if (ProcedureConditionSourceClass.TryParseConditionSource(XmlStringReader2.Element_Value(xmlReader, elementName), out eConditionSource))
+            if (ProcedureConditionSourceClass.TryParseConditionSource(xmlReader.ReadString(elementName), out eConditionSource))
             {
                 _ProcedureConditionSource = eConditionSource;
             }
         }
         else if (ProcedureConditionAttribute_Name == elementName)
         {
-            _ProcedureConditionAttribute = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureConditionAttribute = xmlReader.ReadString(elementName);
         }
         else if (ProcedureConditionExplicit_Name == elementName)
         {
-            _ProcedureConditionExplicit = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _ProcedureConditionExplicit = xmlReader.ReadString(elementName);
         }
         else if (RequiredResourcesSource_Name == elementName)
         {
             eResourcesSource = RequiredResourcesSource.None;
-            if (RequiredResourcesSourceClass.TryParseRequiredResources(XmlStringReader2.Element_Value(xmlReader, elementName), out eResourcesSource))
+            if (RequiredResourcesSourceClass.TryParseRequiredResources(xmlReader.ReadString(elementName), out eResourcesSource))
             {
                 _RequiredResourcesSource = eResourcesSource;
             }
         }
         else if (RequiredResourcesAttribute_Name == elementName)
         {
-            _RequiredResourcesAttribute = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _RequiredResourcesAttribute = xmlReader.ReadString(elementName);
         }
         else if (RequiredResourcesExplicit_Name == elementName)
         {
-            _RequiredResourcesExplicit = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _RequiredResourcesExplicit = xmlReader.ReadString(elementName);
         }
         else if (IsolationTestPromptSource_Name == elementName)
         {
             // The starting value is overwritten by the out parameter either way. It is applied to
             // the field only when parsing succeeds.
             ePromptSource = IsolationTestPromptSource.Name;
-            if (IsolationTestPromptSourceClass.TryParseIsolationTestPrompt(XmlStringReader2.Element_Value(xmlReader, elementName), out ePromptSource))
+            if (IsolationTestPromptSourceClass.TryParseIsolationTestPrompt(xmlReader.ReadString(elementName), out ePromptSource))
             {
                 _IsolationPromptSource = ePromptSource;
             }
         }
         else if (IsolationPromptAttribute_Name == elementName)
         {
-            _IsolationPromptAttribute = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _IsolationPromptAttribute = xmlReader.ReadString(elementName);
         }
         else if (Outcome_Name == elementName)
         {
             eOutcomePrompt = OutcomePromptType.PassFail;
-            if (OutcomePromptTypeClass.TryParseOutcomePromptType(XmlStringReader2.Element_Value(xmlReader, elementName), out eOutcomePrompt))
+            if (OutcomePromptTypeClass.TryParseOutcomePromptType(xmlReader.ReadString(elementName), out eOutcomePrompt))
             {
                 _OutcomePrompt = eOutcomePrompt;
             }
         }
         else if (DefaultFailPrompt_Name == elementName)
         {
-            _DefaultFailPrompt = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _DefaultFailPrompt = xmlReader.ReadString(elementName);
         }
         else if (DefaultPassPrompt_Name == elementName)
         {
-            _DefaultPassPrompt = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _DefaultPassPrompt = xmlReader.ReadString(elementName);
         }
         else if (StepFormat_Name == elementName)
         {
             eStepFormat = TestStepFormat.AlphaNumericNoSubsteps;
-            if (TestStepFormatClass.TryParseTestStepFormat(XmlStringReader2.Element_Value(xmlReader, elementName), out eStepFormat))
+            if (TestStepFormatClass.TryParseTestStepFormat(xmlReader.ReadString(elementName), out eStepFormat))
             {
                 _StepFormat = eStepFormat;
             }
         }
         else if (SubstepDelimeter_Name == elementName)
         {
-            _SubstepDelimeter = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _SubstepDelimeter = xmlReader.ReadString(elementName);
         }
         else if (TestLimitDescription_Name == elementName)
         {
             eLimitDescription = TestLimitDescription.Range;
-            if (TestLimitDescriptionClass.TryParse(XmlStringReader2.Element_Value(xmlReader, elementName), out eLimitDescription))
+            if (TestLimitDescriptionClass.TryParse(xmlReader.ReadString(elementName), out eLimitDescription))
             {
                 _LimitDescription = eLimitDescription;
             }
         }
         else if (LimitPrompt_Name == elementName)
         {
-            _LimitPrompt = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _LimitPrompt = xmlReader.ReadString(elementName);
         }
         else if (FaultCodeAttribute_Name == elementName)
         {
-            _FaultCodeAttribute = XmlStringReader2.Element_Value(xmlReader, elementName);
+            _FaultCodeAttribute = xmlReader.ReadString(elementName);
         }
         else
         {

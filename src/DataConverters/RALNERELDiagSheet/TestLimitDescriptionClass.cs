@@ -11,27 +11,27 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
             // Input is normalized before every comparison, so all keyword checks see the same form
             // of the text.
             string normalized = global::TextNormalizer.Normalize(text);
-            if (global::InstanceHolder1710.AreEqual(normalized, global::StringResolver.GetString(109500)))
+            if (string.Equals(normalized, global::StringResolver.GetString(109500)))
             {
                 description = (TestLimitDescription)global::ResourceArrays.GetInt32Element(1);
                 return true;
             }
-            if (global::InstanceHolder1710.AreEqual(normalized, global::StringResolver.GetString(109461)))
+            if (string.Equals(normalized, global::StringResolver.GetString(109461)))
             {
                 description = (TestLimitDescription)global::ResourceArrays.GetInt32Element(0);
                 return true;
             }
-            if (global::InstanceHolder1710.AreEqual(normalized, global::StringResolver.GetString(109567)))
+            if (string.Equals(normalized, global::StringResolver.GetString(109567)))
             {
                 description = (TestLimitDescription)global::ResourceArrays.GetInt32Element(2);
                 return true;
             }
-            if (global::InstanceHolder1710.AreEqual(normalized, global::StringResolver.GetString(109345)))
+            if (string.Equals(normalized, global::StringResolver.GetString(109345)))
             {
                 description = (TestLimitDescription)global::ResourceArrays.GetInt32Element(18);
                 return true;
             }
-            if (global::InstanceHolder1710.AreEqual(normalized, global::StringResolver.GetString(109419)))
+            if (string.Equals(normalized, global::StringResolver.GetString(109419)))
             {
                 description = (TestLimitDescription)global::ResourceArrays.GetInt32Element(20);
                 return true;
