@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Xml;
 using TXTextControl;
 using EVRALIX.Xml;
@@ -117,11 +118,11 @@ namespace EVRALIX.Reports
             // later rows are shaded.
             if (tableObject.UseAltRowColors && Index % 2 != 0)
             {
-                tableCell.RenderCellWithColor(textControl, cell, bas.sfk(), HorizontalAlignmentExtensions.ipo(column.CellValuesTextAlign), VerticalAlignment.Center, false);
+                tableCell.RenderCellWithColor(textControl, cell, Color.FromArgb(235, 235, 235), HorizontalAlignmentExtensions.ToDocumentEditorAlignment(column.CellValuesTextAlign), VerticalAlignment.Center, false);
             }
             else
             {
-                tableCell.RenderCellValue(textControl, cell, HorizontalAlignmentExtensions.ipo(column.CellValuesTextAlign), VerticalAlignment.Center, false, true);
+                tableCell.RenderCellValue(textControl, cell, HorizontalAlignmentExtensions.ToDocumentEditorAlignment(column.CellValuesTextAlign), VerticalAlignment.Center, false, true);
             }
         }
     }

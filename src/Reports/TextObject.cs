@@ -25,12 +25,12 @@ namespace EVRALIX.Reports
         {
             // These defaults match the values Write leaves out, so a fully default object writes
             // no child elements and reads back unchanged.
-            Initialize(string.Empty, FontStyle.Regular, 11f, ColorFactory.qio(), HorizontalAlignment.Left, "Arial");
+            Initialize(string.Empty, FontStyle.Regular, 11f, Color.Black, HorizontalAlignment.Left, "Arial");
         }
 
         public TextObject(string text, FontStyle fontStyle, float pointSize, HorizontalAlignment alignment = HorizontalAlignment.Left, string fontName = "Arial")
         {
-            Initialize(text, fontStyle, pointSize, ColorFactory.qio(), alignment, fontName);
+            Initialize(text, fontStyle, pointSize, Color.Black, alignment, fontName);
         }
 
         public TextObject(string text, FontStyle fontStyle, float pointSize, Color textColor, HorizontalAlignment alignment = HorizontalAlignment.Left, string fontName = "Arial")
@@ -61,15 +61,15 @@ namespace EVRALIX.Reports
             // only to it.
             textControl.Selection.Start = textField.Start - 1;
             textControl.Selection.Length = textField.Length;
-            textControl.Selection.Bold = EnumExtensions.ipn(TextStyle, FontStyle.Bold);
-            textControl.Selection.Italic = EnumExtensions.ipn(TextStyle, FontStyle.Italic);
-            textControl.Selection.Strikeout = EnumExtensions.ipn(TextStyle, FontStyle.Strikeout);
-            textControl.Selection.Underline = EnumExtensions.ipn(TextStyle, FontStyle.Underline) ? FontUnderlineStyle.Single : FontUnderlineStyle.None;
+            textControl.Selection.Bold = TextStyle.HasFlag(FontStyle.Bold);
+            textControl.Selection.Italic = TextStyle.HasFlag(FontStyle.Italic);
+            textControl.Selection.Strikeout = TextStyle.HasFlag(FontStyle.Strikeout);
+            textControl.Selection.Underline = TextStyle.HasFlag(FontStyle.Underline) ? FontUnderlineStyle.Single : FontUnderlineStyle.None;
             textControl.Selection.FontName = FontName;
             // The control takes font size in twips, so the point size is converted first.
             textControl.Selection.FontSize = GraphicUtil.PointToTwips(PointSize);
             textControl.Selection.ForeColor = TextColor;
-            textControl.Selection.ParagraphFormat.Alignment = HorizontalAlignmentExtensions.ipo(Alignment);
+            textControl.Selection.ParagraphFormat.Alignment = HorizontalAlignmentExtensions.ToDocumentEditorAlignment(Alignment);
             // Collapsing the selection and moving past the field makes later inserts follow the
             // text without inheriting its selection.
             textControl.Selection.Length = 0;
@@ -137,7 +137,7 @@ namespace EVRALIX.Reports
             }
             // Compared with the factory colour used by the constructors; equal colours write no
             // element.
-            if(ColorFactory.qio() != TextColor)
+            if(Color.Black != TextColor)
             {
                 writer.WriteElementString("TextColor", TextColor.ToArgb().ToString());
             }
