@@ -292,13 +292,13 @@ namespace EVRALIX.Workbench
             if (elementName == "ID")
                 id = XmlIntReader.ReadInt(reader, elementName);
             else if (elementName == "Name")
-                name = XmlStringReader2.ReadString(reader, elementName);
+                name = reader.ReadString(elementName);
             else if (elementName == "FaultGroups")
                 reader.ReadObjectData(FaultGroups, elementName);
             else if (elementName == "Scripts")
                 reader.ReadObjectData(ObjectScripts, elementName);
             else if (elementName == "UseStrategyDefaults")
-                _useStrategyDefaults = Holder225.ReadBool(reader, elementName);
+                _useStrategyDefaults = reader.ReadBoolData(elementName);
             else if (elementName == "Defaults")
                 reader.ReadObjectData(Defaults, elementName);
             else if (elementName == "ResultsReferenceID")

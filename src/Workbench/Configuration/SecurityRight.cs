@@ -221,8 +221,8 @@ namespace EVRALIX.Workbench.Configuration
     /// </summary>
     public void Read(ProjectReader readXml)
     {
-      Holder083.ReadVersion(readXml);
-      this._rightID = Holder021.ReadUInt16(readXml);
+      readXml.ReadVersion();
+      this._rightID = readXml.ReadUInt16();
       this._allowed = BoolReader.ReadBoolean(readXml);
     }
 
