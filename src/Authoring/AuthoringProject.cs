@@ -198,7 +198,7 @@ namespace EVRALIX.Authoring
         /// </summary>
         public void Open(bool confirmOverwrite, bool createBackup)
         {
-            if (Filename.IsNullEmpty())
+            if (string.IsNullOrEmpty(Filename))
             {
                 // Filename is appended to the message, but it is null or empty at this point.
                 MessageBox.Show("Project filename required. Save cancelled." + Filename, "Project Save", MessageBoxButtons.OK, MessageBoxIcon.Error);

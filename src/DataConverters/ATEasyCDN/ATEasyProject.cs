@@ -29,7 +29,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
 			// Handlers are removed first so that releasing the object raises no StateChanged to
 			// outside listeners.
 			DetachStateChangedHandlers(true);
-			ObjectReleaser.Release(this);
+			GC.SuppressFinalize(this);
 		}
 		#endregion
 

@@ -801,12 +801,12 @@ namespace EVRALIX.DataConverters.DASH
                 // When the plain path is absent, a path derived from the password is tried.
                 // Failures in building it are swallowed and the original name is kept for the
                 // second check.
-                if (FileExtensionExtension.FileExists(FileName) == false)
+                if (File.Exists(FileName) == false)
                 {
                     try { FileName = StringExtension.SuffixWith(Password, FileName); }
                     catch (Exception) { }
                 }
-                if (FileExtensionExtension.FileExists(FileName))
+                if (File.Exists(FileName))
                 {
                     using (System.IO.Stream stream = StreamExtension.ReadLockedStream(FileName, FileMode.Open, FileAccess.Read))
                     {

@@ -101,7 +101,7 @@ namespace EVRALIX.DataConverters.DASH
             // flag as it was.
             if (AttributeName.Equals("OriginalType"))
             {
-                if (PersistanceTools.GetValue(AttributeValue, out bool t))
+                if (bool.TryParse(AttributeValue, out bool t))
                     originalType                            = t;
             }
         }
@@ -110,7 +110,7 @@ namespace EVRALIX.DataConverters.DASH
             base.WriteXml(writer);
 
             // Written so that a reload keeps TypeChanged as it was when saved.
-            writer.WriteAttributeString("OriginalType", PersistanceTools.GetString(originalType));
+            writer.WriteAttributeString("OriginalType", originalType.ToString());
         }
         public   override bool                                  Import(MlReader reader, string NodeName)
         {

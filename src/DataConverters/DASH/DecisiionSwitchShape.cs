@@ -107,7 +107,7 @@ namespace EVRALIX.DataConverters.DASH
             // unchanged.
             if (AttributeName.Equals("OriginalType"))
             {
-                if (PersistanceTools.GetValue(AttributeValue, out bool t))
+                if (bool.TryParse(AttributeValue, out bool t))
                     originalType                            = t;
             }
         }
@@ -115,7 +115,7 @@ namespace EVRALIX.DataConverters.DASH
         {
             base                                            .WriteXml(writer);
 
-            writer                                          .WriteAttributeString("OriginalType", PersistanceTools.GetString(originalType));
+            writer                                          .WriteAttributeString("OriginalType", originalType.ToString());
         }
         public   override bool                                  Import(MlReader reader, string NodeName)
         {

@@ -112,17 +112,17 @@ namespace EVRALIX.DataConverters.DASH
             base.WriteXml(s);
             // Blank strings are skipped, so reading the XML back leaves those properties at their
             // constructor defaults.
-            if (StringChecker.IsBlank(ModulePath) == false)
+            if (string.IsNullOrWhiteSpace(ModulePath) == false)
             {
                 s.WriteAttributeString(StringResolver.GetString(102485), ModulePath);
             }
 
-            if (StringChecker.IsBlank(Function) == false)
+            if (string.IsNullOrWhiteSpace(Function) == false)
             {
                 s.WriteAttributeString(StringResolver.GetString(102823), Function);
             }
 
-            if (StringChecker.IsBlank(Parameters) == false)
+            if (string.IsNullOrWhiteSpace(Parameters) == false)
             {
                 s.WriteAttributeString(StringResolver.GetString(102830), Parameters);
             }
@@ -130,17 +130,17 @@ namespace EVRALIX.DataConverters.DASH
             // The type flag is always written, as the text of a bool, so bool.TryParse can read it
             // back.
             s.WriteAttributeString(StringResolver.GetString(102835), originalType.ToString());
-            if (StringChecker.IsBlank(OriginalModulePath) == false)
+            if (string.IsNullOrWhiteSpace(OriginalModulePath) == false)
             {
                 s.WriteAttributeString(StringResolver.GetString(102832), OriginalModulePath);
             }
 
-            if (StringChecker.IsBlank(OriginalFunction) == false)
+            if (string.IsNullOrWhiteSpace(OriginalFunction) == false)
             {
                 s.WriteAttributeString(StringResolver.GetString(102843), OriginalFunction);
             }
 
-            if (StringChecker.IsBlank(OriginalParameters) == false)
+            if (string.IsNullOrWhiteSpace(OriginalParameters) == false)
             {
                 s.WriteAttributeString(StringResolver.GetString(102840), OriginalParameters);
             }

@@ -169,7 +169,7 @@ namespace EVRALIX.DataConverters.DASH
 
             // Attributes
             if (!string.IsNullOrEmpty(this.Prefix))
-                XmlNodeWriter.WriteAttribute(writer, "prefix", this.Prefix);
+                writer.WriteAttributeString("prefix", this.Prefix);
         }
 
         #endregion

@@ -147,11 +147,11 @@ namespace EVRALIX.DataConverters.DASH
             base.WriteXml(writer);
 
             // Attributes
-            XmlNodeWriter.WriteAttribute(writer, "function", this.Function);
+            writer.WriteAttributeString("function", this.Function);
             // The saved name is written only when set, so XML with no "functionClean" reads back
             // with an empty baseline.
             if (!string.IsNullOrEmpty(this._originalFunction))
-                XmlNodeWriter.WriteAttribute(writer, "functionClean", this._originalFunction);
+                writer.WriteAttributeString("functionClean", this._originalFunction);
         }
 
         #endregion

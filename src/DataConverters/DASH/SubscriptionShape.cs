@@ -37,7 +37,7 @@ namespace EVRALIX.DataConverters.DASH
 
         public void WriteXml(System.Xml.XmlWriter writer)
         {
-            EVRALIX.Xml.XmlNodeWriter.WriteAttribute(writer, "subscribed", this.Field);
+            writer.WriteAttributeString("subscribed", this.Field);
         }
 
         #endregion

@@ -22,7 +22,7 @@ namespace EVRALIX.DataConverters.DASH
         {
             get
             {
-                StringBuilder stringBuilder = StringBuilderFactory.Create();
+                StringBuilder stringBuilder = new StringBuilder();
                 ClauseWriter.AppendClause(stringBuilder, StringResolver.GetString(107499), Statement.Key);
                 ClauseWriter.AppendClause(stringBuilder, StringResolver.GetString(107459), Time);
                 bool progressBar = ProgressBar;
@@ -102,75 +102,75 @@ namespace EVRALIX.DataConverters.DASH
         public override void WriteXml(XmlWriter writer)
         {
             base.WriteXml(writer);
-            XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114673), Function);
-            XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(107286), Statement.Key);
+            writer.WriteAttributeString(StringResolver.GetString(114673), Function);
+            writer.WriteAttributeString(StringResolver.GetString(107286), Statement.Key);
             // Optional statement parts and the time are written only when non-blank, so reading
             // the XML back leaves the defaults in place for them.
-            if (!StringChecker.IsBlank(Statement.Text))
+            if (!string.IsNullOrWhiteSpace(Statement.Text))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114680), Statement.Text);
+                writer.WriteAttributeString(StringResolver.GetString(114680), Statement.Text);
             }
-            if (!StringChecker.IsBlank(Statement.Image))
+            if (!string.IsNullOrWhiteSpace(Statement.Image))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114643), Statement.Image);
+                writer.WriteAttributeString(StringResolver.GetString(114643), Statement.Image);
             }
-            if (!StringChecker.IsBlank(Statement.File))
+            if (!string.IsNullOrWhiteSpace(Statement.File))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114492), Statement.File);
+                writer.WriteAttributeString(StringResolver.GetString(114492), Statement.File);
             }
-            if (!StringChecker.IsBlank(Time))
+            if (!string.IsNullOrWhiteSpace(Time))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114538), Time);
+                writer.WriteAttributeString(StringResolver.GetString(114538), Time);
             }
             // The flag is written only when true; absent means false, which matches the
             // constructors' default.
             if (ProgressBar)
             {
                 bool progressBar = ProgressBar;
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114547), progressBar.ToString());
+                writer.WriteAttributeString(StringResolver.GetString(114547), progressBar.ToString());
             }
             // The original values are written under their own attribute names so that a round trip
             // through XML keeps the change detection in HasLimitedChange.
-            if (!StringChecker.IsBlank(OriginalFunction))
+            if (!string.IsNullOrWhiteSpace(OriginalFunction))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114554), OriginalFunction);
+                writer.WriteAttributeString(StringResolver.GetString(114554), OriginalFunction);
             }
-            if (!StringChecker.IsBlank(OriginalStatement.Key))
+            if (!string.IsNullOrWhiteSpace(OriginalStatement.Key))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114496), OriginalStatement.Key);
+                writer.WriteAttributeString(StringResolver.GetString(114496), OriginalStatement.Key);
             }
-            if (!StringChecker.IsBlank(OriginalStatement.Text))
+            if (!string.IsNullOrWhiteSpace(OriginalStatement.Text))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(114509), OriginalStatement.Text);
+                writer.WriteAttributeString(StringResolver.GetString(114509), OriginalStatement.Text);
             }
-            if (!StringChecker.IsBlank(OriginalStatement.Image))
+            if (!string.IsNullOrWhiteSpace(OriginalStatement.Image))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(112820), OriginalStatement.Image);
+                writer.WriteAttributeString(StringResolver.GetString(112820), OriginalStatement.Image);
             }
-            if (!StringChecker.IsBlank(OriginalStatement.File))
+            if (!string.IsNullOrWhiteSpace(OriginalStatement.File))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(112817), OriginalStatement.File);
+                writer.WriteAttributeString(StringResolver.GetString(112817), OriginalStatement.File);
             }
-            if (!StringChecker.IsBlank(OriginalTime))
+            if (!string.IsNullOrWhiteSpace(OriginalTime))
             {
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(112785), OriginalTime);
+                writer.WriteAttributeString(StringResolver.GetString(112785), OriginalTime);
             }
             if (OriginalProgressBar)
             {
                 // Here the field is passed by ref directly, which the call is allowed to change,
                 // unlike the copied local used for ProgressBar above.
-                XmlAttributeWriter.WriteAttribute(writer, StringResolver.GetString(112865), OriginalProgressBar.ToString());
+                writer.WriteAttributeString(StringResolver.GetString(112865), OriginalProgressBar.ToString());
             }
         }
 
         public override void AppendDescription(StringBuilder text)
         {
             base.AppendDescription(text);
-            StringBuilderAppender.AppendLine(text, string.Format(StringResolver.GetString(113046), Function));
-            StringBuilderAppender.AppendLine(text, string.Format(StringResolver.GetString(113128), Statement.Key));
-            StringBuilderAppender.AppendLine(text, string.Format(StringResolver.GetString(112735), Time));
+            text.AppendLine(string.Format(StringResolver.GetString(113046), Function));
+            text.AppendLine(string.Format(StringResolver.GetString(113128), Statement.Key));
+            text.AppendLine(string.Format(StringResolver.GetString(112735), Time));
             bool progressBar = ProgressBar;
-            StringBuilderAppender.AppendLine(text, string.Format(StringResolver.GetString(113065), progressBar.ToString()));
+            text.AppendLine(string.Format(StringResolver.GetString(113065), progressBar.ToString()));
         }
 
         /// <summary>
@@ -188,33 +188,33 @@ namespace EVRALIX.DataConverters.DASH
                 return;
             }
             bool boolean;
-            if (StringMatcher.Matches(value, StringResolver.GetString(100800)) || StringMatcher.Matches(value, StringResolver.GetString(112186)))
+            if (string.Equals(value, StringResolver.GetString(100800)) || string.Equals(value, StringResolver.GetString(112186)))
             {
                 // Attributes write into the existing Statement object, so Statement must be
                 // non-null before scanning; the parameterless and id constructors make sure it is.
                 Statement.Key = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(112956)))
+            else if (string.Equals(value, StringResolver.GetString(112956)))
             {
                 Function = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(98312)) || StringMatcher.Matches(value, StringResolver.GetString(100910)))
+            else if (string.Equals(value, StringResolver.GetString(98312)) || string.Equals(value, StringResolver.GetString(100910)))
             {
                 Statement.Text = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(98697)) || StringMatcher.Matches(value, StringResolver.GetString(98730)))
+            else if (string.Equals(value, StringResolver.GetString(98697)) || string.Equals(value, StringResolver.GetString(98730)))
             {
                 Statement.Image = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(98724)) || StringMatcher.Matches(value, StringResolver.GetString(100033)))
+            else if (string.Equals(value, StringResolver.GetString(98724)) || string.Equals(value, StringResolver.GetString(100033)))
             {
                 Statement.File = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(105764)) || StringMatcher.Matches(value, StringResolver.GetString(98735)))
+            else if (string.Equals(value, StringResolver.GetString(105764)) || string.Equals(value, StringResolver.GetString(98735)))
             {
                 Time = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(104465)) || StringMatcher.Matches(value, StringResolver.GetString(112899)))
+            else if (string.Equals(value, StringResolver.GetString(104465)) || string.Equals(value, StringResolver.GetString(112899)))
             {
                 boolean = false;
                 // An unparseable flag leaves ProgressBar at its current value instead of resetting
@@ -224,31 +224,31 @@ namespace EVRALIX.DataConverters.DASH
                     ProgressBar = boolean;
                 }
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(112906)))
+            else if (string.Equals(value, StringResolver.GetString(112906)))
             {
                 OriginalFunction = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(100646)))
+            else if (string.Equals(value, StringResolver.GetString(100646)))
             {
                 OriginalStatement.Key = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(101007)))
+            else if (string.Equals(value, StringResolver.GetString(101007)))
             {
                 OriginalStatement.Text = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(101057)))
+            else if (string.Equals(value, StringResolver.GetString(101057)))
             {
                 OriginalStatement.Image = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(113225)))
+            else if (string.Equals(value, StringResolver.GetString(113225)))
             {
                 OriginalStatement.File = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(100845)))
+            else if (string.Equals(value, StringResolver.GetString(100845)))
             {
                 OriginalTime = val;
             }
-            else if (StringMatcher.Matches(value, StringResolver.GetString(101075)))
+            else if (string.Equals(value, StringResolver.GetString(101075)))
             {
                 boolean = false;
                 // Same rule for the original flag: a bad value keeps the previous setting.
@@ -284,7 +284,7 @@ namespace EVRALIX.DataConverters.DASH
             Statement statement = new Statement(file, statementPart1, statementPart2, statementPart3);
             // A shape is added only when function, file and time are all non-blank; the statement
             // parts may be blank. When nothing is added, id and curNode are passed on untouched.
-            if (!StringChecker.IsBlank(function) && !StringChecker.IsBlank(file) && !StringChecker.IsBlank(time))
+            if (!string.IsNullOrWhiteSpace(function) && !string.IsNullOrWhiteSpace(file) && !string.IsNullOrWhiteSpace(time))
             {
                 WaitShape waitShape = new WaitShape(function, statement, time, progressBar, id);
                 shapes.AddShape(waitShape, ref id, ref curNode);

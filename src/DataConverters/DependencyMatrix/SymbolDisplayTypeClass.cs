@@ -28,7 +28,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             {
                 // Values without a StringValueAttribute give an empty string, so they can match an
                 // empty sString.
-                if ((type.GetStringValue().EqualsTo(sString)) == true)
+                if ((string.Equals(type.GetStringValue(), sString)) == true)
                 {
                     symbolDisplayType = type;
                     isMatch = true;
