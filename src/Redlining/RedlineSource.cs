@@ -193,11 +193,11 @@ namespace EVRALIX.Redlining {
 		public void WriteXml(XmlWriter writer) {
 			// Writes Name, Description, then ID. ReadXml picks fields by node name, so this order
 			// does not matter to it.
-			EasyDataSerializer.WriteBeginElement(writer, "RedlineSource");
+			writer.WriteStartElement("RedlineSource");
 			EasyDataSerializer.WriteDataElement(writer, "Name", _name);
 			EasyDataSerializer.WriteDataElement(writer, "Description", _description);
 			EasyDataSerializer.WriteDataElement(writer, "ID", _ID.ToString());
-			EasyDataSerializer.WriteEndElement(writer);
+			writer.WriteEndElement();
 		}
 
 		private int _ID;

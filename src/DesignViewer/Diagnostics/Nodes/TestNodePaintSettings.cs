@@ -65,7 +65,7 @@ namespace DesignViewer.Diagnostics.Nodes
 						string description = test.Description;
 						if (!string.IsNullOrEmpty(description))
 						{
-							SizeF size = TextPainter.GetMeasurements(g, description, defaultFont, width);
+							SizeF size = g.MeasureString(description, defaultFont, width);
 							height += Convert.ToInt32(size.Height);
 						}
 					}
@@ -82,7 +82,7 @@ namespace DesignViewer.Diagnostics.Nodes
 							string outcomeDescription = outcome.Description;
 							if (!string.IsNullOrEmpty(outcomeDescription))
 							{
-								SizeF size = TextPainter.GetMeasurements(g, outcomeDescription, defaultFont, width);
+								SizeF size = g.MeasureString(outcomeDescription, defaultFont, width);
 								height += Convert.ToInt32(size.Height);
 							}
 						}
