@@ -558,7 +558,7 @@ namespace EVRALIX.Workbench
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.ToStringDetailed(), StringResolver.GetString(10811), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(ex.ToString(), StringResolver.GetString(10811), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             workbenchDiagnostic.GenerateThumbnail();
             workbenchDiagnostic.ObjectScripts.UpdateScriptsAgainstProject(d);
@@ -869,7 +869,7 @@ namespace EVRALIX.Workbench
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.ToStringDetailed(), StringResolver.GetString(13434), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(ex.ToString(), StringResolver.GetString(13434), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
             diag.GenerateThumbnail();

@@ -184,7 +184,7 @@ namespace EVRALIX.Workbench
         {
             // The Uri is turned into a file path by ToFilename before it is stored, then both
             // overloads share the same save path.
-            this.Filename = filename.ToFilename();
+            this.Filename = filename.LocalPath;
             this.Save(isPackaged, backup);
         }
 

@@ -316,14 +316,14 @@ namespace EVRALIX.Workbench
         /// </summary>
         public void WriteXml(System.Xml.XmlWriter writer)
         {
-            XmlElementWriter.StartElement(writer, "WorkbenchProcedure");
+            writer.WriteStartElement("WorkbenchProcedure");
             {
                 writer.WriteElementString("ID", XmlConvert.ToString(this.ID));
                 writer.WriteElementString("Name", this.Name);
                 writer.WriteElementString("UseStrategyDefaults", XmlConvert.ToString(this._useStrategyDefaults));
                 this.Defaults.WriteXml(writer);
                 writer.WriteElementString("ResultsReferenceID", XmlConvert.ToString(this._resultsReferenceID));
-                XmlEndWriter.EndElement(writer);
+                writer.WriteEndElement();
             }
         }
 

@@ -224,9 +224,9 @@ namespace EVRALIX.Workbench.Configuration
 			XmlUtility.Write(writer, "ShowCost", ref this._showCost);
 			XmlUtility.Write(writer, "ShowTime", ref this._showTime);
 			XmlUtility.Write(writer, "ShowResultValue", ref this._showResultValue);
-			XmlUtility.Write(writer, "CostLabel", this._costLabel);
-			XmlUtility.Write(writer, "TimeLabel", this._timeLabel);
-			XmlUtility.Write(writer, "ResultValueLabel", this._resultValueLabel);
+			writer.WriteElementString("CostLabel", this._costLabel);
+			writer.WriteElementString("TimeLabel", this._timeLabel);
+			writer.WriteElementString("ResultValueLabel", this._resultValueLabel);
 			writer.WriteEndElement();
 		}
 

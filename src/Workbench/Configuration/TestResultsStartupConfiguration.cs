@@ -487,14 +487,14 @@ namespace EVRALIX.Workbench.Configuration
         {
             x.WriteStartElement("TestResultsStartupConfiguration");
 
-            x.Write("SortTestsBy", SortTestsByExtensions.GetStringValue(_sortTestsBy));
+            x.WriteElementString("SortTestsBy", SortTestsByExtensions.GetStringValue(_sortTestsBy));
 
             if (String.IsNullOrWhiteSpace(_attribute) == false)
             {
-                x.Write("Attribute", _attribute);
+                x.WriteElementString("Attribute", _attribute);
             }
 
-            x.Write("SortOrder", SortOrderExtensions.GetStringValue(_sortOrder));
+            x.WriteElementString("SortOrder", SortOrderExtensions.GetStringValue(_sortOrder));
 
             // The filter writes its own element, which Import expects under the name
             // Test_Results_Filter.
@@ -502,42 +502,42 @@ namespace EVRALIX.Workbench.Configuration
 
             if (_hideSourceDetails)
             {
-                x.Write("HideSourceDetails", _hideSourceDetails.ToString());
+                x.WriteElementString("HideSourceDetails", _hideSourceDetails.ToString());
             }
 
             if (_hideAttributeColumn)
             {
-                x.Write("HideAttributeColumn", _hideAttributeColumn.ToString());
+                x.WriteElementString("HideAttributeColumn", _hideAttributeColumn.ToString());
             }
 
             if (_hideProbabilityColumn)
             {
-                x.Write("HideProbabilityColumn", _hideProbabilityColumn.ToString());
+                x.WriteElementString("HideProbabilityColumn", _hideProbabilityColumn.ToString());
             }
 
             if (_hideSourceColumn)
             {
-                x.Write("HideSourceColumn", _hideSourceColumn.ToString());
+                x.WriteElementString("HideSourceColumn", _hideSourceColumn.ToString());
             }
 
             if (_hideSkipColumn)
             {
-                x.Write("HideSkipColumn", _hideSkipColumn.ToString());
+                x.WriteElementString("HideSkipColumn", _hideSkipColumn.ToString());
             }
 
             if (_hidePassColumn)
             {
-                x.Write("HidePassColumn", _hidePassColumn.ToString());
+                x.WriteElementString("HidePassColumn", _hidePassColumn.ToString());
             }
 
             if (_hideFailColumn)
             {
-                x.Write("HideFailColumn", _hideFailColumn.ToString());
+                x.WriteElementString("HideFailColumn", _hideFailColumn.ToString());
             }
 
             if (_hideUnknownColumn)
             {
-                x.Write("HideUnknownColumn", _hideUnknownColumn.ToString());
+                x.WriteElementString("HideUnknownColumn", _hideUnknownColumn.ToString());
             }
 
             x.WriteEndElement();

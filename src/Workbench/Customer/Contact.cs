@@ -99,7 +99,7 @@ namespace EVRALIX.Workbench.Customer
 
             {
                 bool isPrimary = this.IsPrimaryContact;
-                EVRALIX.Xml.ElementWriter.WriteAttribute(writer, "IsPrimaryContact", EVRALIX.Xml.BooleanXmlHelper.ToString(ref isPrimary));
+                EVRALIX.Xml.ElementWriter.WriteAttribute(writer, "IsPrimaryContact", XmlConvert.ToString(isPrimary));
             }
             EVRALIX.Xml.ElementWriter.WriteAttribute(writer, "EmailAddress", this.EmailAddress);
             EVRALIX.Xml.ElementWriter.WriteAttribute(writer, "PhoneNumber", this.PhoneNumber);

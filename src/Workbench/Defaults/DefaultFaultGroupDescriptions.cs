@@ -379,7 +379,7 @@ namespace EVRALIX.Workbench.Defaults
             // Every template is written on each save, including empty ones, inside a
             // DiagnosticDefaults element. The description template's element name is
             // DefaultFaultGroupDescriptions, the same name Import checks.
-            XmlHelper.WriteStartElement(writer, MlTags.DiagnosticDefaults);
+            writer.WriteStartElement(MlTags.DiagnosticDefaults);
 
             XmlHelper.WriteElement(writer, MlTags.DefaultFaultGroupDescriptions, _faultGroupDescriptionFormat);
             XmlHelper.WriteElement(writer, MlTags.RepairInstructionsAttribute, _repairInstructionsAttribute);
@@ -391,7 +391,7 @@ namespace EVRALIX.Workbench.Defaults
             XmlHelper.WriteElement(writer, MlTags.CommaDelimitedRepairItemFormat, _commaDelimitedRepairItemFormat);
             XmlHelper.WriteElement(writer, MlTags.ItemAspectFormat, _itemAspectFormat);
 
-            XmlHelper.WriteEndElement(writer);  
+            writer.WriteEndElement();  
         }
         #endregion
 

@@ -261,7 +261,7 @@ namespace EVRALIX.Workbench.Defaults
 		public void WriteXml(System.Xml.XmlWriter writer)
 		{
 			// All templates are written inside one DefaultStepNames element, in a fixed order.
-			XMLWriterHelperMethods.writeStartElement(writer, "DefaultStepNames");
+			writer.WriteStartElement("DefaultStepNames");
             XMLWriterHelperMethods.writeString(writer, "TestStep", _testStepName);
             XMLWriterHelperMethods.writeString(writer, "FaultGroupStepName", _faultGroupStepName);
             XMLWriterHelperMethods.writeString(writer, "DiagnosticProcedureStepName", _diagnosticProcedureStepName);
@@ -270,7 +270,7 @@ namespace EVRALIX.Workbench.Defaults
             XMLWriterHelperMethods.writeString(writer, "DiagnosticProcedureTitle", _diagnosticProcedureTitle);
             XMLWriterHelperMethods.writeString(writer, "FaultGroupTitle", _faultGroupTitle);
             XMLWriterHelperMethods.writeString(writer, "NoFaultsFoundTitle", _noFaultsFoundTitle);
-            XMLWriterHelperMethods.writeEndElement(writer);
+            writer.WriteEndElement();
 		}
 
         /// <summary>

@@ -589,12 +589,12 @@ namespace EVRALIX.Workbench.Defaults
 
             // A null or empty primary template always falls back to the secondary one. None of the
             // checks below run in that case.
-            test1 = (primaryFormat == null || StringHelper.IsEmpty(primaryFormat));
+            test1 = (primaryFormat == null || string.IsNullOrWhiteSpace(primaryFormat));
             if (!test1)
             {
                 // The requires token only counts when the procedure has a non-empty description,
                 // because that description is what it expands to.
-                test2 = primaryFormat.Contains(requires) && !StringHelper.IsEmpty(description);
+                test2 = primaryFormat.Contains(requires) && !string.IsNullOrWhiteSpace(description);
                 // The location token only counts for these test types, and only when a procedure
                 // exists. For other types a primary template that relies on <Location> alone falls
                 // back to the secondary template.

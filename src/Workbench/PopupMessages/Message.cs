@@ -1060,14 +1060,14 @@ namespace EVRALIX.Workbench.PopupMessages
             // Colours are saved as their signed ARGB integer, alpha included.
             xmlWriter.WriteElementString(StringResolver.GetString(51287), _captionTextColor.ToArgb().ToString());
             xmlWriter.WriteElementString(StringResolver.GetString(51241), _captionBackgroundColor.ToArgb().ToString());
-            xmlWriter.WriteElementString(StringResolver.GetString(51225), JustificationConverter.GetStringValue(_captionJustification));
+            xmlWriter.WriteElementString(StringResolver.GetString(51225), _captionJustification.ToString());
             xmlWriter.WriteElementString(StringResolver.GetString(53150), _captionFontName);
             // Font sizes are written with the invariant culture's number format.
             xmlWriter.WriteElementString(StringResolver.GetString(63737), _captionFontSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
             xmlWriter.WriteElementString(StringResolver.GetString(53197), _messageText);
             xmlWriter.WriteElementString(StringResolver.GetString(64142), _messageTextColor.ToArgb().ToString());
             xmlWriter.WriteElementString(StringResolver.GetString(63180), _messageBackgroundColor.ToArgb().ToString());
-            xmlWriter.WriteElementString(StringResolver.GetString(61992), JustificationConverter.GetStringValue(_messageJustification));
+            xmlWriter.WriteElementString(StringResolver.GetString(61992), _messageJustification.ToString());
             xmlWriter.WriteElementString(StringResolver.GetString(50203), _messageFontName);
             xmlWriter.WriteElementString(StringResolver.GetString(63645), _messageFontSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
             xmlWriter.WriteElementString(StringResolver.GetString(63789), MessageIconExtensions.GetStringValue(_messageIcon));

@@ -301,8 +301,8 @@ namespace EVRALIX.Workbench.Session.Report
             // The bool and int choices are passed by ref, so the backing fields are used rather
             // than the properties.
             writer.WriteAttribute ("AllowDatabaseSectionSelection", ref _allowDatabaseSectionSelection);
-            writer.WriteAttribute ("DisplayRepairs", DisplayRepairs.GetStringValue ());
-            writer.WriteAttribute ("DisplayResolutions", DisplayResolutions.GetStringValue ());
+            writer.WriteElementString("DisplayRepairs", DisplayRepairs.GetStringValue ());
+            writer.WriteElementString("DisplayResolutions", DisplayResolutions.GetStringValue ());
             writer.WriteAttribute ("DisplayResolutionHistory", ref _displayResolutionHistory);
             writer.WriteAttribute ("DaysBeforeHistory", ref _daysBeforeHistory);
             writer.WriteAttribute ("IncludeByStep", ref _includeByStep);

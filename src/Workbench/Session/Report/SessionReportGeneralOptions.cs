@@ -500,7 +500,7 @@ namespace EVRALIX.Workbench.Session.Report
 			MlUtils.writeBoolIntoElement(writer, "Display_Operator", ref _displayOperator);
 			MlUtils.writeBoolIntoElement(writer, "Display_Session_Status", ref _displaySessionStatus);
 			// The enum is written as its string value, the same form Import expects.
-			MlUtils.writeStringIntoElement(writer, "Display_Test_Results", SessionReportTestResultsExtensions.GetStringValue(_displayTestResults));
+			writer.WriteElementString("Display_Test_Results", SessionReportTestResultsExtensions.GetStringValue(_displayTestResults));
 			MlUtils.writeBoolIntoElement(writer, "Display_Root_Failures", ref _displayRootFailures);
 			MlUtils.writeBoolIntoElement(writer, "Display_Suspected_Connections", ref _displaySuspectedConnections);
 			MlUtils.writeBoolIntoElement(writer, "Display_Cost", ref _displayCost);

@@ -9,6 +9,7 @@ using EVRALIX.Reports;
 using EVRALIX.Workbench.Reports;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -625,7 +626,7 @@ namespace EVRALIX.Workbench.Session.Report
 					}
 					catch (Exception ex)
 					{
-						CrapLog.Report(ExceptionLogger.GetAllExceptionMessages(ex));
+						Trace.TraceError(ExceptionLogger.GetAllExceptionMessages(ex));
 					}
 				}
 			}
