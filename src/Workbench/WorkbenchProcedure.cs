@@ -292,13 +292,13 @@ namespace EVRALIX.Workbench
             if (elementName == "ID")
                 id = XmlIntReader.ReadInt(reader, elementName);
             else if (elementName == "Name")
-                name = XmlStringReader2.ReadString(reader, elementName);
+                name = reader.ReadString(elementName);
             else if (elementName == "FaultGroups")
                 reader.ReadObjectData(FaultGroups, elementName);
             else if (elementName == "Scripts")
                 reader.ReadObjectData(ObjectScripts, elementName);
             else if (elementName == "UseStrategyDefaults")
-                _useStrategyDefaults = Holder225.ReadBool(reader, elementName);
+                _useStrategyDefaults = reader.ReadBoolData(elementName);
             else if (elementName == "Defaults")
                 reader.ReadObjectData(Defaults, elementName);
             else if (elementName == "ResultsReferenceID")
@@ -316,14 +316,14 @@ namespace EVRALIX.Workbench
         /// </summary>
         public void WriteXml(System.Xml.XmlWriter writer)
         {
-            XmlElementWriter.StartElement(writer, "WorkbenchProcedure");
+            writer.WriteStartElement("WorkbenchProcedure");
             {
                 writer.WriteElementString("ID", XmlConvert.ToString(this.ID));
                 writer.WriteElementString("Name", this.Name);
                 writer.WriteElementString("UseStrategyDefaults", XmlConvert.ToString(this._useStrategyDefaults));
                 this.Defaults.WriteXml(writer);
                 writer.WriteElementString("ResultsReferenceID", XmlConvert.ToString(this._resultsReferenceID));
-                XmlEndWriter.EndElement(writer);
+                writer.WriteEndElement();
             }
         }
 
