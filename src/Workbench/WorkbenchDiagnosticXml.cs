@@ -1,6 +1,6 @@
 namespace EVRALIX.Workbench
 {
-    // Element names WorkbenchDiagnostic reads (WorkbenchDiagnostic.6.cs): the names its own WriteXml and the
+    // Element names WorkbenchDiagnostic reads (WorkbenchDiagnostic.XmlReading.cs): the names its own WriteXml and the
     // collections' writers put in the file.
     internal static class MlNames
     {

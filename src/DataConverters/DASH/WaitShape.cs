@@ -44,7 +44,7 @@ namespace EVRALIX.DataConverters.DASH
         public bool ProgressBar { get; set; }
 
         /// <summary>
-        /// Statement is compared by Holder146.AreEqual rather than by reference, so a rebuilt but
+        /// Statement is compared with Equals rather than by reference, so a rebuilt but
         /// equal statement does not count as a change. A null on exactly one side counts as a
         /// change, and null on both sides does not.
         /// </summary>
