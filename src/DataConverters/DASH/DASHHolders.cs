@@ -133,7 +133,7 @@ namespace EVRALIX.DataConverters.DASH
     /// <summary>Shorthand condition text: the separator between conditions and the "defined as" wording.</summary>
     internal static class awspStringLiterals
     {
-        public const string name_4211 = "!";
+        public const string ConditionSeparator = "!";
         public const string Defined_as_ = "Defined as ";
         public const string Defined_as = "Defined as";
     }

@@ -343,7 +343,7 @@ namespace EVRALIX.DataConverters.DASH
                 // The separator is added whenever the builder already holds text, including text
                 // that was there before this call, not only between conditions of this collection.
                 if (sb.Length > 0)
-                    sb.Append(awspStringLiterals.name_4211);
+                    sb.Append(awspStringLiterals.ConditionSeparator);
                 condition.AppendOperator(sb);
             }
         }
