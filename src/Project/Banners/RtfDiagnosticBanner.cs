@@ -37,25 +37,25 @@ internal sealed class RtfDiagnosticBanner : IDSISerializer, IXmlReader, IXmlRead
         // the field in between, so no concurrent add or remove is lost.
         add
         {
-            EventHandler eventHandler = this.UpdateStateChanged;
-            EventHandler eventHandler2;
+            EventHandler currentHandler = this.UpdateStateChanged;
+            EventHandler previousHandler;
             do
             {
-                eventHandler2 = eventHandler;
-                EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-                eventHandler = Interlocked.CompareExchange(ref this.UpdateStateChanged, value2, eventHandler2);
-            } while (eventHandler != eventHandler2);
+                previousHandler = currentHandler;
+                EventHandler newHandler = (EventHandler)Delegate.Combine(previousHandler, value);
+                currentHandler = Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, previousHandler);
+            } while (currentHandler != previousHandler);
         }
         remove
         {
-            EventHandler eventHandler = this.UpdateStateChanged;
-            EventHandler eventHandler2;
+            EventHandler currentHandler = this.UpdateStateChanged;
+            EventHandler previousHandler;
             do
             {
-                eventHandler2 = eventHandler;
-                EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-                eventHandler = Interlocked.CompareExchange(ref this.UpdateStateChanged, value2, eventHandler2);
-            } while (eventHandler != eventHandler2);
+                previousHandler = currentHandler;
+                EventHandler newHandler = (EventHandler)Delegate.Remove(previousHandler, value);
+                currentHandler = Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, previousHandler);
+            } while (currentHandler != previousHandler);
         }
     }
 
@@ -71,25 +71,25 @@ internal sealed class RtfDiagnosticBanner : IDSISerializer, IXmlReader, IXmlRead
     {
         add
         {
-            PropertyChangedHandler propertyChangedHandler = this.PropertyChanged;
-            PropertyChangedHandler propertyChangedHandler2;
+            PropertyChangedHandler currentHandler = this.PropertyChanged;
+            PropertyChangedHandler previousHandler;
             do
             {
-                propertyChangedHandler2 = propertyChangedHandler;
-                PropertyChangedHandler value2 = (PropertyChangedHandler)Delegate.Combine(propertyChangedHandler2, value);
-                propertyChangedHandler = Interlocked.CompareExchange(ref this.PropertyChanged, value2, propertyChangedHandler2);
-            } while (propertyChangedHandler != propertyChangedHandler2);
+                previousHandler = currentHandler;
+                PropertyChangedHandler newHandler = (PropertyChangedHandler)Delegate.Combine(previousHandler, value);
+                currentHandler = Interlocked.CompareExchange(ref this.PropertyChanged, newHandler, previousHandler);
+            } while (currentHandler != previousHandler);
         }
         remove
         {
-            PropertyChangedHandler propertyChangedHandler = this.PropertyChanged;
-            PropertyChangedHandler propertyChangedHandler2;
+            PropertyChangedHandler currentHandler = this.PropertyChanged;
+            PropertyChangedHandler previousHandler;
             do
             {
-                propertyChangedHandler2 = propertyChangedHandler;
-                PropertyChangedHandler value2 = (PropertyChangedHandler)Delegate.Remove(propertyChangedHandler2, value);
-                propertyChangedHandler = Interlocked.CompareExchange(ref this.PropertyChanged, value2, propertyChangedHandler2);
-            } while (propertyChangedHandler != propertyChangedHandler2);
+                previousHandler = currentHandler;
+                PropertyChangedHandler newHandler = (PropertyChangedHandler)Delegate.Remove(previousHandler, value);
+                currentHandler = Interlocked.CompareExchange(ref this.PropertyChanged, newHandler, previousHandler);
+            } while (currentHandler != previousHandler);
         }
     }
 
@@ -253,15 +253,15 @@ internal sealed class RtfDiagnosticBanner : IDSISerializer, IXmlReader, IXmlRead
         {
             return;
         }
-        EventHandler eventHandler = this.UpdateStateChanged;
-        if (eventHandler == null)
+        EventHandler updateStateChanged = this.UpdateStateChanged;
+        if (updateStateChanged == null)
         {
             return;
         }
         // Removes each subscriber through the StateChanged accessor, so every removal goes through
         // the same compare-exchange path as subscribe. PropertyChangedEvent handlers are left
         // attached.
-        Delegate[] invocationList = eventHandler.GetInvocationList();
+        Delegate[] invocationList = updateStateChanged.GetInvocationList();
         for (int i = 0; i < invocationList.Length; i++)
         {
             EventHandler handler = (EventHandler)invocationList[i];
@@ -291,12 +291,12 @@ internal sealed class RtfDiagnosticBanner : IDSISerializer, IXmlReader, IXmlRead
     {
         writer.WritePlatformIndependentValue(FILEVER);
         writer.WriteValue((byte)this._position);
-        int num = writer.WritePlatformIndependentValue(DiagnosticBannerDisplayClass.GetStringValue(this._displayStyle));
+        int byteCount = writer.WritePlatformIndependentValue(DiagnosticBannerDisplayClass.GetStringValue(this._displayStyle));
         writer.WriteValue(this._height);
-        num += writer.WritePlatformIndependentValue(this._rtf);
+        byteCount += writer.WritePlatformIndependentValue(this._rtf);
         // The fixed-width fields come to 7 bytes: 2 for the Int16 version, 1 for the position byte
-        // and 4 for the Int32 height. num adds the byte counts returned for the two strings.
-        return 7 + num;
+        // and 4 for the Int32 height. byteCount adds the byte counts returned for the two strings.
+        return 7 + byteCount;
     }
 
     public void InitializeReader(MlReader reader)
