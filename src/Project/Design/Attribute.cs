@@ -25,27 +25,27 @@ namespace EVRALIX.Project.Design
                 // Lock-free subscribe: combine onto a snapshot, then publish only if the field
                 // still holds that snapshot; otherwise retry with the value CompareExchange
                 // returned. This way concurrent add/remove calls never lose a handler.
-                EventHandler handler;
-                EventHandler EVRALIXEventHandler = UpdateStateChanged;
+                EventHandler previousHandler;
+                EventHandler currentHandler = UpdateStateChanged;
                 do
                 {
-                    handler = EVRALIXEventHandler;
-                    var newHandler = (EventHandler)Delegate.Combine(handler, value);
-                    EVRALIXEventHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, handler);
+                    previousHandler = currentHandler;
+                    var newHandler = (EventHandler)Delegate.Combine(previousHandler, value);
+                    currentHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, previousHandler);
                 }
-                while (!ReferenceEquals(EVRALIXEventHandler, handler));
+                while (!ReferenceEquals(currentHandler, previousHandler));
             }
             remove
             {
-                EventHandler handler;
-                EventHandler EVRALIXEventHandler = UpdateStateChanged;
+                EventHandler previousHandler;
+                EventHandler currentHandler = UpdateStateChanged;
                 do
                 {
-                    handler = EVRALIXEventHandler;
-                    var newHandler = (EventHandler)Delegate.Remove(handler, value);
-                    EVRALIXEventHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, handler);
+                    previousHandler = currentHandler;
+                    var newHandler = (EventHandler)Delegate.Remove(previousHandler, value);
+                    currentHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, previousHandler);
                 }
-                while (!ReferenceEquals(EVRALIXEventHandler, handler));
+                while (!ReferenceEquals(currentHandler, previousHandler));
             }
         }
 

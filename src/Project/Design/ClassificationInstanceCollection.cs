@@ -296,13 +296,13 @@ namespace EVRALIX.Project.Design
             }
 
             // Create the new instance, insert this in sorted order
-            ClassificationInstance v2 = new ClassificationInstance(classificationid, citem.ID);
+            ClassificationInstance instance = new ClassificationInstance(classificationid, citem.ID);
             if ( low == _list.Count )
-                _list.Add( v2 );
+                _list.Add( instance );
             else
-                _list.Insert( low, v2 );
+                _list.Insert( low, instance );
 
-            v2.StateChanged += Object_UpdateStateChanged;
+            instance.StateChanged += Object_UpdateStateChanged;
 
             UpdateRequired = true;
             OnCollectionChanged( EventArgs.Empty );

@@ -15,32 +15,32 @@ namespace EVRALIX.Project.Design
             // entries and returns false.
             string[] strArray = value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             result = default(ClassificationItemType);
-            bool flag = false;
-            foreach (string str in strArray)
+            bool found = false;
+            foreach (string entry in strArray)
             {
-                string str1 = str;
-                if (str1.Eq("*"))
+                string code = entry;
+                if (code.Eq("*"))
                 {
                     return true;
                 }
-                if (str1.Eq("d"))
+                if (code.Eq("d"))
                 {
                     result |= ClassificationItemType.Item;
-                    flag = true;
+                    found = true;
                 }
-                else if (str1.Eq("s"))
+                else if (code.Eq("s"))
                 {
                     result |= ClassificationItemType.FailureMode;
-                    flag = true;
+                    found = true;
                 }
-                else if (str1.Eq("r"))
+                else if (code.Eq("r"))
                 {
                     result |= ClassificationItemType.Function;
-                    flag = true;
+                    found = true;
                 }
             }
             // True only if at least one of "d", "s" or "r" was seen.
-            return flag;
+            return found;
         }
     }
 }

@@ -32,30 +32,30 @@ namespace EVRALIX.Project.Design
     {
       add 
       {
-        EventHandler handler2;
+        EventHandler previousHandler;
         // Lock-free add: retries until no other thread replaced the delegate between the read and
         // the swap, so concurrent subscribers are not lost.
         EventHandler updateStateChanged = this.UpdateStateChanged;
         do
         {
-          handler2 = updateStateChanged;
-          EventHandler handler3 = (EventHandler) Delegate.Combine(handler2, value);
-          updateStateChanged = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, handler3, handler2);
+          previousHandler = updateStateChanged;
+          EventHandler newHandler = (EventHandler) Delegate.Combine(previousHandler, value);
+          updateStateChanged = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, newHandler, previousHandler);
         }
-        while (updateStateChanged != handler2);
+        while (updateStateChanged != previousHandler);
       }
       remove 
       {
-        EventHandler handler2;
+        EventHandler previousHandler;
         // Same retry loop as add, so a concurrent add or remove is never overwritten.
         EventHandler updateStateChanged = this.UpdateStateChanged;
         do
         {
-          handler2 = updateStateChanged;
-          EventHandler handler3 = (EventHandler) Delegate.Remove(handler2, value);
-          updateStateChanged = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, handler3, handler2);
+          previousHandler = updateStateChanged;
+          EventHandler newHandler = (EventHandler) Delegate.Remove(previousHandler, value);
+          updateStateChanged = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, newHandler, previousHandler);
         }
-        while (updateStateChanged != handler2);
+        while (updateStateChanged != previousHandler);
       }
     }
 

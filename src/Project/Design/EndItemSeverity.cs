@@ -65,16 +65,16 @@ public class EndItemSeverity : IXmlReader, IDSISerializer, IEquatable<EndItemSev
 	/// <summary>
 	/// Only Value is compared; Label is ignored, and a null argument throws.
 	/// </summary>
-	public bool Equals(EndItemSeverity obj)
+	public bool Equals(EndItemSeverity other)
 	{
-		double num = Value;
-		return num.Equals(obj.Value);
+		double thisValue = Value;
+		return thisValue.Equals(other.Value);
 	}
 
 	public int CompareTo(EndItemSeverity other)
 	{
-		double num = Value;
-		return num.CompareTo(other.Value);
+		double thisValue = Value;
+		return thisValue.CompareTo(other.Value);
 	}
 
 	public override string ToString()

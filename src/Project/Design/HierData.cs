@@ -844,12 +844,12 @@ namespace EVRALIX.Project.Design
             return ContainsFunctionalObject((FunctionalObject)io);
         }
 
-        public bool ContainsFunctionalObject(FunctionalObject o)
+        public bool ContainsFunctionalObject(FunctionalObject functionalObject)
         {
             for (int i = Appearances.Count; i-- > 0;)
             {
                 DesignObject d = Appearances[i].ParentObject;
-                FunctionalObject fo = o;
+                FunctionalObject fo = functionalObject;
                 // The comparison uses reference identity, so any overloaded equality is ignored.
                 if ((object)d == (object)fo)
                     return true;

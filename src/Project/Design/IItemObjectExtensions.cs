@@ -12,33 +12,33 @@ namespace EVRALIX.Project.Design
 		/// </summary>
 		public static string BuildQualifiedName(this IItemObject item)
 		{
-			if (item is Item item1)
+			if (item is Item designItem)
 			{
-				IItemObject itemObject = item1.ParentItemObject;
+				IItemObject parentObject = designItem.ParentItemObject;
 				// The loop body always returns, so this acts as a single if.
-				while (itemObject != null)
+				while (parentObject != null)
 				{
-					string ancestors = BuildQualifiedName(item1.ParentItemObject);
+					string ancestors = BuildQualifiedName(designItem.ParentItemObject);
 					if (!string.IsNullOrWhiteSpace(ancestors))
-						return $"{ancestors}→{item1.Name}";
+						return $"{ancestors}→{designItem.Name}";
 					else
-						return item1.Name;
+						return designItem.Name;
 				}
 				// With no '⊿' in Context, Split returns the whole string as its only segment.
-				string urn = item1.Context.Split('⊿').Last();
+				string urn = designItem.Context.Split('⊿').Last();
 				if (!string.IsNullOrWhiteSpace(urn))
-					return $"{urn}→{item1.Name}";
+					return $"{urn}→{designItem.Name}";
 				else
-					return item1.Name;
+					return designItem.Name;
 			}
 
-			if (item is ItemObject itemObject1)
+			if (item is ItemObject itemObject)
 			{
-				string ancestors = BuildQualifiedName(itemObject1.ParentItem);
+				string ancestors = BuildQualifiedName(itemObject.ParentItem);
 				if (!string.IsNullOrWhiteSpace(ancestors))
-					return $"{ancestors}→{itemObject1.Name}";
+					return $"{ancestors}→{itemObject.Name}";
 				else
-					return itemObject1.Name;
+					return itemObject.Name;
 			}
 			return "";
 		}
@@ -48,27 +48,27 @@ namespace EVRALIX.Project.Design
 		/// </summary>
 		public static string GetContextPath(this IItemObject item)
 		{
-			if (item is Item item1)
+			if (item is Item designItem)
 			{
-				IItemObject itemObject = item1.ParentItemObject;
-				while (itemObject != null)
+				IItemObject parentObject = designItem.ParentItemObject;
+				while (parentObject != null)
 				{
-					string ancestors = GetContextPath(item1.ParentItemObject);
+					string ancestors = GetContextPath(designItem.ParentItemObject);
 					if (!string.IsNullOrWhiteSpace(ancestors))
-						return $"{ancestors}→{item1.ParentItemObject.Name}";
+						return $"{ancestors}→{designItem.ParentItemObject.Name}";
 					else
-						return item1.ParentItemObject.Name;
+						return designItem.ParentItemObject.Name;
 				}
-				return item1.Context.Split('⊿').Last();
+				return designItem.Context.Split('⊿').Last();
 			}
 
-			if (item is ItemObject itemObject1)
+			if (item is ItemObject itemObject)
 			{
-				string ancestors = GetContextPath(itemObject1.ParentItem);
+				string ancestors = GetContextPath(itemObject.ParentItem);
 				if (!string.IsNullOrWhiteSpace(ancestors))
-					return $"{ancestors}→{itemObject1.ParentItem.Name}";
+					return $"{ancestors}→{itemObject.ParentItem.Name}";
 				else
-					return itemObject1.ParentItem.Name;
+					return itemObject.ParentItem.Name;
 			}
 			return string.Empty;
 		}

@@ -116,8 +116,8 @@ namespace EVRALIX.Project.Design {
                 // Port types other than the four listed add nothing, so an object with no ports is
                 // Unknown.
                 FlagType flagType = FlagType.Unknown;
-                for (int i2 = 0; i2 < Ports.Count; i2++) {
-                    switch (Ports.List[i2].PortType) {
+                for (int i = 0; i < Ports.Count; i++) {
+                    switch (Ports.List[i].PortType) {
                         case PortType.Input:
                         case PortType.Control:
                             flagType |= FlagType.Input;

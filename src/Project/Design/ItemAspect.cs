@@ -35,26 +35,26 @@ namespace EVRALIX.Project.Design
             add
             {
                 EventHandler lastHandler = updateStateChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 do
                 {
-                    comparand = lastHandler;
+                    previousHandler = lastHandler;
                     // Lock-free add: retry until no other thread swapped the delegate between the
                     // read and the exchange, so concurrent subscribers are never lost.
-                    lastHandler = System.Threading.Interlocked.CompareExchange(ref updateStateChanged, comparand + value, comparand);
-                } while ((Delegate)lastHandler != comparand);
+                    lastHandler = System.Threading.Interlocked.CompareExchange(ref updateStateChanged, previousHandler + value, previousHandler);
+                } while ((Delegate)lastHandler != previousHandler);
             }
             remove
             {
                 EventHandler lastHandler = updateStateChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 do
                 {
-                    comparand = lastHandler;
+                    previousHandler = lastHandler;
                     // Same retry loop as add; removing a handler that is not subscribed leaves the
                     // list unchanged and the loop ends after one pass.
-                    lastHandler = System.Threading.Interlocked.CompareExchange(ref updateStateChanged, comparand - value, comparand);
-                } while ((Delegate)lastHandler != comparand);
+                    lastHandler = System.Threading.Interlocked.CompareExchange(ref updateStateChanged, previousHandler - value, previousHandler);
+                } while ((Delegate)lastHandler != previousHandler);
             }
         }
 
@@ -71,22 +71,22 @@ namespace EVRALIX.Project.Design
             add
             {
                 EventHandler lastHandler = nameChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 do
                 {
-                    comparand = lastHandler;
-                    lastHandler = System.Threading.Interlocked.CompareExchange(ref nameChanged, comparand + value, comparand);
-                } while ((Delegate)lastHandler != comparand);
+                    previousHandler = lastHandler;
+                    lastHandler = System.Threading.Interlocked.CompareExchange(ref nameChanged, previousHandler + value, previousHandler);
+                } while ((Delegate)lastHandler != previousHandler);
             }
             remove
             {
                 EventHandler lastHandler = nameChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 do
                 {
-                    comparand = lastHandler;
-                    lastHandler = System.Threading.Interlocked.CompareExchange(ref nameChanged, comparand - value, comparand);
-                } while ((Delegate)lastHandler != comparand);
+                    previousHandler = lastHandler;
+                    lastHandler = System.Threading.Interlocked.CompareExchange(ref nameChanged, previousHandler - value, previousHandler);
+                } while ((Delegate)lastHandler != previousHandler);
             }
         }
 

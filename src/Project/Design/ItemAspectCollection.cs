@@ -220,7 +220,7 @@ namespace EVRALIX.Project.Design
         /// <summary>
         /// Raised whenever <see cref="UpdateRequired" /> changes.
         /// </summary>
-        public event EventHandler StateChanged { add { EventHandler handler; EventHandler oldHandler; do { oldHandler = this.UpdateStateChanged; handler = (EventHandler)Delegate.Combine(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, handler, oldHandler) != oldHandler); } remove { EventHandler handler; EventHandler oldHandler; do { oldHandler = this.UpdateStateChanged; handler = (EventHandler)Delegate.Remove(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, handler, oldHandler) != oldHandler); } }
+        public event EventHandler StateChanged { add { EventHandler newHandler; EventHandler oldHandler; do { oldHandler = this.UpdateStateChanged; newHandler = (EventHandler)Delegate.Combine(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, oldHandler) != oldHandler); } remove { EventHandler newHandler; EventHandler oldHandler; do { oldHandler = this.UpdateStateChanged; newHandler = (EventHandler)Delegate.Remove(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, oldHandler) != oldHandler); } }
 
         private void OnUpdateStateChanged(EventArgs e)
         {
@@ -232,7 +232,7 @@ namespace EVRALIX.Project.Design
         /// <summary>
         /// Raised whenever the items of the collection change.
         /// </summary>
-        public event EventHandler AspectChanged { add { EventHandler handler; EventHandler oldHandler; do { oldHandler = this.CollectionChanged; handler = (EventHandler)Delegate.Combine(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, handler, oldHandler) != oldHandler); } remove { EventHandler handler; EventHandler oldHandler; do { oldHandler = this.CollectionChanged; handler = (EventHandler)Delegate.Remove(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, handler, oldHandler) != oldHandler); } }
+        public event EventHandler AspectChanged { add { EventHandler newHandler; EventHandler oldHandler; do { oldHandler = this.CollectionChanged; newHandler = (EventHandler)Delegate.Combine(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, newHandler, oldHandler) != oldHandler); } remove { EventHandler newHandler; EventHandler oldHandler; do { oldHandler = this.CollectionChanged; newHandler = (EventHandler)Delegate.Remove(oldHandler, value); } while (System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, newHandler, oldHandler) != oldHandler); } }
 
         private void OnCollectionChanged(EventArgs e)
         {

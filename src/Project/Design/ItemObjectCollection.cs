@@ -220,9 +220,9 @@ namespace EVRALIX.Project.Design
 			// The version value is read and discarded, so every stored version is parsed with the
 			// same layout.
 			p.ReadInt16();
-			int num = p.ReadInt32();
+			int count = p.ReadInt32();
 
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < count; i++)
 				_list.Add(p.ReadObject<ItemObject>());
 
 			// Re-sorting after load restores the order every binary search here depends on,
@@ -260,9 +260,9 @@ namespace EVRALIX.Project.Design
 			// As in Read, the version is skipped and items are appended to any already present,
 			// then the whole list is sorted.
 			p.ReadInt16();
-			int num = p.ReadInt32();
+			int count = p.ReadInt32();
 
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < count; i++)
 				_list.Add(p.ReadEmbeddedObject<ItemObject>());
 
 			_list.Sort((ItemObject to1, ItemObject to2) => { return to1.ID.CompareTo(to2.ID); });
@@ -275,14 +275,14 @@ namespace EVRALIX.Project.Design
 			p.Write(EmbeddedFILEVER);
 
 			int count = _list.Count;
-			int num = 0;
+			int size = 0;
 
 			p.Write(count);
 			for (int i = 0; i < count; i++)
-				num += p.WriteEmbeddedObject<ItemObject>(_list[i]);
+				size += p.WriteEmbeddedObject<ItemObject>(_list[i]);
 			// Same header figure of 8 as Write, added to the sizes returned for each embedded
 			// item.
-			return 8 + num;
+			return 8 + size;
 		}
 
 		#endregion

@@ -298,12 +298,12 @@ namespace EVRALIX.Project.Design
 		/// </summary>
 		public bool MatchesFunctionalItem(FunctionalObject item)
 		{
-			Item item1 = item as Item;
-			if(item1 != null)
+			Item designItem = item as Item;
+			if(designItem != null)
 			{
-				if(!string.Equals(this.Hier_Ext_ItemID, item1.Hier_Ext_ID))
+				if(!string.Equals(this.Hier_Ext_ItemID, designItem.Hier_Ext_ID))
 					return false;
-				if(this.express_ID != item1.eXpressID)
+				if(this.express_ID != designItem.eXpressID)
 					return false;
 				else 
 					return true;
@@ -327,10 +327,10 @@ namespace EVRALIX.Project.Design
 		/// </summary>
 		public bool MatchesFunctionalObject(FunctionalObject item)
 		{
-			Item item1 = item as Item;
-			if(item1 != null)
+			Item designItem = item as Item;
+			if(designItem != null)
 			{
-				if(this.express_ID != item1.eXpressID)
+				if(this.express_ID != designItem.eXpressID)
 					return false;
   
                 return true;

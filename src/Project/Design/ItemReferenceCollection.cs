@@ -112,13 +112,13 @@ namespace EVRALIX.Project.Design
       Item p = iitem as Item;
       if (p == null)
       {
-        ItemObject o = iitem as ItemObject;
-        if (o != null)
+        ItemObject itemObject = iitem as ItemObject;
+        if (itemObject != null)
         {
           // ItemObject key packs the object's eXpressID into the high 32 bits and the parent
           // Item's eXpressID into the low 32, e.g. object 3 under item 7 gives (3 << 32) | 7. It
           // must match the key used in RemoveReference.
-          ItemReference oref = FindReferenceByID(((long)iitem.eXpressID << 32) | o.ParentItem.eXpressID);
+          ItemReference oref = FindReferenceByID(((long)iitem.eXpressID << 32) | itemObject.ParentItem.eXpressID);
           // Relative references are never returned here, even when the ID matches.
           if (oref != null && !oref.IsRelative)
             return oref;

@@ -89,7 +89,7 @@ namespace EVRALIX.Project.Design
             Appearance = proj_reader.ReadObject<PortAppearance>();
             int num_functions = proj_reader.ReadInt32();
             FunctionIDs = new List<int>(num_functions);
-            for (int i1 = 0; i1 < num_functions; i1++)
+            for (int i = 0; i < num_functions; i++)
             {
                 FunctionIDs.Add(proj_reader.ReadInt32());
             }
@@ -114,9 +114,9 @@ namespace EVRALIX.Project.Design
             projSize += proj_writer.Write(Appearance);
             int func_count = FunctionIDs.Count;
             proj_writer.Write(func_count);
-            for (int i1 = 0; i1 < func_count; i1++)
+            for (int i = 0; i < func_count; i++)
             {
-                proj_writer.Write(FunctionIDs[i1]);
+                proj_writer.Write(FunctionIDs[i]);
             }
 
             // The constant 12 covers the three Int32 fields written here (ID, NetID and the
@@ -140,7 +140,7 @@ namespace EVRALIX.Project.Design
             Appearance = proj_reader.ReadObject<PortAppearance>();
             int num_functions = proj_reader.ReadInt32();
             FunctionIDs = new List<int>(num_functions);
-            for (int i1 = 0; i1 < num_functions; i1++)
+            for (int i = 0; i < num_functions; i++)
             {
                 FunctionIDs.Add(proj_reader.ReadInt32());
             }
@@ -163,9 +163,9 @@ namespace EVRALIX.Project.Design
             projSize += proj_writer.WriteEmbedded(Appearance);
             int func_count = FunctionIDs.Count;
             proj_writer.Write(func_count);
-            for (int i1 = 0; i1 < func_count; i1++)
+            for (int i = 0; i < func_count; i++)
             {
-                proj_writer.Write(FunctionIDs[i1]);
+                proj_writer.Write(FunctionIDs[i]);
             }
             projSize += 12 + (4 * func_count);
             return projSize;

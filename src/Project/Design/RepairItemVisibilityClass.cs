@@ -13,8 +13,8 @@ namespace EVRALIX.Project.Design
         {
             foreach (RepairItemVisibility repairItemVisibility in Enum.GetValues(typeof(RepairItemVisibility)))
             {
-                bool flag1 = repairItemVisibility.GetStringValue().Eq(value);
-                if (flag1)
+                bool matches = repairItemVisibility.GetStringValue().Eq(value);
+                if (matches)
                 {
                     result = repairItemVisibility;
                     return true;
@@ -31,8 +31,8 @@ namespace EVRALIX.Project.Design
         {
             foreach (RepairItemVisibility repairItemVisibility in Enum.GetValues(typeof(RepairItemVisibility)))
             {
-                bool flag1 = repairItemVisibility.GetDisplayValue().Eq(value);
-                if (flag1)
+                bool matches = repairItemVisibility.GetDisplayValue().Eq(value);
+                if (matches)
                 {
                     result = repairItemVisibility;
                     return true;

@@ -8,24 +8,24 @@ namespace EVRALIX.Project.Design
         /// </summary>
         public static string GetStringValue(this RepairItemVisibility a)
         {
-            Enums.StringValueAttribute[] a2 = (Enums.StringValueAttribute[])a.GetType().GetField(a.ToString()).GetCustomAttributes(typeof(Enums.StringValueAttribute), false);
-            bool flag = a2.Length == 0;
-            if (flag)
+            Enums.StringValueAttribute[] attributes = (Enums.StringValueAttribute[])a.GetType().GetField(a.ToString()).GetCustomAttributes(typeof(Enums.StringValueAttribute), false);
+            bool noAttribute = attributes.Length == 0;
+            if (noAttribute)
             {
                 // A missing attribute gives "" rather than null.
                 return "";
             }
-            return a2[0].Value;
+            return attributes[0].Value;
         }
         public static string GetDisplayValue(this RepairItemVisibility a)
         {
-            Enums.DisplayValueAttribute[] a2 = (Enums.DisplayValueAttribute[])a.GetType().GetField(a.ToString()).GetCustomAttributes(typeof(Enums.DisplayValueAttribute), false);
-            bool flag = a2.Length == 0;
-            if (flag)
+            Enums.DisplayValueAttribute[] attributes = (Enums.DisplayValueAttribute[])a.GetType().GetField(a.ToString()).GetCustomAttributes(typeof(Enums.DisplayValueAttribute), false);
+            bool noAttribute = attributes.Length == 0;
+            if (noAttribute)
             {
                 return "";
             }
-            return a2[0].Value;
+            return attributes[0].Value;
         }
     }
 }

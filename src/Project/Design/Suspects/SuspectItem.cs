@@ -171,7 +171,7 @@ namespace EVRALIX.Project.Design.Suspects
             {
                 return;
             }
-            bool flag = false;
+            bool found = false;
             int i = Parent.Count - 1;
             for (; i >= 0; i--)
             {
@@ -179,11 +179,11 @@ namespace EVRALIX.Project.Design.Suspects
                 // Items are matched by reference, not by ID.
                 if (list != null && list.Item == Child.Item)
                 {
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!found)
             {
                 Parent.Add(Child);
                 return;

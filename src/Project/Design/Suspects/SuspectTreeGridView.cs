@@ -155,11 +155,11 @@ namespace EVRALIX.Project.Design.Suspects
                 LeftAlignedHeaderStyle.Font = headerFont;
                 RightAlignedHeaderStyle.Font = headerFont;
 
-                Font font_1 = new Font(SuspectCellStyle.Font.FontFamily, value, SuspectCellStyle.Font.Style);
+                Font cellFont = new Font(SuspectCellStyle.Font.FontFamily, value, SuspectCellStyle.Font.Style);
 
                 // One Font instance is shared by all four cell styles, so every column changes
                 // size together.
-                SuspectCellStyle.Font = CostCellStyle.Font = TimeCellStyle.Font = FPCellStyle.Font = font_1;
+                SuspectCellStyle.Font = CostCellStyle.Font = TimeCellStyle.Font = FPCellStyle.Font = cellFont;
 
                 // The row height follows the font plus a 4 pixel margin: a font height of 16 gives
                 // rows 20 pixels tall.
@@ -308,19 +308,19 @@ namespace EVRALIX.Project.Design.Suspects
 
                 case EVRALIX.Project.Types.ValueType.Primitive:
                     {
-                        IEnumerator<PrimType> enumerator2 = 
+                        IEnumerator<PrimType> typeEnumerator = 
                             (((attr.Value as PrimitiveValue).types).GetEnumerator());
                         try
                         {
                             PrimType t;
-                            while (enumerator2.MoveNext())
+                            while (typeEnumerator.MoveNext())
                             {
-                                t = enumerator2.Current;
+                                t = typeEnumerator.Current;
                             }
                         }
                         finally
                         {
-                            enumerator2.Dispose();
+                            typeEnumerator.Dispose();
                         }
                         return;
                     }

@@ -593,17 +593,17 @@ namespace EVRALIX.Project.Design.nets
 			writer.WriteElementString("JunctionStyle", JunctionStyleExtensions.GetJunctionStyleString(this.JunctionStyle));
 			writer.WriteElementString("Color", EVRALIX.Draw.ColorsExtensions.GetColorName(Color));
 
-			foreach (NetSegment o in this.Segments)
-				o.WriteXml(writer, "NetSegment");
+			foreach (NetSegment segment in this.Segments)
+				segment.WriteXml(writer, "NetSegment");
 			
-			foreach (NetJunction o in this.Junctions)
-				o.WriteXml(writer, "NetJunction");
+			foreach (NetJunction junction in this.Junctions)
+				junction.WriteXml(writer, "NetJunction");
 			
-			foreach (NetArrow o in this.Arrows)
-				o.WriteXml(writer, "NetArrow");
+			foreach (NetArrow arrow in this.Arrows)
+				arrow.WriteXml(writer, "NetArrow");
 			
-			foreach (NetLabel o in this.Labels)
-				o.WriteXml(writer, "NetLabel");
+			foreach (NetLabel label in this.Labels)
+				label.WriteXml(writer, "NetLabel");
 
 			writer.WriteEndElement();
 		}

@@ -57,12 +57,12 @@ namespace EVRALIX.Project.Design.nets
         public int Write(ProjectWriter writer)
         {
             writer.IOWriteShort(FILEVER);
-            int num = writer.IOWriteString(LabelText);
+            int size = writer.IOWriteString(LabelText);
             // Point2 is written before Point1. Read depends on this order.
             writer.IOWritePoint(Point2);
             writer.IOWritePoint(Point1);
             writer.IOWriteByte((byte) Justification);
-            return 2 + num;
+            return 2 + size;
         }
 
         #endregion
@@ -85,11 +85,11 @@ namespace EVRALIX.Project.Design.nets
         public int WriteEmbeddedFormat(ProjectWriter writer)
         {
             writer.IOWriteShort(EmbeddedFILEVER);
-            var num = writer.IOWriteString(LabelText);
+            var size = writer.IOWriteString(LabelText);
             writer.IOWritePoint(Point2);
             writer.IOWritePoint(Point1);
             writer.IOWriteByte((byte) Justification);
-            return 2 + num;
+            return 2 + size;
         }
 
         #endregion

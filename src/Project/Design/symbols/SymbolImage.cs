@@ -121,9 +121,9 @@ namespace EVRALIX.Project.Design.symbols
 			Filename = iStream.ReadString();
 			ImageSize = iStream.ReadInt32();
 			ImageData = iStream.ReadBArray();
-			int num = iStream.ReadInt32();
-			Coordinates = new Coordinates(num);
-			for (int i = 0; i < num; i++)
+			int count = iStream.ReadInt32();
+			Coordinates = new Coordinates(count);
+			for (int i = 0; i < count; i++)
 			{
 				Coordinates.AddPoint(iStream.ReadEffectivityConstraint());
 			}
@@ -135,17 +135,17 @@ namespace EVRALIX.Project.Design.symbols
 		{
 			oStream.WriteInt16(FILEVER);
 			oStream.WriteByte((byte)ImageType);
-			int num = oStream.WriteString(Filename);
+			int size = oStream.WriteString(Filename);
 			oStream.WriteInt32(ImageSize);
-			num += oStream.WriteFArray(ImageData);
-			int num2 = Coordinates.Count;
-			oStream.WriteInt32(num2);
-			for (int i = 0; i < num2; i++)
+			size += oStream.WriteFArray(ImageData);
+			int count = Coordinates.Count;
+			oStream.WriteInt32(count);
+			for (int i = 0; i < count; i++)
 			{
 				oStream.WriteEffectivityConstraint(Coordinates.GetPoint(i));
 			}
 
-			return ResourceArrays.GetInt32Element(32) + ResourceArrays.GetInt32Element(25) * num2 + num;
+			return ResourceArrays.GetInt32Element(32) + ResourceArrays.GetInt32Element(25) * count + size;
 		}
 
 		public void ReadEmbeddedFormat(ProjectReader iStream)
@@ -154,9 +154,9 @@ namespace EVRALIX.Project.Design.symbols
 			ImageType = (ImageType)iStream.ReadByte();
 			ImageData = iStream.ReadBArray();
 			ImageSize = ImageData.Length;
-			int num = iStream.ReadInt32();
-			Coordinates = new Coordinates(num);
-			for (int i = 0; i < num; i++)
+			int count = iStream.ReadInt32();
+			Coordinates = new Coordinates(count);
+			for (int i = 0; i < count; i++)
 			{
 				Coordinates.AddPoint(iStream.ReadEffectivityConstraint());
 			}
@@ -168,15 +168,15 @@ namespace EVRALIX.Project.Design.symbols
 		{
 			oStream.WriteInt16(EmbeddedFILEVER);
 			oStream.WriteByte((byte)ImageType);
-			int num = oStream.WriteFArray(ImageData);
-			int num2 = Coordinates.Count;
-			oStream.WriteInt32(num2);
-			for (int i = 0; i < num2; i++)
+			int size = oStream.WriteFArray(ImageData);
+			int count = Coordinates.Count;
+			oStream.WriteInt32(count);
+			for (int i = 0; i < count; i++)
 			{
 				oStream.WriteEffectivityConstraint(Coordinates.GetPoint(i));
 			}
 
-			return ResourceArrays.GetInt32Element(32) + ResourceArrays.GetInt32Element(25) * num2 + num;
+			return ResourceArrays.GetInt32Element(32) + ResourceArrays.GetInt32Element(25) * count + size;
 		}
 
 		public override void Draw(Graphics graphics, ObjectAppearance appearance)
@@ -185,14 +185,14 @@ namespace EVRALIX.Project.Design.symbols
 			float effectiveY = GetVerticalPosition(0);
 			float effectiveX2 = GetHorizontalPosition(1);
 			float effectiveY2 = GetVerticalPosition(1);
-			float num = effectiveX2 - effectiveX;
-			float num2 = effectiveY2 - effectiveY;
-			if (num == 0f)
+			float width = effectiveX2 - effectiveX;
+			float height = effectiveY2 - effectiveY;
+			if (width == 0f)
 			{
 				return;
 			}
 
-			if (num2 == 0f)
+			if (height == 0f)
 			{
 				return;
 			}
@@ -200,13 +200,13 @@ namespace EVRALIX.Project.Design.symbols
 			switch (ImageType)
 			{
 			case ImageType.EMF:
-				DrawEmf(graphics, appearance, num, num2);
+				DrawEmf(graphics, appearance, width, height);
 				break;
 			case ImageType.JPG:
 			case ImageType.GIF:
 			case ImageType.PNG:
 			case ImageType.BMP:
-				DrawBitmap(graphics, appearance, num, num2);
+				DrawBitmap(graphics, appearance, width, height);
 				break;
 			}
 		}
@@ -220,25 +220,25 @@ namespace EVRALIX.Project.Design.symbols
 
 			((StatusColorFilter)EMF.ColorFilter).Status = appearance.ObjectStatus;
 			SizeF size = EMF.Header.AdjustedSize;
-			float num = width / size.Width;
-			float num2 = height / size.Height;
+			float scaleX = width / size.Width;
+			float scaleY = height / size.Height;
 			Matrix transform = graphics.Transform;
 			Region clip = graphics.Clip;
 			EMF.FillOverrideColor = appearance.ForegroundColor;
 			EMF.DrawOverrideColor = appearance.BackgroundColor;
 			EMF.BlackBorder = appearance.ObjectStatus != ObjectStatus.Switched;
-			if (num < 0f)
+			if (scaleX < 0f)
 			{
 				BoundsLeft -= width;
 			}
 
-			if (num2 < 0f)
+			if (scaleY < 0f)
 			{
 				BoundsTop -= height;
 			}
 
 			graphics.TranslateTransform(BoundsLeft, BoundsTop);
-			graphics.ScaleTransform(num, num2);
+			graphics.ScaleTransform(scaleX, scaleY);
 			EMF.PlayRecords(graphics);
 			graphics.Transform = transform;
 			graphics.Clip = clip;
@@ -255,8 +255,8 @@ namespace EVRALIX.Project.Design.symbols
 			statusColorFilter.Status = appearance.ObjectStatus;
 			float effectiveX = Bitmap.Width;
 			float effectiveY = Bitmap.Height;
-			float num = width / effectiveX;
-			float num2 = height / effectiveY;
+			float scaleX = width / effectiveX;
+			float scaleY = height / effectiveY;
 			Matrix transform = graphics.Transform;
 			Region clip = graphics.Clip;
 			if (EMF != null)
@@ -266,7 +266,7 @@ namespace EVRALIX.Project.Design.symbols
 			}
 
 			graphics.TranslateTransform(BoundsLeft, BoundsTop);
-			graphics.ScaleTransform(num, num2);
+			graphics.ScaleTransform(scaleX, scaleY);
 			Bitmap bitmap = statusColorFilter.ApplyFilter(Bitmap);
 			try
 			{

@@ -95,17 +95,17 @@ namespace EVRALIX.Project.Design.symbols
             projectWriter.Write((byte)this.ShapeType);
             projectWriter.Write((byte)this.FillType);
             projectWriter.Write((byte)this.OutlineType);
-            int num = Coordinates.Count;
-            projectWriter.Write(num);
+            int count = Coordinates.Count;
+            projectWriter.Write(count);
             int index = 0;
-            while (index < num)
+            while (index < count)
             {
                 projectWriter.WritePoint(Coordinates[index]);
                 ++index;
             }
             // Byte count written: 2 (version) + 3 single bytes + 4 (count) = 9, plus 8 per point,
             // so 3 points give 33.
-            return 9 + 8 * num;
+            return 9 + 8 * count;
         }
 
         public void ReadEmbeddedFormat(ProjectReader projectReader)
@@ -131,16 +131,16 @@ namespace EVRALIX.Project.Design.symbols
             projectWriter.Write((byte)this.ShapeType);
             projectWriter.Write((byte)this.FillType);
             projectWriter.Write((byte)this.OutlineType);
-            int num = Coordinates.Count;
-            projectWriter.Write(num);
+            int count = Coordinates.Count;
+            projectWriter.Write(count);
             int index = 0;
-            while (index < num)
+            while (index < count)
             {
                 projectWriter.WritePoint(Coordinates[index]);
                 ++index;
             }
             // Same size rule as Write: 9 header bytes plus 8 per point.
-            return 9 + 8 * num;
+            return 9 + 8 * count;
         }
 
         public override void Draw(Graphics g, ObjectAppearance Appearance)
