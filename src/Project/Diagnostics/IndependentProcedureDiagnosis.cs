@@ -100,7 +100,7 @@ namespace EVRALIX.Project.Diagnostics
             SuspectedFailures.ZeroOutFailCount(mcount == 1);
         }
 
-        public DiagnosticProcedureDiagnosis EvaluateProcedure(TestResults guidedResults, DiagnosticProcedureDiagnosis current, bool isCurrent, ref bool flag)
+        public DiagnosticProcedureDiagnosis EvaluateProcedure(TestResults guidedResults, DiagnosticProcedureDiagnosis current, bool isCurrent, ref bool stepChanged)
         {
             SessionIsApplied = false;
             // The walk always restarts from the start step rather than the current one, so results
@@ -110,7 +110,7 @@ namespace EVRALIX.Project.Diagnostics
             nextStep = ResolveNextStep(nextStep, guidedResults, isCurrent, ref current);
             // The flag only accumulates. It is set when any evaluation moves the current step and
             // is never cleared here.
-            flag = flag || CurrentStep != nextStep;
+            stepChanged = stepChanged || CurrentStep != nextStep;
             SetCurrentStep(nextStep, guidedResults);
 
             return current;

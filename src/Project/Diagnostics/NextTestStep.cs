@@ -91,12 +91,12 @@ namespace EVRALIX.Project.Diagnostics
 		    // falls back to parsing the raw string.
 		    Test proc = ((object[])reader.Parameters)[0] as Test;
 		    TestProcedure procedure = proc is null ? null : proc.Procedure;
-		    TestOutcome o = procedure is null ? null : procedure.Outcomes.GetOutcomeByValue(Outcome_ID);
-		    if (!(o is null))
+		    TestOutcome outcome = procedure is null ? null : procedure.Outcomes.GetOutcomeByValue(Outcome_ID);
+		    if (!(outcome is null))
 		    {
 		      // An outcome whose key parses to the base coverage text becomes BASE_COVERAGE, and
 		      // any other outcome becomes OUTCOME.
-		      StepType = o.Value.ParseMFAKey() == XmlConstants.BaseCoverageText ? NextStepType.BASE_COVERAGE : NextStepType.OUTCOME;
+		      StepType = outcome.Value.ParseMFAKey() == XmlConstants.BaseCoverageText ? NextStepType.BASE_COVERAGE : NextStepType.OUTCOME;
 		    }
 		    else
 		      StepType = NextStepTypeClass.FromStringValue(baseCovStr);

@@ -29,14 +29,14 @@ namespace EVRALIX.Project.Diagnostics
       Status = status;
     }
 
-    public void ApplyAppearance( ObjectAppearance o, int index )
+    public void ApplyAppearance( ObjectAppearance appearance, int index )
     {
       // Uses <= so an equal status still repaints the colour, unlike ApplyAssociation, which needs
       // a strictly lower status.
-      if ( StatusList.Contains( index ) && o.ObjectStatus <= Status )
+      if ( StatusList.Contains( index ) && appearance.ObjectStatus <= Status )
       {
-        o.ObjectStatus = Status;
-        o.ForegroundColor = StatusColor;
+        appearance.ObjectStatus = Status;
+        appearance.ForegroundColor = StatusColor;
       }
     }
 
@@ -44,12 +44,12 @@ namespace EVRALIX.Project.Diagnostics
     /// Returns true only when the association was actually changed, so callers can tell whether
     /// anything was repainted.
     /// </summary>
-    public bool ApplyAssociation( Association o, int index )
+    public bool ApplyAssociation( Association association, int index )
     {
-      if ( StatusList.Contains( index ) && o.ObjectStatus < Status )
+      if ( StatusList.Contains( index ) && association.ObjectStatus < Status )
       {
-        o.ObjectStatus = Status;
-        o.FillColor = StatusColor;
+        association.ObjectStatus = Status;
+        association.FillColor = StatusColor;
         return true;
       }
       return false;

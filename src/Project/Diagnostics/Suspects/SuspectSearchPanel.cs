@@ -139,19 +139,19 @@ namespace EVRALIX.Project.Diagnostics.Suspects
             }
             // Without a repair item this level becomes a plain ItemList holding the source, and
             // the search moves on to its parent.
-            ItemList item2 = new ItemList(item, isolated);
+            ItemList itemList = new ItemList(item, isolated);
             if ((source != null))
             {
                 if (source is EVRALIX.Project.Design.FailureItem)
                 {
-                    item2.Children.Add(new Failure(source as EVRALIX.Project.Design.FailureItem, isolated));
+                    itemList.Children.Add(new Failure(source as EVRALIX.Project.Design.FailureItem, isolated));
                 }
                 else
                 {
-                    item2.Children.Add(source);
+                    itemList.Children.Add(source);
                 }
             }
-            return BuildFromParent((object)item2, failures, requiredAttributes, isolated);
+            return BuildFromParent((object)itemList, failures, requiredAttributes, isolated);
         }
     }
 
