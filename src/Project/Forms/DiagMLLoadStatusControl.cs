@@ -39,7 +39,7 @@ namespace EVRALIX.Project.Forms
             int right = size.Width - padding.Right;
             // The width of one space string is the step of the filler and the smallest gap worth
             // filling.
-            SizeF sizeF1 = e.Graphics.MeasureString(" ", this.Font);
+            SizeF spaceSize = e.Graphics.MeasureString(" ", this.Font);
             int x = padding.Left;
             int y = padding.Top;
             int index = 0;
@@ -66,43 +66,43 @@ namespace EVRALIX.Project.Forms
                     y += 2;
                 }
                 e.Graphics.DrawString(text, this.Font, Brushes.Black, x, y);
-                SizeF sizeF3 = e.Graphics.MeasureString(text, this.Font);
+                SizeF labelSize = e.Graphics.MeasureString(text, this.Font);
                 String smary;
                 if (!dt.IsSubType)
                   smary = dt.Status.ToString ();
                 else
                   smary = dt.Count.ToString ();
-                String str2 = smary;
+                String summary = smary;
                 
-                SizeF sizeF4 = e.Graphics.MeasureString(str2, this.Font);
+                SizeF summarySize = e.Graphics.MeasureString(summary, this.Font);
                 // This is the room left after the label across the padded width. For example, a
                 // width of 300 and a label of 120 leave 180.
-                int space = width - (int) sizeF3.Width;
+                int space = width - (int) labelSize.Width;
                 // If not even one space fits, the row is skipped and y is not advanced. The next
                 // row is then drawn at the same y.
-                if (space < sizeF1.Width)
+                if (space < spaceSize.Width)
                 {
                     ++index;
                     continue;
                 }
                 // This is what remains once the summary text is also placed. Continuing the
                 // example, a summary of 40 leaves 140.
-                int rest = space - (int) sizeF4.Width;
+                int rest = space - (int) summarySize.Width;
                 // When 36 px or less would remain, the summary is left out and the filler runs
                 // across the whole gap after the label.
                 if (rest <= 36)
                 {
-                    PaintPeriods(y, x + sizeF3.Width, space, sizeF1.Width, e.Graphics);
+                    PaintPeriods(y, x + labelSize.Width, space, spaceSize.Width, e.Graphics);
                 }
                 else
                 {
                     // The filler covers only the remaining gap, so it stops before the
                     // right-aligned summary, which ends at the padded right edge.
-                    PaintPeriods(y, x + sizeF3.Width, rest, sizeF1.Width, e.Graphics);
-                    e.Graphics.DrawString(str2, this.Font, Brushes.Black, right - sizeF4.Width, (float) y);
+                    PaintPeriods(y, x + labelSize.Width, rest, spaceSize.Width, e.Graphics);
+                    e.Graphics.DrawString(summary, this.Font, Brushes.Black, right - summarySize.Width, (float) y);
                 }
                 // Rows advance by the measured label height, so row spacing follows the font.
-                y += (int) sizeF3.Height;
+                y += (int) labelSize.Height;
                 ++index;
             }
         }
