@@ -677,27 +677,27 @@ namespace EVRALIX.Project.Info
             // remove is never lost.
             add
             {
-                EventHandler handler2;
+                EventHandler previousHandler;
                 EventHandler txTextChanged = this.TXTextChanged;
                 do
                 {
-                    handler2 = txTextChanged;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, value);
-                    txTextChanged = System.Threading.Interlocked.CompareExchange(ref this.TXTextChanged, handler3, handler2);
+                    previousHandler = txTextChanged;
+                    EventHandler newHandler = (EventHandler)Delegate.Combine(previousHandler, value);
+                    txTextChanged = System.Threading.Interlocked.CompareExchange(ref this.TXTextChanged, newHandler, previousHandler);
                 }
-                while (txTextChanged != handler2);
+                while (txTextChanged != previousHandler);
             }
             remove
             {
-                EventHandler handler2;
+                EventHandler previousHandler;
                 EventHandler txTextChanged = this.TXTextChanged;
                 do
                 {
-                    handler2 = txTextChanged;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    txTextChanged = System.Threading.Interlocked.CompareExchange(ref this.TXTextChanged, handler3, handler2);
+                    previousHandler = txTextChanged;
+                    EventHandler newHandler = (EventHandler)Delegate.Remove(previousHandler, value);
+                    txTextChanged = System.Threading.Interlocked.CompareExchange(ref this.TXTextChanged, newHandler, previousHandler);
                 }
-                while (txTextChanged != handler2);
+                while (txTextChanged != previousHandler);
             }
         } // TextControlChanged
 

@@ -39,12 +39,12 @@ namespace EVRALIX.Project.Info
         /// Compares against each member's stored text. Unknown or empty text falls back to
         /// CausedBy, so a bad value never throws.
         /// </summary>
-        public static SourceType FromStringValue(string str)
+        public static SourceType FromStringValue(string stringValue)
         {
             foreach (var item in Enum.GetValues(typeof(SourceType)))
             {
                 SourceType a = (SourceType)item;
-                if (a.GetStringValue() == str)
+                if (a.GetStringValue() == stringValue)
                     return a;
             }
             return SourceType.CausedBy;
@@ -76,12 +76,12 @@ namespace EVRALIX.Project.Info
 
     class InfoDisplayTypeClass  //for xml stream
     {
-        public static InfoDisplayType FromStringValue(string str)
+        public static InfoDisplayType FromStringValue(string stringValue)
         {
             foreach (var item in Enum.GetValues(typeof(InfoDisplayType)))
             {
                 InfoDisplayType a = (InfoDisplayType)item;
-                if (a.GetStringValue() == str)
+                if (a.GetStringValue() == stringValue)
                     return a;
             }
             // Text is the fallback for stored text that matches no member.
@@ -92,12 +92,12 @@ namespace EVRALIX.Project.Info
         /// Matches the text shown to the user rather than the stored text. It falls back to Text
         /// just as FromStringValue does.
         /// </summary>
-        public static InfoDisplayType FromDisplayValue(string str)
+        public static InfoDisplayType FromDisplayValue(string displayValue)
         {
             foreach (var item in Enum.GetValues(typeof(InfoDisplayType)))
             {
                 InfoDisplayType a = (InfoDisplayType)item;
-                if (a.GetDisplayValue() == str)
+                if (a.GetDisplayValue() == displayValue)
                     return a;
             }
             return InfoDisplayType.Text;

@@ -828,9 +828,9 @@ namespace EVRALIX.Project.Info
                     // across Panel_Bottom.
                     if (infoDisplayType == InfoDisplayType.RepairTable || infoDisplayType == InfoDisplayType.GroupLayout)
                     {
-                        Control.ControlCollection controlCollection2 = this.Panel_Bottom.Controls;
-                        Control[] controls2 = new Control[3] { this.propertyGrid, this.infoTable, this.fgTreeGridView };
-                        RemoveAsRequired(controlCollection2, controls2);
+                        Control.ControlCollection bottomControls = this.Panel_Bottom.Controls;
+                        Control[] controlsToRemove = new Control[3] { this.propertyGrid, this.infoTable, this.fgTreeGridView };
+                        RemoveAsRequired(bottomControls, controlsToRemove);
 
                         if (!this.Panel_FGTable.Controls.Contains(this.fgTreeGridView))
                             this.Panel_FGTable.Controls.Add(this.fgTreeGridView);
@@ -864,9 +864,9 @@ namespace EVRALIX.Project.Info
                     }
                     else
                     {
-                        Control.ControlCollection controlCollection2 = this.Panel_Bottom.Controls;
-                        Control[] controls2 = new Control[3] { this.propertyGrid, this.infoTable, this.fgSplitContainer };
-                        RemoveAsRequired(controlCollection2, controls2);
+                        Control.ControlCollection bottomControls = this.Panel_Bottom.Controls;
+                        Control[] controlsToRemove = new Control[3] { this.propertyGrid, this.infoTable, this.fgSplitContainer };
+                        RemoveAsRequired(bottomControls, controlsToRemove);
 
                         if (!this.Panel_Bottom.Controls.Contains(this.fgTreeGridView))
                             this.Panel_Bottom.Controls.Add(this.fgTreeGridView);
@@ -874,9 +874,9 @@ namespace EVRALIX.Project.Info
                 }
                 else
                 {
-                    Control.ControlCollection controlCollection2 = this.Panel_Bottom.Controls;
-                    Control[] controls2 = new Control[2] { this.fgTreeGridView, this.fgSplitContainer };
-                    RemoveAsRequired(controlCollection2, controls2);
+                    Control.ControlCollection bottomControls = this.Panel_Bottom.Controls;
+                    Control[] controlsToRemove = new Control[2] { this.fgTreeGridView, this.fgSplitContainer };
+                    RemoveAsRequired(bottomControls, controlsToRemove);
 
                     switch (infoDisplayType)
                     {
@@ -903,9 +903,9 @@ namespace EVRALIX.Project.Info
                 // again.
                 if (this.InfoDesign.InfoDisplayType == InfoDisplayType.DoNotDisplay)
                 {
-                    Control.ControlCollection controlCollection2 = this.Panel_Bottom.Controls;
-                    Control[] controls2 = new Control[4] { this.propertyGrid, this.infoTable, this.fgTreeGridView, this.fgSplitContainer };
-                    RemoveAsRequired(controlCollection2, controls2);
+                    Control.ControlCollection bottomControls = this.Panel_Bottom.Controls;
+                    Control[] controlsToRemove = new Control[4] { this.propertyGrid, this.infoTable, this.fgTreeGridView, this.fgSplitContainer };
+                    RemoveAsRequired(bottomControls, controlsToRemove);
 
                     if (!this.Panel_Bottom.Collapsed)
                         this.Panel_Bottom.Collapsed = true;
@@ -1271,14 +1271,14 @@ namespace EVRALIX.Project.Info
         {
             Size size = this.Panel_Top.Size;
 
-            int newWidth1 = size.Width;
-            if (this.objectNameControl.Width != newWidth1) {
-                this.objectNameControl.Width = newWidth1;
+            int newWidth = size.Width;
+            if (this.objectNameControl.Width != newWidth) {
+                this.objectNameControl.Width = newWidth;
             }
 
-            if (this.DescriptionView.Width != newWidth1)
+            if (this.DescriptionView.Width != newWidth)
             {
-                this.DescriptionView.Width = newWidth1;
+                this.DescriptionView.Width = newWidth;
             }
 
             if (this.objectNameControl.Visible)
@@ -1290,10 +1290,10 @@ namespace EVRALIX.Project.Info
                         this.DescriptionView.Top = newTop;
 
                     size = this.Panel_Top.Size;
-                    int newHeight1 = size.Height - this.DescriptionView.Top;
+                    int newHeight = size.Height - this.DescriptionView.Top;
 
-                    if (this.DescriptionView.Height != newHeight1)
-                        this.DescriptionView.Height = newHeight1;
+                    if (this.DescriptionView.Height != newHeight)
+                        this.DescriptionView.Height = newHeight;
                 }
                 else
                 {

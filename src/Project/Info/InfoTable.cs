@@ -120,11 +120,11 @@ namespace EVRALIX.Project.Info
 
             foreach (ListViewDataItem item in this.Items)
             {
-                TagClass item1 = item.Tag as TagClass;
-                if (item1 == null)
+                TagClass tag = item.Tag as TagClass;
+                if (tag == null)
                     continue;
 
-                if (item1.InfoDescription == null || item1.InfoDescription != description)
+                if (tag.InfoDescription == null || tag.InfoDescription != description)
                     continue;
 
                 // Column 0 holds the value and column 1 the display name, as set in
@@ -235,7 +235,7 @@ namespace EVRALIX.Project.Info
         /// Finds or creates the group whose text equals groupName, so rows with equal category text
         /// share one group. An empty name falls back to the default group.
         /// </summary>
-        private void AddListViewItem(string groupName, string value1, string value2, InfoDescription description, string toolTipText)
+        private void AddListViewItem(string groupName, string displayName, string valueText, InfoDescription description, string toolTipText)
         {
             ListViewDataItem item = new ListViewDataItem();
             
@@ -268,12 +268,12 @@ namespace EVRALIX.Project.Info
             // ----------  
             // Column [1] 
             // ----------
-            item[1] = value1;
+            item[1] = displayName;
 
             // ----------  
             // Column [0] 
             // ----------
-            item[0] = value2;
+            item[0] = valueText;
 
             item.Tag = new TagClass(toolTipText, description); 
 
@@ -373,10 +373,10 @@ namespace EVRALIX.Project.Info
 
             if (item.Tag is TagClass)
             {
-                TagClass item1 = item.Tag as TagClass;
-                if (item1 != null)
+                TagClass tag = item.Tag as TagClass;
+                if (tag != null)
                 {
-                    e.ToolTipText = item1.ToolTipText;
+                    e.ToolTipText = tag.ToolTipText;
                 }
             }
         }

@@ -52,7 +52,7 @@ namespace EVRALIX.Project.Info
 
         public void UpdateLabels()
         {
-            RadLabel label_object1 = Label_Object;
+            RadLabel label_object = Label_Object;
             RadLabel label_repairItem = Label_RepairItem;
             // Layout is suspended while the table is refilled and the captions change, so one
             // layout pass runs afterward instead of one per change.
@@ -73,10 +73,10 @@ namespace EVRALIX.Project.Info
                         {
                             // Each property is written only when it differs, so an unchanged label
                             // does not trigger another layout or repaint.
-                            if (!label_object1.Visible)
-                                label_object1.Visible = true;
-                            if (label_object1.Text != "Object:")
-                                label_object1.Text = "Object:";
+                            if (!label_object.Visible)
+                                label_object.Visible = true;
+                            if (label_object.Text != "Object:")
+                                label_object.Text = "Object:";
                             if (objectInfoDesign.DisplayRepairItem)
                             {
                                 if (!label_repairItem.Visible)
@@ -92,17 +92,17 @@ namespace EVRALIX.Project.Info
                         }
                         else if (objectInfoDesign.DisplayRepairItem)
                         {
-                            if (!label_object1.Visible)
-                                label_object1.Visible = true;
-                            if (label_object1.Text != "Repair Item:")
-                                label_object1.Text = "Repair Item:";
+                            if (!label_object.Visible)
+                                label_object.Visible = true;
+                            if (label_object.Text != "Repair Item:")
+                                label_object.Text = "Repair Item:";
                             if (label_repairItem.Visible)
                                 label_repairItem.Visible = false;
                         }
                         else
                         {
-                            if (label_object1.Visible)
-                                label_object1.Visible = false;
+                            if (label_object.Visible)
+                                label_object.Visible = false;
                             if (label_repairItem.Visible)
                                 label_repairItem.Visible = false;
                         }
@@ -112,10 +112,10 @@ namespace EVRALIX.Project.Info
                         TestInfoDesign testInfoDesign = (TestInfoDesign)infoDesign;
                         if (testInfoDesign.DisplayName)
                         {
-                            if (!label_object1.Visible)
-                                label_object1.Visible = true;
-                            if (label_object1.Text != "Test:")
-                                label_object1.Text = "Test:";
+                            if (!label_object.Visible)
+                                label_object.Visible = true;
+                            if (label_object.Text != "Test:")
+                                label_object.Text = "Test:";
                             if (testInfoDesign.DisplayTestGroup)
                             {
                                 if (!label_repairItem.Visible)
@@ -131,17 +131,17 @@ namespace EVRALIX.Project.Info
                         }
                         else if (testInfoDesign.DisplayTestGroup)
                         {
-                            if (!label_object1.Visible)
-                                label_object1.Visible = true;
-                            if (label_object1.Text != "Test Group:")
-                                label_object1.Text = "Test Group:";
+                            if (!label_object.Visible)
+                                label_object.Visible = true;
+                            if (label_object.Text != "Test Group:")
+                                label_object.Text = "Test Group:";
                             if (label_repairItem.Visible)
                                 label_repairItem.Visible = false;
                         }
                         else
                         {
-                            if (label_object1.Visible)
-                                label_object1.Visible = false;
+                            if (label_object.Visible)
+                                label_object.Visible = false;
                             if (label_repairItem.Visible)
                                 label_repairItem.Visible = false;
                         }
@@ -150,10 +150,10 @@ namespace EVRALIX.Project.Info
                     {
                         // For fault descriptions both captions are hidden; the text is still set
                         // so the label is ready if it is shown later.
-                        if (label_object1.Text != "Fault Description:")
-                            label_object1.Text = "Fault Description:";
-                        if (label_object1.Visible)
-                            label_object1.Visible = false;
+                        if (label_object.Text != "Fault Description:")
+                            label_object.Text = "Fault Description:";
+                        if (label_object.Visible)
+                            label_object.Visible = false;
                         if (label_repairItem.Visible)
                             label_repairItem.Visible = false;
                     }
@@ -246,27 +246,27 @@ namespace EVRALIX.Project.Info
                 this.list.Add(this.Label_RepairItem.Width);
             // The caption column is as wide as the widest visible caption plus one gap; with no
             // visible caption it is zero so the table starts at the left edge.
-            int num1 = this.list.Count > 0 ? this.list.Max() + gap : 0;
+            int columnEdge = this.list.Count > 0 ? this.list.Max() + gap : 0;
             if (this.Label_Object.Visible)
             {
                 // Captions are right-aligned against the caption column, so a shorter caption gets
                 // a larger left offset. With widths 60 and 90 and a gap of 4, the column edge is
                 // 94 and the lefts are 34 and 4.
-                int left = num1 - this.Label_Object.Width;
+                int left = columnEdge - this.Label_Object.Width;
                 if (this.Label_Object.Left != left)
                     this.Label_Object.Left = left;
             }
             if (this.Label_RepairItem.Visible)
             {
-                int left = num1 - this.Label_RepairItem.Width;
+                int left = columnEdge - this.Label_RepairItem.Width;
                 if (this.Label_RepairItem.Left != left)
                     this.Label_RepairItem.Left = left;
             }
-            if (num1 > 0)
+            if (columnEdge > 0)
             {
                 // A second gap separates the caption column from the table, so the table starts
                 // two gaps past the widest caption.
-                int left = num1 + gap;
+                int left = columnEdge + gap;
                 if (objectNameTable1.Left != left)
                     objectNameTable1.Left = left;
             }
