@@ -175,9 +175,9 @@ namespace EVRALIX.Project.Maintenance
 				efg.SuspectedConnections.UpstreamInputs.Add(p);
 			}
 
-			foreach (EVRALIX.Project.Types.Attr o in mp.Attributes)
+			foreach (EVRALIX.Project.Types.Attr attribute in mp.Attributes)
 			{
-				efg.Attributes.Add(o);
+				efg.Attributes.Add(attribute);
 			}
 
 			return efg;

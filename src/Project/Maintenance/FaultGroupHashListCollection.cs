@@ -23,8 +23,8 @@ namespace EVRALIX.Project.Maintenance
             // The add and remove accessors swap the handler delegate in a compare-and-exchange
             // loop, so concurrent subscribers never lose each other's change. Each retry rebuilds
             // the combined delegate from the value last read.
-            add { EventHandler handler; EventHandler comparand; handler = this.UpdateStateChanged; do { comparand = handler; EventHandler newHandler = (EventHandler)Delegate.Combine(comparand, value); handler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, comparand); } while((object)handler != (object)comparand); }
-            remove { EventHandler handler; EventHandler comparand; handler = this.UpdateStateChanged; do { comparand = handler; EventHandler newHandler = (EventHandler)Delegate.Remove(comparand, value); handler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, comparand); } while((object)handler != (object)comparand); }
+            add { EventHandler currentHandler; EventHandler previousHandler; currentHandler = this.UpdateStateChanged; do { previousHandler = currentHandler; EventHandler newHandler = (EventHandler)Delegate.Combine(previousHandler, value); currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, previousHandler); } while((object)currentHandler != (object)previousHandler); }
+            remove { EventHandler currentHandler; EventHandler previousHandler; currentHandler = this.UpdateStateChanged; do { previousHandler = currentHandler; EventHandler newHandler = (EventHandler)Delegate.Remove(previousHandler, value); currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, previousHandler); } while((object)currentHandler != (object)previousHandler); }
         }
 
         private void OnUpdateStateChanged(EventArgs e)

@@ -609,12 +609,12 @@ namespace EVRALIX.Project.Maintenance
 
             bool firstProcedure = true;
 
-            foreach (string str in repairs)
+            foreach (string repair in repairs)
             {
                 if (firstProcedure == false)
                     text.Append(WinFormStrings.Comma);
 
-                text.Append(str);
+                text.Append(repair);
 
                 firstProcedure = false;
             }

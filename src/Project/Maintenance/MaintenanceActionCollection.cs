@@ -363,10 +363,10 @@ namespace EVRALIX.Project.Maintenance
         public string BuildRepairReport(FaultGroup a, ProjectData d,
             DiagnosticDefaults e)
         {
-            List<string> o; //Repairs for Inspection.
-            List<string> r; //Repairs.
-            List<string> s; //Repairs to Replace.
-            List<string> u; //Repairs to Adjust.
+            List<string> toInspect; //Repairs for Inspection.
+            List<string> toRepair; //Repairs.
+            List<string> toReplace; //Repairs to Replace.
+            List<string> toAdjust; //Repairs to Adjust.
             StringBuilder t; //Text.
 
             //Get the design.
@@ -387,10 +387,10 @@ namespace EVRALIX.Project.Maintenance
 
             //Get the instructions.
             t = new StringBuilder();
-            o = new List<string>();
-            r = new List<string>();
-            s = new List<string>();
-            u = new List<string>();
+            toInspect = new List<string>();
+            toRepair = new List<string>();
+            toReplace = new List<string>();
+            toAdjust = new List<string>();
             // A null fault group is treated as Replace. One type is chosen for the whole group, so
             // every action lands in the same list and only one heading is printed.
             MainType main =
@@ -405,17 +405,17 @@ namespace EVRALIX.Project.Maintenance
                         switch (main)
                     {
                         case MainType.Adjust:
-                            u.Add(m.Name);
+                            toAdjust.Add(m.Name);
                             break;
 
                     case MainType.Repair:
-                            r.Add(m.Name);
+                            toRepair.Add(m.Name);
                             break;
                         case MainType.Replace:
-                            s.Add(m.Name);
+                            toReplace.Add(m.Name);
                             break;
                         case MainType.Inspect:
-                            o.Add(m.Name);
+                            toInspect.Add(m.Name);
                             break;
                     }
                 }
@@ -425,29 +425,29 @@ namespace EVRALIX.Project.Maintenance
                     {
                         case MainType.Adjust:
                                
-                u.Add("<Deleted Repair Component>");
+                toAdjust.Add("<Deleted Repair Component>");
                             break;
 
                     case MainType.Repair:
-                               r.Add("<Deleted Repair Component>");
+                               toRepair.Add("<Deleted Repair Component>");
                             break;
                         case MainType.Replace:
                                
-                 s.Add("<Deleted Repair Component>");
+                 toReplace.Add("<Deleted Repair Component>");
                             break;
                         case MainType.Inspect:
                               
-                  o.Add("<Deleted Repair Component>");
+                  toInspect.Add("<Deleted Repair Component>");
                             break;
                     }
                 }  
                 }
             // Sections are written in a fixed order, Adjust, Repair, Replace, Inspect, and empty
             // ones are skipped.
-            AppendNameRepairType(t, MainType.Adjust, u);
-            AppendNameRepairType(t, MainType.Repair, r);
-            AppendNameRepairType(t, MainType.Replace, s);
-            AppendNameRepairType(t, MainType.Inspect, o);
+            AppendNameRepairType(t, MainType.Adjust, toAdjust);
+            AppendNameRepairType(t, MainType.Repair, toRepair);
+            AppendNameRepairType(t, MainType.Replace, toReplace);
+            AppendNameRepairType(t, MainType.Inspect, toInspect);
             return t.ToString();
         }
 
@@ -507,10 +507,10 @@ namespace EVRALIX.Project.Maintenance
             ProjectData e; //Design data object.
             DiagnosticDefaults l; //Defaults.
 
-            List<string> o;
-            List<string> r;
-            List<string> s1;
-            List<string> u;
+            List<string> toInspect;
+            List<string> toRepair;
+            List<string> toReplace;
+            List<string> toAdjust;
             //Get the design object.
             if (d == null)
             {
@@ -550,10 +550,10 @@ namespace EVRALIX.Project.Maintenance
                 return Constants.DEFAULT_NO_FAULTS_FOUND_TEXT;
             }
             StringBuilder t = new StringBuilder();
-            o = new List<string>();
-            r = new List<string>();
-            s1 = new List<string>();
-            u = new List<string>();
+            toInspect = new List<string>();
+            toRepair = new List<string>();
+            toReplace = new List<string>();
+            toAdjust = new List<string>();
             // A null fault group is treated as Replace, as in BuildRepairReport.
             MainType main =
                     (a == null) ? MainType.Replace : a.MaintenanceType;
@@ -567,16 +567,16 @@ namespace EVRALIX.Project.Maintenance
                     switch (main)
                     {
                         case MainType.Adjust:
-                            u.Add(m.Name);
+                            toAdjust.Add(m.Name);
                             break;
                         case MainType.Repair:
-                            r.Add(m.Name);
+                            toRepair.Add(m.Name);
                             break;
                         case MainType.Replace:
-                            s1.Add(m.Name);
+                            toReplace.Add(m.Name);
                             break;
                         case MainType.Inspect:
-                            o.Add(m.Name);
+                            toInspect.Add(m.Name);
                             break;
                     }
                 }
@@ -585,24 +585,24 @@ namespace EVRALIX.Project.Maintenance
                     switch (main)
                     {
                         case MainType.Adjust:
-                            u.Add("<Deleted Repair Component>");
+                            toAdjust.Add("<Deleted Repair Component>");
                             break;
                         case MainType.Repair:
-                            r.Add("<Deleted Repair Component>");
+                            toRepair.Add("<Deleted Repair Component>");
                             break;
                         case MainType.Replace:
-                            s1.Add("<Deleted Repair Component>");
+                            toReplace.Add("<Deleted Repair Component>");
                             break;
                         case MainType.Inspect:
-                            o.Add("<Deleted Repair Component>");
+                            toInspect.Add("<Deleted Repair Component>");
                             break;
                     }
                 }
             }
-            AppendFGRepairType(t, MainType.Adjust, u);
-            AppendFGRepairType(t, MainType.Repair, r);
-            AppendFGRepairType(t, MainType.Replace, s1);
-            AppendFGRepairType(t, MainType.Inspect, o);
+            AppendFGRepairType(t, MainType.Adjust, toAdjust);
+            AppendFGRepairType(t, MainType.Repair, toRepair);
+            AppendFGRepairType(t, MainType.Replace, toReplace);
+            AppendFGRepairType(t, MainType.Inspect, toInspect);
 
             return t.ToString();
         }
