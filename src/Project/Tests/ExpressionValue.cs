@@ -100,7 +100,7 @@ namespace EVRALIX.Project.Tests
 
                 if (expressionString.Length <= 9)
                 {
-                    ExpressionValue opExpression_01 = new ExpressionValue(ExpressionOperator.EVALUATE, string.Empty, 0, 0, string.Empty, string.Empty, 0, string.Empty);
+                    ExpressionValue opExpression = new ExpressionValue(ExpressionOperator.EVALUATE, string.Empty, 0, 0, string.Empty, string.Empty, 0, string.Empty);
                     values = unitsString.Split(new char[] { '&', ']' });
                     ind = 0;
                     for (; ind < values.Length; ind++)
@@ -110,19 +110,19 @@ namespace EVRALIX.Project.Tests
                         ExpressionValue nextExpression = ParseExpression(values[ind], string.Empty);
                         if (nextExpression != null)
                         {
-                            opExpression_01.ArrayValues.Add(nextExpression);
+                            opExpression.ArrayValues.Add(nextExpression);
                         }
                     }
-                    if (opExpression_01.ArrayValues.Count > 0)
+                    if (opExpression.ArrayValues.Count > 0)
                     {
                         expressionAll = new StringBuilder("ALL [");
-                        foreach (ExpressionValue e in opExpression_01.ArrayValues)
+                        foreach (ExpressionValue e in opExpression.ArrayValues)
                         {
                             expressionAll.Append("Field[" + e.Field);
                         }
 
-                        opExpression_01.Field = expressionAll.ToString();
-                        return opExpression_01;
+                        opExpression.Field = expressionAll.ToString();
+                        return opExpression;
                     }
                     else
                     {

@@ -128,13 +128,13 @@ namespace EVRALIX.Project.Tests
             int count;
             // The version is read so the stream stays aligned, but no branch here depends on it.
             short version = reader.ReadS16();
-            int read2;
-            read2 = 0;
+            int index;
+            index = 0;
             count = reader.ReadInt32();
-            while (read2 < count)
+            while (index < count)
             {
                 this.AddTest(reader.ReadObject<Test>());
-                ++read2;
+                ++index;
             }
             // The collection is not added to during loading after this point, so spare capacity is
             // released.
@@ -146,28 +146,28 @@ namespace EVRALIX.Project.Tests
             int contained;
             int written = 0, id = 0, totalInfo = 0;
             Test test;
-            List<Test>.Enumerator item;
+            List<Test>.Enumerator enumerator;
 
             // The count written next must equal the number of tests the second loop actually
             // writes, or Read will consume the wrong number of objects.
             writer.Write(FILEVER);
 
             contained = this.Count;
-            item = this.GetEnumerator();
+            enumerator = this.GetEnumerator();
             try
             {
                 // The first pass counts only tests that are not DiagnosticProcedureTest, because
                 // those are never saved. For example, 5 tests with 2 procedure tests write a count
                 // of 3.
-                while (item.MoveNext())
+                while (enumerator.MoveNext())
                 {
-                    if (!(item.Current is DiagnosticProcedureTest))
+                    if (!(enumerator.Current is DiagnosticProcedureTest))
                         ++written;
                 }
             }
             finally
             {
-                item.Dispose();
+                enumerator.Dispose();
             }
 
             writer.WriteInt32(written);
@@ -191,17 +191,17 @@ namespace EVRALIX.Project.Tests
             int count;
             Test test;
             short version = reader.ReadS16();
-            int read2;
-            read2 = 0;
+            int index;
+            index = 0;
             count = reader.ReadInt32();
-            while (read2 < count)
+            while (index < count)
             {
                 test = reader.ReadEmbeddedObject<Test>();
                 // A null embedded entry is skipped, so the collection can end up holding fewer
                 // tests than the stored count.
                 if (test != null)
                     this.AddTest(test);
-                ++read2;
+                ++index;
             }
         }//ReadEmbeddedFormat
 
@@ -210,25 +210,25 @@ namespace EVRALIX.Project.Tests
             int contained;
             int written = 0, id = 0, totalInfo = 0;
             Test test;
-            List<Test>.Enumerator item;
+            List<Test>.Enumerator enumerator;
 
             writer.Write(EmbededFILEVER);
 
             contained = this.Count;
-            item = this.GetEnumerator();
+            enumerator = this.GetEnumerator();
             try
             {
-                while (item.MoveNext())
+                while (enumerator.MoveNext())
                 {
                     // The embedded format applies the same exclusion of DiagnosticProcedureTest so
                     // that its count matches the objects written.
-                    if (!(item.Current is DiagnosticProcedureTest))
+                    if (!(enumerator.Current is DiagnosticProcedureTest))
                         ++written;
                 }
             }
             finally
             {
-                item.Dispose();
+                enumerator.Dispose();
             }
 
             writer.WriteInt32(written);
@@ -324,16 +324,16 @@ namespace EVRALIX.Project.Tests
         /// <returns>The Test found that matched the name. Null otherwise.</returns>
         public Test FindTestByNormalizedName(string search)
         {
-            string search2;
+            string upperSearch;
             int testnum;
             // Both sides are upper cased so the comparison ignores case. A test whose name differs
             // only in case matches.
-            search2 = StringUtilities.UpperCase(search);
+            upperSearch = StringUtilities.UpperCase(search);
             testnum = Count;
             while (--testnum >= 0)
             {
                 if (String.Equals(StringUtilities.UpperCase(this[
-                    testnum].Name), search2))
+                    testnum].Name), upperSearch))
                 {
                     return this[testnum];
                 }
@@ -372,19 +372,19 @@ namespace EVRALIX.Project.Tests
         public Test FindTestByAttribute(string attribute, string value)
         {
             EVRALIX.Project.Types.Attr at;
-            int num = this.Count;
+            int index = this.Count;
 
-            while (--num >= 0)
+            while (--index >= 0)
             {
                 // This loop body runs at most once, because the step sets the attribute to null.
                 // It acts as an if on the attribute being found.
-                for (at = this[num].Attributes.GetAttrByKey(attribute);
+                for (at = this[index].Attributes.GetAttrByKey(attribute);
                     at != null; at = (EVRALIX.Project.Types.Attr)null)
                 {
                     // The attribute value is compared through its string form, exactly and case
                     // sensitive.
                     if (string.Equals(at.Value.ToString(), value))
-                        return this[num];
+                        return this[index];
                 }
             }
             return (Test)null;
@@ -400,23 +400,23 @@ namespace EVRALIX.Project.Tests
         {
             EVRALIX.Project.Types.Attr testAttribute;
             // start at the end ( narrower )
-            string s2 = StringUtilities.UpperCase(value);
-            int num = this.Count;
+            string upperValue = StringUtilities.UpperCase(value);
+            int index = this.Count;
 
             // search till you exhause each test.
-            while (--num >= 0)
+            while (--index >= 0)
             {
                 // if the attributes match in the test.
-                for (testAttribute = this[num].Attributes.GetAttrByKey(attribute);
+                for (testAttribute = this[index].Attributes.GetAttrByKey(attribute);
                     testAttribute != null; testAttribute = null)
                 {
                     // Only the value is upper cased here. The attribute key is looked up exactly
                     // as given.
                     if (String.Equals(
                         StringUtilities.UpperCase(
-                        testAttribute.Value.ToString()), s2))
+                        testAttribute.Value.ToString()), upperValue))
                     {
-                        return this[num];
+                        return this[index];
                     }
                 }
             }
@@ -432,12 +432,12 @@ namespace EVRALIX.Project.Tests
         {
             List<Location> locs;
             List<Test> tests = new List<Test>();
-            int num = this.Count;
+            int index = this.Count;
 
             // search till you exhause each test.
-            while (--num >= 0)
+            while (--index >= 0)
             {
-                Test test = this[num];
+                Test test = this[index];
                 // A test with no Appearance is searched through its own Locations list instead.
                 if (test.Appearance != null)
                     locs = test.Appearance.Locations;
@@ -464,17 +464,17 @@ namespace EVRALIX.Project.Tests
         public List<Test> GetTestsWithStimulus(int id)
         {
             List<Test> tests = new List<Test>();
-            int num = this.Count;
+            int index = this.Count;
 
             // search till you exhause each test.
-            while (--num >= 0)
+            while (--index >= 0)
             {
                 // Tests without an Appearance have no stimuli here and are never returned.
-                if (this[num].Appearance != null)
+                if (this[index].Appearance != null)
                 {
                     // if the stimulus is in the test.
-                    if (this[num].Appearance.Stimuli.Exists(id))
-                        tests.Add(this[num]);
+                    if (this[index].Appearance.Stimuli.Exists(id))
+                        tests.Add(this[index]);
                 }
             }
             return tests;
@@ -483,17 +483,17 @@ namespace EVRALIX.Project.Tests
         public List<Test> GetTestsWithRelatedNet(int id)
         {
             List<Test> tests = new List<Test>();
-            int num = this.Count;
+            int index = this.Count;
 
             // search till you exhause each test.
-            while (--num >= 0)
+            while (--index >= 0)
             {
                 // As with stimuli, tests without an Appearance are left out.
-                if (this[num].Appearance != null)
+                if (this[index].Appearance != null)
                 {
                     // if the net is related to the test.
-                    if (this[num].Appearance.RelatedNets.Exists(id))
-                        tests.Add(this[num]);
+                    if (this[index].Appearance.RelatedNets.Exists(id))
+                        tests.Add(this[index]);
                 }
             }
             return tests;

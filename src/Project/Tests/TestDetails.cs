@@ -1050,10 +1050,10 @@ namespace EVRALIX.Project.Tests
             }
             if (String.Equals(section , ProjectXml.NameSection))
             {
-                string str = reader.ReadStringValue(section);
+                string nameValue = reader.ReadStringValue(section);
                 // The DefaultName marker turns the default back on. Any other text, including an
                 // empty one, becomes a fixed name.
-                if (String.Equals(str , ProjectXml.DefaultName))
+                if (String.Equals(nameValue , ProjectXml.DefaultName))
                 {
                     defaultName = true;
                     name = string.Empty;
@@ -1061,7 +1061,7 @@ namespace EVRALIX.Project.Tests
                 else
                 {
                     defaultName = false;
-                    name = str;
+                    name = nameValue;
                 }
                 return true;
             }
@@ -1111,21 +1111,21 @@ namespace EVRALIX.Project.Tests
             }
             if (String.Equals(section , ProjectXml.TestBehaviorNode))
             {
-                TestBehavior item;
+                TestBehavior behavior;
                 // Text that does not parse leaves the current value. That is the Initialize
                 // default unless an earlier node set it.
-                if (TestBehaviorClass.TryParseByStringValue(reader.ReadStringValue(section) , out item))
+                if (TestBehaviorClass.TryParseByStringValue(reader.ReadStringValue(section) , out behavior))
                 {
-                    _testBehavior = item;
+                    _testBehavior = behavior;
                 }
                 return true;
             }
             if (String.Equals(section , ProjectXml.ButtonIconTypeNode))
             {
-                ButtonIconType item;
-                if (ButtonIconTypeClass.TryParse(reader.ReadStringValue(section) , out item))
+                ButtonIconType buttonIcon;
+                if (ButtonIconTypeClass.TryParse(reader.ReadStringValue(section) , out buttonIcon))
                 {
-                    _buttonIcon = item;
+                    _buttonIcon = buttonIcon;
                 }
                 return true;
             }

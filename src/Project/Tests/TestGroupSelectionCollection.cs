@@ -50,29 +50,29 @@ namespace EVRALIX.Project.Tests
 		{
 			get
 			{
-				int num = 0;
-				for (int num2 = _list.Count - 1; num2 >= 0; num2--)
+				int selectedCount = 0;
+				for (int index = _list.Count - 1; index >= 0; index--)
 				{
-					if (_list[num2].Selected)
+					if (_list[index].Selected)
 					{
-						num++;
+						selectedCount++;
 					}
 				}
 				// Checks run in order, so an empty list reports NONE rather than ALL; with 12 of
 				// 40 selected the text is "12 tests".
-				if (num == 0)
+				if (selectedCount == 0)
 				{
 					return ModelStringsEnglish.NONE;
 				}
-				if (num == _list.Count)
+				if (selectedCount == _list.Count)
 				{
 					return ModelStringsEnglish.ALL;
 				}
-				if (num == 1)
+				if (selectedCount == 1)
 				{
 					return "1 test";
 				}
-				return $"{num:n0} tests";
+				return $"{selectedCount:n0} tests";
 			}
 		}
 
@@ -85,38 +85,38 @@ namespace EVRALIX.Project.Tests
 		{
 			if (tsel != null)
 			{
-				int num = tsel.TestGroupID;
-				int num2 = 0;
-				int i = _list.Count;
-				while (num2 < i)
+				int groupId = tsel.TestGroupID;
+				int low = 0;
+				int high = _list.Count;
+				while (low < high)
 				{
-					// Lower-bound search: ends at the first index whose ID is not below num, which
+					// Lower-bound search: ends at the first index whose ID is not below groupId, which
 					// is both the match position and the insertion point that keeps the order.
-					int num3 = num2 + (i - num2) / 2;
-					if (_list[num3].TestGroupID < num)
+					int mid = low + (high - low) / 2;
+					if (_list[mid].TestGroupID < groupId)
 					{
-						num2 = num3 + 1;
+						low = mid + 1;
 					}
 					else
 					{
-						i = num3;
+						high = mid;
 					}
 				}
-				if (num2 < _list.Count && _list[num2].TestGroupID == num)
+				if (low < _list.Count && _list[low].TestGroupID == groupId)
 				{
 					// Only the Selected flag is copied; the existing instance and its handler stay
 					// in place and tsel is dropped.
-					_list[num2].Selected = tsel.Selected;
+					_list[low].Selected = tsel.Selected;
 				}
 				else
 				{
-					if (num2 >= _list.Count)
+					if (low >= _list.Count)
 					{
 						_list.Add(tsel);
 					}
 					else
 					{
-						_list.Insert(num2, tsel);
+						_list.Insert(low, tsel);
 					}
 					// Only newly stored items are subscribed, so no selection gets two handlers.
 					tsel.SelectionChanged += TestGroupSelection_SelectedChanged;
@@ -148,36 +148,36 @@ namespace EVRALIX.Project.Tests
 				return;
 			}
 			int iD = testGroup.ID;
-			int num = 0;
-			int i = _list.Count;
-			while (num < i)
+			int low = 0;
+			int high = _list.Count;
+			while (low < high)
 			{
-				int num2 = num + (i - num) / 2;
-				if (_list[num2].TestGroupID < iD)
+				int mid = low + (high - low) / 2;
+				if (_list[mid].TestGroupID < iD)
 				{
-					num = num2 + 1;
+					low = mid + 1;
 				}
 				else
 				{
-					i = num2;
+					high = mid;
 				}
 			}
-			if (num < _list.Count && _list[num].TestGroupID == iD)
+			if (low < _list.Count && _list[low].TestGroupID == iD)
 			{
 				// An existing entry keeps its Selected value; only new groups get a fresh
 				// selection.
-				_list[num].Found = true;
+				_list[low].Found = true;
 				return;
 			}
 			TestGroupSelection testGroupSelection = new TestGroupSelection(iD);
 			testGroupSelection.Found = true;
-			if (num >= _list.Count)
+			if (low >= _list.Count)
 			{
 				_list.Add(testGroupSelection);
 			}
 			else
 			{
-				_list.Insert(num, testGroupSelection);
+				_list.Insert(low, testGroupSelection);
 			}
 			testGroupSelection.SelectionChanged += TestGroupSelection_SelectedChanged;
 			UpdateRequired = true;
@@ -186,13 +186,13 @@ namespace EVRALIX.Project.Tests
 		private void RemoveNotFound()
 		{
 			// Walks backwards so RemoveAt does not shift entries still to be checked.
-			for (int num = _list.Count - 1; num >= 0; num--)
+			for (int index = _list.Count - 1; index >= 0; index--)
 			{
-				if (!_list[num].Found)
+				if (!_list[index].Found)
 				{
 					// Removed entries are not unsubscribed from SelectionChanged, and removal
 					// alone does not set UpdateRequired.
-					_list.RemoveAt(num);
+					_list.RemoveAt(index);
 				}
 			}
 		}
@@ -217,23 +217,23 @@ namespace EVRALIX.Project.Tests
 
 		public bool IsGroupSelected(int testSetID)
 		{
-			int i = 0;
-			int count = _list.Count;
-			while (i < count)
+			int low = 0;
+			int high = _list.Count;
+			while (low < high)
 			{
-				int num = i + (count - i) / 2;
-				if (_list[num].TestGroupID < testSetID)
+				int mid = low + (high - low) / 2;
+				if (_list[mid].TestGroupID < testSetID)
 				{
-					i = num + 1;
+					low = mid + 1;
 				}
 				else
 				{
-					count = num;
+					high = mid;
 				}
 			}
-			if (i < _list.Count && _list[i].TestGroupID == testSetID)
+			if (low < _list.Count && _list[low].TestGroupID == testSetID)
 			{
-				return _list[i].Selected;
+				return _list[low].Selected;
 			}
 			// A group with no entry counts as not selected.
 			return false;
@@ -246,36 +246,36 @@ namespace EVRALIX.Project.Tests
 			{
 				TestGroupSelection current = enumerator.Current;
 				int testGroupID = current.TestGroupID;
-				int num = 0;
-				int i = _list.Count;
-				while (num < i)
+				int low = 0;
+				int high = _list.Count;
+				while (low < high)
 				{
-					int num2 = num + (i - num) / 2;
-					if (_list[num2].TestGroupID < testGroupID)
+					int mid = low + (high - low) / 2;
+					if (_list[mid].TestGroupID < testGroupID)
 					{
-						num = num2 + 1;
+						low = mid + 1;
 					}
 					else
 					{
-						i = num2;
+						high = mid;
 					}
 				}
-				if (num < _list.Count && _list[num].TestGroupID == testGroupID)
+				if (low < _list.Count && _list[low].TestGroupID == testGroupID)
 				{
-					_list[num].Selected = current.Selected;
+					_list[low].Selected = current.Selected;
 				}
-				else if (num >= _list.Count)
+				else if (low >= _list.Count)
 				{
 					// Clones so the two collections never share instances; each added clone is
 					// subscribed and marks the collection for update.
 					_list.Add(current.Clone());
-					_list[num].SelectionChanged += TestGroupSelection_SelectedChanged;
+					_list[low].SelectionChanged += TestGroupSelection_SelectedChanged;
 					UpdateRequired = true;
 				}
 				else
 				{
-					_list.Insert(num, current.Clone());
-					_list[num].SelectionChanged += TestGroupSelection_SelectedChanged;
+					_list.Insert(low, current.Clone());
+					_list[low].SelectionChanged += TestGroupSelection_SelectedChanged;
 					UpdateRequired = true;
 				}
 			}
@@ -283,23 +283,23 @@ namespace EVRALIX.Project.Tests
 
 		public TestGroupSelection FindByGroupID(int testSetID)
 		{
-			int i = 0;
-			int count = _list.Count;
-			while (i < count)
+			int low = 0;
+			int high = _list.Count;
+			while (low < high)
 			{
-				int num = i + (count - i) / 2;
-				if (_list[num].TestGroupID < testSetID)
+				int mid = low + (high - low) / 2;
+				if (_list[mid].TestGroupID < testSetID)
 				{
-					i = num + 1;
+					low = mid + 1;
 				}
 				else
 				{
-					count = num;
+					high = mid;
 				}
 			}
-			if (i < _list.Count && _list[i].TestGroupID == testSetID)
+			if (low < _list.Count && _list[low].TestGroupID == testSetID)
 			{
-				return _list[i];
+				return _list[low];
 			}
 			return null;
 		}
@@ -307,8 +307,8 @@ namespace EVRALIX.Project.Tests
 		public void Read(ProjectReader pr)
 		{
 			pr.ReadFileVer();
-			int num = pr.ReadInt32();
-			for (int i = 0; i < num; i++)
+			int count = pr.ReadInt32();
+			for (int i = 0; i < count; i++)
 			{
 				// Items are appended in stored order, relying on the file having been written
 				// sorted; null items are skipped, so Count can be below the stored count.
@@ -323,16 +323,16 @@ namespace EVRALIX.Project.Tests
 
 		public int Write(ProjectWriter pw)
 		{
-			int num = default(int);
+			int size = default(int);
 			pw.WriteFileVer(FILEVER);
 			int count = _list.Count;
 			pw.Write(count);
 			for (int i = 0; i < count; i++)
 			{
-				num += pw.WriteObject(_list[i]);
+				size += pw.WriteObject(_list[i]);
 			}
 			// The return adds a fixed 18 to the byte totals returned by WriteObject.
-			return 18 + num;
+			return 18 + size;
 		}
 
 		public bool Import(MlReader mlr, string path)
@@ -385,9 +385,9 @@ namespace EVRALIX.Project.Tests
 
 		public void ClearItems()
 		{
-			for (int num = _list.Count - 1; num >= 0; num--)
+			for (int index = _list.Count - 1; index >= 0; index--)
 			{
-				_list[num].SelectionChanged -= TestGroupSelection_SelectedChanged;
+				_list[index].SelectionChanged -= TestGroupSelection_SelectedChanged;
 			}
 			_list.Clear();
 		}

@@ -10,8 +10,8 @@ namespace EVRALIX.Project.Tests
         /// </summary>
         public static string GetDisplayValue(this TestGroupUsage e)
         {
-            var enumerator = e.GetType().GetField(e.ToString()).GetCustomAttributes(typeof(DisplayValueAttribute), false) as DisplayValueAttribute[];
-            return (enumerator.Length != 0) ? (enumerator[0]).DisplayValue : "";
+            var attributes = e.GetType().GetField(e.ToString()).GetCustomAttributes(typeof(DisplayValueAttribute), false) as DisplayValueAttribute[];
+            return (attributes.Length != 0) ? (attributes[0]).DisplayValue : "";
         }
 
         /// <summary>
@@ -19,8 +19,8 @@ namespace EVRALIX.Project.Tests
         /// </summary>
         public static string GetDisplayName(this TestGroupUsage e)
         {
-            var enumerator = e.GetType().GetField(e.ToString()).GetCustomAttributes(typeof(DisplayValueAttribute), false) as DisplayValueAttribute[];
-            return (enumerator.Length != 0) ? (enumerator[0]).DisplayValue : "";
+            var attributes = e.GetType().GetField(e.ToString()).GetCustomAttributes(typeof(DisplayValueAttribute), false) as DisplayValueAttribute[];
+            return (attributes.Length != 0) ? (attributes[0]).DisplayValue : "";
         }
 
         public static string GetName(this TestGroupUsage e)

@@ -53,8 +53,8 @@ namespace EVRALIX.Project.Tests.Implement
             string sStim;
             string sRes;
             ConditionType Which;
-            ConditionMatch val2;
-            Operation o;
+            ConditionMatch conditionMatch;
+            Operation operation;
 
             if (End == "MeasurementIDs")
             {
@@ -115,17 +115,17 @@ namespace EVRALIX.Project.Tests.Implement
                     reader.subtreereader().MoveToElement();
                 }
 
-                val2 = new ConditionMatch(Which, reader.ReadInt(End));
-                ConditionIDs.Add(val2);
+                conditionMatch = new ConditionMatch(Which, reader.ReadInt(End));
+                ConditionIDs.Add(conditionMatch);
                 return true;
             }
 
             if (End == "Operation")
             {
-                o = reader.ReadClassData<Operation>(End);
-                if (o != null)
+                operation = reader.ReadClassData<Operation>(End);
+                if (operation != null)
                 {
-                    Substeps.Add(o);
+                    Substeps.Add(operation);
                 }
 
                 return true;
@@ -140,14 +140,14 @@ namespace EVRALIX.Project.Tests.Implement
             // Import.
             Writer.WriteStartElement("StudyDescription");
 
-            foreach (int Value in MeasurementIDs)
+            foreach (int measurementId in MeasurementIDs)
             {
-                Writer.WriteElementString("MeasurementIDs", Value.ToString());
+                Writer.WriteElementString("MeasurementIDs", measurementId.ToString());
             }
 
-            foreach (int Value2 in StimulusIDs)
+            foreach (int stimulusId in StimulusIDs)
             {
-                Writer.WriteElementString("StimulusIDs", Value2.ToString());
+                Writer.WriteElementString("StimulusIDs", stimulusId.ToString());
             }
 
             foreach (LimitSet limitSet in LimitSets)
@@ -155,9 +155,9 @@ namespace EVRALIX.Project.Tests.Implement
                 limitSet.WriteXml(Writer);
             }
 
-            foreach (int Value3 in ResourceIDs)
+            foreach (int resourceId in ResourceIDs)
             {
-                Writer.WriteElementString("ResourceIDs", Value3.ToString());
+                Writer.WriteElementString("ResourceIDs", resourceId.ToString());
             }
 
             foreach (ConditionMatch conditionMatch in ConditionIDs)
@@ -193,15 +193,15 @@ namespace EVRALIX.Project.Tests.Implement
 
         public int Write(ProjectWriter writer)
         {
-            int num = 0;
+            int size = 0;
             writer.Write(FILEVER);
-            num += writeHelper.Write(MeasurementIDs, writer);
-            num += writer.Write(LimitSets);
-            num += writeHelper.Write(StimulusIDs, writer);
-            num += writer.Write(ConditionIDs);
-            num += writeHelper.Write(ResourceIDs, writer);
-            // Adds 2 for the Int16 version written first, which is not counted in num.
-            return 2 + (num + writer.Write(Substeps));
+            size += writeHelper.Write(MeasurementIDs, writer);
+            size += writer.Write(LimitSets);
+            size += writeHelper.Write(StimulusIDs, writer);
+            size += writer.Write(ConditionIDs);
+            size += writeHelper.Write(ResourceIDs, writer);
+            // Adds 2 for the Int16 version written first, which is not counted in size.
+            return 2 + (size + writer.Write(Substeps));
         }
     }
 }

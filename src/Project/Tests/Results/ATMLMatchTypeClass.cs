@@ -19,12 +19,12 @@ namespace EVRALIX.Project.Tests.Results
                 while (enumerator.MoveNext())
                 {
                     ATMLMatchType atmlMatchType = (ATMLMatchType)enumerator.Current;
-                    int num1;
+                    int notMatched;
                     if (!string.Equals(atmlMatchType.GetStringValue(), name))
-                        num1 = 1;
+                        notMatched = 1;
                     else
-                        num1 = 0;
-                    if (num1 == 0)
+                        notMatched = 0;
+                    if (notMatched == 0)
                         return atmlMatchType;
                 }
             }
@@ -32,12 +32,12 @@ namespace EVRALIX.Project.Tests.Results
             {
                 // Releases the enumerator if it supports disposal, as a foreach would.
                 IDisposable disposable = enumerator as IDisposable;
-                int num1;
+                int notDisposable;
                 if (disposable != null)
-                    num1 = 0;
+                    notDisposable = 0;
                 else
-                    num1 = 1;
-                if (num1 == 0)
+                    notDisposable = 1;
+                if (notDisposable == 0)
                     disposable.Dispose();
             }
             // Any unknown or empty name falls back to MatchAll rather than failing, and so do
@@ -56,24 +56,24 @@ namespace EVRALIX.Project.Tests.Results
                 while (enumerator.MoveNext())
                 {
                     ATMLMatchType atmlMatchType = (ATMLMatchType)enumerator.Current;
-                    int num1;
+                    int notMatched;
                     if (!string.Equals(atmlMatchType.GetDescription(), name))
-                        num1 = 1;
+                        notMatched = 1;
                     else
-                        num1 = 0;
-                    if (num1 == 0)
+                        notMatched = 0;
+                    if (notMatched == 0)
                         return atmlMatchType;
                 }
             }
             finally
             {
                 IDisposable disposable = enumerator as IDisposable;
-                int num1;
+                int notDisposable;
                 if (disposable != null)
-                    num1 = 0;
+                    notDisposable = 0;
                 else
-                    num1 = 1;
-                if (num1 == 0)
+                    notDisposable = 1;
+                if (notDisposable == 0)
                     disposable.Dispose();
             }
             // Unmatched descriptions also fall back to MatchAll.

@@ -21,11 +21,11 @@ namespace EVRALIX.Project.Tests.Results
 		/// Matches the enum member name exactly and is case sensitive; an unknown or null label
 		/// falls back to UniqueFileName.
 		/// </summary>
-		public static ErrorLogFilenameType FromLabel(string str)
+		public static ErrorLogFilenameType FromLabel(string label)
 		{
 			foreach (ErrorLogFilenameType type in Enum.GetValues(typeof(ErrorLogFilenameType)))
 			{
-				if (type.ToString() == str)
+				if (type.ToString() == label)
 					return type;
 			}
 			return ErrorLogFilenameType.UniqueFileName;
@@ -76,8 +76,8 @@ namespace EVRALIX.Project.Tests.Results
 
 				if (FLDName == "LogFilenameType")
 				{
-					string str = Tools.GetXmlOption("FLD\\ImportErrorOptions.xml", "LogFilenameType", ErrorLogFilenameType.UniqueFileName.ToString());
-					logFilenameType = ErrorLogFilenameTypeExtensions.FromLabel(str);
+					string typeLabel = Tools.GetXmlOption("FLD\\ImportErrorOptions.xml", "LogFilenameType", ErrorLogFilenameType.UniqueFileName.ToString());
+					logFilenameType = ErrorLogFilenameTypeExtensions.FromLabel(typeLabel);
 				}
 
 			}

@@ -41,18 +41,18 @@ namespace EVRALIX.Project.Tests.Results
             }
             set
             {
-                int num1;
+                int changed;
                 // Setting the same value again leaves UpdateRequired untouched, so only real
                 // changes mark the object dirty.
                 if (!(this._codeName != value))
                 {
-                    num1 = 0;
+                    changed = 0;
                 }
                 else
                 {
-                    num1 = 1;
+                    changed = 1;
                 }
-                if (num1 == 0)
+                if (changed == 0)
                     return;
                 this._codeName = value;
                 this.UpdateRequired = true;
@@ -67,16 +67,16 @@ namespace EVRALIX.Project.Tests.Results
             }
             set
             {
-                int num1;
+                int changed;
                 if (!(this._codeDescription != value))
                 {
-                    num1 = 0;
+                    changed = 0;
                 }
                 else
                 {
-                    num1 = 1;
+                    changed = 1;
                 }
-                if (num1 == 0)
+                if (changed == 0)
                     return;
                 this._codeDescription = value;
                 this.UpdateRequired = true;
@@ -91,16 +91,16 @@ namespace EVRALIX.Project.Tests.Results
             }
             set
             {
-                int num1;
+                int changed;
                 if (!(this._buttonText != value))
                 {
-                    num1 = 0;
+                    changed = 0;
                 }
                 else
                 {
-                    num1 = 1;
+                    changed = 1;
                 }
-                if (num1 == 0)
+                if (changed == 0)
                     return;
                 this._buttonText = value;
                 this.UpdateRequired = true;
@@ -115,16 +115,16 @@ namespace EVRALIX.Project.Tests.Results
             }
             set
             {
-                int num1;
+                int changed;
                 if (!(this._formTitle != value))
                 {
-                    num1 = 0;
+                    changed = 0;
                 }
                 else
                 {
-                    num1 = 1;
+                    changed = 1;
                 }
-                if (num1 == 0)
+                if (changed == 0)
                     return;
                 this._formTitle = value;
                 this.UpdateRequired = true;

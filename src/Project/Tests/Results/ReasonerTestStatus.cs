@@ -51,13 +51,13 @@ namespace EVRALIX.Project.Tests.Results
         {
             int tID;
             XmlReader xmlDoc = reader.GetReader();
-            string str = xmlDoc.GetAttribute("TestID");
-            if(! string.IsNullOrEmpty(str) && int.TryParse(str, out tID))
+            string attributeValue = xmlDoc.GetAttribute("TestID");
+            if(! string.IsNullOrEmpty(attributeValue) && int.TryParse(attributeValue, out tID))
                 this.TestID = tID;
 
-            str = xmlDoc.GetAttribute("Status");
-            if (!string.IsNullOrEmpty(str))
-                this.Status = ReasonerStatusClass.FromName(str);
+            attributeValue = xmlDoc.GetAttribute("Status");
+            if (!string.IsNullOrEmpty(attributeValue))
+                this.Status = ReasonerStatusClass.FromName(attributeValue);
 
         }
 

@@ -496,11 +496,11 @@ namespace EVRALIX.Project.Tests.Results
 			}
 			if (name.Equals("Tests"))
 			{
-				string t1 = xmlDocument.ReadString(name);
+				string testIds = xmlDocument.ReadString(name);
 				// Empty entries are removed, so an empty element or stray commas add no tests.
 				// Entries that are not numbers, or have no matching test, are skipped without
 				// error.
-				t = t1.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+				t = testIds.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				d = ProjectData.project;
 				for (i = 0; i < t.Length; i = i + 1)
 				{

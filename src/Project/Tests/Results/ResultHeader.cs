@@ -34,11 +34,11 @@ namespace EVRALIX.Project.Tests.Results
 			}
 			set
 			{
-				bool flag;
+				bool changed;
 				// Only a real change marks the entry as needing update, so repeated equal
 				// assignments raise no event.
-				flag = ((_name == value) ? false : true);
-				if (flag)
+				changed = ((_name == value) ? false : true);
+				if (changed)
 				{
 					_name = value;
 					UpdateRequired = true;
@@ -57,9 +57,9 @@ namespace EVRALIX.Project.Tests.Results
 			}
 			set
 			{
-				bool flag;
-				flag = ((_value == value) ? false : true);
-				if (flag)
+				bool changed;
+				changed = ((_value == value) ? false : true);
+				if (changed)
 				{
 					_value = value;
 					UpdateRequired = true;
@@ -86,16 +86,16 @@ namespace EVRALIX.Project.Tests.Results
 
 		private void OnUpdateStateChanged(EventArgs e)
 		{
-			int num;
+			int noHandlers;
 			if (UpdateStateChanged == null)
 			{
-				num = 1;
+				noHandlers = 1;
 			}
 			else
 			{
-				num = 0;
+				noHandlers = 0;
 			}
-			if (num == 0)
+			if (noHandlers == 0)
 			{
 				UpdateStateChanged(this, e);
 			}
@@ -105,29 +105,29 @@ namespace EVRALIX.Project.Tests.Results
 		{
 			add
 			{
-				EventHandler eventHandler;
-				EventHandler eventHandler2 = UpdateStateChanged;
+				EventHandler previousHandler;
+				EventHandler currentHandler = UpdateStateChanged;
 				// Lock-free add: retries until no other thread replaced the delegate between read
 				// and swap.
 				do
 				{
-					eventHandler = eventHandler2;
-					EventHandler eventHandler3 = (EventHandler)Delegate.Combine(eventHandler, value);
-					eventHandler2 = Interlocked.CompareExchange(ref UpdateStateChanged, eventHandler3, eventHandler);
+					previousHandler = currentHandler;
+					EventHandler newHandler = (EventHandler)Delegate.Combine(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, previousHandler);
 				}
-				while ((object)eventHandler2 != (object)eventHandler);
+				while ((object)currentHandler != (object)previousHandler);
 			}
 			remove
 			{
-				EventHandler eventHandler;
-				EventHandler eventHandler2 = UpdateStateChanged;
+				EventHandler previousHandler;
+				EventHandler currentHandler = UpdateStateChanged;
 				do
 				{
-					eventHandler = eventHandler2;
-					EventHandler eventHandler3 = (EventHandler)Delegate.Remove(eventHandler, value);
-					eventHandler2 = Interlocked.CompareExchange(ref UpdateStateChanged, eventHandler3, eventHandler);
+					previousHandler = currentHandler;
+					EventHandler newHandler = (EventHandler)Delegate.Remove(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, previousHandler);
 				}
-				while ((object)eventHandler2 != (object)eventHandler);
+				while ((object)currentHandler != (object)previousHandler);
 			}
 		}
 
@@ -181,11 +181,11 @@ namespace EVRALIX.Project.Tests.Results
 			}
 			// Handlers are removed one at a time through the event accessor so each removal uses
 			// the same compare-exchange path.
-			Delegate[] array = UpdateStateChanged.GetInvocationList();
-			for (int num = 0; num < array.Length; num++)
+			Delegate[] handlers = UpdateStateChanged.GetInvocationList();
+			for (int i = 0; i < handlers.Length; i++)
 			{
-				EventHandler value = (EventHandler)array[num];
-				StateChanged -= value;
+				EventHandler handler = (EventHandler)handlers[i];
+				StateChanged -= handler;
 			}
 		}
 
@@ -204,18 +204,18 @@ namespace EVRALIX.Project.Tests.Results
 		/// </summary>
 		public bool Import(MlReader reader, string token)
 		{
-			int num;
+			int otherToken;
 			// Only the exact lowercase token "value" is taken; returning false leaves other tokens
 			// to the caller.
 			if (StringComparer.Ordinal.Compare(token, "value") != 0)
 			{
-				num = 1;
+				otherToken = 1;
 			}
 			else
 			{
-				num = 0;
+				otherToken = 0;
 			}
-			if (num == 0)
+			if (otherToken == 0)
 			{
 				_value = reader.LookAheadValue(token);
 			}
@@ -255,13 +255,13 @@ namespace EVRALIX.Project.Tests.Results
 		/// </summary>
 		public int Write(ProjectWriter writer)
 		{
-			int num;
+			int size;
 			writer.WriteFileVersion(FILEVER);
-			num = writer.WriteString(_name);
-			num += writer.WriteString(_value);
+			size = writer.WriteString(_name);
+			size += writer.WriteString(_value);
 			// The 2 counts the file-version short written first; the total must stay in step with
 			// what WriteFileVersion writes.
-			return 2 + num;
+			return 2 + size;
 		}
 
 		/// <summary>
@@ -279,11 +279,11 @@ namespace EVRALIX.Project.Tests.Results
 		/// </summary>
 		public int WriteEmbeddedFormat(ProjectWriter writer)
 		{
-			int num;
+			int size;
 			writer.WriteFileVersion(FILEVER);
-			num = writer.WriteString(_name);
-			num += writer.WriteString(_value);
-			return 2 + num;
+			size = writer.WriteString(_name);
+			size += writer.WriteString(_value);
+			return 2 + size;
 		}
 
 		/// <summary>

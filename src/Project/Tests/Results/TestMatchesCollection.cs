@@ -45,13 +45,13 @@ namespace EVRALIX.Project.Tests.Results
                 _list[MIndex].AddMatch(test, strID);
                 return;
             }
-            TestMatches match1 = new TestMatches(test, strID);
+            TestMatches newMatches = new TestMatches(test, strID);
             // Appending when the position is past the end avoids Insert at Count; both keep the
             // list sorted.
             if (MIndex == Count)
-                _list.Add(match1);
+                _list.Add(newMatches);
             else
-                _list.Insert(MIndex, match1);
+                _list.Insert(MIndex, newMatches);
         }
 
         public TestMatches FindByHashCode(int HashID)

@@ -147,14 +147,14 @@ namespace EVRALIX.Project.Tests.Results
                 CompiledResults.PostedOn = results.PostedOn;
             }
 
-            foreach (TestResult results1 in results)
+            foreach (TestResult sourceResult in results)
             {
-                TestResult result = FindResultForTest(results1.Test);
+                TestResult result = FindResultForTest(sourceResult.Test);
                 if (result != null)
                 {
                     // After the update the existing entry's end time is compared, since it may now
                     // carry the newer source's value.
-                    result.UpdateFrom(results1);
+                    result.UpdateFrom(sourceResult);
 
                     if (CompiledResults.PostedOn < result.EndDateTime)
                     {
@@ -165,11 +165,11 @@ namespace EVRALIX.Project.Tests.Results
                 {
                     // A clone is added so that later UpdateFrom calls change the compiled copy,
                     // not the source set.
-                    CompiledResults.Add(results1.Clone());
+                    CompiledResults.Add(sourceResult.Clone());
 
-                    if (CompiledResults.PostedOn < results1.EndDateTime)
+                    if (CompiledResults.PostedOn < sourceResult.EndDateTime)
                     {
-                        CompiledResults.PostedOn = results1.EndDateTime;
+                        CompiledResults.PostedOn = sourceResult.EndDateTime;
                     }
                 }
             }
