@@ -65,39 +65,39 @@ namespace EVRALIX.Project.Tests
             add
             {
                 EventHandler oldHandler = DefaultNameStatusChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand + value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler + value;
 
                     // CompareExchange returns what was in the field. If that differs from
-                    // comparand, another thread changed the list between the read and the swap, so
+                    // previousHandler, another thread changed the list between the read and the swap, so
                     // the loop runs again with the fresh value.
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref DefaultNameStatusChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref DefaultNameStatusChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
             remove
             {
                 EventHandler oldHandler = DefaultNameStatusChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
+                    previousHandler = oldHandler;
                     // Removing a handler that is not in the list leaves the delegate as it was,
                     // and the swap still goes through.
-                    newHandler = comparand - value;
+                    newHandler = previousHandler - value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref DefaultNameStatusChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref DefaultNameStatusChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
         }
 
@@ -120,34 +120,34 @@ namespace EVRALIX.Project.Tests
             add
             {
                 EventHandler oldHandler = NameChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand + value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler + value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref NameChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref NameChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
             remove
             {
                 EventHandler oldHandler = NameChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand - value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler - value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref NameChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref NameChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
         }
 
@@ -170,34 +170,34 @@ namespace EVRALIX.Project.Tests
             add
             {
                 EventHandler oldHandler = UpdateStateChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand + value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler + value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
             remove
             {
                 EventHandler oldHandler = UpdateStateChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand - value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler - value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
         }
 
@@ -221,32 +221,32 @@ namespace EVRALIX.Project.Tests
             add
             {
                 EventHandler oldHandler = GuidedTroubleshootingDescriptionTypeChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand + value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler + value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref GuidedTroubleshootingDescriptionTypeChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref GuidedTroubleshootingDescriptionTypeChanged , newHandler , previousHandler);
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
             remove
             {
                 EventHandler oldHandler = GuidedTroubleshootingDescriptionTypeChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand - value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler - value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref GuidedTroubleshootingDescriptionTypeChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref GuidedTroubleshootingDescriptionTypeChanged , newHandler , previousHandler);
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
         }
 
@@ -271,32 +271,32 @@ namespace EVRALIX.Project.Tests
             add
             {
                 EventHandler oldHandler = InfoDesignNameChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand + value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler + value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref InfoDesignNameChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref InfoDesignNameChanged , newHandler , previousHandler);
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
             remove
             {
                 EventHandler oldHandler = InfoDesignNameChanged;
-                EventHandler comparand;
+                EventHandler previousHandler;
                 EventHandler newHandler;
 
                 do
                 {
-                    comparand = oldHandler;
-                    newHandler = comparand - value;
+                    previousHandler = oldHandler;
+                    newHandler = previousHandler - value;
 
-                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref InfoDesignNameChanged , newHandler , comparand);
+                    oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref InfoDesignNameChanged , newHandler , previousHandler);
                 }
-                while ((object) oldHandler != (object) comparand);
+                while ((object) oldHandler != (object) previousHandler);
             }
         }
 
