@@ -112,7 +112,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
             string drawtext = GetDisplayText(act, settings);
 
             int left = Convert.ToInt32(act.Left * horizontalScale);
-            int width2 = Convert.ToInt32(settings.NodeWidth * horizontalScale);
+            int itemWidth = Convert.ToInt32(settings.NodeWidth * horizontalScale);
             int height = 0;
 
             // These three node types take no space at all when they have no text, and otherwise
@@ -133,7 +133,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
             {
                 height = Convert.ToInt32(GetHeight(graphics, act, settings) * verticalScale);
             }
-            Rectangle area = new Rectangle(left, currentY, width2, height);
+            Rectangle area = new Rectangle(left, currentY, itemWidth, height);
 
             using (Brush fabrush = new SolidBrush(fill))
                 graphics.FillRectangle(fabrush, area);
@@ -142,7 +142,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                 graphics.DrawRectangle(fapen, area);
 
             // drawing the text is crappy, so we include padding
-            RectangleF textarea = new RectangleF(left, currentY, width2, height);
+            RectangleF textarea = new RectangleF(left, currentY, itemWidth, height);
             // This splits on the two-character sequence backslash followed by 'n', not on a real
             // newline character. The text must contain those literal characters to be broken into
             // paragraphs.
@@ -159,7 +159,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                     if (icon != null)
                     {
                         // make a paragraph, also draw an icon
-                        RectangleF textarea3 = new RectangleF(textarea.Left + Convert.ToInt32(3 * horizontalScale), textarea.Top,
+                        RectangleF iconTextArea = new RectangleF(textarea.Left + Convert.ToInt32(3 * horizontalScale), textarea.Top,
                             textarea.Width - Convert.ToInt32(4 * horizontalScale), textarea.Height);
                         if (icon != null)
                         {
@@ -171,7 +171,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                             // instead of once per paragraph.
                             if (!ParagraphIcons)
                             {
-                                graphics.DrawImage(icon, textarea3.Left, textarea3.Top + Convert.ToInt32(46 * verticalScale), Convert.ToInt32(89 * horizontalScale), Convert.ToInt32(89 * verticalScale));
+                                graphics.DrawImage(icon, iconTextArea.Left, iconTextArea.Top + Convert.ToInt32(46 * verticalScale), Convert.ToInt32(89 * horizontalScale), Convert.ToInt32(89 * verticalScale));
                             }
 
                             using (StringFormat sf = new StringFormat()
@@ -188,25 +188,25 @@ namespace EVRALIX.Controls.DiagnosticFlow
                                     sf.Trimming = StringTrimming.EllipsisCharacter;
                                 }
 
-                                float y = textarea3.Top;
+                                float y = iconTextArea.Top;
                                 // Paragraph text is indented by 21 scaled pixels so that it clears
                                 // the icon drawn at the left.
-                                float left2 = textarea3.Left + Convert.ToInt32(21 * horizontalScale);
-                                float width3 = textarea3.Width - Convert.ToInt32(21 * horizontalScale);
+                                float paragraphLeft = iconTextArea.Left + Convert.ToInt32(21 * horizontalScale);
+                                float paragraphWidth = iconTextArea.Width - Convert.ToInt32(21 * horizontalScale);
                                 foreach (string para in paragraphs)
                                 {
                                     // Each paragraph gets its own measured height, so paragraphs
                                     // stack downward from the top of the item. Paragraphs that
                                     // pass the item's height are not clipped by the item's box.
-                                    float height3 = graphics.MeasureString(para, f, (int)(textarea3.Width), sf).Height;
-                                    textarea3 = new RectangleF(left2, y, width3, height3);
+                                    float paragraphHeight = graphics.MeasureString(para, f, (int)(iconTextArea.Width), sf).Height;
+                                    iconTextArea = new RectangleF(paragraphLeft, y, paragraphWidth, paragraphHeight);
                                     if (ParagraphIcons)
                                     {
-                                        graphics.DrawImage(icon, textarea3.Left - Convert.ToInt32(21 * horizontalScale), textarea3.Top + Convert.ToInt32(46 * verticalScale),
+                                        graphics.DrawImage(icon, iconTextArea.Left - Convert.ToInt32(21 * horizontalScale), iconTextArea.Top + Convert.ToInt32(46 * verticalScale),
                                             Convert.ToInt32(89 * horizontalScale), Convert.ToInt32(89 * verticalScale));
                                     }
-                                    graphics.DrawString(para, f, drawbrush, textarea3, sf);
-                                    y += height3;
+                                    graphics.DrawString(para, f, drawbrush, iconTextArea, sf);
+                                    y += paragraphHeight;
                                 }
                             }
                         }
@@ -217,7 +217,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                         // justification anchors the text to the top instead.
                         if (TextJustification != TextJustification.Left)
                         {
-                            RectangleF textarea2 = new RectangleF(textarea.Left + Convert.ToInt32(3 * horizontalScale), textarea.Top + Convert.ToInt32(3 * horizontalScale),
+                            RectangleF paddedArea = new RectangleF(textarea.Left + Convert.ToInt32(3 * horizontalScale), textarea.Top + Convert.ToInt32(3 * horizontalScale),
                                 textarea.Width - Convert.ToInt32(4 * horizontalScale), textarea.Height - Convert.ToInt32(4 * horizontalScale));
                             using (StringFormat sf = new StringFormat()
                             {
@@ -242,12 +242,12 @@ namespace EVRALIX.Controls.DiagnosticFlow
                                     sf.FormatFlags |= sf.FormatFlags | StringFormatFlags.NoWrap;
                                     sf.Trimming = StringTrimming.EllipsisCharacter;
                                 }
-                                graphics.DrawString(drawtext, f, drawbrush, textarea2, sf);
+                                graphics.DrawString(drawtext, f, drawbrush, paddedArea, sf);
                             }
                         }
                         else
                         {
-                            RectangleF textarea2 = new RectangleF(textarea.Left + Convert.ToInt32(3 * horizontalScale), textarea.Top + Convert.ToInt32(3 * horizontalScale),
+                            RectangleF paddedArea = new RectangleF(textarea.Left + Convert.ToInt32(3 * horizontalScale), textarea.Top + Convert.ToInt32(3 * horizontalScale),
                                 textarea.Width - Convert.ToInt32(4 * horizontalScale), textarea.Height - Convert.ToInt32(4 * horizontalScale));
                             using (StringFormat sf = new StringFormat()
                             {
@@ -260,7 +260,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
                                     sf.FormatFlags |= sf.FormatFlags | StringFormatFlags.NoWrap;
                                     sf.Trimming = StringTrimming.EllipsisCharacter;
                                 }
-                                graphics.DrawString(drawtext, f, drawbrush, textarea2, sf);
+                                graphics.DrawString(drawtext, f, drawbrush, paddedArea, sf);
                             }
                         }
                     }

@@ -69,25 +69,25 @@ namespace EVRALIX.Controls.DiagnosticFlow
             {
                 // Handlers are combined with a compare-and-swap loop, so concurrent add and remove
                 // calls do not lose subscriptions.
-                NodeSelectedHandler comparand, value2, value3 = this.NodeSelected;
+                NodeSelectedHandler oldHandler, newHandler, currentHandler = this.NodeSelected;
                 do
                 {
-                    comparand = value3;
-                    value2 = (NodeSelectedHandler)global::System.Delegate.Combine(comparand, value);
-                    value3 = global::System.Threading.Interlocked.CompareExchange<NodeSelectedHandler>(ref this.NodeSelected, value2, comparand);
+                    oldHandler = currentHandler;
+                    newHandler = (NodeSelectedHandler)global::System.Delegate.Combine(oldHandler, value);
+                    currentHandler = global::System.Threading.Interlocked.CompareExchange<NodeSelectedHandler>(ref this.NodeSelected, newHandler, oldHandler);
                 }
-                while (value3 != comparand);
+                while (currentHandler != oldHandler);
             }
             remove
             {
-                NodeSelectedHandler comparand, value2, value3 = this.NodeSelected;
+                NodeSelectedHandler oldHandler, newHandler, currentHandler = this.NodeSelected;
                 do
                 {
-                    comparand = value3;
-                    value2 = (NodeSelectedHandler)global::System.Delegate.Remove(comparand, value);
-                    value3 = global::System.Threading.Interlocked.CompareExchange<NodeSelectedHandler>(ref this.NodeSelected, value2, comparand);
+                    oldHandler = currentHandler;
+                    newHandler = (NodeSelectedHandler)global::System.Delegate.Remove(oldHandler, value);
+                    currentHandler = global::System.Threading.Interlocked.CompareExchange<NodeSelectedHandler>(ref this.NodeSelected, newHandler, oldHandler);
                 }
-                while (value3 != comparand);
+                while (currentHandler != oldHandler);
             }
         }
 
@@ -729,25 +729,25 @@ namespace EVRALIX.Controls.DiagnosticFlow
         {
             add
             {
-                PaintEventHandler comparand, value2, value3 = this.Paint;
+                PaintEventHandler oldHandler, newHandler, currentHandler = this.Paint;
                 do
                 {
-                    comparand = value3;
-                    value2 = (PaintEventHandler)global::System.Delegate.Combine(comparand, value);
-                    value3 = global::System.Threading.Interlocked.CompareExchange<PaintEventHandler>(ref this.Paint, value2, comparand);
+                    oldHandler = currentHandler;
+                    newHandler = (PaintEventHandler)global::System.Delegate.Combine(oldHandler, value);
+                    currentHandler = global::System.Threading.Interlocked.CompareExchange<PaintEventHandler>(ref this.Paint, newHandler, oldHandler);
                 }
-                while (value3 != comparand);
+                while (currentHandler != oldHandler);
             }
             remove
             {
-                PaintEventHandler comparand, value2, value3 = this.Paint;
+                PaintEventHandler oldHandler, newHandler, currentHandler = this.Paint;
                 do
                 {
-                    comparand = value3;
-                    value2 = (PaintEventHandler)global::System.Delegate.Remove(comparand, value);
-                    value3 = global::System.Threading.Interlocked.CompareExchange<PaintEventHandler>(ref this.Paint, value2, comparand);
+                    oldHandler = currentHandler;
+                    newHandler = (PaintEventHandler)global::System.Delegate.Remove(oldHandler, value);
+                    currentHandler = global::System.Threading.Interlocked.CompareExchange<PaintEventHandler>(ref this.Paint, newHandler, oldHandler);
                 }
-                while (value3 != comparand);
+                while (currentHandler != oldHandler);
             }
         }
 

@@ -409,10 +409,10 @@ namespace EVRALIX.Controls.GridView
                 y = cellbounds.Top + cellbounds.Height / 2 - 2;
                 g.DrawImage(Properties.Resources.GridViewDownArrow, x, y);//Draw the image in the cell 
                 // Color.FromArgb throws ArgumentException for components above 255.
-                using (Pen pen1 = new Pen(Color.FromArgb(255, 255, 255)))
+                using (Pen whitePen = new Pen(Color.FromArgb(255, 255, 255)))
                 {
-                    g.DrawLine(pen1, cellbounds.Right - 21, cellbounds.Top + cellbounds.Height - 2, cellbounds.Right - 2, cellbounds.Top + cellbounds.Height - 2);
-                    g.DrawLine(pen1, cellbounds.Right - 2, cellbounds.Top, cellbounds.Right - 2, cellbounds.Top + cellbounds.Height - 2);
+                    g.DrawLine(whitePen, cellbounds.Right - 21, cellbounds.Top + cellbounds.Height - 2, cellbounds.Right - 2, cellbounds.Top + cellbounds.Height - 2);
+                    g.DrawLine(whitePen, cellbounds.Right - 2, cellbounds.Top, cellbounds.Right - 2, cellbounds.Top + cellbounds.Height - 2);
                 }
             }
         }
@@ -582,7 +582,7 @@ namespace EVRALIX.Controls.GridView
             }
             w = w + 5;
             h = h + 1;
-            int i2;
+            int index;
             int rows = _listBox.Items.Count;
             if (rows > 8)
             {
@@ -602,17 +602,17 @@ namespace EVRALIX.Controls.GridView
             int y = DataGrid.ColumnHeadersHeight;
             Point gridOrigin = DataGrid.PointToScreen(new Point(0, 0));
             _dropdownform.Refresh();
-            i2 = 0;
+            index = 0;
             _listBox.Refresh();
             int x = DataGrid.RowHeadersWidth;
             _listBox.Size = _dropdownform.ClientSize;
-            for (; i2 < e.ColumnIndex; i2++)
+            for (; index < e.ColumnIndex; index++)
             {
-                x += DataGrid.Columns[i2].Width;
+                x += DataGrid.Columns[index].Width;
             }
-            for (i2 = 0; i2 <= e.RowIndex; i2++)
+            for (index = 0; index <= e.RowIndex; index++)
             {
-                y += DataGrid.Rows[i2].Height;
+                y += DataGrid.Rows[index].Height;
             }
             y -= DataGrid.VerticalScrollingOffset;
             x -= DataGrid.HorizontalScrollingOffset;
@@ -674,11 +674,11 @@ namespace EVRALIX.Controls.GridView
                 DataGrid.InvalidateCell(e.ColumnIndex, e.RowIndex); return;
             }
 
-            object value2 = DataGrid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
-            if (!(value2 is Color))
+            object cellValue = DataGrid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+            if (!(cellValue is Color))
                 return;
 
-            Color color2 = (Color)value2;
+            Color cellColor = (Color)cellValue;
 
             // The row and column are stored as "row,col" in the Tag, because the text box commits
             // later from a different handler.
@@ -686,7 +686,7 @@ namespace EVRALIX.Controls.GridView
             // The handler is detached again in ProcessEditColorTextBox. Each double-click attaches
             // it once more.
             EditColorTextBox.LostFocus += new EventHandler(EditColorTextBox_LostFocus);
-            EditColorTextBox.Text = ((string.Format("{0},{1},{2}", color2.R, color2.G, color2.B)));
+            EditColorTextBox.Text = ((string.Format("{0},{1},{2}", cellColor.R, cellColor.G, cellColor.B)));
 
             var y = DataGrid.ColumnHeadersHeight;
             for (int i = 0; i < e.RowIndex; i++)

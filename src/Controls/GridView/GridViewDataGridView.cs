@@ -73,9 +73,9 @@ namespace EVRALIX.Controls.GridView
             }
             g.DrawLine(Pens.WhiteSmoke, cellbounds.Right - 85, cellbounds.Y, cellbounds.Right - 85, cellbounds.Bottom - 2);
             g.DrawLine(Pens.WhiteSmoke, cellbounds.Right - 85, cellbounds.Y, cellbounds.Right - 2, cellbounds.Y);
-            int num = cellbounds.X + cellbounds.Width - 85;
-            int num2 = cellbounds.Y + cellbounds.Height / 2 - 2;
-            g.DrawImage(Properties.Resources.GridViewDownArrow, num, num2);
+            int arrowX = cellbounds.X + cellbounds.Width - 85;
+            int arrowY = cellbounds.Y + cellbounds.Height / 2 - 2;
+            g.DrawImage(Properties.Resources.GridViewDownArrow, arrowX, arrowY);
             Pen pen = new Pen(Color.FromArgb(68, 68, 68));
             try
             {
@@ -156,11 +156,11 @@ namespace EVRALIX.Controls.GridView
             // Unhooked first so removing the text box, or the focus moving away while a message
             // box shows, does not run this method a second time.
             EditColorTextBox.LostFocus -= EditColorTextBox_LostFocus;
-            string text = EditColorTextBox.Tag as string;
-            string text2 = EditColorTextBox.Text;
+            string positionText = EditColorTextBox.Tag as string;
+            string colorText = EditColorTextBox.Text;
             // The tag holds "row`column"; both parts must parse as integers or nothing is stored
             // and the text box is only removed.
-            string[] array = text.Split(new[] { '`' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] array = positionText.Split(new[] { '`' }, StringSplitOptions.RemoveEmptyEntries);
             int rowIndex;
             int columnIndex;
             if (array.Length == 2 && int.TryParse(array[0], out rowIndex) && int.TryParse(array[1], out columnIndex))
@@ -168,7 +168,7 @@ namespace EVRALIX.Controls.GridView
                 // A colour is typed as three integers separated by a backtick, for example
                 // "255`128`0" for R=255, G=128, B=0; empty parts are dropped, so "255``128`0"
                 // still gives three values.
-                array = text2.Split(new[] { '`' }, StringSplitOptions.RemoveEmptyEntries);
+                array = colorText.Split(new[] { '`' }, StringSplitOptions.RemoveEmptyEntries);
                 int red;
                 int green;
                 int blue;
@@ -359,8 +359,8 @@ namespace EVRALIX.Controls.GridView
                 ListBoxItem value = new ListBoxItem(var, text);
                 _listBox.Items.Add(value);
             }
-            float num = 0f;
-            float num13 = 0f;
+            float textWidth = 0f;
+            float textHeight = 0f;
             using (Graphics graphics = CreateGraphics())
             {
                 // At most 25 items are measured, matching the 25-row cap on the list height below.
@@ -374,25 +374,25 @@ namespace EVRALIX.Controls.GridView
                     if (listBoxItem != null)
                     {
                         SizeF sizeF = graphics.MeasureString(listBoxItem.Text, DefaultCellStyle.Font);
-                        if (num < sizeF.Width)
+                        if (textWidth < sizeF.Width)
                         {
-                            num = sizeF.Width;
+                            textWidth = sizeF.Width;
                         }
-                        num13 += sizeF.Height;
+                        textHeight += sizeF.Height;
                     }
                 }
             }
             // The widest item plus 5 pixels gives the form width; the height comes from ItemHeight
             // times up to 25 items plus 4, for example 10 items at 13 pixels give 134.
-            num += 5f;
-            num13 += 1f;
+            textWidth += 5f;
+            textHeight += 1f;
             int itemCount = _listBox.Items.Count;
             if (itemCount > 25)
             {
                 itemCount = 25;
             }
-            int num15 = _listBox.ItemHeight * itemCount + 4;
-            _dropdownform.MinimumSize = _dropdownform.Size = _dropdownform.ClientSize = new Size((int)num, num15);
+            int listHeight = _listBox.ItemHeight * itemCount + 4;
+            _dropdownform.MinimumSize = _dropdownform.Size = _dropdownform.ClientSize = new Size((int)textWidth, listHeight);
             _listBox.Size = _dropdownform.ClientSize;
             _listBox.Refresh();
             // Hooked only after the items are filled, so filling the list cannot count as a user
@@ -426,7 +426,7 @@ namespace EVRALIX.Controls.GridView
             }
             // After showing, the minimum height is reset to the measured text height, which may
             // differ from the ItemHeight-based height set earlier.
-            _dropdownform.MinimumSize = new Size((int)num, (int)num13);
+            _dropdownform.MinimumSize = new Size((int)textWidth, (int)textHeight);
         }
 
         private TextBox EditColorTextBox = new TextBox();
