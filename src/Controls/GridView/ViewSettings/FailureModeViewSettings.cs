@@ -213,8 +213,8 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 		public override void ApplyGridSelection(DataGridView dataGridView, SelectedObjectCollection2 soc, WorkbenchDiagnostic activeDiagnostic, string filterText)
 		{
 			int tag;
-			GridContextItem which3;
-			PreFill(dataGridView, out tag, out which3);
+			GridContextItem selectedItem;
+			PreFill(dataGridView, out tag, out selectedItem);
 
 			SelectedFailureModeCollection selFMs = soc.FailureModes;
 			int numObjs = selFMs.Count;
@@ -235,9 +235,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 			{
 				FailureMode currFM = selFMs[i];
 
-                // which3 comes from PreFill and is the column the filter text is tested against; a
+                // selectedItem comes from PreFill and is the column the filter text is tested against; a
                 // failure mode that fails the filter gets no row at all.
-                if ( ! ShouldApplyValue(currFM, filterText, which3, activeDiagnostic))
+                if ( ! ShouldApplyValue(currFM, filterText, selectedItem, activeDiagnostic))
 					continue;
 
                 // Slot 0 holds the failure mode itself and slot 1 its name, so column c's value
@@ -365,7 +365,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				validation.Add(validityFlags);
 			}
 
-			PostFillAndSelect(dataGridView, values, which3, tag, validation);
+			PostFillAndSelect(dataGridView, values, selectedItem, tag, validation);
 		}
 
         /// <summary>

@@ -1160,12 +1160,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Text Size":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text = obj.Appearance.TextFormat;
+                                var fontSizeFormat = obj.Appearance.TextFormat;
                                 // An int is taken directly. Text must parse as an int, otherwise
                                 // the size stays unchanged.
                                 if (v is int)
                                 {
-                                    text.FontSize = (int)v;
+                                    fontSizeFormat.FontSize = (int)v;
 
                                     if (design != null)
                                         design.UpdateRequired = true;
@@ -1174,7 +1174,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 int fontSize;
                                 if (!(v is string) || !((string)v).FromString(out fontSize))
                                     break;
-                                text.FontSize = fontSize;
+                                fontSizeFormat.FontSize = fontSize;
 
                                 if (design != null)
                                     design.UpdateRequired = true;
@@ -1182,11 +1182,11 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Font Name":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text2 = obj.Appearance.TextFormat;
+                                var fontNameFormat = obj.Appearance.TextFormat;
                                 if (!(v is string)) break;
                                 // Any string is accepted as the font name. The combo list is not
                                 // checked against.
-                                text2.FontType = (string)v;
+                                fontNameFormat.FontType = (string)v;
 
                                 if (design != null)
                                     design.UpdateRequired = true;
@@ -1194,10 +1194,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Text Justification":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text3 = obj.Appearance.TextFormat;
+                                var justificationFormat = obj.Appearance.TextFormat;
                                 if (v is Justification)
                                 {
-                                    text3.Justification = (Justification)v;
+                                    justificationFormat.Justification = (Justification)v;
 
                                     if (design != null)
                                         design.UpdateRequired = true;
@@ -1208,7 +1208,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 // Unparsable text leaves the object unchanged.
                                 if (!(v is string) || !JustificationClass.TryParse((string)v, out justification))
                                     break;
-                                text3.Justification = justification;
+                                justificationFormat.Justification = justification;
 
                                 if (design != null)
                                     design.UpdateRequired = true;
@@ -1216,10 +1216,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Text Is Default Color":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text4 = obj.Appearance.TextFormat;
+                                var defaultColorFormat = obj.Appearance.TextFormat;
                                 if (v is bool)
                                 {
-                                    text4.IsDefaultColor = (bool)v;
+                                    defaultColorFormat.IsDefaultColor = (bool)v;
 
                                     if (design != null)
                                         design.UpdateRequired = true;
@@ -1228,7 +1228,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 bool defaultColor;
                                 if (!(v is string) || !((string)v).FromTrueFalse(out defaultColor))
                                     break;
-                                text4.IsDefaultColor = defaultColor;
+                                defaultColorFormat.IsDefaultColor = defaultColor;
 
                                 if (design != null)
                                     design.UpdateRequired = true;
@@ -1236,10 +1236,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Text Color":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text5 = obj.Appearance.TextFormat;
+                                var colorFormat = obj.Appearance.TextFormat;
                                 // Only a Color value is accepted here. Text is not parsed.
                                 if (!(v is Color)) break;
-                                text5.TextColor = ((Color)v);
+                                colorFormat.TextColor = ((Color)v);
 
                                 if (design != null)
                                     design.UpdateRequired = true;
@@ -1247,10 +1247,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Text Rotation":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text6 = obj.Appearance.TextFormat;
+                                var rotationFormat = obj.Appearance.TextFormat;
                                 if (v is int)
                                 {
-                                    text6.TextRotate = (int)v;
+                                    rotationFormat.TextRotate = (int)v;
 
                                     if (design != null)
                                         design.UpdateRequired = true;
@@ -1259,7 +1259,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 int rotate;
                                 if (!(v is string) || !((string)v).FromString(out rotate))
                                     break;
-                                text6.TextRotate = rotate;
+                                rotationFormat.TextRotate = rotate;
 
                                 if (design != null)
                                     design.UpdateRequired = true;
@@ -1267,10 +1267,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Text Style":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text7 = obj.Appearance.TextFormat;
+                                var styleFormat = obj.Appearance.TextFormat;
                                 if (v is TextStyle)
                                 {
-                                    text7.TextStyle = (TextStyle)v;
+                                    styleFormat.TextStyle = (TextStyle)v;
 
                                     if (design != null)
                                         design.UpdateRequired = true;
@@ -1281,7 +1281,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 // leaves the style unchanged.
                                 if (!(v is string) || !TextStyleClass.TryParseTextStyle((string)v, out textStyle))
                                     break;
-                                text7.TextStyle = textStyle;
+                                styleFormat.TextStyle = textStyle;
 
                                 if (design != null)
                                     design.UpdateRequired = true;
@@ -1289,10 +1289,10 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Text Vertical Alignment":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text8 = obj.Appearance.TextFormat;
+                                var alignmentFormat = obj.Appearance.TextFormat;
                                 if (v is VAlignment)
                                 {
-                                    text8.VAlignment = (VAlignment)v;
+                                    alignmentFormat.VAlignment = (VAlignment)v;
 
                                     if (design != null)
                                         design.UpdateRequired = true;
@@ -1303,7 +1303,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 // leaves the alignment unchanged.
                                 if (!(v is string) || !VAlignmentClass.TryParse((string)v, out vAlign))
                                     break;
-                                text8.VAlignment = vAlign;
+                                alignmentFormat.VAlignment = vAlign;
 
                                 if (design != null)
                                     design.UpdateRequired = true;
@@ -1311,13 +1311,13 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             case "Text Placement":
                                 if (obj.Appearance == null || obj.Appearance.TextFormat == null)
                                     break;
-                                var text9 = obj.Appearance.TextFormat;
+                                var placementFormat = obj.Appearance.TextFormat;
                                 Point point;
                                 // The text must parse as a point before the anchor is moved.
                                 if (!(v is string) || !AbstractViewSettings.TryParsePoint((string)v, out point))
                                     break;
-                                text9.XAnchor = point.X;
-                                text9.YAnchor = point.Y;
+                                placementFormat.XAnchor = point.X;
+                                placementFormat.YAnchor = point.Y;
 
                                 if (design != null)
                                     design.UpdateRequired = true;

@@ -156,13 +156,13 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             this.PreFill(grid, out index, out currentItem);
             StringBuilder stringBuilder = new StringBuilder();
             SelectedMaintenanceProcedureCollection procedureCollection = selected.MaintenanceProcedures;
-            int num1 = procedureCollection.Count;
-            List<object[]> cellStrings = new List<object[]>(num1);
+            int procedureCount = procedureCollection.Count;
+            List<object[]> cellStrings = new List<object[]>(procedureCount);
             int columns = this.SelectedColumns.Count;
 
-            for (int index1 = 0; index1 < num1; index1++)
+            for (int procedureIndex = 0; procedureIndex < procedureCount; procedureIndex++)
             {
-                MaintenanceProcedure mp = procedureCollection[index1];
+                MaintenanceProcedure mp = procedureCollection[procedureIndex];
                 if (!this.ShouldApplyValue(mp, className, currentItem, wbDiag))
                     continue;
 
@@ -177,15 +177,15 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 // by position.
                 actions.Sort(new Comparison<MaintenanceAction>(this.SortActionsByProbabilityDescending));
 
-                for (int num3 = 0; num3 < columns; num3++)
+                for (int columnIndex = 0; columnIndex < columns; columnIndex++)
                 {
                     // Grid column 0 is the procedure name column added in ApplyGridSettings, so
-                    // selected column num3 reads grid column num3 + 1 and writes row slot num3 +
-                    // 2.
-                    string columnName = grid.Columns[num3 + 1].Name;
+                    // selected column columnIndex reads grid column columnIndex + 1 and writes row
+                    // slot columnIndex + 2.
+                    string columnName = grid.Columns[columnIndex + 1].Name;
                     if (columnName.StrEquiv("DESCRIPTION"))
                     {
-                        objArray[num3 + 2] = mp.Description;
+                        objArray[columnIndex + 2] = mp.Description;
                     }
                     else if (columnName.StrEquiv("APPLICABLE_ITEMS"))
                     {
@@ -206,7 +206,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 stringBuilder.Append(s);
                             }
                         }
-                        objArray[num3 + 2] = stringBuilder.ToString();
+                        objArray[columnIndex + 2] = stringBuilder.ToString();
                     }
                     else if (columnName.StrEquiv("PROBABILITY"))
                     {
@@ -222,20 +222,20 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             else
                                 stringBuilder.Append(action.IsolatedFailProb.ToString("0.0###########"));
                         }
-                        objArray[num3 + 2] = stringBuilder.ToString();
+                        objArray[columnIndex + 2] = stringBuilder.ToString();
                     }
                     else if (columnName.StrEquiv("FAILURE_PROB"))
                     {
                         // The failure probability is the plain sum of the isolated probabilities
                         // of all actions; for example 0.1 and 0.05 show "0.15". A procedure with
                         // no actions sums to 0 and shows "NO TEST".
-                        double num2 = 0.0;
+                        double failureProbability = 0.0;
                         foreach (MaintenanceAction action in actions)
-                            num2 += action.IsolatedFailProb;
-                        if (num2 < 5E-07)
-                            objArray[num3 + 2] = "NO TEST";
+                            failureProbability += action.IsolatedFailProb;
+                        if (failureProbability < 5E-07)
+                            objArray[columnIndex + 2] = "NO TEST";
                         else
-                            objArray[num3 + 2] = num2.ToString("0.0###########");
+                            objArray[columnIndex + 2] = failureProbability.ToString("0.0###########");
                     }
                 }
                 cellStrings.Add(objArray);

@@ -598,9 +598,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.CaptionJustification = (TextJustification)val;
 				}
-				else if (val is string && TextJustificationExtensions.TryParse((string)val, out TextJustification result))
+				else if (val is string && TextJustificationExtensions.TryParse((string)val, out TextJustification captionJustification))
 				{
-					message.CaptionJustification = result;
+					message.CaptionJustification = captionJustification;
 				}
 			}
 			else if (name == StringResolver.GetString(70065))
@@ -609,9 +609,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.CaptionTextColor = (Color)val;
 				}
-				else if (val is string && TryParseHtmlColor((string)val, out Color color))
+				else if (val is string && TryParseHtmlColor((string)val, out Color captionTextColor))
 				{
-					message.CaptionTextColor = color;
+					message.CaptionTextColor = captionTextColor;
 				}
 			}
 			else if (name == StringResolver.GetString(126198))
@@ -620,9 +620,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.CaptionBackgroundColor = (Color)val;
 				}
-				else if (val is string && TryParseHtmlColor((string)val, out Color color2))
+				else if (val is string && TryParseHtmlColor((string)val, out Color captionBackgroundColor))
 				{
-					message.CaptionBackgroundColor = color2;
+					message.CaptionBackgroundColor = captionBackgroundColor;
 				}
 			}
 			else if (name == StringResolver.GetString(124712))
@@ -640,9 +640,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.CaptionFontSize = (float)val;
 				}
-				else if (val is string && float.TryParse((string)val, out float result2))
+				else if (val is string && float.TryParse((string)val, out float captionFontSize))
 				{
-					message.CaptionFontSize = result2;
+					message.CaptionFontSize = captionFontSize;
 				}
 			}
 			else if (name == StringResolver.GetString(130110))
@@ -658,9 +658,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.MessageJustification = (TextJustification)val;
 				}
-				else if (val is string && TextJustificationExtensions.TryParse((string)val, out TextJustification result3))
+				else if (val is string && TextJustificationExtensions.TryParse((string)val, out TextJustification messageJustification))
 				{
-					message.MessageJustification = result3;
+					message.MessageJustification = messageJustification;
 				}
 			}
 			else if (name == StringResolver.GetString(130907))
@@ -669,9 +669,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.MessageTextColor = (Color)val;
 				}
-				else if (val is string && TryParseHtmlColor((string)val, out Color color3))
+				else if (val is string && TryParseHtmlColor((string)val, out Color messageTextColor))
 				{
-					message.MessageTextColor = color3;
+					message.MessageTextColor = messageTextColor;
 				}
 			}
 			else if (name == StringResolver.GetString(127097))
@@ -680,9 +680,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.MessageBackgroundColor = (Color)val;
 				}
-				else if (val is string && TryParseHtmlColor((string)val, out Color color4))
+				else if (val is string && TryParseHtmlColor((string)val, out Color messageBackgroundColor))
 				{
-					message.MessageBackgroundColor = color4;
+					message.MessageBackgroundColor = messageBackgroundColor;
 				}
 			}
 			else if (name == StringResolver.GetString(127480))
@@ -698,9 +698,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.MessageFontSize = (float)val;
 				}
-				else if (val is string && float.TryParse((string)val, out float result4))
+				else if (val is string && float.TryParse((string)val, out float messageFontSize))
 				{
-					message.MessageFontSize = result4;
+					message.MessageFontSize = messageFontSize;
 				}
 			}
 			else if (name == StringResolver.GetString(127721))
@@ -709,9 +709,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					message.Icon = (MessageIcon)val;
 				}
-				else if (val is string && MessageIconClass.TryParse((string)val, out MessageIcon result5))
+				else if (val is string && MessageIconClass.TryParse((string)val, out MessageIcon icon))
 				{
-					message.Icon = result5;
+					message.Icon = icon;
 				}
 			}
 			else if (name == StringResolver.GetString(117601))
@@ -859,9 +859,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					cell.Value = (TextJustification)val;
 				}
-				else if (val is string && TextJustificationExtensions.TryParse((string)val, out TextJustification result3))
+				else if (val is string && TextJustificationExtensions.TryParse((string)val, out TextJustification justification))
 				{
-					cell.Value = result3;
+					cell.Value = justification;
 				}
 			}
 			else if (name == StringResolver.GetString(110117))
@@ -910,9 +910,9 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 				{
 					cell.Value = (MessageIcon)val;
 				}
-				else if (val is string && MessageIconClass.TryParse((string)val, out MessageIcon result5))
+				else if (val is string && MessageIconClass.TryParse((string)val, out MessageIcon icon))
 				{
-					cell.Value = result5;
+					cell.Value = icon;
 				}
 			}
 			else if (name == StringResolver.GetString(109114))

@@ -483,28 +483,28 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             // rows.
             if (count <= 0)
                 return;
-            int count2 = SelectedColumns.Count;
+            int columnCount = SelectedColumns.Count;
             List<object[]> contents = new List<object[]>(count);
             List<bool[]> boldContents = new List<bool[]>(count);
             // Rebuilds the item lists of the two selection combos from the current design before
             // any row is built. The lists are cleared first so that repeated fills do not add
             // duplicates.
-            for (int i = 0; i < count2; i++)
+            for (int i = 0; i < columnCount; i++)
             {
                 GridContextItem item = SelectedColumns[i];
                 string columnName = item.ColumnName;
                 if (columnName == StringResolver.GetString(69378))
                 {
                     item.ComboBoxItems.Clear();
-                    using (IEnumerator<InfoDesign> enumerator = wd.InfoDesigns.GetDesignEnumerator())
+                    using (IEnumerator<InfoDesign> designEnumerator = wd.InfoDesigns.GetDesignEnumerator())
                     {
-                        while (enumerator.MoveNext())
+                        while (designEnumerator.MoveNext())
                         {
-                            InfoDesign current5 = enumerator.Current;
+                            InfoDesign infoDesign = designEnumerator.Current;
                             // Only info designs whose InfoType byte equals 1 are offered.
-                            if ((byte)current5.InfoType == 1)
+                            if ((byte)infoDesign.InfoType == 1)
                             {
-                                item.ComboBoxItems.Add(current5);
+                                item.ComboBoxItems.Add(infoDesign);
                             }
                         }
                     }
@@ -512,12 +512,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 else if (columnName == StringResolver.GetString(67261))
                 {
                     item.ComboBoxItems.Clear();
-                    using (IEnumerator<ViewPanelLayout> enumerator2 = wd.Layouts.GetEnumerator())
+                    using (IEnumerator<ViewPanelLayout> layoutEnumerator = wd.Layouts.GetEnumerator())
                     {
-                        while (enumerator2.MoveNext())
+                        while (layoutEnumerator.MoveNext())
                         {
-                            ViewPanelLayout current2 = enumerator2.Current;
-                            item.ComboBoxItems.Add(current2);
+                            ViewPanelLayout layout = layoutEnumerator.Current;
+                            item.ComboBoxItems.Add(layout);
                         }
                     }
                 }
@@ -528,26 +528,26 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             TestDefaults testDefaults = wd.TestDefaults;
             for (int j = 0; j < count; j++)
             {
-                EVRALIX.Project.Tests.TestDetails testDetails2 = testDetails[j];
-                Test test = testDetails2.Test;
+                EVRALIX.Project.Tests.TestDetails details = testDetails[j];
+                Test test = details.Test;
                 TestProcedure testProcedure = test != null ? test.Procedure : null;
                 // Rows that fail the filter are left out completely, so contents and boldContents
                 // stay the same length and in step.
-                if (ShouldApplyValue(testDetails2, filter, selected, wd))
+                if (ShouldApplyValue(details, filter, selected, wd))
                 {
                     object[] row = new object[SelectedColumns.Count + 2];
                     // One bold flag per selected column. It is indexed by k, unlike the row array,
                     // which is offset by 2.
                     bool[] boldItems = new bool[SelectedColumns.Count];
-                    row[0] = testDetails2;
-                    row[1] = testDetails2.Name;
-                    for (int k = 0; k < count2; k++)
+                    row[0] = details;
+                    row[1] = details.Name;
+                    for (int k = 0; k < columnCount; k++)
                     {
                         // The grid column for selected column k sits at k + 1 because of the
                         // hidden first column. Its text is the key used to pick a value.
                         string text = grid.Columns[k + 1].HeaderText;
-                        GridContextItem item2 = SelectedColumns[k];
-                        ContextItemType itemType = item2.ItemType;
+                        GridContextItem columnItem = SelectedColumns[k];
+                        ContextItemType itemType = columnItem.ItemType;
                         // Attribute columns take the attribute named by the column text. When the
                         // test is null they show empty text in bold. Other non-value types leave
                         // the cell null.
@@ -576,22 +576,22 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
                         if (text == StringResolver.GetString(67216))
                         {
-                            row[k + 2] = testDetails2.DefaultName;
+                            row[k + 2] = details.DefaultName;
                         }
                         else if (text == StringResolver.GetString(67518))
                         {
-                            row[k + 2] = testDetails2.Button1Text;
+                            row[k + 2] = details.Button1Text;
                         }
                         else if (text == StringResolver.GetString(67473))
                         {
-                            row[k + 2] = testDetails2.Button2Text;
+                            row[k + 2] = details.Button2Text;
                         }
                         else if (text == StringResolver.GetString(69378))
                         {
                             // The stored name is resolved to the InfoDesign object so the combo
                             // can show the entry. An unknown name becomes empty text. The cell is
                             // always bold.
-                            InfoDesign value = wd.InfoDesigns.FindByName(testDetails2.InfoDesignName);
+                            InfoDesign value = wd.InfoDesigns.FindByName(details.InfoDesignName);
                             if (value != null)
                                 row[k + 2] = value;
                             else
@@ -600,17 +600,17 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         }
                         else if (text == StringResolver.GetString(67578))
                         {
-                            row[k + 2] = testDetails2.ButtonIcon;
+                            row[k + 2] = details.ButtonIcon;
                         }
                         else if (text == StringResolver.GetString(66088))
                         {
-                            row[k + 2] = testDetails2.Description;
+                            row[k + 2] = details.Description;
                         }
                         else if (text == StringResolver.GetString(67261))
                         {
                             // The stored layout ID is resolved to the layout object. An unknown ID
                             // becomes empty text. The cell is always bold.
-                            ViewPanelLayout layout = wd.Layouts.FindById(testDetails2.ScreenLayoutID);
+                            ViewPanelLayout layout = wd.Layouts.FindById(details.ScreenLayoutID);
                             if (layout != null)
                                 row[k + 2] = layout;
                             else
@@ -619,27 +619,27 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         }
                         else if (text == StringResolver.GetString(72207))
                         {
-                            row[k + 2] = testDetails2.TestBehavior;
+                            row[k + 2] = details.TestBehavior;
                         }
                         else if (text == StringResolver.GetString(72294))
                         {
-                            row[k + 2] = testDetails2.GuidedTroubleshootingDescriptionType;
+                            row[k + 2] = details.GuidedTroubleshootingDescriptionType;
                         }
                         else if (text == StringResolver.GetString(123102))
                         {
-                            row[k + 2] = testDetails2.Button1IconFile;
+                            row[k + 2] = details.Button1IconFile;
                         }
                         else if (text == StringResolver.GetString(123815))
                         {
-                            row[k + 2] = testDetails2.Button2IconFile;
+                            row[k + 2] = details.Button2IconFile;
                         }
                         else if (text == StringResolver.GetString(130330))
                         {
-                            row[k + 2] = testDetails2.Button1TextColor;
+                            row[k + 2] = details.Button1TextColor;
                         }
                         else if (text == StringResolver.GetString(130705))
                         {
-                            row[k + 2] = testDetails2.Button2TextColor;
+                            row[k + 2] = details.Button2TextColor;
                         }
                         else if (text == StringResolver.GetString(130361))
                         {
@@ -660,12 +660,12 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                                 else if (TestParameterBehaviorClass.TryParseLegacy(attrText, out behavior))
                                     row[k + 2] = behavior;
                                 else
-                                    row[k + 2] = testDetails2.ParameterBehavior;
+                                    row[k + 2] = details.ParameterBehavior;
                                 boldItems[k] = false;
                             }
                             else
                             {
-                                row[k + 2] = testDetails2.ParameterBehavior;
+                                row[k + 2] = details.ParameterBehavior;
                                 boldItems[k] = true;
                             }
                         }
@@ -685,7 +685,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         }
                         else if (text == StringResolver.GetString(123824))
                         {
-                            row[k + 2] = testDetails2.RetestBehavior;
+                            row[k + 2] = details.RetestBehavior;
                         }
                         else if (text == StringResolver.GetString(130955))
                         {
@@ -1037,22 +1037,22 @@ namespace EVRALIX.Controls.GridView.ViewSettings
         /// </summary>
         private void UpdateButtonTextForBehavior(EVRALIX.Project.Tests.TestDetails testDetails, DataGridViewRow row)
         {
-            DataGridViewCell dataGridViewCell = null;
-            DataGridViewCell dataGridViewCell2 = null;
+            DataGridViewCell button1Cell = null;
+            DataGridViewCell button2Cell = null;
             // Searches every grid column for the two caption columns. Only the first match of each
             // counts, and the loop stops early once both are found.
             foreach (DataGridViewColumn item in row.DataGridView.Columns)
             {
                 string columnName = ((GridContextItem)item.Tag).ColumnName;
-                if (dataGridViewCell == null && columnName == StringResolver.GetString(98553))
+                if (button1Cell == null && columnName == StringResolver.GetString(98553))
                 {
-                    dataGridViewCell = row.Cells[item.Index];
+                    button1Cell = row.Cells[item.Index];
                 }
-                if (dataGridViewCell2 == null && columnName == StringResolver.GetString(98513))
+                if (button2Cell == null && columnName == StringResolver.GetString(98513))
                 {
-                    dataGridViewCell2 = row.Cells[item.Index];
+                    button2Cell = row.Cells[item.Index];
                 }
-                if (dataGridViewCell != null && dataGridViewCell2 != null)
+                if (button1Cell != null && button2Cell != null)
                 {
                     break;
                 }
@@ -1065,17 +1065,17 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 case TestBehavior.Normal:
                     break;
                 case TestBehavior.ConfigurationTest:
-                    if (dataGridViewCell != null)
+                    if (button1Cell != null)
                     {
-                        dataGridViewCell.Value = EVRALIX.WinFormStrings.IsNotConfiguration;
+                        button1Cell.Value = EVRALIX.WinFormStrings.IsNotConfiguration;
                     }
                     else
                     {
                         testDetails.Button1Text = EVRALIX.WinFormStrings.IsNotConfiguration;
                     }
-                    if (dataGridViewCell2 != null)
+                    if (button2Cell != null)
                     {
-                        dataGridViewCell2.Value = EVRALIX.WinFormStrings.IsConfiguration;
+                        button2Cell.Value = EVRALIX.WinFormStrings.IsConfiguration;
                     }
                     else
                     {
@@ -1083,18 +1083,18 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     }
                     return;
                 case TestBehavior.RepairTest:
-                    if (dataGridViewCell != null)
+                    if (button1Cell != null)
                     {
-                        dataGridViewCell.Value = EVRALIX.WinFormStrings.RepairAndRetest;
+                        button1Cell.Value = EVRALIX.WinFormStrings.RepairAndRetest;
                     }
                     else
                     {
                         testDetails.Button1Text = EVRALIX.WinFormStrings.RepairAndRetest;
                     }
                     // Repair behaviours have no second caption, so the second button is cleared.
-                    if (dataGridViewCell2 != null)
+                    if (button2Cell != null)
                     {
-                        dataGridViewCell2.Value = string.Empty;
+                        button2Cell.Value = string.Empty;
                     }
                     else
                     {
@@ -1102,17 +1102,17 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                     }
                     return;
                 case TestBehavior.RepairOnly:
-                    if (dataGridViewCell != null)
+                    if (button1Cell != null)
                     {
-                        dataGridViewCell.Value = EVRALIX.WinFormStrings.RepairAndContinue;
+                        button1Cell.Value = EVRALIX.WinFormStrings.RepairAndContinue;
                     }
                     else
                     {
                         testDetails.Button1Text = EVRALIX.WinFormStrings.RepairAndContinue;
                     }
-                    if (dataGridViewCell2 != null)
+                    if (button2Cell != null)
                     {
-                        dataGridViewCell2.Value = string.Empty;
+                        button2Cell.Value = string.Empty;
                     }
                     else
                     {
@@ -1122,17 +1122,17 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 case TestBehavior.ValidationTest:
                     break;
             }
-            if (dataGridViewCell != null)
+            if (button1Cell != null)
             {
-                dataGridViewCell.Value = EVRALIX.WinFormStrings.PassText1;
+                button1Cell.Value = EVRALIX.WinFormStrings.PassText1;
             }
             else
             {
                 testDetails.Button1Text = EVRALIX.WinFormStrings.PassText1;
             }
-            if (dataGridViewCell2 != null)
+            if (button2Cell != null)
             {
-                dataGridViewCell2.Value = EVRALIX.WinFormStrings.FailText1;
+                button2Cell.Value = EVRALIX.WinFormStrings.FailText1;
             }
             else
             {
