@@ -384,12 +384,12 @@ namespace EVRALIX.DataConverters.DASH
                     dc.LocalStatements.Add(new Statement(statementDefaultKey, statementText, statementImage, statementAudio));
             }
 
-            int s1 = popup.Count;
+            int rowCount = popup.Count;
 
             // Row 0 is skipped, so the capacity is one less than the row count. For example, 4
             // rows give 3 button rows.
-            List<string[]> buttons = new List<string[]>(s1 - 1);
-            for (int i = 1; i < s1; i++)
+            List<string[]> buttons = new List<string[]>(rowCount - 1);
+            for (int i = 1; i < rowCount; i++)
             {
                 buttons.Add(popup[i]);
             }

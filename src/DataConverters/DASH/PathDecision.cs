@@ -73,18 +73,18 @@ namespace EVRALIX.DataConverters.DASH
                 // The node counts as edited when the next node id or any of field path, operator,
                 // mask or value differs from the snapshot taken by SaveOriginalValues. Strings
                 // compare by exact characters, so a case change counts.
-                bool flag = _nextNodeID != OriginalNextNodeID;
+                bool nextNodeChanged = _nextNodeID != OriginalNextNodeID;
                 bool result;
-                if (!flag)
+                if (!nextNodeChanged)
                 {
-                    bool flag2 = _fieldPath != OriginalFieldPath;
-                    if (!flag2)
+                    bool fieldPathChanged = _fieldPath != OriginalFieldPath;
+                    if (!fieldPathChanged)
                     {
-                        bool flag3 = _operator != OriginalOperator;
-                        if (!flag3)
+                        bool operatorChanged = _operator != OriginalOperator;
+                        if (!operatorChanged)
                         {
-                            bool flag4 = _mask != OriginalMask;
-                            if (!flag4)
+                            bool maskChanged = _mask != OriginalMask;
+                            if (!maskChanged)
                             {
                                 result = (_value != OriginalValue);
                                 return result;
@@ -149,14 +149,14 @@ namespace EVRALIX.DataConverters.DASH
             studioWriter.WriteStartElement("PathDecision");
             studioWriter.WriteAttributeString("Operator", DecisionOperatorClass.GetStringValue(_operator));
             studioWriter.WriteAttributeString("FieldPath", _fieldPath);
-            bool flag = !string.IsNullOrWhiteSpace(_mask);
-            if (flag)
+            bool hasMask = !string.IsNullOrWhiteSpace(_mask);
+            if (hasMask)
             {
                 studioWriter.WriteAttributeString("Mask", _mask);
             }
             studioWriter.WriteAttributeString("Value", _value);
-            bool flag2 = OriginalNextNodeID != Guid.Empty;
-            if (flag2)
+            bool hasOriginalNextNode = OriginalNextNodeID != Guid.Empty;
+            if (hasOriginalNextNode)
             {
                 studioWriter.WriteAttributeString("OriginalNextNodeID", OriginalNextNodeID.ToString());
             }
@@ -174,14 +174,14 @@ namespace EVRALIX.DataConverters.DASH
         public override void AppendTreeText(StringBuilder buffer, int tabs)
         {
             buffer.Append("Decision");
-            bool flag = tabs > 0;
-            if (flag)
+            bool indented = tabs > 0;
+            if (indented)
             {
                 buffer.Append(new string(' ', tabs * 2));
             }
             buffer.AppendFormat("Operator = {0}, FieldPath = {1}", DecisionOperatorClass.GetStringValue(_operator), _fieldPath);
-            bool flag2 = !string.IsNullOrWhiteSpace(_mask);
-            if (flag2)
+            bool hasMask = !string.IsNullOrWhiteSpace(_mask);
+            if (hasMask)
             {
                 buffer.AppendFormat(", Mask = {0}", _mask);
             }
@@ -212,8 +212,8 @@ namespace EVRALIX.DataConverters.DASH
                     break;
                 case "operator":
                     oper = DecisionOperator.DEFAULT;
-                    bool flag = DecisionOperatorClass.TryParseDecisionOperator(value, ref oper);
-                    if (flag)
+                    bool operatorParsed = DecisionOperatorClass.TryParseDecisionOperator(value, ref oper);
+                    if (operatorParsed)
                     {
                         _operator = oper;
                     }
@@ -228,16 +228,16 @@ namespace EVRALIX.DataConverters.DASH
                 case "originalnextnodeid":
                 case "nextnodeid":
                     Guid nextNodeID;
-                    bool flag2 = Guid.TryParse(value, out nextNodeID);
-                    if (flag2)
+                    bool nextNodeParsed = Guid.TryParse(value, out nextNodeID);
+                    if (nextNodeParsed)
                     {
                         OriginalNextNodeID = nextNodeID;
                     }
                     break;
                 case "originaloperator":
                     oper = DecisionOperator.DEFAULT;
-                    bool flag3 = DecisionOperatorClass.TryParseDecisionOperator(value, ref oper);
-                    if (flag3)
+                    bool originalOperatorParsed = DecisionOperatorClass.TryParseDecisionOperator(value, ref oper);
+                    if (originalOperatorParsed)
                     {
                         OriginalOperator = oper;
                     }
@@ -259,16 +259,16 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         public void AppendTo(StringBuilder xmlStream)
         {
-            bool flag = !string.IsNullOrWhiteSpace(FieldPath);
-            if (flag)
+            bool hasFieldPath = !string.IsNullOrWhiteSpace(FieldPath);
+            if (hasFieldPath)
             {
                 xmlStream.AppendFormat("field=\"{0}\"", FieldPath);
             }
-            bool flag2 = !string.IsNullOrWhiteSpace(Mask);
-            if (flag2)
+            bool hasMask = !string.IsNullOrWhiteSpace(Mask);
+            if (hasMask)
             {
-                bool flag3 = xmlStream.Length > 0;
-                if (flag3)
+                bool needsSeparator = xmlStream.Length > 0;
+                if (needsSeparator)
                 {
                     xmlStream.Append(" ");
                 }
@@ -302,11 +302,11 @@ namespace EVRALIX.DataConverters.DASH
                     xmlStream.Append("exp=");
                     break;
             }
-            bool flag4 = !string.IsNullOrWhiteSpace(Value);
-            if (flag4)
+            bool hasValue = !string.IsNullOrWhiteSpace(Value);
+            if (hasValue)
             {
-                bool flag5 = xmlStream.Length > 0;
-                if (flag5)
+                bool needsSeparator = xmlStream.Length > 0;
+                if (needsSeparator)
                 {
                     xmlStream.Append(" ");
                 }
@@ -319,74 +319,74 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         public static PathDecision Parse(char unitTerminator, string inLine, string inLineNextElement)
         {
-            bool flag = string.IsNullOrWhiteSpace(inLine);
-            if (flag)
+            bool isBlank = string.IsNullOrWhiteSpace(inLine);
+            if (isBlank)
             {
                 return null;
             }
             StringBuilder stringBuilder = new StringBuilder(inLine.Length);
-            string text = string.Empty;
+            string fieldPath = string.Empty;
             int start = 0;
             int length = inLine.Length;
             GetNextField(stringBuilder, inLine, ref start, length);
-            string o = string.Empty;
+            string mask = string.Empty;
             DecisionOperator oper = DecisionOperator.DEFAULT;
-            string text3 = string.Empty;
-            bool flag2 = start >= length;
-            if (flag2)
+            string value = string.Empty;
+            bool endAfterField = start >= length;
+            if (endAfterField)
             {
                 return null;
             }
-            string text4 = stringBuilder.ToString();
-            string text5 = text4.ToLower();
+            string field = stringBuilder.ToString();
+            string fieldLower = field.ToLower();
             // The first field "default", in any case, makes an unconditional decision. Its field
             // path and mask are empty and its value is taken from inLineNextElement rather than
             // from this line.
-            bool flag3 = text5 == "default";
-            if (flag3)
+            bool isDefault = fieldLower == "default";
+            if (isDefault)
             {
                 oper = DecisionOperator.DEFAULT;
-                text3 = inLineNextElement;
-                return new PathDecision(text, o, oper, text3);
+                value = inLineNextElement;
+                return new PathDecision(fieldPath, mask, oper, value);
             }
-            text = text4;
+            fieldPath = field;
             GetNextField(stringBuilder, inLine, ref start, length);
-            bool flag4 = start >= length;
-            if (flag4)
+            bool endAfterOperator = start >= length;
+            if (endAfterOperator)
             {
                 return null;
             }
-            text4 = stringBuilder.ToString();
-            text5 = text4.ToLower();
-            bool flag5 = text4 == "exists";
-            if (flag5)
+            field = stringBuilder.ToString();
+            fieldLower = field.ToLower();
+            bool isExists = field == "exists";
+            if (isExists)
             {
                 start = length;
                 GetNextField(stringBuilder, inLine, ref start, length);
                 length = inLine.Length - 1;
-                bool flag6 = start >= length;
-                if (flag6)
+                bool endAfterExists = start >= length;
+                if (endAfterExists)
                 {
                     return null;
                 }
-                o = stringBuilder.ToString();
+                mask = stringBuilder.ToString();
                 GetNextField(stringBuilder, inLine, ref start, length);
-                bool flag7 = start >= length;
-                if (flag7)
+                bool endAfterMask = start >= length;
+                if (endAfterMask)
                 {
                     return null;
                 }
-                text4 = o;
-                text5 = text4.ToLower();
+                field = mask;
+                fieldLower = field.ToLower();
             }
             // For any operator word not listed here, oper stays DEFAULT, and the following field
             // is still read as the value.
-            switch (text5)
+            switch (fieldLower)
             {
-                // EXISTS takes no value, so text3 stays empty and nothing more is read.
+                // EXISTS takes no value, so value stays empty and nothing more is read.
                 case "exists":
                     oper = DecisionOperator.EXISTS;
-                    return new PathDecision(text, o, oper, text3);
+                    return new PathDecision(fieldPath, mask, oper, value);
                 case "eq":
                     oper = DecisionOperator.EQ;
                     break;
@@ -409,8 +409,8 @@ namespace EVRALIX.DataConverters.DASH
             // The value is the field after the operator word. For "Amount gt 5" this gives field
             // path "Amount", operator GT and value "5".
             GetNextField(stringBuilder, inLine, ref start, length);
-            text3 = stringBuilder.ToString();
-            return new PathDecision(text, o, oper, text3);
+            value = stringBuilder.ToString();
+            return new PathDecision(fieldPath, mask, oper, value);
         }
         /// <summary>
         /// Reads one field of name, from start up to but not including end, into buffer (cleared
@@ -420,31 +420,31 @@ namespace EVRALIX.DataConverters.DASH
         private static void GetNextField(StringBuilder buffer, string name, ref int start, int end)
         {
             buffer.Clear();
-            bool flag = false;
+            bool inField = false;
             bool separatorSeen = false;
             char c = ' ';
             for (int i = start; i < end; i++)
             {
-                bool flag2 = separatorSeen && name[i] != '>' && name[i] != '=' && name[i] != '<';
-                if (flag2)
+                bool fieldEnded = separatorSeen && name[i] != '>' && name[i] != '=' && name[i] != '<';
+                if (fieldEnded)
                 {
                     start = i;
                     return;
                 }
-                bool flag3 = name[i] == '>' || name[i] == '=' || name[i] == '<';
-                if (flag3)
+                bool isOperatorChar = name[i] == '>' || name[i] == '=' || name[i] == '<';
+                if (isOperatorChar)
                 {
-                    if (flag)
+                    if (inField)
                     {
                         start = i;
                         return;
                     }
-                    flag = true;
+                    inField = true;
                     separatorSeen = true;
                 }
                 else if (name[i] == '\'')
                 {
-                    if (!flag)
+                    if (!inField)
                     {
                         while (i < name.Length && name[i] == '\'')
                         {
@@ -457,7 +457,7 @@ namespace EVRALIX.DataConverters.DASH
                 }
                 else if (name[i] == ' ')
                 {
-                    if (!flag)
+                    if (!inField)
                     {
                         continue;
                     }
@@ -473,7 +473,7 @@ namespace EVRALIX.DataConverters.DASH
                 }
                 else if (name[i] == '[')
                 {
-                    if (flag)
+                    if (inField)
                     {
                         if (c == '[')
                         {
@@ -489,13 +489,13 @@ namespace EVRALIX.DataConverters.DASH
                     else
                     {
                         c = '[';
-                        flag = true;
+                        inField = true;
                         continue;
                     }
                 }
                 else if (name[i] == '\\')
                 {
-                    if (flag)
+                    if (inField)
                     {
                         if (c == '\\')
                         {
@@ -513,35 +513,35 @@ namespace EVRALIX.DataConverters.DASH
                     {
                         buffer.Append(name[i]);
                         c = '\\';
-                        flag = true;
+                        inField = true;
                         continue;
                     }
                 }
                 buffer.Append(name[i]);
-                bool flag16 = !flag;
-                if (flag16)
+                bool notInField = !inField;
+                if (notInField)
                 {
-                    flag = true;
+                    inField = true;
                 }
             }
             // When the field ends at end while still inside a backslash or bracket, the opener is
             // appended again, unless it is already the last character, so the field always ends
             // with it.
-            bool flag17 = c == '\\';
-            if (flag17)
+            bool inBackslash = c == '\\';
+            if (inBackslash)
             {
-                bool flag18 = buffer[buffer.Length - 1] != c;
-                if (flag18)
+                bool missingCloser = buffer[buffer.Length - 1] != c;
+                if (missingCloser)
                 {
                     buffer.Append(c);
                     return;
                 }
             }
-            bool flag19 = c == '[';
-            if (flag19)
+            bool inBracket = c == '[';
+            if (inBracket)
             {
-                bool flag20 = buffer[buffer.Length - 1] != c;
-                if (flag20)
+                bool missingCloser = buffer[buffer.Length - 1] != c;
+                if (missingCloser)
                 {
                     buffer.Append(c);
                 }
@@ -562,8 +562,8 @@ namespace EVRALIX.DataConverters.DASH
         /// </summary>
         public override string ToString()
         {
-            bool flag = Operator == DecisionOperator.DEFAULT;
-            if (flag)
+            bool isDefault = Operator == DecisionOperator.DEFAULT;
+            if (isDefault)
             {
                 return "Unconditional";
             }
@@ -598,8 +598,8 @@ namespace EVRALIX.DataConverters.DASH
             }
             // Field path "Total", operator GE and value "10" give "Total >= '10'". With mask "M"
             // the result is "Total M >= '10'".
-            bool flag2 = string.IsNullOrWhiteSpace(Mask);
-            if (flag2)
+            bool noMask = string.IsNullOrWhiteSpace(Mask);
+            if (noMask)
             {
                 return string.Format("{0} {1} '{2}'", FieldPath, text, Value);
             }

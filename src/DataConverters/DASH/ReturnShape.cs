@@ -70,9 +70,9 @@ namespace EVRALIX.DataConverters.DASH
                 return;
             }
 
-            if (string.Equals(str, StringResolver.GetString(98611)) && ReturnValueClass.TryParse(v, out ReturnValue returnValue2))
+            if (string.Equals(str, StringResolver.GetString(98611)) && ReturnValueClass.TryParse(v, out ReturnValue originalValue))
             {
-                OriginalValue = returnValue2;
+                OriginalValue = originalValue;
             }
         }
 

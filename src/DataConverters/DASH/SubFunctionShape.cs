@@ -217,8 +217,8 @@ namespace EVRALIX.DataConverters.DASH
             // ignored without error.
             if (subFunctions.Length != 2)
                 return;
-            string link1 = subFunctions[1];
-            SubFunctionShape node = new SubFunctionShape(link1, string.Empty, nextNodeID);
+            string functionName = subFunctions[1];
+            SubFunctionShape node = new SubFunctionShape(functionName, string.Empty, nextNodeID);
             dashShapes.AddShape(node, ref nextNodeID, ref pathNode);
         }
 

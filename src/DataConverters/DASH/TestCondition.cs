@@ -214,13 +214,13 @@ namespace EVRALIX.DataConverters.DASH
 			// Fields now contain the path, an optional mask, the operator and the value.
 			int length = sPath.Length;
 			StringBuilder field = new StringBuilder(sPath.Length);
-			int index1 = 0;
+			int position = 0;
 
 			// the first field is the field Path
-			GetNextField(field, sPath, ref index1, length);
+			GetNextField(field, sPath, ref position, length);
 			// A condition needs a path, an operator and a value; running out of input after the
 			// path or the operator gives null, not a partial condition.
-			if (index1 >= length)
+			if (position >= length)
 			{
 				// bad test condition. we should have at least two fields
 				return null;
@@ -228,8 +228,8 @@ namespace EVRALIX.DataConverters.DASH
 			sFieldPath = field.ToString();
 
 			// the second field is the comparison operator or the start of a mask.
-			GetNextField(field, sPath, ref index1, length);
-			if (index1 >= length)
+			GetNextField(field, sPath, ref position, length);
+			if (position >= length)
 			{
 				// bad test condition. we should have at least two fields
 				return null;
@@ -241,15 +241,15 @@ namespace EVRALIX.DataConverters.DASH
 			// the operator is the one after it.
 			if ((Operator == "[") || (sPathText == "["))
 			{
-				GetNextField(field, sPath, ref index1, length);
+				GetNextField(field, sPath, ref position, length);
 				sMaskPath = field.ToString();
-				if (index1 >= length)
+				if (position >= length)
 				{
 					return null;
 				}
 
-				GetNextField(field, sPath, ref index1, length);
-				if (index1 >= length)
+				GetNextField(field, sPath, ref position, length);
+				if (position >= length)
 				{
 					return null;
 				}
@@ -297,7 +297,7 @@ namespace EVRALIX.DataConverters.DASH
 						break;
 				}
 			}
-			GetNextField(field, sPath, ref index1, length);
+			GetNextField(field, sPath, ref position, length);
 			sValue = field.ToString();
 			return new TestCondition(eOp, sFieldPath, sValue, sMaskPath);
 		}
@@ -540,16 +540,16 @@ namespace EVRALIX.DataConverters.DASH
 		}
 		public override bool Equals(object obj)
 		{
-			TestCondition sd2 = obj as TestCondition;
-			if (sd2 != null)
+			TestCondition other = obj as TestCondition;
+			if (other != null)
 			{
-				if (string.Equals(this.FieldPath, sd2.FieldPath))
+				if (string.Equals(this.FieldPath, other.FieldPath))
 				{
-					if (this.Operator == sd2.Operator)
+					if (this.Operator == other.Operator)
 					{
-						if (string.Equals(this.Mask, sd2.Mask))
+						if (string.Equals(this.Mask, other.Mask))
 						{
-							if (string.Equals(this.Value, sd2.Value))
+							if (string.Equals(this.Value, other.Value))
 							{
 								return true;
 							}

@@ -275,13 +275,13 @@ namespace EVRALIX.DataConverters.DASH
             // shape without a progress bar rather than an error.
             BoolParser.TryParse(boolString, ref progressBar);
             string file = shapeData[ResourceArrays.GetInt32Element(20)]?.Trim();
-            string statementPart1 = shapeData[ResourceArrays.GetInt32Element(22)]?.Trim();
-            string statementPart2 = shapeData[ResourceArrays.GetInt32Element(49)]?.Trim();
+            string statementText = shapeData[ResourceArrays.GetInt32Element(22)]?.Trim();
+            string statementImage = shapeData[ResourceArrays.GetInt32Element(49)]?.Trim();
             // The element used for the length check is also used here as an index, so if the two
             // resolve to the same number this read is past the end of the array; keep the check
             // and these indices consistent.
-            string statementPart3 = shapeData[ResourceArrays.GetInt32Element(48)]?.Trim();
-            Statement statement = new Statement(file, statementPart1, statementPart2, statementPart3);
+            string statementFile = shapeData[ResourceArrays.GetInt32Element(48)]?.Trim();
+            Statement statement = new Statement(file, statementText, statementImage, statementFile);
             // A shape is added only when function, file and time are all non-blank; the statement
             // parts may be blank. When nothing is added, id and curNode are passed on untouched.
             if (!string.IsNullOrWhiteSpace(function) && !string.IsNullOrWhiteSpace(file) && !string.IsNullOrWhiteSpace(time))
