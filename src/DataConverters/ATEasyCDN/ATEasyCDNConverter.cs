@@ -560,9 +560,9 @@ namespace EVRALIX.DataConverters.ATEasyCDN
                     MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                string text = string.Format("Could not read project import, so create new project: {0}: {1}", path, Utilities.ExceptionMessage(e1));
+                string text = string.Format("Could not read project import, so create new project: {0}: {1}", path, Utilities.ExceptionMessage(ex));
                 string caption = "NewProject(path)";
                 MessageBox.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }

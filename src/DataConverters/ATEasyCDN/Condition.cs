@@ -283,7 +283,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
 
 
       //build the task list description
-      StringBuilder stSt1 = new StringBuilder();
+      StringBuilder repairText = new StringBuilder();
 
       MaintenanceProcedureExecution mpx = diagnosticStep.Execution as MaintenanceProcedureExecution;
 
@@ -316,11 +316,11 @@ namespace EVRALIX.DataConverters.ATEasyCDN
           FailureMode fm = design.FailureModes[ID];
           if (fm.FaultGroupMessage)
           {
-            if (stSt1.Length > 0)
+            if (repairText.Length > 0)
             {
-              stSt1.Append("\n\n");
+              repairText.Append("\n\n");
             }
-            stSt1.Append(fm.Name);
+            repairText.Append(fm.Name);
 
             // The item covered by this fault group message is excluded from the item list below,
             // so it is not repeated.
@@ -349,11 +349,11 @@ namespace EVRALIX.DataConverters.ATEasyCDN
           FailureMode fm = design.FailureModes[ID];
           if (fm.FaultGroupMessage)
           {
-            if (stSt1.Length > 0)
+            if (repairText.Length > 0)
             {
-              stSt1.Append("\n\n");
+              repairText.Append("\n\n");
             }
-            stSt1.Append(fm.Name);
+            repairText.Append(fm.Name);
 
             Item item = GetExcludedItem(mpx.RootFailureMode_IDs, fm, design);
             if (item != null)
@@ -385,22 +385,22 @@ namespace EVRALIX.DataConverters.ATEasyCDN
           if (excludeItemIDs.ContainsKey(item.ID))
             continue;
 
-          if (stSt1.Length > 0)
+          if (repairText.Length > 0)
           {
-            stSt1.Append("\n\n");
+            repairText.Append("\n\n");
           }
 
           if (conditionSet.UseDetailsInstructions)
           {
             string str = Condition.GetAttributeValue((IAttr)item, conditionSet.DetailsAttribute);
             if (str.Trim().Length > 0)
-              stSt1.AppendFormat("{0}\n{1}", item.Name, str);
+              repairText.AppendFormat("{0}\n{1}", item.Name, str);
             else
-              stSt1.AppendFormat("{0}", item.Name);
+              repairText.AppendFormat("{0}", item.Name);
           }
           else
           {
-            stSt1.AppendFormat("{0}", item.Name);
+            repairText.AppendFormat("{0}", item.Name);
           }
 
           //Loop over the list of root failures
@@ -461,8 +461,8 @@ namespace EVRALIX.DataConverters.ATEasyCDN
                 // Reverse order prints the level nearest the item first and the root failure last.
                 for (int ii = FStrings.Count - 1; ii >= 0; ii--)
                 {
-                  stSt1.Append("\n\n");
-                  stSt1.Append(FStrings[ii]);
+                  repairText.Append("\n\n");
+                  repairText.Append(FStrings[ii]);
                 }
               }
             }
@@ -474,7 +474,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
         System.Diagnostics.Trace.TraceError(Utilities.ExceptionMessage(ex));
       }
 
-      condition.repairInstructions = stSt1.ToString();
+      condition.repairInstructions = repairText.ToString();
 
       return condition;
     }
