@@ -40,26 +40,26 @@ namespace EVRALIX.DataConverters.MSWordReports
             add
             {
                 EventHandler eventHandler = UpdateStateChanged;
-                EventHandler eventHandler2;
+                EventHandler oldHandler;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, value2, eventHandler2);
+                    oldHandler = eventHandler;
+                    EventHandler newHandler = (EventHandler)Delegate.Combine(oldHandler, value);
+                    eventHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, oldHandler);
                 }
-                while (eventHandler != eventHandler2);
+                while (eventHandler != oldHandler);
             }
             remove
             {
                 EventHandler eventHandler = UpdateStateChanged;
-                EventHandler eventHandler2;
+                EventHandler oldHandler;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, value2, eventHandler2);
+                    oldHandler = eventHandler;
+                    EventHandler newHandler = (EventHandler)Delegate.Remove(oldHandler, value);
+                    eventHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, oldHandler);
                 }
-                while (eventHandler != eventHandler2);
+                while (eventHandler != oldHandler);
             }
         }
 

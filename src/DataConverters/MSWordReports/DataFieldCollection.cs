@@ -138,8 +138,8 @@ namespace EVRALIX.DataConverters.MSWordReports
 
 				while ((i < count) && (_hashList[i].HashCode == hashCode))
 					{
-                int index1=i++;
-                result = TestField(index1, field);
+                int candidateIndex=i++;
+                result = TestField(candidateIndex, field);
                 if (result != null)
                     return result;
 					}
@@ -290,8 +290,8 @@ namespace EVRALIX.DataConverters.MSWordReports
          result = _hashList[index];
          if (result == field)
             return result;
-         bool result1 = (result.Name == field.Name);
-         if (result1 == false)
+         bool sameName = (result.Name == field.Name);
+         if (sameName == false)
             return null;
          return result;
          }
@@ -389,7 +389,7 @@ namespace EVRALIX.DataConverters.MSWordReports
          string name  ;
 
 			int count           =_hashList.Count, 
-                index2          =0        ,
+                first          =0        ,
 				last               =count,
 				current            =0;
 
@@ -398,25 +398,25 @@ namespace EVRALIX.DataConverters.MSWordReports
 			// This searches by name.GetHashCode(), which finds the entry only if the field's
 			// HashCode equals its name's hash.
 			hashCode = name.GetHashCode();
-			while (index2 < last)
+			while (first < last)
 				{
-				current = (index2+((last-index2)/2));
+				current = (first+((last-first)/2));
 				if (_hashList[current].HashCode < hashCode)
 				   {
-                   index2 = (current +1);
+                   first = (current +1);
                    }
 				else
 				   {
                    last = current;
                    }
 				}
-			if ((index2 < count) && (_hashList[index2].HashCode == hashCode))
+			if ((first < count) && (_hashList[first].HashCode == hashCode))
 				{
-				if (_hashList[index2].Name == name)
+				if (_hashList[first].Name == name)
 				   {
-				   _hashList.RemoveAt(index2);
+				   _hashList.RemoveAt(first);
 				   }
-                int arrayIndex = index2-1;
+                int arrayIndex = first-1;
 				while ((arrayIndex >= 0) && (_hashList[arrayIndex].HashCode == hashCode))
 				   {
 					if (_hashList[arrayIndex].Name == name)
@@ -426,7 +426,7 @@ namespace EVRALIX.DataConverters.MSWordReports
 					arrayIndex--;
 					}
 
-				arrayIndex = index2+1;
+				arrayIndex = first+1;
 
 				while ((arrayIndex < _hashList.Count) && (_hashList[arrayIndex].HashCode == hashCode))
 					{
@@ -448,7 +448,7 @@ namespace EVRALIX.DataConverters.MSWordReports
             return false;
 
 			int count           =_NameList.Count, 
-                index2          =0,
+                first          =0,
 				last            =count,
 				current            =0;
 
@@ -456,29 +456,29 @@ namespace EVRALIX.DataConverters.MSWordReports
 			int hashCode;
 			string name = field.Name;
 			hashCode = name.GetHashCode();
-			while (index2 < last)
+			while (first < last)
 				{
-				current = (index2+((last-index2)/2));
+				current = (first+((last-first)/2));
 				if (_hashList[current].HashCode < hashCode)
 				   {
-                   index2 = (current +1);
+                   first = (current +1);
                    }
 				else
 				   {
                    last = current;
                    }
 				}
-			if ((index2 < count) && (_hashList[index2].HashCode == hashCode))
+			if ((first < count) && (_hashList[first].HashCode == hashCode))
 				{
-				if (_hashList[index2].Name == name)
+				if (_hashList[first].Name == name)
 				   {
-                   _NameList.Remove(_hashList[index2]);
-				   _hashList.RemoveAt(index2);
+                   _NameList.Remove(_hashList[first]);
+				   _hashList.RemoveAt(first);
 				   return true;
 				   }
 				else
 				   {
-                   int arrayIndex = index2-1;
+                   int arrayIndex = first-1;
 				   while ((arrayIndex >= 0) && (_hashList[arrayIndex].HashCode == hashCode))
 				      {
 						if (_hashList[arrayIndex].Name == name)
@@ -490,7 +490,7 @@ namespace EVRALIX.DataConverters.MSWordReports
 						arrayIndex--;
 					}
 
-					arrayIndex = index2+1;
+					arrayIndex = first+1;
 
 					while ((arrayIndex < count) && (_hashList[arrayIndex].HashCode == hashCode))
 					{

@@ -18,29 +18,29 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
 			add
 			{
 				EventHandler eventHandler = UpdateStateChanged;
-				EventHandler eventHandler2;
+				EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
+					oldHandler = eventHandler;
+					EventHandler newHandler = (EventHandler)Delegate.Combine(oldHandler, value);
 					// Retries until no other thread replaced the delegate between the read and the
 					// swap, so concurrent subscribers are never lost.
-					eventHandler = Interlocked.CompareExchange(ref UpdateStateChanged, value2, eventHandler2);
+					eventHandler = Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, oldHandler);
 				}
-				while (eventHandler != eventHandler2);
+				while (eventHandler != oldHandler);
 			}
 			remove
 			{
 				EventHandler eventHandler = UpdateStateChanged;
-				EventHandler eventHandler2;
+				EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
+					oldHandler = eventHandler;
+					EventHandler newHandler = (EventHandler)Delegate.Remove(oldHandler, value);
 					// Same lock-free retry as the add accessor, applied to removal.
-					eventHandler = Interlocked.CompareExchange(ref UpdateStateChanged, value2, eventHandler2);
+					eventHandler = Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, oldHandler);
 				}
-				while (eventHandler != eventHandler2);
+				while (eventHandler != oldHandler);
 			}
 		}
 		private void OnUpdateStateChanged(EventArgs e)
