@@ -176,10 +176,10 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 case ProcedureAuthorSource.ProcedureTestAttribute:
                     if (firstProcTest == null)
                         break;
-                    Attr a2 = firstProcTest.Attributes.Find(a => a.Template.Name == options.ProcedureAuthorAttribute);
-                    if (a2 == null)
+                    Attr testAttr = firstProcTest.Attributes.Find(a => a.Template.Name == options.ProcedureAuthorAttribute);
+                    if (testAttr == null)
                         break;
-                    author = a2.ToString();
+                    author = testAttr.ToString();
                     break;
                 case ProcedureAuthorSource.ExplicitlyDefined:
                     author = options.ProcedureAuthorExplicit;
@@ -262,27 +262,27 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     }
                     if (test == null)
                         break;
-                    Attr a2 = test.Attributes.FindByName(Options.ProcedureFCAttribute);
-                    if (a2 == null)
+                    Attr testAttr = test.Attributes.FindByName(Options.ProcedureFCAttribute);
+                    if (testAttr == null)
                         break;
-                    string s2 = a2.ToString();
-                    fcTokens.Add(s2);
+                    string testCode = testAttr.ToString();
+                    fcTokens.Add(testCode);
                     break;
                 case ProcedureFCSource.CombinedTestAttributes:
-                    var list2 = new List<Test>();
-                    getStepAttributeTests(step, list2);
-                    foreach (var t in list2)
+                    var tests = new List<Test>();
+                    getStepAttributeTests(step, tests);
+                    foreach (var t in tests)
                     {
-                        Attr a3 = t.Attributes.FindByName(Options.ProcedureFCAttribute);
-                        if (a3 == null)
+                        Attr attr = t.Attributes.FindByName(Options.ProcedureFCAttribute);
+                        if (attr == null)
                             continue;
-                        string s3 = a3.ToString();
-                        if (!String.IsNullOrEmpty(s3))
+                        string codes = attr.ToString();
+                        if (!String.IsNullOrEmpty(codes))
                         {
                             // A single attribute may hold several codes separated by backticks.
                             // "X1` X2``X1" gives the tokens X1 and X2: empty entries are dropped,
                             // and each token is trimmed before the set removes repeats.
-                            string[] split = s3.Split(new char[] { '`' }, StringSplitOptions.RemoveEmptyEntries);
+                            string[] split = codes.Split(new char[] { '`' }, StringSplitOptions.RemoveEmptyEntries);
                             for (int i = 0; i < split.Length; i++)
                             {
                                 string ssp = split[i].Trim();
@@ -295,9 +295,9 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     }
                     break;
                 case ProcedureFCSource.FaultGroupAttribute:
-                    var list3 = new List<MaintenanceProcedure>();
-                    CollectStepMaintenanceProcedures(step, list3);
-                    foreach (var mp in list3)
+                    var procedures = new List<MaintenanceProcedure>();
+                    CollectStepMaintenanceProcedures(step, procedures);
+                    foreach (var mp in procedures)
                     {
                         Attr fcAttr = mp.Attributes.FindByName(Options.ProcedureFCAttribute);
                         if (fcAttr == null)
@@ -371,10 +371,10 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                     }
                     if (test == null)
                         break;
-                    Attr a2 = test.Attributes.FindByName(Options.ProcedureTaskAttribute);
-                    if (a2 == null)
+                    Attr testAttr = test.Attributes.FindByName(Options.ProcedureTaskAttribute);
+                    if (testAttr == null)
                         break;
-                    sb.Append(a2.ToString());
+                    sb.Append(testAttr.ToString());
                     break;
                 case ProcedureTaskSource.ExplicitlyDefined:
                     // An unset explicit value leaves only "TASK: " in the line.
@@ -917,26 +917,26 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
             if (test.IsMultiOutcomeTest)
                 count = tsStep.FailSteps.Count;
 
-            int rownumber2 = rownumber + count;
-            string stepRange2 = rownumber2.ToString();
+            int lastRow = rownumber + count;
+            string stepRangeEnd = lastRow.ToString();
 
-            Color color2 = Color.FromArgb(255, 217, 152, 52);
+            Color stepColor = Color.FromArgb(255, 217, 152, 52);
             // These ranges start on the header row, so the coloured cells overwrite the grey A, B
             // and C header cells just written.
-            xlrng = sheet["A" + stepRange, "A" + stepRange2];
+            xlrng = sheet["A" + stepRange, "A" + stepRangeEnd];
             xlrng.Apply(Type.Missing);
-            FullCellSet(xlrng, testnumber.ToString(), color2, 32, false, false,
+            FullCellSet(xlrng, testnumber.ToString(), stepColor, 32, false, false,
                             StyleCode.xlHAlignCenter, PositionCode.xlVAlignCenter);
             // Test numbers advance only when a block is actually written.
             testnumber = testnumber + 1;
 
-            xlrng = sheet["B" + stepRange, "B" + stepRange2];
+            xlrng = sheet["B" + stepRange, "B" + stepRangeEnd];
             xlrng.Apply(Type.Missing);
-            FullCellSet(xlrng, text, color2, 32, false, false,
+            FullCellSet(xlrng, text, stepColor, 32, false, false,
                         StyleCode.xlHAlignCenter,
                         PositionCode.xlVAlignCenter);
 
-            xlrng = sheet["C" + stepRange, "C" + stepRange2];
+            xlrng = sheet["C" + stepRange, "C" + stepRangeEnd];
             xlrng.Apply(Type.Missing);
 
             StringBuilder sb = new StringBuilder();
@@ -967,7 +967,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
             }
 
             String strTitle = sb.ToString();
-            FullCellSet(xlrng, strTitle, color2, 32, false, false,
+            FullCellSet(xlrng, strTitle, stepColor, 32, false, false,
                         StyleCode.xlHAlignCenter,
                         PositionCode.xlVAlignCenter);
         }
