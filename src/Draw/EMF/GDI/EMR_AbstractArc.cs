@@ -53,8 +53,8 @@ namespace EVRALIX.Draw.EMF.GDI
 
             // After adding to the path, the end of the arc becomes the current position for the
             // next "To" record.
-            PointF p2 = a.Path.GetLastPoint();
-            a.CurrentPosition = p2;
+            PointF endPoint = a.Path.GetLastPoint();
+            a.CurrentPosition = endPoint;
         }
 
         /// <summary>

@@ -11,13 +11,13 @@ namespace EVRALIX.Draw.EMF.GDI
     {
         public override void Play(EMFImage image)
         {
-            GraphicsPath path1 = new GraphicsPath();
-            GraphicsPath path2;
+            GraphicsPath newPath = new GraphicsPath();
+            GraphicsPath path;
             int i;
             if (Points.Length != 0)
             {
-                path1 = new GraphicsPath();
-                path2 = path1;
+                newPath = new GraphicsPath();
+                path = newPath;
             }
             else
             {
@@ -25,14 +25,14 @@ namespace EVRALIX.Draw.EMF.GDI
             }
 
             Point[] cp;
-            Point p1;
+            Point startPoint;
             // The "To" variants start at the current position, so it is put in front of the
             // record's points.
             if (GetType() == typeof(EMR_PolyBezierTo) || GetType() == typeof(EMR_PolyBezierTo16))
             {
                 cp = new Point[Points.Length + 1];
                 cp[0] = new Point((int)image.CurrentPosition.X, (int)image.CurrentPosition.Y);
-                p1 = cp[0];
+                startPoint = cp[0];
 
                 for (i = 0; i < Points.Length; i++)
                 {
@@ -42,22 +42,22 @@ namespace EVRALIX.Draw.EMF.GDI
             else
             {
                 cp = Points;
-                p1 = cp[0];
+                startPoint = cp[0];
             }
 
             // Each pass reads cp[j..j+2]. A point count after the start that is not a multiple of
             // three overruns the array.
             for (int j = 1; j < cp.Length; j += 3)
             {
-                path2.AddBezier(p1, cp[j], cp[j + 1], cp[j + 2]);
+                path.AddBezier(startPoint, cp[j], cp[j + 1], cp[j + 2]);
                 // With a path open, the curves are added to it and not stroked, because the stroke
                 // test below fails.
                 if (image.Path != null)
                 {
-                    image.Path.AddBezier(p1, cp[j], cp[j + 1], cp[j + 2]);
+                    image.Path.AddBezier(startPoint, cp[j], cp[j + 1], cp[j + 2]);
                 }
 
-                p1 = cp[j + 2];
+                startPoint = cp[j + 2];
             }
 
             if (image.CurrentPen != null && image.Path == null)
@@ -65,7 +65,7 @@ namespace EVRALIX.Draw.EMF.GDI
                 Pen p = image.GetRop2Pen();
                 try
                 {
-                    image.Graphics.DrawPath(p, path2);
+                    image.Graphics.DrawPath(p, path);
                 }
                 finally
                 {
@@ -78,7 +78,7 @@ namespace EVRALIX.Draw.EMF.GDI
 
             // Left at the last end point, or at the start point when there is no full group of
             // three.
-            image.CurrentPosition = p1;
+            image.CurrentPosition = startPoint;
         }
 
         public override string ToString()

@@ -13,10 +13,10 @@ namespace EVRALIX.Draw.EMF.GDI
         {
             for (int i = 0; i < Points.Length; i++)
             {
-                Point[] p2 = Points[i];
+                Point[] polygon = Points[i];
                 if (image.CurrentBrush != null)
                 {
-                    image.Graphics.FillPolygon(image.CurrentBrush, p2, image.PolyFillMode);
+                    image.Graphics.FillPolygon(image.CurrentBrush, polygon, image.PolyFillMode);
                 }
 
                 if (image.CurrentPen != null)
@@ -24,7 +24,7 @@ namespace EVRALIX.Draw.EMF.GDI
                     Pen p = image.GetRop2Pen();
                     try
                     {
-                        image.Graphics.DrawPolygon(p, p2);
+                        image.Graphics.DrawPolygon(p, polygon);
                     }
                     finally
                     {

@@ -119,21 +119,21 @@ namespace EVRALIX.Draw.EMF.GDI
                 stringFormat.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
             }
 
-            Brush p2 = new SolidBrush(image.TextColor);
+            Brush textBrush = new SolidBrush(image.TextColor);
             try
             {
                 // Text is drawn only when the bounds have positive size and end to the right of
                 // x = 0.
                 if (layoutRectangle.Height > 0f && layoutRectangle.Width > 0f && layoutRectangle.Right > 0f)
                 {
-                    image.Graphics.DrawString(EmrText.Text, image.Font, p2, layoutRectangle, stringFormat);
+                    image.Graphics.DrawString(EmrText.Text, image.Font, textBrush, layoutRectangle, stringFormat);
                 }
             }
             finally
             {
-                if (p2 != null)
+                if (textBrush != null)
                 {
-                    p2.Dispose();
+                    textBrush.Dispose();
                 }
             }
         }

@@ -102,7 +102,7 @@ namespace EVRALIX.Draw.EMF.GDI
 		public override void Play(EMFImage image)
 		{
 			EMFImage eMFImage = image;
-			Image image1 = this.Image;
+			Image sourceImage = this.Image;
 			Rectangle destination = this.Destination;
 			int x = destination.X;
 			destination = this.Destination;
@@ -112,7 +112,7 @@ namespace EVRALIX.Draw.EMF.GDI
 			destination = this.Destination;
 			// Only the destination rectangle is used here; the image is scaled to fill it and
 			// Source, Usage and the raster operation are not applied.
-			eMFImage.DrawImageFiltered(image1, x, y, width, destination.Height);
+			eMFImage.DrawImageFiltered(sourceImage, x, y, width, destination.Height);
 		}
 	}
 }

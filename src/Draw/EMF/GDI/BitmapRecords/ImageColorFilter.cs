@@ -40,8 +40,8 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
                     int Apixel = pix.ToArgb();
                     // AdjustChannel receives and returns the whole packed 0xAARRGGBB value, not a
                     // single channel.
-                    int pix2 = AdjustChannel(Apixel);
-                    Color newpix = Color.FromArgb(pix2);
+                    int newArgb = AdjustChannel(Apixel);
+                    Color newpix = Color.FromArgb(newArgb);
                     tmpImage.SetPixel(x, y, newpix);
                 }
             }
