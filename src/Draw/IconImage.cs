@@ -23,37 +23,37 @@ namespace EVRALIX.Draw
             Graphics graphics = Graphics.FromImage(bitmap);
             int x = 0;
             int y = 0;
-            int num;
-            int num2;
+            int drawWidth;
+            int drawHeight;
             if (!keepAspectRatio || source.Height == source.Width)
             {
                 x = (y = 0);
-                num = (num2 = sideLength);
+                drawWidth = (drawHeight = sideLength);
             }
             else
             {
-                float num3 = (float)source.Width / (float)source.Height;
+                float aspectRatio = (float)source.Width / (float)source.Height;
                 // Wider than tall: full width, height shrunk and centred vertically. Example:
                 // 200x100 into 64 gives ratio 2, 64x32 drawn at y=16.
-                if (num3 > 1.0)
+                if (aspectRatio > 1.0)
                 {
-                    num = sideLength;
-                    num2 = (int)((float)sideLength / num3);
+                    drawWidth = sideLength;
+                    drawHeight = (int)((float)sideLength / aspectRatio);
                     x = 0;
-                    y = (sideLength - num2) / 2;
+                    y = (sideLength - drawHeight) / 2;
                 }
                 else
                 {
                     // Taller than wide: full height, width shrunk and centred. Example: 100x200
                     // into 64 gives ratio 0.5, 32x64 drawn at x=16.
-                    num = (int)((float)sideLength * num3);
-                    num2 = sideLength;
+                    drawWidth = (int)((float)sideLength * aspectRatio);
+                    drawHeight = sideLength;
                     y = 0;
-                    x = (sideLength - num) / 2;
+                    x = (sideLength - drawWidth) / 2;
                 }
             }
             graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-            graphics.DrawImage(source, x, y, num, num2);
+            graphics.DrawImage(source, x, y, drawWidth, drawHeight);
             graphics.Flush();
 			// The icon is copied from an HICON taken from the bitmap, and that native handle is
 			// then released.

@@ -24,7 +24,7 @@ namespace EVRALIX.Draw
                 image.RotateFlip(RotateFlipType.Rotate180FlipNone);
                 image.RotateFlip(RotateFlipType.Rotate180FlipNone);
             }
-            int height2;
+            int scaledHeight;
             // Without needToFill a narrower image is never enlarged: its own width is kept.
             if (!needToFill && image.Width <= width)
             {
@@ -32,14 +32,14 @@ namespace EVRALIX.Draw
             }
             // Height that the chosen width implies. Example: 400x200 at width 100 gives 50; if
             // that exceeds height, width is recomputed from height instead.
-            height2 = image.Height * width / image.Width;
-            if (height2 > height)
+            scaledHeight = image.Height * width / image.Width;
+            if (scaledHeight > height)
             {
                 width = image.Width * height / image.Height;
             }
             else
             {
-                height = height2;
+                height = scaledHeight;
             }
         return image.GetThumbnailImage(Math.Max(1, width), Math.Max(1, height), null, IntPtr.Zero);
         }
@@ -55,22 +55,22 @@ namespace EVRALIX.Draw
 		/// </summary>
 		public static Image ResizeToBounds(Image image, int width, int height)
 		{
-			int width2 = image.Width;
-			int height2 = image.Height;
+			int sourceWidth = image.Width;
+			int sourceHeight = image.Height;
 
-			float num = Math.Min(((float)width / (float)width2), ((float)height / (float)height2));
+			float scale = Math.Min(((float)width / (float)sourceWidth), ((float)height / (float)sourceHeight));
 
 			// Truncation can yield 0 for a very thin image, and a zero-sized Bitmap throws, so each side is kept at least 1.
-			int width3 = Math.Max(1, (int)((float)width2 * num));
+			int newWidth = Math.Max(1, (int)((float)sourceWidth * scale));
 
-			int height3 = Math.Max(1, (int)((float)height2 * num));
-			Bitmap bitmap2 = new Bitmap(width3, height3);
+			int newHeight = Math.Max(1, (int)((float)sourceHeight * scale));
+			Bitmap resized = new Bitmap(newWidth, newHeight);
 
-			Graphics graphics2 = Graphics.FromImage(bitmap2);
-			graphics2.InterpolationMode = InterpolationMode.HighQualityBicubic;
-			graphics2.DrawImage(image, 0, 0, width3, height3);
-			graphics2.Dispose();
-			return bitmap2;
+			Graphics graphics = Graphics.FromImage(resized);
+			graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+			graphics.DrawImage(image, 0, 0, newWidth, newHeight);
+			graphics.Dispose();
+			return resized;
 		}
 
 		public static Image ResizeToDefault(this Image img)

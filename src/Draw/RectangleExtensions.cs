@@ -19,61 +19,61 @@ namespace EVRALIX.Draw
         public static RectangleF ToRectangleF(float left, float top, float right, float bottom)
         {
             float x;
-            float right2;
+            float maxX;
             // Equal coordinates take the else branch and give a zero width; the same holds for
             // height.
             if (left < right)
             {
                 x = left;
-                right2 = right;
+                maxX = right;
             }
             else
             {
                 x = right;
-                right2 = left;
+                maxX = left;
             }
             float y;
-            float bottom2;
+            float maxY;
             if (top < bottom)
             {
                 y = top;
-                bottom2 = bottom;
+                maxY = bottom;
             }
             else
             {
                 y = bottom;
-                bottom2 = top;
+                maxY = top;
             }
-            // right2 - x is always >= 0 because right2 is the larger value.
-            return new RectangleF(x, y, right2 - x, bottom2 - y);
+            // maxX - x is always >= 0 because maxX is the larger value.
+            return new RectangleF(x, y, maxX - x, maxY - y);
         }
         public static Rectangle ToRectangle(int left, int top, int right, int bottom)
         {
             int x;
-            int right2;
+            int maxX;
             if (left < right)
             {
                 x = left;
-                right2 = right;
+                maxX = right;
             }
             else
             {
                 x = right;
-                right2 = left;
+                maxX = left;
             }
             int y;
-            int bottom2;
+            int maxY;
             if (top < bottom)
             {
                 y = top;
-                bottom2 = bottom;
+                maxY = bottom;
             }
             else
             {
                 y = bottom;
-                bottom2 = top;
+                maxY = top;
             }
-            return new Rectangle(x, y, right2 - x, bottom2 - y);
+            return new Rectangle(x, y, maxX - x, maxY - y);
         }
         public static Rectangle ToRectangle(Point first, Point second)
         {

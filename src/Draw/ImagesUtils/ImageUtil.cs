@@ -25,9 +25,9 @@ namespace EVRALIX.Draw.ImagesUtils
                 graphics.Dispose();
                 pSourceBitmap = image;
             }
-            BitmapData bitmapdata = pSourceBitmap.LockBits(new Rectangle(0, 0, pSourceBitmap.Width, pSourceBitmap.Height), ImageLockMode.ReadOnly, pSourceBitmap.PixelFormat);
+            BitmapData sourceData = pSourceBitmap.LockBits(new Rectangle(0, 0, pSourceBitmap.Width, pSourceBitmap.Height), ImageLockMode.ReadOnly, pSourceBitmap.PixelFormat);
             Bitmap bitmap = new Bitmap(pSourceBitmap.Width, pSourceBitmap.Height, PixelFormat.Format1bppIndexed);
-            BitmapData bitmapdata2 = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format1bppIndexed);
+            BitmapData indexedData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format1bppIndexed);
             for (int i = 0; i <= checked(pSourceBitmap.Height - 1); i += 1)
             {
                 for (int j = 0; j <= checked(pSourceBitmap.Width - 1); j += 1)
@@ -35,21 +35,21 @@ namespace EVRALIX.Draw.ImagesUtils
                     // The offset assumes 3 bytes per pixel, which holds because the source is
                     // forced to 24bpp above. Stride is used instead of Width * 3 because rows are
                     // padded to a 4-byte boundary.
-                    int num = checked((i * bitmapdata.Stride) + (j * 3));
+                    int offset = checked((i * sourceData.Stride) + (j * 3));
                     // In 24bpp memory the bytes are ordered blue, green, red, so the red channel
                     // is read at offset +2 and blue at +0.
-                    Color color = Color.FromArgb(Marshal.ReadByte(bitmapdata.Scan0, checked(num + 2)), Marshal.ReadByte(bitmapdata.Scan0, checked(num + 1)), Marshal.ReadByte(bitmapdata.Scan0, num));
+                    Color color = Color.FromArgb(Marshal.ReadByte(sourceData.Scan0, checked(offset + 2)), Marshal.ReadByte(sourceData.Scan0, checked(offset + 1)), Marshal.ReadByte(sourceData.Scan0, offset));
                     // A pixel whose HSL brightness is above 0.7 sets the bit to 1; every other
                     // pixel stays 0, because a freshly created bitmap starts zeroed. The colour
                     // each bit shows comes from the new bitmap's default palette.
                     if (color.GetBrightness() > 0.7f)
                     {
-                        new ImageUtil().SetIndexedPixel(j, i, bitmapdata2, true);
+                        new ImageUtil().SetIndexedPixel(j, i, indexedData, true);
                     }
                 }
             }
-            bitmap.UnlockBits(bitmapdata2);
-            pSourceBitmap.UnlockBits(bitmapdata);
+            bitmap.UnlockBits(indexedData);
+            pSourceBitmap.UnlockBits(sourceData);
             return bitmap;
         }
 
@@ -60,12 +60,12 @@ namespace EVRALIX.Draw.ImagesUtils
             {
                 // The new size is the original size times the factor, rounded. For example,
                 // 1000×750 at 0.5 gives 500×375.
-                Bitmap pSourceImage2 = new Bitmap((int)Math.Round(unchecked((double)bitmap.Width * pResizeFactor)), (int)Math.Round(unchecked((double)bitmap.Height * pResizeFactor)));
-                Graphics graphics = Graphics.FromImage(pSourceImage2);
-                graphics.DrawImage(bitmap, 0, 0, pSourceImage2.Width + 1, pSourceImage2.Height + 1);
+                Bitmap scaledImage = new Bitmap((int)Math.Round(unchecked((double)bitmap.Width * pResizeFactor)), (int)Math.Round(unchecked((double)bitmap.Height * pResizeFactor)));
+                Graphics graphics = Graphics.FromImage(scaledImage);
+                graphics.DrawImage(bitmap, 0, 0, scaledImage.Width + 1, scaledImage.Height + 1);
                 bitmap = null;
                 graphics.Dispose();
-                pSourceImage = pSourceImage2;
+                pSourceImage = scaledImage;
             }
         }
 
@@ -74,18 +74,18 @@ namespace EVRALIX.Draw.ImagesUtils
             // The smaller of the two ratios is used, so the whole image fits inside the box while
             // keeping its aspect ratio. For example, a 400×300 box and a 800×400 image give ratios
             // 0.5 and 0.75, and 0.5 is chosen.
-            float num = (float)pObjPictureBox.Width / (float)pSourceImage.Width;
-            float num2 = (float)pObjPictureBox.Height / (float)pSourceImage.Height;
-            float num3;
-            if (num > num2)
+            float widthRatio = (float)pObjPictureBox.Width / (float)pSourceImage.Width;
+            float heightRatio = (float)pObjPictureBox.Height / (float)pSourceImage.Height;
+            float ratio;
+            if (widthRatio > heightRatio)
             {
-                num3 = num2;
+                ratio = heightRatio;
             }
             else
             {
-                num3 = num;
+                ratio = widthRatio;
             }
-            ScaleImage(ref pSourceImage, num3);
+            ScaleImage(ref pSourceImage, ratio);
         }
 
         public static void NormalizeOrientation(ref PictureBox pObjPictureBox)
@@ -110,10 +110,10 @@ namespace EVRALIX.Draw.ImagesUtils
 
         public static void ReadBoxDimensions(ref PictureBox pObjPictureBox)
         {
-            int num = pObjPictureBox.Height;
-            int num2 = pObjPictureBox.Width;
-            pObjPictureBox.Width = num;
-            pObjPictureBox.Height = num2;
+            int oldHeight = pObjPictureBox.Height;
+            int oldWidth = pObjPictureBox.Width;
+            pObjPictureBox.Width = oldHeight;
+            pObjPictureBox.Height = oldWidth;
         }
 
         public static void RotateImage(ref Image pSourceImage, int pTurns)
@@ -212,32 +212,32 @@ namespace EVRALIX.Draw.ImagesUtils
                 // This requires the parent to be a Panel; the cast throws otherwise.
                 Size pSize = pPictureBox.Parent.Size;
                 System.Windows.Forms.Padding margin = pPictureBox.Parent.Padding;
-                int num = margin.Left;
-                int num2 = margin.Top;
+                int padLeft = margin.Left;
+                int padTop = margin.Top;
                 Panel parent = (Panel)pPictureBox.Parent;
-                int num3 = parent.HorizontalScroll.Value;
-                int num4 = parent.VerticalScroll.Value;
+                int scrollX = parent.HorizontalScroll.Value;
+                int scrollY = parent.VerticalScroll.Value;
                 Point point;
                 // An axis on which the box is smaller than the panel is centred, offset by the
                 // panel's padding. An axis on which it is larger is aligned to the padding minus
                 // the current scroll value, so the visible region stays put while scrolling.
                 if (s.Width < pSize.Width && s.Height > pSize.Height)
                 {
-                    point = new Point((pSize.Width - s.Width) / 2 + num, num2 - num4);
+                    point = new Point((pSize.Width - s.Width) / 2 + padLeft, padTop - scrollY);
                 }
                 else if (s.Width > pSize.Width && s.Height < pSize.Height)
                 {
-                    point = new Point(num - num3, (pSize.Height - s.Height) / 2 + num2);
+                    point = new Point(padLeft - scrollX, (pSize.Height - s.Height) / 2 + padTop);
                 }
                 else if (s.Width < pSize.Width && s.Height < pSize.Height)
                 {
                     // For example, a 200×100 box in a 400×300 panel with zero padding is placed at
                     // (100, 100).
-                    point = new Point((pSize.Width - s.Width) / 2 + num, (pSize.Height - s.Height) / 2 + num2);
+                    point = new Point((pSize.Width - s.Width) / 2 + padLeft, (pSize.Height - s.Height) / 2 + padTop);
                 }
                 else
                 {
-                    point = new Point(num - num3, num2 - num4);
+                    point = new Point(padLeft - scrollX, padTop - scrollY);
                 }
                 pPictureBox.Location = point;
                 pPictureBox.Bounds = new Rectangle(point, s);
@@ -246,23 +246,23 @@ namespace EVRALIX.Draw.ImagesUtils
 
         public static void ArrangeChildControls(ref PictureBox pObjPictureBox)
         {
-            Control control = pObjPictureBox.Parent;
-            if (control != null)
+            Control parent = pObjPictureBox.Parent;
+            if (parent != null)
             {
                 Size s = pObjPictureBox.Parent.Size;
-                int num = checked(s.Height - 18);
+                int childHeight = checked(s.Height - 18);
                 s = pObjPictureBox.Parent.Size;
-                int num2 = checked(s.Width - 18);
+                int childWidth = checked(s.Width - 18);
                 Point point = new Point(0, 0);
                 // Only PictureBox children are resized, all to the same size, and stacked at the
                 // origin.
-                foreach (Control control2 in pObjPictureBox.Parent.Controls)
+                foreach (Control child in pObjPictureBox.Parent.Controls)
                 {
-                    if (control2 is PictureBox)
+                    if (child is PictureBox)
                     {
-                        control2.Height = num;
-                        control2.Width = num2;
-                        control2.Location = point;
+                        child.Height = childHeight;
+                        child.Width = childWidth;
+                        child.Location = point;
                     }
                 }
             }
@@ -286,13 +286,13 @@ namespace EVRALIX.Draw.ImagesUtils
 
         public static string SaveImageToTemp(Image pSourceImage)
         {
-            string text = Path.GetTempPath() + "\\IWURTP";
+            string tempPrefix = Path.GetTempPath() + "\\IWURTP";
             // The millisecond timestamp keeps names unique across calls, though calls within the
             // same millisecond would reuse one name.
-            string text2 = string.Format("{0:yyyyMMddHHmmssfff}", DateTime.Now);
-            string text3 = text + text2 + ".tif";
-            pSourceImage.Save(text3, ImageFormat.Tiff);
-            return text3;
+            string timestamp = string.Format("{0:yyyyMMddHHmmssfff}", DateTime.Now);
+            string fileName = tempPrefix + timestamp + ".tif";
+            pSourceImage.Save(fileName, ImageFormat.Tiff);
+            return fileName;
         }
 
         public static Image LoadImageFromFile(string pFilePath, int pFrameIndex)
@@ -307,13 +307,13 @@ namespace EVRALIX.Draw.ImagesUtils
                 Bitmap bitmap = (Bitmap)Image.FromStream(fileStream);
                 // The frame index is zero-based and must be less than the page frame count.
                 bitmap.SelectActiveFrame(FrameDimension.Page, pFrameIndex);
-                Bitmap bitmap2 = new Bitmap(bitmap.Width, bitmap.Height);
-                Graphics graphics = Graphics.FromImage(bitmap2);
+                Bitmap frameCopy = new Bitmap(bitmap.Width, bitmap.Height);
+                Graphics graphics = Graphics.FromImage(frameCopy);
                 graphics.InterpolationMode = InterpolationMode.Bicubic;
                 graphics.DrawImage(bitmap, 0, 0, bitmap.Width, bitmap.Height);
                 graphics.Dispose();
                 fileStream.Close();
-                return bitmap2;
+                return frameCopy;
             }
         }
 
@@ -487,15 +487,15 @@ namespace EVRALIX.Draw.ImagesUtils
         {
             checked
             {
-                int num2 = 0;
+                int index = 0;
                 ImageCodecInfo[] imageEncoders = ImageCodecInfo.GetImageEncoders();
-                while (num2 < imageEncoders.Length)
+                while (index < imageEncoders.Length)
                 {
-                    if (imageEncoders[num2].MimeType == mimeType)
+                    if (imageEncoders[index].MimeType == mimeType)
                     {
-                        return imageEncoders[num2];
+                        return imageEncoders[index];
                     }
-                    num2 += 1;
+                    index += 1;
                 }
                 return null;
             }
