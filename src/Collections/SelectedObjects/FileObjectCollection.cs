@@ -266,12 +266,12 @@ namespace EVRALIX.Collections.SelectedObjects
             }
             if (low < Count && this[low].HashCode == hash)
             {
-                FileObject obj = this[low].RemoveByFilename(a);
-                if (obj != null)
+                FileObject removed = this[low].RemoveByFilename(a);
+                if (removed != null)
                 {
                     // The removed object is passed to FileRemoved so handlers can still inspect it
                     // after it has left the collection.
-                    OnFileObjectRemoved(new FileObjectArgs(obj));
+                    OnFileObjectRemoved(new FileObjectArgs(removed));
                     return true;
                 }
             }

@@ -23,32 +23,32 @@ namespace EVRALIX.Collections.SelectedObjects
     {
       add
       {
-        FolderObjectAddedHandler objectAddedHandler = this.FolderObjectAdded;
-        FolderObjectAddedHandler comparand;
+        FolderObjectAddedHandler currentHandler = this.FolderObjectAdded;
+        FolderObjectAddedHandler oldHandler;
         do
         {
-          comparand = objectAddedHandler;
-          FolderObjectAddedHandler objectAddedHandler1 = (FolderObjectAddedHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
+          oldHandler = currentHandler;
+          FolderObjectAddedHandler newHandler = (FolderObjectAddedHandler) Delegate.Combine((Delegate) oldHandler, (Delegate) value);
           // If another thread changed the field between the read and this swap, CompareExchange
           // returns the newer value and the loop retries on it, so no concurrent subscription is
           // lost.
-          objectAddedHandler = Interlocked.CompareExchange<FolderObjectAddedHandler>(ref this.FolderObjectAdded, objectAddedHandler1, comparand);
+          currentHandler = Interlocked.CompareExchange<FolderObjectAddedHandler>(ref this.FolderObjectAdded, newHandler, oldHandler);
         }
-        while (objectAddedHandler != comparand);
+        while (currentHandler != oldHandler);
       }
       remove
       {
-        FolderObjectAddedHandler objectAddedHandler = this.FolderObjectAdded;
-        FolderObjectAddedHandler comparand;
+        FolderObjectAddedHandler currentHandler = this.FolderObjectAdded;
+        FolderObjectAddedHandler oldHandler;
         do
         {
-          comparand = objectAddedHandler;
-          FolderObjectAddedHandler objectAddedHandler1 = (FolderObjectAddedHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
+          oldHandler = currentHandler;
+          FolderObjectAddedHandler newHandler = (FolderObjectAddedHandler) Delegate.Remove((Delegate) oldHandler, (Delegate) value);
           // This uses the same retry loop as the add accessor, so a concurrent add or remove is
           // not overwritten.
-          objectAddedHandler = Interlocked.CompareExchange<FolderObjectAddedHandler>(ref this.FolderObjectAdded, objectAddedHandler1, comparand);
+          currentHandler = Interlocked.CompareExchange<FolderObjectAddedHandler>(ref this.FolderObjectAdded, newHandler, oldHandler);
         }
-        while (objectAddedHandler != comparand);
+        while (currentHandler != oldHandler);
       }
     }
 
@@ -66,27 +66,27 @@ namespace EVRALIX.Collections.SelectedObjects
     {
       add
       {
-        FolderObjectRemovedHandler objectRemovedHandler = this.FolderObjectRemoved;
-        FolderObjectRemovedHandler comparand;
+        FolderObjectRemovedHandler currentHandler = this.FolderObjectRemoved;
+        FolderObjectRemovedHandler oldHandler;
         do
         {
-          comparand = objectRemovedHandler;
-          FolderObjectRemovedHandler objectRemovedHandler1 = (FolderObjectRemovedHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
-          objectRemovedHandler = Interlocked.CompareExchange<FolderObjectRemovedHandler>(ref this.FolderObjectRemoved, objectRemovedHandler1, comparand);
+          oldHandler = currentHandler;
+          FolderObjectRemovedHandler newHandler = (FolderObjectRemovedHandler) Delegate.Combine((Delegate) oldHandler, (Delegate) value);
+          currentHandler = Interlocked.CompareExchange<FolderObjectRemovedHandler>(ref this.FolderObjectRemoved, newHandler, oldHandler);
         }
-        while (objectRemovedHandler != comparand);
+        while (currentHandler != oldHandler);
       }
       remove
       {
-        FolderObjectRemovedHandler objectRemovedHandler = this.FolderObjectRemoved;
-        FolderObjectRemovedHandler comparand;
+        FolderObjectRemovedHandler currentHandler = this.FolderObjectRemoved;
+        FolderObjectRemovedHandler oldHandler;
         do
         {
-          comparand = objectRemovedHandler;
-          FolderObjectRemovedHandler objectRemovedHandler1 = (FolderObjectRemovedHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
-          objectRemovedHandler = Interlocked.CompareExchange<FolderObjectRemovedHandler>(ref this.FolderObjectRemoved, objectRemovedHandler1, comparand);
+          oldHandler = currentHandler;
+          FolderObjectRemovedHandler newHandler = (FolderObjectRemovedHandler) Delegate.Remove((Delegate) oldHandler, (Delegate) value);
+          currentHandler = Interlocked.CompareExchange<FolderObjectRemovedHandler>(ref this.FolderObjectRemoved, newHandler, oldHandler);
         }
-        while (objectRemovedHandler != comparand);
+        while (currentHandler != oldHandler);
       }
     }
 
@@ -102,27 +102,27 @@ namespace EVRALIX.Collections.SelectedObjects
     {
       add
       {
-        FolderObjectChangedHandler objectChangedHandler = this.FolderObjectChanged;
-        FolderObjectChangedHandler comparand;
+        FolderObjectChangedHandler currentHandler = this.FolderObjectChanged;
+        FolderObjectChangedHandler oldHandler;
         do
         {
-          comparand = objectChangedHandler;
-          FolderObjectChangedHandler objectChangedHandler1 = (FolderObjectChangedHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
-          objectChangedHandler = Interlocked.CompareExchange<FolderObjectChangedHandler>(ref this.FolderObjectChanged, objectChangedHandler1, comparand);
+          oldHandler = currentHandler;
+          FolderObjectChangedHandler newHandler = (FolderObjectChangedHandler) Delegate.Combine((Delegate) oldHandler, (Delegate) value);
+          currentHandler = Interlocked.CompareExchange<FolderObjectChangedHandler>(ref this.FolderObjectChanged, newHandler, oldHandler);
         }
-        while (objectChangedHandler != comparand);
+        while (currentHandler != oldHandler);
       }
       remove
       {
-        FolderObjectChangedHandler objectChangedHandler = this.FolderObjectChanged;
-        FolderObjectChangedHandler comparand;
+        FolderObjectChangedHandler currentHandler = this.FolderObjectChanged;
+        FolderObjectChangedHandler oldHandler;
         do
         {
-          comparand = objectChangedHandler;
-          FolderObjectChangedHandler objectChangedHandler1 = (FolderObjectChangedHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
-          objectChangedHandler = Interlocked.CompareExchange<FolderObjectChangedHandler>(ref this.FolderObjectChanged, objectChangedHandler1, comparand);
+          oldHandler = currentHandler;
+          FolderObjectChangedHandler newHandler = (FolderObjectChangedHandler) Delegate.Remove((Delegate) oldHandler, (Delegate) value);
+          currentHandler = Interlocked.CompareExchange<FolderObjectChangedHandler>(ref this.FolderObjectChanged, newHandler, oldHandler);
         }
-        while (objectChangedHandler != comparand);
+        while (currentHandler != oldHandler);
       }
     }
 
@@ -178,28 +178,28 @@ namespace EVRALIX.Collections.SelectedObjects
     {
       int fdHashCode = StringCasedCompare.GetHashCode(fo.DirectoryName);
       int count = this.Count;
-      int index1 = 0;
-      int num = count;
+      int low = 0;
+      int high = count;
       // This is a lower-bound search that stops at the first bucket whose HashCode is at least the
       // target. For example, with hashes [3, 7, 9], a target of 8 ends at index 2, and a target of
       // 7 ends at index 1.
-      while (index1 < num)
+      while (low < high)
       {
-        // Halving the gap instead of computing (index1 + num) / 2 keeps the sum from overflowing
+        // Halving the gap instead of computing (low + high) / 2 keeps the sum from overflowing
         // int.
-        int index2 = index1 + (num - index1) / 2;
-        if (this[index2].HashCode < fdHashCode)
-          index1 = index2 + 1;
+        int mid = low + (high - low) / 2;
+        if (this[mid].HashCode < fdHashCode)
+          low = mid + 1;
         else
-          num = index2;
+          high = mid;
       }
       // A bucket with this hash already exists, so the folder joins that bucket instead of
       // starting a new one.
-      if (index1 < count && this[index1].HashCode == fdHashCode)
+      if (low < count && this[low].HashCode == fdHashCode)
       {
         // When the folder is already present in the bucket, nothing changes and no Added event is
         // raised.
-        if (!this[index1].AddIfAbsent(fo))
+        if (!this[low].AddIfAbsent(fo))
           return;
         this.OnFolderObjectAdded(new FolderObjectArgs(fo));
       }
@@ -208,10 +208,10 @@ namespace EVRALIX.Collections.SelectedObjects
         FolderObjectHashList folderObjectHashList = new FolderObjectHashList(fo);
         // Inserting at the lower-bound index keeps the list sorted. An index equal to Count means
         // the new hash is larger than every existing one.
-        if (index1 >= count)
+        if (low >= count)
           this._list.Add(folderObjectHashList);
         else
-          this._list.Insert(index1, folderObjectHashList);
+          this._list.Insert(low, folderObjectHashList);
         this.OnFolderObjectAdded(new FolderObjectArgs(fo));
       }
     }
@@ -220,18 +220,18 @@ namespace EVRALIX.Collections.SelectedObjects
     {
       int fdHashCode = StringCasedCompare.GetHashCode(filePath);
       int count = this.Count;
-      int index1 = 0;
-      int num = count;
-      while (index1 < num)
+      int low = 0;
+      int high = count;
+      while (low < high)
       {
-        int index2 = index1 + (num - index1) / 2;
-        if (this[index2].HashCode < fdHashCode)
-          index1 = index2 + 1;
+        int mid = low + (high - low) / 2;
+        if (this[mid].HashCode < fdHashCode)
+          low = mid + 1;
         else
-          num = index2;
+          high = mid;
       }
       // Returns null when no bucket has this hash or when the bucket holds no matching name.
-      return index1 < count && this[index1].HashCode == fdHashCode ? this[index1].FindByName(filePath) : (FolderObject) null;
+      return low < count && this[low].HashCode == fdHashCode ? this[low].FindByName(filePath) : (FolderObject) null;
     }
 
     public FolderObject AddFromDirectory(FolderObject folderObject, DirectoryInfo directory)
@@ -256,20 +256,20 @@ namespace EVRALIX.Collections.SelectedObjects
     {
       int fdHashCode = StringCasedCompare.GetHashCode(fileName);
       int count = this.Count;
-      int index1 = 0;
-      int num = count;
-      while (index1 < num)
+      int low = 0;
+      int high = count;
+      while (low < high)
       {
-        int index2 = index1 + (num - index1) / 2;
-        if (this[index2].HashCode < fdHashCode)
-          index1 = index2 + 1;
+        int mid = low + (high - low) / 2;
+        if (this[mid].HashCode < fdHashCode)
+          low = mid + 1;
         else
-          num = index2;
+          high = mid;
       }
       // Returns false without raising an event when no bucket has this hash.
-      if (index1 >= count || this[index1].HashCode != fdHashCode)
+      if (low >= count || this[low].HashCode != fdHashCode)
         return false;
-      FolderObject fo = this[index1].RemoveByName(fileName);
+      FolderObject fo = this[low].RemoveByName(fileName);
       if (fo == null)
         return false;
       // The Removed event is raised only after a folder has actually been taken out of its bucket.
@@ -297,17 +297,17 @@ namespace EVRALIX.Collections.SelectedObjects
           // The handlers are taken as a snapshot of the invocation list, so each one is
           // unsubscribed through the thread-safe remove accessor while the loop runs over a fixed
           // array.
-          Delegate[] invocationList1 = this.FolderObjectAdded != null ? this.FolderObjectAdded.GetInvocationList() : (Delegate[]) null;
-          if (invocationList1 != null)
+          Delegate[] addedHandlers = this.FolderObjectAdded != null ? this.FolderObjectAdded.GetInvocationList() : (Delegate[]) null;
+          if (addedHandlers != null)
           {
-            for (int index = 0; index < invocationList1.Length; ++index)
-              this.FolderObjectAddedEvent -= (FolderObjectAddedHandler) invocationList1[index];
+            for (int index = 0; index < addedHandlers.Length; ++index)
+              this.FolderObjectAddedEvent -= (FolderObjectAddedHandler) addedHandlers[index];
           }
-          Delegate[] invocationList2 = this.FolderObjectRemoved != null ? this.FolderObjectRemoved.GetInvocationList() : (Delegate[]) null;
-          if (invocationList2 != null)
+          Delegate[] removedHandlers = this.FolderObjectRemoved != null ? this.FolderObjectRemoved.GetInvocationList() : (Delegate[]) null;
+          if (removedHandlers != null)
           {
-            for (int index = 0; index < invocationList2.Length; ++index)
-              this.FolderObjectRemovedEvent -= (FolderObjectRemovedHandler) invocationList2[index];
+            for (int index = 0; index < removedHandlers.Length; ++index)
+              this.FolderObjectRemovedEvent -= (FolderObjectRemovedHandler) removedHandlers[index];
           }
           this.ClearAll();
         }

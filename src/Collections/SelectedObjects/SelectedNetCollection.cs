@@ -70,8 +70,8 @@ namespace EVRALIX.Collections.SelectedObjects
 		{
 			// Linear scan because the list is ordered by ID, not name; returns the first match or
 			// null.
-			int num = _list.Count;
-			for (int i = 0; i < num; i++)
+			int count = _list.Count;
+			for (int i = 0; i < count; i++)
 			{
 				if (_list[i].Name == name)
 				{

@@ -1283,9 +1283,9 @@ namespace EVRALIX.Collections.SelectedObjects
                         AddMessage(message);
                     }
 
-                    foreach (InfoDesign design2 in Enumerate<InfoDesign>(diagnostic.InfoDesigns.GetDesignEnumerator()))
+                    foreach (InfoDesign infoDesign in Enumerate<InfoDesign>(diagnostic.InfoDesigns.GetDesignEnumerator()))
                     {
-                        AddInfoDesign(design2);
+                        AddInfoDesign(infoDesign);
                     }
 
                     foreach (IReportConfiguration configuration in Enumerate<IReportConfiguration>(diagnostic.Reports.GetConfigurationEnumerator()))

@@ -8,13 +8,13 @@ namespace EVRALIX.Collections.SelectedObjects
 		{
 			// Reads the attribute on the enum member itself; values without a named member make
 			// GetField return null.
-			GridTitleAttribute[] array = (GridTitleAttribute[])e.GetType().GetField(e.ToString()).GetCustomAttributes(typeof(GridTitleAttribute), false);
-			if (array.Length == 0)
+			GridTitleAttribute[] attributes = (GridTitleAttribute[])e.GetType().GetField(e.ToString()).GetCustomAttributes(typeof(GridTitleAttribute), false);
+			if (attributes.Length == 0)
 			{
 				// Members without a GridTitle yield an empty title.
 				return "";
 			}
-			return array[0].Title;
+			return attributes[0].Title;
 		}
 	}
 }

@@ -28,19 +28,19 @@ namespace EVRALIX.Collections.SelectedObjects
 		{
 			int i = 0;
 			int count = this._list.Count;
-			int num = count;
-			while (i < num)
+			int high = count;
+			while (i < high)
 			{
 				// Lower-bound search: ends at the first index whose ID is not below id, or at
 				// Count if none is.
-				int num2 = i + (num - i) / 2;
-				if (this._list[num2].ID >= id)
+				int mid = i + (high - i) / 2;
+				if (this._list[mid].ID >= id)
 				{
-					num = num2;
+					high = mid;
 				}
 				else
 				{
-					i = num2 + 1;
+					i = mid + 1;
 				}
 			}
 			// Index equal to count means every ID was smaller, so the ID is absent.
@@ -56,17 +56,17 @@ namespace EVRALIX.Collections.SelectedObjects
 		{
 			int i = 0;
 			int count = this._list.Count;
-			int num = count;
-			while (i < num)
+			int high = count;
+			while (i < high)
 			{
-				int num2 = i + (num - i) / 2;
-				if (this._list[num2].ID >= id)
+				int mid = i + (high - i) / 2;
+				if (this._list[mid].ID >= id)
 				{
-					num = num2;
+					high = mid;
 				}
 				else
 				{
-					i = num2 + 1;
+					i = mid + 1;
 				}
 			}
 			if (i < count && this._list[i].ID == id)
@@ -115,17 +115,17 @@ namespace EVRALIX.Collections.SelectedObjects
 			int id = obj.ID;
 			int count = this._list.Count;
 			int i = 0;
-			int num = count;
-			while (i < num)
+			int high = count;
+			while (i < high)
 			{
-				int num2 = i + (num - i) / 2;
-				if (this._list[num2].ID >= id)
+				int mid = i + (high - i) / 2;
+				if (this._list[mid].ID >= id)
 				{
-					num = num2;
+					high = mid;
 				}
 				else
 				{
-					i = num2 + 1;
+					i = mid + 1;
 				}
 			}
 			// Only the same instance is rejected; a different layout with an equal ID is inserted
@@ -168,17 +168,17 @@ namespace EVRALIX.Collections.SelectedObjects
 			int id = obj.ID;
 			int count = this._list.Count;
 			int i = 0;
-			int num = count;
-			while (i < num)
+			int high = count;
+			while (i < high)
 			{
-				int num2 = i + (num - i) / 2;
-				if (this._list[num2].ID >= id)
+				int mid = i + (high - i) / 2;
+				if (this._list[mid].ID >= id)
 				{
-					num = num2;
+					high = mid;
 				}
 				else
 				{
-					i = num2 + 1;
+					i = mid + 1;
 				}
 			}
 			// Compares by reference, so an equal-ID layout that is another instance is not
