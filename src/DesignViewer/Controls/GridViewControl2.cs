@@ -1141,8 +1141,8 @@ namespace DesignViewer.Controls
                     }
                     else
                     {
-                        string str = value.ToString();
-                        row.Visible = str.Contains(filter);
+                        string valueText = value.ToString();
+                        row.Visible = valueText.Contains(filter);
                     }
                 }
             }

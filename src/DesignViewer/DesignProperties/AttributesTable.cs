@@ -27,12 +27,12 @@ namespace DesignViewer.DesignProperties
 				{
 					foreach (EVRALIX.Project.Types.Attr attr in attributes)
 					{
-						string value2 = attr.Value;
-						if (string.IsNullOrEmpty(value2) || value2 == null)
-							value2 = "(blank)";
+						string displayValue = attr.Value;
+						if (string.IsNullOrEmpty(displayValue) || displayValue == null)
+							displayValue = "(blank)";
 						// Cells go in column order, so the template name lands in column 0 and
 						// the attribute value in column 1.
-						Rows.Add(new object[] { attr.Template.Name, value2 });
+						Rows.Add(new object[] { attr.Template.Name, displayValue });
 					}
 					// Sorting with a custom comparer orders rows by column 0, which holds the
 					// template name.

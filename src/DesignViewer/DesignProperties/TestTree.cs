@@ -258,19 +258,19 @@ namespace DesignViewer.DesignProperties
           iNodesCount = tNodesCol.Count;
           for (tIndex = iNodesCount - 1; tIndex >= 0; tIndex--)
           {
-            TestTreeNode tn1;
+            TestTreeNode testNode;
             if (tNodesCol[tIndex] is TestTreeNode)
             {
-              tn1 = (TestTreeNode)tNodesCol[tIndex];
+              testNode = (TestTreeNode)tNodesCol[tIndex];
               // Tests are matched by reference, so an equal but different Test object is not
               // found; if it is not in the tree, the selection is left unchanged.
-              if (tn1.Test == test)
+              if (testNode.Test == test)
               {
                 // Have to expand the node first.
                 nodes[gIndex].ExpandAll();
 
                 // Select the node.
-                SelectedNode = tn1;
+                SelectedNode = testNode;
 
                 bBreake = true;
                 break;

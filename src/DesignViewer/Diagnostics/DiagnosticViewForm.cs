@@ -462,10 +462,10 @@ namespace DesignViewer.Diagnostics
         /// </summary>
         private void eXpressDiagnosticViewPort1_NodeSelected(object sender, NodeSelectedArgs e)
         {
-            NodeLayout nodeLayout2 = e.SelectedNode;
-            if (nodeLayout2 != null)
+            NodeLayout nodeLayout = e.SelectedNode;
+            if (nodeLayout != null)
             {
-                AbstractStep step = nodeLayout2.CurrentStep;
+                AbstractStep step = nodeLayout.CurrentStep;
                 TitleBar_StepName.Text = GetStepNodeName(step);
                 DiagnosticStep diagnosticStep = step == null ? null : step.GetDiagnosticStep();
                 DiagnosticProcedureDiagnosis currentMainDiagnosis = null;
@@ -491,12 +491,12 @@ namespace DesignViewer.Diagnostics
                         }
                     }
                 }
-                FillTestResults(currentMainDiagnosis, nodeLayout2);
+                FillTestResults(currentMainDiagnosis, nodeLayout);
                 // The current main diagnosis is assigned before the suspects are computed, because
                 // both that and SetSelectedDiagnosis read it. This raises the change event, which
                 // refreshes the statistics.
                 Controller.Session.CurrentMainDiagnosis = currentMainDiagnosis;
-                CalculateAvailableSuspectsFromStep(nodeLayout2);
+                CalculateAvailableSuspectsFromStep(nodeLayout);
                 SetSelectedDiagnosis(currentMainDiagnosis, step);
                 Controller.Session.RebuildItemStatuses();
                 ExecutionType execType = step.Execution.ExecutionKind;
@@ -981,7 +981,7 @@ namespace DesignViewer.Diagnostics
             else
                 MenuItem_ShowTime.Visibility = ElementVisibility.Collapsed;
             // Column indexes for the extra attributes start at 5, after the fixed columns 0..4.
-            int num = 5;
+            int columnIndex = 5;
             // This sets the columns' context menu
             int si = 3;
 
@@ -1001,7 +1001,7 @@ namespace DesignViewer.Diagnostics
                 menuItem.Click += new EventHandler(AttrItem_Click);
                 menuItem.ToggleStateChanged += new StateChangedEventHandler(AttrItem_ToggleStateChanged);
                 textColumn.Tag = t;
-                SelectorList.Add(new ColumnSelector(t, num++));
+                SelectorList.Add(new ColumnSelector(t, columnIndex++));
             }
         }
 
@@ -1080,17 +1080,17 @@ namespace DesignViewer.Diagnostics
                 strat.Tag = strategy.PrimaryProcedures;
                 tree.Add(strat);
                 FillProcedureList(strategy.PrimaryProcedures, strat.Nodes);
-                RadTreeNode child2 = new RadTreeNode("Secondary Path");
-                child2.Value = 0;
-                child2.SvgImage = svgImages[0];
-                child2.Tag = strategy.PrimaryProcedures;
-                tree.Add(child2);
-                FillProcedureList(strategy.SecondaryProcedures, child2.Nodes);
+                RadTreeNode secondaryNode = new RadTreeNode("Secondary Path");
+                secondaryNode.Value = 0;
+                secondaryNode.SvgImage = svgImages[0];
+                secondaryNode.Tag = strategy.PrimaryProcedures;
+                tree.Add(secondaryNode);
+                FillProcedureList(strategy.SecondaryProcedures, secondaryNode.Nodes);
                 // When every secondary procedure was already nested under a primary step, the
                 // grouping is undone and the primary procedure nodes move to the top level.
-                if (child2.Nodes.Count == 0)
+                if (secondaryNode.Nodes.Count == 0)
                 {
-                    tree.Remove(child2);
+                    tree.Remove(secondaryNode);
                     tree.Remove(strat);
                     // The child nodes are copied out first, because a node cannot be added to the
                     // tree while it still belongs to another collection.
@@ -1179,9 +1179,9 @@ namespace DesignViewer.Diagnostics
             if (step.Execution.ExecutionKind != ExecutionType.DiagnosticProcedure) return;
             DiagnosticProcedure proc = ((DiagnosticProcedureExecution)step.Execution).Procedure;
             proc.IsBuilt = true;
-            foreach (AbstractStep step2 in proc.DetectionSteps)
+            foreach (AbstractStep detectionStep in proc.DetectionSteps)
             {
-                AddDiagnosticStep(node.Nodes, step2, proc, true);
+                AddDiagnosticStep(node.Nodes, detectionStep, proc, true);
             }
         }
         /// <summary>
@@ -1224,10 +1224,10 @@ namespace DesignViewer.Diagnostics
             }
             if (step.Description.Contains(" - "))
             {
-                int num = step.Description.IndexOf(" - ");
-                if ((num >= 0) && (num < step.Description.Length))
+                int separatorIndex = step.Description.IndexOf(" - ");
+                if ((separatorIndex >= 0) && (separatorIndex < step.Description.Length))
                 {
-                    formatedName = step.Description.Substring(0, num);
+                    formatedName = step.Description.Substring(0, separatorIndex);
                 }
             }
             return String.Format("{0} - {1}", step.Name, formatedName);

@@ -241,7 +241,7 @@ namespace DesignViewer.Diagnostics.Nodes
         {
             const char OpenBracket = '{', CloseBracket = '}';
 
-            bool flag = false;
+            bool inToken = false;
 
             this.ComponentDesignator.Clear();
             this.ReferenceBuilder.Clear();
@@ -253,7 +253,7 @@ namespace DesignViewer.Diagnostics.Nodes
 
                 if (c == CloseBracket)
                 {
-                    if (flag == true)
+                    if (inToken == true)
                     {
                         string text = this.ReferenceBuilder.ToString();
                         // Token names are compared case-sensitively here, unlike attribute names
@@ -281,16 +281,16 @@ namespace DesignViewer.Diagnostics.Nodes
                     }
                     // An unmatched '}' outside a token is dropped rather than copied.
                     this.ReferenceBuilder.Clear();
-                    flag = false;
+                    inToken = false;
                 }
                 else if (c == OpenBracket)
                 {
                     // A second '{' before '}' discards what was collected, so only the innermost
                     // token counts.
                     this.ReferenceBuilder.Clear();
-                    flag = true;
+                    inToken = true;
                 }
-                else if (flag == true)
+                else if (inToken == true)
                 {
                     this.ReferenceBuilder.Append(c);
                 }

@@ -889,15 +889,15 @@ namespace DesignViewer.Diagnostics.Nodes
             {
                 nodeColor = System.Drawing.Color.FromArgb(244, 255, 244);
             }
-            GraphicsPath path2 = GraphicUtil.CreateRoundedRectPath(x, y, width, height, 0x10a, height, RectangleCorners.All);
+            GraphicsPath nodePath = GraphicUtil.CreateRoundedRectPath(x, y, width, height, 0x10a, height, RectangleCorners.All);
 
             using (Brush nodeColorBrush = new SolidBrush(nodeColor))
             {
-                g.FillPath(nodeColorBrush, path2);
+                g.FillPath(nodeColorBrush, nodePath);
             }
             using (Pen jackPen = new Pen(nodeColor))
             {
-                g.DrawPath(jackPen, path2);
+                g.DrawPath(jackPen, nodePath);
             }
 
             string descriptionString;

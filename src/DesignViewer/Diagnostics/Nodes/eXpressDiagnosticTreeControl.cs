@@ -162,10 +162,10 @@ namespace DesignViewer.Diagnostics.Nodes
             g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
             g.Clear( DefaultColors.ControlBackground );
 
-            int num = CurrentNodes.Count;
+            int nodeCount = CurrentNodes.Count;
 
             // Set all nodes to back painted status
-            for( int i = 0; i < num; i++ )
+            for( int i = 0; i < nodeCount; i++ )
             {
                 node = CurrentNodes[i];
                 var testExecution = node.CurrentStep.Execution as TestExecution;
@@ -178,7 +178,7 @@ namespace DesignViewer.Diagnostics.Nodes
             Brush boxFillBrush = new SolidBrush( Color.FromArgb( 109, 211, 225 ) );
             Pen   boxPen       = new Pen( Color.FromArgb( 0, 0, 250 ) );
 
-            for( int i = 0; i < num; i++ )
+            for( int i = 0; i < nodeCount; i++ )
             {
                 node = CurrentNodes[i];
 
