@@ -328,9 +328,9 @@ namespace EVRALIX.Authoring
                     // The workbench output goes in a sibling folder named after the project file.
                     // For example, C:\X\Proj.cdp gives C:\X\Proj_Workbench.
                     string root = Path.GetFileNameWithoutExtension(Filename) + "_Workbench";
-                    string root1 = Path.Combine(Path.GetDirectoryName(Filename), root);
+                    string workbenchFolder = Path.Combine(Path.GetDirectoryName(Filename), root);
 
-                    Project.Configuration.WriteWorkbench(root1, false, false);
+                    Project.Configuration.WriteWorkbench(workbenchFolder, false, false);
                 }
 
                 // After a completed write every update flag is reset. The project contents stay.

@@ -44,15 +44,15 @@ namespace EVRALIX.EmbeddedFormat
         /// <param name="username"></param>
         public EmbeddedVersion AddNew(WorkbenchDiagnostic d, string action, string username)
         {
-            EmbeddedVersion obj;
+            EmbeddedVersion version;
             // The first entry has no predecessor; every later entry is linked to the entry
             // currently last in the list, so entries must be added in history order.
             if (_list.Count == 0)
-                obj = new EmbeddedVersion(d, action, username);
+                version = new EmbeddedVersion(d, action, username);
             else
-                obj = new EmbeddedVersion(d, _list[_list.Count - 1], action, username);
-            _list.Add(obj);
-            return obj;
+                version = new EmbeddedVersion(d, _list[_list.Count - 1], action, username);
+            _list.Add(version);
+            return version;
         }
 
         /// <summary>
@@ -103,10 +103,10 @@ namespace EVRALIX.EmbeddedFormat
             // process child tags
             while (X.FindStartTag(ATag))
             {
-                EmbeddedVersion obj = X.ReadClassData<EmbeddedVersion>(ATag);
-                if (obj != null)
+                EmbeddedVersion version = X.ReadClassData<EmbeddedVersion>(ATag);
+                if (version != null)
                 {
-                    _list.Add(obj);
+                    _list.Add(version);
                 }
             }
             return true;

@@ -88,10 +88,10 @@ namespace EVRALIX.Reports
         {
             // Only used to preset capacity; a missing or non-positive value leaves the list at its
             // default size.
-            int num = reader.GetAttribute("Count", 0);
-            if (num > 0)
+            int count = reader.GetAttribute("Count", 0);
+            if (count > 0)
             {
-                list.Capacity = num;
+                list.Capacity = count;
             }
         }
         #endregion //IXmlReaderPreProcess Interface

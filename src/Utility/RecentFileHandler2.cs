@@ -85,31 +85,31 @@ namespace EVRALIX.Utility
 
 		private void WriteKey(string ValueName, string Value)
 		{
-			RegistryKey registryKey = Registry.CurrentUser.CreateSubKey(this.CompanyKeyName);
-			RegistryKey registryKey2 = registryKey.CreateSubKey(this.ProductKeyName);
-			RegistryKey registryKey3 = registryKey2.CreateSubKey(this.RecentFileTypeKeyName);
-			registryKey3.SetValue(ValueName, Value, RegistryValueKind.String);
-			registryKey3.Close();
-			registryKey2.Close();
-			registryKey.Close();
+			RegistryKey companyKey = Registry.CurrentUser.CreateSubKey(this.CompanyKeyName);
+			RegistryKey productKey = companyKey.CreateSubKey(this.ProductKeyName);
+			RegistryKey recentFilesKey = productKey.CreateSubKey(this.RecentFileTypeKeyName);
+			recentFilesKey.SetValue(ValueName, Value, RegistryValueKind.String);
+			recentFilesKey.Close();
+			productKey.Close();
+			companyKey.Close();
 		}
 
 		private string ReadKey(string ValueName)
 		{
 			// CreateSubKey opens or creates each level, so reading never fails on a first run; a
 			// missing value is stored as an empty string.
-			RegistryKey registryKey = Registry.CurrentUser.CreateSubKey(this.CompanyKeyName);
-			RegistryKey registryKey2 = registryKey.CreateSubKey(this.ProductKeyName);
-			RegistryKey registryKey3 = registryKey2.CreateSubKey(this.RecentFileTypeKeyName);
-			object value = registryKey3.GetValue(ValueName);
+			RegistryKey companyKey = Registry.CurrentUser.CreateSubKey(this.CompanyKeyName);
+			RegistryKey productKey = companyKey.CreateSubKey(this.ProductKeyName);
+			RegistryKey recentFilesKey = productKey.CreateSubKey(this.RecentFileTypeKeyName);
+			object value = recentFilesKey.GetValue(ValueName);
 			if (value == null)
 			{
 				value = string.Empty;
-				registryKey3.SetValue(ValueName, string.Empty);
+				recentFilesKey.SetValue(ValueName, string.Empty);
 			}
-			registryKey3.Close();
-			registryKey2.Close();
-			registryKey.Close();
+			recentFilesKey.Close();
+			productKey.Close();
+			companyKey.Close();
 			return (string)value;
 		}
 
@@ -117,16 +117,16 @@ namespace EVRALIX.Utility
 		{
 			this.RecentProjectFiles.Clear();
 
-			int num = 0;
-			while (num < this.RecentFileCount)
+			int slot = 0;
+			while (slot < this.RecentFileCount)
 			{
 				// Only paths that still exist are loaded, so gaps close up; with a count of 5 and
 				// slot 2 gone, slots 3 to 5 move to positions 2 to 4.
-				if (new RecentFile(this.ReadKey(this.RecentFileValueName + (num + 1).ToString())).Exists)
+				if (new RecentFile(this.ReadKey(this.RecentFileValueName + (slot + 1).ToString())).Exists)
 				{
-					this.RecentProjectFiles.Add(new RecentFile(this.ReadKey(this.RecentFileValueName + (num + 1).ToString())));
+					this.RecentProjectFiles.Add(new RecentFile(this.ReadKey(this.RecentFileValueName + (slot + 1).ToString())));
 				}
-				num++;
+				slot++;
 			}
 			this.CreateRecentFileList();
 		}
@@ -192,9 +192,9 @@ namespace EVRALIX.Utility
 
 			this.DropDownItems.Clear();
 
-			int num = this.RecentProjectFiles.Count;
+			int fileCount = this.RecentProjectFiles.Count;
 			int j = 0;
-			while (j < num)
+			while (j < fileCount)
 			{
 				// Blank slots get no menu item but keep their numbers, so captions can skip digits
 				// and still point to the right list index.
