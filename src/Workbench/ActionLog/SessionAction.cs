@@ -260,12 +260,12 @@ namespace EVRALIX.Workbench.ActionLog
                 builder.Append(string.Format(Globals.DesignerCulture, " and measured value of '{0}'", testResult.ResultValue));
             }
 
-            String action2 = action;
-            string action3 = String.Format(Globals.DesignerCulture, "{0}", s);
+            String actionName = action;
+            string summary = String.Format(Globals.DesignerCulture, "{0}", s);
             string detail = builder.ToString();
             // The entry is stamped with the current time, not the test's start time, and keeps the
             // TestResult as its ActionObject.
-            SessionAction sessionAction = new SessionAction(action2, action3, username, DateTime.Now, testResult, detail);
+            SessionAction sessionAction = new SessionAction(actionName, summary, username, DateTime.Now, testResult, detail);
             return sessionAction;
         }
 
@@ -384,9 +384,9 @@ namespace EVRALIX.Workbench.ActionLog
 
             treeChoiceIDs = execution.RootFunction_IDs;
             count = treeChoiceIDs.Count;
-            for ( int index2 = 0; index2 < count; index2 += 1 )
+            for ( int i = 0; i < count; i += 1 )
             {
-                Function cs = design.Functions.FindByID(treeChoiceIDs[index2]);
+                Function cs = design.Functions.FindByID(treeChoiceIDs[i]);
                 if ( cs != null && cs.ParentItemObject != null )
                 {
                     SuspectItem treeChoiceNode = SuspectItem.FindSuspect(cs, rootItems, fs);
@@ -417,12 +417,12 @@ namespace EVRALIX.Workbench.ActionLog
             // a newline, then "B".
             builder.Insert( 0, faultGroup.MaintenanceType.ToString() + REPAIR_TYPE_SEPARATOR );
 
-            StringBuilder builder2 = new StringBuilder();
+            StringBuilder detail = new StringBuilder();
             // Because the detail already starts with the reset text, AddChildNodes finds a
             // non-empty builder and never writes its "Choices: " prefix here.
-            builder2.Append( RESET_STRING + resetString );
-            AddChildNodes( builder2, treeChoiceRoot.Children, 0 );
-            return new SessionAction( mpName, builder.ToString(), username, DateTime.Now, faultGroup, builder2.ToString() );
+            detail.Append( RESET_STRING + resetString );
+            AddChildNodes( detail, treeChoiceRoot.Children, 0 );
+            return new SessionAction( mpName, builder.ToString(), username, DateTime.Now, faultGroup, detail.ToString() );
         }
 
         /// <summary>
@@ -466,11 +466,11 @@ namespace EVRALIX.Workbench.ActionLog
                 // tree whose first child is a FailureItem begins with a blank line.
                 summary.Append( Environment.NewLine );
 
-                int index3 = 0;
-                while ( index3 < count )
+                int indent = 0;
+                while ( indent < count )
                 {
                     summary.Append("  ");
-                    index3 += 1;
+                    indent += 1;
                 }
 
                 summary.Append(String.Format(Globals.DesignerCulture, " as '{0}'", failureItem.Name));
@@ -536,11 +536,11 @@ namespace EVRALIX.Workbench.ActionLog
 
         internal static SessionAction GetBackupAction(AbstractStep priorStep, string username )
         {
-            const string action2 = "Revert Session State";
-            const string summary2 = "Reset back to Step '{0}'";
+            const string action = "Revert Session State";
+            const string summaryFormat = "Reset back to Step '{0}'";
             // A null prior step throws here. The step object is kept so the entry refers back to
             // the state that was restored.
-            SessionAction sessionAction = new SessionAction(action2, string.Format(Globals.DesignerCulture, summary2, priorStep.Description), username, DateTime.Now, priorStep, string.Empty);
+            SessionAction sessionAction = new SessionAction(action, string.Format(Globals.DesignerCulture, summaryFormat, priorStep.Description), username, DateTime.Now, priorStep, string.Empty);
             return sessionAction;
         }
     }

@@ -75,29 +75,29 @@ namespace EVRALIX.Workbench.ActionLog
 		{
 			add
 			{
-				EventHandler eventHandler = this.CollectionChanged;
-				EventHandler eventHandler2;
+				EventHandler currentHandler = this.CollectionChanged;
+				EventHandler oldHandler;
 				// Lock-free subscribe: retry until no other thread replaced the delegate between
 				// the read and the compare-exchange.
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)System.Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, value2, eventHandler2);
+					oldHandler = currentHandler;
+					EventHandler newHandler = (EventHandler)System.Delegate.Combine(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, newHandler, oldHandler);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)currentHandler != oldHandler);
 			}
 			remove
 			{
-				EventHandler eventHandler = this.CollectionChanged;
-				EventHandler eventHandler2;
+				EventHandler currentHandler = this.CollectionChanged;
+				EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)System.Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, value2, eventHandler2);
+					oldHandler = currentHandler;
+					EventHandler newHandler = (EventHandler)System.Delegate.Remove(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, newHandler, oldHandler);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)currentHandler != oldHandler);
 			}
 		}
 

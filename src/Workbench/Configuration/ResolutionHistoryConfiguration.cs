@@ -277,13 +277,13 @@ namespace EVRALIX.Workbench.Configuration
 				return;
 			}
 			Delegate[] invocationList = this.StateChanged.GetInvocationList();
-			int num = 0;
+			int i = 0;
 			EventHandler eventHandler;
-			while (num < invocationList.Length)
+			while (i < invocationList.Length)
 			{
-				eventHandler = (EventHandler)invocationList[num];
+				eventHandler = (EventHandler)invocationList[i];
 				this.StateChanged -= eventHandler;
-				num += 1;
+				i += 1;
 			}
 		}
 
@@ -293,7 +293,7 @@ namespace EVRALIX.Workbench.Configuration
 		/// </summary>
 		public void Read(ProjectReader reader)
 		{
-			short num = reader.ReadFileVersion();
+			short fileVersion = reader.ReadFileVersion();
 			this._resolutionHistoryMethod = (ResolutionHistoryMethod)reader.ReadByte();
 			this._resolutionStartDateRange = (DateRange)reader.ReadByte();
 			this._mostRecentCount = reader.ReadInt32();
@@ -303,7 +303,7 @@ namespace EVRALIX.Workbench.Configuration
 			// Files older than FILEVER stop after the grouping flag, so both include flags are
 			// read only for newer files; otherwise they keep the values they already held before
 			// Read.
-			if (num >= FILEVER)
+			if (fileVersion >= FILEVER)
 			{
 				this._includeByStep = reader.ReadBoolean();
 				this._includeByTest = reader.ReadBoolean();
@@ -381,19 +381,19 @@ namespace EVRALIX.Workbench.Configuration
 				}
 				// Entries that fail int.TryParse, such as empty pieces from doubled separators,
 				// are skipped silently rather than failing the import.
-				string[] array = stringValue.Split(new char[]
+				string[] parts = stringValue.Split(new char[]
 				{
 					(char)ResourceArrays.GetInt32Element(96)
 				}, StringSplitOptions.None);
-				for (int i = 0; i < array.Length; i += 1)
+				for (int i = 0; i < parts.Length; i += 1)
 				{
-					int num;
-					if (int.TryParse(array[i], out num))
+					int attributeID;
+					if (int.TryParse(parts[i], out attributeID))
 					{
 						// IDs are added to the existing list and it is never cleared first, so
 						// importing onto a configuration that already holds IDs merges the two
 						// sets.
-						this._attributeIDs.Add(num);
+						this._attributeIDs.Add(attributeID);
 					}
 				}
 			}

@@ -19,30 +19,30 @@ namespace EVRALIX.Workbench.Configuration
     {
       add
       {
-        EventHandler eventHandler1 = this.UpdateStateChanged;
-        EventHandler eventHandler2;
+        EventHandler currentHandler = this.UpdateStateChanged;
+        EventHandler foundHandler;
         do
         {
-          EventHandler eventHandler3 = eventHandler1;
+          EventHandler oldHandler = currentHandler;
           // Lock-free add: retry until no other thread replaced the delegate between the read and
           // the swap.
-          eventHandler2 = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, eventHandler3 + value, eventHandler3);
-          eventHandler1 = eventHandler2;
+          foundHandler = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, oldHandler + value, oldHandler);
+          currentHandler = foundHandler;
         }
-        while (eventHandler1 != eventHandler2);
+        while (currentHandler != foundHandler);
       }
       remove
       {
-        EventHandler eventHandler1 = this.UpdateStateChanged;
-        EventHandler eventHandler2;
+        EventHandler currentHandler = this.UpdateStateChanged;
+        EventHandler foundHandler;
         do
         {
-          EventHandler eventHandler3 = eventHandler1;
+          EventHandler oldHandler = currentHandler;
           // Same retry loop as add, removing the handler instead.
-          eventHandler2 = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, eventHandler3 - value, eventHandler3);
-          eventHandler1 = eventHandler2;
+          foundHandler = Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, oldHandler - value, oldHandler);
+          currentHandler = foundHandler;
         }
-        while (eventHandler1 != eventHandler2);
+        while (currentHandler != foundHandler);
       }
     }
 
@@ -58,28 +58,28 @@ namespace EVRALIX.Workbench.Configuration
     {
       add
       {
-        SecurityRightValueChangedHandler valueChangedHandler1 = this.SecurityRightValueChanged;
-        SecurityRightValueChangedHandler valueChangedHandler2;
+        SecurityRightValueChangedHandler currentHandler = this.SecurityRightValueChanged;
+        SecurityRightValueChangedHandler foundHandler;
         do
         {
-          SecurityRightValueChangedHandler valueChangedHandler3 = valueChangedHandler1;
+          SecurityRightValueChangedHandler oldHandler = currentHandler;
           // Same lock-free compare-and-swap loop as StateChanged.
-          valueChangedHandler2 = Interlocked.CompareExchange<SecurityRightValueChangedHandler>(ref this.SecurityRightValueChanged, valueChangedHandler3 + value, valueChangedHandler3);
-          valueChangedHandler1 = valueChangedHandler2;
+          foundHandler = Interlocked.CompareExchange<SecurityRightValueChangedHandler>(ref this.SecurityRightValueChanged, oldHandler + value, oldHandler);
+          currentHandler = foundHandler;
         }
-        while (valueChangedHandler1 != valueChangedHandler2);
+        while (currentHandler != foundHandler);
       }
       remove
       {
-        SecurityRightValueChangedHandler valueChangedHandler1 = this.SecurityRightValueChanged;
-        SecurityRightValueChangedHandler valueChangedHandler2;
+        SecurityRightValueChangedHandler currentHandler = this.SecurityRightValueChanged;
+        SecurityRightValueChangedHandler foundHandler;
         do
         {
-          SecurityRightValueChangedHandler valueChangedHandler3 = valueChangedHandler1;
-          valueChangedHandler2 = Interlocked.CompareExchange<SecurityRightValueChangedHandler>(ref this.SecurityRightValueChanged, valueChangedHandler3 - value, valueChangedHandler3);
-          valueChangedHandler1 = valueChangedHandler2;
+          SecurityRightValueChangedHandler oldHandler = currentHandler;
+          foundHandler = Interlocked.CompareExchange<SecurityRightValueChangedHandler>(ref this.SecurityRightValueChanged, oldHandler - value, oldHandler);
+          currentHandler = foundHandler;
         }
-        while (valueChangedHandler1 != valueChangedHandler2);
+        while (currentHandler != foundHandler);
       }
     }
 

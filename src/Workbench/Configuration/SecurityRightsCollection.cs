@@ -150,27 +150,27 @@ namespace EVRALIX.Workbench.Configuration
 		/// <param name="right">The right.</param>
 		public void Set(SecurityRight right, bool suspendUpdate, bool valueChanged, bool notify)
 		{
-            int i1 = 0, i3 = Count;
+            int low = 0, high = Count;
 			ushort right_id = right.RightID;
 
-			while ( i1 < i3 )
+			while ( low < high )
 			{
-				// Lower-bound binary search. It ends with i1 at the first entry whose RightID is
-				// not less than the key. With IDs [3,7,9] and key 8: i0=1 (7<8) gives i1=2, then
-				// i0=2 (9>=8) gives i3=2, so 8 goes at index 2, before 9. Every lookup here relies
+				// Lower-bound binary search. It ends with low at the first entry whose RightID is
+				// not less than the key. With IDs [3,7,9] and key 8: mid=1 (7<8) gives low=2, then
+				// mid=2 (9>=8) gives high=2, so 8 goes at index 2, before 9. Every lookup here relies
 				// on _list being sorted ascending by RightID with no duplicates.
-				int i0 = i1 + (i3 - i1) / 2;
-                if (_list[i0].RightID < right_id)
-                    i1 = i0 + 1;
+				int mid = low + (high - low) / 2;
+                if (_list[mid].RightID < right_id)
+                    low = mid + 1;
                 else
-                    i3 = i0;
+                    high = mid;
 			}
             // If the ID is already present, the stored instance is updated from right.Value and
             // the passed object is dropped. It is not subscribed, and the listener notification
             // below is skipped.
-            if (i1 < Count && _list[i1].RightID == right_id)
+            if (low < Count && _list[low].RightID == right_id)
             {
-                _list[i1].Update(right.Value, suspendUpdate, valueChanged, notify);
+                _list[low].Update(right.Value, suspendUpdate, valueChanged, notify);
                 return;
             }
 			else
@@ -179,10 +179,10 @@ namespace EVRALIX.Workbench.Configuration
                 // changes reach this collection's listeners.
                 right.StateChanged += new EventHandler(right_UpdateStateChanged);
                 right.RightValueChanged += new SecurityRightValueChangedHandler(right_SecurityRightValueChanged);
-                if (i1 == Count)
+                if (low == Count)
                     _list.Add(right);
                 else
-                    _list.Insert(i1, right);
+                    _list.Insert(low, right);
                 UpdateRequired = true;
 			}
             // Only reached on insert. The event argument carries valueChanged.
@@ -222,49 +222,49 @@ namespace EVRALIX.Workbench.Configuration
         }
         public bool Add(SecurityRight right)
         {
-            int i1 = 0, i3 = Count;
+            int low = 0, high = Count;
             ushort right_id = right.RightID;
 
-            while (i1 < i3)
+            while (low < high)
             {
-                int i0 = i1 + (i3 - i1) / 2;
-                if (_list[i0].RightID < right_id)
-                    i1 = i0 + 1;
+                int mid = low + (high - low) / 2;
+                if (_list[mid].RightID < right_id)
+                    low = mid + 1;
                 else
-                    i3 = i0;
+                    high = mid;
             }
             // Duplicate IDs are refused rather than replaced, so the list keeps unique keys.
-            if (i1 < Count && _list[i1].RightID == right_id)
+            if (low < Count && _list[low].RightID == right_id)
                 return false;
             right.StateChanged += new EventHandler(right_UpdateStateChanged);
             right.RightValueChanged += new SecurityRightValueChangedHandler(right_SecurityRightValueChanged);
-            if (i1 == Count)
+            if (low == Count)
                 _list.Add(right);
             else
-                _list.Insert(i1, right);
+                _list.Insert(low, right);
             UpdateRequired = true;
             return true;
         }
         public bool Remove(SecurityRight right, bool valueChanged)
         {
-            int i1 = 0, i3 = Count;
+            int low = 0, high = Count;
             ushort right_id = right.RightID;
 
-            while (i1 < i3)
+            while (low < high)
             {
-                int i0 = i1 + (i3 - i1) / 2;
-                if (_list[i0].RightID < right_id)
-                    i1 = i0 + 1;
+                int mid = low + (high - low) / 2;
+                if (_list[mid].RightID < right_id)
+                    low = mid + 1;
                 else
-                    i3 = i0;
+                    high = mid;
             }
-            if (i1 < Count && _list[i1].RightID == right_id)
+            if (low < Count && _list[low].RightID == right_id)
             {
                 // Delegate equality compares target and method, so a freshly built delegate
                 // removes the one added in Set, Add or Read.
-                _list[i1].StateChanged -= new EventHandler(right_UpdateStateChanged);
-                _list[i1].RightValueChanged -= new SecurityRightValueChangedHandler(right_SecurityRightValueChanged);
-                _list.RemoveAt(i1);
+                _list[low].StateChanged -= new EventHandler(right_UpdateStateChanged);
+                _list[low].RightValueChanged -= new SecurityRightValueChangedHandler(right_SecurityRightValueChanged);
+                _list.RemoveAt(low);
                 UpdateRequired = true;
                 // The event is raised with the collection as sender, unlike forwarded item events,
                 // which keep the item as sender.
@@ -295,22 +295,22 @@ namespace EVRALIX.Workbench.Configuration
         }
         public SecurityRight Get(ushort right)
         {
-            int i1 = 0, i2 = 0, i3 = Count;
+            int low = 0, mid = 0, high = Count;
             ushort right_id = right;
 
-            while (i1 < i3)
+            while (low < high)
             {
-                i2 = i1 + (i3 - i1) / 2;
-                if (_list[i2].RightID < right_id)
-                    i1 = i2 + 1;
+                mid = low + (high - low) / 2;
+                if (_list[mid].RightID < right_id)
+                    low = mid + 1;
                 else
-                    i3 = i2;
+                    high = mid;
             }
             // Returns null when the ID is absent. Callers must check for it.
-            if (i1 < Count)
+            if (low < Count)
             {
-                if (_list[i1].RightID == right_id)
-                    return _list[i1];
+                if (_list[low].RightID == right_id)
+                    return _list[low];
             }
             return null;
         }
@@ -320,21 +320,21 @@ namespace EVRALIX.Workbench.Configuration
         }
         public bool IsAllowed(ushort rightId)
         {
-            int i1 = 0, i2 = 0, i3 = Count;
+            int low = 0, mid = 0, high = Count;
             ushort right_id = rightId;
 
-            while (i1 < i3)
+            while (low < high)
             {
-                i2 = i1 + (i3 - i1) / 2;
-                if (_list[i2].RightID < right_id)
-                    i1 = i2 + 1;
+                mid = low + (high - low) / 2;
+                if (_list[mid].RightID < right_id)
+                    low = mid + 1;
                 else
-                    i3 = i2;
+                    high = mid;
             }
             // Grants by presence only. The entry's Value or Allowed state is not consulted.
-            if (i1 < Count)
+            if (low < Count)
             {
-                if (_list[i1].RightID == right_id)
+                if (_list[low].RightID == right_id)
                     return true;
             }
             return false;
@@ -373,9 +373,9 @@ namespace EVRALIX.Workbench.Configuration
             // read here is not used further.
             _list.Clear();
             SecurityRight target;
-            int n01 = reader.ReadInt();
-            _list.Capacity = n01;
-			for(int i1 = 0; i1 < n01; i1++)
+            int count = reader.ReadInt();
+            _list.Capacity = count;
+			for(int i = 0; i < count; i++)
 			{
                 target = reader.ReadObject<SecurityRight>();
                 // Null entries from the stream are skipped, so Count can end up below the stored
@@ -396,17 +396,17 @@ namespace EVRALIX.Workbench.Configuration
 		public int Write(ProjectWriter writer)
 		{
 			EVRALIXSerializableWriter.Write(writer,FILEVER);
-            int n01;
-            int n02 = _list.Count;
-            int n03 = 0;
- 			writer.Write((int)(n02));
-            for (n01 = 0; n01 < n02; n01++)
+            int i;
+            int count = _list.Count;
+            int size = 0;
+ 			writer.Write((int)(count));
+            for (i = 0; i < count; i++)
             {
-                n03 += _list[n01].Write(writer);
+                size += _list[i].Write(writer);
             }
 			// The total counts the item-count integer and each item's bytes. It does not include
 			// the version written first.
-			return sizeof(Int32) + n03;
+			return sizeof(Int32) + size;
 		}
         public SecurityRightsCollection Clone()
         {

@@ -21,36 +21,36 @@ namespace EVRALIX.Workbench.Configuration
 		{
 			add
 			{
-				EventHandler eventHandler = this.UpdateStateChanged;
+				EventHandler currentHandler = this.UpdateStateChanged;
 
-				EventHandler comparand;
+				EventHandler oldHandler;
 
 				do
 				{
-					comparand = eventHandler;
+					oldHandler = currentHandler;
 					// The compare-exchange loop adds the handler without a lock. If another thread
 					// changed the delegate between the read and the exchange, the returned value
-					// differs from the comparand, and the combine is retried on the fresh delegate
+					// differs from the oldHandler, and the combine is retried on the fresh delegate
 					// so neither subscription is lost.
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, comparand + value, comparand);
+					currentHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, oldHandler + value, oldHandler);
 				}
-				while ((object)eventHandler != (object)comparand);
+				while ((object)currentHandler != (object)oldHandler);
 			}
 			remove
 			{
-				EventHandler eventHandler = this.UpdateStateChanged;
+				EventHandler currentHandler = this.UpdateStateChanged;
 
-				EventHandler comparand;
+				EventHandler oldHandler;
 
 				do
 				{
-					comparand = eventHandler;
+					oldHandler = currentHandler;
 					// This mirrors the add accessor. Removal is retried until the delegate it was
 					// computed from is still the current one. Removing a handler that was never
 					// added leaves the list unchanged.
-					eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, comparand - value, comparand);
+					currentHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, oldHandler - value, oldHandler);
 				}
-				while ((object)eventHandler != (object)comparand);
+				while ((object)currentHandler != (object)oldHandler);
 			}
 		}
 
