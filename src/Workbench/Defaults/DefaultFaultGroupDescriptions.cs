@@ -1001,8 +1001,8 @@ namespace EVRALIX.Workbench.Defaults
                     if (BLContainsRepairObjects)
                     {
                         repairInstructions.Add(listMarker);
-                        List<object> list2 = GetRepairItemsFor(faultGroup, itemList.ItemObject);
-                        repairInstructions.AddRange(list2);
+                        List<object> repairItems = GetRepairItemsFor(faultGroup, itemList.ItemObject);
+                        repairInstructions.AddRange(repairItems);
                     }
                 }
                 else if (o is Failure)
@@ -1011,8 +1011,8 @@ namespace EVRALIX.Workbench.Defaults
                     if (BLContainsRootFailures)
                     {
                         repairInstructions.Add(listMarker);
-                        List<object> list2 = FormatRootFailures(faultGroup, failure.FailureItem);
-                        repairInstructions.AddRange(list2);
+                        List<object> rootFailures = FormatRootFailures(faultGroup, failure.FailureItem);
+                        repairInstructions.AddRange(rootFailures);
                     }
                 }
                 else
@@ -1024,17 +1024,17 @@ namespace EVRALIX.Workbench.Defaults
 
                 // Text runs are gathered into one string, and that string is flushed before each
                 // hyperlink so that text and links keep their order in the document.
-                foreach (object o2 in repairInstructions)
+                foreach (object instruction in repairInstructions)
                 {
-                    if (o2 is string)
+                    if (instruction is string)
                     {
-                        rtfStringBuilder.Append((string)o2);
+                        rtfStringBuilder.Append((string)instruction);
                     }
-                    else if (o2 is RtfHyperlink)
+                    else if (instruction is RtfHyperlink)
                     {
                         RtfDescriptionsHelper.AppendFormattedText(document, rtfStringBuilder.ToString());
                         rtfStringBuilder.Clear();
-                        RtfDescriptionsHelper.AppendHyperlink(document, o2 as RtfHyperlink);
+                        RtfDescriptionsHelper.AppendHyperlink(document, instruction as RtfHyperlink);
                     }
                 }
                 if (rtfStringBuilder.Length > 0)

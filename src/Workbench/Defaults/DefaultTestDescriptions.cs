@@ -582,33 +582,33 @@ namespace EVRALIX.Workbench.Defaults
             const char endDelimiter = '}';
 
             bool usePrimary = false;
-            bool test1, test2, test3, test4;
+            bool noPrimaryFormat, hasRequires, hasLocation, hasList;
 
             TestType testType = (test.Procedure != null) ? test.Procedure.ComplexTextType : TestType.Unspecified;
             string description = (test.Procedure != null) ? test.Procedure.Description : string.Empty;
 
             // A null or empty primary template always falls back to the secondary one. None of the
             // checks below run in that case.
-            test1 = (primaryFormat == null || string.IsNullOrWhiteSpace(primaryFormat));
-            if (!test1)
+            noPrimaryFormat = (primaryFormat == null || string.IsNullOrWhiteSpace(primaryFormat));
+            if (!noPrimaryFormat)
             {
                 // The requires token only counts when the procedure has a non-empty description,
                 // because that description is what it expands to.
-                test2 = primaryFormat.Contains(requires) && !string.IsNullOrWhiteSpace(description);
+                hasRequires = primaryFormat.Contains(requires) && !string.IsNullOrWhiteSpace(description);
                 // The location token only counts for these test types, and only when a procedure
                 // exists. For other types a primary template that relies on <Location> alone falls
                 // back to the secondary template.
-                test3 = primaryFormat.Contains(location) && test.Procedure != null
+                hasLocation = primaryFormat.Contains(location) && test.Procedure != null
                             && (testType == TestType.Unspecified
                             || testType == TestType.Inspection
                             || testType == TestType.Effect
                             || testType == TestType.BIT);
                 // Any list token selects the primary template unconditionally. Whether the test
                 // has coverages or suspects is not checked here.
-                test4 = primaryFormat.Contains(suspectList) || primaryFormat.Contains(test_FailureModeList)
+                hasList = primaryFormat.Contains(suspectList) || primaryFormat.Contains(test_FailureModeList)
                             || primaryFormat.Contains(commaDelimitedList);
 
-                usePrimary = test2 || test3 || test4;
+                usePrimary = hasRequires || hasLocation || hasList;
 
                 if (!usePrimary)
                 {

@@ -300,29 +300,29 @@ namespace EVRALIX.Workbench.Defaults
 
 			while (i < nTestValuesLength)
 			{
-				int p2 = formatString.IndexOf('{', i);
-				if (p2 < 0)
+				int openBrace = formatString.IndexOf('{', i);
+				if (openBrace < 0)
 				{
 					sb.Append(formatString.Substring(i));
 					break;
 				}
-				int p3 = formatString.IndexOf('}', p2);
-				if (p3 < 0)
+				int closeBrace = formatString.IndexOf('}', openBrace);
+				if (closeBrace < 0)
 				{
 					sb.Append(formatString.Substring(i));
 					break;
 				}
-				if (p2 > i)
+				if (openBrace > i)
 				{
-					sb.Append(formatString.Substring(i, p2 - i));
-					i = p2;
+					sb.Append(formatString.Substring(i, openBrace - i));
+					i = openBrace;
 				}
 				// An empty "{}" is dropped. A name that matches neither a value nor an attribute
 				// is also dropped. A '{' with no later '}' is kept as literal text.
-				if ((p3 - p2) > 1)
+				if ((closeBrace - openBrace) > 1)
 				{
-					int p = p2 + 1;
-					string paramName = formatString.Substring(p, p3 - p);
+					int p = openBrace + 1;
+					string paramName = formatString.Substring(p, closeBrace - p);
 					bool fnd = false;
 					// Named values are checked before attributes. A matched value that is neither
 					// a string nor a list outputs nothing, and the attributes are not consulted.
@@ -368,7 +368,7 @@ namespace EVRALIX.Workbench.Defaults
 						}
 					}
 				}
-				i = p3;
+				i = closeBrace;
 				i++;
 			}
 			if (sb.Length > 0)
@@ -387,27 +387,27 @@ namespace EVRALIX.Workbench.Defaults
 
 			while (i < nTestValuesLength)
 			{
-				int p2 = formatString.IndexOf('{', i);
-				if (p2 < 0)
+				int openBrace = formatString.IndexOf('{', i);
+				if (openBrace < 0)
 				{
 					sb.Append(formatString.Substring(i));
 					break;
 				}
-				int p3 = formatString.IndexOf('}', p2);
-				if (p3 < 0)
+				int closeBrace = formatString.IndexOf('}', openBrace);
+				if (closeBrace < 0)
 				{
 					sb.Append(formatString.Substring(i));
 					break;
 				}
-				if (p2 > i)
+				if (openBrace > i)
 				{
-					sb.Append(formatString.Substring(i, p2 - i));
-					i = p2;
+					sb.Append(formatString.Substring(i, openBrace - i));
+					i = openBrace;
 				}
-				if ((p3 - p2) > 1)
+				if ((closeBrace - openBrace) > 1)
 				{
-					int p = p2 + 1;
-					string paramName = formatString.Substring(p, p3 - p);
+					int p = openBrace + 1;
+					string paramName = formatString.Substring(p, closeBrace - p);
 					bool fnd = false;
 					foreach (paramvalues pv in pvalues)
 					{
@@ -432,7 +432,7 @@ namespace EVRALIX.Workbench.Defaults
 						}
 					}
 				}
-				i = p3;
+				i = closeBrace;
 				i++;
 			}
 			string result = sb.ToString();
@@ -506,34 +506,34 @@ namespace EVRALIX.Workbench.Defaults
 		internal void HtmlHyperlinkToRtfHyperlink(List<object> values, string value)
 		{
 			string lcValue = value.ToLower();
-			int p1 = lcValue.IndexOf("<a href");
-			if (p1 < 0)
+			int anchorStart = lcValue.IndexOf("<a href");
+			if (anchorStart < 0)
 			{
 				// When the link cannot be parsed, the raw markup is kept as plain text, so no
 				// content is lost.
 				values.Add(value); return;
 			}
-			int p2 = lcValue.IndexOf("\"", p1);
-			if (p2 < 0)
+			int openQuote = lcValue.IndexOf("\"", anchorStart);
+			if (openQuote < 0)
 			{
 				values.Add(value); return;
 			}
-			int p3 = lcValue.IndexOf("\"", p2 + 1);
-			if (p3 < 0)
+			int closeQuote = lcValue.IndexOf("\"", openQuote + 1);
+			if (closeQuote < 0)
 			{
 				values.Add(value); return;
 			}
 			// The target is the text between the first two double quotes after "<a href". For
 			// example, <a href="x.htm">See</a> gives target x.htm and link text "See", shown in
 			// italics.
-			string target = value.Substring(p2 + 1, p3 - p2 - 1);
-			int p4 = lcValue.IndexOf(">", p3);
-			if (p4 >= 0 && p4 + 1 < value.Length)
+			string target = value.Substring(openQuote + 1, closeQuote - openQuote - 1);
+			int tagEnd = lcValue.IndexOf(">", closeQuote);
+			if (tagEnd >= 0 && tagEnd + 1 < value.Length)
 			{
-				int p5 = lcValue.IndexOf("</a>");
-				if (p5 < value.Length)
+				int closeTagStart = lcValue.IndexOf("</a>");
+				if (closeTagStart < value.Length)
 				{
-					RtfFormattedText runs = new RtfFormattedText(value.Substring((p4 + 1), (p5 - p4 - 1)), RtfCharacterFormatting.Italic);
+					RtfFormattedText runs = new RtfFormattedText(value.Substring((tagEnd + 1), (closeTagStart - tagEnd - 1)), RtfCharacterFormatting.Italic);
 					RtfHyperlink rl = new RtfHyperlink(target, runs);
 					values.Add(rl);
 				}

@@ -93,27 +93,27 @@ namespace EVRALIX.Workbench.Defaults
 			RtfParagraphFormatting fmt = new RtfParagraphFormatting(14, RtfTextAlign.Justify);
 			// Both break forms are first rewritten to the marker text, so one scan handles them.
 			string a = text.Replace("<br>", "#!!").Replace(StringResolver.GetString(5315), "#!!");
-			int num3 = 0;
-			int num2 = a.IndexOf('!', num3);
-			while (num2 >= 0)
+			int start = 0;
+			int splitIndex = a.IndexOf('!', start);
+			while (splitIndex >= 0)
 			{
-				AddTextWithTabs(document, a.Substring(num3, num2 - num3));
+				AddTextWithTabs(document, a.Substring(start, splitIndex - start));
 				// Each split point ends the current segment and opens a fresh paragraph, which
 				// receives the text that follows.
 				RtfFormattedParagraph content = new RtfFormattedParagraph(fmt);
 				document.Contents.Add(content);
-				num3 = num2 + 1;
+				start = splitIndex + 1;
 				// When the split point is the last character, the loop stops and no trailing
 				// segment is added.
-				if (num3 >= a.Length)
+				if (start >= a.Length)
 				{
 					break;
 				}
-				num2 = a.IndexOf('!', num3);
+				splitIndex = a.IndexOf('!', start);
 			}
-			if (num2 < 0)
+			if (splitIndex < 0)
 			{
-				AddTextWithTabs(document, a.Substring(num3, a.Length - num3));
+				AddTextWithTabs(document, a.Substring(start, a.Length - start));
 			}
 		}
 
@@ -123,23 +123,23 @@ namespace EVRALIX.Workbench.Defaults
 		/// </summary>
 		private static void AddTextWithTabs(this RtfDocument document, string rtfText)
 		{
-			int num2 = 0;
-			int num3 = rtfText.IndexOf(TabMarker, num2);
-			while (num3 >= 0)
+			int start = 0;
+			int markerIndex = rtfText.IndexOf(TabMarker, start);
+			while (markerIndex >= 0)
 			{
-				string text = rtfText.Substring(num2, num3 - num2);
+				string text = rtfText.Substring(start, markerIndex - start);
 				AppendText(document, text);
 				AppendTab(document);
-				num2 = num3 + TabMarker.Length;
-				if (num2 >= rtfText.Length)
+				start = markerIndex + TabMarker.Length;
+				if (start >= rtfText.Length)
 				{
 					break;
 				}
-				num3 = rtfText.IndexOf(TabMarker, num2);
+				markerIndex = rtfText.IndexOf(TabMarker, start);
 			}
-			if (num2 < rtfText.Length)
+			if (start < rtfText.Length)
 			{
-				document.AppendText(rtfText.Substring(num2));
+				document.AppendText(rtfText.Substring(start));
 			}
 		}
 
@@ -149,23 +149,23 @@ namespace EVRALIX.Workbench.Defaults
 		/// </summary>
 		public static void AppendLines(this RtfDocument document, List<string> lines)
 		{
-			int num2 = 0;
+			int length = 0;
 			foreach (string item in lines)
 			{
-				if (num2 > 0)
+				if (length > 0)
 				{
-					num2 += 2;
+					length += 2;
 				}
-				num2 += item.Length;
+				length += item.Length;
 			}
-			StringBuilder result = new StringBuilder(num2);
-			foreach (string item2 in lines)
+			StringBuilder result = new StringBuilder(length);
+			foreach (string line in lines)
 			{
 				if (result.Length > 0)
 				{
 					result.Append(", ");
 				}
-				result.Append(item2);
+				result.Append(line);
 			}
 			RtfFormattedParagraph paragraph = new RtfFormattedParagraph(new RtfParagraphFormatting(14, RtfTextAlign.Justify));
 			RtfFormattedText content = new RtfFormattedText(result.ToString(), RtfCharacterFormatting.None, 0, 14);
