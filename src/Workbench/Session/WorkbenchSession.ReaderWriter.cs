@@ -39,9 +39,9 @@ namespace EVRALIX.Workbench.Session
 				// written itself.
 				SuspectItem mySuspectRoot = new SuspectItem(null, 0.0, new SuspectedConnectionCollection(),
 						new SuspectedConnectionCollection());
-				for (int num = 0; num < count; num++)
+				for (int i = 0; i < count; i++)
 				{
-					FailureMode failureMode = design.FailureModes.FindItem(failureModes[num].SuspectID);
+					FailureMode failureMode = design.FailureModes.FindItem(failureModes[i].SuspectID);
 					// Failure modes with no parent item are skipped, so they never reach the
 					// report.
 					if (failureMode.ParentItemObject != null)
@@ -53,10 +53,10 @@ namespace EVRALIX.Workbench.Session
 					}
 				}
 				RootFailureCollection functions = failures.SuspectedFunctions;
-				int count2 = functions.Count;
-				for (int num = 0; num < count2; num++)
+				int functionCount = functions.Count;
+				for (int i = 0; i < functionCount; i++)
 				{
-					Function function = design.Functions.FindItem(functions[num].SuspectID);
+					Function function = design.Functions.FindItem(functions[i].SuspectID);
 					if (function.ParentItemObject != null)
 					{
 						SuspectItem item = SuspectItem.FindSuspect(function, failures.RepairItems, failures);
@@ -110,9 +110,9 @@ namespace EVRALIX.Workbench.Session
 
 			foreach (object item in list)
 			{
-				if (item is SuspectItem item1)
+				if (item is SuspectItem suspect)
 				{
-					SuspectItem suspectItem = item1;
+					SuspectItem suspectItem = suspect;
 					// The first level has an empty context, so the path starts with the bare name
 					// and no leading separator.
 					string value = context.Length > 0 ? string.Concat(context, "Xnw0eE7fGBUFFQrQb5psRA==", suspectItem.Item.Name)
@@ -131,18 +131,18 @@ namespace EVRALIX.Workbench.Session
 					// tell the two leaf kinds apart by this Type text.
 					writer.WriteStartElement("LowestItem");
 					writer.WriteElementString("Type", "Failure");
-					string value2 = context.Length > 0 ? string.Concat(context, "Xnw0eE7fGBUFFQrQb5psRA==", ((Function)item).Name)
+					string functionPath = context.Length > 0 ? string.Concat(context, "Xnw0eE7fGBUFFQrQb5psRA==", ((Function)item).Name)
 						: ((Function)item).Name;
-					writer.WriteString(value2);
+					writer.WriteString(functionPath);
 					writer.WriteEndElement();
 				}
 				else if (item is FailureMode)
 				{
 					writer.WriteStartElement("LowestItem");
 					writer.WriteElementString("Type", "Failure Mode");
-					string value3 = context.Length > 0 ? string.Concat(context, "Xnw0eE7fGBUFFQrQb5psRA==", ((FailureMode)item).Name)
+					string failureModePath = context.Length > 0 ? string.Concat(context, "Xnw0eE7fGBUFFQrQb5psRA==", ((FailureMode)item).Name)
 						: ((FailureMode)item).Name;
-					writer.WriteString(value3);
+					writer.WriteString(failureModePath);
 					writer.WriteEndElement();
 				}
 			}
@@ -303,17 +303,17 @@ namespace EVRALIX.Workbench.Session
 			try {
 				if (System.IO.File.Exists(path)) {
 					using (System.IO.FileStream input = System.IO.File.Open(path, FileMode.Open, FileAccess.Read)) {
-						using (System.IO.BufferedStream input2 = new System.IO.BufferedStream(input)) {
+						using (System.IO.BufferedStream bufferedInput = new System.IO.BufferedStream(input)) {
 							// The file is gzip-compressed, and the GZipStream owns the streams
 							// below it once it is disposed.
-							using (System.IO.Compression.GZipStream stream = new System.IO.Compression.GZipStream(input2, CompressionMode.Decompress, leaveOpen: false)) {
+							using (System.IO.Compression.GZipStream stream = new System.IO.Compression.GZipStream(bufferedInput, CompressionMode.Decompress, leaveOpen: false)) {
 								ProjectReader projectReader = new ProjectReader(stream, ProjectData.GetUnicodeKey());
 								ObjectReader.Preprocess(projectReader);
 								// The text encoding is stored as a name near the start of the
 								// stream and must be read before the session object itself.
 								Encoding encoding = Encoding.GetEncoding(StringReaderWriter.Read(projectReader));
-								bool flag = encoding != null;
-								if (!flag)
+								bool hasEncoding = encoding != null;
+								if (!hasEncoding)
 								{
 									encoding = ProjectData.GetUnicodeKey();
 								}

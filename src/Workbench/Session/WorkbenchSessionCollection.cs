@@ -39,41 +39,41 @@ namespace EVRALIX.Workbench.Session
         {
             DateTime sessionStarted = session.SessionStarted;
             long ticks = sessionStarted.Ticks;
-            int num = 0;
+            int low = 0;
             int count = this._list.Count;
-            int num2 = count;
-            while (num < num2)
+            int high = count;
+            while (low < high)
             {
-                // Lower-bound binary search; this midpoint form avoids overflowing num + num2.
-                int item = num + (num2 - num) / 2;
-                sessionStarted = this._list[item].SessionStarted;
+                // Lower-bound binary search; this midpoint form avoids overflowing low + high.
+                int mid = low + (high - low) / 2;
+                sessionStarted = this._list[mid].SessionStarted;
                 // Moving left on equal ticks finds the first session at or after the new start.
-                // For example, with starts [10, 20, 30] and a new start of 20, num ends at 1.
+                // For example, with starts [10, 20, 30] and a new start of 20, low ends at 1.
                 if (sessionStarted.Ticks >= ticks)
                 {
-                    num2 = item;
+                    high = mid;
                 }
                 else
                 {
-                    num = item + 1;
+                    low = mid + 1;
                 }
             }
-            // A session with equal ticks can only sit at num, so one check rejects duplicates.
-            if (num < count)
+            // A session with equal ticks can only sit at low, so one check rejects duplicates.
+            if (low < count)
             {
-                sessionStarted = this._list[num].SessionStarted;
+                sessionStarted = this._list[low].SessionStarted;
                 if (sessionStarted.Ticks == ticks)
                 {
                     return;
                 }
             }
-            if (num == count)
+            if (low == count)
             {
                 this._list.Add(session);
             }
             else
             {
-                this._list.Insert(num, session);
+                this._list.Insert(low, session);
             }
         }
 
@@ -86,24 +86,24 @@ namespace EVRALIX.Workbench.Session
             // Matching uses Ticks only, so DateTimeKind is ignored. A Utc time and a Local time
             // with equal ticks count as the same start.
             long ticks = sessionStarted.Ticks;
-            int num = 0;
+            int low = 0;
             int count = this._list.Count;
-            int num2 = count;
-            while (num < num2)
+            int high = count;
+            while (low < high)
             {
-                int item = num + (num2 - num) / 2;
-                if (this._list[item].SessionStarted.Ticks >= ticks)
+                int mid = low + (high - low) / 2;
+                if (this._list[mid].SessionStarted.Ticks >= ticks)
                 {
-                    num2 = item;
+                    high = mid;
                 }
                 else
                 {
-                    num = item + 1;
+                    low = mid + 1;
                 }
             }
-            if (num < count && this._list[num].SessionStarted.Ticks == ticks)
+            if (low < count && this._list[low].SessionStarted.Ticks == ticks)
             {
-                return this._list[num];
+                return this._list[low];
             }
             return null;
         }

@@ -15,23 +15,23 @@ namespace EVRALIX.Workbench.Session.Report
             // A value with no named member, such as a combined or out-of-range number, gives a
             // null field.
             FieldInfo field = typeof(DisplayResolutionType).GetField(displayResolutionType.ToString());
-            StringValueAttribute[] array;
+            StringValueAttribute[] attributes;
             if (field != null)
             {
                 object[] customAttributes = field.GetCustomAttributes(typeof(StringValueAttribute), true);
                 // GetCustomAttributes with a given attribute type returns an array of that type,
                 // so this cast succeeds.
-                array = customAttributes as StringValueAttribute[];
+                attributes = customAttributes as StringValueAttribute[];
             }
             else
             {
-                array = null;
+                attributes = null;
             }
-            StringValueAttribute[] array2 = array;
-            bool flag = array2 != null && array2.Length != 0;
-            if (flag)
+            StringValueAttribute[] valueAttributes = attributes;
+            bool hasAttribute = valueAttributes != null && valueAttributes.Length != 0;
+            if (hasAttribute)
             {
-                empty = array2[0].StringValue;
+                empty = valueAttributes[0].StringValue;
             }
             return empty;
         }

@@ -43,32 +43,32 @@ namespace EVRALIX.Workbench.Session.Report
 		{
 			add
 			{
-				EventHandler eventHandler = UpdateStateChanged;
-				EventHandler eventHandler2;
+				EventHandler currentHandler = UpdateStateChanged;
+				EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
+					oldHandler = currentHandler;
+					EventHandler newHandler = (EventHandler)Delegate.Combine(oldHandler, value);
 					// Lock-free subscribe. If another thread replaced the delegate between the
 					// read and the swap, CompareExchange returns the newer value and the loop
 					// retries with it.
-					eventHandler = Interlocked.CompareExchange(ref UpdateStateChanged, value2, eventHandler2);
+					currentHandler = Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, oldHandler);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)currentHandler != oldHandler);
 			}
 			remove
 			{
-				EventHandler eventHandler = UpdateStateChanged;
-				EventHandler eventHandler2;
+				EventHandler currentHandler = UpdateStateChanged;
+				EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
+					oldHandler = currentHandler;
+					EventHandler newHandler = (EventHandler)Delegate.Remove(oldHandler, value);
 					// Same retry loop as add, but with Delegate.Remove, so concurrent unsubscribes
 					// are not lost.
-					eventHandler = Interlocked.CompareExchange(ref UpdateStateChanged, value2, eventHandler2);
+					currentHandler = Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, oldHandler);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)currentHandler != oldHandler);
 			}
 		}
 
@@ -322,20 +322,20 @@ namespace EVRALIX.Workbench.Session.Report
 		{
 			get
 			{
-				int num = 1;
+				int count = 1;
 				if (DisplayCost)
 				{
-					num++;
+					count++;
 				}
 				if (DisplayTime)
 				{
-					num++;
+					count++;
 				}
 				if (DisplayProbability)
 				{
-					num++;
+					count++;
 				}
-				return num;
+				return count;
 			}
 		}
 
@@ -383,10 +383,10 @@ namespace EVRALIX.Workbench.Session.Report
 			{
 				// GetInvocationList returns a snapshot array, so removing handlers inside the loop
 				// does not disturb the iteration.
-				Delegate[] array = UpdateStateChanged.GetInvocationList();
-				for (int i = 0; i < array.Length; i++)
+				Delegate[] handlers = UpdateStateChanged.GetInvocationList();
+				for (int i = 0; i < handlers.Length; i++)
 				{
-					EventHandler eventHandler = (EventHandler)array[i];
+					EventHandler eventHandler = (EventHandler)handlers[i];
 					StateChanged -= eventHandler;
 				}
 			}

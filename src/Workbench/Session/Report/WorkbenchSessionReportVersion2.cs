@@ -203,25 +203,25 @@ namespace EVRALIX.Workbench.Session.Report
 			{
 				ListRecord[] records = session.UUT.GetListRecord(options,
 					session.CollectedTestResults);
-				ListRecord[] records2 = session.Technician.GetListRecord(options,
+				ListRecord[] technicianRecords = session.Technician.GetListRecord(options,
 					session.CollectedTestResults);
 				// The unit records come first, followed by the operator records, so the combined
 				// list keeps the same order as the two separate sections.
-				ListRecord[] records3 = new ListRecord[records.Length + records2.Length];
+				ListRecord[] combinedRecords = new ListRecord[records.Length + technicianRecords.Length];
 				int i = 0;
 
 				for (; i < records.Length; i++)
-					records3[i] = records[i];
+					combinedRecords[i] = records[i];
 
 				// The index i continues from where the first loop stopped, so i - records.Length
-				// starts at 0 in records2.
-				for (; i < records3.Length; i++)
-					records3[i] = records2[i - records.Length];
+				// starts at 0 in technicianRecords.
+				for (; i < combinedRecords.Length; i++)
+					combinedRecords[i] = technicianRecords[i - records.Length];
 
 				// When both lists are empty, nothing is added, not even the heading.
-				if (records3.Length != 0)
+				if (combinedRecords.Length != 0)
 				{
-					report.DocumentObjects.Add(new SimpleListObject(records3, 120));
+					report.DocumentObjects.Add(new SimpleListObject(combinedRecords, 120));
 					report.DocumentObjects.Add(new MoveToEnd());
 					report.DocumentObjects.Add(new TextObject(Resources.Technician_UnitUnderTest,
 						FontStyle.Regular, 11, HorizontalAlignment.Left, "Arial"));
@@ -725,12 +725,12 @@ namespace EVRALIX.Workbench.Session.Report
 
 					// Session resolutions show the date each one was entered, while history
 					// resolutions show a count in the same column.
-					string column2 = (showDate == true) ? Resources.Date : Resources.Repairs;
+					string secondColumnTitle = (showDate == true) ? Resources.Date : Resources.Repairs;
 
 					TableColumn[] columns = new TableColumn[]
 					{
 						new TableColumn(Resources.Resolution, 150, true),
-						new TableColumn(column2, 110, false)
+						new TableColumn(secondColumnTitle, 110, false)
 					};
 
 					TableObject table = new TableObject(columns);
@@ -786,8 +786,8 @@ namespace EVRALIX.Workbench.Session.Report
 
 			foreach (var item in list)
 			{
-				if (item is SuspectItem item2)
-					accumulatedWeight += item2.FailProbability;
+				if (item is SuspectItem suspect)
+					accumulatedWeight += suspect.FailProbability;
 			}
 
 			// If every probability is zero, or the list holds no SuspectItem, the divisor below
@@ -804,9 +804,9 @@ namespace EVRALIX.Workbench.Session.Report
 				var row = table.CreateRow();
 				row.TreeLevel = level;
 
-				if (item is SuspectItem item2)
+				if (item is SuspectItem suspect)
 				{
-					IItemObject itemObject = item2.Item;
+					IItemObject itemObject = suspect.Item;
 
 					if (itemObject != null)
 					{
@@ -823,13 +823,13 @@ namespace EVRALIX.Workbench.Session.Report
 
 					if (options.GeneralOptions.DisplayCost)
 					{
-						row.Cells[index].Value = Resources.Report_ColonSpace + item2.MinProbability;
+						row.Cells[index].Value = Resources.Report_ColonSpace + suspect.MinProbability;
 						++index;
 					}
 
 					if (options.GeneralOptions.DisplayTime)
 					{
-						row.Cells[index].Value = Resources.Report_ColonSpace + item2.MaxProbability;
+						row.Cells[index].Value = Resources.Report_ColonSpace + suspect.MaxProbability;
 						++index;
 					}
 
@@ -839,7 +839,7 @@ namespace EVRALIX.Workbench.Session.Report
 						// in percent. For example, siblings with 0.2, 0.3 and 0.5 show 20, 30 and
 						// 50. Children are measured against their own level only, not against the
 						// whole table.
-						var probability = item2.FailProbability * 100f / accumulatedWeight;
+						var probability = suspect.FailProbability * 100f / accumulatedWeight;
 
 						if (probability < 0.1)
 							row.Cells[index].Value = Resources.Report_LessThanTenth;
@@ -849,19 +849,19 @@ namespace EVRALIX.Workbench.Session.Report
 
 					if (options.GeneralOptions.DisplayRootFailures)
 					{
-						if (item2.Children.Count > 0)
+						if (suspect.Children.Count > 0)
 						{
-							item2.SortByName();
+							suspect.SortByName();
 							// Recursing right after the parent row puts each parent directly above
 							// its children in the table. The tree level indents the children by
 							// one step.
-							AddToTable(options, table, item2.Children, level + 1, altColor);
+							AddToTable(options, table, suspect.Children, level + 1, altColor);
 						}
 					}
 				}
-				else if (item is ItemList item3)
+				else if (item is ItemList itemList)
 				{
-					IItemObject itemObjectList = item3.Item;
+					IItemObject itemObjectList = itemList.Item;
 
 					if (itemObjectList != null)
 					{
@@ -872,10 +872,10 @@ namespace EVRALIX.Workbench.Session.Report
 
 					if (options.GeneralOptions.DisplayRootFailures)
 					{
-						if (item3.Children.Count > 0)
+						if (itemList.Children.Count > 0)
 						{
-							item3.SortByName();
-							AddToTable(options, table, item3.Children, level + 1, altColor);
+							itemList.SortByName();
+							AddToTable(options, table, itemList.Children, level + 1, altColor);
 						}
 					}
 
