@@ -591,11 +591,11 @@ namespace EVRALIX.Workbench
                 if (newParent != null)
                 {
                     newItemObject = null;
-                    foreach (ItemObject obj in newParent.Objects)
+                    foreach (ItemObject candidate in newParent.Objects)
                     {
-                        if (string.Equals(obj.Name, oldItemObject.Name))
+                        if (string.Equals(candidate.Name, oldItemObject.Name))
                         {
-                            newItemObject = obj;
+                            newItemObject = candidate;
                             return;
                         }
                     }
@@ -627,11 +627,11 @@ namespace EVRALIX.Workbench
                 if (newParent != null)
                 {
                     newItem = null;
-                    foreach (ItemObject obj in newParent.Objects)
+                    foreach (ItemObject candidate in newParent.Objects)
                     {
-                        if (string.Equals(obj.Name, oldItem.Name))
+                        if (string.Equals(candidate.Name, oldItem.Name))
                         {
-                            newItem = obj;
+                            newItem = candidate;
                             return;
                         }
                     }
@@ -770,7 +770,7 @@ namespace EVRALIX.Workbench
         private static void UpdateRootFailuresLists(SortedIntList failureIDs, IDMapList mapList)
         {
             SortedIntList sortedIntList;
-            SortedIntList sortedIntList1 = new SortedIntList();
+            SortedIntList newIDs = new SortedIntList();
             foreach (int failureID in failureIDs)
             {
                 IDMap idMap = mapList.FindMapByOldId(failureID);
@@ -778,10 +778,10 @@ namespace EVRALIX.Workbench
                 {
                     continue;
                 }
-                sortedIntList1.Add(idMap.NewID);
+                newIDs.Add(idMap.NewID);
             }
             failureIDs.Clear();
-            sortedIntList = sortedIntList1;
+            sortedIntList = newIDs;
 
             failureIDs.AddRange(sortedIntList);
         }
@@ -795,14 +795,14 @@ namespace EVRALIX.Workbench
         {
             GuidHistoryRecord guidHistoryRecord = null;
             ProjectData designs = diag.Design;
-            string str = CFileIO.MakeValidFileName(diag.ParentItem.FullSubdirectoryPath, Path.GetFileNameWithoutExtension(designs.Filename) + StringResolver.GetString(16359));
+            string designFileName = CFileIO.MakeValidFileName(diag.ParentItem.FullSubdirectoryPath, Path.GetFileNameWithoutExtension(designs.Filename) + StringResolver.GetString(16359));
             Guid guid = diag.Guid;
-            if (!Guid.Empty.Equals(guid) && File.Exists(str))
+            if (!Guid.Empty.Equals(guid) && File.Exists(designFileName))
             {
-                guidHistoryRecord = new GuidHistoryRecord(diag.Guid, File.GetLastWriteTime(str), string.Format(StringResolver.GetString(15170), designs.Model, designs.ModelVersion));
+                guidHistoryRecord = new GuidHistoryRecord(diag.Guid, File.GetLastWriteTime(designFileName), string.Format(StringResolver.GetString(15170), designs.Model, designs.ModelVersion));
             }
-            diag.DesignFile = diag.TrimRootPath(str);
-            newDesign.Filename = str;
+            diag.DesignFile = diag.TrimRootPath(designFileName);
+            newDesign.Filename = designFileName;
             foreach (object view in diag.Views)
             {
                 ProjectView viewDetails = (ProjectView)view;
@@ -865,7 +865,7 @@ namespace EVRALIX.Workbench
             diag.Design = newDesign;
             try
             {
-                newDesign.ResetWebOptionsAndSetFilename(str, false, true);
+                newDesign.ResetWebOptionsAndSetFilename(designFileName, false, true);
             }
             catch (Exception ex)
             {

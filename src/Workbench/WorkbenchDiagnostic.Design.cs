@@ -74,8 +74,8 @@ namespace EVRALIX.Workbench
                                     // share a key; FindFaultGroup also compares repair items,
                                     // functions and failure modes before treating two steps as the
                                     // same group.
-                                    int num = mp.RepairItemHashCode + mpe.FailureModesHashCode + mpe.FunctionsHashCode;
-                                    FaultGroup fg = FaultGroupHash.FindFaultGroup(num, mp.RepairItems, mpe.RootFunction_IDs, mpe.RootFailureMode_IDs);
+                                    int groupHashCode = mp.RepairItemHashCode + mpe.FailureModesHashCode + mpe.FunctionsHashCode;
+                                    FaultGroup fg = FaultGroupHash.FindFaultGroup(groupHashCode, mp.RepairItems, mpe.RootFunction_IDs, mpe.RootFailureMode_IDs);
                                     if (fg == null)
                                     {
                                         FaultGroupLocation location = new FaultGroupLocation(diagnosticStrategy, diagnosticProcedure, diagnosticStep);
@@ -197,15 +197,15 @@ namespace EVRALIX.Workbench
             {
                 // Returns one more than the highest view ID, or 1 when there are no views; for IDs
                 // 2, 7 and 3 it returns 8. Gaps are not reused.
-                int num = 0;
+                int maxID = 0;
                 foreach (ProjectView projectView in Views)
                 {
-                    if (num <= projectView.ID)
+                    if (maxID <= projectView.ID)
                     {
-                        num = projectView.ID;
+                        maxID = projectView.ID;
                     }
                 }
-                return num + 1;
+                return maxID + 1;
             }
         }
 

@@ -248,11 +248,11 @@ namespace EVRALIX.Workbench
                     {
                         if (itemRef.ReferenceObject is EVRALIX.Project.Design.IItemObject)
                         {
-                            EVRALIX.Project.Design.IItemObject obj = itemRef.ReferenceObject as EVRALIX.Project.Design.IItemObject;
+                            EVRALIX.Project.Design.IItemObject itemObject = itemRef.ReferenceObject as EVRALIX.Project.Design.IItemObject;
                             // add aspect to reference object
-                            if (obj != null)
+                            if (itemObject != null)
                             {
-                                (obj.Aspects).Add(ia);
+                                (itemObject.Aspects).Add(ia);
                             }
                         }
                     }

@@ -15,34 +15,34 @@ namespace EVRALIX.Workbench
 		{
 			add
 			{
-				EventHandler eventHandler = default(EventHandler);
+				EventHandler oldHandler = default(EventHandler);
 				EventHandler currentAppliedRightsChanged = this.CurrentAppliedRightsChanged;
-				EventHandler eventHandler2;
+				EventHandler newHandler;
 				do
 				{
-					eventHandler = currentAppliedRightsChanged;
-					eventHandler2 = (EventHandler)Delegate.Combine(eventHandler, value);
+					oldHandler = currentAppliedRightsChanged;
+					newHandler = (EventHandler)Delegate.Combine(oldHandler, value);
 					// CompareExchange only writes the combined delegate if the field still holds
 					// the snapshot taken above; otherwise it returns the newer value and the loop
 					// retries with it.
-					currentAppliedRightsChanged = Interlocked.CompareExchange<EventHandler>(ref this.CurrentAppliedRightsChanged, eventHandler2, eventHandler);
+					currentAppliedRightsChanged = Interlocked.CompareExchange<EventHandler>(ref this.CurrentAppliedRightsChanged, newHandler, oldHandler);
 				}
-				while (currentAppliedRightsChanged != eventHandler);
+				while (currentAppliedRightsChanged != oldHandler);
 			}
 			remove
 			{
-				EventHandler eventHandler = default(EventHandler);
+				EventHandler oldHandler = default(EventHandler);
 				EventHandler currentAppliedRightsChanged = this.CurrentAppliedRightsChanged;
-				EventHandler eventHandler2;
+				EventHandler newHandler;
 				do
 				{
-					eventHandler = currentAppliedRightsChanged;
+					oldHandler = currentAppliedRightsChanged;
 					// Removing a handler that was never added leaves the delegate unchanged, so
 					// the loop still ends after one pass.
-					eventHandler2 = (EventHandler)Delegate.Remove(eventHandler, value);
-					currentAppliedRightsChanged = Interlocked.CompareExchange<EventHandler>(ref this.CurrentAppliedRightsChanged, eventHandler2, eventHandler);
+					newHandler = (EventHandler)Delegate.Remove(oldHandler, value);
+					currentAppliedRightsChanged = Interlocked.CompareExchange<EventHandler>(ref this.CurrentAppliedRightsChanged, newHandler, oldHandler);
 				}
-				while (currentAppliedRightsChanged != eventHandler);
+				while (currentAppliedRightsChanged != oldHandler);
 			}
 		}
 

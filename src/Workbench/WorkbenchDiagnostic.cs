@@ -136,19 +136,19 @@ namespace EVRALIX.Workbench
 			{
 				// Take a snapshot of the current invocation list. Delegates are immutable, so
 				// Combine builds a new list and leaves the snapshot unchanged.
-				System.EventHandler eventHandler = this.UpdateStateChanged;
-				System.EventHandler eventHandler2;
+				System.EventHandler currentHandler = this.UpdateStateChanged;
+				System.EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					System.EventHandler value2 = (System.EventHandler)System.Delegate.Combine(eventHandler2, value);
+					oldHandler = currentHandler;
+					System.EventHandler newHandler = (System.EventHandler)System.Delegate.Combine(oldHandler, value);
 					// The swap happens only if the field still holds the snapshot. If another
 					// thread changed it in the meantime, CompareExchange returns that newer list,
 					// and the loop rebuilds the combined list from it and tries again. With no
 					// contention the loop runs exactly once.
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, value2, eventHandler2);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, oldHandler);
 				}
-				while (eventHandler != eventHandler2);
+				while (currentHandler != oldHandler);
 			}
 			// Removal uses the same retry loop. Delegate.Remove takes away the last matching
 			// occurrence, so a handler added twice must be removed twice. Removing a handler that
@@ -156,15 +156,15 @@ namespace EVRALIX.Workbench
 			// to null.
 			remove
 			{
-				System.EventHandler eventHandler = this.UpdateStateChanged;
-				System.EventHandler eventHandler2;
+				System.EventHandler currentHandler = this.UpdateStateChanged;
+				System.EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					System.EventHandler value2 = (System.EventHandler)System.Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, value2, eventHandler2);
+					oldHandler = currentHandler;
+					System.EventHandler newHandler = (System.EventHandler)System.Delegate.Remove(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, oldHandler);
 				}
-				while (eventHandler != eventHandler2);
+				while (currentHandler != oldHandler);
 			}
 		}
 
@@ -172,27 +172,27 @@ namespace EVRALIX.Workbench
 		{
 			add
 			{
-				System.EventHandler eventHandler = this.DesignChanged;
-				System.EventHandler eventHandler2;
+				System.EventHandler currentHandler = this.DesignChanged;
+				System.EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					System.EventHandler value2 = (System.EventHandler)System.Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref this.DesignChanged, value2, eventHandler2);
+					oldHandler = currentHandler;
+					System.EventHandler newHandler = (System.EventHandler)System.Delegate.Combine(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.DesignChanged, newHandler, oldHandler);
 				}
-				while (eventHandler != eventHandler2);
+				while (currentHandler != oldHandler);
 			}
 			remove
 			{
-				System.EventHandler eventHandler = this.DesignChanged;
-				System.EventHandler eventHandler2;
+				System.EventHandler currentHandler = this.DesignChanged;
+				System.EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					System.EventHandler value2 = (System.EventHandler)System.Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref this.DesignChanged, value2, eventHandler2);
+					oldHandler = currentHandler;
+					System.EventHandler newHandler = (System.EventHandler)System.Delegate.Remove(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.DesignChanged, newHandler, oldHandler);
 				}
-				while (eventHandler != eventHandler2);
+				while (currentHandler != oldHandler);
 			}
 		}
 
@@ -200,27 +200,27 @@ namespace EVRALIX.Workbench
 		{
 			add
 			{
-				OpenPropertiesHandler openPropertiesHandler = this.OpenProperties;
-				OpenPropertiesHandler openPropertiesHandler2;
+				OpenPropertiesHandler currentHandler = this.OpenProperties;
+				OpenPropertiesHandler oldHandler;
 				do
 				{
-					openPropertiesHandler2 = openPropertiesHandler;
-					OpenPropertiesHandler value2 = (OpenPropertiesHandler)System.Delegate.Combine(openPropertiesHandler2, value);
-					openPropertiesHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenProperties, value2, openPropertiesHandler2);
+					oldHandler = currentHandler;
+					OpenPropertiesHandler newHandler = (OpenPropertiesHandler)System.Delegate.Combine(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenProperties, newHandler, oldHandler);
 				}
-				while (openPropertiesHandler != openPropertiesHandler2);
+				while (currentHandler != oldHandler);
 			}
 			remove
 			{
-				OpenPropertiesHandler openPropertiesHandler = this.OpenProperties;
-				OpenPropertiesHandler openPropertiesHandler2;
+				OpenPropertiesHandler currentHandler = this.OpenProperties;
+				OpenPropertiesHandler oldHandler;
 				do
 				{
-					openPropertiesHandler2 = openPropertiesHandler;
-					OpenPropertiesHandler value2 = (OpenPropertiesHandler)System.Delegate.Remove(openPropertiesHandler2, value);
-					openPropertiesHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenProperties, value2, openPropertiesHandler2);
+					oldHandler = currentHandler;
+					OpenPropertiesHandler newHandler = (OpenPropertiesHandler)System.Delegate.Remove(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenProperties, newHandler, oldHandler);
 				}
-				while (openPropertiesHandler != openPropertiesHandler2);
+				while (currentHandler != oldHandler);
 			}
 		}
 
@@ -256,27 +256,27 @@ namespace EVRALIX.Workbench
 		{
 			add
 			{
-				OpenInfoDesignHandler openInfoDesignHandler = this.OpenInfoDesign;
-				OpenInfoDesignHandler openInfoDesignHandler2;
+				OpenInfoDesignHandler currentHandler = this.OpenInfoDesign;
+				OpenInfoDesignHandler oldHandler;
 				do
 				{
-					openInfoDesignHandler2 = openInfoDesignHandler;
-					OpenInfoDesignHandler value2 = (OpenInfoDesignHandler)System.Delegate.Combine(openInfoDesignHandler2, value);
-					openInfoDesignHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenInfoDesign, value2, openInfoDesignHandler2);
+					oldHandler = currentHandler;
+					OpenInfoDesignHandler newHandler = (OpenInfoDesignHandler)System.Delegate.Combine(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenInfoDesign, newHandler, oldHandler);
 				}
-				while (openInfoDesignHandler != openInfoDesignHandler2);
+				while (currentHandler != oldHandler);
 			}
 			remove
 			{
-				OpenInfoDesignHandler openInfoDesignHandler = this.OpenInfoDesign;
-				OpenInfoDesignHandler openInfoDesignHandler2;
+				OpenInfoDesignHandler currentHandler = this.OpenInfoDesign;
+				OpenInfoDesignHandler oldHandler;
 				do
 				{
-					openInfoDesignHandler2 = openInfoDesignHandler;
-					OpenInfoDesignHandler value2 = (OpenInfoDesignHandler)System.Delegate.Remove(openInfoDesignHandler2, value);
-					openInfoDesignHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenInfoDesign, value2, openInfoDesignHandler2);
+					oldHandler = currentHandler;
+					OpenInfoDesignHandler newHandler = (OpenInfoDesignHandler)System.Delegate.Remove(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenInfoDesign, newHandler, oldHandler);
 				}
-				while (openInfoDesignHandler != openInfoDesignHandler2);
+				while (currentHandler != oldHandler);
 			}
 		}
 
@@ -284,27 +284,27 @@ namespace EVRALIX.Workbench
 		{
 			add
 			{
-				OpenDesignViewHandler openDesignViewHandler = this.OpenDesignView;
-				OpenDesignViewHandler openDesignViewHandler2;
+				OpenDesignViewHandler currentHandler = this.OpenDesignView;
+				OpenDesignViewHandler oldHandler;
 				do
 				{
-					openDesignViewHandler2 = openDesignViewHandler;
-					OpenDesignViewHandler value2 = (OpenDesignViewHandler)System.Delegate.Combine(openDesignViewHandler2, value);
-					openDesignViewHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenDesignView, value2, openDesignViewHandler2);
+					oldHandler = currentHandler;
+					OpenDesignViewHandler newHandler = (OpenDesignViewHandler)System.Delegate.Combine(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenDesignView, newHandler, oldHandler);
 				}
-				while (openDesignViewHandler != openDesignViewHandler2);
+				while (currentHandler != oldHandler);
 			}
 			remove
 			{
-				OpenDesignViewHandler openDesignViewHandler = this.OpenDesignView;
-				OpenDesignViewHandler openDesignViewHandler2;
+				OpenDesignViewHandler currentHandler = this.OpenDesignView;
+				OpenDesignViewHandler oldHandler;
 				do
 				{
-					openDesignViewHandler2 = openDesignViewHandler;
-					OpenDesignViewHandler value2 = (OpenDesignViewHandler)System.Delegate.Remove(openDesignViewHandler2, value);
-					openDesignViewHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenDesignView, value2, openDesignViewHandler2);
+					oldHandler = currentHandler;
+					OpenDesignViewHandler newHandler = (OpenDesignViewHandler)System.Delegate.Remove(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.OpenDesignView, newHandler, oldHandler);
 				}
-				while (openDesignViewHandler != openDesignViewHandler2);
+				while (currentHandler != oldHandler);
 			}
 		}
 

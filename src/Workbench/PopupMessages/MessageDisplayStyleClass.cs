@@ -15,8 +15,8 @@ namespace EVRALIX.Workbench.PopupMessages
 			}
 			else
 			{
-				EVRALIX.Enums.StringValueAttribute stringValueAttribute2 = customAttributes[0];
-				result = stringValueAttribute2.StringValue;
+				EVRALIX.Enums.StringValueAttribute attribute = customAttributes[0];
+				result = attribute.StringValue;
 			}
 			return result;
 		}
@@ -31,8 +31,8 @@ namespace EVRALIX.Workbench.PopupMessages
 			}
 			else
 			{
-				EVRALIX.Enums.DisplayValueAttribute displayValueAttribute2 = customAttributes[0];
-				result = displayValueAttribute2.DisplayValue;
+				EVRALIX.Enums.DisplayValueAttribute attribute = customAttributes[0];
+				result = attribute.DisplayValue;
 			}
 			return result;
 		}
@@ -45,13 +45,13 @@ namespace EVRALIX.Workbench.PopupMessages
 	{
 		public static MessageDisplayStyle Parse(string value)
 		{
-			foreach (MessageDisplayStyle value2 in System.Enum.GetValues(typeof(MessageDisplayStyle)))
+			foreach (MessageDisplayStyle style in System.Enum.GetValues(typeof(MessageDisplayStyle)))
 			{
 				// Matches against the StringValue text by exact, case-sensitive comparison;
 				// members without the attribute compare as the empty string.
-				if (value2.GetStringValue() == value)
+				if (style.GetStringValue() == value)
 				{
-					return value2;
+					return style;
 				}
 			}
 			// Unmatched or null input yields CaptionAndText rather than throwing.
@@ -65,12 +65,12 @@ namespace EVRALIX.Workbench.PopupMessages
 		public static bool TryParse(string value, out MessageDisplayStyle displayStyle)
 		{
 			bool result = false;
-			foreach (MessageDisplayStyle value2 in System.Enum.GetValues(typeof(MessageDisplayStyle)))
+			foreach (MessageDisplayStyle style in System.Enum.GetValues(typeof(MessageDisplayStyle)))
 			{
-				if (value2.GetStringValue() == value)
+				if (style.GetStringValue() == value)
 				{
 					result = true;
-					displayStyle = value2;
+					displayStyle = style;
 					return result;
 				}
 			}

@@ -87,18 +87,18 @@ namespace EVRALIX.Workbench.PopupMessages
 			if (StateChanged != null)
 			{
 				// Every subscriber is detached, so later changes to this collection notify no one.
-				Delegate[] ta2 = StateChanged.GetInvocationList();
-				for (int i = 0; i < ta2.Length; i++)
+				Delegate[] handlers = StateChanged.GetInvocationList();
+				for (int i = 0; i < handlers.Length; i++)
 				{
-					StateChanged -= (EventHandler)ta2[i];
+					StateChanged -= (EventHandler)handlers[i];
 				}
 			}
 			if (ItemsChanged != null)
 			{
-				Delegate[] ta2 = ItemsChanged.GetInvocationList();
-				for (int i = 0; i < ta2.Length; i++)
+				Delegate[] handlers = ItemsChanged.GetInvocationList();
+				for (int i = 0; i < handlers.Length; i++)
 				{
-					ItemsChanged -= (EventHandler)ta2[i];
+					ItemsChanged -= (EventHandler)handlers[i];
 				}
 			}
 			foreach (MessageSet ta in _list)
