@@ -228,27 +228,27 @@ namespace EVRALIX.Workbench
 		{
 			add
 			{
-				System.EventHandler eventHandler = this.ThumbnailChanged;
-				System.EventHandler eventHandler2;
+				System.EventHandler currentHandler = this.ThumbnailChanged;
+				System.EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					System.EventHandler value2 = (System.EventHandler)System.Delegate.Combine(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref this.ThumbnailChanged, value2, eventHandler2);
+					oldHandler = currentHandler;
+					System.EventHandler newHandler = (System.EventHandler)System.Delegate.Combine(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.ThumbnailChanged, newHandler, oldHandler);
 				}
-				while (eventHandler != eventHandler2);
+				while (currentHandler != oldHandler);
 			}
 			remove
 			{
-				System.EventHandler eventHandler = this.ThumbnailChanged;
-				System.EventHandler eventHandler2;
+				System.EventHandler currentHandler = this.ThumbnailChanged;
+				System.EventHandler oldHandler;
 				do
 				{
-					eventHandler2 = eventHandler;
-					System.EventHandler value2 = (System.EventHandler)System.Delegate.Remove(eventHandler2, value);
-					eventHandler = System.Threading.Interlocked.CompareExchange(ref this.ThumbnailChanged, value2, eventHandler2);
+					oldHandler = currentHandler;
+					System.EventHandler newHandler = (System.EventHandler)System.Delegate.Remove(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.ThumbnailChanged, newHandler, oldHandler);
 				}
-				while (eventHandler != eventHandler2);
+				while (currentHandler != oldHandler);
 			}
 		}
 
