@@ -65,7 +65,7 @@ namespace DesignViewer.DesignProperties
 
                 TreeGridNode root;
                 TreeGridNode tempRoot;
-                TreeGridNode port2Root;
+                TreeGridNode depPortRoot;
 
                 Net net;
                 int functionCount;
@@ -137,18 +137,18 @@ namespace DesignViewer.DesignProperties
                         
                         for(j = 0; j < functionCount; j++)
                         {
-                            Function func2 = functionNodes[j];
+                            Function function = functionNodes[j];
 
                             // Function rows leave the flow and net columns blank.
-                            tempRoot = root.Nodes.Add(func2, "", "");
+                            tempRoot = root.Nodes.Add(function, "", "");
                             tempRoot.SetImage(DesignViewer.Properties.Resources.Function);
 
-                            depCount = func2.DepPortIDs.Count;
+                            depCount = function.DepPortIDs.Count;
                             depNodes.Clear();
 
                             for(k = 0; k < depCount; k++)
                             {
-                                funcPortID = func2.DepPortIDs[k];
+                                funcPortID = function.DepPortIDs[k];
 
                                 // A dependency naming parent ports applies only under those
                                 // parents. One with no parents applies under every port that uses
@@ -176,10 +176,10 @@ namespace DesignViewer.DesignProperties
 
                             for(p = 0; p < depCount; p++)
                             {
-                                Port port2 = depNodes[p];
+                                Port depPort = depNodes[p];
 
-                                port2Root = tempRoot.Nodes.Add(port2, "", "");
-                                AddPortImage(port2, port2Root);
+                                depPortRoot = tempRoot.Nodes.Add(depPort, "", "");
+                                AddPortImage(depPort, depPortRoot);
                             }
                         }
                     }
