@@ -86,18 +86,18 @@ namespace EVRALIX.Project
 		{
 			// Lookup order sets precedence if an ID exists in more than one collection: Items,
 			// then Objects, IoObjects, AnnoObjects. Returns null if none holds it.
-			DesignObject obj = Items.TryGetValue(ID);
+			DesignObject designObject = Items.TryGetValue(ID);
 
-			if(obj == null)
-				obj = Objects.TryGetValue(ID);
+			if(designObject == null)
+				designObject = Objects.TryGetValue(ID);
 
-			if(obj == null)
-				obj = IoObjects.TryGetValue(ID);
+			if(designObject == null)
+				designObject = IoObjects.TryGetValue(ID);
 
-			if(obj == null)
-				obj = AnnoObjects.TryGetValue(ID);
+			if(designObject == null)
+				designObject = AnnoObjects.TryGetValue(ID);
 
-			return obj;
+			return designObject;
 		}
 
 		public IItemObject FindItemObject(int iD, int p)
@@ -116,13 +116,13 @@ namespace EVRALIX.Project
 
 		public IItemObject FindItemOrObject(int PreviousID)
 		{
-			IItemObject obj = null;
+			IItemObject itemOrObject = null;
 			EVRALIX.Project.Design.Item it = Items.TryGetValue(PreviousID);
 			if (it != null)
-				obj = (IItemObject)it;
-			if (obj == null)
-				obj = (IItemObject)Objects.TryGetValue(PreviousID);
-			return obj;
+				itemOrObject = (IItemObject)it;
+			if (itemOrObject == null)
+				itemOrObject = (IItemObject)Objects.TryGetValue(PreviousID);
+			return itemOrObject;
 		}
 
 		public EVRALIX.Project.Design.IItemObject FindItemByReference(EVRALIX.Project.Design.ItemReference itemRef)
@@ -273,13 +273,13 @@ namespace EVRALIX.Project
 			return Items.TryGetValue(iD).Functions;
 		}
 
-		public SortedIIDList<Function> GetFunctionsForItems(List<int> list)
+		public SortedIIDList<Function> GetFunctionsForItems(List<int> itemIDs)
 		{
 			SortedIIDList<Function> result = new SortedIIDList<Function>();
 
-			for(int i = 0; i < list.Count; i++)
+			for(int i = 0; i < itemIDs.Count; i++)
 			{
-				result.Add(GetItemFunctions(list[i]));
+				result.Add(GetItemFunctions(itemIDs[i]));
 			}
 
 			return result;
@@ -314,9 +314,9 @@ namespace EVRALIX.Project
 
 			// An ItemObject carries function IDs directly; an Item carries Function instances
 			// whose IDs are collected. Any other FunctionalObject yields an empty list.
-			EVRALIX.Project.Design.ItemObject obj = functionalObject as EVRALIX.Project.Design.ItemObject;
-			if (obj != null)
-				return new SortedIntList(obj.FunctionIDs);
+			EVRALIX.Project.Design.ItemObject itemObject = functionalObject as EVRALIX.Project.Design.ItemObject;
+			if (itemObject != null)
+				return new SortedIntList(itemObject.FunctionIDs);
 
 			EVRALIX.Project.Design.Item item = functionalObject as EVRALIX.Project.Design.Item;
 			if (item == null)

@@ -464,8 +464,8 @@ namespace EVRALIX.Project
         public override string ToString()
         {
             HierData topLevel = TopLevel;
-            if(topLevel is HierData h1)
-                return h1.Name;
+            if(topLevel is HierData hierData)
+                return hierData.Name;
             return Name;
         }
 

@@ -76,14 +76,14 @@ namespace EVRALIX.Project
                 // An item with objects contributes only its objects; the item itself is added only
                 // when it has none.
                 if (i.Objects.Count > 0)
-                    foreach (ItemObject o in i.Objects)
-                        AddToHierDataList(o);
+                    foreach (ItemObject itemObject in i.Objects)
+                        AddToHierDataList(itemObject);
                 else
                     AddToHierDataList(i);
             }
-            foreach (IoObject o in this.IoObjects)
+            foreach (IoObject ioObject in this.IoObjects)
             {
-                AddToHierDataList(o);
+                AddToHierDataList(ioObject);
             }
             foreach (AnnoObject a in this.AnnoObjects)
             {

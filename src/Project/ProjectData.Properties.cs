@@ -47,13 +47,13 @@ namespace EVRALIX.Project
 		{
 			get
 			{
-				string s = null;
+				string modelName = null;
 
 				foreach (DesignComments dc in DesignComments)
 				{
 					if (dc.ID == ResourceArrays.GetInt32Element(64))
 					{
-						s = dc.Title;
+						modelName = dc.Title;
 						break;
 					}
 				}
@@ -61,14 +61,14 @@ namespace EVRALIX.Project
 				// Fallback order for the model name: the design comment with ID
 				// ResourceArrays.GetInt32Element(64), then the UUT name, then the top-level item
 				// name, then Name. An empty or null title falls through to the next source.
-				if (!string.IsNullOrEmpty(s)) return s;
+				if (!string.IsNullOrEmpty(modelName)) return modelName;
 
 				// A non-null UUT always wins here, even when its name is empty, so TopLevel and
 				// Name are only used when no UUT is loaded.
 				if (UUT != null) return UUT.Name;
 
-				s = TopLevel.Name;
-				if (!string.IsNullOrEmpty(s)) return s;
+				modelName = TopLevel.Name;
+				if (!string.IsNullOrEmpty(modelName)) return modelName;
 
 				return Name;
 			}

@@ -59,23 +59,23 @@ namespace EVRALIX.Project
     public int Write(ProjectWriter writer)
     {
       writer.Write(FILEVER);
-      int num = writer.WriteString(DiagML_Version);
-      num += writer.WriteString(DataKind);
-      num += writer.WriteString(Name);
-      num += writer.WriteString(Description);
-      num += writer.WriteClassData(Version);
-      num += writer.WriteClassData(Attributes);
-      num += writer.WriteClassData(Parameters);
-      num += writer.WriteClassData(UUT);
-      num += writer.WriteList(DesignComments);
-      num += Items.Write(writer);
-      num += IoObjects.Write(writer);
-      num += AnnoObjects.Write(writer);
-      num += Functions.Write(writer);
-      num += writer.WriteList(Severities);
-      num += FailureModes.Write(writer);
-      num += Nets.Write(writer);
-      num += Symbols.Write(writer);
+      int byteCount = writer.WriteString(DiagML_Version);
+      byteCount += writer.WriteString(DataKind);
+      byteCount += writer.WriteString(Name);
+      byteCount += writer.WriteString(Description);
+      byteCount += writer.WriteClassData(Version);
+      byteCount += writer.WriteClassData(Attributes);
+      byteCount += writer.WriteClassData(Parameters);
+      byteCount += writer.WriteClassData(UUT);
+      byteCount += writer.WriteList(DesignComments);
+      byteCount += Items.Write(writer);
+      byteCount += IoObjects.Write(writer);
+      byteCount += AnnoObjects.Write(writer);
+      byteCount += Functions.Write(writer);
+      byteCount += writer.WriteList(Severities);
+      byteCount += FailureModes.Write(writer);
+      byteCount += Nets.Write(writer);
+      byteCount += Symbols.Write(writer);
       writer.Write(AggregateFailRate);
       writer.Write(AggregateFailRate_Full);
 
@@ -84,14 +84,14 @@ namespace EVRALIX.Project
       if (webPublishingOptions != null && !webPublishingOptions.IncludeDiagnostics)
       {
         List<MaintenanceProcedure> liste = new List<MaintenanceProcedure>();
-        num += writer.WriteList(liste);
+        byteCount += writer.WriteList(liste);
       }
       else
       {
-        num += writer.WriteList(MaintenanceProcedures);
+        byteCount += writer.WriteList(MaintenanceProcedures);
       }
 
-      num += writer.WriteClassData(Tests);
+      byteCount += writer.WriteClassData(Tests);
       // A null procedure list is written as a count of -1, which keeps it apart from an empty
       // list, whose count is 0.
       if (TestProcedures == null)
@@ -116,39 +116,39 @@ namespace EVRALIX.Project
         }
         writer.Write(count);
         // The 4 accounts for the int count that writer.Write(count) does not add to the size.
-        num += 4;
+        byteCount += 4;
         foreach (TestProcedure current in TestProcedures)
         {
           if (!(current is DiagnosticProcedureTestProcedure))
           {
-            num += writer.WriteClassData(current);
+            byteCount += writer.WriteClassData(current);
           }
         }
       }
-      num += writer.WriteList(TestInterpretations);
-      num += TestGroups.WriteData(writer);
+      byteCount += writer.WriteList(TestInterpretations);
+      byteCount += TestGroups.WriteData(writer);
 
       // Same rule as for maintenance procedures: strategies are replaced by an empty list when
       // diagnostics are excluded, keeping the field order intact.
       if (webPublishingOptions != null && !webPublishingOptions.IncludeDiagnostics)
       {
-        List<DiagnosticStrategy> list = new List<DiagnosticStrategy>();
-        num += writer.WriteList(list);
+        List<DiagnosticStrategy> strategies = new List<DiagnosticStrategy>();
+        byteCount += writer.WriteList(strategies);
       }
       else
       {
-        num += writer.WriteList(DiagnosticStrategies);
+        byteCount += writer.WriteList(DiagnosticStrategies);
       }
-      num += writer.WriteClassData(ColorLabels);
+      byteCount += writer.WriteClassData(ColorLabels);
 
       writer.Write(_isDynamicProcedure);
-      num += writer.WriteList(DesignAttributes);
-      num += writer.WriteClassData(Measurements);
-      num += writer.WriteClassData(Stimuli);
-      num += writer.WriteClassData(Resources);
-      num += writer.WriteClassData(Conditions);
-      // 19 adds the bytes written through plain writer.Write calls that are not summed into num.
-      return 19 + num;
+      byteCount += writer.WriteList(DesignAttributes);
+      byteCount += writer.WriteClassData(Measurements);
+      byteCount += writer.WriteClassData(Stimuli);
+      byteCount += writer.WriteClassData(Resources);
+      byteCount += writer.WriteClassData(Conditions);
+      // 19 adds the bytes written through plain writer.Write calls that are not summed into byteCount.
+      return 19 + byteCount;
     }
     #endregion
 

@@ -28,47 +28,47 @@ namespace EVRALIX.Project
     public Design.Item GetRepairRootItem(Design.IItemObject selectedObject)
     {
       // For a selected object the walk starts at its parent item. For anything that is neither an
-      // ItemObject nor an Item, item2 is null and null is returned.
+      // ItemObject nor an Item, item is null and null is returned.
       Design.ItemObject itemObject = selectedObject as Design.ItemObject;
-      Design.Item item2;
+      Design.Item item;
       if (itemObject != null)
-        item2 = ((Design.ItemObject)selectedObject).ParentItem;
+        item = ((Design.ItemObject)selectedObject).ParentItem;
       else
-        item2 = selectedObject as Design.Item;
+        item = selectedObject as Design.Item;
 
-      DiagnosticProcedure diagnosticProcedure2 = FirstProcedure;
+      DiagnosticProcedure procedure = FirstProcedure;
       // Dynamic procedures match against DymanicRepairItems; otherwise the first procedure's
       // repair items are used. In that case a null FirstProcedure stops the walk at once and
       // returns the starting item unchanged.
       if (IsDynamicProcedure)
       {
-        while (item2 != null && !DymanicRepairItems.Contains(item2.ID))
+        while (item != null && !DymanicRepairItems.Contains(item.ID))
         {
           // Climbs one level per step: through an object to its parent item, or directly to a
           // parent item. The walk stops at the root, where null is returned when no ancestor is a
           // repair item.
-          if (item2.ParentItemObject is Design.ItemObject)
-            item2 = ((Design.ItemObject)item2.ParentItemObject).ParentItem;
-          else if (item2.ParentItemObject is Design.Item)
-            item2 = (Design.Item)item2.ParentItemObject;
+          if (item.ParentItemObject is Design.ItemObject)
+            item = ((Design.ItemObject)item.ParentItemObject).ParentItem;
+          else if (item.ParentItemObject is Design.Item)
+            item = (Design.Item)item.ParentItemObject;
           else
-            item2 = null;
+            item = null;
         }
       }
       else
       {
-        while (item2 != null && diagnosticProcedure2 != null && !diagnosticProcedure2.HasRepairItem(item2.ID))
+        while (item != null && procedure != null && !procedure.HasRepairItem(item.ID))
         {
-          if (item2.ParentItemObject is Design.ItemObject)
-            item2 = ((Design.ItemObject)item2.ParentItemObject).ParentItem;
-          else if (item2.ParentItemObject is Design.Item)
-            item2 = (Design.Item)item2.ParentItemObject;
+          if (item.ParentItemObject is Design.ItemObject)
+            item = ((Design.ItemObject)item.ParentItemObject).ParentItem;
+          else if (item.ParentItemObject is Design.Item)
+            item = (Design.Item)item.ParentItemObject;
           else
-            item2 = null;
+            item = null;
         }
       }
 
-      return item2;
+      return item;
     }
 
     internal void SetDesignColorsToGray()
@@ -210,10 +210,10 @@ namespace EVRALIX.Project
 
     private void SetHierStatusColor(SortedIntList statusList, EVRALIX.Project.Types.ObjectStatus status, Color statusColor)
     {
-      for (int num = statusList.Count - 1; num >= 0; num--)
+      for (int statusIndex = statusList.Count - 1; statusIndex >= 0; statusIndex--)
       {
         // Ids with no matching item are skipped.
-        Item item = Items.FindItem(statusList[num]);
+        Item item = Items.FindItem(statusList[statusIndex]);
         if (item == null)
           continue;
 
@@ -221,9 +221,9 @@ namespace EVRALIX.Project
         // it goes on the item's own appearance.
         if (item.Objects.Count > 1)
         {
-          for (int num2 = item.Objects.Count - 1; num2 >= 0; num2--)
+          for (int objectIndex = item.Objects.Count - 1; objectIndex >= 0; objectIndex--)
           {
-            ObjectAppearance objectAppearance = item.Objects[num2].Appearance;
+            ObjectAppearance objectAppearance = item.Objects[objectIndex].Appearance;
             // Lower ObjectStatus byte values win: a status is only written when it ranks below the
             // current one, so a weaker status never overwrites a stronger one already applied.
             if (objectAppearance != null && (byte)objectAppearance.ObjectStatus > (byte)status)
@@ -260,17 +260,17 @@ namespace EVRALIX.Project
         }
         foreach (EVRALIX.Project.Design.ItemAspect aspect in item.Aspects)
         {
-          foreach (EVRALIX.Project.Overlays.Association association2 in aspect.Associations)
+          foreach (EVRALIX.Project.Overlays.Association aspectAssociation in aspect.Associations)
           {
             if (status == ObjectStatus.Normal || status == ObjectStatus.Gray || status == ObjectStatus.TestLocation || status == ObjectStatus.Stimulus)
             {
-              association2.FillColor = statusColor;
-              association2.ObjectStatus = status;
+              aspectAssociation.FillColor = statusColor;
+              aspectAssociation.ObjectStatus = status;
             }
-            else if ((byte)association2.ObjectStatus > (byte)status)
+            else if ((byte)aspectAssociation.ObjectStatus > (byte)status)
             {
-              association2.FillColor = statusColor;
-              association2.ObjectStatus = status;
+              aspectAssociation.FillColor = statusColor;
+              aspectAssociation.ObjectStatus = status;
             }
           }
         }

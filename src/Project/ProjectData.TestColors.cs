@@ -150,7 +150,7 @@ namespace EVRALIX.Project
             coverageIDs.Clear();
             int i;
             Item item;
-            ItemObject obj;
+            ItemObject itemObject;
             i = coverage.TestFailureMode_IDs.Count;
             // A failure mode contributes its parent design object together with all of that
             // object's ancestors.
@@ -185,13 +185,13 @@ namespace EVRALIX.Project
                         continue;
                     }
                 }
-                obj = Objects.GetObject(coverageIDs[i]);
-                if (obj != null)
+                itemObject = Objects.GetObject(coverageIDs[i]);
+                if (itemObject != null)
                 {
-                    if (obj.Appearance != null)
+                    if (itemObject.Appearance != null)
                     {
-                        obj.Appearance.ForegroundColor = coverageColor;
-                        foreach (Overlays.Association a in obj.Associations)
+                        itemObject.Appearance.ForegroundColor = coverageColor;
+                        foreach (Overlays.Association a in itemObject.Associations)
                         {
                             a.FillColor = coverageColor;
                         }

@@ -78,23 +78,23 @@ namespace EVRALIX.Project
     /// </summary>
     public MaintenanceProcedure FindMaintenanceProcedureByID(int procedureID)
     {
-      int num = 0;
+      int low = 0;
       int total = this.MaintenanceProcedures.Count;
       int count = total;
-      while (num < count)
+      while (low < count)
       {
-        // Written as num + (count - num) / 2 rather than (num + count) / 2 so the sum cannot
+        // Written as low + (count - low) / 2 rather than (low + count) / 2 so the sum cannot
         // overflow int on large lists.
-        int index = num + (count - num) / 2;
+        int index = low + (count - low) / 2;
         if (this.MaintenanceProcedures[index].ID >= procedureID)
           count = index;
         else
-          num = index + 1;
+          low = index + 1;
       }
-      // num can equal total when every ID is smaller, so the bounds test must come before
+      // low can equal total when every ID is smaller, so the bounds test must come before
       // indexing.
-      if (num < total && this.MaintenanceProcedures[num].ID == procedureID)
-        return this.MaintenanceProcedures[num];
+      if (low < total && this.MaintenanceProcedures[low].ID == procedureID)
+        return this.MaintenanceProcedures[low];
       return (MaintenanceProcedure) null;
     }
 
@@ -116,8 +116,8 @@ namespace EVRALIX.Project
       this.AddIDsToObjectTests(getFunctionIDs, getFunctionTests, fobject);
       ProjectData.GetIDs getIDs = new ProjectData.GetIDs(this.GetFailureModeIDs);
       ProjectData.GetTestByCoverage getTests = new ProjectData.GetTestByCoverage(this.GetTestsByFailureModeCoverage);
-      FunctionalObject fobject1 = fobject;
-      this.AddIDsToObjectTests(getIDs, getTests, fobject1);
+      FunctionalObject functionalObject = fobject;
+      this.AddIDsToObjectTests(getIDs, getTests, functionalObject);
       if (fobject.IsAssembly)
       {
         // For an assembly, every Item or ItemObject parent it appears under also contributes its
@@ -139,11 +139,11 @@ namespace EVRALIX.Project
       FunctionalObject fobject)
     {
       SortedIntList sortedIntList = getIDs(fobject);
-      for (int index1 = sortedIntList.Count - 1; index1 >= 0; --index1)
+      for (int idIndex = sortedIntList.Count - 1; idIndex >= 0; --idIndex)
       {
-        List<Test> testList = getTests(sortedIntList[index1]);
-        for (int index2 = testList.Count - 1; index2 >= 0; --index2)
-          Test.InsertSorted((List<Test>) this.objectTests, testList[index2]);
+        List<Test> testList = getTests(sortedIntList[idIndex]);
+        for (int testIndex = testList.Count - 1; testIndex >= 0; --testIndex)
+          Test.InsertSorted((List<Test>) this.objectTests, testList[testIndex]);
       }
     }
 
@@ -163,15 +163,15 @@ namespace EVRALIX.Project
     /// </summary>
     public List<Test> CollectTestsByCoverage(int function_ID, CoverageType type)
     {
-      for (int index1 = this.Tests.Count - 1; index1 >= 0; --index1)
+      for (int testIndex = this.Tests.Count - 1; testIndex >= 0; --testIndex)
       {
-        Test current1 = this.Tests[index1];
-        for (int index2 = current1.Coverages.Count - 1; index2 >= 0; --index2)
+        Test test = this.Tests[testIndex];
+        for (int coverageIndex = test.Coverages.Count - 1; coverageIndex >= 0; --coverageIndex)
         {
-          Coverage current2 = current1.Coverages[index2];
-          if (current2.CoverageType == type && current2.TestFunction_IDs.Contains(function_ID))
+          Coverage coverage = test.Coverages[coverageIndex];
+          if (coverage.CoverageType == type && coverage.TestFunction_IDs.Contains(function_ID))
           {
-            Test.InsertSorted(this.coverageTests, current1);
+            Test.InsertSorted(this.coverageTests, test);
             // Stop at the first matching coverage so a test is inserted at most once per function.
             break;
           }
@@ -195,15 +195,15 @@ namespace EVRALIX.Project
     public List<Test> CollectTestsByFailureModeCoverage(int failureMode_ID, CoverageType type)
     {
       List<Test> source = new List<Test>();
-      for (int index1 = this.Tests.Count - 1; index1 >= 0; --index1)
+      for (int testIndex = this.Tests.Count - 1; testIndex >= 0; --testIndex)
       {
-        Test current1 = this.Tests[index1];
-        for (int index2 = current1.Coverages.Count - 1; index2 >= 0; --index2)
+        Test test = this.Tests[testIndex];
+        for (int coverageIndex = test.Coverages.Count - 1; coverageIndex >= 0; --coverageIndex)
         {
-          Coverage current2 = current1.Coverages[index2];
-          if (current2.CoverageType == type && current2.TestFailureMode_IDs.Contains(failureMode_ID))
+          Coverage coverage = test.Coverages[coverageIndex];
+          if (coverage.CoverageType == type && coverage.TestFailureMode_IDs.Contains(failureMode_ID))
           {
-            Test.InsertSorted(source, current1);
+            Test.InsertSorted(source, test);
             break;
           }
         }
@@ -217,7 +217,7 @@ namespace EVRALIX.Project
 
     public DiagnosticProcedure GetDiagnosticProcedure(int strategy_id, int diagramNode_ID)
     {
-      DiagnosticStrategy diagnosticStrategy = this.DiagnosticStrategies.Find((Predicate<DiagnosticStrategy>) (strategy1 => strategy1.ID == strategy_id));
+      DiagnosticStrategy diagnosticStrategy = this.DiagnosticStrategies.Find((Predicate<DiagnosticStrategy>) (strategy => strategy.ID == strategy_id));
       return diagnosticStrategy != null ? diagnosticStrategy.GetProcedure(diagramNode_ID) : (DiagnosticProcedure) null;
     }
 
@@ -251,19 +251,19 @@ namespace EVRALIX.Project
     /// </summary>
     private T FindByID<T, L>(int ID, L list) where T : class, IID where L : List<T>
     {
-      int index1 = 0;
+      int low = 0;
       int total = list.Count;
       int count = total;
-      while (index1 < count)
+      while (low < count)
       {
-        int index2 = index1 + (count - index1) / 2;
-        if (list[index2].ID >= ID)
-          count = index2;
+        int middle = low + (count - low) / 2;
+        if (list[middle].ID >= ID)
+          count = middle;
         else
-          index1 = index2 + 1;
+          low = middle + 1;
       }
-      if (index1 < total && list[index1].ID == ID)
-        return list[index1];
+      if (low < total && list[low].ID == ID)
+        return list[low];
       return default (T);
     }
 

@@ -135,9 +135,9 @@ namespace EVRALIX.Project
             // Items are written depth-first, each followed by its sub-items, which ReadItem needs
             // so a parent exists before its children.
             int count = this.projectItems.Count;
-            for (int index1 = 0; index1 < count; ++index1)
+            for (int index = 0; index < count; ++index)
             {
-                ProjectItem projectItem = this.projectItems[index1];
+                ProjectItem projectItem = this.projectItems[index];
                 projectItem.WriteXml(xml, obfuscateText);
                 projectItem.SubItems.WriteItems(xml, obfuscateText);
             }

@@ -228,11 +228,11 @@ namespace EVRALIX.Project
                         FileStream fs = File.Open(Filename, FileMode.Open, FileAccess.Read);
                         // The file is opened again as an element fragment using the context from
                         // the first pass, so both passes decode the file with the same encoding.
-                        XmlTextReader xmlReader2 = new XmlTextReader(fs, XmlNodeType.Element, context);
-                        xmlReader2.WhitespaceHandling = WhitespaceHandling.None;
+                        XmlTextReader fragmentReader = new XmlTextReader(fs, XmlNodeType.Element, context);
+                        fragmentReader.WhitespaceHandling = WhitespaceHandling.None;
                         // External resolution is switched off here too, for the full read.
-                        xmlReader2.XmlResolver = null;
-                        reader = new MlReader(xmlReader2);
+                        fragmentReader.XmlResolver = null;
+                        reader = new MlReader(fragmentReader);
                         if (reader != null)
                         {
                             if (IsDiagMLProject(reader))
