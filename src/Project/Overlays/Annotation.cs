@@ -276,11 +276,11 @@ namespace EVRALIX.Project.Overlays
             {
                 // Handlers are taken from a snapshot of the invocation list, so removing them does
                 // not change the array being looped over.
-                var array = Changed.GetInvocationList();
+                var handlers = Changed.GetInvocationList();
 
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < handlers.Length; i++)
                 {
-                    EventHandler handler = (EventHandler)array[i];
+                    EventHandler handler = (EventHandler)handlers[i];
                     Changed -= handler;
                 }
             }

@@ -218,7 +218,7 @@ namespace EVRALIX.Project.Overlays
         /// <param name="layout">The layout to apply</param>
         public void ApplyLayoutToViews(ImageViewLayout layout)
         {
-            List<UsageStruct> list = null;
+            List<UsageStruct> usages = null;
             bool filter = false;
 
             // A null layout skips the styling and takes the filter-free path further down.
@@ -227,7 +227,7 @@ namespace EVRALIX.Project.Overlays
                 layout.FillColor = this.FillColor;
                 layout.DrawOutline = this.DrawOutline;
                 filter = true;
-                list = layout.Usages;
+                usages = layout.Usages;
             }
             // Views are only updated when the fill differs from the default gold or outlining is
             // on; with default styling the layout still receives the fill color but no view gets
@@ -236,7 +236,7 @@ namespace EVRALIX.Project.Overlays
             {
             for (int i = 0; i < Views.Count; i++)
             {
-                if (filter && !Views[i].MatchesUsages(list))
+                if (filter && !Views[i].MatchesUsages(usages))
                     continue;
                 Views[i].ApplyLayout(layout);
             }
@@ -249,12 +249,12 @@ namespace EVRALIX.Project.Overlays
         /// <param name="layout">The layout for painting on</param>
         public void DrawReferenceElements(ImageViewLayout layout)
         {
-            List<UsageStruct> list = null;
+            List<UsageStruct> usages = null;
             bool isActive = false;
 
             if (layout != null)
             {
-                list = layout.Usages;
+                usages = layout.Usages;
             }
             else
             {
@@ -265,7 +265,7 @@ namespace EVRALIX.Project.Overlays
             for (int i = Views.Count - 1; i >= 0; i--)
             {
                 if (!isActive)
-                    if (!this.Views[i].MatchesUsages(list))
+                    if (!this.Views[i].MatchesUsages(usages))
                         continue;
                 Views[i].Painted = false;
                 // A view is painted once per live reference, with the assembly flag of that
@@ -274,10 +274,10 @@ namespace EVRALIX.Project.Overlays
                 {
                     if (References[r].ReferenceObject == null)
                         continue;
-                    IReferenceObject obj = References[r].ReferenceObject;
+                    IReferenceObject referenceObject = References[r].ReferenceObject;
                     bool isAssembly = false;
-                    if (obj is IItemObject)
-                        isAssembly = ((IItemObject)obj).IsAssembly;
+                    if (referenceObject is IItemObject)
+                        isAssembly = ((IItemObject)referenceObject).IsAssembly;
                     Views[i].Paint(layout, isAssembly);
                 }
             }
@@ -311,10 +311,10 @@ namespace EVRALIX.Project.Overlays
         {
             if (layout == null)
                 return;
-            List<UsageStruct> list = layout.Usages;
+            List<UsageStruct> usages = layout.Usages;
             for (int i = Views.Count - 1; i >= 0; i--)
             {
-                if (!Views[i].MatchesUsages(list))
+                if (!Views[i].MatchesUsages(usages))
                     continue;
                 Views[i].Painted = false;
                 for (int r = References.Count - 1; r >= 0; r--)
@@ -437,11 +437,11 @@ namespace EVRALIX.Project.Overlays
         /// <summary>
         /// Gets whether a view matching the usages contains the point
         /// </summary>
-        public bool HitTestUsages(Point point, List<UsageStruct> list, ImageViewLayout layout)
+        public bool HitTestUsages(Point point, List<UsageStruct> usages, ImageViewLayout layout)
         {
             for (int i = Views.Count - 1; i >= 0; i--)
             {
-                if (Views[i].MatchesUsages(list))
+                if (Views[i].MatchesUsages(usages))
                 {
                     if (Views[i].ContainsPoint(layout, point))
                         return true;
@@ -611,8 +611,8 @@ namespace EVRALIX.Project.Overlays
             bool removed = false;
             for (int ever = this.References.Count - 1; ever >= 0; ever--)
             {
-                IReferenceObject obj = this.References[ever].ReferenceObject;
-                if (obj != null)
+                IReferenceObject referenceObject = this.References[ever].ReferenceObject;
+                if (referenceObject != null)
                     continue;
 
                 removed = true;

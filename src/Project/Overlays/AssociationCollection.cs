@@ -61,10 +61,10 @@ namespace EVRALIX.Project.Overlays
         public void MarkAllDirty()
         {
             this.updateRequired = false;
-            int num = this._list.Count;
-            while ((num = num - 1) >= 0)
+            int index = this._list.Count;
+            while ((index = index - 1) >= 0)
             {
-                this._list[num].RebuildViews();
+                this._list[index].RebuildViews();
             }
         }
 
@@ -100,12 +100,12 @@ namespace EVRALIX.Project.Overlays
 
         public bool containsReferenceObject(IReferenceObject item)
         {
-            int num = this._list.Count;
-            while ((num = num - 1) >= 0)
+            int index = this._list.Count;
+            while ((index = index - 1) >= 0)
             {
                 // Returns true as soon as any association answers true for the item. It returns
                 // false for an empty collection.
-                if (this._list[num].AddReference(item))
+                if (this._list[index].AddReference(item))
                 {
                     return true;
                 }
@@ -118,18 +118,18 @@ namespace EVRALIX.Project.Overlays
 
         public List<Association> FindByReference(IReferenceObject item)
         {
-            List<Association> list = new List<Association>();
-            int num = this._list.Count;
+            List<Association> matches = new List<Association>();
+            int index = this._list.Count;
             // Walks from the last index to the first, so the result lists matches in reverse
             // storage order.
-            while ((num = num - 1) >= 0)
+            while ((index = index - 1) >= 0)
             {
-                if (this._list[num].AddReference(item))
+                if (this._list[index].AddReference(item))
                 {
-                    list.Add(this._list[num]);
+                    matches.Add(this._list[index]);
                 }
             }
-            return list;
+            return matches;
         }
 
         public int Count
@@ -189,12 +189,12 @@ namespace EVRALIX.Project.Overlays
             // list. CollectionChangedEvent fires only on an actual removal.
             association.StateChanged -= new EventHandler(this.item_UpdateStateChanged);
             this.UpdateRequired = true;
-            bool flag = this._list.Remove(association);
-            if (flag)
+            bool removed = this._list.Remove(association);
+            if (removed)
             {
                 this.OnCollectionChanged(EventArgs.Empty);
             }
-            return flag;
+            return removed;
         }
 
         public void ClearAssociations()
@@ -251,11 +251,11 @@ namespace EVRALIX.Project.Overlays
 
         public void ApplyStatusColor(System.Drawing.Color color, ObjectStatus status)
         {
-            int num = this.Count;
-            while ((num = num - 1) >= 0)
+            int index = this.Count;
+            while ((index = index - 1) >= 0)
             {
-                this[num].FillColor = color;
-                this[num].ObjectStatus = status;
+                this[index].FillColor = color;
+                this[index].ObjectStatus = status;
             }
         }
 

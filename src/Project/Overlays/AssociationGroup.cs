@@ -240,48 +240,48 @@ public class AssociationGroup : IXmlReader
 
 		// Min/max sentinels: X and Y start at float.MaxValue, right and bottom edges at
 		// float.MinValue. Example: bounds (10,20,30,40) and (5,50,10,10) give (5,20,35,40).
-		float num = float.MaxValue;
-		float num2 = float.MinValue;
-		float num3 = float.MaxValue;
-		float num4 = float.MinValue;
+		float minX = float.MaxValue;
+		float maxX = float.MinValue;
+		float minY = float.MaxValue;
+		float maxY = float.MinValue;
 		foreach (Association association in Associations)
 		{
 			RectangleF bounds = association.GetBounds();
-			if (bounds.X < num)
+			if (bounds.X < minX)
 			{
-				num = bounds.X;
+				minX = bounds.X;
 			}
 
-			if (bounds.X + bounds.Width > num2)
+			if (bounds.X + bounds.Width > maxX)
 			{
-				num2 = bounds.X + bounds.Width;
+				maxX = bounds.X + bounds.Width;
 			}
 
-			if (bounds.Y < num3)
+			if (bounds.Y < minY)
 			{
-				num3 = bounds.Y;
+				minY = bounds.Y;
 			}
 
-			if (bounds.Y + bounds.Height > num4)
+			if (bounds.Y + bounds.Height > maxY)
 			{
-				num4 = bounds.Y + bounds.Height;
+				maxY = bounds.Y + bounds.Height;
 			}
 		}
 
 
 		// An empty group leaves the sentinels untouched, so the result is an empty rectangle
 		// rather than one spanning float.MaxValue to float.MinValue.
-		if (num == float.MaxValue || num2 == float.MinValue)
+		if (minX == float.MaxValue || maxX == float.MinValue)
 		{
 			result = new RectangleF();
-		} else if (num3 == float.MaxValue) {
+		} else if (minY == float.MaxValue) {
 			result = new RectangleF();
 		} else {
-			if (num4 == float.MinValue)
+			if (maxY == float.MinValue)
 			{
 				result = new RectangleF();
 			} else {
-				result = new RectangleF(num, num3, num2 - num, num4 - num3);
+				result = new RectangleF(minX, minY, maxX - minX, maxY - minY);
 			}
 		}
 		return result;

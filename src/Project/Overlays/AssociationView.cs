@@ -34,27 +34,27 @@ namespace EVRALIX.Project.Overlays
 		{
 			add
 			{
-				EventHandler handler = this.UpdateStateChanged;
-				EventHandler handler2;
+				EventHandler currentHandler = this.UpdateStateChanged;
+				EventHandler oldHandler;
 				do
 				{
-					handler2 = handler;
-                    EventHandler value2 = (EventHandler)System.Delegate.Combine(handler2, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, value2, handler2);
+					oldHandler = currentHandler;
+                    EventHandler newHandler = (EventHandler)System.Delegate.Combine(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, oldHandler);
 				}
-				while (handler != handler2);
+				while (currentHandler != oldHandler);
 			}
 			remove
 			{
-				EventHandler handler = this.UpdateStateChanged;
-				EventHandler handler2;
+				EventHandler currentHandler = this.UpdateStateChanged;
+				EventHandler oldHandler;
 				do
 				{
-					handler2 = handler;
-                    EventHandler value2 = (EventHandler)System.Delegate.Remove(handler2, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, value2, handler2);
+					oldHandler = currentHandler;
+                    EventHandler newHandler = (EventHandler)System.Delegate.Remove(oldHandler, value);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, oldHandler);
 				}
-				while (handler != handler2);
+				while (currentHandler != oldHandler);
 			}
 		}
 
@@ -211,7 +211,7 @@ namespace EVRALIX.Project.Overlays
 		/// </summary>
 		public GraphicsPath BuildPath(ImageViewLayout iv)
 		{
-			Scale s = iv.Scale;
+			Scale scale = iv.Scale;
 			GraphicsPath combinedPath = (GraphicsPath)this.vectors[0].Path.Clone();
 			Matrix m = new Matrix();
 			Rotation rotation = iv.Rotation;
@@ -229,7 +229,7 @@ namespace EVRALIX.Project.Overlays
 			}
 			// Append makes the shift apply after the rotation, so the offset is not itself
 			// rotated.
-			m.Translate(s.XScale, s.YScale, MatrixOrder.Append);
+			m.Translate(scale.XScale, scale.YScale, MatrixOrder.Append);
 			combinedPath.Transform(m);
 			lastZoom = iv.Zoom;
 			lastRotation = iv.Rotation;
@@ -246,7 +246,7 @@ namespace EVRALIX.Project.Overlays
 			int bottom;
 			RectangleF pRect;
 			Rectangle sqRect;
-			float s = (float)il.Zoom;
+			float zoom = (float)il.Zoom;
 			// The region is rebuilt only when the zoom or rotation changed since the last build,
 			// or when none exists yet. With no vectors, an empty region is used instead, because
 			// BuildPath needs a first vector.
@@ -288,8 +288,8 @@ namespace EVRALIX.Project.Overlays
 			// The bounds are turned into screen space by subtracting the zoomed scroll offset and
 			// adding the view origin. For example, left 250, scroll 50, zoom 2 and origin 10 give
 			// 250 - 100 + 10 = 160.
-			x = (int)(pRect.Left - scrpos.X * s + pt.X);
-			y = (int)(pRect.Top - scrpos.Y * s + pt.Y);
+			x = (int)(pRect.Left - scrpos.X * zoom + pt.X);
+			y = (int)(pRect.Top - scrpos.Y * zoom + pt.Y);
 			right = x + (int)pRect.Width;
 			bottom = y + (int)pRect.Height;
 			Color bcolor = modifying ? DefaultColors.AssemblyGrip : DefaultColors.ComponentGrip;
@@ -322,12 +322,12 @@ namespace EVRALIX.Project.Overlays
 			RectangleF pRect;
 			Point scrpos, pt;
 			Rectangle sqRect;
-			float s;
+			float zoom;
 			int x;
 			int y;
 			int right;
 			int bottom;
-			s = (float)il.Zoom;
+			zoom = (float)il.Zoom;
 			// This uses the same rebuild rule as Paint. It also draws a dotted frame around the
 			// bounds before the grips.
 			if (lastZoom != il.Zoom || lastRotation != il.Rotation || Region == null)
@@ -353,8 +353,8 @@ namespace EVRALIX.Project.Overlays
 			sqRect = new Rectangle();
 			scrpos = il.ScrollPosition;
 			pt = il.TopLeft;
-			x = (int)(pRect.Left - scrpos.X * s + pt.X);
-			y = (int)(pRect.Top - scrpos.Y * s + pt.Y);
+			x = (int)(pRect.Left - scrpos.X * zoom + pt.X);
+			y = (int)(pRect.Top - scrpos.Y * zoom + pt.Y);
 			right = x + (int)pRect.Width;
 			bottom = y + (int)pRect.Height;
 			using (var penSelected = new Pen(Color.Black, 1f))
@@ -499,22 +499,22 @@ namespace EVRALIX.Project.Overlays
 		#endregion
 		#region XML IO
 
-		public void WriteXml(XmlWriter x1)
+		public void WriteXml(XmlWriter writer)
 		{
 			int vectorCnt, usageCount;
 
 			// Vectors
-			EVRALIXXmlNode.WriteStartElement(x1, "AssociationView");
+			EVRALIXXmlNode.WriteStartElement(writer, "AssociationView");
 			vectorCnt = this.vectors.Count;
 			for (int i = 0; i < vectorCnt; i++)
 			{
-				this.vectors[i].WriteXml(x1);
+				this.vectors[i].WriteXml(writer);
 			}
 
 			usageCount = this.Usages.Count;
 			for (int k = 0; k < usageCount; k++)
-				this.Usages[k].WriteXml(x1);
-			EVRALIXXmlNode.WriteEndElement(x1);
+				this.Usages[k].WriteXml(writer);
+			EVRALIXXmlNode.WriteEndElement(writer);
 		}
 		#endregion
 		#endregion

@@ -574,11 +574,11 @@ namespace EVRALIX.Project.Overlays
             info.AddValue(StringResolver.GetString(96799), SerializationVersion);
             int pCount = Points.Count;
             info.AddValue(StringResolver.GetString(95602), pCount);
-            for (int num = 0; num < pCount; num++)
+            for (int index = 0; index < pCount; index++)
             {
                 // Each point is stored under its own key, made from a base name plus its index,
                 // after the count. Reading rebuilds the list in that order.
-                info.AddValue(string.Concat(StringResolver.GetString(94232), num), Points[num], typeof(PointF));
+                info.AddValue(string.Concat(StringResolver.GetString(94232), index), Points[index], typeof(PointF));
             }
             info.AddValue(StringResolver.GetString(94324), StartShape, typeof(LeaderEndShape));
             info.AddValue(StringResolver.GetString(85624), EndShape, typeof(LeaderEndShape));

@@ -19,36 +19,36 @@ namespace EVRALIX.Project.Overlays
         {
             add
             {
-                EventHandler handler;
-                EventHandler comparand;
+                EventHandler oldHandler;
+                EventHandler currentHandler;
 
                 // Lock-free subscribe. If another thread replaced the delegate between the read
                 // and CompareExchange, the loop retries with the newer value so that neither
                 // change is lost.
-                comparand = UpdateStateChanged;
+                currentHandler = UpdateStateChanged;
                 do
                 {
-                    handler = comparand;
-                    EventHandler newValue = (EventHandler)Delegate.Combine(handler, value);
-                    comparand = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newValue, handler);
+                    oldHandler = currentHandler;
+                    EventHandler newValue = (EventHandler)Delegate.Combine(oldHandler, value);
+                    currentHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newValue, oldHandler);
                 }
-                while (comparand != handler);
+                while (currentHandler != oldHandler);
             }
             remove
             {
-                EventHandler handler;
-                EventHandler comparand;
+                EventHandler oldHandler;
+                EventHandler currentHandler;
 
                 // Same compare-and-swap retry as in add, so concurrent removals and additions do
                 // not overwrite each other.
-                comparand = UpdateStateChanged;
+                currentHandler = UpdateStateChanged;
                 do
                 {
-                    handler = comparand;
-                    EventHandler newValue = (EventHandler)Delegate.Remove(handler, value);
-                    comparand = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newValue, handler);
+                    oldHandler = currentHandler;
+                    EventHandler newValue = (EventHandler)Delegate.Remove(oldHandler, value);
+                    currentHandler = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, newValue, oldHandler);
                 }
-                while (comparand != handler);
+                while (currentHandler != oldHandler);
             }
         }
 

@@ -66,31 +66,31 @@ namespace EVRALIX.Project.Overlays
             add
             {
                 // Update the delegates in a thread-safe manner
-                EventHandler eventHandler = UpdateStateChanged;
+                EventHandler currentHandler = UpdateStateChanged;
                 EventHandler eventHandlerUpdated;
                 do
                 {
-                    eventHandlerUpdated = eventHandler;
+                    eventHandlerUpdated = currentHandler;
                     // Delegates are immutable, so adding builds a new one; the loop retries if
                     // another thread replaced the field between the read and the swap, so no
                     // subscriber is lost.
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged, eventHandlerUpdated + value, eventHandlerUpdated);
+                    currentHandler = Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged, eventHandlerUpdated + value, eventHandlerUpdated);
                 }
-                while (eventHandler != eventHandlerUpdated);
+                while (currentHandler != eventHandlerUpdated);
             }
             remove
             {
                 // Update the delegates in a thread-safe manner
-                EventHandler eventHandler = UpdateStateChanged;
+                EventHandler currentHandler = UpdateStateChanged;
                 EventHandler eventHandlerUpdated;
                 do
                 {
-                    eventHandlerUpdated = eventHandler;
+                    eventHandlerUpdated = currentHandler;
                     // Same retry loop as in add, so a removal racing with another change is not
                     // lost.
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged, eventHandlerUpdated - value, eventHandlerUpdated);
+                    currentHandler = Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged, eventHandlerUpdated - value, eventHandlerUpdated);
                 }
-                while (eventHandler != eventHandlerUpdated);
+                while (currentHandler != eventHandlerUpdated);
             }
         }
 
@@ -115,27 +115,27 @@ namespace EVRALIX.Project.Overlays
             add
             {
                 // Update the delegates in a thread-safe manner
-                EventHandler eventHandler = ViewListChanged;
+                EventHandler currentHandler = ViewListChanged;
                 EventHandler eventHandlerUpdated;
                 do
                 {
-                    eventHandlerUpdated = eventHandler;
+                    eventHandlerUpdated = currentHandler;
                     // Same retry loop as for StateChanged, so no ViewsChanged subscriber is lost.
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref ViewListChanged, eventHandlerUpdated + value, eventHandlerUpdated);
+                    currentHandler = Interlocked.CompareExchange<EventHandler>(ref ViewListChanged, eventHandlerUpdated + value, eventHandlerUpdated);
                 }
-                while (eventHandler != eventHandlerUpdated);
+                while (currentHandler != eventHandlerUpdated);
             }
             remove
             {
                 // Update the delegates in a thread-safe manner
-                EventHandler eventHandler = ViewListChanged;
+                EventHandler currentHandler = ViewListChanged;
                 EventHandler eventHandlerUpdated;
                 do
                 {
-                    eventHandlerUpdated = eventHandler;
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref ViewListChanged, eventHandlerUpdated - value, eventHandlerUpdated);
+                    eventHandlerUpdated = currentHandler;
+                    currentHandler = Interlocked.CompareExchange<EventHandler>(ref ViewListChanged, eventHandlerUpdated - value, eventHandlerUpdated);
                 }
-                while (eventHandler != eventHandlerUpdated);
+                while (currentHandler != eventHandlerUpdated);
             }
         }
 

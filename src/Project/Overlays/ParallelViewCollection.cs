@@ -22,28 +22,28 @@ namespace EVRALIX.Project.Overlays
             {
                 // Lock-free subscribe: retries Combine until no other thread swapped the delegate
                 // between read and exchange, so no concurrent subscription is lost.
-                EventHandler comparand = UpdateStateChanged;
-                EventHandler handler2 = null;
+                EventHandler currentHandler = UpdateStateChanged;
+                EventHandler oldHandler = null;
                 do
                 {
-                    handler2 = comparand;
-                    EventHandler handler3 = (EventHandler)System.Delegate.Combine(handler2, value);
-                    comparand = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged, handler3, handler2);
+                    oldHandler = currentHandler;
+                    EventHandler newHandler = (EventHandler)System.Delegate.Combine(oldHandler, value);
+                    currentHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged, newHandler, oldHandler);
                 }
-                while (comparand != handler2);
+                while (currentHandler != oldHandler);
             }
             remove
             {
                 // Same retry loop as add, so concurrent unsubscribes cannot overwrite each other.
-                EventHandler comparand = UpdateStateChanged;
-                EventHandler handler2 = null;
+                EventHandler currentHandler = UpdateStateChanged;
+                EventHandler oldHandler = null;
                 do
                 {
-                    handler2 = comparand;
-                    EventHandler handler3 = (EventHandler)System.Delegate.Remove(handler2, value);
-                    comparand = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged, handler3, handler2);
+                    oldHandler = currentHandler;
+                    EventHandler newHandler = (EventHandler)System.Delegate.Remove(oldHandler, value);
+                    currentHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged, newHandler, oldHandler);
                 }
-                while (comparand != handler2);
+                while (currentHandler != oldHandler);
             }
         }
         private void OnUpdateStateChanged(System.EventArgs e)
@@ -83,13 +83,13 @@ namespace EVRALIX.Project.Overlays
         {
             get { return _list; }
         }
-        public ParallelViewCollection(List<ParallelView> list)
+        public ParallelViewCollection(List<ParallelView> views)
         {
             _list = new List<ParallelView>();
             // Adds in reverse, so the sort after the loop is what makes the order ascending.
-            for (int i = list.Count - 1; i >= 0; i--)
+            for (int i = views.Count - 1; i >= 0; i--)
             {
-                Add(list[i]);
+                Add(views[i]);
             }
             SortByHierID();
         }

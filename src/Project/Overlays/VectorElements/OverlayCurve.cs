@@ -268,10 +268,10 @@ namespace EVRALIX.Project.Overlays.VectorElements
             // Scale and GroupDragScale.
             while (--i >= 0)
             {
-                PointF p2 = points[i];
+                PointF point = points[i];
                 // mouseLocation is used as the drawing origin. Each point is turned from document
                 // units into view pixels before its handle is drawn.
-                PaintSelectionPoint(g, new PointF((((float)p2.X) * scale.XScale) + mouseLocation.X, ((float)p2.Y * scale.YScale) + mouseLocation.Y));
+                PaintSelectionPoint(g, new PointF((((float)point.X) * scale.XScale) + mouseLocation.X, ((float)point.Y * scale.YScale) + mouseLocation.Y));
             }
 
             if (selected)
@@ -290,8 +290,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
             int i = points.Count;
             while (--i >= 0)
             {
-                PointF p2 = points[i];
-                points[i] = new PointF(p2.X + rightOffset, p2.Y + downOffset);
+                PointF point = points[i];
+                points[i] = new PointF(point.X + rightOffset, point.Y + downOffset);
             }
             UpdateRequired = true;
         }

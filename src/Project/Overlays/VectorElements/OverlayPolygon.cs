@@ -487,34 +487,34 @@ namespace EVRALIX.Project.Overlays.VectorElements
 		{
 			// float.MaxValue is used as a sentinel. If it is still there after the loop, the list
 			// was empty and an empty rectangle is returned.
-			var num = 3.40282347E+38f;
-			var num2 = -3.40282347E+38f;
-			var num3 = 3.40282347E+38f;
-			var num4 = -3.40282347E+38f;
+			var minX = 3.40282347E+38f;
+			var maxX = -3.40282347E+38f;
+			var minY = 3.40282347E+38f;
+			var maxY = -3.40282347E+38f;
 			foreach (var current in points)
 			{
-				if (current.X < num)
+				if (current.X < minX)
 				{
-					num = current.X;
+					minX = current.X;
 				}
-				if (current.X > num2)
+				if (current.X > maxX)
 				{
-					num2 = current.X;
+					maxX = current.X;
 				}
-				if (current.Y < num3)
+				if (current.Y < minY)
 				{
-					num3 = current.Y;
+					minY = current.Y;
 				}
-				if (current.Y > num4)
+				if (current.Y > maxY)
 				{
-					num4 = current.Y;
+					maxY = current.Y;
 				}
 			}
-			if (num == 3.40282347E+38f || num2 == -3.40282347E+38f || num3 == 3.40282347E+38f || num4 == -3.40282347E+38f)
+			if (minX == 3.40282347E+38f || maxX == -3.40282347E+38f || minY == 3.40282347E+38f || maxY == -3.40282347E+38f)
 			{
 				return new RectangleF();
 			}
-			return new RectangleF(num, num3, num2 - num, num4 - num3);
+			return new RectangleF(minX, minY, maxX - minX, maxY - minY);
 		}
 		public override void Paint(Graphics g, Scale scale, Point origin, bool renderSelection)
 		{

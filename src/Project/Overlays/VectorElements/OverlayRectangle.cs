@@ -84,22 +84,22 @@ namespace EVRALIX.Project.Overlays.VectorElements
 		{
 			float x = dragx + scalePoint.X + (this.rectangle.X - scalePoint.X) * xscale;
 			float y = dragy + scalePoint.Y + (this.rectangle.Y - scalePoint.Y) * yscale;
-			float num = this.rectangle.Width * xscale;
+			float width = this.rectangle.Width * xscale;
 			// A negative scale mirrors the box; the width is made positive and X moved left so the
 			// rectangle stays normalized. Example: X=10, W=4, xscale=-1, scalePoint 0, no drag
 			// gives x=-10, width 4, x becomes -14.
-			if (xscale < 0f && num < 0f)
+			if (xscale < 0f && width < 0f)
 			{
-				num = -num;
-				x -= num;
+				width = -width;
+				x -= width;
 			}
-			float num2 = this.rectangle.Height * yscale;
-			if (num2 < 0f && yscale < 0f)
+			float height = this.rectangle.Height * yscale;
+			if (height < 0f && yscale < 0f)
 			{
-				num2 = -num2;
-				y -= num2;
+				height = -height;
+				y -= height;
 			}
-			path.AddRectangle(new RectangleF(x, y, num, num2));
+			path.AddRectangle(new RectangleF(x, y, width, height));
 		}
 
 		public override string ToString()
@@ -181,9 +181,9 @@ namespace EVRALIX.Project.Overlays.VectorElements
 						break;
 					case EditType.MoveRectangle:
 					{
-						float num = pointF.X - this.editPoint.X;
-						float num2 = pointF.Y - this.editPoint.Y;
-						this.MoveBy(num, num2);
+						float deltaX = pointF.X - this.editPoint.X;
+						float deltaY = pointF.Y - this.editPoint.Y;
+						this.MoveBy(deltaX, deltaY);
 						// The anchor follows the pointer so each move applies only the step since
 						// the previous input.
 						this.editPoint = pointF;
@@ -242,12 +242,12 @@ namespace EVRALIX.Project.Overlays.VectorElements
 		{
 			// Writes X and Y directly, bypassing the Rectangle setter's equality check, so
 			// UpdateRequired is always set, even for a zero move.
-			float num = this.rectangle.X;
-			num += x;
-			this.rectangle.X = num;
-			float num2 = this.rectangle.Y;
-			num2 += y;
-			this.rectangle.Y = num2;
+			float newX = this.rectangle.X;
+			newX += x;
+			this.rectangle.X = newX;
+			float newY = this.rectangle.Y;
+			newY += y;
+			this.rectangle.Y = newY;
 			base.UpdateRequired = true;
 		}
 
