@@ -234,14 +234,14 @@ namespace EVRALIX.Project.Subsets
 
         public virtual int Write(ProjectWriter writer)
         {
-            int num = 0;
+            int byteCount = 0;
             writer.WriteFileVersion(FILEVER);
             writer.WriteInt32(_id);
-            num = writer.WriteString(_name);
-            num = writer.WriteString(_description);
-            // The returned count adds 6 to only the last WriteString result, since num is
+            byteCount = writer.WriteString(_name);
+            byteCount = writer.WriteString(_description);
+            // The returned count adds 6 to only the last WriteString result, since byteCount is
             // overwritten rather than summed; the name's byte count is not included.
-            return 6 + num;
+            return 6 + byteCount;
         }
 
         public override string ToString()

@@ -292,19 +292,19 @@ namespace EVRALIX.Project.Subsets
             // round-trip.
             _rootFailureType = (SubsetRootFailureType)reader.ReadByte();
 
-            int count2 = reader.ReadInt32();
+            int combinationCount = reader.ReadInt32();
 
             int j = 0;
 
             // Combinations that come back null are skipped, so Count can end up lower than the
             // stored count.
-            while (j < count2)
+            while (j < combinationCount)
             {
-                SelectionSetCombination obj = reader.ReadObject<SelectionSetCombination>();
+                SelectionSetCombination combination = reader.ReadObject<SelectionSetCombination>();
 
-                if (obj != null)
+                if (combination != null)
                 {
-                    Combinations.Add(obj);
+                    Combinations.Add(combination);
                 }
 
                 j += 1;
@@ -313,7 +313,7 @@ namespace EVRALIX.Project.Subsets
 
         public override Int32 Write(ProjectWriter writer)
         {
-            int bytestart1 = 0, bytestart2 = 0, bytecount = 0;
+            int combinationCount = 0, index = 0, bytecount = 0;
 
             // Field order here must match Read exactly: version, ID, name, description, type byte,
             // count, then combinations.
@@ -327,13 +327,13 @@ namespace EVRALIX.Project.Subsets
 
             writer.Write((byte)_rootFailureType);
 
-            bytestart1 = Combinations.Count;
+            combinationCount = Combinations.Count;
 
-            writer.Write(bytestart1);
+            writer.Write(combinationCount);
 
-            for (bytestart2 = 0; bytestart2 < bytestart1; bytestart2++)
+            for (index = 0; index < combinationCount; index++)
             {
-                bytecount += writer.Write(Combinations[bytestart2]);
+                bytecount += writer.Write(Combinations[index]);
             }
 
             // The 11 fixed bytes are the version short (2), ID (4), root failure type byte (1) and

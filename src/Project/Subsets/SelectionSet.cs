@@ -353,8 +353,8 @@ namespace EVRALIX.Project.Subsets
                 Function function = design.Functions[id];
                 if (function != null)
                 {
-                  foreach (int id2 in function.FailureMode_IDs)
-                    rootFailures.AddUniqueItem(id2);
+                  foreach (int failureModeID in function.FailureMode_IDs)
+                    rootFailures.AddUniqueItem(failureModeID);
                 }
                 break;
             }
@@ -371,8 +371,8 @@ namespace EVRALIX.Project.Subsets
                 FailureMode failureMode = design.FailureModes[id];
                 if (failureMode != null)
                 {
-                  foreach (int id2 in failureMode.Function_IDs)
-                    rootFailures.AddUniqueItem(id2);
+                  foreach (int functionID in failureMode.Function_IDs)
+                    rootFailures.AddUniqueItem(functionID);
                 }
                 break;
               case SubsetRootFailureType.Initiators:
@@ -396,8 +396,8 @@ namespace EVRALIX.Project.Subsets
                     rootFailures.AddUniqueItem(function.ID);
                   foreach (FailureMode failureMode in item.FailureModes)
                   {
-                    foreach (int id2 in failureMode.Function_IDs)
-                      rootFailures.AddUniqueItem(id2);
+                    foreach (int functionID in failureMode.Function_IDs)
+                      rootFailures.AddUniqueItem(functionID);
                   }
                   // Per-object functions and failure modes are walked only when the item has more
                   // than one object.
@@ -405,15 +405,15 @@ namespace EVRALIX.Project.Subsets
                   {
                     foreach (ItemObject itemObject in item.Objects)
                     {
-                      foreach (int id2 in itemObject.FunctionIDs)
-                        rootFailures.AddUniqueItem(id2);
-                      foreach (int id2 in itemObject.FailureModeIDs)
+                      foreach (int functionID in itemObject.FunctionIDs)
+                        rootFailures.AddUniqueItem(functionID);
+                      foreach (int failureModeID in itemObject.FailureModeIDs)
                       {
-                        FailureMode failureMode = design.FailureModes[id2];
+                        FailureMode failureMode = design.FailureModes[failureModeID];
                         if (failureMode != null)
                         {
-                          foreach (int id3 in failureMode.Function_IDs)
-                            rootFailures.AddUniqueItem(id3);
+                          foreach (int functionID in failureMode.Function_IDs)
+                            rootFailures.AddUniqueItem(functionID);
                         }
                       }
                     }
@@ -426,24 +426,24 @@ namespace EVRALIX.Project.Subsets
                     rootFailures.AddUniqueItem(failureMode.ID);
                   foreach (Function function in item.Functions)
                   {
-                    foreach (int id2 in function.FailureMode_IDs)
-                      rootFailures.AddUniqueItem(id2);
+                    foreach (int failureModeID in function.FailureMode_IDs)
+                      rootFailures.AddUniqueItem(failureModeID);
                   }
                   if (item.Objects.Count > 1)
                   {
                     foreach (ItemObject itemObject in item.Objects)
                     {
-                      foreach (int id2 in itemObject.FunctionIDs)
+                      foreach (int functionID in itemObject.FunctionIDs)
                       {
-                        Function function = design.Functions[id2];
+                        Function function = design.Functions[functionID];
                         if (function != null)
                         {
-                          foreach (int id3 in function.FailureMode_IDs)
-                            rootFailures.AddUniqueItem(id3);
+                          foreach (int failureModeID in function.FailureMode_IDs)
+                            rootFailures.AddUniqueItem(failureModeID);
                         }
                       }
-                      foreach (int id2 in itemObject.FailureModeIDs)
-                        rootFailures.AddUniqueItem(id2);
+                      foreach (int failureModeID in itemObject.FailureModeIDs)
+                        rootFailures.AddUniqueItem(failureModeID);
                     }
                   }
                 break;
@@ -453,10 +453,10 @@ namespace EVRALIX.Project.Subsets
             {
               // The ID is not an Item, so it is resolved as an object. Only ItemObject results
               // contribute.
-              IItemObject obj = design.FindItemOrObject(id);
-              if (obj is ItemObject)
+              IItemObject itemOrObject = design.FindItemOrObject(id);
+              if (itemOrObject is ItemObject)
               {
-                ItemObject itemObject = obj as ItemObject;
+                ItemObject itemObject = itemOrObject as ItemObject;
                 switch (rootFailureType)
                 {
                   case SubsetRootFailureType.FailureModes:
@@ -478,8 +478,8 @@ namespace EVRALIX.Project.Subsets
                       Function function = design.Functions[functionID];
                       if (function != null)
                       {
-                        foreach (int id2 in function.FailureMode_IDs)
-                          rootFailures.AddUniqueItem(id2);
+                        foreach (int failureModeID in function.FailureMode_IDs)
+                          rootFailures.AddUniqueItem(failureModeID);
                       }
                     }
                     foreach (int failureModeID in itemObject.FailureModeIDs)
@@ -517,8 +517,8 @@ namespace EVRALIX.Project.Subsets
                 Function function = design.Functions[id];
                 if (function != null)
                 {
-                  foreach (int id2 in function.FailureMode_IDs)
-                    rootFailures.Remove(id2);
+                  foreach (int failureModeID in function.FailureMode_IDs)
+                    rootFailures.Remove(failureModeID);
                 }
                 break;
             }
@@ -533,8 +533,8 @@ namespace EVRALIX.Project.Subsets
                 FailureMode failureMode = design.FailureModes[id];
                 if (failureMode != null)
                 {
-                  foreach (int id2 in failureMode.Function_IDs)
-                    rootFailures.Remove(id2);
+                  foreach (int functionID in failureMode.Function_IDs)
+                    rootFailures.Remove(functionID);
                 }
                 break;
               case SubsetRootFailureType.Initiators:
@@ -556,22 +556,22 @@ namespace EVRALIX.Project.Subsets
                     rootFailures.Remove(function.ID);
                   foreach (FailureMode failureMode in item.FailureModes)
                   {
-                    foreach (int id2 in failureMode.Function_IDs)
-                      rootFailures.Remove(id2);
+                    foreach (int functionID in failureMode.Function_IDs)
+                      rootFailures.Remove(functionID);
                   }
                   if (item.Objects.Count > 1)
                   {
                     foreach (ItemObject itemObject in item.Objects)
                     {
-                      foreach (int id2 in itemObject.FunctionIDs)
-                        rootFailures.Remove(id2);
-                      foreach (int id2 in itemObject.FailureModeIDs)
+                      foreach (int functionID in itemObject.FunctionIDs)
+                        rootFailures.Remove(functionID);
+                      foreach (int failureModeID in itemObject.FailureModeIDs)
                       {
-                        FailureMode failureMode = design.FailureModes[id2];
+                        FailureMode failureMode = design.FailureModes[failureModeID];
                         if (failureMode != null)
                         {
-                          foreach (int id3 in failureMode.Function_IDs)
-                            rootFailures.Remove(id3);
+                          foreach (int functionID in failureMode.Function_IDs)
+                            rootFailures.Remove(functionID);
                         }
                       }
                     }
@@ -584,24 +584,24 @@ namespace EVRALIX.Project.Subsets
                     rootFailures.Remove(failureMode.ID);
                   foreach (Function function in item.Functions)
                   {
-                    foreach (int id2 in function.FailureMode_IDs)
-                      rootFailures.Remove(id2);
+                    foreach (int failureModeID in function.FailureMode_IDs)
+                      rootFailures.Remove(failureModeID);
                   }
                   if (item.Objects.Count > 1)
                   {
                     foreach (ItemObject itemObject in item.Objects)
                     {
-                      foreach (int id2 in itemObject.FunctionIDs)
+                      foreach (int functionID in itemObject.FunctionIDs)
                       {
-                        Function function = design.Functions[id2];
+                        Function function = design.Functions[functionID];
                         if (function != null)
                         {
-                          foreach (int id3 in function.FailureMode_IDs)
-                            rootFailures.Remove(id3);
+                          foreach (int failureModeID in function.FailureMode_IDs)
+                            rootFailures.Remove(failureModeID);
                         }
                       }
-                      foreach (int id2 in itemObject.FailureModeIDs)
-                        rootFailures.Remove(id2);
+                      foreach (int failureModeID in itemObject.FailureModeIDs)
+                        rootFailures.Remove(failureModeID);
                     }
                   }
                   break;
@@ -611,10 +611,10 @@ namespace EVRALIX.Project.Subsets
             {
               // The ID is not an Item, so it is resolved as an object. IDs that are neither are
               // ignored.
-              IItemObject obj = design.FindItemOrObject(id);
-              if (obj is ItemObject)
+              IItemObject itemOrObject = design.FindItemOrObject(id);
+              if (itemOrObject is ItemObject)
               {
-                ItemObject itemObject = obj as ItemObject;
+                ItemObject itemObject = itemOrObject as ItemObject;
                 switch (rootFailureType)
                 {
                   case SubsetRootFailureType.FailureModes:
@@ -636,8 +636,8 @@ namespace EVRALIX.Project.Subsets
                       Function function = design.Functions[functionID];
                       if (function != null)
                       {
-                        foreach (int id2 in function.FailureMode_IDs)
-                          rootFailures.Remove(id2);
+                        foreach (int failureModeID in function.FailureMode_IDs)
+                          rootFailures.Remove(failureModeID);
                       }
                     }
                     foreach (int failureModeID in itemObject.FailureModeIDs)
@@ -738,9 +738,9 @@ namespace EVRALIX.Project.Subsets
         {
             // IDs are comma-separated. Empty pieces are dropped, and pieces that fail to parse are
             // skipped.
-            string val4 = reader.GetContent(name);
+            string content = reader.GetContent(name);
             char[] separator = { ',' };
-            var values = val4.Split(separator, System.StringSplitOptions.RemoveEmptyEntries);
+            var values = content.Split(separator, System.StringSplitOptions.RemoveEmptyEntries);
             
             for (int index = 0; index < values.Length; ++index)
             {

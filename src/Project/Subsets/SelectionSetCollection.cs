@@ -225,36 +225,36 @@ namespace EVRALIX.Project.Subsets
         public virtual bool InsertSorted(SelectionSet selection)
         {
             int index = selection.ID;
-            int num = this._list.Count;
-            int num2 = 0;
-            while (num2 < num)
+            int high = this._list.Count;
+            int low = 0;
+            while (low < high)
             {
                 // This is the same lower-bound search as ContainsId. When the ID is larger than
-                // every existing ID, num2 ends at Count and the set is appended.
-                int num3 = num2 + (num - num2) / 2;
-                if (this._list[num3].ID < index)
+                // every existing ID, low ends at Count and the set is appended.
+                int middle = low + (high - low) / 2;
+                if (this._list[middle].ID < index)
                 {
-                    num2 = num3 + 1;
+                    low = middle + 1;
                 }
                 else
                 {
-                    num = num3;
+                    high = middle;
                 }
             }
             // Duplicates are found by reference, not by ID. A different set with an ID already
             // present goes in front of the existing one, so the list can then hold two sets with
             // that ID.
-            if (num2 < this._list.Count && this._list[num2] == selection)
+            if (low < this._list.Count && this._list[low] == selection)
             {
                 return false;
             }
-            else if (num2 >= this._list.Count)
+            else if (low >= this._list.Count)
             {
                 this._list.Add(selection);
             }
             else
             {
-                this._list.Insert(num2, selection);
+                this._list.Insert(low, selection);
             }
             // CollectionChanged fires before UpdateRequired is set, so CollectionChanged handlers still see
             // the old flag, and StateChanged comes second.
@@ -331,26 +331,26 @@ namespace EVRALIX.Project.Subsets
         public virtual bool Remove(SelectionSet selection)
         {
             int index = selection.ID;
-            int num = this._list.Count;
-            int num2 = 0;
-            while (num2 < num)
+            int high = this._list.Count;
+            int low = 0;
+            while (low < high)
             {
-                int num3 = num2 + (num - num2) / 2;
-                if (this._list[num3].ID < index)
+                int middle = low + (high - low) / 2;
+                if (this._list[middle].ID < index)
                 {
-                    num2 = num3 + 1;
+                    low = middle + 1;
                 }
                 else
                 {
-                    num = num3;
+                    high = middle;
                 }
             }
             // Only this exact instance is removed. An equal-ID set that is a different object
             // returns false. Also, if several sets share the ID, only the first one in the list is
             // checked.
-            if (num2 < this._list.Count && this._list[num2] == selection)
+            if (low < this._list.Count && this._list[low] == selection)
             {
-                this._list.RemoveAt(num2);
+                this._list.RemoveAt(low);
                 OnCollectionChanged(EventArgs.Empty);
                 this.UpdateRequired = true;
                 return true;

@@ -18,7 +18,7 @@ namespace EVRALIX.Project.Subsets {
         public static bool TryParseOperator(string a, out SubsetOperator d) {
             // A string that matches no code leaves d at EQ and returns false, so callers must
             // check the result rather than the value.
-            bool flag = false;
+            bool found = false;
 
             d = SubsetOperator.EQ;
 
@@ -31,13 +31,13 @@ namespace EVRALIX.Project.Subsets {
                 if(string.Equals(SubsetOperatorExtensions.GetStringValue(x), a) == true) {
                     d = x;
 
-                    flag = true;
+                    found = true;
 
                     break;
                 }
             }
 
-            if(flag == true) {
+            if(found == true) {
                 return true;
             }
 

@@ -46,7 +46,7 @@ namespace EVRALIX.Project.Subsets
         /// <param name="d">output the equivalent value</param>
         /// <returns><tt>true</tt> if the operation succeeded; <tt>false</tt> if the string could not be converted</returns>
         public static bool TryParseFailureType(string a, out SubsetRootFailureType d) {
-            bool flag = false;
+            bool found = false;
 
             // Root doubles as the fallback on failure, so a false return must be checked to tell a
             // real "root" from a miss.
@@ -58,13 +58,13 @@ namespace EVRALIX.Project.Subsets
                 if(string.Equals(x.GetStringValue(), a) == true) {
                     d = x;
 
-                    flag = true;
+                    found = true;
 
                     break;
                 }
             }
 
-            if(flag == true) {
+            if(found == true) {
                 return true;
             }
 
