@@ -27,17 +27,17 @@ namespace EVRALIX.Project.Types
         {
             // This discards the version short that Write puts first.
             p.ReadInt16();
-            int num1 = (int)p.ReadInt32();
+            int count = (int)p.ReadInt32();
             // A negative count can only come from corrupt data. Rejecting it stops the loop from
             // silently reading nothing.
-            if (num1 < 0)
+            if (count < 0)
                 throw new InvalidDataException("Invalid attribute count.");
-            int num2 = 0;
-            while (num2 < num1)
+            int index = 0;
+            while (index < count)
             {
                 // Each item is read with its own version header, as written by Attr.Write.
                 this.Add(p.ReadObject<Attr>());
-                ++num2;
+                ++index;
             }
         }
 
@@ -47,12 +47,12 @@ namespace EVRALIX.Project.Types
 
             p.AddWriter(FILEVER);
 
-            int num2 = base.Count, num3 = 0;
-            p.Write(num2);
-            while (num3 < num2)
+            int count = base.Count, index = 0;
+            p.Write(count);
+            while (index < count)
             {
-                size += p.Write(this[num3]);
-                num3 += 1;
+                size += p.Write(this[index]);
+                index += 1;
             }
             // The total is the sum of the item sizes plus a fixed 49. The count field itself is
             // not added separately.
@@ -62,15 +62,15 @@ namespace EVRALIX.Project.Types
         public void ReadEmbeddedFormat(ProjectReader p)
         {
             p.ReadInt16();
-            int num1 = (int)p.ReadInt32();
-            if (num1 < 0)
+            int count = (int)p.ReadInt32();
+            if (count < 0)
                 throw new InvalidDataException("Invalid attribute count.");
-            int num2 = 0;
-            while (num2 < num1)
+            int index = 0;
+            while (index < count)
             {
                 // Items must be read through the embedded path to match WriteEmbeddedFormat.
                 this.Add(p.ReadEmbeddedObject<Attr>());
-                ++num2;
+                ++index;
             }
         }
 
@@ -80,12 +80,12 @@ namespace EVRALIX.Project.Types
 
             p.AddWriter(EmbeddedFILEVER);
 
-            int num2 = base.Count, num3 = 0;
-            p.Write(num2);
-            while (num3 < num2)
+            int count = base.Count, index = 0;
+            p.Write(count);
+            while (index < count)
             {
-                size += p.EmbeddedWrite(this[num3]);
-                num3 += 1;
+                size += p.EmbeddedWrite(this[index]);
+                index += 1;
             }
             return size + 49;
         }
@@ -96,14 +96,14 @@ namespace EVRALIX.Project.Types
         /// </summary>
         public Attr FindById(Int32 AttrID)
         {
-            Int32 num1 = Count, num2 = 0;
+            Int32 count = Count, index = 0;
             while (true)
             {
-                if (num2 < num1)
+                if (index < count)
                 {
-                    if (this[num2].Template.ID == AttrID)
-                        return this[num2];
-                    num2 += 1;
+                    if (this[index].Template.ID == AttrID)
+                        return this[index];
+                    index += 1;
                     continue;
                 }
                 return null;
@@ -118,16 +118,16 @@ namespace EVRALIX.Project.Types
 
         public Object GetValueByName(String templateName)
         {
-            Int32 num1 = Count, num2 = 0;
+            Int32 count = Count, index = 0;
             while (true)
             {
-                if (num2 < num1)
+                if (index < count)
                 {
                     // The name comparison is exact and case-sensitive. A matching item with a null
                     // Value will throw here instead of returning null.
-                    if (this[num2].Template.Name == templateName)
-                        return (Object)this[num2].Value.AttrValue;
-                    num2 += 1;
+                    if (this[index].Template.Name == templateName)
+                        return (Object)this[index].Value.AttrValue;
+                    index += 1;
                     continue;
                 }
                 return null;
@@ -156,14 +156,14 @@ namespace EVRALIX.Project.Types
             // check.
             if (string.IsNullOrWhiteSpace(templateName))
                 return null;
-            Int32 num1 = Count, num2 = 0;
+            Int32 count = Count, index = 0;
             while (true)
             {
-                if (num2 < num1)
+                if (index < count)
                 {
-                    if (this[num2].Template.Name == templateName)
-                        return this[num2];
-                    num2 += 1;
+                    if (this[index].Template.Name == templateName)
+                        return this[index];
+                    index += 1;
                     continue;
                 }
                 return null;
@@ -178,16 +178,16 @@ namespace EVRALIX.Project.Types
         /// <returns>Returns the Attribute</returns>
         public Attr FindByIdAndName(Int32 attrValueID, String templateName)
         {
-            Int32 num1 = Count, num2 = 0;
+            Int32 count = Count, index = 0;
             while (true)
             {
-                if (num2 < num1)
+                if (index < count)
                 {
                     // Both the ID and the name must match on the same item, and the first such
                     // item is returned.
-                    if (this[num2].Template.ID == attrValueID && this[num2].Template.Name == templateName)
-                        return this[num2];
-                    num2 += 1;
+                    if (this[index].Template.ID == attrValueID && this[index].Template.Name == templateName)
+                        return this[index];
+                    index += 1;
                     continue;
                 }
                 return null;

@@ -72,14 +72,14 @@ namespace EVRALIX.Project.Types
         /// Both IDs must match exactly, and an unset side is 0, so passing 0 for one ID finds
         /// labels attached only through the other.
         /// </summary>
-        public List<ColorLabel> FindByParent(int itm, int obj)
+        public List<ColorLabel> FindByParent(int itm, int objectID)
         {
             List<ColorLabel> ret = new List<ColorLabel>();
             foreach (ColorLabel itr in this)
             {
                 if (itr.Parent_Item_ID != itm)
                     continue;
-                if (itr.Parent_Object_ID != obj)
+                if (itr.Parent_Object_ID != objectID)
                     continue;
                 ret.Add(itr);
             }
@@ -121,7 +121,7 @@ namespace EVRALIX.Project.Types
 
             for (int i = 0, n = this.Count; i < n; i++)
             {
-                Color tagColor2;
+                Color labelColor;
                 cl = this[i];
                 if (cl.HierID != navLinkID)
                     continue;
@@ -129,8 +129,8 @@ namespace EVRALIX.Project.Types
                 // the filter applies only when isPropagatePipes is set.
                 if (isPropagatePipes && !cl.IsPipe == isPipeArray)
                     continue;
-                tagColor2 = cl.Color;
-                if (tagColor2.Equals(tagColor))
+                labelColor = cl.Color;
+                if (labelColor.Equals(tagColor))
                 {
                     found = true;
                     break;

@@ -26,26 +26,26 @@ namespace EVRALIX.Project.Types
         {
             add
             {
-                EventHandler eventHandler = this.UpdateStateChanged;
-                var update = (EventHandler)Delegate.Combine(eventHandler, value);
+                EventHandler currentHandler = this.UpdateStateChanged;
+                var update = (EventHandler)Delegate.Combine(currentHandler, value);
                 // Lock-free subscribe. If another thread replaced the delegate between the read
                 // and the exchange, the loop re-reads and combines again, so no concurrent
                 // subscription is lost.
-                while (System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, update, eventHandler) != eventHandler)
+                while (System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, update, currentHandler) != currentHandler)
                 {
-                    eventHandler = this.UpdateStateChanged;
-                    update = (EventHandler)Delegate.Combine(eventHandler, value);
+                    currentHandler = this.UpdateStateChanged;
+                    update = (EventHandler)Delegate.Combine(currentHandler, value);
                 }
             }
             remove
             {
-                EventHandler eventHandler = this.UpdateStateChanged;
-                var update = (EventHandler)Delegate.Remove(eventHandler, value);
+                EventHandler currentHandler = this.UpdateStateChanged;
+                var update = (EventHandler)Delegate.Remove(currentHandler, value);
                 // Same retry pattern as add, so a concurrent add or remove is not overwritten.
-                while (System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, update, eventHandler) != eventHandler)
+                while (System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, update, currentHandler) != currentHandler)
                 {
-                    eventHandler = this.UpdateStateChanged;
-                    update = (EventHandler)Delegate.Remove(eventHandler, value);
+                    currentHandler = this.UpdateStateChanged;
+                    update = (EventHandler)Delegate.Remove(currentHandler, value);
                 } 
             }
         }
@@ -258,9 +258,9 @@ namespace EVRALIX.Project.Types
                 EventHandler temp = UpdateStateChanged;
                 if (temp != null)
                 {
-                    Delegate[] list = temp.GetInvocationList();
-                    for (int i = 0; i < list.Length; i++)
-                        StateChanged -= (EventHandler)list[i];
+                    Delegate[] handlers = temp.GetInvocationList();
+                    for (int i = 0; i < handlers.Length; i++)
+                        StateChanged -= (EventHandler)handlers[i];
                 }
             }
         }

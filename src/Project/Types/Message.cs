@@ -126,14 +126,14 @@ namespace EVRALIX.Project.Types
         public override string ToString()
         {
             // For example, a Pop message to "A" that waits gives "Pop  A\true".
-            string[] s = new string[5];
-            s[0] = this.MessageType.ToString();
-            s[1] = "  ";
-            s[2] = Destination;
-            s[3] = "\\";
-            s[4] = ( WaitForResponse ? "true" : "false" );
+            string[] parts = new string[5];
+            parts[0] = this.MessageType.ToString();
+            parts[1] = "  ";
+            parts[2] = Destination;
+            parts[3] = "\\";
+            parts[4] = ( WaitForResponse ? "true" : "false" );
 
-            return string.Concat(s);
+            return string.Concat(parts);
         }
     }
 }

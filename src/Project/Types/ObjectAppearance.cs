@@ -439,12 +439,12 @@ namespace EVRALIX.Project.Types
             // Bounds are recomputed from the current layout before the outline is drawn.
             ShapeVector.ComputeAppearanceBoundsFromLayout(this, parent);
 
-            using (Pen penDashedGray1 = new Pen(Colors.Gray.ToColor(), 2F))
+            using (Pen penDashedGray = new Pen(Colors.Gray.ToColor(), 2F))
             {
-                penDashedGray1.DashPattern = new float[] { 4F, 2F };
-                penDashedGray1.DashCap = DashCap.Flat;
-                penDashedGray1.StartCap = LineCap.Triangle;
-                g.DrawRectangle(penDashedGray1, boundX, boundY, boundWidth, boundHeight);
+                penDashedGray.DashPattern = new float[] { 4F, 2F };
+                penDashedGray.DashCap = DashCap.Flat;
+                penDashedGray.StartCap = LineCap.Triangle;
+                g.DrawRectangle(penDashedGray, boundX, boundY, boundWidth, boundHeight);
             }
 
             // When Selected equals Selectable, only the dashed outline is drawn, with no corner
@@ -458,26 +458,26 @@ namespace EVRALIX.Project.Types
                 cBrush = Colors.DarkBlue.ToColor();
 
             using (Brush brnBlack = new SolidBrush(cBrush))
-            using (Pen penDashedBlack2 = new Pen(Colors.Black.ToColor()))
+            using (Pen penDashedBlack = new Pen(Colors.Black.ToColor()))
             {
-                penDashedBlack2.DashCap = DashCap.Flat;
-                penDashedBlack2.DashPattern = new float[] { 4F, 2F };
+                penDashedBlack.DashCap = DashCap.Flat;
+                penDashedBlack.DashPattern = new float[] { 4F, 2F };
 
                 Rectangle topLeftEllipse = RectangleExtensions.ToRectangle(cenX - diameter, cenY - diameter, cenX + diameter, cenY + diameter);
                 g.FillEllipse(brnBlack, topLeftEllipse);
-                g.DrawEllipse(penDashedBlack2, topLeftEllipse);
+                g.DrawEllipse(penDashedBlack, topLeftEllipse);
 
                 Rectangle botLeftEllipse = RectangleExtensions.ToRectangle(cenX - diameter, y2 - diameter, cenX + diameter, y2 + diameter);
                 g.FillEllipse(brnBlack, botLeftEllipse);
-                g.DrawEllipse(penDashedBlack2, botLeftEllipse);
+                g.DrawEllipse(penDashedBlack, botLeftEllipse);
 
                 Rectangle topRightEllipse = RectangleExtensions.ToRectangle(x2 - diameter, cenY - diameter, x2 + diameter, cenY + diameter);
                 g.FillEllipse(brnBlack, topRightEllipse);
-                g.DrawEllipse(penDashedBlack2, topRightEllipse);
+                g.DrawEllipse(penDashedBlack, topRightEllipse);
 
                 Rectangle botRightEllipse = RectangleExtensions.ToRectangle(x2 - diameter, y2 - diameter, x2 + diameter, y2 + diameter);
                 g.FillEllipse(brnBlack, botRightEllipse);
-                g.DrawEllipse(penDashedBlack2, botRightEllipse);
+                g.DrawEllipse(penDashedBlack, botRightEllipse);
             }
         }
 

@@ -50,13 +50,13 @@ namespace EVRALIX.Project.Types
       // The version short is read only to keep the stream in step and is not used to branch.
       short cdt = reader.ReadInt16();
 
-      int num = reader.ReadInt32();
+      int templateID = reader.ReadInt32();
 
       var project = ProjectData.project;
 
       // With no loaded project the template stays null, and a later Write would then fail on
       // Template.ID.
-      Template = ((project != null) ? ProjectData.project.Parameters.GetTemplate(num) : null);
+      Template = ((project != null) ? ProjectData.project.Parameters.GetTemplate(templateID) : null);
 
       Description = reader.ReadString();
 
@@ -128,11 +128,11 @@ namespace EVRALIX.Project.Types
     {
       short cdt = reader.ReadInt16();
 
-      int num = reader.ReadInt32();
+      int templateID = reader.ReadInt32();
 
       var project = ProjectData.project;
 
-      Template = ((project != null) ? ProjectData.project.Parameters.GetTemplate(num) : null);
+      Template = ((project != null) ? ProjectData.project.Parameters.GetTemplate(templateID) : null);
 
       Description = reader.ReadString();
 

@@ -35,11 +35,11 @@ namespace EVRALIX.Project.Types
       // loaded.
       short cdt = reader.ReadInt16();
 
-      var num = reader.ReadInt32();
+      var templateID = reader.ReadInt32();
 
       var project = ProjectData.project;
 
-      Template = ((project != null) ? ProjectData.project.Parameters.GetTemplate(num) : null);
+      Template = ((project != null) ? ProjectData.project.Parameters.GetTemplate(templateID) : null);
 
       // The layout is a presence flag, then a type byte where 0 means PrimitiveValue and anything
       // else means CustomValue. It must match Write.

@@ -87,20 +87,20 @@ namespace EVRALIX.Project.Types
             
             aWriter.Write(FILEVER);
 
-            int num; 
-            num = Prerequisites.Count;
+            int count; 
+            count = Prerequisites.Count;
             // The total counts the two 4-byte counts, one tag byte per element, and the 2-byte
             // version, plus whatever each child reports for its body.
             dataSize += 4;  //For the count of Prerequisites
-            aWriter.Write(num);
+            aWriter.Write(count);
 
-            for (int ii = 0; ii < num; ii++)
+            for (int ii = 0; ii < count; ii++)
             {
                 aWriter.Write((byte)Prerequisites[ii].ElementType);
                 dataSize += Prerequisites[ii].Write(aWriter);
             }
             // One tag byte per element; two children gives 2 here.
-            dataSize += num;  //For Prerequsite Types
+            dataSize += count;  //For Prerequsite Types
 
             int opNum;
             opNum = Operators.Count;

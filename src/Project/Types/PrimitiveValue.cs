@@ -524,7 +524,7 @@ namespace EVRALIX.Project.Types
             char[] arrDelimiters;
             string[] groupArr;
 
-            PrimitiveValue obj = new PrimitiveValue();
+            PrimitiveValue result = new PrimitiveValue();
 
             object v = null;
             switch (primType)
@@ -672,10 +672,10 @@ namespace EVRALIX.Project.Types
             }
 
             // The value and its type are added together so the lists start aligned.
-            obj.values.Add(v);
-            obj.types.Add(primType);
+            result.values.Add(v);
+            result.types.Add(primType);
             
-            return obj;
+            return result;
         }
         
         public override void WriteXml(System.Xml.XmlWriter output)

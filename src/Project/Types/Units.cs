@@ -43,7 +43,7 @@ namespace EVRALIX.Project.Types {
         }
 
         public static bool TryParseElementType(string a, out MeasurementElementType d) {
-            bool flag = false;
+            bool found = false;
 
             // Falls back to 0 (Unknown), so a false return must be checked.
             d = (MeasurementElementType)0;
@@ -52,13 +52,13 @@ namespace EVRALIX.Project.Types {
                 if(string.Equals(x.GetStringValue(), a) == true) {
                     d = x;
 
-                    flag = true;
+                    found = true;
 
                     break;
                 }
             }
 
-            if(flag == true) {
+            if(found == true) {
                 return true;
             }
 

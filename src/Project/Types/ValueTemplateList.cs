@@ -23,21 +23,21 @@ namespace EVRALIX.Project.Types
         {
             get
             {
-                int num = 0;
+                int next = 0;
                 if (this.Templates != null)
                 {
                     int index = this.Templates.Count - 1;
                     while (index >= 0)
                     {
-                        if (this.Templates[index].ID >= num)
-                            num = this.Templates[index].ID + 1;
-                        int num2 = index - 1;
-                        index = num2;
-                        if (num2 < 0)
+                        if (this.Templates[index].ID >= next)
+                            next = this.Templates[index].ID + 1;
+                        int previousIndex = index - 1;
+                        index = previousIndex;
+                        if (previousIndex < 0)
                             break;
                     }
                 }
-                return num;
+                return next;
             }
         }
 
@@ -84,18 +84,18 @@ namespace EVRALIX.Project.Types
         /// </summary>
         public void Add(ValueTemplate item)
         {
-            bool flag = false;
+            bool found = false;
             foreach (ValueTemplate template in this.Templates)
             {
                 if (template.LiteralID == item.LiteralID && template.Name == item.Name)
                 {
                     template.Entity = item.Entity;
                     template.Description = item.Description;
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!found)
             {
                 // Only a new template gets an ID here. Any ID already set on the item is
                 // overwritten.
@@ -202,8 +202,8 @@ namespace EVRALIX.Project.Types
         {
             for (int index = this.Templates.Count - 1; index >= 0; --index)
             {
-                int num = this.Templates[index].ID;
-                if (num.Equals(id))
+                int templateID = this.Templates[index].ID;
+                if (templateID.Equals(id))
                     return this.Templates[index];
             }
             return (ValueTemplate)null;

@@ -174,10 +174,10 @@ namespace EVRALIX.Project.Types.Appearance
                     this.FontSize = (int)reader.ReadShort(NodeName);
                     break;
                 case "TextColor":
-                    var str = reader.ReadString(NodeName);
+                    var colorText = reader.ReadString(NodeName);
                     // A missing color falls back to black, but an explicit node always clears
                     // IsDefaultColor.
-                    this.TextColor = str == null ? ColorsExtensions.Black : ColorsExtensions.ParseColor(str);
+                    this.TextColor = colorText == null ? ColorsExtensions.Black : ColorsExtensions.ParseColor(colorText);
                     this.IsDefaultColor = false;
                     break;
                 case "TextStyle":
@@ -319,11 +319,11 @@ namespace EVRALIX.Project.Types.Appearance
         {
             // Needs an exact match with a member's StringValue. On failure v is None and the
             // result is false.
-            foreach (var v1 in typeof(TextStyle).GetEnumValues().Cast<TextStyle>())
+            foreach (var style in typeof(TextStyle).GetEnumValues().Cast<TextStyle>())
             {
-                if (v1.GetStringValue() != s) continue;
+                if (style.GetStringValue() != s) continue;
 
-                v = v1;
+                v = style;
                 return true;
             }
             v = TextStyle.None;

@@ -23,20 +23,20 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
         #region Unified Read/Write
         public void Read(ProjectReader reader)
         {
-            int i, num = 0;
+            int i, count = 0;
 
             // The version is read and not checked, so the layout must stay as Write produces it.
             reader.ReadInt16();
 
             Dimensions = reader.ReadString();
 
-            num = reader.ReadInt32();
+            count = reader.ReadInt32();
 
             // Replaces the list instead of appending, so a read never keeps elements from before.
             Elements = new List<string>();
 
             // A count of zero or less leaves Elements empty.
-            for (i = 0; i < num; i++)
+            for (i = 0; i < count; i++)
             {
                 Elements.Add(reader.ReadString());
             }
@@ -44,7 +44,7 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
 
         public int Write(ProjectWriter writer)
         {
-            int size = 0, i, num;
+            int size = 0, i, count;
 
             //file ver number 
             writer.Write(FILEVER);
@@ -52,10 +52,10 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
             size += writer.Write(Dimensions);
 
             // Write the array values out
-            num = Elements.Count;
-            writer.Write(num);
+            count = Elements.Count;
+            writer.Write(count);
 
-            for (i = 0; i < num; i++)
+            for (i = 0; i < count; i++)
             {
                 size += writer.Write(Elements[i]);
             }
@@ -76,17 +76,17 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
         #region Embedded format support - columns values, arrays, etc.
         public void ReadEmbeddedFormat(ProjectReader reader)
         {
-            int i, num = 0;
+            int i, count = 0;
 
             reader.ReadInt16();
 
             Dimensions = reader.ReadString();
 
-            num = reader.ReadInt32();
+            count = reader.ReadInt32();
 
             Elements = new List<string>();
 
-            for (i = 0; i < num; i++)
+            for (i = 0; i < count; i++)
             {
                 Elements.Add(reader.ReadString());
             }
@@ -94,7 +94,7 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
 
         public int WriteEmbeddedFormat(ProjectWriter writer)
         {
-            int size = 0, i, num;
+            int size = 0, i, count;
 
             //file ver number 
             writer.Write(EmbeddedFILEVER);
@@ -102,10 +102,10 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
             size += writer.Write(Dimensions);
 
             // Write the array values out
-            num = Elements.Count;
-            writer.Write(num);
+            count = Elements.Count;
+            writer.Write(count);
 
-            for (i = 0; i < num; i++)
+            for (i = 0; i < count; i++)
             {
                 size += writer.Write(Elements[i]);
             }
@@ -117,17 +117,17 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
         public double SumElementValues()
         {
             double doublevalue, sum = 0.0;
-            int num;
+            int index;
 
-            num = Elements.Count;
+            index = Elements.Count;
 
             //converts each element of the array (if double) into odouble and adds to the sum
 
-            while (num-- > 0)
+            while (index-- > 0)
             {
                 // Elements that do not parse as a double, including empty ones, are skipped, so an
                 // all-text array sums to 0.0. Parsing follows the current culture.
-                if (double.TryParse(Elements[num], out doublevalue))
+                if (double.TryParse(Elements[index], out doublevalue))
                     sum = sum + doublevalue;
             }
 

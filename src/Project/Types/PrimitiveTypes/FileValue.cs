@@ -111,23 +111,23 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
         /// <returns></returns>
         public int Write(ProjectWriter projectFile)
         {
-            int num = 0;
+            int byteCount = 0;
 
-            // The version short is not counted in num; the constant 6 in the return covers it.
+            // The version short is not counted in byteCount; the constant 6 in the return covers it.
             ProjectFileSerializer.Instance().Write2ByteInt(projectFile, FILEVER);
 
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, Name);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, Encoding);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, CRLF);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, FileType);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, Extension);
-            // The size is written through a 4-byte call and its bytes are not added to num.
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, Name);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, Encoding);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, CRLF);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, FileType);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, Extension);
+            // The size is written through a 4-byte call and its bytes are not added to byteCount.
             ProjectFileSerializer.Instance().Write4ByteLong(projectFile, Size);
-            num += ProjectFileSerializer.Instance().WriteByteArray(projectFile, Data);
+            byteCount += ProjectFileSerializer.Instance().WriteByteArray(projectFile, Data);
 
             // The 6 covers the 2-byte version plus the 4-byte size. For example, if the field
             // writes return 40, the method returns 46.
-            return 6 + num;
+            return 6 + byteCount;
         }
 
         /// <summary>
@@ -156,17 +156,17 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
         /// <returns></returns>
         public int WriteEmbeddedFormat(ProjectWriter projectFile)
         {
-            int num = 0;
+            int byteCount = 0;
 
             ProjectFileSerializer.Instance().Write2ByteInt(projectFile, EmbeddedFILEVER);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, Name);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, Encoding);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, CRLF);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, FileType);
-            num += ProjectFileSerializer.Instance().WriteString(projectFile, Extension);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, Name);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, Encoding);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, CRLF);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, FileType);
+            byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, Extension);
             ProjectFileSerializer.Instance().Write4ByteLong(projectFile, Size);
-            num += ProjectFileSerializer.Instance().WriteByteArray(projectFile, Data);
-            return 6 + num;
+            byteCount += ProjectFileSerializer.Instance().WriteByteArray(projectFile, Data);
+            return 6 + byteCount;
         }
 
         /// <summary>

@@ -51,16 +51,16 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
 
             // The count comes first, followed by that many strings. A zero or negative count gives
             // an empty list.
-            int num = ProjectFileSerializer.Instance().Read4ByteInt(projectFile);
+            int count = ProjectFileSerializer.Instance().Read4ByteInt(projectFile);
             // A fresh list replaces the old one, so values already held are dropped rather than
             // appended to.
             Values = new List<String>();
-            int num2 = 0;
+            int index = 0;
 
-            while (num2 < num)
+            while (index < count)
             {
                 Values.Add(ProjectFileSerializer.Instance().ReadString(projectFile));
-                num2++;
+                index++;
             }
         }
 
@@ -71,7 +71,7 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
         /// <returns></returns>
         public int Write(ProjectWriter projectFile)
         {
-            int num = 0;
+            int byteCount = 0;
             ProjectFileSerializer.Instance().Write2ByteInt(projectFile, FILEVER);
 
             int num2 = Values.Count;
@@ -81,13 +81,13 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
 
             while (num2 < Values.Count)
             {
-                num += ProjectFileSerializer.Instance().WriteString(projectFile, Values[num2]);
+                byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, Values[num2]);
                 num2++;
             }
 
             // The 6 covers the 2-byte version and the 4-byte count, neither of which is added to
-            // num. With two strings costing 5 and 7 bytes, the method returns 18.
-            return 6 + num;
+            // byteCount. With two strings costing 5 and 7 bytes, the method returns 18.
+            return 6 + byteCount;
         }
 
         /// <summary>
@@ -99,14 +99,14 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
             ProjectFileSerializer.Instance().Read2ByteInt(projectFile);
 
             // The embedded layout matches the plain one: a version, a count, then the strings.
-            int num = ProjectFileSerializer.Instance().Read4ByteInt(projectFile);
+            int count = ProjectFileSerializer.Instance().Read4ByteInt(projectFile);
             Values = new List<String>();
-            int num2 = 0;
+            int index = 0;
 
-            while (num2 < num)
+            while (index < count)
             {
                 Values.Add(ProjectFileSerializer.Instance().ReadString(projectFile));
-                num2++;
+                index++;
             }
         }
 
@@ -117,7 +117,7 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
         /// <returns></returns>
         public int WriteEmbeddedFormat(ProjectWriter projectFile)
         {
-            int num = 0;
+            int byteCount = 0;
             ProjectFileSerializer.Instance().Write2ByteInt(projectFile, EmbeddedFILEVER);
             int num2 = Values.Count;
             ProjectFileSerializer.Instance().Write4ByteInt(projectFile, num2);
@@ -125,11 +125,11 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
 
             while (num2 < Values.Count)
             {
-                num += ProjectFileSerializer.Instance().WriteString(projectFile, Values[num2]);
+                byteCount += ProjectFileSerializer.Instance().WriteString(projectFile, Values[num2]);
                 num2++;
             }
 
-            return 6 + num;
+            return 6 + byteCount;
         }
 
         /// <summary>
@@ -139,17 +139,17 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
         public double SumValues()
         {
             double sum = 0.0;
-            int num = Values.Count;
+            int index = Values.Count;
             double value = 0.0;
 
             // The loop walks backwards, but since the values are only added, the order does not
             // affect the result.
-            while (--num >= 0)
+            while (--index >= 0)
             {
                 // When TryParse fails it sets value to 0, so entries that are not numbers add
                 // nothing. Parsing follows the current culture. For example, "2", "x" and "3.5"
                 // sum to 5.5 under a culture that uses a dot as the decimal separator.
-                double.TryParse(Values[num], out value);
+                double.TryParse(Values[index], out value);
                 sum += value;
             }
 
