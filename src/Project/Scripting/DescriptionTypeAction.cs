@@ -239,15 +239,15 @@ namespace EVRALIX.Project.Scripting
             writer.WriteElementString("Display", source.GetStringValue());
             writer.WriteElementString("Reference", reference);
             // Each document becomes its own "Document" element, so an empty list writes none.
-            foreach (string s in documents)
+            foreach (string document in documents)
             {
-                writer.WriteElementString("Document", s);
+                writer.WriteElementString("Document", document);
             }
         }
 
         public override void Read(ProjectReader a)
         {
-            int num = 0;
+            int count = 0;
             
             base.Read(a);
 
@@ -262,9 +262,9 @@ namespace EVRALIX.Project.Scripting
 
             // The Int32 count comes before the strings. Presizing the list avoids regrowth for
             // large counts.
-            num = a.ReadInt32();
-            documents.Capacity = num;
-            while (num-- > 0)
+            count = a.ReadInt32();
+            documents.Capacity = count;
+            while (count-- > 0)
             {
                 documents.Add(a.ReadString());
             }
@@ -274,24 +274,24 @@ namespace EVRALIX.Project.Scripting
         {
             // The base fields are written first, matching Read, which calls base.Read before its
             // own fields.
-            int num = base.Write(a);
+            int byteCount = base.Write(a);
             int total;
             a.Write(FILEVER);
             a.Write((byte)descriptionType);
             a.Write((byte)source);
             // Only WriteString returns a size. The fixed-size writes are covered by the constant
             // in the return.
-            num += a.WriteString(reference);
+            byteCount += a.WriteString(reference);
             total = documents.Count;
             a.Write(total);
-            // Each document's written byte count is added to num, so the return value covers every
+            // Each document's written byte count is added to byteCount, so the return value covers every
             // string written.
-            for (int index = 0; index < total; num += a.WriteString(documents[index]), ++index) ;
+            for (int index = 0; index < total; byteCount += a.WriteString(documents[index]), ++index) ;
             
             // The 8 is the fixed fields: 2 for FILEVER, 1 each for the two mode bytes and 4 for
             // the document count. For example, if base writes 10 and the strings take 30, this
             // returns 48.
-            return 8 + num;
+            return 8 + byteCount;
         }
     }
 }

@@ -17,27 +17,27 @@ namespace EVRALIX.Project.Scripting
 		{
 			add
 			{
-				EventHandler original, comparand;
+				EventHandler original, newHandler;
 				do
 				{
 					// Retries until no other thread swapped the delegate between the read and the
 					// CompareExchange, so concurrent subscribers are never lost.
 					original = CollectionChanged;
-					comparand = (EventHandler)Delegate.Combine( original, value );
+					newHandler = (EventHandler)Delegate.Combine( original, value );
 
 				} while( original != Interlocked.CompareExchange(
-					ref CollectionChanged, comparand, original ) );
+					ref CollectionChanged, newHandler, original ) );
 			}
 			remove
 			{
-				EventHandler original, comparand;
+				EventHandler original, newHandler;
 				do
 				{
 					original = CollectionChanged;
-					comparand = (EventHandler)Delegate.Remove( original, value );
+					newHandler = (EventHandler)Delegate.Remove( original, value );
 
 				} while( original != Interlocked.CompareExchange(
-					ref CollectionChanged, comparand, original ) );
+					ref CollectionChanged, newHandler, original ) );
 			}
 		}
 

@@ -279,40 +279,40 @@ namespace EVRALIX.Project.Scripting
             ScriptObjects = new List<IScriptedObject>();
         }
 
-        public ObjectScript(int id, IScriptedObject obj, ScriptActionType actionType, DiagnosticProcedure parentproc)
+        public ObjectScript(int id, IScriptedObject scriptedObject, ScriptActionType actionType, DiagnosticProcedure parentproc)
         {
             _scriptID = id;
             ScriptObjectIDs = new SortedIntList();
-            ScriptObjectIDs.Add(obj.ID);
+            ScriptObjectIDs.Add(scriptedObject.ID);
 
-            if (obj is Item)
+            if (scriptedObject is Item)
             {
                 _objectType = ScriptObjectType.ActiveCBTRule;
             }
-            else if (obj is ItemObject)
+            else if (scriptedObject is ItemObject)
             {
                 _objectType = ScriptObjectType.PassiveCBTRule;
             }
-            else if (obj is AbstractStep)
+            else if (scriptedObject is AbstractStep)
             {
                 _objectType = ScriptObjectType.FaultMeasurement;
             }
-            else if (obj is DiagnosticProcedure)
+            else if (scriptedObject is DiagnosticProcedure)
             {
                 _objectType = ScriptObjectType.DiagnosticProcedure;
                 // For a procedure object the parent ID becomes its strategy's ID. A non-null
                 // parentproc then overrides that value with the procedure's own ID.
-                _parentObjectID = ((DiagnosticProcedure)obj).ParentStrategy.ID;
+                _parentObjectID = ((DiagnosticProcedure)scriptedObject).ParentStrategy.ID;
             }
-            else if (obj is IndependentProcedure)
+            else if (scriptedObject is IndependentProcedure)
             {
                 _objectType = ScriptObjectType.IndependentProcedure;
             }
-            else if (obj is Test)
+            else if (scriptedObject is Test)
             {
                 _objectType = ScriptObjectType.Test;
             }
-            else if (obj is FaultGroup)
+            else if (scriptedObject is FaultGroup)
             {
                 _objectType = ScriptObjectType.FaultGroup;
             }
@@ -324,7 +324,7 @@ namespace EVRALIX.Project.Scripting
             }
 
             ScriptObjects = new List<IScriptedObject>();
-            ScriptObjects.Add(obj);
+            ScriptObjects.Add(scriptedObject);
 
 
             _defaultName = true;
@@ -520,21 +520,21 @@ namespace EVRALIX.Project.Scripting
             return this.ScriptAction.type.Equals(b.ScriptAction.type);
         }
 
-        public void AddScriptedObject(IScriptedObject obj)
+        public void AddScriptedObject(IScriptedObject scriptedObject)
         {
-            ScriptObjectIDs.Add(obj.ID);
-            ScriptObjects.Add(obj);
+            ScriptObjectIDs.Add(scriptedObject.ID);
+            ScriptObjects.Add(scriptedObject);
         }
 
         /// <summary>
         /// The object is removed from ScriptObjects only when its ID was found in ScriptObjectIDs.
         /// </summary>
-        public bool RemoveScriptedObject(IScriptedObject obj)
+        public bool RemoveScriptedObject(IScriptedObject scriptedObject)
         {
-            bool removed = ScriptObjectIDs.Remove(obj.ID);
+            bool removed = ScriptObjectIDs.Remove(scriptedObject.ID);
             if (removed)
             {
-                ScriptObjects.Remove(obj);
+                ScriptObjects.Remove(scriptedObject);
             }
             return removed;
         }

@@ -357,9 +357,9 @@ namespace EVRALIX.Project.Scripting
                 System.Collections.Generic.List <IScriptedObject> parents = script.ScriptObjects;
 
                 #region remove from others
-                foreach (IScriptedObject o in parents)
+                foreach (IScriptedObject parent in parents)
                 {
-                    o.Scripts.Remove(script);
+                    parent.Scripts.Remove(script);
                 }
                 #endregion
 
@@ -488,12 +488,12 @@ namespace EVRALIX.Project.Scripting
             ObjectScript Sc;
             ScriptObjectType Type;
 
-            int index2 = objectScripts.Count;
-            // The walk runs from the end toward the start, so RemoveAt(index2) only shifts entries
+            int index = objectScripts.Count;
+            // The walk runs from the end toward the start, so RemoveAt(index) only shifts entries
             // that have already been visited.
-            while ((--index2 >= 0))
+            while ((--index >= 0))
             {
-                Sc = objectScripts[index2];
+                Sc = objectScripts[index];
 
                 #region Remove empty scripts
                 //Removes any empty view elements, or empty action scripts.
@@ -501,7 +501,7 @@ namespace EVRALIX.Project.Scripting
                 {
                     // Scripts with no action or no target IDs are dropped before any lookup is
                     // done.
-                    this.objectScripts.RemoveAt(index2);
+                    this.objectScripts.RemoveAt(index);
                     continue;
                 }
                 #endregion
@@ -519,7 +519,7 @@ namespace EVRALIX.Project.Scripting
 						});
 						if (tempStrategy == null)
 						{
-							objectScripts.RemoveAt(index2);
+							objectScripts.RemoveAt(index);
 							continue;
 						}
 						#endregion
@@ -548,7 +548,7 @@ namespace EVRALIX.Project.Scripting
 							// removed from the collection.
 							if (!DP.Scripts.Contains(Sc))
 							{
-								this.objectScripts.RemoveAt(index2);
+								this.objectScripts.RemoveAt(index);
 								break;
 							}
 							else
@@ -562,7 +562,7 @@ namespace EVRALIX.Project.Scripting
 						if (Sc.ScriptObjectIDs.Count == 0)
 						{
 							//if we arent able to create a relationship, this ObjectScript should be removed
-							objectScripts.RemoveAt(index2);
+							objectScripts.RemoveAt(index);
 							continue;
 						}
 						#endregion
@@ -577,16 +577,16 @@ namespace EVRALIX.Project.Scripting
 						DiagnosticStrategy ts = project.DiagnosticStrategies.Find((DiagnosticStrategy strat) => { return (strat.ID == Sc.ParentParentID); });
 						if (ts == null)
 						{
-							objectScripts.RemoveAt(index2);
+							objectScripts.RemoveAt(index);
 							continue;
 						}
 						#endregion
 
 						#region retrieve proc
-						DiagnosticProcedure DP2 = ts.DiagnosticProcedures.FindFirst(proc => { return (proc.ID == Sc.ParentObjectID); });
-						if (DP2 == null)
+						DiagnosticProcedure procedure = ts.DiagnosticProcedures.FindFirst(proc => { return (proc.ID == Sc.ParentObjectID); });
+						if (procedure == null)
 						{
-							objectScripts.RemoveAt(index2);
+							objectScripts.RemoveAt(index);
 							continue;
 						}
 						#endregion
@@ -601,20 +601,20 @@ namespace EVRALIX.Project.Scripting
 								int ss = stepIDs.Current;
 								// A single missing or unlinked step removes the whole script, not
 								// just that ID.
-								AbstractStep ts2 = DP2.DiagnosticSteps.Find(ss);
-								if (ts2 == null)
+								AbstractStep step = procedure.DiagnosticSteps.Find(ss);
+								if (step == null)
 								{
-									objectScripts.RemoveAt(index2);
+									objectScripts.RemoveAt(index);
 									break;
 								}
 
-								if (!ts2.Scripts.Contains((Sc)))
+								if (!step.Scripts.Contains((Sc)))
 								{
-									objectScripts.RemoveAt(index2);
+									objectScripts.RemoveAt(index);
 									break;
 								}
 
-								Sc.ScriptObjects.Add(ts2);
+								Sc.ScriptObjects.Add(step);
 							}
 						} finally { if (stepIDs != null) { ((System.IDisposable)stepIDs).Dispose(); } }
 							#endregion
@@ -626,20 +626,20 @@ namespace EVRALIX.Project.Scripting
 							try { while (groupIDs.MoveNext())
 							{
 								int ss = groupIDs.Current;
-								FaultGroup ts3 = DP2.FaultGroups.Find(ss);
-								if (ts3 != null)
+								FaultGroup faultGroup = procedure.FaultGroups.Find(ss);
+								if (faultGroup != null)
 								{
-									if (!ts3.Scripts.Contains((Sc)))
+									if (!faultGroup.Scripts.Contains((Sc)))
 									{
-										objectScripts.RemoveAt(index2);
+										objectScripts.RemoveAt(index);
 										break;
 									}
 									else
-										Sc.ScriptObjects.Add(ts3);
+										Sc.ScriptObjects.Add(faultGroup);
 								}
 								else
 								{
-									objectScripts.RemoveAt(index2);
+									objectScripts.RemoveAt(index);
 									break;
 								}
 							}
@@ -655,20 +655,20 @@ namespace EVRALIX.Project.Scripting
 						try { while (testIDs.MoveNext())
 						{
 							int ss = testIDs.Current;
-							Test ts4 = project.Tests.Find(ss);
-							if (ts4 != null)
+							Test test = project.Tests.Find(ss);
+							if (test != null)
 							{
-								if (!ts4.Scripts.Contains((Sc)))
+								if (!test.Scripts.Contains((Sc)))
 								{
-									objectScripts.RemoveAt(index2);
+									objectScripts.RemoveAt(index);
 									break;
 								}
 								else
-									Sc.ScriptObjects.Add(ts4);
+									Sc.ScriptObjects.Add(test);
 							}
 							else
 							{
-								objectScripts.RemoveAt(index2);
+								objectScripts.RemoveAt(index);
 								break;
 							}
 						}
@@ -686,26 +686,26 @@ namespace EVRALIX.Project.Scripting
 							// Item IDs are looked up first. Only when no item matches is the ID
 							// tried as an object. An ID that matches neither is skipped, and the
 							// script stays.
-							Item ts5 = project.Items.TryGetValue(ss);
-							if (ts5 != null)
+							Item item = project.Items.TryGetValue(ss);
+							if (item != null)
 							{
-								Sc.ScriptObjects.Add(ts5);
+								Sc.ScriptObjects.Add(item);
 								// The result of this Contains call is not used, so an item is
 								// linked whether or not it lists the script.
-								ts5.Scripts.Contains((Sc));
+								item.Scripts.Contains((Sc));
 							}
 							else
 							{
-								ItemObject ts6 = project.Objects.TryGetValue(ss);
-								if (ts6 != null)
+								ItemObject itemObject = project.Objects.TryGetValue(ss);
+								if (itemObject != null)
 								{
-									if (!ts6.Scripts.Contains((Sc)))
+									if (!itemObject.Scripts.Contains((Sc)))
 									{
-										objectScripts.RemoveAt(index2);
+										objectScripts.RemoveAt(index);
 										break;
 									}
 									else
-										Sc.ScriptObjects.Add(ts6);
+										Sc.ScriptObjects.Add(itemObject);
 								}
 							}
 						}

@@ -328,11 +328,11 @@ namespace EVRALIX.Project.Scripting
                         continue;
                         }
 
-                    Design.ItemObject obj = objects.Find(id);
-                    if(obj != null)
+                    Design.ItemObject itemObject = objects.Find(id);
+                    if(itemObject != null)
                         {
-                        script.ScriptObjects.Add(obj);
-                        obj.Scripts.Add(script);
+                        script.ScriptObjects.Add(itemObject);
+                        itemObject.Scripts.Add(script);
                         }
                     }
                 }
@@ -413,9 +413,9 @@ namespace EVRALIX.Project.Scripting
                 {
                 // Unlinks each object from the script before the lists are cleared, so no object
                 // keeps a reference to a script that has no targets.
-                foreach (IScriptedObject obj in script.ScriptObjects)
+                foreach (IScriptedObject scriptedObject in script.ScriptObjects)
                     {
-                    obj.Scripts.Remove(script);
+                    scriptedObject.Scripts.Remove(script);
                     }
 
                 script.ScriptObjects.Clear();

@@ -124,11 +124,11 @@ namespace EVRALIX.Project.Scripting
         /// <param name="reader">reader whose current element holds the scope</param>
         public void LoadScope(MlReader reader, string xmlTag)
         {
-            ScriptScope s = reader.ReadClassData<ScriptScope>(xmlTag);
+            ScriptScope scope = reader.ReadClassData<ScriptScope>(xmlTag);
 
             // A null result from the reader is skipped, so no null entry is ever added here.
-            if (s != null)
-                Add(s, false);
+            if (scope != null)
+                Add(scope, false);
         }
 
         void Item_UpdateStateChanged(object sender, EventArgs e)

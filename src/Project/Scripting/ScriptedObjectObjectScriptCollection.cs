@@ -94,8 +94,8 @@ namespace EVRALIX.Project.Scripting
                         ItemsChanged -= (EventHandler)d;
                 // Free other managed objects that implement
                 // IDisposable only
-                foreach (ObjectScript s in objectScripts)
-                    s.Dispose();
+                foreach (ObjectScript script in objectScripts)
+                    script.Dispose();
 
             }
         }
