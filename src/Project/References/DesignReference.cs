@@ -96,33 +96,33 @@ namespace EVRALIX.Project.References
         {
             add
             {
-                EventHandler handler;
-                EventHandler comparand = this.UpdateStateChanged;
+                EventHandler oldHandler;
+                EventHandler currentHandler = this.UpdateStateChanged;
                 do
                 {
-                    handler = comparand;
-                    EventHandler handler3 =
-                        (EventHandler)Delegate.Combine(handler, value);
-                    comparand =
+                    oldHandler = currentHandler;
+                    EventHandler newHandler =
+                        (EventHandler)Delegate.Combine(oldHandler, value);
+                    currentHandler =
                         Interlocked.CompareExchange<EventHandler>(
-                            ref this.UpdateStateChanged, handler3, handler);
+                            ref this.UpdateStateChanged, newHandler, oldHandler);
                 }
-                while (comparand != handler);
+                while (currentHandler != oldHandler);
             }
             remove
             {
-                EventHandler handler;
-                EventHandler comparand = this.UpdateStateChanged;
+                EventHandler oldHandler;
+                EventHandler currentHandler = this.UpdateStateChanged;
                 do
                 {
-                    handler = comparand;
-                    EventHandler handler3 =
-                        (EventHandler)Delegate.Remove(handler, value);
-                    comparand =
+                    oldHandler = currentHandler;
+                    EventHandler newHandler =
+                        (EventHandler)Delegate.Remove(oldHandler, value);
+                    currentHandler =
                         Interlocked.CompareExchange<EventHandler>(
-                            ref this.UpdateStateChanged, handler3, handler);
+                            ref this.UpdateStateChanged, newHandler, oldHandler);
                 }
-                while (comparand != handler);
+                while (currentHandler != oldHandler);
             }
         }
 
@@ -139,34 +139,34 @@ namespace EVRALIX.Project.References
         {
             add
             {
-                EventHandler handler;
-                EventHandler comparand = this.DesignReferenceChanged;
+                EventHandler oldHandler;
+                EventHandler currentHandler = this.DesignReferenceChanged;
                 do
                 {
-                    handler = comparand;
-                    EventHandler handler3 =
-                        (EventHandler)Delegate.Combine(handler, value);
-                    comparand =
+                    oldHandler = currentHandler;
+                    EventHandler newHandler =
+                        (EventHandler)Delegate.Combine(oldHandler, value);
+                    currentHandler =
                         Interlocked.CompareExchange<EventHandler>(
-                            ref this.DesignReferenceChanged, handler3, handler);
+                            ref this.DesignReferenceChanged, newHandler, oldHandler);
                 }
-                while (comparand != handler);
+                while (currentHandler != oldHandler);
             }
             remove
             {
-                EventHandler handler;
-                EventHandler comparand = this.DesignReferenceChanged;
+                EventHandler oldHandler;
+                EventHandler currentHandler = this.DesignReferenceChanged;
                 do
                 {
-                    handler = comparand;
-                    EventHandler handler3 =
-                        (EventHandler)Delegate.Remove(handler, value);
-                    comparand =
+                    oldHandler = currentHandler;
+                    EventHandler newHandler =
+                        (EventHandler)Delegate.Remove(oldHandler, value);
+                    currentHandler =
                         Interlocked.CompareExchange<EventHandler>(
-                            ref this.DesignReferenceChanged, handler3,
-                            handler);
+                            ref this.DesignReferenceChanged, newHandler,
+                            oldHandler);
                 }
-                while (comparand != handler);
+                while (currentHandler != oldHandler);
             }
         }
 
@@ -647,12 +647,12 @@ namespace EVRALIX.Project.References
                     RegKey.Close();
             }
 
-            RegistryKey RegKey2 = Registry.CurrentUser.OpenSubKey(regPath + regFil, false);
+            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(regPath + regFil, false);
             try
             {
-                if (RegKey2 != null)
+                if (registryKey != null)
                 {
-                    string[] assocs = RegKey2.GetValueNames();
+                    string[] assocs = registryKey.GetValueNames();
                     foreach (string assoc in assocs)
                     {
                         result.Add(assoc);
@@ -661,8 +661,8 @@ namespace EVRALIX.Project.References
             }
             finally
             {
-                if (RegKey2 != null)
-                    RegKey2.Close();
+                if (registryKey != null)
+                    registryKey.Close();
             }
 
 
@@ -734,55 +734,55 @@ namespace EVRALIX.Project.References
                     }
 
                     ProgramVerb[] verbs = paiInfo.Verbs;
-                    var shell1 = string.Empty;
-                    var shell2 = string.Empty;
+                    var verbCommand = string.Empty;
+                    var verbName = string.Empty;
                     var command = string.Empty;
 
                     foreach (ProgramVerb verb in verbs)
                     {
                         command = verb.CommandLine;
-                        shell2 = verb.Verb.ToLower();
+                        verbName = verb.Verb.ToLower();
 
                         if (!command.ToLower().Contains("%1"))
                             continue;
 
-                        if (shell2 == "open")
+                        if (verbName == "open")
                         {
                             var len = command.ToLower().IndexOf("%1");
 
                             if (len + 4 < command.Length && command[len + 4] == '"')
                             {
-                                shell1 = command.Substring(0, len + 5);
+                                verbCommand = command.Substring(0, len + 5);
                             }
                             else
                             {
-                                shell1 = command.Substring(0, Math.Min(len + 4, command.Length));
+                                verbCommand = command.Substring(0, Math.Min(len + 4, command.Length));
                             }
                             break;
                         }
 
-                        if (!string.Equals(shell1, string.Empty))
+                        if (!string.Equals(verbCommand, string.Empty))
                             continue;
 
                         int commPathLen = command.ToLower().IndexOf("%1");
 
                         if (commPathLen + 4 < command.Length && command[commPathLen + 4] == '"')
                         {
-                            shell1 = command.Substring(0, commPathLen + 5);
+                            verbCommand = command.Substring(0, commPathLen + 5);
                         }
                         else
                         {
-                            shell1 = command.Substring(0, Math.Min(commPathLen + 4, command.Length));
+                            verbCommand = command.Substring(0, Math.Min(commPathLen + 4, command.Length));
                         }
                     }
 
-                    if (shell1.Equals(string.Empty))
+                    if (verbCommand.Equals(string.Empty))
                     {
                         launchPath = filePath;
                     }
                     else
                     {
-                        launchPath = shell1;
+                        launchPath = verbCommand;
                     }
 
                     string arguments;

@@ -32,23 +32,23 @@ namespace EVRALIX.Project.References
         {
             add
             {
-                EventHandler handler;
-                System.EventHandler eventHandler = this.UpdateStateChanged;
+                EventHandler oldHandler;
+                System.EventHandler currentHandler = this.UpdateStateChanged;
                 do
                 {
-                    handler = eventHandler;
-                    eventHandler = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref this.UpdateStateChanged, (EventHandler)System.Delegate.Combine(handler, value), handler);
-                } while (eventHandler != handler);
+                    oldHandler = currentHandler;
+                    currentHandler = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref this.UpdateStateChanged, (EventHandler)System.Delegate.Combine(oldHandler, value), oldHandler);
+                } while (currentHandler != oldHandler);
             }
             remove
             {
-                EventHandler handler;
-                System.EventHandler eventHandler = this.UpdateStateChanged;
+                EventHandler oldHandler;
+                System.EventHandler currentHandler = this.UpdateStateChanged;
                 do
                 {
-                    handler = eventHandler;
-                    eventHandler = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref this.UpdateStateChanged, (EventHandler)System.Delegate.Remove(handler, value), handler);
-                } while (eventHandler != handler);
+                    oldHandler = currentHandler;
+                    currentHandler = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref this.UpdateStateChanged, (EventHandler)System.Delegate.Remove(oldHandler, value), oldHandler);
+                } while (currentHandler != oldHandler);
             }
         }
 
@@ -238,11 +238,11 @@ namespace EVRALIX.Project.References
             }
             else if (Object is ItemObject)
             {
-                ItemObject o = (Object as ItemObject);
-                Item item = o.ParentItem;
+                ItemObject itemObject = (Object as ItemObject);
+                Item item = itemObject.ParentItem;
                 this.Hier_Ext_ItemID = item.Hier_Ext_ID;
                 this.express_ID = item.eXpressID;
-                this.express_Object_ID = o.eXpressID;
+                this.express_Object_ID = itemObject.eXpressID;
             }
             this.isLink = isLink;
             this.filename = filename;
@@ -279,11 +279,11 @@ namespace EVRALIX.Project.References
             }
             else if (Object is ItemObject)
             {
-                ItemObject o = (Object as ItemObject);
-                Item item = o.ParentItem;
+                ItemObject itemObject = (Object as ItemObject);
+                Item item = itemObject.ParentItem;
                 this.Hier_Ext_ItemID = item.Hier_Ext_ID;
                 this.express_ID = item.eXpressID;
-                this.express_Object_ID = o.eXpressID;
+                this.express_Object_ID = itemObject.eXpressID;
             }
         }
 
@@ -480,13 +480,13 @@ namespace EVRALIX.Project.References
             {
                 if (this.UpdateStateChanged != null)
                 {
-                    Delegate[] list =
+                    Delegate[] handlers =
                         this.UpdateStateChanged.GetInvocationList();
 
-                    for (int i = 0; i < list.Length; i++)
+                    for (int i = 0; i < handlers.Length; i++)
                     {
                         EventHandler temp_dlg =
-                            (EventHandler)list[i];
+                            (EventHandler)handlers[i];
                         this.StateChanged -= temp_dlg;
                     }
                 }
