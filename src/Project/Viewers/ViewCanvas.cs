@@ -833,9 +833,9 @@ namespace EVRALIX.Project.Viewers
 			else if( dragStarted )
 			{
 				tryToInvalidate = true;
-				var point2 = GetImagePoint( e.Location );
-				float dx = point2.X - dragPointStart.X;
-				float dy = point2.Y - dragPointStart.Y;
+				var imagePoint = GetImagePoint( e.Location );
+				float dx = imagePoint.X - dragPointStart.X;
+				float dy = imagePoint.Y - dragPointStart.Y;
 				// A drag on a message instance is stored as the offset from the start point and
 				// applied on mouse up. An association is moved right away, and its start point is
 				// reset so the next move adds only the new step.
@@ -852,7 +852,7 @@ namespace EVRALIX.Project.Viewers
 					{
 						association.OffsetViews(
 							dx, dy, viewLayout as EVRALIX.Project.Layout.ImageViewLayout );
-						dragPointStart = point2;
+						dragPointStart = imagePoint;
 					}
 				}
 			}
@@ -2064,10 +2064,10 @@ namespace EVRALIX.Project.Viewers
 				ResetView();
 				return;
 			}
-			var point1 = PointToScreen(
+			var screenPoint = PointToScreen(
 				new Point( x, y )
 			);
-			if( !CanPaintToolTip( point1.X, point1.Y ) )
+			if( !CanPaintToolTip( screenPoint.X, screenPoint.Y ) )
 			{
 				return;
 			}
@@ -2087,8 +2087,8 @@ namespace EVRALIX.Project.Viewers
 			try
 			{
 				toolTip.Show( text, this, x, y );
-				Point point3 = PointToScreen( new Point( x + 3, y + 3 ) );
-				toolTipHandle = WindowFromPoint( point3.X, point3.Y );
+				Point tipScreenPoint = PointToScreen( new Point( x + 3, y + 3 ) );
+				toolTipHandle = WindowFromPoint( tipScreenPoint.X, tipScreenPoint.Y );
 			}
 			catch
 			{
@@ -2131,13 +2131,13 @@ namespace EVRALIX.Project.Viewers
 		protected override void WndProc( ref System.Windows.Forms.Message m )
 		{
 			var msg = m.Msg;
-			bool flag;
+			bool isGestureMessage;
 
 			// Message 281 is decoded as a gesture; message 282 configures gesture delivery for
 			// this window. Both are marked handled after base processing.
 			if( msg == SecondaryButtonCode )
 			{
-				flag = DecodeGesture( ref m );
+				isGestureMessage = DecodeGesture( ref m );
 			}
 			else if( msg == PrimaryButtonCode )
 			{
@@ -2151,16 +2151,16 @@ namespace EVRALIX.Project.Viewers
 				{
 					throw new System.Exception( "Gesture configuration failed" );
 				}
-				flag = true;
+				isGestureMessage = true;
 			}
 			else
 			{
-				flag = false;
+				isGestureMessage = false;
 			}
 			// Base handling runs first, then Result is forced to 1 for either gesture message, so
 			// the value set here is what the caller sees.
 			base.WndProc( ref m );
-			if( flag )
+			if( isGestureMessage )
 			{
 				try
 				{

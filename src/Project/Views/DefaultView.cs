@@ -513,9 +513,9 @@ namespace EVRALIX.Project.Views
 
         public int Write(EVRALIX.Serialization.ProjectWriter writer)
         {
-            int num = 0;
+            int byteCount = 0;
             writer.Write(FILEVER);
-            num += writer.Write(name);
+            byteCount += writer.Write(name);
             writer.Write((Byte)viewType);
             writer.Write(screen);
             writer.Write((Byte)location);
@@ -523,7 +523,7 @@ namespace EVRALIX.Project.Views
             // Only the name's byte count comes from the writer; the fixed-size fields are covered
             // by the constant added here, so that constant must change whenever a field is added,
             // removed or resized.
-            return ResourceArrays.GetInt32Element(28) + num;
+            return ResourceArrays.GetInt32Element(28) + byteCount;
         }
         #endregion //IDSISerialize
 

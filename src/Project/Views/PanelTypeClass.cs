@@ -31,16 +31,16 @@ namespace EVRALIX.Project.Views
 				// A non-generic enumerator need not be disposable, so it is only disposed when it
 				// implements IDisposable.
 				IDisposable disposable = enumerator as IDisposable;
-				int num;
+				int nothingToDispose;
 				if (disposable != null)
 				{
-					num = 0;
+					nothingToDispose = 0;
 				}
 				else
 				{
-					num = 1;
+					nothingToDispose = 1;
 				}
-				if (num == 0)
+				if (nothingToDispose == 0)
 				{
 					disposable.Dispose();
 				}

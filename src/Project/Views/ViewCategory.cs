@@ -284,13 +284,13 @@ namespace EVRALIX.Project.Views
             // The loop walks from the end so that RemoveAt never shifts an entry that is still to
             // be visited. Each view is unhooked before it is disposed, so it cannot call back into
             // this category during disposal.
-            int count1 = list.Count;
+            int remaining = list.Count;
 
-            while (count1 >= 1)
+            while (remaining >= 1)
             {
-                ViewDetails item = list[count1 - 1];
+                ViewDetails item = list[remaining - 1];
 
-                list.RemoveAt(count1 - 1);
+                list.RemoveAt(remaining - 1);
 
                 // A new delegate over the same target and method compares equal to the one added,
                 // so this removes the handler attached on insert.
@@ -300,7 +300,7 @@ namespace EVRALIX.Project.Views
 
                 item.Dispose();
 
-                --count1;
+                --remaining;
             }
         }
         #endregion

@@ -675,20 +675,20 @@ namespace EVRALIX.Project.Views
         /// Everything is written as attributes on a single element. Name is left out when empty,
         /// and DisplayType is left out when it is Normal. Item references are not written.
         /// </summary>
-        public void WriteXml(System.Xml.XmlWriter out1)
+        public void WriteXml(System.Xml.XmlWriter writer)
         {
-            out1.WriteStartElement("ViewDetails");
-            out1.WriteAttributeString("Type", viewType.GetStringValue());
-            out1.WriteAttributeString("ID", id.ToString());
-            out1.WriteAttributeString("HierID", hierID.ToString());
-            out1.WriteAttributeString("Page", page.ToString());
+            writer.WriteStartElement("ViewDetails");
+            writer.WriteAttributeString("Type", viewType.GetStringValue());
+            writer.WriteAttributeString("ID", id.ToString());
+            writer.WriteAttributeString("HierID", hierID.ToString());
+            writer.WriteAttributeString("Page", page.ToString());
             if (!string.IsNullOrEmpty(viewDetailName))
-                out1.WriteAttributeString("Name", viewDetailName);
-            out1.WriteAttributeString("DefaultName", defaultName.ToString());
+                writer.WriteAttributeString("Name", viewDetailName);
+            writer.WriteAttributeString("DefaultName", defaultName.ToString());
             if (displayType != ViewDisplayType.Normal)
-                out1.WriteAttributeString("DisplayType", displayType.GetStringValue());
-            out1.WriteAttributeString("SortOrder", sortOrder.ToString());
-            out1.WriteEndElement();
+                writer.WriteAttributeString("DisplayType", displayType.GetStringValue());
+            writer.WriteAttributeString("SortOrder", sortOrder.ToString());
+            writer.WriteEndElement();
         }
 
         /// <summary>
@@ -742,13 +742,13 @@ namespace EVRALIX.Project.Views
         /// Items are looked up as contained references and aspects as overlay associations. Any
         /// other object is reported as absent.
         /// </summary>
-        public bool ContainsObject(IReferenceObject obj)
+        public bool ContainsObject(IReferenceObject referenceObject)
         {
-            IItemObject item = obj as IItemObject;
+            IItemObject item = referenceObject as IItemObject;
             if (item != null)
-                return this.ContainsReference(obj as IItemObject);
-            if (obj is ItemAspect)
-                return this.HasAspectAssociation(obj as ItemAspect);
+                return this.ContainsReference(referenceObject as IItemObject);
+            if (referenceObject is ItemAspect)
+                return this.HasAspectAssociation(referenceObject as ItemAspect);
             return false;
         }
 
