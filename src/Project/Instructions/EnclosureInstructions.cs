@@ -36,14 +36,14 @@ namespace EVRALIX.Project.Instructions
 
         public override int Write(ProjectWriter writer)
         {
-            int num = base.Write(writer);
+            int byteCount = base.Write(writer);
             // The write order (version, cost, time) must match the read order in Read.
             writer.Write(FILEVER);
             writer.Write(expectedCost);
             writer.Write(expectedTime);
             // The returned count adds a fixed resource value to the base count rather than
             // measuring what was written here.
-            return ResourceArrays.GetInt32Element(85) + num;
+            return ResourceArrays.GetInt32Element(85) + byteCount;
         }
 
         public override bool Import(MlReader reader, string location)

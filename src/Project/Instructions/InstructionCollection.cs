@@ -88,11 +88,11 @@ namespace EVRALIX.Project.Instructions
             {
                 if (StateChanged != null)
                 {
-                    Delegate[] list = StateChanged.GetInvocationList();
+                    Delegate[] handlers = StateChanged.GetInvocationList();
 
-                    for (int i = 0; i < list.Length; i++)
+                    for (int i = 0; i < handlers.Length; i++)
                     {
-                        EventHandler eh = (EventHandler)list[i];
+                        EventHandler eh = (EventHandler)handlers[i];
 
                         StateChanged -= eh;
                     }
@@ -100,11 +100,11 @@ namespace EVRALIX.Project.Instructions
 
                 if (ItemsChanged != null)
                 {
-                    Delegate[] list = ItemsChanged.GetInvocationList();
+                    Delegate[] handlers = ItemsChanged.GetInvocationList();
 
-                    for (int i = 0; i < list.Length; i++)
+                    for (int i = 0; i < handlers.Length; i++)
                     {
-                        EventHandler eh = (EventHandler)list[i];
+                        EventHandler eh = (EventHandler)handlers[i];
 
                         ItemsChanged -= eh;
                     }
@@ -174,7 +174,7 @@ namespace EVRALIX.Project.Instructions
             // loading a file does not mark the project as having unsaved changes.
             instructions = new List<AbstractInstructions>();
 
-            for (int num = 0; num < count; num++)
+            for (int index = 0; index < count; index++)
             {
                 InstructionType type = (InstructionType)reader.ReadByte();
                 switch (type)
@@ -262,7 +262,7 @@ namespace EVRALIX.Project.Instructions
 
         public bool Remove(AbstractInstructions instruction)
         {
-            bool flag = instructions.Remove(instruction);
+            bool removed = instructions.Remove(instruction);
 
             // Unsubscribing with a new delegate works because delegates compare equal by target
             // and method.
@@ -272,16 +272,16 @@ namespace EVRALIX.Project.Instructions
 
             UpdateRequired = true;
 
-            return flag;
+            return removed;
         }
 
         public void RemoveAt(int index)
         {
-            AbstractInstructions s = instructions[index];
+            AbstractInstructions instruction = instructions[index];
 
             instructions.RemoveAt(index);
 
-            s.StateChanged -= new EventHandler(AbstractInstructions_UpdateStateChanged);
+            instruction.StateChanged -= new EventHandler(AbstractInstructions_UpdateStateChanged);
 
             OnCollectionChanged(EventArgs.Empty);
 

@@ -103,9 +103,9 @@ namespace EVRALIX.Project.Instructions
         }
         #endregion Events Unsubscription
         // Handlers on the steps themselves remain attached; only their state is reset.
-        foreach (var s in this.steps)
+        foreach (var step in this.steps)
         {
-          s.ResetState();
+          step.ResetState();
         }
       }
     }
@@ -152,11 +152,11 @@ namespace EVRALIX.Project.Instructions
     /// <param name="xpath">The path of the step data.</param>
     public void ReadStepData(EVRALIX.Xml.MlReader reader, string xpath)
     {
-      var s = reader.ReadClassData<InstructionStep>(xpath);
+      var step = reader.ReadClassData<InstructionStep>(xpath);
       // Steps read this way are subscribed but raise no ListChanged and leave UpdateRequired
       // alone, since loading should not mark the project as changed.
-      s.StateChanged += new EventHandler(InstructionStep_UpdateStateChanged);
-      this.steps.Add(s);
+      step.StateChanged += new EventHandler(InstructionStep_UpdateStateChanged);
+      this.steps.Add(step);
     }
 
     /// <summary>
@@ -197,9 +197,9 @@ namespace EVRALIX.Project.Instructions
       // Replaces the list outright; each new step is subscribed to StateChanged, so its later
       // changes reach UpdateRequired.
       this.steps = reader.ReadList<InstructionStep>();
-      foreach (var s in this.steps)
+      foreach (var step in this.steps)
       {
-        s.StateChanged += new EventHandler(InstructionStep_UpdateStateChanged);
+        step.StateChanged += new EventHandler(InstructionStep_UpdateStateChanged);
       }
     }
 

@@ -67,7 +67,7 @@ namespace EVRALIX.Project.Instructions
         {
             // Example: the fields add 4 * 2 + 1 + 8 * 2 + 2 = 27 bytes to the size returned by the
             // base.
-            int num = base.Write(a);
+            int byteCount = base.Write(a);
             a.WriteInt32(ItemId);
             a.WriteInt32(ObjectId);
 
@@ -78,7 +78,7 @@ namespace EVRALIX.Project.Instructions
 
             a.WriteShort(FILEVER);
 
-            return num + sizeof(int) * 2 + sizeof(byte) + sizeof(double) * 2 + sizeof(short);
+            return byteCount + sizeof(int) * 2 + sizeof(byte) + sizeof(double) * 2 + sizeof(short);
         }
 
         #endregion

@@ -72,10 +72,10 @@ namespace EVRALIX.Project.Media
         }
         if (MediaChanged != null)
         {
-          Delegate[] allEventHandlers2 = MediaChanged.GetInvocationList();
-          for (int i = 0; i < allEventHandlers2.Length; i++)
+          Delegate[] handlers = MediaChanged.GetInvocationList();
+          for (int i = 0; i < handlers.Length; i++)
           {
-            theEventHandler = (EventHandler)allEventHandlers2[i];
+            theEventHandler = (EventHandler)handlers[i];
             MediaChanged -= theEventHandler;
           }
         }

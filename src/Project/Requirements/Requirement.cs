@@ -285,7 +285,7 @@ namespace EVRALIX.Project.Requirements
 
         public int Write(EVRALIX.Serialization.ProjectWriter a)
         {
-            int num = 0;
+            int byteCount = 0;
             #region write field of  class
             // The order here is version, id, type, then the four strings, and it must match Read.
             a.Write(FILEVER);
@@ -293,15 +293,15 @@ namespace EVRALIX.Project.Requirements
             a.Write((byte)requirementType);
             // Only the string writes report their lengths, and these are summed as the variable
             // part of the record size.
-            num += a.Write(name);
-            num += a.Write(description);
-            num += a.Write(location);
-            num += a.Write(availability);
+            byteCount += a.Write(name);
+            byteCount += a.Write(description);
+            byteCount += a.Write(location);
+            byteCount += a.Write(availability);
             #endregion
 
             // Adds a fixed table value to the string lengths, which covers the version, id and
             // type that are not counted above.
-            return num + ResourceArrays.GetInt32Element(48);
+            return byteCount + ResourceArrays.GetInt32Element(48);
         }
         #endregion
 

@@ -31,15 +31,15 @@ namespace EVRALIX.Project.TRD
                 // the text itself.
                 case ItemSource.ENTITY_DATA:
                     if (entityData == null) return CheckReturn.ERROR;
-                    Attr a1 = entityData.FindByName(Value);
-                    if (a1 == null) return CheckReturn.ERROR;
-                    result = a1.ToString();
+                    Attr entityAttr = entityData.FindByName(Value);
+                    if (entityAttr == null) return CheckReturn.ERROR;
+                    result = entityAttr.ToString();
                     break;
                 case ItemSource.FORMULA_DATA:
                     if (formulaData == null) return CheckReturn.ERROR;
-                    Attr a2 = formulaData.FindByName(Value);
-                    if (a2 == null) return CheckReturn.ERROR;
-                    result = a2.ToString();
+                    Attr formulaAttr = formulaData.FindByName(Value);
+                    if (formulaAttr == null) return CheckReturn.ERROR;
+                    result = formulaAttr.ToString();
                     break;
                 // An unknown source still returns OK but leaves result as the caller passed it.
                 default:
