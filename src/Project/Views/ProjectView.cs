@@ -675,8 +675,8 @@ namespace EVRALIX.Project.Views
                     {
                         while (references.MoveNext())
                         {
-                            OverlayReference o = (OverlayReference)references.Current;
-                            o.RelatedHierarchies.AddView(entry.Clone());
+                            OverlayReference overlayReference = (OverlayReference)references.Current;
+                            overlayReference.RelatedHierarchies.AddView(entry.Clone());
                         }
                     }
                     finally
@@ -704,8 +704,8 @@ namespace EVRALIX.Project.Views
         #region IXmlReaderPreProcess Members
         public void InitializeReader(MlReader reader)
         {
-            object[] list = (object[])reader.Parameters;
-            this.ParentDiagnostic = list[0] as WorkbenchDiagnostic;
+            object[] parameters = (object[])reader.Parameters;
+            this.ParentDiagnostic = parameters[0] as WorkbenchDiagnostic;
         }
         #endregion
 

@@ -135,9 +135,9 @@ namespace EVRALIX.Project.Views
 
         public void AddView(ProjectView view, bool notify)
         {
-            List<ProjectView> list = projectViews;
+            List<ProjectView> views = projectViews;
 
-            list.Add(view);
+            views.Add(view);
 
             ProjectView parent = view.Parent;
 
@@ -166,7 +166,7 @@ namespace EVRALIX.Project.Views
         {
             view.Parent = null;
 
-            bool flag = projectViews.Remove(view);
+            bool removed = projectViews.Remove(view);
 
             view.StateChanged -= new EventHandler(View_UpdateStateChanged);
 
@@ -174,7 +174,7 @@ namespace EVRALIX.Project.Views
 
             this.UpdateRequired = true;
 
-            return flag;
+            return removed;
         }
 
         public void RemoveAt(int index)
@@ -299,21 +299,21 @@ namespace EVRALIX.Project.Views
         {
             // The temporary list subscribes to the views through AddView and raises nothing,
             // because notify is false.
-            ProjectViewCollection list = new ProjectViewCollection();
+            ProjectViewCollection subList = new ProjectViewCollection();
 
             for (int n = 0; n < Count; n++)
             {
                 if (this[n].Parent == parent)
                 {
-                    list.AddView(this[n], false);
+                    subList.AddView(this[n], false);
                 }
             }
 
             // The sublist is sorted, so a sibling's SortPosition is its index only while siblings
             // are numbered 0..count-1.
-            list.SortByLevel();
+            subList.SortByLevel();
 
-            return list;
+            return subList;
         }
 
         public void SortByLevel()
@@ -360,19 +360,19 @@ namespace EVRALIX.Project.Views
 
                 if (view.SortPosition == 0) return;
 
-                ProjectViewCollection list = GetSubList(view.Parent);
+                ProjectViewCollection siblings = GetSubList(view.Parent);
 
                 int n = view.SortPosition;
 
-                ProjectView v1 = list[n - 1];
+                ProjectView upperView = siblings[n - 1];
 
-                int tmp = v1.SortPosition;
-                v1.SortPosition = ++tmp;
+                int tmp = upperView.SortPosition;
+                upperView.SortPosition = ++tmp;
 
-                ProjectView v2 = list[n];
+                ProjectView lowerView = siblings[n];
 
-                tmp = v2.SortPosition;
-                v2.SortPosition = --tmp;
+                tmp = lowerView.SortPosition;
+                lowerView.SortPosition = --tmp;
 
                 break;
             }
@@ -395,22 +395,22 @@ namespace EVRALIX.Project.Views
             {
                 if (view == null) return;
 
-                ProjectViewCollection list = GetSubList(view.Parent);
+                ProjectViewCollection siblings = GetSubList(view.Parent);
 
                 // The last sibling, at position Count - 1, cannot move down.
-                if (view.SortPosition == list.Count - 1) return;
+                if (view.SortPosition == siblings.Count - 1) return;
 
                 int n = view.SortPosition;
 
-                ProjectView v1 = list[n];
+                ProjectView upperView = siblings[n];
 
-                int tmp = v1.SortPosition;
-                v1.SortPosition = ++tmp;
+                int tmp = upperView.SortPosition;
+                upperView.SortPosition = ++tmp;
 
-                ProjectView v2 = list[n + 1];
+                ProjectView lowerView = siblings[n + 1];
 
-                tmp = v2.SortPosition;
-                v2.SortPosition = --tmp;
+                tmp = lowerView.SortPosition;
+                lowerView.SortPosition = --tmp;
 
                 break;
             }
@@ -432,22 +432,22 @@ namespace EVRALIX.Project.Views
         {
             // The view is removed from this collection; renumbering acts on a new sublist of the
             // parent's children.
-            ProjectViewCollection list = GetSubList(parent);
+            ProjectViewCollection siblings = GetSubList(parent);
 
-            projectViews.Remove(list[index]);
+            projectViews.Remove(siblings[index]);
 
-            list[index].StateChanged -= new EventHandler(View_UpdateStateChanged);
+            siblings[index].StateChanged -= new EventHandler(View_UpdateStateChanged);
 
-            list.RemoveAt(index);
+            siblings.RemoveAt(index);
 
-            int n = list.Count;
+            int n = siblings.Count;
 
             // Only the siblings after the removed one are renumbered. With four siblings and index
             // 1 removed, the remaining ones at indexes 1 and 2 get positions 1 and 2, so positions
             // stay contiguous.
             for (int x = index; x < n; x++)
             {
-                list[x].SortPosition = x;
+                siblings[x].SortPosition = x;
             }
 
             OnCollectionChanged(EventArgs.Empty);

@@ -12,12 +12,12 @@ namespace EVRALIX.Project.Views
 		/// </summary>
 		public static string ToDescription(this ProjectViewType m)
 		{
-			StringValueAttribute[] array = (StringValueAttribute[])m.GetType().GetField(m.ToString()).GetCustomAttributes(typeof(StringValueAttribute), false);
-			if (array.Length == 0)
+			StringValueAttribute[] attributes = (StringValueAttribute[])m.GetType().GetField(m.ToString()).GetCustomAttributes(typeof(StringValueAttribute), false);
+			if (attributes.Length == 0)
 			{
 				return "";
 			}
-			return array[0].StringValue;
+			return attributes[0].StringValue;
 		}
 	}
 }

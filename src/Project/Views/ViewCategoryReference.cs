@@ -95,12 +95,12 @@ namespace EVRALIX.Project.Views
 			}
 		}
 
-		public ViewCategoryReference(int a1, string a2)
+		public ViewCategoryReference(int categoryID, string categoryName)
 		{
 			// These go through the setters, so StateChanged can fire here, though nothing can be
 			// subscribed yet.
-			ID = a1;
-			Name = a2;
+			ID = categoryID;
+			Name = categoryName;
 			Description = string.Empty;
 			ViewList = new SortedIntList();
 			ViewList.CollectionChanged += new EventHandler(ViewList_CollectionChanged);
@@ -145,9 +145,9 @@ namespace EVRALIX.Project.Views
 			}
 			// The list is copied first, so removing handlers does not disturb the loop.
 			Delegate[] invocationList = StateChanged.GetInvocationList();
-			for (int num = 0; num < invocationList.Length; num++)
+			for (int index = 0; index < invocationList.Length; index++)
 			{
-				EventHandler eventHandler = (EventHandler)invocationList[num];
+				EventHandler eventHandler = (EventHandler)invocationList[index];
 				StateChanged -= eventHandler;
 			}
 		}
