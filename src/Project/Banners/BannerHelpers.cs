@@ -13,52 +13,9 @@ namespace EVRALIX.Project.Banners
         public const string POSITION = "Position";
     }
 
-    internal static class XmlIO
-    {
-        public static void WriteElementStartTag(XmlWriter writer, string name) => writer.WriteStartElement(name);
-
-        public static void WriteElementEndTag(XmlWriter writer) => writer.WriteEndElement();
-    }
-
-    internal static class XmlConverter
-    {
-        public static string ToString(ref int value) => XmlConvert.ToString(value);
-    }
-
-    internal static class XmlElementWriter
-    {
-        public static void StartElement(XmlWriter writer, string name) => writer.WriteStartElement(name);
-    }
-
-    internal static class XmlAttributeWriter
-    {
-        public static void WriteAttribute(XmlWriter writer, string name, string value) => writer.WriteAttributeString(name, value);
-    }
-
-    internal static class XmlEndWriter
-    {
-        public static void EndElement(XmlWriter writer) => writer.WriteEndElement();
-    }
-
     internal static class XmlIntReader
     {
         public static int ReadInt32(MlReader reader, string name) => reader.ReadInt32(name);
-    }
-
-    /// <summary>Reads a boolean attribute of the current element; an absent one is false.</summary>
-    internal static class Holder335
-    {
-        public static bool ReadBoolean(MlReader reader, string name) => bool.TryParse(reader.GetXmlReader().GetAttribute(name), out bool value) && value;
-    }
-
-    internal static class Holder083
-    {
-        public static short ReadVersion(ProjectReader reader) => reader.ReadVersion();
-    }
-
-    internal static class Holder523
-    {
-        public static string ReadString(ProjectReader reader) => reader.ReadString();
     }
 
     internal static class BoolReader
@@ -66,24 +23,9 @@ namespace EVRALIX.Project.Banners
         public static bool ReadBoolean(ProjectReader reader) => reader.ReadBoolean();
     }
 
-    internal static class Holder070
-    {
-        public static int ReadInt32(ProjectReader reader) => reader.ReadInt32();
-    }
-
-    internal static class Holder076
-    {
-        public static byte ReadByte(ProjectReader reader) => reader.ReadByte();
-    }
-
     internal static class VersionWriter
     {
         public static int WriteVersion(ProjectWriter writer, short version) => writer.Write(version);
-    }
-
-    internal static class Holder524
-    {
-        public static int WriteString(ProjectWriter writer, string value) => writer.Write(value);
     }
 
     internal static class BoolWriter
@@ -118,28 +60,9 @@ namespace EVRALIX.Project.Banners
 
 namespace EVRALIX.Project.Banners
 {
-    internal static class XmlStringReader2
-    {
-        public static string ReadString(MlReader reader, string name) => reader.ReadString(name);
-    }
-
-    internal static class ObjectReleaser
-    {
-        public static void Release(object obj) => System.GC.SuppressFinalize(obj);
-    }
-}
-
-namespace EVRALIX.Project.Banners
-{
     /// <summary>XML writing of the user agreement, in the forms MlReader reads back.</summary>
     internal static class XmlUtils
     {
-        public static void WriteStartElement(XmlWriter writer, string name) => writer.WriteStartElement(name);
-        public static void WriteEndElement(XmlWriter writer) => writer.WriteEndElement();
-        public static void WriteAttributeString(XmlWriter writer, string name, string value) => writer.WriteAttributeString(name, value);
-        public static string IntToString(ref int value) => XmlConvert.ToString(value);
-        public static string BooleanToString(ref bool value) => XmlConvert.ToString(value);
-
         /// <summary>An element whose Width and Height attributes hold the size (MlReader.GetSizeF).</summary>
         public static void WriteElementSizeF(XmlWriter writer, string name, SizeF size)
         {

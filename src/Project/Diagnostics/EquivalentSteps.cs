@@ -183,7 +183,6 @@ namespace EVRALIX.Project.Diagnostics {
         /// <summary>Add the specified step to the list, keeping the list sorted by ID.</summary>
         /// <param name="step">Diagnostic to be added.</param>
         public void VerifyAndAdd(AbstractStep step) => InsertStep(step);
-        public void myi(AbstractStep step) => InsertStep(step);
 
         public void InsertStep(AbstractStep step) {
             // If this group is empty, just fill the failure Mode row.

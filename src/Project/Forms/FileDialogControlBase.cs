@@ -63,36 +63,3 @@ namespace EVRALIX.FileDialogExtenders
         }
     }
 }
-
-namespace EVRALIX.Project.Forms
-{
-    internal static class CheckBoxFlagSetter
-    {
-        public static void wil(CheckBox checkBox, bool value) => checkBox.AutoSize = value;
-    }
-
-    internal static class InstanceHolder602
-    {
-        public static void ozq(CheckBox checkBox, bool value) => checkBox.UseVisualStyleBackColor = value;
-    }
-
-    internal static class AddonWindowLocationSetter
-    {
-        public static void ykt(FileDialogExtenders.FileDialogControlBase control, FileDialogExtenders.AddonWindowLocation location) => control.AddonLocation = location;
-    }
-
-    internal static class FormTitleSetter
-    {
-        public static void ycz(FileDialogExtenders.FileDialogControlBase control, string title) => control.Title = title;
-    }
-
-    internal static class FormHelpTextSetter
-    {
-        public static void ydb(FileDialogExtenders.FileDialogControlBase control, string text) => control.DefaultButtonText = text;
-    }
-
-    internal static class ControlEventRaiser
-    {
-        public static void pbq(Control control) => control.PerformLayout();
-    }
-}

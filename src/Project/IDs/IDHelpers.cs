@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using EVRALIX.Collections;
 
 namespace EVRALIX.Project.IDs
@@ -32,23 +30,6 @@ namespace EVRALIX.Project.IDs
                 return hash;
             }
         }
-
-        public static int qmq(string text) => Hash(text);
-    }
-
-    internal static class InstanceHolder3410
-    {
-        public static int ToInt32(string text) => Convert.ToInt32(text);
-    }
-
-    internal static class SingletonHolder288
-    {
-        public static List<IIDHashList> zud() => new List<IIDHashList>();
-    }
-
-    internal static class SingletonHolder289
-    {
-        public static void zuf(List<IIDHashList> list) => list.Sort((a, b) => a.HashCode.CompareTo(b.HashCode));
     }
 
     internal static class IDListHash
@@ -62,20 +43,5 @@ namespace EVRALIX.Project.IDs
                 return hash;
             }
         }
-    }
-
-    internal static class SingletonHolder276
-    {
-        public static List<IIDListObject> ztf() => new List<IIDListObject>();
-    }
-
-    internal static class SingletonHolder282
-    {
-        public static List<IIDHashCollection> ztr() => new List<IIDHashCollection>();
-    }
-
-    internal static class SingletonHolder283
-    {
-        public static void ztt(List<IIDHashCollection> list) => list.Sort((a, b) => a.HashCode.CompareTo(b.HashCode));
     }
 }

@@ -256,7 +256,7 @@ namespace EVRALIX.Project.IDs
             if (CanParse)
             {
                 // In parse mode the identifier is converted directly, with no list lookup.
-                return InstanceHolder3410.ToInt32(xPath);
+                return Convert.ToInt32(xPath);
             }
             else
             {
@@ -379,7 +379,6 @@ namespace EVRALIX.Project.IDs
         public Int32 AddString(String xPath, Object data) => GetID(xPath, data);
         public Int32 GetNewID(String xPath, Object data) => GetID(xPath, data);
         public Int32 getKey(String xPath, Object data) => GetID(xPath, data);
-        public Int32 lpk(String xPath, Object data) => GetID(xPath, data);
         public Int32 Lookup(String xPath, Object data) => GetID(xPath, data);
         public Int32 ObjectIDFor(String xPath, Object data) => GetID(xPath, data);
         public Int32 ResolvePortID(String xPath, Object data) => GetID(xPath, data);
@@ -390,7 +389,6 @@ namespace EVRALIX.Project.IDs
         public Int32 GetSortedMeasurementIDsById(String xPath, Object data) => GetID(xPath, data);
         public Int32 GetSortedStimuliIDsById(String xPath, Object data) => GetID(xPath, data);
         public Int32 GetSortedResourceIDsById(String xPath, Object data) => GetID(xPath, data);
-        public Int32 lpk(String xPath) => GetID(xPath, null);
         public Int32 GetValueOrDefault(String xPath) => GetID(xPath, null);
         public Int32 IDList(String xPath) => GetID(xPath, null);
         public Int32 Binarysearchkey(String xPath) => GetID(xPath, null);
@@ -403,10 +401,5 @@ namespace EVRALIX.Project.IDs
         public Int32 GetIntID(String xPath, Object data) => GetID(xPath, data);
         public Int32 this[String xPath] => GetID(xPath, null);
         public Int32 IndexOf(String xPath) => GetIndex(xPath);
-
-        /// <summary>
-        /// Ends the counting pass: makes room for the identifiers counted by AddID(String).
-        /// </summary>
-        public void lpk() => RecalculateAllIDS();
     }
 }

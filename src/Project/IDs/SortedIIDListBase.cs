@@ -128,7 +128,6 @@ namespace EVRALIX.Project.IDs
         public T GetOrDefault(int id) { return FindByID(id); }
         public T TryGetValue(int id) { return FindByID(id); }
         public T getID(int id) { return FindByID(id); }
-        public T afns(int id) { return FindByID(id); }
         public T GetAspect(int id) { return FindByID(id); }
         public T GetFunction(int id) { return FindByID(id); }
         public T GetFunctionByID(int id) { return FindByID(id); }

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;
@@ -32,27 +31,11 @@ namespace EVRALIX.Project.Overlays
             int.Parse(attribute ? reader.GetXmlReader().GetAttribute(name) : reader.ReadString(name), CultureInfo.InvariantCulture);
     }
 
-    internal static class XmlHelpers
-    {
-        public static void StartNode(XmlWriter writer, string name) => writer.WriteStartElement(name);
-
-        public static void WriteElement(XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
-
-        public static void CloseNode(XmlWriter writer) => writer.WriteEndElement();
-    }
-
     internal static class EVRALIXXmlNode
     {
         public static void WriteStartElement(XmlWriter writer, string name) => writer.WriteStartElement(name);
 
         public static void WriteEndElement(XmlWriter writer) => writer.WriteEndElement();
-    }
-
-    internal static class Xml9
-    {
-        public static PointF ReadPointF(MlReader reader, string name) => reader.ReadPoint(name);
-
-        public static void WritePointF(XmlWriter writer, PointF point, string name) => writer.WritePoint(point, name);
     }
 
     internal static class XmlWriteElement
@@ -71,18 +54,6 @@ namespace EVRALIX.Project.Overlays
     internal static class ExtendedDataImporter
     {
         public static void Import(MlReader reader, string name) => reader.ConcludeElement(name);
-
-        public static void wpa(MlReader reader, string name) => reader.SkipUnknownElement(name);
-    }
-
-    internal static class HandleException
-    {
-        public static void Process(Exception ex) => Trace.WriteLine(ex);
-    }
-
-    internal static class DrawUtils
-    {
-        public static void AddRectangle(GraphicsPath path, RectangleF rectangle) => path.AddRectangle(rectangle);
     }
 
     internal static class WindowsFormsUtils
@@ -97,13 +68,6 @@ namespace EVRALIX.Project.Overlays
                 g.DrawRectangle(dotted, x, y, width, height);
             }
         }
-    }
-
-    internal static class DefaultManager
-    {
-        public static Color OverlayPropertyColor => Color.Orange;
-
-        public static Color SelectedOverlayLineColor => Color.Blue;
     }
 
     internal static class OverlayExtensions

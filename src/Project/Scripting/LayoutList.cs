@@ -305,8 +305,6 @@ namespace EVRALIX.Project.Scripting
         /// </summary>
         public ViewPanelLayout GetByID(int id) => FindById(id);
         public ViewPanelLayout GetLayout(int id) => FindById(id);
-        public ViewPanelLayout afks(int id) => FindById(id);
-        public IEnumerator<ViewPanelLayout> afkp() => GetEnumerator();
 
         public ViewPanelLayout FindById(int id)
         {

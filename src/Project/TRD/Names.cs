@@ -7,8 +7,6 @@ namespace EVRALIX.Project.TRD
 
     internal static class XmlWrite
     {
-        public static void ElementStart(XmlWriter writer, string name) => writer.WriteStartElement(name);
-        public static void ElementEnd(XmlWriter writer) => writer.WriteEndElement();
         public static void ElementContent(XmlWriter writer, string name, object value) =>
             writer.WriteElementString(name, value is DateTime d ? d.ToString("o", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture));
     }
@@ -24,14 +22,5 @@ namespace EVRALIX.Project.TRD
             if (DateTime.TryParseExact(text, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) return date;
             return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
-    }
-}
-
-namespace EVRALIX.Project.TRD
-{
-    internal static class Clock
-    {
-        /// <summary>The current time.</summary>
-        public static System.DateTime scr() => System.DateTime.Now;
     }
 }

@@ -141,7 +141,6 @@ namespace EVRALIX.Project.Types
         public Attr GetAttrByKey(String templateName) => FindByName(templateName);
         public Attr GetOrderedAttr(String templateName) => FindByName(templateName);
         public Attr Get(String templateName) => FindByName(templateName);
-        public Attr afof(String templateName) => FindByName(templateName);
         public Attr FirstOrDefault(String templateName) => FindByName(templateName);
         public Attr FindByEntityOrDefault(String templateName) => FindByName(templateName);
         public Attr FindValDynType(String templateName) => FindByName(templateName);

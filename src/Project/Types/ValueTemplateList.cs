@@ -256,7 +256,6 @@ namespace EVRALIX.Project.Types
         /// throw.
         /// </summary>
         public IEnumerator<ValueTemplate> GetTemplateEnumerator() => this.Templates.GetEnumerator();
-        public IEnumerator<ValueTemplate> afod() => GetTemplateEnumerator();
         public ValueTemplate GetValueTemplate(string name) => FindByName(name);
 
         IEnumerator IEnumerable.GetEnumerator() => (IEnumerator)this.Templates.GetEnumerator();

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using EVRALIX.Project.Design;
 using EVRALIX.Serialization;
 using O2S.Components.PDFRender4NET;
 
@@ -12,16 +10,6 @@ namespace EVRALIX.Project.Views
         public static short BeginReadClass(ProjectReader reader) => reader.ReadVersion();
 
         public static int BeginWrite(ProjectWriter writer, short version) => writer.Write(version);
-    }
-
-    internal static class InstanceHolder07
-    {
-        public static string ovo(HierData data) => data.Name;
-    }
-
-    internal static class Holder434
-    {
-        public static string vdf(string filename) => Path.GetFileName(filename);
     }
 
     internal static class Contract

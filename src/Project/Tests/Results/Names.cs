@@ -62,7 +62,6 @@ namespace EVRALIX.Project.Tests.Results
 namespace EVRALIX.Project.Tests.Results
 {
     using System;
-    using System.Xml;
     using EVRALIX.Serialization;
     using EVRALIX.Xml;
 
@@ -86,9 +85,6 @@ namespace EVRALIX.Project.Tests.Results
     internal static class DXmlSerialize
     {
         public static string FilenameImport(MlReader reader, string element) => reader.ReadStringData(element);
-        public static void OpenElement(XmlWriter writer, string name) => writer.WriteStartElement(name);
-        public static void WriteElement(XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
-        public static void WriteCDataElement(XmlWriter writer, string value) => writer.WriteCData(value);
     }
 
     internal static class XmlBasicObjectReader
@@ -134,69 +130,17 @@ namespace EVRALIX.Project.Tests.Results
 {
     using EVRALIX.Xml;
 
-    internal static class Holder225
-    {
-        public static bool ReadBoolean(MlReader reader, string name) => reader.ReadBooleanData(name);
-    }
-
     internal static class XmlIntReader
     {
         public static int ReadInt32(MlReader reader, string name) => reader.ReadIntData(name);
     }
-
-    internal static class XmlStringReader2
-    {
-        public static string ReadString(MlReader reader, string name) => reader.ReadStringData(name);
-    }
 }
 
 namespace EVRALIX.Project.Tests.Results
 {
-    using System;
-
-    /// <summary>Times stored as DateTime.ToBinary, so the kind survives the round trip.</summary>
-    internal static class DateTimeExts
-    {
-        public static DateTime Create(long value) => DateTime.FromBinary(value);
-        public static long ToLong(this DateTime value) => value.ToBinary();
-    }
-
-    internal static class Int
-    {
-        public static bool TryParse(string text, out int value) => int.TryParse(text, out value);
-    }
-}
-
-namespace EVRALIX.Project.Tests.Results
-{
-    using EVRALIX.Enums;
-
     internal static class ResultsType
     {
         internal const TestResultsType None = TestResultsType.None;
-    }
-
-    internal static class Holder250
-    {
-        public static string GetValue(StringValueAttribute attribute) => attribute.Value;
-    }
-
-    internal static class Holder251
-    {
-        public static string GetDescription(DescriptionAttribute attribute) => attribute.Description;
-    }
-
-    internal static class ShortBytes
-    {
-        public static byte[] GetBytes(this short value) => System.BitConverter.GetBytes(value);
-    }
-}
-
-namespace EVRALIX.Project.Tests.Results
-{
-    internal static class TextEmptyExtensions
-    {
-        public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
     }
 }
 
