@@ -15,11 +15,6 @@ namespace EVRALIX
             object result = attribute?.Value;
             return result is T ? result : null;
         }
-
-        /// <summary>
-        /// True when every bit of flag is set in value.
-        /// </summary>
-        public static bool ipn(Enum value, Enum flag) => value.HasFlag(flag);
     }
 
     public static class EnumDisplayProvider

@@ -4,23 +4,6 @@ using System.IO;
 
 namespace EVRALIX.Controls.DiagnosticFlow
 {
-    internal static class ColorUtils
-    {
-        public static Color FromArgb(int alpha, int red, int green, int blue) { return Color.FromArgb(alpha, red, green, blue); }
-    }
-
-    /// <summary>Text colour on the dark header band.</summary>
-    internal static class BrushColorSource
-    {
-        public static Color ozw() { return Color.White; }
-    }
-
-    /// <summary>Text colour on the light grey band of an idle step.</summary>
-    internal static class ColorFactory
-    {
-        public static Color qio() { return Color.Black; }
-    }
-
     internal static class Resources
     {
         public const float NodeSelectedPenWidth = 2f;

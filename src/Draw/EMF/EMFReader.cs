@@ -55,7 +55,6 @@ namespace EVRALIX.Draw.EMF
                 BaseStream.Seek(count, SeekOrigin.Current);
         }
         public void SkipBytes(int count) { Skip(count); }
-        public void afge(int count) { Skip(count); }
         public byte[] read(int count) { return ReadBytes(count); }
         public byte[] ReadByteArray(int count) { return ReadBytes(count); }
 
@@ -64,7 +63,6 @@ namespace EVRALIX.Draw.EMF
         public uint readUInt32() { return ReadUInt32(); }
         public ushort readUint16() { return ReadUInt16(); }
         public int Read_UINT32() { return ReadInt32(); }
-        public float ury() { return ReadSingle(); }
 
         /// <summary>Reads count UTF-16 characters.</summary>
         public string ReadString(int count) { return Encoding.Unicode.GetString(ReadBytes(count * 2)); }
@@ -85,7 +83,6 @@ namespace EVRALIX.Draw.EMF
         public Rectangle readRectangle() { return ReadRectangle(); }
         public Rectangle Read_Rectl() { return ReadRectangle(); }
         public Rectangle ReadBox() { return ReadRectangle(); }
-        public Rectangle afgr() { return ReadRectangle(); }
         /// <summary>Reads the RECTL that lies at the given offset from the start of the record.</summary>
         public Rectangle ReadRectL(int offset)
         {
@@ -96,8 +93,6 @@ namespace EVRALIX.Draw.EMF
         public Point ReadPoint() { return new Point(ReadInt32(), ReadInt32()); }
         public Point Read_PointL() { return ReadPoint(); }
         public Point ReadPoint32() { return ReadPoint(); }
-        public Point hkm() { return ReadPoint(); }
-        public Point hkk() { return ReadPoint(); }
 
         public Point[] ReadPointArray(int count)
         {
@@ -107,7 +102,6 @@ namespace EVRALIX.Draw.EMF
             return p;
         }
         public Point[] Read_PointL(int count) { return ReadPointArray(count); }
-        public Point[] hkm(int count) { return ReadPointArray(count); }
 
         /// <summary>Points of two 16-bit coordinates.</summary>
         public Point[] Read16BitPoints(int count)
@@ -117,11 +111,9 @@ namespace EVRALIX.Draw.EMF
                 p[i] = new Point(ReadInt16(), ReadInt16());
             return p;
         }
-        public Point[] hkl(int count) { return Read16BitPoints(count); }
 
         public Size ReadSize() { return new Size(ReadInt32(), ReadInt32()); }
         public Size readSizeL() { return ReadSize(); }
-        public Size afgs() { return ReadSize(); }
 
         /// <summary>An XFORM: eM11, eM12, eM21, eM22, eDx, eDy.</summary>
         public Matrix ReadXform()
@@ -129,7 +121,6 @@ namespace EVRALIX.Draw.EMF
             return new Matrix(ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle());
         }
         public Matrix Read_Xform() { return ReadXform(); }
-        public Matrix afgt() { return ReadXform(); }
 
         /// <summary>A COLORREF: red, green, blue and a reserved byte.</summary>
         public Color ReadColorRef()
@@ -141,6 +132,5 @@ namespace EVRALIX.Draw.EMF
         public Color ReadEMFColorRef() { return ReadColorRef(); }
         public Color ReadColor() { return ReadColorRef(); }
         public Color ReadRGB() { return ReadColorRef(); }
-        public Color afgq() { return ReadColorRef(); }
     }
 }

@@ -35,7 +35,6 @@ namespace EVRALIX.Controls.GridView.ViewSettings
         protected void SetupGrid(DataGridView grid) { AddSelectedColumns(grid); }
         protected void AddColumnSettingsCols(DataGridView grid) { AddSelectedColumns(grid); }
         protected void ResizeColumns(DataGridView grid) { AddSelectedColumns(grid); }
-        protected void jre(DataGridView grid) { AddSelectedColumns(grid); }
         protected void FillUserNodes(DataGridView grid) { AddSelectedColumns(grid); }
         protected void AddRemoveColumns(DataGridView grid) { AddSelectedColumns(grid); }
 

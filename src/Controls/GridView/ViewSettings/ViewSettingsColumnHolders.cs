@@ -1,29 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using EVRALIX.Controls.GridView;
-using EVRALIX.Project.Types;
-
-/// <summary>The text of an attribute's value.</summary>
-internal static partial class InstanceHolder07
-{
-    public static string ovo(Attr attr) { return attr.ToString(); }
-}
-
-/// <summary>The selected-column list: add, remove, count.</summary>
-internal static partial class ColumnAdder2
-{
-    public static void Add(List<GridContextItem> columns, GridContextItem item) { columns.Add(item); }
-}
-
-internal static partial class ColumnRemover
-{
-    public static void Remove(List<GridContextItem> columns, GridContextItem item) { columns.Remove(item); }
-}
-
-internal static partial class ColumnCounter
-{
-    public static int Count(List<GridContextItem> columns) { return columns.Count; }
-}
 
 namespace EVRALIX.Controls.GridView
 {
