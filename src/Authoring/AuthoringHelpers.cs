@@ -40,8 +40,6 @@ namespace EVRALIX.Authoring
     {
         public static string GetPath(this Uri uri) => uri.IsAbsoluteUri ? uri.LocalPath : uri.OriginalString;
 
-        public static bool IsNullEmpty(this string value) => string.IsNullOrEmpty(value);
-
         public static bool EqualsEVRALIX(this string value, string other) => string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
     }
 }

@@ -22,8 +22,6 @@ namespace EVRALIX.Redlining
     {
         public static int ReadID(MlReader reader, string name) { return reader.ReadInt32(name); }
         public static string ReadString(MlReader reader, string name) { return reader.ReadString(name); }
-        public static void WriteBeginElement(XmlWriter writer, string name) { writer.WriteStartElement(name); }
         public static void WriteDataElement(XmlWriter writer, string name, string value) { writer.WriteElementString(name, value ?? string.Empty); }
-        public static void WriteEndElement(XmlWriter writer) { writer.WriteEndElement(); }
     }
 }

@@ -38,24 +38,11 @@ namespace EVRALIX.Reports
                 default: return TXTextControl.HorizontalAlignment.Left;
             }
         }
-
-        public static TXTextControl.HorizontalAlignment ipo(HorizontalAlignment alignment) { return ToDocumentEditorAlignment(alignment); }
     }
 
     internal static class ArgbColors
     {
         public static readonly Color Default = Color.Black;
-    }
-
-    internal static class ColorFactory
-    {
-        public static Color qio() { return Color.Black; }
-    }
-
-    /// <summary>Fill of every second table row when alternate row colours are on.</summary>
-    internal static class bas
-    {
-        public static Color sfk() { return Color.FromArgb(235, 235, 235); }
     }
 
     internal sealed class InternalSettings

@@ -21,12 +21,3 @@ namespace EVRALIX.Serialization
         public short Version { get; }
     }
 }
-
-namespace EVRALIX.Serialization
-{
-    public static class ProjectReaderExtensions
-    {
-        /// <summary>Consumes the version header a record starts with.</summary>
-        public static short CheckVersion(ProjectReader reader) => reader.ReadVersion();
-    }
-}

@@ -19,15 +19,8 @@ namespace EVRALIX.Workbench
             return error.Message;
         }
 
-        /// <summary>
-        /// Message, type, stack and inner errors.
-        /// </summary>
-        public static string ToStringDetailed(this Exception error) => error.ToString();
-
         /// <summary>Equal ignoring case and surrounding white space.</summary>
         public static bool RoughCompare(this string text, string other) => string.Equals(text?.Trim(), other?.Trim(), StringComparison.OrdinalIgnoreCase);
-
-        public static string ToFilename(this Uri location) => location.LocalPath;
     }
 
     internal static class CFileIO

@@ -261,7 +261,6 @@ namespace EVRALIX.Xml
         public string ReadElementAllString(string name) => ReadString(name);
         public string ReadValue(string name) => ReadString(name);
         public static string ReadValue(MlReader r, string name) => r.ReadString(name);
-        public static string rnst(MlReader r, string name) => r.ReadString(name);
         public string GetContent(string name) => ReadString(name);
         public string GetItem(string name) => ReadString(name);
         public string GetStringValue(string name) => ReadString(name);
@@ -480,14 +479,6 @@ namespace EVRALIX.Xml
         #endregion
     }
 
-    /// <summary>The value reads of MlReader, called as static methods.</summary>
-    public static class MlReaderX1
-    {
-        public static int ReadInt32(MlReader reader, string name) => reader.ReadInt32(name);
-        public static string ReadString(MlReader reader, string name) => reader.ReadString(name);
-        public static bool ReadBoolean(MlReader reader, string name) => reader.ReadBoolean(name);
-    }
-
     /// <summary>A value in a project's data that cannot be used.</summary>
     public class XmlException : Exception
     {
@@ -531,6 +522,5 @@ namespace EVRALIX.Xml
 
         public static string ReadString(this XmlReader xr, string name) => xr.ReadStringData(ref name);
         public static bool ReadBool(this XmlReader xr, string name) { string s = xr.ReadStringData(ref name).Trim(); return s == "1" || bool.TryParse(s, out bool b) && b; }
-        public static bool MoveToParent(this XmlReader xr) => xr.MoveToElement();
     }
 }

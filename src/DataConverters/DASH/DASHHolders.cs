@@ -138,17 +138,8 @@ namespace EVRALIX.DataConverters.DASH
         public const string Defined_as = "Defined as";
     }
 
-    internal static class StringMatcher { public static bool Matches(string a, string b) => string.Equals(a, b); }
-    internal static class StringChecker { public static bool IsBlank(string s) => string.IsNullOrWhiteSpace(s); }
     internal static class StringEquality { public static bool AreDifferent(string a, string b) => !string.Equals(a, b); }
-    internal static class StringFormatter3 { public static string Format(string format, object arg) => string.Format(format, arg); }
-    internal static class StringBuilderFactory { public static StringBuilder Create() => new StringBuilder(); }
-    internal static class StringBuilderAppender { public static void AppendLine(StringBuilder sb, string s) => sb.AppendLine(s); }
     internal static class ClauseWriter { public static void AppendClause(StringBuilder sb, string label, string value) => sb.Append(label).Append(value); }
-    internal static class XmlAttributeWriter { public static void WriteAttribute(XmlWriter w, string name, string value) => w.WriteAttributeString(name, value); }
-    internal static class Holder146 { public static bool AreEqual(object a, object b) => Equals(a, b); }
-    internal static class Holder215 { public static string FormatText(string s) => s; }
-    internal static class Holder243 { public static string BoolToString(ref bool b) => b.ToString(); }
 
     internal static class BoolParser
     {
@@ -159,12 +150,6 @@ namespace EVRALIX.DataConverters.DASH
             value = parsed;
             return true;
         }
-    }
-
-    internal static class PersistanceTools
-    {
-        public static bool GetValue(string s, out bool value) => bool.TryParse(s, out value);
-        public static string GetString(bool value) => value.ToString();
     }
 
     internal static class XmlUtility
@@ -202,7 +187,6 @@ namespace EVRALIX.DataConverters.DASH
         public static string ConvertLongSlashes(string s) => s?.Replace('\u2215', '/').Replace('\uFF0F', '/');
     }
 
-    internal static class FileExtensionExtension { public static bool FileExists(string path) => File.Exists(path); }
     internal static class StreamExtension
     {
         /// <summary>Opens a file that another program may hold open.</summary>
@@ -264,14 +248,6 @@ namespace EVRALIX.DataConverters.DASH
         public static void WriteAttribute(this XmlWriter w, string name, string value) => w.WriteAttributeString(name, value);
         public static MlReader REXml(this XmlReader reader) => MlReader.CreateMlReader(reader);
         public static void ProcessException(this Exception e, Type source) => Trace.TraceError("{0}: {1}", source.Name, e);
-    }
-}
-
-namespace EVRALIX.Xml
-{
-    internal static class XmlNodeWriter
-    {
-        public static void WriteAttribute(System.Xml.XmlWriter w, string name, string value) => w.WriteAttributeString(name, value);
     }
 }
 

@@ -53,8 +53,6 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             writer.WriteCData(value);
             writer.WriteEndElement();
         }
-
-        public static bool EqualsTo(this string a, string b) => string.Equals(a, b);
     }
 }
 

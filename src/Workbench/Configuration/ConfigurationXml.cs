@@ -5,14 +5,12 @@ namespace EVRALIX.Workbench.Configuration
 {
     internal static class ConfigurationXmlExtensions
     {
-        public static void Write(this XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
         public static void ConvertAttributeValue(this XmlWriter writer, string name, ref bool value) => writer.WriteElementString(name, value.ToString());
     }
 
     internal static class XmlUtility
     {
         public static void Write(XmlWriter writer, string name, ref bool value) => writer.WriteElementString(name, value.ToString());
-        public static void Write(XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
     }
 
     internal static class CSVParser

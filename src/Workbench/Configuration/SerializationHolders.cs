@@ -2,8 +2,6 @@ using EVRALIX.Serialization;
 
 namespace EVRALIX.Workbench.Configuration
 {
-    internal static class Holder083 { public static short ReadVersion(ProjectReader reader) => reader.ReadVersion(); }
-    internal static class Holder021 { public static ushort ReadUInt16(ProjectReader reader) => reader.ReadUInt16(); }
     internal static class BoolReader { public static bool ReadBoolean(ProjectReader reader) => reader.ReadBoolean(); }
     internal static class VersionWriter { public static int WriteVersion(ProjectWriter writer, short version) => writer.WriteVersion(version); }
     internal static class EVRALIXSerializableWriter { public static int Write(ProjectWriter writer, short version) => writer.WriteVersion(version); }

@@ -41,11 +41,6 @@ namespace EVRALIX.Xml
         }
     }
 
-    internal static class BooleanXmlHelper
-    {
-        public static string ToString(ref bool value) => XmlConvert.ToString(value);
-    }
-
     internal static class XmlWriterHelper
     {
         /// <summary>Writes the element unless the value is null or empty.</summary>

@@ -21,8 +21,6 @@ namespace EVRALIX.Workbench.Defaults
 	internal static class XmlHelper
 	{
 		public static string ReadString(MlReader reader, string name) => reader.ReadStringData(name);
-		public static void WriteStartElement(XmlWriter writer, string name) => writer.WriteStartElement(name);
 		public static void WriteElement(XmlWriter writer, string name, string value) => writer.WriteElementString(name, value ?? string.Empty);
-		public static void WriteEndElement(XmlWriter writer) => writer.WriteEndElement();
 	}
 }

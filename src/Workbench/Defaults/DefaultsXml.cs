@@ -8,8 +8,6 @@ namespace EVRALIX.Workbench.Defaults
     // XML helpers the default-text classes (step names, test descriptions) read and write with.
     internal static class XMLWriterHelperMethods
     {
-        public static void writeStartElement(XmlWriter writer, string name) => writer.WriteStartElement(name);
-        public static void writeEndElement(XmlWriter writer) => writer.WriteEndElement();
         public static void writeString(XmlWriter writer, string name, string value) => writer.WriteElementString(name, value ?? string.Empty);
     }
 
@@ -35,7 +33,6 @@ namespace EVRALIX.Workbench.Defaults
     internal static class StringHelper
     {
         public const char DASH = '-';
-        public static bool IsEmpty(string text) => string.IsNullOrWhiteSpace(text);
         /// <summary>Index of value in text at or after start, or -1 (also when start is past the end).</summary>
         public static int FindIndexOf(string text, char value, int start) => start < 0 || start > text.Length ? -1 : text.IndexOf(value, start);
     }

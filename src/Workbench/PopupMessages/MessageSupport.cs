@@ -77,8 +77,6 @@ namespace EVRALIX.Workbench.PopupMessages
             TextJustification result;
             return Enum.TryParse(value, false, out result) ? result : TextJustification.Left;
         }
-
-        public static string GetStringValue(TextJustification value) => value.ToString();
     }
 
     /// <summary>Measuring and drawing of message text, line by line, with a justification.</summary>

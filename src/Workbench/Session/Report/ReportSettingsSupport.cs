@@ -43,7 +43,6 @@ namespace EVRALIX.Workbench.Session.Report
         public static bool getBoolFromValue(MlReader reader, string name) => reader.ReadBoolean(name);
         public static string getStringFromValue(MlReader reader, string name) => reader.ReadString(name);
         public static void writeBoolIntoElement(XmlWriter writer, string name, ref bool value) => writer.WriteElementString(name, value.ToString());
-        public static void writeStringIntoElement(XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
     }
 
     /// <summary>
@@ -53,6 +52,5 @@ namespace EVRALIX.Workbench.Session.Report
     {
         public static void WriteAttribute(this XmlWriter writer, string name, ref bool value) => writer.WriteElementString(name, value.ToString());
         public static void WriteAttribute(this XmlWriter writer, string name, ref int value) => writer.WriteElementString(name, value.ToString());
-        public static void WriteAttribute(this XmlWriter writer, string name, string value) => writer.WriteElementString(name, value);
     }
 }

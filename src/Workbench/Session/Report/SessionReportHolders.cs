@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -37,11 +36,6 @@ namespace EVRALIX.Workbench.Session.Report
             error.Log();
             return new ReportError(error);
         }
-    }
-
-    internal static class CrapLog
-    {
-        public static void Report(string message) => Trace.TraceError(message);
     }
 
     internal static class EVRALIXPath
