@@ -10,8 +10,7 @@ namespace EVRALIX.Project
 
     internal static class VersionWriter
     {
-        public static int tnp(ProjectWriter w, short version) => w.Write(version);
-        public static int WriteVersion(ProjectWriter w, short version) => tnp(w, version);
+        public static int WriteVersion(ProjectWriter w, short version) => w.Write(version);
     }
 }
 

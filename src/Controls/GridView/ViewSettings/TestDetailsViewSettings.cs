@@ -275,7 +275,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
             // Entry 5 is a text column. Its display text comes from a shared handler instead of an
             // inline delegate.
-            _guidedTroubleshootingDetails[5].ValueToString = new ToStringDelegate(ValueToStringHandlers.Instance.jsa);
+            _guidedTroubleshootingDetails[5].ValueToString = new ToStringDelegate(ValueToStringHandlers.Instance.ToText);
         }
 
         /// <summary>
@@ -1390,7 +1390,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
             public static readonly ValueToStringHandlers Instance = new ValueToStringHandlers();
 
             /// <summary>The text of a text column's value.</summary>
-            public string jsa(object value) { return value == null ? string.Empty : value.ToString(); }
+            public string ToText(object value) { return value == null ? string.Empty : value.ToString(); }
         }
     }
 }
