@@ -623,11 +623,11 @@ namespace EVRALIX.Authoring
 
         void IXmlReaderPreProcess.InitializeReader(MlReader reader)
         {
-            Filename = (string)((object[])reader.Parameters)[0];
+            Filename = (string)reader.Parameters[0];
 
-            topLevelOnly = (bool)((object[])reader.Parameters)[1];
+            topLevelOnly = (bool)reader.Parameters[1];
 
-            rootPath = (string)((object[])reader.Parameters)[2];
+            rootPath = (string)reader.Parameters[2];
         }
 
 

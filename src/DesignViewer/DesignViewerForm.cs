@@ -167,7 +167,7 @@ namespace DesignViewer
 					// and disposed.
 					for(int i = _controller.Views.Count - 1; i >= 0; i--)
 					{
-						ViewControlDockForm vcdf = (ViewControlDockForm)_controller.Views[i];
+						ViewControlDockForm vcdf = _controller.Views[i];
 						_controller.Views.RemoveAt(i);
 						vcdf.Close();
 						vcdf.Dispose();

@@ -79,7 +79,7 @@ namespace DesignViewer
             {
                 // The layout is rebuilt for every page so it always matches the current page
                 // bounds after page setup changes.
-                layout = new DesignViewLayout(Controller.Design, (WorkbenchDiagnostic)null, Controller.Session, viewDetails, size, Controller.Session.ViewMode);
+                layout = new DesignViewLayout(Controller.Design, null, Controller.Session, viewDetails, size, Controller.Session.ViewMode);
                 layout.AlignTop = true;
                 layout.AlignLeft = true;
                 layout.Graphics = g;
@@ -184,7 +184,7 @@ namespace DesignViewer
 
             // Paper sizes are in hundredths of an inch while the control is in pixels; a 850-wide
             // page in a 597-pixel control gives a zoom of about 0.70.
-            double fitWidth = (double)printPreviewControl1.Size.Width / (double)pageWidth;
+            double fitWidth = printPreviewControl1.Size.Width / (double)pageWidth;
             printPreviewControl1.Zoom = fitWidth;
             DisplayZoom();
         }
@@ -201,8 +201,8 @@ namespace DesignViewer
             int pageWidth = pageSettings.Landscape ? paperSize.Height : paperSize.Width;
             int pageHeight = pageSettings.Landscape ? paperSize.Width : paperSize.Height;
 
-            double widthZoom = (double)printPreviewControl1.Size.Width / (double)pageWidth;
-            double heightZoom = (double)printPreviewControl1.Size.Height / (double)pageHeight;
+            double widthZoom = printPreviewControl1.Size.Width / (double)pageWidth;
+            double heightZoom = printPreviewControl1.Size.Height / (double)pageHeight;
 
             // The smaller factor is taken so both dimensions fit without scrolling.
             printPreviewControl1.Zoom = (widthZoom < heightZoom) ? widthZoom : heightZoom;

@@ -10,351 +10,351 @@ namespace EVRALIX.Draw
     {
         /// <summary>Color value of ARGB 00 00 00.</summary>
         [StringValue("Black")]
-        [ColorValue((int)0x000000)]
+        [ColorValue(0x000000)]
         Black,
 
         /// <summary>Color value of ARGB FF FF FF.</summary>
         [StringValue("White")]
-        [ColorValue((int)0xffffff)]
+        [ColorValue(0xffffff)]
         White,
 
         /// <summary>Color value of ARGB A8 A8 A8.</summary>
-        [ColorValue((int)0xa8a8a8)]
+        [ColorValue(0xa8a8a8)]
         [StringValue("Gray")]
         Gray,
 
         /// <summary>Color value of ARGB 55 55 55.</summary>
-        [ColorValue((int)0x555555)]
+        [ColorValue(0x555555)]
         [StringValue("Dark Gray")]
         DarkGray,
 
         /// <summary>Color value of ARGB C0 C0 C0.</summary>
-        [ColorValue((int)0xc0c0c0)]
+        [ColorValue(0xc0c0c0)]
         [StringValue("Nice Gray")]
         NiceGray,
 
         /// <summary>Color value of ARGB 1A 1A 1A.</summary>
-        [ColorValue((int)0x1a1a1a)]
+        [ColorValue(0x1a1a1a)]
         [StringValue("Gray90")]
         Gray90,
 
         /// <summary>Color value of ARGB 33 33 33.</summary>
-        [ColorValue((int)0x333333)]
+        [ColorValue(0x333333)]
         [StringValue("Gray80")]
         Gray80,
 
         /// <summary>Color value of ARGB 4D 4D 4D.</summary>
-        [ColorValue((int)0x4d4d4d)]
+        [ColorValue(0x4d4d4d)]
         [StringValue("Grey")]
         Gray70,
 
         /// <summary>Color value of ARGB 66 66 66.</summary>
-        [ColorValue((int)0x666666)]
+        [ColorValue(0x666666)]
         [StringValue("Gray60")]
         Gray60,
 
         /// <summary>Color value of ARGB 80 80 80.</summary>
-        [ColorValue((int)0x808080)]
+        [ColorValue(0x808080)]
         [StringValue("Gray50")]
         Gray50,
 
         /// <summary>Color value of ARGB 99 99 99.</summary>
-        [ColorValue((int)0x999999)]
+        [ColorValue(0x999999)]
         [StringValue("Gray40")]
         Gray40,
 
         /// <summary>Color value of ARGB B3 B3 B3.</summary>
-        [ColorValue((int)0xB3B3B3)]
+        [ColorValue(0xB3B3B3)]
         [StringValue("Silver")]
         Gray30,
 
         /// <summary>Color value of ARGB CC CC CC.</summary>
-        [ColorValue((int)0xCCCCCC)]
+        [ColorValue(0xCCCCCC)]
         [StringValue("Gray20")]
         Gray20,
 
         /// <summary>Color value of ARGB D9 D9 D9.</summary>
-        [ColorValue((int)0xD9D9D9)]
+        [ColorValue(0xD9D9D9)]
         [StringValue("Gray15")]
         Gray15,
 
         /// <summary>Color value of ARGB E6 E6 E6.</summary>
-        [ColorValue((int)0xE6E6E6)]
+        [ColorValue(0xE6E6E6)]
         [StringValue("Gray10")]
         Gray10,
 
         /// <summary>Color value of ARGB F3 F3 F3.</summary>
-        [ColorValue((int)0xF3F3F3)]
+        [ColorValue(0xF3F3F3)]
         [StringValue("Gray5")]
         Gray5,
 
         /// <summary>Color value of ARGB A8 00 00.</summary>
-        [ColorValue((int)0xa80000)]
+        [ColorValue(0xa80000)]
         [StringValue("Red")]
         Red,
 
         /// <summary>Color value of ARGB FF 55 55.</summary>
-        [ColorValue((int)0xff5555)]
+        [ColorValue(0xff5555)]
         [StringValue("Light Red")]
         LightRed,
 
         /// <summary>Color value of ARGB AD 00 00.</summary>
-        [ColorValue((int)0xad0000)]
+        [ColorValue(0xad0000)]
         [StringValue("Dark Red")]
         DarkRed,
 
         /// <summary>Color value of ARGB FF B4 B4.</summary>
-        [ColorValue((int)0xffb4b4)]
+        [ColorValue(0xffb4b4)]
         [StringValue("Pale Red")]
         PaleRed,
 
         /// <summary>Color value of ARGB FF E1 E1.</summary>
-        [ColorValue((int)0xffe1e1)]
+        [ColorValue(0xffe1e1)]
         [StringValue("Very Light Red")]
         VeryLightRed,
 
         /// <summary>Color value of ARGB A8 00 A8.</summary>
-        [ColorValue((int)0xa800a8)]
+        [ColorValue(0xa800a8)]
         [StringValue("Magenta")]
         Magenta,
 
         /// <summary>Color value of ARGB FF 55 FF.</summary>
-        [ColorValue((int)0xff55ff)]
+        [ColorValue(0xff55ff)]
         [StringValue("Light Magenta")]
         LightMagenta,
 
         /// <summary>Color value of ARGB FF BE 00.</summary>
-        [ColorValue((int)0xffbe00)]
+        [ColorValue(0xffbe00)]
         [StringValue("Orange")]
         Orange,
 
         /// <summary>Color value of ARGB FF 7D 00.</summary>
-        [ColorValue((int)0xff7d00)]
+        [ColorValue(0xff7d00)]
         [StringValue("Dark Orange")]
         DarkOrange,
 
         /// <summary>Color value of ARGB FF 00 7B.</summary>
-        [ColorValue((int)0xff007b)]
+        [ColorValue(0xff007b)]
         [StringValue("Fuchsia")]
         Fuchsia,
 
         /// <summary>Color value of ARGB FF 7D BD.</summary>
-        [ColorValue((int)0xff7dbd)]
+        [ColorValue(0xff7dbd)]
         [StringValue("Pink")]
         Pink,
 
         /// <summary>Color value of ARGB FF 00 BD.</summary>
-        [ColorValue((int)0xff00bd)]
+        [ColorValue(0xff00bd)]
         [StringValue("Hot Pink")]
         HotPink,
 
         /// <summary>Color value of ARGB FF B6 DE.</summary>
-        [ColorValue((int)0xffb6de)]
+        [ColorValue(0xffb6de)]
         [StringValue("Baby Pink")]
         BabyPink,
 
         /// <summary>Color value of ARGB BD 7D FF.</summary>
-        [ColorValue((int)0xbd7dff)]
+        [ColorValue(0xbd7dff)]
         [StringValue("Lavender")]
         Lavender,
 
         /// <summary>Color value of ARGB 73 00 73.</summary>
-        [ColorValue((int)0x730073)]
+        [ColorValue(0x730073)]
         [StringValue("Dark Purple")]
         DarkPurple,
 
         /// <summary>Color value of ARGB 00 A8 00.</summary>
-        [ColorValue((int)0x00a800)]
+        [ColorValue(0x00a800)]
         [StringValue("Green")]
         Green,
 
         /// <summary>Color value of ARGB 55 FF 55.</summary>
-        [ColorValue((int)0x55ff55)]
+        [ColorValue(0x55ff55)]
         [StringValue("Light Green")]
         LightGreen,
 
         /// <summary>Color value of ARGB 00 73 00.</summary>
-        [ColorValue((int)0x007300)]
+        [ColorValue(0x007300)]
         [StringValue("Dark Green")]
         DarkGreen,
 
         /// <summary>Color value of ARGB 52 FF 52.</summary>
-        [ColorValue((int)0x52ff52)]
+        [ColorValue(0x52ff52)]
         [StringValue("Fluorescent Green")]
         FluorescentGreen,
 
         /// <summary>Color value of ARGB 00 FF BD.</summary>
-        [ColorValue((int)0x00ffbd)]
+        [ColorValue(0x00ffbd)]
         [StringValue("Sea Green")]
         SeaGreen,
 
         /// <summary>Color value of ARGB C6 FF B5.</summary>
-        [ColorValue((int)0xc6ffb5)]
+        [ColorValue(0xc6ffb5)]
         [StringValue("Pale Green")]
         PaleGreen,
 
         /// <summary>Color value of ARGB B5 FF DE.</summary>
-        [ColorValue((int)0xb5ffde)]
+        [ColorValue(0xb5ffde)]
         [StringValue("Baby Green")]
         BabyGreen,
 
         /// <summary>Color value of ARGB E1 FF E1.</summary>
-        [ColorValue((int)0xe1ffe1)]
+        [ColorValue(0xe1ffe1)]
         [StringValue("Very Light Green")]
         VeryLightGreen,
 
         /// <summary>Color value of ARGB 00 00 A8.</summary>
-        [ColorValue((int)0x0000a8)]
+        [ColorValue(0x0000a8)]
         [StringValue("Blue")]
         Blue,
 
         /// <summary>Color value of ARGB 55 55 FF.</summary>
-        [ColorValue((int)0x5555ff)]
+        [ColorValue(0x5555ff)]
         [StringValue("Light Blue")]
         LightBlue,
 
         /// <summary>Color value of ARGB 00 00 7F.</summary>
-        [ColorValue((int)0x00007f)]
+        [ColorValue(0x00007f)]
         [StringValue("Dark Blue")]
         DarkBlue,
 
         /// <summary>Color value of ARGB B5 EB FF.</summary>
-        [ColorValue((int)0xb5ebff)]
+        [ColorValue(0xb5ebff)]
         [StringValue("Pale Blue")]
         PaleBlue,
 
         /// <summary>Color value of ARGB 00 A8 A8.</summary>
-        [ColorValue((int)0x00a8a8)]
+        [ColorValue(0x00a8a8)]
         [StringValue("Dark Cyan")]
         Cyan,
 
         /// <summary>Color value of ARGB 00 AA AD.</summary>
-        [ColorValue((int)0x00aaad)]
+        [ColorValue(0x00aaad)]
         [StringValue("Teal")]
         Teal,
 
         /// <summary>Color value of ARGB A6 CA F0.</summary>
-        [ColorValue((int)0xa6caf0)]
+        [ColorValue(0xa6caf0)]
         [StringValue("Nice Cyan")]
         NiceCyan,
 
         /// <summary>Color value of ARGB 55 FF FF.</summary>
-        [ColorValue((int)0x55ffff)]
+        [ColorValue(0x55ffff)]
         [StringValue("Cyan")]
         LightCyan,
 
         /// <summary>Color value of ARGB 00 BE FF.</summary>
-        [ColorValue((int)0x00beff)]
+        [ColorValue(0x00beff)]
         [StringValue("Sky Blue")]
         SkyBlue,
 
         /// <summary>Color value of ARGB 00 00 AD.</summary>
-        [ColorValue((int)0x0000ad)]
+        [ColorValue(0x0000ad)]
         [StringValue("Navy Blue")]
         NavyBlue,
 
         /// <summary>Color value of ARGB B5 EB FF.</summary>
-        [ColorValue((int)0xb5ebff)]
+        [ColorValue(0xb5ebff)]
         [StringValue("Baby Blue")]
         BabyBlue,
 
         /// <summary>Color value of ARGB E1 E1 FF.</summary>
-        [ColorValue((int)0xe1e1ff)]
+        [ColorValue(0xe1e1ff)]
         [StringValue("Very Light Blue")]
         VeryLightBlue,
 
         /// <summary>Color value of ARGB FF FF 55.</summary>
-        [ColorValue((int)0xffff55)]
+        [ColorValue(0xffff55)]
         [StringValue("Yellow")]
         Yellow,
 
         /// <summary>Color value of ARGB BD FF 00.</summary>
-        [ColorValue((int)0xbdff00)]
+        [ColorValue(0xbdff00)]
         [StringValue("Chartreuse")]
         Chartreuse,
 
         /// <summary>Color value of ARGB FF FF B5.</summary>
-        [ColorValue((int)0xffffb5)]
+        [ColorValue(0xffffb5)]
         [StringValue("Pale Yellow")]
         PaleYellow,
 
         /// <summary>Color value of ARGB FF DF 7B.</summary>
-        [ColorValue((int)0xffdf7b)]
+        [ColorValue(0xffdf7b)]
         [StringValue("Goldenrod")]
         Goldenrod,
 
         /// <summary>Color value of ARGB A8 55 00.</summary>
-        [ColorValue((int)0xa85500)]
+        [ColorValue(0xa85500)]
         [StringValue("Brown")]
         Brown,
 
         /// <summary>Color value of ARGB FF DB B5.</summary>
-        [ColorValue((int)0xffdbb5)]
+        [ColorValue(0xffdbb5)]
         [StringValue("Tan")]
         Tan,
 
         /// <summary>Color value of ARGB FF BE 7B.</summary>
-        [ColorValue((int)0xffbe7b)]
+        [ColorValue(0xffbe7b)]
         [StringValue("Light Brown")]
         LightBrown,
 
         /// <summary>Color value of ARGB 73 55 39.</summary>
-        [ColorValue((int)0x735539)]
+        [ColorValue(0x735539)]
         [StringValue("DarkBrown")]
         FlatBrown,
 
         /// <summary>Color value of ARGB FF D8 B4.</summary>
-        [ColorValue((int)0xffd8b4)]
+        [ColorValue(0xffd8b4)]
         [StringValue("Pale Brown")]
         PaleBrown,
 
         /// <summary>Color value of ARGB FF BE 7B.</summary>
-        [ColorValue((int)0xffbe7b)]
+        [ColorValue(0xffbe7b)]
         [StringValue("Peach")]
         Peach,
 
         /// <summary>Color value of ARGB B0C4DE.</summary>
-        [ColorValue((int)0xb0c4de)]
+        [ColorValue(0xb0c4de)]
         [StringValue("LightSteelBlue")]
         LightSteelBlue,
 
         /// <summary>Color value of ARGB FFFAF0.</summary>
-        [ColorValue((int)0xfffaf0)]
+        [ColorValue(0xfffaf0)]
         [StringValue("FloralWhite")]
         FloralWhite,
 
         /// <summary>Color value of ARGB F0F7FF.</summary>
-        [ColorValue((int)0xf0f7ff)]
+        [ColorValue(0xf0f7ff)]
         [StringValue("AliceBlue")]
         AliceBlue,
 
         /// <summary>Color value of ARGB DCDCDC.</summary>
-        [ColorValue((int)0xdcdcdc)]
+        [ColorValue(0xdcdcdc)]
         [StringValue("Gainsboro")]
         Gainsboro,
 
         /// <summary>Color value of ARGB FF4500.</summary>
-        [ColorValue((int)0xff4500)]
+        [ColorValue(0xff4500)]
         [StringValue("OrangeRed")]
         OrangeRed,
 
         /// <summary>Color value of ARGB D2691E.</summary>
-        [ColorValue((int)0xd2691e)]
+        [ColorValue(0xd2691e)]
         [StringValue("Chocolate")]
         Chocolate,
 
         /// <summary>Color value of ARGB B94513.</summary>
-        [ColorValue((int)0xb94513)]
+        [ColorValue(0xb94513)]
         [StringValue("WebBrown")]
         WebBrown,
 
         /// <summary>Color value of ARGB FF7F50.</summary>
-        [ColorValue((int)0xff7f50)]
+        [ColorValue(0xff7f50)]
         [StringValue("Coral")]
         Coral,
 
         /// <summary>Color value of ARGB 636C87.</summary>
-        [ColorValue((int)0x636c87)]
+        [ColorValue(0x636c87)]
         [StringValue("MediaPlayerBackground")]
         MediaPlayerBackground,
 

@@ -32,13 +32,13 @@ namespace EVRALIX.Draw
             }
             else
             {
-                float aspectRatio = (float)source.Width / (float)source.Height;
+                float aspectRatio = source.Width / (float)source.Height;
                 // Wider than tall: full width, height shrunk and centred vertically. Example:
                 // 200x100 into 64 gives ratio 2, 64x32 drawn at y=16.
                 if (aspectRatio > 1.0)
                 {
                     drawWidth = sideLength;
-                    drawHeight = (int)((float)sideLength / aspectRatio);
+                    drawHeight = (int)(sideLength / aspectRatio);
                     x = 0;
                     y = (sideLength - drawHeight) / 2;
                 }
@@ -46,7 +46,7 @@ namespace EVRALIX.Draw
                 {
                     // Taller than wide: full height, width shrunk and centred. Example: 100x200
                     // into 64 gives ratio 0.5, 32x64 drawn at x=16.
-                    drawWidth = (int)((float)sideLength * aspectRatio);
+                    drawWidth = (int)(sideLength * aspectRatio);
                     drawHeight = sideLength;
                     y = 0;
                     x = (sideLength - drawWidth) / 2;

@@ -58,12 +58,12 @@ namespace EVRALIX.Draw
 			int sourceWidth = image.Width;
 			int sourceHeight = image.Height;
 
-			float scale = Math.Min(((float)width / (float)sourceWidth), ((float)height / (float)sourceHeight));
+			float scale = Math.Min((width / (float)sourceWidth), (height / (float)sourceHeight));
 
 			// Truncation can yield 0 for a very thin image, and a zero-sized Bitmap throws, so each side is kept at least 1.
-			int newWidth = Math.Max(1, (int)((float)sourceWidth * scale));
+			int newWidth = Math.Max(1, (int)(sourceWidth * scale));
 
-			int newHeight = Math.Max(1, (int)((float)sourceHeight * scale));
+			int newHeight = Math.Max(1, (int)(sourceHeight * scale));
 			Bitmap resized = new Bitmap(newWidth, newHeight);
 
 			Graphics graphics = Graphics.FromImage(resized);

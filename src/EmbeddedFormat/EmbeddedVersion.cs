@@ -152,7 +152,7 @@ namespace EVRALIX.EmbeddedFormat
             {
                 // Compares references, so any equality override on Tool is ignored. Assigning the
                 // same instance again does nothing and raises no event.
-                if ((object)_publishTool != (object)value)
+                if (_publishTool != value)
                 {
                     if (_publishTool != null)
                     {

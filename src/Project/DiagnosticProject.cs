@@ -1259,7 +1259,7 @@ namespace EVRALIX.Project
 									if ( IsProjectElement( reader ) )
 									{
 										reader.Parameters = new object[] { file };
-										project = (DiagnosticProject)reader.ReadClassData<DiagnosticProject>( "Project" );
+										project = reader.ReadClassData<DiagnosticProject>("Project");
 										reader.Parameters = null;
 									}
 								}
@@ -1323,7 +1323,7 @@ namespace EVRALIX.Project
 									if ( IsProjectElement( reader ) )
 									{
 										reader.Parameters = new object[] { filename };
-										project = (DiagnosticProject)reader.ReadClassData<DiagnosticProject>( "Project" );
+										project = reader.ReadClassData<DiagnosticProject>("Project");
 										reader.Parameters = null;
 									}
 								}
@@ -1406,7 +1406,7 @@ namespace EVRALIX.Project
 
 			// Parameters must hold the file path as its first element; both OpenAndRecord and
 			// TryOpenFile set it just before ReadClassData.
-			Filename = (string)( (object[])reader.Parameters )[0];
+			Filename = (string)reader.Parameters[0];
 
 			FileInfo file = new FileInfo( Filename );
 

@@ -137,7 +137,7 @@ namespace EVRALIX.Project
 		{
 			Writer.WriteStartElement (NodeName);
 			// The date element is the time of export, not a stored value, so each export differs.
-			Writer.WriteElementString (Reader.ATTRIBUTE_DATE, string.Format (Reader.DATE_FORMAT, (object)DateTime.Now));
+			Writer.WriteElementString (Reader.ATTRIBUTE_DATE, string.Format (Reader.DATE_FORMAT, DateTime.Now));
 			Writer.WriteElementString (Reader.ATTRIBUTE_REVISION, Revision.ToString ());
 			if (Implementer.Trim ().Length > 0)
 				Writer.WriteElementString (Reader.ATTRIBUTE_IMPLEMENTER, Implementer);

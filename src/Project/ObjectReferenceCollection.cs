@@ -400,7 +400,7 @@ namespace EVRALIX.Project
         /// </returns>
         public IEnumerator GetEnumerator()
         {
-            return (IEnumerator)references.GetEnumerator();
+            return references.GetEnumerator();
         }
 
         /// <summary>
@@ -411,7 +411,7 @@ namespace EVRALIX.Project
         /// </returns>
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)references.GetEnumerator();
+            return references.GetEnumerator();
         }
         #endregion
         #region Sorting

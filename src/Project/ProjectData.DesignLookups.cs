@@ -119,9 +119,9 @@ namespace EVRALIX.Project
 			IItemObject itemOrObject = null;
 			EVRALIX.Project.Design.Item it = Items.TryGetValue(PreviousID);
 			if (it != null)
-				itemOrObject = (IItemObject)it;
+				itemOrObject = it;
 			if (itemOrObject == null)
-				itemOrObject = (IItemObject)Objects.TryGetValue(PreviousID);
+				itemOrObject = Objects.TryGetValue(PreviousID);
 			return itemOrObject;
 		}
 

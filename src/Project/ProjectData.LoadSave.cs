@@ -499,7 +499,7 @@ namespace EVRALIX.Project
                 ObjectStatus status = iItemObject.Appearance.ObjectStatus;
                 // Only statuses 0, 1 and 2 count as visible; objects with no Appearance are always
                 // left out.
-                if ((byte)status == 0 || (byte)status == 1 || (byte)status == 2)
+                if (status == 0 || (byte)status == 1 || (byte)status == 2)
                     list.Add(iItemObject);
             }
         }

@@ -389,7 +389,7 @@ namespace EVRALIX.Project
             // The returned object is used below to receive fault groups and test result
             // references, so the read must produce a WorkbenchDiagnostic. If the "as" cast gives
             // null, those later reads throw.
-            var workbenchDiagnostic = reader.ReadEmbeddedClassData<WorkbenchDiagnostic>() as WorkbenchDiagnostic;
+            var workbenchDiagnostic = reader.ReadEmbeddedClassData<WorkbenchDiagnostic>();
             // The version number is read and discarded here, so the embedded format does not
             // branch on it and always reads the same field sequence.
             reader.ReadInt16();

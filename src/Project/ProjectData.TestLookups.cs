@@ -19,7 +19,7 @@ namespace EVRALIX.Project
     {
       SortedIIDList<FailureMode> sortedIidList = new SortedIIDList<FailureMode>();
       for (int index = 0; index < failureMode_IDs.Count; ++index)
-        sortedIidList.AddRange((IEnumerable<FailureMode>) this.GetItemFailureModes(failureMode_IDs[index]));
+        sortedIidList.AddRange(this.GetItemFailureModes(failureMode_IDs[index]));
       return sortedIidList;
     }
 
@@ -57,7 +57,7 @@ namespace EVRALIX.Project
         if (((double) this.Severities[index].Value).CompareTo(score) == 0)
           return this.Severities[index];
       }
-      return (EndItemSeverity) null;
+      return null;
     }
 
     public HierData GetHierDataByID(int refDesig_ID) => this.HierDataCollection.FindByParentID(refDesig_ID);
@@ -95,7 +95,7 @@ namespace EVRALIX.Project
       // indexing.
       if (low < total && this.MaintenanceProcedures[low].ID == procedureID)
         return this.MaintenanceProcedures[low];
-      return (MaintenanceProcedure) null;
+      return null;
     }
 
     /// <summary>
@@ -143,7 +143,7 @@ namespace EVRALIX.Project
       {
         List<Test> testList = getTests(sortedIntList[idIndex]);
         for (int testIndex = testList.Count - 1; testIndex >= 0; --testIndex)
-          Test.InsertSorted((List<Test>) this.objectTests, testList[testIndex]);
+          Test.InsertSorted(this.objectTests, testList[testIndex]);
       }
     }
 
@@ -217,8 +217,8 @@ namespace EVRALIX.Project
 
     public DiagnosticProcedure GetDiagnosticProcedure(int strategy_id, int diagramNode_ID)
     {
-      DiagnosticStrategy diagnosticStrategy = this.DiagnosticStrategies.Find((Predicate<DiagnosticStrategy>) (strategy => strategy.ID == strategy_id));
-      return diagnosticStrategy != null ? diagnosticStrategy.GetProcedure(diagramNode_ID) : (DiagnosticProcedure) null;
+      DiagnosticStrategy diagnosticStrategy = this.DiagnosticStrategies.Find(strategy => strategy.ID == strategy_id);
+      return diagnosticStrategy != null ? diagnosticStrategy.GetProcedure(diagramNode_ID) : null;
     }
 
     /// <summary>

@@ -122,7 +122,7 @@ namespace TXTextControl
             // Load document
             control.Load(content, streamType);
             // Forces the whole control to repaint after loading.
-            control.Invalidate((Region)null);
+            control.Invalidate(null);
         }
     }
 }

@@ -61,12 +61,12 @@ namespace EVRALIX.Workbench
          }
          else if (NodeName == MlNames.VIEWS)
          {
-            ((Object[])reader.Parameters)[0] = this;
+                reader.Parameters[0] = this;
 
             ProjectView newView = Views.ReadView(reader, NodeName);
             newView.ParentDiagnostic = this;
 
-            ((Object[])reader.Parameters)[0] = null;
+                reader.Parameters[0] = null;
          }
          else if (NodeName == MlNames.VERSION)
          {
@@ -249,9 +249,9 @@ namespace EVRALIX.Workbench
          // reader.Parameters is expected to hold the file name at index 0, the top-level-only flag
          // at index 1 and the root path at index 2. Note that the flag is read after the root
          // path.
-         Filename = (String)((Object[])reader.Parameters)[0];
-         RootPath = (String)((Object[])reader.Parameters)[2];
-         topLevelOnly = (Boolean)((Object[])reader.Parameters)[1];
+         Filename = (String)reader.Parameters[0];
+         RootPath = (String)reader.Parameters[2];
+         topLevelOnly = (Boolean)reader.Parameters[1];
 
          guidString = reader.ReadStringData(MlNames.GUID);
 

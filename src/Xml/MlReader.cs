@@ -421,13 +421,13 @@ namespace EVRALIX.Xml
         public object readEnum(string name, Type type) => ReadEnum(name, type);
         public object GetParameterAs(string name, Type type) => Convert.ChangeType(ReadString(name), type, CultureInfo.InvariantCulture);
         public object ReadValueByType(string name) => ReadString(name);
-        public T Read<T>(string name) => (T)Convert.ChangeType(typeof(T) == typeof(bool) ? ReadBoolean(name) : (object)ReadString(name).Trim(), typeof(T), CultureInfo.InvariantCulture);
+        public T Read<T>(string name) => (T)Convert.ChangeType(typeof(T) == typeof(bool) ? ReadBoolean(name) : ReadString(name).Trim(), typeof(T), CultureInfo.InvariantCulture);
         public T GetData<T>(string name) => Read<T>(name);
         public T GetValue<T>(string name) => Read<T>(name);
         public T ReadElementData<T>(string name) => Read<T>(name);
         public T ReadPrimitiveData<T>(string name) => Read<T>(name);
         /// <summary>Reads a rectangle (attributes X, Y, Width, Height) of the current element without leaving it.</summary>
-        public object Read(Type type, string name) => type == typeof(RectangleF) ? (object)ReadRectangleF(name) : GetParameterAs(name, type);
+        public object Read(Type type, string name) => type == typeof(RectangleF) ? ReadRectangleF(name) : GetParameterAs(name, type);
 
         public PointF ReadPoint(string name) => new PointF(AttrF("X"), AttrF("Y"));
         public PointF ReadPoint() => ReadPoint(null);

@@ -251,7 +251,7 @@ namespace EVRALIX.Collections.SelectedObjects
         public IEnumerator<ViewCategory> GetEnumerator()
         {
             // List<T>.GetEnumerator returns a struct; the cast boxes it into the interface.
-            return (IEnumerator<ViewCategory>)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()

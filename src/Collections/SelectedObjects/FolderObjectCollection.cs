@@ -28,7 +28,7 @@ namespace EVRALIX.Collections.SelectedObjects
         do
         {
           oldHandler = currentHandler;
-          FolderObjectAddedHandler newHandler = (FolderObjectAddedHandler) Delegate.Combine((Delegate) oldHandler, (Delegate) value);
+          FolderObjectAddedHandler newHandler = (FolderObjectAddedHandler) Delegate.Combine(oldHandler, value);
           // If another thread changed the field between the read and this swap, CompareExchange
           // returns the newer value and the loop retries on it, so no concurrent subscription is
           // lost.
@@ -43,7 +43,7 @@ namespace EVRALIX.Collections.SelectedObjects
         do
         {
           oldHandler = currentHandler;
-          FolderObjectAddedHandler newHandler = (FolderObjectAddedHandler) Delegate.Remove((Delegate) oldHandler, (Delegate) value);
+          FolderObjectAddedHandler newHandler = (FolderObjectAddedHandler) Delegate.Remove(oldHandler, value);
           // This uses the same retry loop as the add accessor, so a concurrent add or remove is
           // not overwritten.
           currentHandler = Interlocked.CompareExchange<FolderObjectAddedHandler>(ref this.FolderObjectAdded, newHandler, oldHandler);
@@ -59,7 +59,7 @@ namespace EVRALIX.Collections.SelectedObjects
       FolderObjectAddedHandler objectAdded = this.FolderObjectAdded;
       if (objectAdded == null)
         return;
-      objectAdded((object) this, e);
+      objectAdded(this, e);
     }
 
     public event FolderObjectRemovedHandler FolderObjectRemovedEvent
@@ -71,7 +71,7 @@ namespace EVRALIX.Collections.SelectedObjects
         do
         {
           oldHandler = currentHandler;
-          FolderObjectRemovedHandler newHandler = (FolderObjectRemovedHandler) Delegate.Combine((Delegate) oldHandler, (Delegate) value);
+          FolderObjectRemovedHandler newHandler = (FolderObjectRemovedHandler) Delegate.Combine(oldHandler, value);
           currentHandler = Interlocked.CompareExchange<FolderObjectRemovedHandler>(ref this.FolderObjectRemoved, newHandler, oldHandler);
         }
         while (currentHandler != oldHandler);
@@ -83,7 +83,7 @@ namespace EVRALIX.Collections.SelectedObjects
         do
         {
           oldHandler = currentHandler;
-          FolderObjectRemovedHandler newHandler = (FolderObjectRemovedHandler) Delegate.Remove((Delegate) oldHandler, (Delegate) value);
+          FolderObjectRemovedHandler newHandler = (FolderObjectRemovedHandler) Delegate.Remove(oldHandler, value);
           currentHandler = Interlocked.CompareExchange<FolderObjectRemovedHandler>(ref this.FolderObjectRemoved, newHandler, oldHandler);
         }
         while (currentHandler != oldHandler);
@@ -95,7 +95,7 @@ namespace EVRALIX.Collections.SelectedObjects
       FolderObjectRemovedHandler objectRemoved = this.FolderObjectRemoved;
       if (objectRemoved == null)
         return;
-      objectRemoved((object) this, e);
+      objectRemoved(this, e);
     }
 
     public event FolderObjectChangedHandler FolderObjectChangedEvent
@@ -107,7 +107,7 @@ namespace EVRALIX.Collections.SelectedObjects
         do
         {
           oldHandler = currentHandler;
-          FolderObjectChangedHandler newHandler = (FolderObjectChangedHandler) Delegate.Combine((Delegate) oldHandler, (Delegate) value);
+          FolderObjectChangedHandler newHandler = (FolderObjectChangedHandler) Delegate.Combine(oldHandler, value);
           currentHandler = Interlocked.CompareExchange<FolderObjectChangedHandler>(ref this.FolderObjectChanged, newHandler, oldHandler);
         }
         while (currentHandler != oldHandler);
@@ -119,7 +119,7 @@ namespace EVRALIX.Collections.SelectedObjects
         do
         {
           oldHandler = currentHandler;
-          FolderObjectChangedHandler newHandler = (FolderObjectChangedHandler) Delegate.Remove((Delegate) oldHandler, (Delegate) value);
+          FolderObjectChangedHandler newHandler = (FolderObjectChangedHandler) Delegate.Remove(oldHandler, value);
           currentHandler = Interlocked.CompareExchange<FolderObjectChangedHandler>(ref this.FolderObjectChanged, newHandler, oldHandler);
         }
         while (currentHandler != oldHandler);
@@ -131,7 +131,7 @@ namespace EVRALIX.Collections.SelectedObjects
       FolderObjectChangedHandler objectChanged = this.FolderObjectChanged;
       if (objectChanged == null)
         return;
-      objectChanged((object) this, e);
+      objectChanged(this, e);
     }
 
     public FolderObjectHashList this[int index]
@@ -231,7 +231,7 @@ namespace EVRALIX.Collections.SelectedObjects
           high = mid;
       }
       // Returns null when no bucket has this hash or when the bucket holds no matching name.
-      return low < count && this[low].HashCode == fdHashCode ? this[low].FindByName(filePath) : (FolderObject) null;
+      return low < count && this[low].HashCode == fdHashCode ? this[low].FindByName(filePath) : null;
     }
 
     public FolderObject AddFromDirectory(FolderObject folderObject, DirectoryInfo directory)
@@ -279,12 +279,12 @@ namespace EVRALIX.Collections.SelectedObjects
 
     public IEnumerator<FolderObjectHashList> GetEnumerator()
     {
-      return (IEnumerator<FolderObjectHashList>) this._list.GetEnumerator();
+      return this._list.GetEnumerator();
     }
 
     IEnumerator IEnumerable.GetEnumerator()
     {
-      return (IEnumerator) this._list.GetEnumerator();
+      return this._list.GetEnumerator();
     }
 
     protected virtual void Dispose(bool disposing)
@@ -297,13 +297,13 @@ namespace EVRALIX.Collections.SelectedObjects
           // The handlers are taken as a snapshot of the invocation list, so each one is
           // unsubscribed through the thread-safe remove accessor while the loop runs over a fixed
           // array.
-          Delegate[] addedHandlers = this.FolderObjectAdded != null ? this.FolderObjectAdded.GetInvocationList() : (Delegate[]) null;
+          Delegate[] addedHandlers = this.FolderObjectAdded != null ? this.FolderObjectAdded.GetInvocationList() : null;
           if (addedHandlers != null)
           {
             for (int index = 0; index < addedHandlers.Length; ++index)
               this.FolderObjectAddedEvent -= (FolderObjectAddedHandler) addedHandlers[index];
           }
-          Delegate[] removedHandlers = this.FolderObjectRemoved != null ? this.FolderObjectRemoved.GetInvocationList() : (Delegate[]) null;
+          Delegate[] removedHandlers = this.FolderObjectRemoved != null ? this.FolderObjectRemoved.GetInvocationList() : null;
           if (removedHandlers != null)
           {
             for (int index = 0; index < removedHandlers.Length; ++index)
@@ -318,7 +318,7 @@ namespace EVRALIX.Collections.SelectedObjects
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
   }
 }

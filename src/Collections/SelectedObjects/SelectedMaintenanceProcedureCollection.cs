@@ -99,7 +99,7 @@ namespace EVRALIX.Collections.SelectedObjects {
                 }
             }
             // Reference comparison, so a separate instance with the same ID counts as new.
-            if (low < count && (object)_list[low] == (object)procedure) {
+            if (low < count && _list[low] == procedure) {
                 return false;
             }
             if (low >= count) {
@@ -144,7 +144,7 @@ namespace EVRALIX.Collections.SelectedObjects {
                     low = mid + 1;
                 }
             }
-            if (low < count && (object)_list[low] == (object)procedure) {
+            if (low < count && _list[low] == procedure) {
                 _list.RemoveAt(low);
                 return true;
             }

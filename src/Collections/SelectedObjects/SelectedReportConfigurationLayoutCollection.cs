@@ -95,7 +95,7 @@ namespace EVRALIX.Collections.SelectedObjects
             int c = _list.Count;
             for (int i = 0; i < c; ++i)
             {
-                if (((INameChanged)_list[i]).Name == name)
+                if (_list[i].Name == name)
                 {
                     return _list[i];
                 }

@@ -94,7 +94,7 @@ namespace EVRALIX.Collections.SelectedObjects {
                     low = mid + 1;
                 }
             }
-            if (low < count && (object)_list[low] == (object)test) {
+            if (low < count && _list[low] == test) {
                 return false;
             }
             if (low >= count) {
@@ -140,7 +140,7 @@ namespace EVRALIX.Collections.SelectedObjects {
                     low = mid + 1;
                 }
             }
-            if (low < count && (object)_list[low] == (object)test) {
+            if (low < count && _list[low] == test) {
                 _list.RemoveAt(low);
                 return true;
             }

@@ -55,10 +55,10 @@ namespace EVRALIX.Controls.DiagnosticFlow
             InitializeComponent();
             // Each item carries the enum value, which the selection handler checks for with an
             // "is" test before casting.
-            this.ComboBox_FGDescriptionType.Items.Add(new RadListDataItem("Test Name", (FaultGroupDescriptionType)FaultGroupDescriptionType.TestName));
-            this.ComboBox_FGDescriptionType.Items.Add(new RadListDataItem("Test Name, Outcome", (FaultGroupDescriptionType)FaultGroupDescriptionType.TestName_Outcome));
-            this.ComboBox_FGDescriptionType.Items.Add(new RadListDataItem("Test Name, Outcome, Outcome Description", (FaultGroupDescriptionType)FaultGroupDescriptionType.TestName_Oucome_OutcomeDescription));
-            this.ComboBox_FGDescriptionType.Items.Add(new RadListDataItem("Repair Item Name", (FaultGroupDescriptionType)FaultGroupDescriptionType.RepairItemName));
+            this.ComboBox_FGDescriptionType.Items.Add(new RadListDataItem("Test Name", FaultGroupDescriptionType.TestName));
+            this.ComboBox_FGDescriptionType.Items.Add(new RadListDataItem("Test Name, Outcome", FaultGroupDescriptionType.TestName_Outcome));
+            this.ComboBox_FGDescriptionType.Items.Add(new RadListDataItem("Test Name, Outcome, Outcome Description", FaultGroupDescriptionType.TestName_Oucome_OutcomeDescription));
+            this.ComboBox_FGDescriptionType.Items.Add(new RadListDataItem("Repair Item Name", FaultGroupDescriptionType.RepairItemName));
             // Starting height only; InitializeLayout later sets it again from the vertical scale.
             this.TitleBar_SelectedNodeElements.Height = 24;
             BindValues();

@@ -62,7 +62,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
 
 		public NodeLayout FindNode( StepOutcomeID oID )
 		{
-			long index = ( (long)oID.CheckID );
+			long index = oID.CheckID;
 			int min = 0, max = AllNodes.Count, cur;
 			NodeLayout curNode;
 

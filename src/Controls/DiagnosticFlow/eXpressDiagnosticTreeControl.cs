@@ -1686,7 +1686,7 @@ namespace EVRALIX.Controls.DiagnosticFlow
             this.SuspendLayout();
             this.AutoScaleDimensions = new SizeF(ResourceArrays.GetSingleElement(11), ResourceArrays.GetSingleElement(11));
             this.AutoScaleMode = AutoScaleMode.Dpi;
-            this.Font = new Font(StringResolver.GetString(34949), ResourceArrays.GetSingleElement(2), FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.Font = new Font(StringResolver.GetString(34949), ResourceArrays.GetSingleElement(2), FontStyle.Regular, GraphicsUnit.Point, 0);
             this.Name = StringResolver.GetString(39410);
             this.Size = new Size(ResourceArrays.GetInt32Element(124), ResourceArrays.GetInt32Element(121));
             this.MouseEnter += new EventHandler(this.DiagSeqTreeControl_MouseEnter);

@@ -141,7 +141,7 @@ namespace EVRALIX.Controls.GridView
                 // same unchecked, childless state as in PopulateTree.
                 if (visibleItems == false)
                 {
-                    var treeNode = (node.Parent as Node);
+                    var treeNode = node.Parent;
 
                     treeNode.Nodes.Clear();
                     treeNode.Checked = false;

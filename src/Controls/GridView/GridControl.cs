@@ -652,7 +652,7 @@ namespace EVRALIX.Controls.GridView
             this.Controls.Add(this.TextBox_Filter);
             this.Controls.Add(this.Label_Filter);
             this.Controls.Add(this.Label_ContentsType);
-            this.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Name = "GridControl";
             this.Size = new System.Drawing.Size(367, 277);
             this.ResumeLayout(false);

@@ -81,7 +81,7 @@ namespace EVRALIX.Controls.GridView
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(176, 456);
 			this.Controls.Add(this.gridViewControl1);
-			this.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
 			this.IconImage = global::EVRALIX.Properties.Resources.GridView;
 			this.Name = "GridViewForm";
 			this.Text = "GridView";

@@ -392,7 +392,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
 
           if (conditionSet.UseDetailsInstructions)
           {
-            string str = Condition.GetAttributeValue((IAttr)item, conditionSet.DetailsAttribute);
+            string str = Condition.GetAttributeValue(item, conditionSet.DetailsAttribute);
             if (str.Trim().Length > 0)
               repairText.AppendFormat("{0}\n{1}", item.Name, str);
             else
@@ -427,7 +427,7 @@ namespace EVRALIX.DataConverters.ATEasyCDN
                 {
                   if (pTree is fRoot)
                   {
-                    string str = GetAttributeValue((IAttr)((fRoot)pTree).FailureItem, conditionSet.DetailsAttribute);  //root node
+                    string str = GetAttributeValue(((fRoot)pTree).FailureItem, conditionSet.DetailsAttribute);  //root node
                     if (str.Trim().Length > 0)
                       FStrings.Add(new FailureString(str));  //Details first (if it exists)
                     FStrings.Add(new FailureString(((fRoot)pTree).FailureItem.Name));

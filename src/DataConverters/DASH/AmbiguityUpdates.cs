@@ -34,7 +34,7 @@ namespace EVRALIX.DataConverters.DASH
 			Converter = converter;
 			// Design is null when the converter is null or its design is not ProjectData. In that
 			// case the fill and build methods return early and add nothing.
-			Design = (converter == null) ? null : converter.Design as ProjectData;
+			Design = (converter == null) ? null : converter.Design;
 			RemoveAmbiguitySuspects = new SortedIntList();
 			SetAmbiguitySuspects = new SortedIntList();
 		}
@@ -161,7 +161,7 @@ namespace EVRALIX.DataConverters.DASH
 
 					foreach( DiagnosticStep item in step.NextFailSteps )
 					{
-						next = item as DiagnosticStep;
+						next = item;
 						FillSuspectedFailuresFromStep( next, ref maintenanceCount );
 					}
 					return;

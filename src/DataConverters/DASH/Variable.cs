@@ -58,7 +58,7 @@ namespace EVRALIX.DataConverters.DASH
             var other = obj as Variable;
             if (other == null) return false;
 
-            var variable = other as Variable;
+            var variable = other;
              // String.Equals treats null and empty as different.
              return String.Equals(Key, variable.Key) && String.Equals(Value, variable.Value);
         }

@@ -21,7 +21,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             }
             else
             {
-                return ((StringValueAttribute)attributes[0]).Text;
+                return attributes[0].Text;
             }
         }
 
@@ -35,7 +35,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             }
             else
             {
-                return ((DisplayValueAttribute)attributes[0]).DisplayText;
+                return attributes[0].DisplayText;
             }
         }
     }

@@ -194,7 +194,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
                 // overflow int.
                 int i = lo + ((hi - lo) / 2);
 
-                if (((ItemClassificationMembers)_list[i]).ID < Key)
+                if (_list[i].ID < Key)
                 {
                     lo = i + 1;
                 }
@@ -245,7 +245,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             // Null entries are skipped, although Insert never adds null.
             for (int i = 0; ((i < k)); i++)
             {
-                ItemClassificationMembers ocm = (ItemClassificationMembers)_list[i];
+                ItemClassificationMembers ocm = _list[i];
                 if (ocm != null)
                 {
                     ocm.StateChanged -= Object_UpdateStateChanged;
@@ -287,7 +287,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
             {
                 mid = lo + ((hi - lo) / 2);
 
-                if (((ItemClassificationMembers)_list[mid]).ID < ID)
+                if (_list[mid].ID < ID)
                 {
                     lo = mid + 1;
                 }
@@ -299,7 +299,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
 
             if (lo < count && _list[lo].ID == ID)
             {
-                return (ItemClassificationMembers)_list[lo];
+                return _list[lo];
             }
 
             return null;

@@ -817,7 +817,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 return;
 
             Implementation imp = test.Procedure.Implementation;
-            ISheetBase sheet = (ISheetBase)ws;
+            ISheetBase sheet = ws;
 
             StringBuilder sbFactors = new StringBuilder();
             switch (Options.ProcedureConditionSource)

@@ -295,7 +295,7 @@ namespace DesignViewer.Controls
                         // For example, with a cap of 200, a measured width of 150 gives 190, while
                         // a measured width of 220 gives 200.
                         if (ci.MaximumAutoColumnWidth < columnMinWidth)
-                            GridView.Columns[c].Width = (int) ci.MaximumAutoColumnWidth;
+                            GridView.Columns[c].Width = ci.MaximumAutoColumnWidth;
                         else
                             GridView.Columns[c].Width = (int) (columnMinWidth + 40);
                     }
@@ -342,7 +342,7 @@ namespace DesignViewer.Controls
                         columnMinWidth = colWidth;
                 }
                 if (ci.MaximumAutoColumnWidth < columnMinWidth)
-                    GridView.Columns[c].Width = (int) ci.MaximumAutoColumnWidth;
+                    GridView.Columns[c].Width = ci.MaximumAutoColumnWidth;
                 else
                     GridView.Columns[c].Width = (int) (columnMinWidth + 42);
             }
@@ -1215,7 +1215,7 @@ namespace DesignViewer.Controls
             this.GridView.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             dataGridViewCellStyle1.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             dataGridViewCellStyle1.BackColor = System.Drawing.SystemColors.Window;
-            dataGridViewCellStyle1.Font = new System.Drawing.Font(StringResolver.GetString(10439), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            dataGridViewCellStyle1.Font = new System.Drawing.Font(StringResolver.GetString(10439), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             dataGridViewCellStyle1.ForeColor = System.Drawing.SystemColors.WindowText;
             dataGridViewCellStyle1.SelectionBackColor = System.Drawing.SystemColors.Highlight;
             dataGridViewCellStyle1.SelectionForeColor = System.Drawing.SystemColors.Window;

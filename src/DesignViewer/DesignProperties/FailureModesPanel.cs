@@ -30,7 +30,7 @@ namespace DesignViewer.DesignProperties
       {
         // Clear the attributes first so the table never keeps showing an item from the previous
         // list after the grid is refilled.
-        this.attributesTable1.Attributes = (System.Collections.Generic.List<EVRALIX.Project.Types.Attr>) null;
+        this.attributesTable1.Attributes = null;
         this.objectFailureModesTreeGridView1.FailureModes = value;
       }
     }
@@ -82,7 +82,7 @@ namespace DesignViewer.DesignProperties
       if (rowIndex < 0)
       {
         this.titleBar1.Text = StringResolver.GetString(26597);
-        this.attributesTable1.Attributes = (System.Collections.Generic.List<EVRALIX.Project.Types.Attr>) null;
+        this.attributesTable1.Attributes = null;
         return;
       }
       // Column 0 of each row holds the record itself; it can be a Function or a FailureMode, and
@@ -130,9 +130,9 @@ namespace DesignViewer.DesignProperties
       this.splitContainer1.Location = new Point(0, 0);
       this.splitContainer1.Name = StringResolver.GetString(24947);
       this.splitContainer1.Orientation = Orientation.Horizontal;
-      this.splitContainer1.Panel1.Controls.Add((Control) this.objectFailureModesTreeGridView1);
-      this.splitContainer1.Panel2.Controls.Add((Control) this.attributesTable1);
-      this.splitContainer1.Panel2.Controls.Add((Control) this.titleBar1);
+      this.splitContainer1.Panel1.Controls.Add(this.objectFailureModesTreeGridView1);
+      this.splitContainer1.Panel2.Controls.Add(this.attributesTable1);
+      this.splitContainer1.Panel2.Controls.Add(this.titleBar1);
       this.splitContainer1.Panel2.Resize += new EventHandler(this.splitContainer1_Panel2_Resize);
       this.splitContainer1.Size = new Size(ResourceArrays.GetInt32Element(144), ResourceArrays.GetInt32Element(145));
       this.splitContainer1.SplitterDistance = ResourceArrays.GetInt32Element(146);
@@ -144,7 +144,7 @@ namespace DesignViewer.DesignProperties
       this.objectFailureModesTreeGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
       this.objectFailureModesTreeGridView1.Dock = DockStyle.Fill;
       this.objectFailureModesTreeGridView1.EditMode = DataGridViewEditMode.EditProgrammatically;
-      this.objectFailureModesTreeGridView1.FailureModes = (SortedIIDList<FailureMode>) null;
+      this.objectFailureModesTreeGridView1.FailureModes = null;
       this.objectFailureModesTreeGridView1.Font = new Font(StringResolver.GetString(31312), 8.25f);
       this.objectFailureModesTreeGridView1.FontSize = 8.25f;
       this.objectFailureModesTreeGridView1.RootObject = null;
@@ -186,7 +186,7 @@ namespace DesignViewer.DesignProperties
       this.titleBar1.StringAlignment = StringAlignment.Center;
       this.AutoScaleDimensions = new SizeF(ResourceArrays.GetSingleElement(11), ResourceArrays.GetSingleElement(11));
       this.AutoScaleMode = AutoScaleMode.None;
-      this.Controls.Add((Control) this.splitContainer1);
+      this.Controls.Add(this.splitContainer1);
       this.Name = StringResolver.GetString(26382);
       this.Size = new Size(ResourceArrays.GetInt32Element(144), ResourceArrays.GetInt32Element(145));
       this.splitContainer1.Panel1.ResumeLayout(false);

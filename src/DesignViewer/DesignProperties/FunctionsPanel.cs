@@ -228,7 +228,7 @@ namespace DesignViewer.DesignProperties
          this.AutoScaleDimensions = new System.Drawing.SizeF(11F, 11F);
          this.Controls.Add(this.splitContainer1);
          this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-         this.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+         this.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
          this.Padding = new System.Windows.Forms.Padding(2, 3, 2, 3);
          this.Name = "FunctionsPanel";
          this.Size = new System.Drawing.Size(144, 148);

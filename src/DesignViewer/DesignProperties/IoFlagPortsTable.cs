@@ -48,7 +48,7 @@ namespace DesignViewer.DesignProperties
 					{
 						// The lookup result is cast with "as", so a port whose net entry is not a
 						// Net shows an empty net name instead of throwing.
-						net = ProjectData.project.Nets[ports.List[index].NetID] as Net;
+						net = ProjectData.project.Nets[ports.List[index].NetID];
 						netName = "";
 
 						if (net != null)

@@ -179,7 +179,7 @@ namespace DesignViewer.DesignProperties
             // Label_Object
             //
             this.Label_Object.Location = new System.Drawing.Point(39, 29);
-            this.Label_Object.Font = new System.Drawing.Font("Arial", 18F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_Object.Font = new System.Drawing.Font("Arial", 18F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_Object.Name = "Label_Object";
             this.Label_Object.Size = new System.Drawing.Size(97, 55);
             this.Label_Object.TabIndex = 1;
@@ -189,7 +189,7 @@ namespace DesignViewer.DesignProperties
             // Label_RepairItem
             //
             this.Label_RepairItem.AutoSize = true;
-            this.Label_RepairItem.Font = new System.Drawing.Font("Arial", 18F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_RepairItem.Font = new System.Drawing.Font("Arial", 18F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_RepairItem.Location = new System.Drawing.Point(33, 151);
             this.Label_RepairItem.Name = "Label_RepairItem";
             this.Label_RepairItem.Padding = new System.Windows.Forms.Padding(33, 0, 3, 0);
@@ -210,7 +210,7 @@ namespace DesignViewer.DesignProperties
             dataGridViewCellStyle1.BackColor = System.Drawing.Color.LightGray;
             dataGridViewCellStyle1.Font = new System.Drawing.Font("Arial", 18F);
             dataGridViewCellStyle1.ForeColor = System.Drawing.SystemColors.WindowText;
-            dataGridViewCellStyle1.SelectionBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(157)))), ((int)(((byte)(157)))), ((int)(((byte)(157)))));
+            dataGridViewCellStyle1.SelectionBackColor = System.Drawing.Color.FromArgb(((byte)(157)), ((byte)(157)), ((byte)(157)));
             dataGridViewCellStyle1.SelectionForeColor = System.Drawing.SystemColors.WindowText;
             dataGridViewCellStyle1.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
             this.objectNameTable1.DefaultCellStyle = dataGridViewCellStyle1;
@@ -246,7 +246,7 @@ namespace DesignViewer.DesignProperties
             this.Controls.Add(this.objectNameTable1);
             this.Controls.Add(this.Label_RepairItem);
             this.Controls.Add(this.Label_Object);
-            this.Font = new System.Drawing.Font("Arial", 18F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Font = new System.Drawing.Font("Arial", 18F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Name = "ObjectNameTableControl";
             this.Size = new System.Drawing.Size(168, 114);
             this.Resize += new System.EventHandler(this.ObjectNameTableControl_Resize);

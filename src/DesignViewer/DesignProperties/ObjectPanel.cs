@@ -479,7 +479,7 @@ namespace DesignViewer.DesignProperties
             // functionsPanel1
             // 
             functionsPanel1.Dock = DockStyle.Fill;
-            functionsPanel1.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            functionsPanel1.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
             functionsPanel1.Functions = null;
             functionsPanel1.Location = new System.Drawing.Point(0, 0);
             functionsPanel1.Padding = new Padding(2, 3, 2, 3);

@@ -147,7 +147,7 @@ namespace DesignViewer.DesignProperties
         // container.
         _Result = (CoverageNode)_Item;
 
-        if (_Result.CoverageObject is Item && (object)(Item)_Result.CoverageObject == item)
+        if (_Result.CoverageObject is Item && (Item)_Result.CoverageObject == item)
           return (CoverageNode)_Item;
       }
 

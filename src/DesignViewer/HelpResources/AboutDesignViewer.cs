@@ -203,7 +203,7 @@ namespace DesignViewer.HelpResources
             // 
             // Label_ViewVersionValue
             // 
-            this.Label_ViewVersionValue.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_ViewVersionValue.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_ViewVersionValue.ForeColor = System.Drawing.Color.FromArgb(13, 68, 212);
             this.Label_ViewVersionValue.Location = new System.Drawing.Point(171, 215);
             this.Label_ViewVersionValue.Name = "Label_ViewVersionValue";
@@ -214,7 +214,7 @@ namespace DesignViewer.HelpResources
             // 
             // Label_ViewVersionLabel
             // 
-            this.Label_ViewVersionLabel.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_ViewVersionLabel.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_ViewVersionLabel.ForeColor = System.Drawing.Color.FromArgb(13, 68, 212);
             this.Label_ViewVersionLabel.Location = new System.Drawing.Point(80, 215);
             this.Label_ViewVersionLabel.Name = "Label_ViewVersionLabel";
@@ -245,7 +245,7 @@ namespace DesignViewer.HelpResources
             // 
             // Label_DatabaseVersionValue
             // 
-            this.Label_DatabaseVersionValue.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_DatabaseVersionValue.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_DatabaseVersionValue.ForeColor = System.Drawing.Color.FromArgb(13, 68, 212);
             this.Label_DatabaseVersionValue.Location = new System.Drawing.Point(219, 199);
             this.Label_DatabaseVersionValue.Name = "Label_DatabaseVersionValue";
@@ -256,7 +256,7 @@ namespace DesignViewer.HelpResources
             // 
             // Label_DesignToolLabel
             // 
-            this.Label_DesignToolLabel.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_DesignToolLabel.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_DesignToolLabel.ForeColor = System.Drawing.Color.FromArgb(13, 68, 212);
             this.Label_DesignToolLabel.Location = new System.Drawing.Point(116, 24);
             this.Label_DesignToolLabel.Name = "Label_DesignToolLabel";
@@ -267,7 +267,7 @@ namespace DesignViewer.HelpResources
             // 
             // Label_DesignToolValue
             // 
-            this.Label_DesignToolValue.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_DesignToolValue.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_DesignToolValue.ForeColor = System.Drawing.Color.FromArgb(13, 68, 212);
             this.Label_DesignToolValue.Location = new System.Drawing.Point(219, 24);
             this.Label_DesignToolValue.Name = "Label_DesignToolValue";
@@ -278,7 +278,7 @@ namespace DesignViewer.HelpResources
             // 
             // Label_PublishingToolValue
             // 
-            this.Label_PublishingToolValue.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_PublishingToolValue.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_PublishingToolValue.ForeColor = System.Drawing.Color.FromArgb(13, 68, 212);
             this.Label_PublishingToolValue.Location = new System.Drawing.Point(219, 94);
             this.Label_PublishingToolValue.Name = "Label_PublishingToolValue";
@@ -289,7 +289,7 @@ namespace DesignViewer.HelpResources
             // 
             // Label_PublishingToolLabel
             // 
-            this.Label_PublishingToolLabel.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_PublishingToolLabel.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_PublishingToolLabel.ForeColor = System.Drawing.Color.FromArgb(13, 68, 212);
             this.Label_PublishingToolLabel.Location = new System.Drawing.Point(69, 95);
             this.Label_PublishingToolLabel.Name = "Label_PublishingToolLabel";
@@ -300,7 +300,7 @@ namespace DesignViewer.HelpResources
             // 
             // Label_DatabaseVersionLabel
             // 
-            this.Label_DatabaseVersionLabel.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_DatabaseVersionLabel.Font = new System.Drawing.Font("Segoe UI", 14F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_DatabaseVersionLabel.ForeColor = System.Drawing.Color.FromArgb(13, 68, 212);
             this.Label_DatabaseVersionLabel.Location = new System.Drawing.Point(81, 199);
             this.Label_DatabaseVersionLabel.Name = "Label_DatabaseVersionLabel";
@@ -330,7 +330,7 @@ namespace DesignViewer.HelpResources
             // Label_ProgramTitle
             // 
             this.Label_ProgramTitle.AutoSize = false;
-            this.Label_ProgramTitle.Font = new System.Drawing.Font("Segoe UI", 40.8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.Label_ProgramTitle.Font = new System.Drawing.Font("Segoe UI", 40.8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.Label_ProgramTitle.Location = new System.Drawing.Point(216, 221);
             this.Label_ProgramTitle.Name = "Label_ProgramTitle";
             this.Label_ProgramTitle.Size = new System.Drawing.Size(122, 69);

@@ -72,8 +72,8 @@ namespace EVRALIX.Draw.EMF
             // Frame is in hundredths of a millimetre; scaling by device pixels per millimetre and
             // ZoomPercent gives the drawn size. A zero DeviceMillimeters.Width gives Infinity or
             // NaN rather than an exception, because the divisor is a float.
-            adjustedWidth = (Frame.Right - Frame.Left) * EMFImage.ZoomPercent * DevicePixelSize.Width / (float)DeviceMillimeters.Width;
-            adjustedHeight = (Frame.Bottom - Frame.Top) * EMFImage.ZoomPercent * DevicePixelSize.Height / (float)DeviceMillimeters.Height;
+            adjustedWidth = (Frame.Right - Frame.Left) * EMFImage.ZoomPercent * DevicePixelSize.Width / DeviceMillimeters.Width;
+            adjustedHeight = (Frame.Bottom - Frame.Top) * EMFImage.ZoomPercent * DevicePixelSize.Height / DeviceMillimeters.Height;
             AdjustedSize = new SizeF(adjustedWidth, adjustedHeight);
             // The fixed base header ends at byte 88, so any extension fields start there.
             currentPosition = 88;
@@ -81,7 +81,7 @@ namespace EVRALIX.Draw.EMF
 
             // A description offset counts as the header size only when it lies past the base
             // header and the whole UTF-16 text fits inside dataLength.
-            if (descriptionOffset >= 88 && (uint)(descriptionOffset + descriptionLength * 2) <= dataLength)
+            if (descriptionOffset >= 88 && descriptionOffset + descriptionLength * 2 <= dataLength)
                 metaHeaderSize = descriptionOffset;
 
             // A header of 100 bytes or more holds three extra 32-bit fields; only the last one is
@@ -101,7 +101,7 @@ namespace EVRALIX.Draw.EMF
             if (metaHeaderSize >= 108)
             {
                 DeviceMicrometers = reader.readSizeL();
-                currentPosition += (int)8;
+                currentPosition += 8;
             }
             else
             {

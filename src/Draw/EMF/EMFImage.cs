@@ -254,7 +254,7 @@ namespace EVRALIX.Draw.EMF
                 this.miterLimit = value;
                 // Only acts when a pen exists and its miter limit actually differs from the new
                 // value.
-                if (this.currentPen != null && this.currentPen.MiterLimit != (float)this.miterLimit)
+                if (this.currentPen != null && this.currentPen.MiterLimit != this.miterLimit)
                 {
                     // Clones the pen before changing it when OwnsCurrentPen is set or the pen
                     // reports itself as shared. A pen that other code also holds is then never
@@ -278,7 +278,7 @@ namespace EVRALIX.Draw.EMF
                     {
                         // An ArgumentException from an out-of-range limit is only logged, and the
                         // pen keeps its old limit.
-                        this.currentPen.MiterLimit = (float)this.miterLimit;
+                        this.currentPen.MiterLimit = this.miterLimit;
                     }
                     catch (ArgumentException ex)
                     {
@@ -755,7 +755,7 @@ namespace EVRALIX.Draw.EMF
                     if (recType == RecordType.EMR_EOF || recType == RecordType.EMR_GDICOMMENT)
                         addRecordToList = false;
                     if (addRecordToList)
-                        this.Records.Add((EMFRecord)record);
+                        this.Records.Add(record);
 
                     cRecord += recLength;
                     if (recType == RecordType.EMR_EOF) break;
@@ -830,8 +830,8 @@ namespace EVRALIX.Draw.EMF
             {
                 // Viewport 400 x 300 over window 800 x 600 gives w = h = 0.5. When either size is
                 // empty, the scale stays at 1.
-                w = (float)this.viewportSize.Width / (float)this.windowSize.Width;
-                h = (float)this.viewportSize.Height / (float)this.windowSize.Height;
+                w = this.viewportSize.Width / (float)this.windowSize.Width;
+                h = this.viewportSize.Height / (float)this.windowSize.Height;
 
                 // Scaling is skipped when either ratio is infinite or zero, and also when both
                 // ratios are exactly 1.

@@ -73,8 +73,8 @@ namespace EVRALIX.Draw.EMF
             int length = imageRecord.DataOffset + imageRecord.ColorsUsed * 4 + imageRecord.ImageSize;
             bitmapFileHeader.type = new char[]
             {
-               (char)'B',
-               (char)'M'
+               'B',
+               'M'
             };
             bitmapFileHeader.size = id + length;
             bitmapFileHeader.offBits = id + imageRecord.DataOffset + imageRecord.ColorsUsed * 4;
@@ -116,8 +116,8 @@ namespace EVRALIX.Draw.EMF
             int headerLength = Marshal.SizeOf(typeof(BitmapFileHeader));
             bitmapFileHeader.type = new char[]
             {
-               (char)'B',
-               (char)'M'
+               'B',
+               'M'
             };
             bitmapFileHeader.size = headerLength + totalLength;
             bitmapFileHeader.offBits = headerLength + type + PaletteLength(bytes, type);

@@ -74,8 +74,8 @@ namespace EVRALIX.Draw.ImagesUtils
             // The smaller of the two ratios is used, so the whole image fits inside the box while
             // keeping its aspect ratio. For example, a 400×300 box and a 800×400 image give ratios
             // 0.5 and 0.75, and 0.5 is chosen.
-            float widthRatio = (float)pObjPictureBox.Width / (float)pSourceImage.Width;
-            float heightRatio = (float)pObjPictureBox.Height / (float)pSourceImage.Height;
+            float widthRatio = pObjPictureBox.Width / (float)pSourceImage.Width;
+            float heightRatio = pObjPictureBox.Height / (float)pSourceImage.Height;
             float ratio;
             if (widthRatio > heightRatio)
             {
@@ -160,8 +160,8 @@ namespace EVRALIX.Draw.ImagesUtils
             // 500×750 box.
             pictureBox.Width = checked(pictureBox.Parent.Size.Width - 18);
             // This requires the box to have an image, because only the parent is checked for null.
-            double num = (double)pictureBox.Width / (double)pictureBox.Image.Width;
-            pictureBox.Height = checked((int)Math.Round(unchecked((double)pictureBox.Image.Height * num)));
+            double num = pictureBox.Width / (double)pictureBox.Image.Width;
+            pictureBox.Height = checked((int)Math.Round(unchecked(pictureBox.Image.Height * num)));
         }
 
         public static void CenterPictureBox(ref PictureBox pictureBox)

@@ -37,7 +37,7 @@ namespace EVRALIX.Draw.Shapes
             {
                 // Orientation value 0 fits the width to the height: width = 2 x height x cos 30
                 // degrees, so height 100 gives width 173.
-                if ((byte)Orientation2 == 0)
+                if (Orientation2 == 0)
                 {
                     base.ShapeBounds = new Rectangle(0, 0, (int)(2 * value.Height * (System.Math.Cos(0.523598775598299d))),
                                                             value.Height);
@@ -58,7 +58,7 @@ namespace EVRALIX.Draw.Shapes
             }
             set
             {
-                if ((byte)Orientation2 == 0)
+                if (Orientation2 == 0)
                 {
                     // Same fitting as ShapeBounds, keeping the position of the given rectangle.
                     base.Bounds = new Rectangle(value.Left, value.Top, (int)(2 * value.Height * (System.Math.Cos(0.523598775598299d))), value.Height);
@@ -94,7 +94,7 @@ namespace EVRALIX.Draw.Shapes
 
             pts = new Point[6];
 
-            if ((byte)Orientation2 == 0)
+            if (Orientation2 == 0)
             {
                 int hypotenuse;
                 int ewidth;
@@ -149,8 +149,8 @@ namespace EVRALIX.Draw.Shapes
             TextBox = new System.Drawing.RectangleF
             ((shapeBounds.Width - radius) / 2,
             (shapeBounds.Height - radius) / 2,
-            (int)((radius)),
-            (int)((radius)));
+            (radius),
+            (radius));
         }
 
         bool EVRALIX.Xml.IXmlReader.Import(EVRALIX.Xml.MlReader reader, string NodeName)

@@ -82,8 +82,8 @@ namespace EVRALIX.Draw.Shapes
             TextBox = new System.Drawing.RectangleF
             ((shapeBounds.Width - radius) / 2,
             (shapeBounds.Height - radius) / 2,
-            (int)((radius)),
-            (int)((radius)));
+            (radius),
+            (radius));
         }
     }
 }

@@ -42,9 +42,9 @@ namespace EVRALIX.Project.Banners
             // This is a lock-free add. It rebuilds the delegate list and retries if another thread
             // replaced the field between the read and the CompareExchange, so no concurrent
             // subscription is lost.
-            add { var Comparand = UpdateStateChanged; EventHandler Value; do { Value = Comparand; Comparand = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, (EventHandler)Delegate.Combine(Value, value), Comparand); } while ((object)Comparand != (object)Value); }
+            add { var Comparand = UpdateStateChanged; EventHandler Value; do { Value = Comparand; Comparand = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, (EventHandler)Delegate.Combine(Value, value), Comparand); } while (Comparand != (object)Value); }
             // This is a lock-free remove, using the same retry loop as add.
-            remove { var Comparand = UpdateStateChanged; EventHandler Value; do { Value = Comparand; Comparand = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, (EventHandler)Delegate.Remove(Value, value), Comparand); } while ((object)Comparand != (object)Value); }
+            remove { var Comparand = UpdateStateChanged; EventHandler Value; do { Value = Comparand; Comparand = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, (EventHandler)Delegate.Remove(Value, value), Comparand); } while (Comparand != (object)Value); }
         }
         #endregion
         /* event generators */
@@ -63,8 +63,8 @@ namespace EVRALIX.Project.Banners
         {
             // This uses the same lock-free compare-and-swap pattern as StateChanged, applied to
             // the property-change list.
-            add { var Comparand = PropertyChanged; PropertyChangedHandler Value; do { Value = Comparand; Comparand = System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (PropertyChangedHandler)Delegate.Combine(Value, value), Comparand); } while ((object)Comparand != (object)Value); }
-            remove { var Comparand = PropertyChanged; PropertyChangedHandler Value; do { Value = Comparand; Comparand = System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (PropertyChangedHandler)Delegate.Remove(Value, value), Comparand); } while ((object)Comparand != (object)Value); }
+            add { var Comparand = PropertyChanged; PropertyChangedHandler Value; do { Value = Comparand; Comparand = System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (PropertyChangedHandler)Delegate.Combine(Value, value), Comparand); } while (Comparand != (object)Value); }
+            remove { var Comparand = PropertyChanged; PropertyChangedHandler Value; do { Value = Comparand; Comparand = System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (PropertyChangedHandler)Delegate.Remove(Value, value), Comparand); } while (Comparand != (object)Value); }
         }
         #endregion
         /* event generators */
@@ -90,7 +90,7 @@ namespace EVRALIX.Project.Banners
                     // The change arguments are built before assignment so they capture the old
                     // value. Setting an equal value raises nothing and leaves UpdateRequired
                     // untouched.
-                    var e = new PropertyChangedArgs("File.PROPERTYNAME", (Object)this._displayInSystemMenu, (Object)value);
+                    var e = new PropertyChangedArgs("File.PROPERTYNAME", this._displayInSystemMenu, value);
                     this._displayInSystemMenu = value;
                     this.UpdateRequired = true;
                     OnPropertyChanged(e);
@@ -109,7 +109,7 @@ namespace EVRALIX.Project.Banners
                 var newValue = value;
                 if (oldValue != newValue)
                 {
-                    var e = new PropertyChangedArgs("Workbench.PROPERTYNAME", (Object)this._displayInDiagnostics, (Object)value);
+                    var e = new PropertyChangedArgs("Workbench.PROPERTYNAME", this._displayInDiagnostics, value);
                     this._displayInDiagnostics = value;
                     this.UpdateRequired = true;
                     OnPropertyChanged(e);
@@ -145,7 +145,7 @@ namespace EVRALIX.Project.Banners
                 var newValue = value;
                 if (oldValue != newValue)
                 {
-                    var e = new PropertyChangedArgs("Height", (Object)this._height, (Object)value);
+                    var e = new PropertyChangedArgs("Height", this._height, value);
                     this._height = value;
                     this.UpdateRequired = true;
                     OnPropertyChanged(e);
@@ -183,7 +183,7 @@ namespace EVRALIX.Project.Banners
                 var newValue = value;
                 if (oldValue != newValue)
                 {
-                    var e = new PropertyChangedArgs("FontSize", (Object)this._fontSize, (Object)value);
+                    var e = new PropertyChangedArgs("FontSize", this._fontSize, value);
                     this._fontSize = value;
                     this.UpdateRequired = true;
                     OnPropertyChanged(e);
@@ -221,7 +221,7 @@ namespace EVRALIX.Project.Banners
                 var newValue = value;
                 if (oldValue != newValue)
                 {
-                    var e = new PropertyChangedArgs("ImageSize", (Object)this._imageSize, (Object)value);
+                    var e = new PropertyChangedArgs("ImageSize", this._imageSize, value);
                     this._imageSize = value;
                     this.UpdateRequired = true;
                     OnPropertyChanged(e);
@@ -237,7 +237,7 @@ namespace EVRALIX.Project.Banners
             set
             {
                 if (this._alignment == value) return;
-                var e = new PropertyChangedArgs("Alignment", (Object)this._alignment, (Object)value);
+                var e = new PropertyChangedArgs("Alignment", this._alignment, value);
                 this._alignment = value;
                 this.UpdateRequired = true;
                 OnPropertyChanged(e);
@@ -252,7 +252,7 @@ namespace EVRALIX.Project.Banners
             set
             {
                 if (this._scale == value) return;
-                var e = new PropertyChangedArgs("Scale", (Object)this._scale, (Object)value);
+                var e = new PropertyChangedArgs("Scale", this._scale, value);
                 this._scale = value;
                 this.UpdateRequired = true;
                 OnPropertyChanged(e);
@@ -267,7 +267,7 @@ namespace EVRALIX.Project.Banners
             set
             {
                 if (this._textAlignment == value) return;
-                var e = new PropertyChangedArgs("TextAlignment", (Object)this._textAlignment, (Object)value);
+                var e = new PropertyChangedArgs("TextAlignment", this._textAlignment, value);
                 this._textAlignment = value;
                 this.UpdateRequired = true;
                 OnPropertyChanged(e);

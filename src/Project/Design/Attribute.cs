@@ -158,7 +158,7 @@ namespace EVRALIX.Project.Design
             this.parent_Object_ID = a.ReadInt();
             // The existing collection is handed to the reader, so a fresh one from
             // InitializeDefaults must be in place before Read is called.
-            this.Attributes = (AttributeCollection)a.ReadClassData<AttributeCollection>(this.Attributes);
+            this.Attributes = a.ReadClassData<AttributeCollection>(this.Attributes);
         }
 
         public int Write(EVRALIX.Serialization.ProjectWriter a)
@@ -179,7 +179,7 @@ namespace EVRALIX.Project.Design
             a.ReadClassMagicNumber();
             this.parent_Item_ID = a.ReadInt();
             this.parent_Object_ID = a.ReadInt();
-            this.Attributes = (AttributeCollection)a.ReadClassData<AttributeCollection>(this.Attributes);
+            this.Attributes = a.ReadClassData<AttributeCollection>(this.Attributes);
         }
 
         public int WriteEmbeddedFormat(EVRALIX.Serialization.ProjectWriter a)

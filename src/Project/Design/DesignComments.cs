@@ -369,7 +369,7 @@ namespace EVRALIX.Project.Design
             }
             else if (NodeName == EVRALIXXmlFiles.ParentObjectID)
             {
-                parent_Object_ID = (int)ProjectLoader.loader.SortedObjectIDs.GetObjectKeyFromXmlInt(reader.ReadString(NodeName), null);
+                parent_Object_ID = ProjectLoader.loader.SortedObjectIDs.GetObjectKeyFromXmlInt(reader.ReadString(NodeName), null);
             }
             else if (NodeName == EVRALIXXmlFiles.Title)
             {

@@ -20,19 +20,19 @@ namespace EVRALIX.Project.Design
         protected virtual void OnZoomChanged(ZoomChangedArgs e)
         {
             if (this.ZoomChangedEvent == null) return;
-            this.ZoomChangedEvent((object)this, e);
+            this.ZoomChangedEvent(this, e);
         }
 
         protected virtual void OnOffsetChanged(OffsetChangedArgs e)
         {
             if (this.OffsetChangedEvent == null) return;
-            this.OffsetChangedEvent((object)this, e);
+            this.OffsetChangedEvent(this, e);
         }
 
         protected virtual void OnViewPositionChanged(ViewPositionChangedArgs e)
         {
             if (this.ViewPositionChangedEvent == null) return;
-            this.ViewPositionChangedEvent((object)this, e);
+            this.ViewPositionChangedEvent(this, e);
         }
 
         public void InitializeDefaults()

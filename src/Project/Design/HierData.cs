@@ -305,11 +305,11 @@ namespace EVRALIX.Project.Design
 
                             // The anchors are in fifths of the symbol size, e.g. an XAnchor of 5
                             // on a symbol 40 wide puts the text 40 to the right.
-                            r.X += (int)(txt.XAnchor * s.Width / 5);
+                            r.X += txt.XAnchor * s.Width / 5;
                             // A '|' in the name starts a new line. Each line adds one font height,
                             // and the widest line sets the width.
                             String[] arr = Name.Split('|');
-                            r.Y += (int)(txt.YAnchor * s.Height / 5);
+                            r.Y += txt.YAnchor * s.Height / 5;
 
                             for (int i = 0; i < arr.Length; i++)
                             {
@@ -528,8 +528,8 @@ namespace EVRALIX.Project.Design
             if (layout.Zoom == 0) return;
 
             //Calculate the new Zoom...
-            double zoomWidth = (double)bounds.Width / (double)container.Width;
-            double zoomHeight = (double)bounds.Height / (double)container.Height;
+            double zoomWidth = bounds.Width / (double)container.Width;
+            double zoomHeight = bounds.Height / (double)container.Height;
 
             double widthZoom = layout.Zoom / zoomWidth;
             double heightZoom = layout.Zoom / zoomHeight;
@@ -851,7 +851,7 @@ namespace EVRALIX.Project.Design
                 DesignObject d = Appearances[i].ParentObject;
                 FunctionalObject fo = functionalObject;
                 // The comparison uses reference identity, so any overloaded equality is ignored.
-                if ((object)d == (object)fo)
+                if (d == fo)
                     return true;
             }
             return false;

@@ -140,7 +140,7 @@ namespace EVRALIX.Project.Design
                 SetSymbols(data.Appearances, design);
                 // The cast throws if the parent item found is not a FunctionalObject; a null
                 // result passes through.
-                design.ColorLabels.CreateColorLabelData(design, data, (FunctionalObject)design.FindObjectParentItem(data.ParentID));
+                design.ColorLabels.CreateColorLabelData(design, data, design.FindObjectParentItem(data.ParentID));
             }
         }
 

@@ -249,8 +249,8 @@ namespace EVRALIX.Project.Design
         /// </summary>
         public void InitializeReader(MlReader mReader)
         {
-            Parent_Item_ID = (int)((object[])mReader.Parameters)[0];
-            Parent_Object_ID = (int)((object[])mReader.Parameters)[1];
+            Parent_Item_ID = (int)mReader.Parameters[0];
+            Parent_Object_ID = (int)mReader.Parameters[1];
         }
 
         /// <summary>

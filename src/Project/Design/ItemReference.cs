@@ -458,7 +458,7 @@ namespace EVRALIX.Project.Design
 			else if (refer is ItemObject)
 			{
 				this.itemType = ItemReferenceType.ItemObject;
-				itemIds.Add( ((EVRALIX.Project.Design.Item)((ItemObject)refer).ParentItem).ID );
+				itemIds.Add(((ItemObject)refer).ParentItem.ID );
 			}
 		}
 	}

@@ -125,7 +125,7 @@ namespace EVRALIX.Project.Design
         }
         return null;
       }
-      ItemReference pref = FindReferenceByID((long)p.eXpressID);
+      ItemReference pref = FindReferenceByID(p.eXpressID);
       if (pref != null && !pref.IsRelative)
         return pref;
       return null;

@@ -193,7 +193,7 @@ namespace EVRALIX.Project.Design
                 Side result = Side.Left;
                 if (Appearance != null)
                 {
-                    int nearest = (int)Length.Inch;
+                    int nearest = Length.Inch;
                     int port_node_dist = 0;
                     Point ref_point = Appearance.Position;
                     port_node_dist = ref_point.X;
@@ -202,7 +202,7 @@ namespace EVRALIX.Project.Design
                         nearest = port_node_dist;
                         result = Side.Left;
                     }
-                    port_node_dist = (int)Length.Inch - ref_point.X;
+                    port_node_dist = Length.Inch - ref_point.X;
                     if (port_node_dist < nearest)
                     {
                         nearest = port_node_dist;
@@ -214,7 +214,7 @@ namespace EVRALIX.Project.Design
                         nearest = port_node_dist;
                         result = Side.Top;
                     }
-                    port_node_dist = (int)Length.Inch - ref_point.Y;
+                    port_node_dist = Length.Inch - ref_point.Y;
                     if (port_node_dist < nearest)
                     {
                         nearest = port_node_dist;

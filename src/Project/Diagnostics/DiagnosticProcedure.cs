@@ -267,7 +267,7 @@ namespace EVRALIX.Project.Diagnostics
                 {
                     foreach (var y in steps)
                     {
-                        DiagnosticStep dStep = (DiagnosticStep)y;
+                        DiagnosticStep dStep = y;
                         if (dStep.InTree)
                         {
                             continue;
@@ -328,7 +328,7 @@ namespace EVRALIX.Project.Diagnostics
 
                 foreach (var x in testEquivelants.FindByID(step.Execution.TestID).EquivalentSteps)
                 {
-                    DiagnosticStep dStep = (DiagnosticStep)x;
+                    DiagnosticStep dStep = x;
                     if (dStep == step) continue;
                     eStep.VerifyAndAdd(dStep);
                     dStep.EquivalentSteps = eStep;
@@ -942,7 +942,7 @@ namespace EVRALIX.Project.Diagnostics
 
             foreach (DiagnosticStep x in this.DiagnosticSteps)
             {
-                var step = (DiagnosticStep)x;
+                var step = x;
                 if (!proc.ContainsStep(step))
                     return false;
             }

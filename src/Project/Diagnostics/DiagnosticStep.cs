@@ -415,7 +415,7 @@ namespace EVRALIX.Project.Diagnostics
                 myparent = myparent.PriorStep as DiagnosticStep;
 
                 // Is there a step on this level that doesn't pass into this step?
-                if (myparent != null && (object)myparent.NextPassStep != this)
+                if (myparent != null && myparent.NextPassStep != this)
                 {
                     tempStep = myparent;
                 }
@@ -758,7 +758,7 @@ namespace EVRALIX.Project.Diagnostics
                 {
                     // When this step is the prior step's pass target, the first pass outcome of
                     // the procedure is used.
-                    if((object)priorSubTestStep.NextPassStep == this)
+                    if(priorSubTestStep.NextPassStep == this)
                     {
                         // if this is a pass into a sub test, this is not an alternate
                         foreach (EVRALIX.Project.Types.TestOutcome s in pass.Procedure.Outcomes)

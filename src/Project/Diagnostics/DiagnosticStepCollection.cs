@@ -312,14 +312,14 @@ namespace EVRALIX.Project.Diagnostics
         IEnumerator IEnumerable.GetEnumerator()
         {
 #pragma warning disable IDE0007 // Use implicit type
-            return (IEnumerator) List.GetEnumerator();
+            return List.GetEnumerator();
 #pragma warning restore IDE0007 // Use implicit type
         }
 
         IEnumerator<AbstractStep> IEnumerable<AbstractStep>.GetEnumerator()
         {
 #pragma warning disable IDE0007 // Use implicit type
-            return (IEnumerator<AbstractStep>) List.GetEnumerator();
+            return List.GetEnumerator();
 #pragma warning restore IDE0007 // Use implicit type
         }
 

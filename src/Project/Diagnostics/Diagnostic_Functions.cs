@@ -389,8 +389,8 @@ namespace EVRALIX.Project.Diagnostics
                 {
                     // reader.Parameters must be an object array holding the ProjectData at index 0
                     // and a RootFailureCollection at index 1. Any other shape throws here.
-                    ProjectData project = (ProjectData)((object[])reader.Parameters)[0];
-                    var repairs = (RootFailureCollection)((object[])reader.Parameters)[1];
+                    ProjectData project = (ProjectData)reader.Parameters[0];
+                    var repairs = (RootFailureCollection)reader.Parameters[1];
                     function = project.Functions.FindByID(functionID);
                     if (function != null)
                     {
@@ -432,8 +432,8 @@ namespace EVRALIX.Project.Diagnostics
                 SuspectedFailureModes.RecordFailure(failureModeID, false);
                 failProb = reader.ReadFloat(StringTable.Lookup(130294));
                 {
-                    ProjectData project = (ProjectData)((object[])reader.Parameters)[0];
-                    var repairs = (RootFailureCollection)((object[])reader.Parameters)[1];
+                    ProjectData project = (ProjectData)reader.Parameters[0];
+                    var repairs = (RootFailureCollection)reader.Parameters[1];
                     // If the ID is not found in the project, only the failure mode is recorded and
                     // no probability is spread.
                     var failureMode = project.FailureModes.FindByID(failureModeID);

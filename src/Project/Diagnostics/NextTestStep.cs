@@ -45,7 +45,7 @@ namespace EVRALIX.Project.Diagnostics
 			Outcome_ID = r.ReadInt();
 			DiagnosticStep_ID = r.ReadInt();
 			// The step type is stored as one byte, so NextStepType values must fit in 0 to 255.
-			StepType = (NextStepType)(byte)r.ReadUnsignedChar();
+			StepType = (NextStepType)r.ReadUnsignedChar();
 		}
 		
 		public int Write(EVRALIX.Serialization.ProjectWriter w)
@@ -89,7 +89,7 @@ namespace EVRALIX.Project.Diagnostics
 		    Outcome_ID = ProjectLoader.loader.FindTestOutcomeIntID(baseCovStr);
 		    // Parameters must be an object array; when its first entry is not a Test, the type
 		    // falls back to parsing the raw string.
-		    Test proc = ((object[])reader.Parameters)[0] as Test;
+		    Test proc = reader.Parameters[0] as Test;
 		    TestProcedure procedure = proc is null ? null : proc.Procedure;
 		    TestOutcome outcome = procedure is null ? null : procedure.Outcomes.GetOutcomeByValue(Outcome_ID);
 		    if (!(outcome is null))
@@ -106,7 +106,7 @@ namespace EVRALIX.Project.Diagnostics
 		    string key = XmlHelper.ReadString(reader, NodeName);
 		    // Without DiagProcIDs the outcome ID stays unchanged, but the step type is still set
 		    // from the key.
-		    DiagProcIDs procID = ((object[])reader.Parameters)[0] as DiagProcIDs;
+		    DiagProcIDs procID = reader.Parameters[0] as DiagProcIDs;
 		    if(procID != null)
 		      Outcome_ID = procID.SortedOutcomeIDs.GetOldNewOutcomeID(key);
 		    

@@ -99,7 +99,7 @@ namespace EVRALIX.Project.Forms
                     // The filler covers only the remaining gap, so it stops before the
                     // right-aligned summary, which ends at the padded right edge.
                     PaintPeriods(y, x + labelSize.Width, rest, spaceSize.Width, e.Graphics);
-                    e.Graphics.DrawString(summary, this.Font, Brushes.Black, right - summarySize.Width, (float) y);
+                    e.Graphics.DrawString(summary, this.Font, Brushes.Black, right - summarySize.Width, y);
                 }
                 // Rows advance by the measured label height, so row spacing follows the font.
                 y += (int) labelSize.Height;
@@ -120,7 +120,7 @@ namespace EVRALIX.Project.Forms
             {
                 // Drawing stops at the rectangle's right edge, or when left is not positive.
                 if (left <= 0 || left >= displayRectangle.Right) break;
-                g.DrawString(" ", Font, Brushes.Black, left, (float) top);
+                g.DrawString(" ", Font, Brushes.Black, left, top);
                 space -= perwidth;
                 left += perwidth;
             }

@@ -77,12 +77,12 @@ namespace EVRALIX.Project.IDs
 
         public IEnumerator<SecondaryIDObjectReference<T1, T2>> GetTypedEnumerator()
         {
-            return (IEnumerator<SecondaryIDObjectReference<T1, T2>>)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         IEnumerator<SecondaryIDObjectReference<T1, T2>> IEnumerable<SecondaryIDObjectReference<T1, T2>>.GetEnumerator()
         {
-            return (IEnumerator<SecondaryIDObjectReference<T1, T2>>)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion
@@ -91,7 +91,7 @@ namespace EVRALIX.Project.IDs
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion

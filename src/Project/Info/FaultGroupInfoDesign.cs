@@ -18,7 +18,7 @@ namespace EVRALIX.Project.Info
         /// Binary layout version written by Write; Read uses it to skip fields that older files
         /// lack. Raise it whenever a field is appended.
         /// </summary>
-        private static readonly short FILEVER = (short)3;
+        private static readonly short FILEVER = 3;
         #region -- Type Identification
 
         public override InfoType InfoType

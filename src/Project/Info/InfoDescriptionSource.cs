@@ -28,10 +28,10 @@ namespace EVRALIX.Project.Info
 		{
 			// Lock-free subscribe: if another thread swaps the delegate between the read and
 			// CompareExchange, the loop retries with the new value so no handler is lost.
-			add { EventHandler temp = UpdateStateChanged, oldvalue; do { oldvalue = temp; temp = (EventHandler)System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, (System.EventHandler)System.Delegate.Combine(oldvalue, value), oldvalue); } while (temp != oldvalue); }
+			add { EventHandler temp = UpdateStateChanged, oldvalue; do { oldvalue = temp; temp = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, (System.EventHandler)System.Delegate.Combine(oldvalue, value), oldvalue); } while (temp != oldvalue); }
 			// Same retry loop as add; removing a handler that is not subscribed leaves the list
 			// unchanged.
-			remove { EventHandler temp = UpdateStateChanged, oldvalue; do { oldvalue = temp; temp = (EventHandler)System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, (System.EventHandler)System.Delegate.Remove(oldvalue, value), oldvalue); } while (temp != oldvalue); }
+			remove { EventHandler temp = UpdateStateChanged, oldvalue; do { oldvalue = temp; temp = System.Threading.Interlocked.CompareExchange(ref UpdateStateChanged, (System.EventHandler)System.Delegate.Remove(oldvalue, value), oldvalue); } while (temp != oldvalue); }
 		}
 
 		/// <summary>
@@ -39,8 +39,8 @@ namespace EVRALIX.Project.Info
 		/// </summary>
 		public event EVRALIX.Events.PropertyChangedHandler PropertyChangedHandlers
 		{
-			add { EVRALIX.Events.PropertyChangedHandler temp = PropertyChanged, oldvalue; do { oldvalue = temp; temp = (EVRALIX.Events.PropertyChangedHandler)System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (EVRALIX.Events.PropertyChangedHandler)System.Delegate.Combine(oldvalue, value), oldvalue); } while (temp != oldvalue); }
-			remove { EVRALIX.Events.PropertyChangedHandler temp = PropertyChanged, oldvalue; do { oldvalue = temp; temp = (EVRALIX.Events.PropertyChangedHandler)System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (EVRALIX.Events.PropertyChangedHandler)System.Delegate.Remove(oldvalue, value), oldvalue); } while (temp != oldvalue); }
+			add { EVRALIX.Events.PropertyChangedHandler temp = PropertyChanged, oldvalue; do { oldvalue = temp; temp = System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (EVRALIX.Events.PropertyChangedHandler)System.Delegate.Combine(oldvalue, value), oldvalue); } while (temp != oldvalue); }
+			remove { EVRALIX.Events.PropertyChangedHandler temp = PropertyChanged, oldvalue; do { oldvalue = temp; temp = System.Threading.Interlocked.CompareExchange(ref PropertyChanged, (EVRALIX.Events.PropertyChangedHandler)System.Delegate.Remove(oldvalue, value), oldvalue); } while (temp != oldvalue); }
 		}
 
 		/// <summary>

@@ -94,7 +94,7 @@ namespace EVRALIX.Project.Info
             // With display type None, one placeholder row is added before the null checks below,
             // so it shows even when there is no design or object.
             if (infoDisplayType == InfoDisplayType.None)
-                AddProperty("INFO_NAME", "INFO_NAME", "INFO_DESCRIPTION", String.Empty, (object)"INFO_VALUE", typeof(string));
+                AddProperty("INFO_NAME", "INFO_NAME", "INFO_DESCRIPTION", String.Empty, "INFO_VALUE", typeof(string));
 
             if (infoPanel.InfoDesign == null || infoPanel.InfoObject == null)
                 return;

@@ -66,7 +66,7 @@ namespace EVRALIX.Project.Info
                     // The info type selects which captions are shown. With only the second field
                     // enabled, the first label takes the second field's caption so no gap is left
                     // above it.
-                    if ((byte)infoDesign.InfoType == 0)
+                    if (infoDesign.InfoType == 0)
                     {
                         ObjectInfoDesign objectInfoDesign = (ObjectInfoDesign)infoDesign;
                         if (objectInfoDesign.DisplayName)
@@ -393,7 +393,7 @@ namespace EVRALIX.Project.Info
             EVRALIXWorkbenchTheme = new EVRALIXWorkbenchTheme();
             ((ISupportInitialize)objectNameTable1).BeginInit();
             SuspendLayout();
-            Label_Object.Font = new System.Drawing.Font("Segoe UI", ResourceArrays.GetSingleElement(18), System.Drawing.FontStyle.Regular, (System.Drawing.GraphicsUnit)ResourceArrays.GetInt32Element(18), (byte)0);
+            Label_Object.Font = new System.Drawing.Font("Segoe UI", ResourceArrays.GetSingleElement(18), System.Drawing.FontStyle.Regular, (System.Drawing.GraphicsUnit)ResourceArrays.GetInt32Element(18), 0);
             Label_Object.Location = new System.Drawing.Point(ResourceArrays.GetInt32Element(39), ResourceArrays.GetInt32Element(29));
             Label_Object.Name = "Label_Object";
             Label_Object.Size = new System.Drawing.Size(ResourceArrays.GetInt32Element(97), ResourceArrays.GetInt32Element(55));
@@ -401,7 +401,7 @@ namespace EVRALIX.Project.Info
             Label_Object.Text = "Fault Description:";
             Label_Object.ThemeName = StringResolver.GetString(126385);
             Label_RepairItem.AutoSize = false;
-            Label_RepairItem.Font = new System.Drawing.Font("Segoe UI", ResourceArrays.GetSingleElement(18), System.Drawing.FontStyle.Regular, (System.Drawing.GraphicsUnit)ResourceArrays.GetInt32Element(18), (byte)0);
+            Label_RepairItem.Font = new System.Drawing.Font("Segoe UI", ResourceArrays.GetSingleElement(18), System.Drawing.FontStyle.Regular, (System.Drawing.GraphicsUnit)ResourceArrays.GetInt32Element(18), 0);
             Label_RepairItem.Location = new System.Drawing.Point(ResourceArrays.GetInt32Element(33), ResourceArrays.GetInt32Element(151));
             Label_RepairItem.Padding = new System.Windows.Forms.Padding(ResourceArrays.GetInt32Element(33), 0, ResourceArrays.GetInt32Element(18), 0);
             Label_RepairItem.Name = "Label_RepairItem";
@@ -423,7 +423,7 @@ namespace EVRALIX.Project.Info
             base.Controls.Add(objectNameTable1);
             base.Controls.Add(Label_RepairItem);
             base.Controls.Add(Label_Object);
-            Font = new System.Drawing.Font("Segoe UI", ResourceArrays.GetSingleElement(18), System.Drawing.FontStyle.Regular, (System.Drawing.GraphicsUnit)ResourceArrays.GetInt32Element(18), (byte)0);
+            Font = new System.Drawing.Font("Segoe UI", ResourceArrays.GetSingleElement(18), System.Drawing.FontStyle.Regular, (System.Drawing.GraphicsUnit)ResourceArrays.GetInt32Element(18), 0);
             Name = "ObjectNameTableControl";
             Size = new System.Drawing.Size(ResourceArrays.GetInt32Element(496), ResourceArrays.GetInt32Element(308));
             ((ISupportInitialize)objectNameTable1).EndInit();

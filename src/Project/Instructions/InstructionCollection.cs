@@ -126,7 +126,7 @@ namespace EVRALIX.Project.Instructions
         /// </summary>
         public void LoadInstruction<T>(MlReader reader, string elementName) where T : AbstractInstructions, IXmlReader, new()
         {
-            AbstractInstructions element = (AbstractInstructions)reader.ReadClassData<T>(elementName);
+            AbstractInstructions element = reader.ReadClassData<T>(elementName);
 
             AddInstruction(element, false);
         }

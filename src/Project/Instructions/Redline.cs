@@ -13,7 +13,7 @@ namespace EVRALIX.Project.Instructions
     public sealed class Redline : IDSISerializer, IXmlReader
     {
         #region Privates
-        private static readonly Int16 FILEVER = (Int16)5;
+        private static readonly Int16 FILEVER = 5;
 
         #endregion
         #region Events

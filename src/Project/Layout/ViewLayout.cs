@@ -684,7 +684,7 @@ namespace EVRALIX.Project.Layout
       int scrollBarWidth = 0;
       Size clientSize;
 
-      IViewCanvas viewer = this.viewControl as IViewCanvas;
+      IViewCanvas viewer = this.viewControl;
 
       // Without a canvas there is no scroll bar width to read, so zoom and cached size are left as
       // they are.
@@ -751,7 +751,7 @@ namespace EVRALIX.Project.Layout
       if (!this.AlignLeft && width + this.MinimumMargin.Horizontal < this.clientSize.Width)
       {
         // justify
-        right = left = (this.clientSize.Width - width) / (double)2;
+        right = left = (this.clientSize.Width - width) / 2;
       }
       else
       {
@@ -766,7 +766,7 @@ namespace EVRALIX.Project.Layout
       if (!this.AlignTop && height + this.MinimumMargin.Vertical < this.clientSize.Height)
       {
         // justify
-        bottom = top = (this.clientSize.Height - height) / (double)2;
+        bottom = top = (this.clientSize.Height - height) / 2;
       }
       else
       {

@@ -199,7 +199,7 @@ namespace EVRALIX.Project.Maintenance
 			{
 				// A null item is skipped, but true is still returned because the element name was
 				// recognised.
-				FaultGroup item=(FaultGroup)reader.ReadClassData<FaultGroup> (childElementName);
+				FaultGroup item= reader.ReadClassData<FaultGroup>(childElementName);
 				if (item != null)
 				{
 					item.UpdateStateChanged += new System.EventHandler(FaultGroup_UpdateStateChanged);

@@ -23,8 +23,8 @@ namespace EVRALIX.Project.Maintenance
             // The add and remove accessors swap the handler delegate in a compare-and-exchange
             // loop, so concurrent subscribers never lose each other's change. Each retry rebuilds
             // the combined delegate from the value last read.
-            add { EventHandler currentHandler; EventHandler previousHandler; currentHandler = this.UpdateStateChanged; do { previousHandler = currentHandler; EventHandler newHandler = (EventHandler)Delegate.Combine(previousHandler, value); currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, previousHandler); } while((object)currentHandler != (object)previousHandler); }
-            remove { EventHandler currentHandler; EventHandler previousHandler; currentHandler = this.UpdateStateChanged; do { previousHandler = currentHandler; EventHandler newHandler = (EventHandler)Delegate.Remove(previousHandler, value); currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, previousHandler); } while((object)currentHandler != (object)previousHandler); }
+            add { EventHandler currentHandler; EventHandler previousHandler; currentHandler = this.UpdateStateChanged; do { previousHandler = currentHandler; EventHandler newHandler = (EventHandler)Delegate.Combine(previousHandler, value); currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, previousHandler); } while(currentHandler != (object)previousHandler); }
+            remove { EventHandler currentHandler; EventHandler previousHandler; currentHandler = this.UpdateStateChanged; do { previousHandler = currentHandler; EventHandler newHandler = (EventHandler)Delegate.Remove(previousHandler, value); currentHandler = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, newHandler, previousHandler); } while(currentHandler != (object)previousHandler); }
         }
 
         private void OnUpdateStateChanged(EventArgs e)
@@ -302,7 +302,7 @@ namespace EVRALIX.Project.Maintenance
 
             // The divisor is the number of buckets, not the number of groups. A bucket can hold
             // several groups, so this is a ratio of counts, not a percentage of stored groups.
-            return ((double)found) / ((double)_list.Count);
+            return found / ((double)_list.Count);
         }
 
         public void RemoveFaultGroup(FaultGroup faultGroup)

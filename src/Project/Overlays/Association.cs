@@ -724,9 +724,9 @@ namespace EVRALIX.Project.Overlays
                 return this.References.ContainsReferenceID(((long)itemObj.eXpressID << 11) | itemObj.ParentItem.eXpressID);
             }
             else if (item is Item)
-                return this.References.ContainsReferenceID((long)((Item)item).eXpressID);
+                return this.References.ContainsReferenceID(((Item)item).eXpressID);
             else
-                return this.References.ContainsReferenceID((long)item.ID);
+                return this.References.ContainsReferenceID(item.ID);
         }
 
         public bool ContainsStatusItem(int id)

@@ -410,7 +410,7 @@ namespace EVRALIX.Project.Overlays
                     System.EventHandler UpdateStateChangedNext = (System.EventHandler)System.Delegate.Combine(UpdateStateChangedPrev, value);
                     UpdateStateChangedTmp = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, UpdateStateChangedNext, UpdateStateChangedPrev);
 
-                } while ((object)UpdateStateChangedTmp != (object)UpdateStateChangedPrev);
+                } while (UpdateStateChangedTmp != (object)UpdateStateChangedPrev);
             }
             remove
             {
@@ -425,7 +425,7 @@ namespace EVRALIX.Project.Overlays
                     System.EventHandler UpdateStateChangedNext = (System.EventHandler)System.Delegate.Remove(UpdateStateChangedPrev, value);
                     UpdateStateChangedTmp = System.Threading.Interlocked.CompareExchange(ref this.UpdateStateChanged, UpdateStateChangedNext, UpdateStateChangedPrev);
 
-                } while ((object)UpdateStateChangedTmp != (object)UpdateStateChangedPrev);
+                } while (UpdateStateChangedTmp != (object)UpdateStateChangedPrev);
             }
         }
         private EventHandler CollectionChanged;
@@ -453,7 +453,7 @@ namespace EVRALIX.Project.Overlays
                     System.EventHandler CollectionChangedNext = (System.EventHandler)System.Delegate.Combine(CollectionChangedPrev, value);
                     CollectionChangedTmp = System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, CollectionChangedNext, CollectionChangedPrev);
 
-                } while ((object)CollectionChangedTmp != (object)CollectionChangedPrev);
+                } while (CollectionChangedTmp != (object)CollectionChangedPrev);
             }
             remove
             {
@@ -466,7 +466,7 @@ namespace EVRALIX.Project.Overlays
                     System.EventHandler CollectionChangedNext = (System.EventHandler)System.Delegate.Remove(CollectionChangedPrev, value);
                     CollectionChangedTmp = System.Threading.Interlocked.CompareExchange(ref this.CollectionChanged, CollectionChangedNext, CollectionChangedPrev);
 
-                } while ((object)CollectionChangedTmp != (object)CollectionChangedPrev);
+                } while (CollectionChangedTmp != (object)CollectionChangedPrev);
             }
         }
 

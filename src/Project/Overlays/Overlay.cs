@@ -573,7 +573,7 @@ namespace EVRALIX.Project.Overlays
 			// This assumes Parameters is an object array, as LoadFromFile sets it. A null
 			// Parameters would throw here. An empty array, or a first entry that is not a
 			// WorkbenchDiagnostic, leaves _diagnostic null.
-			object[] parameters = ((object[]) reader.Parameters);
+			object[] parameters = reader.Parameters;
 			// ensure the parameters contains a ProjectData reference
 			if (parameters.Length > 0)
 			{

@@ -390,14 +390,14 @@ namespace EVRALIX.Project.Overlays
         }
         public System.Collections.IEnumerator Enumerate()
         {
-            return (System.Collections.IEnumerator)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #region IEnumerable Members
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion

@@ -240,7 +240,7 @@ namespace EVRALIX.Project.Publishing
         {
             if (disposing && StateChanged != null)
             {
-                Delegate[] invokeList = (StateChanged as Delegate).GetInvocationList();
+                Delegate[] invokeList = StateChanged.GetInvocationList();
                 foreach (var item in invokeList)
                     StateChanged -= (EventHandler)item;
             }

@@ -503,7 +503,7 @@ namespace EVRALIX.Project.References
             size += w.WriteString(this.referenceName);
             size += w.WriteString(this.pageTopic);
 
-            return 10 + (int)size;
+            return 10 + size;
         }
 
         /// <summary>

@@ -164,17 +164,17 @@ namespace EVRALIX.Project.Scripting
 
         public IEnumerator<IDScriptList> GetScriptListEnumerator()
         {
-            return (IEnumerator<IDScriptList>)this.IDScriptLists.GetEnumerator();
+            return this.IDScriptLists.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)this.IDScriptLists.GetEnumerator();
+            return this.IDScriptLists.GetEnumerator();
         }
 
         IEnumerator<IDScriptList> IEnumerable<IDScriptList>.GetEnumerator()
         {
-            return (IEnumerator<IDScriptList>)this.IDScriptLists.GetEnumerator();
+            return this.IDScriptLists.GetEnumerator();
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace EVRALIX.Project.Scripting
                                     // the prior step's fail branches.
                                     foreach (DiagnosticStep fail in prior.NextFailSteps)
                                     {
-                                        if (next == (AbstractStep)fail)
+                                        if (next == fail)
                                             action = script.ScriptAction;
                                     }
                                     break;

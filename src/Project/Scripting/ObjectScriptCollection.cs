@@ -453,7 +453,7 @@ namespace EVRALIX.Project.Scripting
         /// <returns></returns>
         public System.Collections.Generic.IEnumerator<ObjectScript> GetScriptEnumerator()
         {
-            return (System.Collections.Generic.IEnumerator<ObjectScript>)this.objectScripts.GetEnumerator();
+            return this.objectScripts.GetEnumerator();
         }
 		/// <summary>
         /// Returns an enumerator over the scripts in this collection
@@ -461,7 +461,7 @@ namespace EVRALIX.Project.Scripting
         /// <returns></returns>
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 		{
-			return (System.Collections.IEnumerator)this.objectScripts.GetEnumerator();
+			return this.objectScripts.GetEnumerator();
 		}
 		/// <summary>
 		/// Returns an enumerator over the scripts in this collection
@@ -469,7 +469,7 @@ namespace EVRALIX.Project.Scripting
 		/// <returns></returns>
 		System.Collections.Generic.IEnumerator<ObjectScript> System.Collections.Generic.IEnumerable<ObjectScript>.GetEnumerator()
 		{
-			return (System.Collections.Generic.IEnumerator<ObjectScript>)this.objectScripts.GetEnumerator();
+			return this.objectScripts.GetEnumerator();
 		}
 		#endregion
 
@@ -616,7 +616,7 @@ namespace EVRALIX.Project.Scripting
 
 								Sc.ScriptObjects.Add(step);
 							}
-						} finally { if (stepIDs != null) { ((System.IDisposable)stepIDs).Dispose(); } }
+						} finally { if (stepIDs != null) { stepIDs.Dispose(); } }
 							#endregion
 						}
 						else //FaultGroup
@@ -643,7 +643,7 @@ namespace EVRALIX.Project.Scripting
 									break;
 								}
 							}
-						} finally { if (groupIDs != null) { ((System.IDisposable)groupIDs).Dispose(); } }
+						} finally { if (groupIDs != null) { groupIDs.Dispose(); } }
 							#endregion
 						}
 						#endregion
@@ -672,7 +672,7 @@ namespace EVRALIX.Project.Scripting
 								break;
 							}
 						}
-					} finally { if (testIDs != null) { ((System.IDisposable)testIDs).Dispose(); } }
+					} finally { if (testIDs != null) { testIDs.Dispose(); } }
 						#endregion
 						break;
 
@@ -709,7 +709,7 @@ namespace EVRALIX.Project.Scripting
 								}
 							}
 						}
-					} finally { if (itemIDs != null) { ((System.IDisposable)itemIDs).Dispose(); } }
+					} finally { if (itemIDs != null) { itemIDs.Dispose(); } }
 						#endregion
 						break;
 				}

@@ -205,7 +205,7 @@ namespace EVRALIX.Project.Subsets
         {
             // The cast works because List<T>.Enumerator implements IEnumerator<T>. The list must
             // not be changed while it is being enumerated.
-            return (IEnumerator<IIDNode>)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
         IEnumerator IEnumerable.GetEnumerator()
         {

@@ -67,7 +67,7 @@ namespace EVRALIX.Project.Tests
             Outcome_IDs = r.ReadSortIntList();
             // The type is stored as one byte, so Write's (Byte) cast and this cast must stay
             // paired.
-            this.CoverageType = (CoverageType)(Byte)r.ReadByte();
+            this.CoverageType = (CoverageType)r.ReadByte();
             TestFunction_IDs = r.ReadSortIntList();
             TestFailureMode_IDs = r.ReadSortIntList();
         }
@@ -189,7 +189,7 @@ namespace EVRALIX.Project.Tests
         #endregion
 
         #region Att
-        static readonly short FILEVER = (short)1;
+        static readonly short FILEVER = 1;
         #endregion
 
 
@@ -232,7 +232,7 @@ namespace EVRALIX.Project.Tests
             foreach (CoverageType v in Enum.GetValues(typeof(CoverageType)))
             {
                 if (v.GetDescription().Equals(text))
-                    return (CoverageType)v;
+                    return v;
             }
 
             // Default for text that matches no description, the same value Initialize sets.

@@ -54,7 +54,7 @@ namespace EVRALIX.Project.Tests
                 }
 
             // When nothing matches, the out value is the zero member and the method returns false.
-            behavior = (RetestBehavior)0;
+            behavior = 0;
 
             return false;
         }
@@ -69,7 +69,7 @@ namespace EVRALIX.Project.Tests
                     return true;
                 }
 
-            behavior = (RetestBehavior)0;
+            behavior = 0;
 
             return false;
         }

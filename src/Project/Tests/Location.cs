@@ -40,7 +40,7 @@ namespace EVRALIX.Project.Tests
 
         #endregion constructors
         #region Att
-        static readonly short FILEVER = (short)1;
+        static readonly short FILEVER = 1;
         #endregion
 
         #region public methods
@@ -151,7 +151,7 @@ namespace EVRALIX.Project.Tests
             foreach (LocationType v in Enum.GetValues(typeof(LocationType)))
             {
                 if (v.GetDescription().Equals(text))
-                    return (LocationType)v;
+                    return v;
             }
 
             // Text matching no description falls back to Path, the same value ResetDefaults uses.

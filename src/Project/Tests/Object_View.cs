@@ -9,7 +9,7 @@ namespace EVRALIX.Project.Tests {
   /// </summary>
   public class Object_View : EVRALIX.Serialization.IDSISerializer, EVRALIX.Xml.IXmlReader {
 
-    static readonly Int16 FILEVER = (Int16)5;
+    static readonly Int16 FILEVER = 5;
     public int Item_ID { get; set; }
     public int Object_ID { get; set; }
 

@@ -268,7 +268,7 @@ namespace EVRALIX.Project.Tests
                 // Reaching here means left points at the smallest ID that is at least the one
                 // sought, so equality is the only remaining check.
                 if (this[left].ID == ID)
-                    return (Test)this[left];
+                    return this[left];
                 else
                     return null;
             }//If left<contained
@@ -379,7 +379,7 @@ namespace EVRALIX.Project.Tests
                 // This loop body runs at most once, because the step sets the attribute to null.
                 // It acts as an if on the attribute being found.
                 for (at = this[index].Attributes.GetAttrByKey(attribute);
-                    at != null; at = (EVRALIX.Project.Types.Attr)null)
+                    at != null; at = null)
                 {
                     // The attribute value is compared through its string form, exactly and case
                     // sensitive.
@@ -387,7 +387,7 @@ namespace EVRALIX.Project.Tests
                         return this[index];
                 }
             }
-            return (Test)null;
+            return null;
         }//FindTestByAttribute
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace EVRALIX.Project.Tests
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref DefaultNameStatusChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
             remove
             {
@@ -97,7 +97,7 @@ namespace EVRALIX.Project.Tests
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref DefaultNameStatusChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
         }
 
@@ -131,7 +131,7 @@ namespace EVRALIX.Project.Tests
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref NameChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
             remove
             {
@@ -147,7 +147,7 @@ namespace EVRALIX.Project.Tests
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref NameChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
         }
 
@@ -181,7 +181,7 @@ namespace EVRALIX.Project.Tests
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
             remove
             {
@@ -197,7 +197,7 @@ namespace EVRALIX.Project.Tests
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref UpdateStateChanged , newHandler , previousHandler);
 
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
         }
 
@@ -231,7 +231,7 @@ namespace EVRALIX.Project.Tests
 
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref GuidedTroubleshootingDescriptionTypeChanged , newHandler , previousHandler);
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
             remove
             {
@@ -246,7 +246,7 @@ namespace EVRALIX.Project.Tests
 
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref GuidedTroubleshootingDescriptionTypeChanged , newHandler , previousHandler);
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
         }
 
@@ -281,7 +281,7 @@ namespace EVRALIX.Project.Tests
 
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref InfoDesignNameChanged , newHandler , previousHandler);
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
             remove
             {
@@ -296,7 +296,7 @@ namespace EVRALIX.Project.Tests
 
                     oldHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref InfoDesignNameChanged , newHandler , previousHandler);
                 }
-                while ((object) oldHandler != (object) previousHandler);
+                while (oldHandler != (object) previousHandler);
             }
         }
 

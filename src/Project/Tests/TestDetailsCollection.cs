@@ -3,7 +3,7 @@ namespace EVRALIX.Project.Tests {
 
   public sealed class TestDetailsCollection : System.Collections.Generic.IEnumerable<TestDetails> {
 
-    static readonly Int16 FILEVER = (Int16)5;
+    static readonly Int16 FILEVER = 5;
 
     public event System.EventHandler StateChanged;
     void OnUpdateStateChanged(EventArgs e) { if(StateChanged != null) StateChanged(this,e); }

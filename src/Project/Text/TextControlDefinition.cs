@@ -29,7 +29,7 @@ namespace EVRALIX.Project.Text
         }
 
         public static bool IsKindOne(this TextSourceType type) {
-            return (byte)type == 0;
+            return type == 0;
         }
     }
 

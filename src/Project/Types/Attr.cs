@@ -48,7 +48,7 @@ namespace EVRALIX.Project.Types
             // This discards the version short that Write puts first. Whatever the version, the
             // rest is read the same way.
             p.ReadInt16();
-            int AttributeID = (int)p.ReadInt32();
+            int AttributeID = p.ReadInt32();
             // The template is resolved by ID against the loaded project. With no project loaded,
             // or no match, Template is left null, and Write will then fail when it reads
             // Template.ID.
@@ -99,7 +99,7 @@ namespace EVRALIX.Project.Types
             // This mirrors Read field for field. Only the value payload is read through the
             // embedded path.
             p.ReadInt16();
-            int AttributeID = (int)p.ReadInt32();
+            int AttributeID = p.ReadInt32();
             this.Template = ProjectData.project == null ? null : ProjectData.project.Attributes.GetAttrTemplate(AttributeID);
             if (p.ReadBoolean())
             {
@@ -183,23 +183,23 @@ namespace EVRALIX.Project.Types
             switch (NodeName)
             {
                 case "AttrTemplate":
-                    ((object[])reader.Parameters)[0] = reader.ReadString(NodeName);
+                    reader.Parameters[0] = reader.ReadString(NodeName);
                     reader.Tests[0] = true;
                     // Once both nodes have been read, the lookup uses both strings. Until then
                     // only the one value at hand is used, so Template may be set twice.
                     if (reader.Tests[1])
-                        this.Template = ProjectData.project.Attributes.FindAttrTemplate((String)((object[])reader.Parameters)[0], (String)((object[])reader.Parameters)[1]);
+                        this.Template = ProjectData.project.Attributes.FindAttrTemplate((String)reader.Parameters[0], (String)reader.Parameters[1]);
                     else
-                        this.Template = ProjectData.project.Attributes.GetAttrTemplate((String)((object[])reader.Parameters)[0]);
+                        this.Template = ProjectData.project.Attributes.GetAttrTemplate((String)reader.Parameters[0]);
                     return true;
 
                 case "AttrID":
-                    ((object[])reader.Parameters)[1] = reader.ReadString(NodeName);
+                    reader.Parameters[1] = reader.ReadString(NodeName);
                     reader.Tests[1] = true;
                     if (reader.Tests[0])
-                        this.Template = ProjectData.project.Attributes.GetAttrTemplate((String)((object[])reader.Parameters)[0], (String)((object[])reader.Parameters)[1]);
+                        this.Template = ProjectData.project.Attributes.GetAttrTemplate((String)reader.Parameters[0], (String)reader.Parameters[1]);
                     else
-                        this.Template = ProjectData.project.Attributes.FindAttrTemplate((String)((object[])reader.Parameters)[1]);
+                        this.Template = ProjectData.project.Attributes.FindAttrTemplate((String)reader.Parameters[1]);
                     return true;
 
                 case "Value":

@@ -27,7 +27,7 @@ namespace EVRALIX.Project.Types
         {
             // This discards the version short that Write puts first.
             p.ReadInt16();
-            int count = (int)p.ReadInt32();
+            int count = p.ReadInt32();
             // A negative count can only come from corrupt data. Rejecting it stops the loop from
             // silently reading nothing.
             if (count < 0)
@@ -62,7 +62,7 @@ namespace EVRALIX.Project.Types
         public void ReadEmbeddedFormat(ProjectReader p)
         {
             p.ReadInt16();
-            int count = (int)p.ReadInt32();
+            int count = p.ReadInt32();
             if (count < 0)
                 throw new InvalidDataException("Invalid attribute count.");
             int index = 0;
@@ -126,7 +126,7 @@ namespace EVRALIX.Project.Types
                     // The name comparison is exact and case-sensitive. A matching item with a null
                     // Value will throw here instead of returning null.
                     if (this[index].Template.Name == templateName)
-                        return (Object)this[index].Value.AttrValue;
+                        return this[index].Value.AttrValue;
                     index += 1;
                     continue;
                 }

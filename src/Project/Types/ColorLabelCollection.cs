@@ -183,7 +183,7 @@ namespace EVRALIX.Project.Types
                 EntityType entity = entities[i];
                 // A zero-valued member would pass the mask test for every value, so it is listed
                 // only when val itself is zero.
-                if ((ushort)entity == 0 && (ushort)val > 0)
+                if (entity == 0 && (ushort)val > 0)
                     continue;
 
                 // A member whose bits are all set in val is listed, so a combined member can

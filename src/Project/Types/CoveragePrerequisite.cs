@@ -14,7 +14,7 @@ namespace EVRALIX.Project.Types {
         /// <summary>
         /// File format version.
         /// </summary>
-        private static readonly short FILEVER = (short)1;
+        private static readonly short FILEVER = 1;
         #endregion Fields
 
         #region Properties (3)

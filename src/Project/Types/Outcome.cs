@@ -51,11 +51,11 @@ namespace EVRALIX.Project.Types
 				// CustomValue. Must stay in step with Write.
 				if(Reader.ReadByte() == 0)
 				{
-					this.Value = (PrimitiveValue)Reader.ReadObject<PrimitiveValue>();
+					this.Value = Reader.ReadObject<PrimitiveValue>();
 				}
 				else
 				{
-					this.Value = (CustomValue)Reader.ReadObject<CustomValue>();
+					this.Value = Reader.ReadObject<CustomValue>();
 				}
 			}
 			else
@@ -95,7 +95,7 @@ namespace EVRALIX.Project.Types
 				
 				// The byte tested here is the one just written, so Read's discriminator always
 				// matches the payload type.
-				if((byte)this.Value.ValueType == 0)
+				if(this.Value.ValueType == 0)
 				{
 					arg_Size += Writer.Write((PrimitiveValue)this.Value);
 				}

@@ -100,7 +100,7 @@ namespace EVRALIX.Project.Types
         // statement.
         result += sizeof(byte);
 
-        if ((byte)DefaultValue.ValueType == 0)
+        if (DefaultValue.ValueType == 0)
         {
           result += writer.WriteObject((PrimitiveValue)DefaultValue);
         }
@@ -173,7 +173,7 @@ namespace EVRALIX.Project.Types
         writer.Write((byte)DefaultValue.ValueType);
         result += sizeof(byte);
 
-        if ((byte)DefaultValue.ValueType == 0)
+        if (DefaultValue.ValueType == 0)
         {
           result += writer.WriteEmbeddedObject((PrimitiveValue)DefaultValue);
         }
@@ -214,28 +214,28 @@ namespace EVRALIX.Project.Types
           // CLASS and SUBCLASS may arrive in either order. Whichever comes second resolves the
           // template from both names, and the first does a provisional lookup.
           case "CLASS":
-            ((object[])reader.Parameters)[0] = reader.GetNodeValue(NodeName);
+                    reader.Parameters[0] = reader.GetNodeValue(NodeName);
             reader.Tests[0] = true;
 
             if (!reader.Tests[1])
             {
-              Template = ProjectData.project.Parameters.GetTemplate((string)((object[])reader.Parameters)[0]);
+              Template = ProjectData.project.Parameters.GetTemplate((string)reader.Parameters[0]);
             }
             else
             {
-              Template = ProjectData.project.Parameters.FindTemplate((string)((object[])reader.Parameters)[0], (string)((object[])reader.Parameters)[1]);
+              Template = ProjectData.project.Parameters.FindTemplate((string)reader.Parameters[0], (string)reader.Parameters[1]);
             }
             break;
           case "SUBCLASS":
-            ((object[])reader.Parameters)[1] = reader.GetNodeValue(NodeName);
+                    reader.Parameters[1] = reader.GetNodeValue(NodeName);
             reader.Tests[1] = true;
             if (reader.Tests[0])
             {
-              Template = ProjectData.project.Parameters.GetTemplate((string)((object[])reader.Parameters)[0], (string)((object[])reader.Parameters)[1]);
+              Template = ProjectData.project.Parameters.GetTemplate((string)reader.Parameters[0], (string)reader.Parameters[1]);
             }
             else
             {
-              Template = ProjectData.project.Parameters.FindTemplate((string)((object[])reader.Parameters)[1]);
+              Template = ProjectData.project.Parameters.FindTemplate((string)reader.Parameters[1]);
             }
             break;
           case "DESCRIPTION":
@@ -302,7 +302,7 @@ namespace EVRALIX.Project.Types
         // The default value is written inside a VALUE element, under ImportPrimValue or
         // ImportCustomValue according to its concrete type.
         writer.WriteStartElement("VALUE");
-        DefaultValue.WriteXml(writer, (byte)DefaultValue.ValueType == 0 ? "ImportPrimValue" : "ImportCustomValue");
+        DefaultValue.WriteXml(writer, DefaultValue.ValueType == 0 ? "ImportPrimValue" : "ImportCustomValue");
         writer.WriteEndElement();
       }
 

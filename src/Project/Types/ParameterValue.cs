@@ -73,7 +73,7 @@ namespace EVRALIX.Project.Types
             writer.Write((byte)Value.ValueType);
             result += sizeof(byte);
 
-            if ((byte)Value.ValueType == 0)
+            if (Value.ValueType == 0)
             {
                 result += writer.WriteObject((PrimitiveValue)Value);
             }
@@ -108,7 +108,7 @@ namespace EVRALIX.Project.Types
             writer.Write((byte)Value.ValueType);
             result += sizeof(byte);
 
-            if ((byte)Value.ValueType == 0)
+            if (Value.ValueType == 0)
             {
                 result += writer.WriteObject((PrimitiveValue)Value);
             }

@@ -740,7 +740,7 @@ namespace EVRALIX.Project.Types
                 switch (types[0])
                 {
                     // A URI held as raw text is returned as a string, not a Uri.
-                    case PrimType.URI: return ((values[0] is Uri) ? (object)((Uri)values[0]) : values[0].ToString());
+                    case PrimType.URI: return ((values[0] is Uri) ? (Uri)values[0] : values[0].ToString());
                     case PrimType.Base64Binary: return (string)values[0];
                     case PrimType.ElaspedTime: return (string)values[0];
                     case PrimType.DateTime: return (string)values[0];

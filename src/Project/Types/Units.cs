@@ -46,7 +46,7 @@ namespace EVRALIX.Project.Types {
             bool found = false;
 
             // Falls back to 0 (Unknown), so a false return must be checked.
-            d = (MeasurementElementType)0;
+            d = 0;
 
             foreach (MeasurementElementType x in ((MeasurementElementType[])System.Enum.GetValues(typeof(MeasurementElementType)))) {
                 if(string.Equals(x.GetStringValue(), a) == true) {
@@ -62,7 +62,7 @@ namespace EVRALIX.Project.Types {
                 return true;
             }
 
-            d = (MeasurementElementType)0;
+            d = 0;
 
             return false;
         }

@@ -60,7 +60,7 @@ namespace EVRALIX.Project.Types
             writer.WriteVersion(ValueTemplateList.FILEVER);
             // The returned size adds the list writer's result to a fixed amount from the resource
             // table.
-            return ResourceArrays.GetInt32Element(2) + writer.WriteList<ValueTemplate>((ICollection<ValueTemplate>)this.Templates);
+            return ResourceArrays.GetInt32Element(2) + writer.WriteList<ValueTemplate>(this.Templates);
         }
 
         public void ReadEmbeddedFormat(ProjectReader reader)
@@ -75,7 +75,7 @@ namespace EVRALIX.Project.Types
         {
             // The embedded format writes its own version value ahead of the list.
             writer.WriteVersion(ValueTemplateList.EmbeddedFILEVER);
-            return ResourceArrays.GetInt32Element(2) + writer.WriteEmbeddedList<ValueTemplate>((ICollection<ValueTemplate>)this.Templates);
+            return ResourceArrays.GetInt32Element(2) + writer.WriteEmbeddedList<ValueTemplate>(this.Templates);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace EVRALIX.Project.Types
                     return this.Templates[index];
             }
             // Returns null when nothing matches, and never adds a template.
-            return (ValueTemplate)null;
+            return null;
         }
 
         public ValueTemplate FindByLiteral(string tin)
@@ -195,7 +195,7 @@ namespace EVRALIX.Project.Types
                 if (this.Templates[index].LiteralID == tin)
                     return this.Templates[index];
             }
-            return (ValueTemplate)null;
+            return null;
         }
 
         public ValueTemplate FindById(int id)
@@ -206,7 +206,7 @@ namespace EVRALIX.Project.Types
                 if (templateID.Equals(id))
                     return this.Templates[index];
             }
-            return (ValueTemplate)null;
+            return null;
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace EVRALIX.Project.Types
             // Names are ordered with string.CompareTo, which is culture-sensitive. A null Name on
             // the left side of the comparison throws. The order of equal names is not fixed,
             // because List.Sort is not stable.
-            valueTemplateList.Sort((Comparison<ValueTemplate>)((t1, t2) => t1.Name.CompareTo(t2.Name)));
+            valueTemplateList.Sort((t1, t2) => t1.Name.CompareTo(t2.Name));
             return valueTemplateList;
         }
 
@@ -235,7 +235,7 @@ namespace EVRALIX.Project.Types
                 if (valueTemplate.Entity.HasAllFlagBits())
                     valueTemplateList.Add(valueTemplate);
             }
-            valueTemplateList.Sort((Comparison<ValueTemplate>)((t1, t2) => t1.Name.CompareTo(t2.Name)));
+            valueTemplateList.Sort((t1, t2) => t1.Name.CompareTo(t2.Name));
             return valueTemplateList;
         }
 
@@ -247,7 +247,7 @@ namespace EVRALIX.Project.Types
                 if (valueTemplate.Entity.HasLowNibbleFlags())
                     valueTemplateList.Add(valueTemplate);
             }
-            valueTemplateList.Sort((Comparison<ValueTemplate>)((t1, t2) => t1.Name.CompareTo(t2.Name)));
+            valueTemplateList.Sort((t1, t2) => t1.Name.CompareTo(t2.Name));
             return valueTemplateList;
         }
 
@@ -258,8 +258,8 @@ namespace EVRALIX.Project.Types
         public IEnumerator<ValueTemplate> GetTemplateEnumerator() => this.Templates.GetEnumerator();
         public ValueTemplate GetValueTemplate(string name) => FindByName(name);
 
-        IEnumerator IEnumerable.GetEnumerator() => (IEnumerator)this.Templates.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => this.Templates.GetEnumerator();
 
-        IEnumerator<ValueTemplate> IEnumerable<ValueTemplate>.GetEnumerator() => (IEnumerator<ValueTemplate>)this.Templates.GetEnumerator();
+        IEnumerator<ValueTemplate> IEnumerable<ValueTemplate>.GetEnumerator() => this.Templates.GetEnumerator();
     }
 }

@@ -15,7 +15,7 @@ namespace EVRALIX.Project.Views
 		/// </summary>
 		public static string ToDescription(this DiagnosticOpenMode m)
 		{
-			if ((byte)m == 0)
+			if (m == 0)
 			{
 				StringValueAttribute[] attributes = (StringValueAttribute[])m.GetType().GetField(m.ToString()).GetCustomAttributes(typeof(StringValueAttribute), false);
 				if (attributes.Length == 0)

@@ -704,7 +704,7 @@ namespace EVRALIX.Project.Views
         #region IXmlReaderPreProcess Members
         public void InitializeReader(MlReader reader)
         {
-            object[] parameters = (object[])reader.Parameters;
+            object[] parameters = reader.Parameters;
             this.ParentDiagnostic = parameters[0] as WorkbenchDiagnostic;
         }
         #endregion

@@ -409,7 +409,7 @@ namespace EVRALIX.Project.Views
             {
                 // Get object from list collection
 
-                return (ViewDetails)list[index];
+                return list[index];
             }
             // The setter swaps the entry, moves event subscriptions to the new view and updates SortOrder.
             set
@@ -420,7 +420,7 @@ namespace EVRALIX.Project.Views
 
                 oldDetail.ViewsChanged -= new EventHandler(viewDetails_ViewListChanged);
 
-                list[index] = (ViewDetails)value;
+                list[index] = value;
 
                 ReOrderDetails();
 

@@ -720,7 +720,7 @@ namespace EVRALIX.Project.Views
     {
       foreach (var cate in list)
       {
-        if (((IEnumerable<ViewDetails>)cate).Contains(viewDetails))
+        if (cate.Contains(viewDetails))
         {
           return cate;
         }

@@ -310,7 +310,7 @@ namespace EVRALIX.Workbench.ActionLog
                 if ( fm != null && fm.ParentItemObject != null )
                 {
                     SuspectItem treeSuspectItem = SuspectItem.FindSuspect(fm, repairItems, fs);
-                    SuspectItem.CollectSuspects(choiceTree.Children, (ItemList)treeSuspectItem);
+                    SuspectItem.CollectSuspects(choiceTree.Children, treeSuspectItem);
                 }
             }
             treeChoiceIDs = coverage.TestFunction_IDs;
@@ -322,7 +322,7 @@ namespace EVRALIX.Workbench.ActionLog
                 if ( cs != null && cs.ParentItemObject != null )
                 {
                     SuspectItem temTreeSuspectItem = SuspectItem.FindSuspect(cs, repairItems, fs);
-                    SuspectItem.CollectSuspects(choiceTree.Children, (ItemList)temTreeSuspectItem);
+                    SuspectItem.CollectSuspects(choiceTree.Children, temTreeSuspectItem);
                 }
                 index += 1;
             }
@@ -378,7 +378,7 @@ namespace EVRALIX.Workbench.ActionLog
                 if ( fm != null && fm.ParentItemObject != null )
                 {
                     SuspectItem choiceNode = SuspectItem.FindSuspect(fm, rootItems, fs);
-                    SuspectItem.CollectSuspects(treeChoiceRoot.Children, (ItemList)choiceNode);
+                    SuspectItem.CollectSuspects(treeChoiceRoot.Children, choiceNode);
                 }
             }
 
@@ -390,7 +390,7 @@ namespace EVRALIX.Workbench.ActionLog
                 if ( cs != null && cs.ParentItemObject != null )
                 {
                     SuspectItem treeChoiceNode = SuspectItem.FindSuspect(cs, rootItems, fs);
-                    SuspectItem.CollectSuspects(treeChoiceRoot.Children, (ItemList)treeChoiceNode);
+                    SuspectItem.CollectSuspects(treeChoiceRoot.Children, treeChoiceNode);
                 }
             }
 

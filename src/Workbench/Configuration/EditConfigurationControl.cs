@@ -865,7 +865,7 @@ namespace EVRALIX.Workbench.Configuration
 			}
 
 			// The cell text is read back as one of the combo strings.
-			string displayValue = (row.Cells[1] as DataGridViewCell).Value.ToString();
+			string displayValue = row.Cells[1].Value.ToString();
 			// valueChanging stops the applied-rights change events raised below from refilling the
 			// grid while this row is in use.
 			this.valueChanging = true;
@@ -1220,8 +1220,8 @@ namespace EVRALIX.Workbench.Configuration
 					return 0;
 				}
 
-				object member1 = (x.Cells[0] as DataGridViewCell).Value;
-				object member2 = (y.Cells[0] as DataGridViewCell).Value;
+				object member1 = x.Cells[0].Value;
+				object member2 = y.Cells[0].Value;
 
 				if (member1 == null && member2 == null)
 				{

@@ -206,7 +206,7 @@ namespace EVRALIX.Workbench.Configuration
 		{
 			int nbytes = 0;
 
-			writer.Write((Int16)FILEVER);
+			writer.Write(FILEVER);
 
 			writer.Write(_showCost);
 			writer.Write(_showTime);

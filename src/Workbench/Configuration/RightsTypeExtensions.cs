@@ -26,7 +26,7 @@ namespace EVRALIX.Workbench.Configuration
           return typeof (DatabaseRights);
         // Unknown and any other category yield null, so callers must check before use.
         default:
-          return (Type) null;
+          return null;
       }
     }
   }

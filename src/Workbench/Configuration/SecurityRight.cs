@@ -51,7 +51,7 @@ namespace EVRALIX.Workbench.Configuration
       if (this.UpdateStateChanged == null)
         return;
       // Raised with the sender set to this right.
-      this.UpdateStateChanged((object) this, e);
+      this.UpdateStateChanged(this, e);
     }
 
     public event SecurityRightValueChangedHandler RightValueChanged
@@ -87,7 +87,7 @@ namespace EVRALIX.Workbench.Configuration
     {
       if (this.SecurityRightValueChanged == null)
         return;
-      this.SecurityRightValueChanged((object) this, e);
+      this.SecurityRightValueChanged(this, e);
     }
 
     public ushort RightID => this._rightID;
@@ -97,7 +97,7 @@ namespace EVRALIX.Workbench.Configuration
     /// <summary>
     /// Boxes the allowed flag so callers can treat every right value as an object.
     /// </summary>
-    public object Value => (object) this._allowed;
+    public object Value => this._allowed;
 
     public string DisplayValue
     {
@@ -108,24 +108,24 @@ namespace EVRALIX.Workbench.Configuration
         switch (this.SecurityType)
         {
           case RightsType.Project:
-            return EnumDisplayProvider.GetDisplayText((Enum) (ProjectRights) this._rightID);
+            return EnumDisplayProvider.GetDisplayText((ProjectRights)this._rightID);
           case RightsType.Menu:
-            return EnumDisplayProvider.GetDisplayText((Enum) (MenuRights) this._rightID);
+            return EnumDisplayProvider.GetDisplayText((MenuRights)this._rightID);
           case RightsType.Toolbar:
-            return EnumDisplayProvider.GetDisplayText((Enum) (ToolbarRights) this._rightID);
+            return EnumDisplayProvider.GetDisplayText((ToolbarRights)this._rightID);
           case RightsType.View:
-            return EnumDisplayProvider.GetDisplayText((Enum) (ViewRights) this._rightID);
+            return EnumDisplayProvider.GetDisplayText((ViewRights)this._rightID);
           case RightsType.Panel:
-            return EnumDisplayProvider.GetDisplayText((Enum) (PanelRights) this._rightID);
+            return EnumDisplayProvider.GetDisplayText((PanelRights)this._rightID);
           case RightsType.Database:
-            return EnumDisplayProvider.GetDisplayText((Enum) (DatabaseRights) this._rightID);
+            return EnumDisplayProvider.GetDisplayText((DatabaseRights)this._rightID);
           default:
             return "";
         }
       }
     }
 
-    public RightsType SecurityType => SecurityRight.GetSecurityType((int) this._rightID);
+    public RightsType SecurityType => SecurityRight.GetSecurityType(this._rightID);
 
     /// <summary>
     /// Each category owns a block of 100 identifiers, e.g. 305 is View and 600 or above is Unknown.
@@ -164,7 +164,7 @@ namespace EVRALIX.Workbench.Configuration
 
     public SecurityRight()
     {
-      this._rightID = (ushort) 0;
+      this._rightID = 0;
       this._allowed = false;
     }
 
@@ -194,7 +194,7 @@ namespace EVRALIX.Workbench.Configuration
     {
       // Drops all subscribers so this right no longer keeps their targets alive.
       this.DetachHandlers(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     public void DetachHandlers(bool b)
@@ -205,13 +205,13 @@ namespace EVRALIX.Workbench.Configuration
       if (eventHandler != null)
       {
         // Removes each delegate in the invocation list one at a time through the event accessor.
-        foreach (EventHandler del in (Delegate[]) eventHandler.GetInvocationList())
+        foreach (EventHandler del in eventHandler.GetInvocationList())
           this.StateChanged -= del;
       }
       SecurityRightValueChangedHandler valueChangedHandler = this.SecurityRightValueChanged;
       if (valueChangedHandler != null)
       {
-        foreach (SecurityRightValueChangedHandler del in (Delegate[]) valueChangedHandler.GetInvocationList())
+        foreach (SecurityRightValueChangedHandler del in valueChangedHandler.GetInvocationList())
           this.RightValueChanged -= del;
       }
     }
@@ -247,25 +247,25 @@ namespace EVRALIX.Workbench.Configuration
     {
       bool allowed = false;
       // An identifier outside every category range stays not allowed.
-      switch (SecurityRight.GetSecurityType((int) rightID))
+      switch (SecurityRight.GetSecurityType(rightID))
       {
         case RightsType.Project:
-          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (ProjectRights) rightID);
+          allowed = EnumNameProvider.IsDefaultAllowed((ProjectRights)rightID);
           break;
         case RightsType.Menu:
-          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (MenuRights) rightID);
+          allowed = EnumNameProvider.IsDefaultAllowed((MenuRights)rightID);
           break;
         case RightsType.Toolbar:
-          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (ToolbarRights) rightID);
+          allowed = EnumNameProvider.IsDefaultAllowed((ToolbarRights)rightID);
           break;
         case RightsType.View:
-          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (ViewRights) rightID);
+          allowed = EnumNameProvider.IsDefaultAllowed((ViewRights)rightID);
           break;
         case RightsType.Panel:
-          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (PanelRights) rightID);
+          allowed = EnumNameProvider.IsDefaultAllowed((PanelRights)rightID);
           break;
         case RightsType.Database:
-          allowed = EnumNameProvider.IsDefaultAllowed((Enum) (DatabaseRights) rightID);
+          allowed = EnumNameProvider.IsDefaultAllowed((DatabaseRights)rightID);
           break;
       }
       return new SecurityRight(rightID, allowed);

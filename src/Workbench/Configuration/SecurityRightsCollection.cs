@@ -399,7 +399,7 @@ namespace EVRALIX.Workbench.Configuration
             int i;
             int count = _list.Count;
             int size = 0;
- 			writer.Write((int)(count));
+ 			writer.Write(count);
             for (i = 0; i < count; i++)
             {
                 size += _list[i].Write(writer);

@@ -34,7 +34,7 @@ namespace EVRALIX.Workbench.Configuration
 					// so neither subscription is lost.
 					currentHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, oldHandler + value, oldHandler);
 				}
-				while ((object)currentHandler != (object)oldHandler);
+				while (currentHandler != (object)oldHandler);
 			}
 			remove
 			{
@@ -50,7 +50,7 @@ namespace EVRALIX.Workbench.Configuration
 					// added leaves the list unchanged.
 					currentHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.UpdateStateChanged, oldHandler - value, oldHandler);
 				}
-				while ((object)currentHandler != (object)oldHandler);
+				while (currentHandler != (object)oldHandler);
 			}
 		}
 

@@ -112,7 +112,7 @@ namespace EVRALIX.Workbench.Configuration
             {
                 // Compares references, so assigning a different filter with equal contents still
                 // marks an update, and edits made inside the current filter do not.
-                if ((object)_testResultsFilter != (object)value)
+                if (_testResultsFilter != value)
                 {
                     _testResultsFilter = value;
                     UpdateRequired = true;

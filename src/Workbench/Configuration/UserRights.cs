@@ -238,7 +238,7 @@ namespace EVRALIX.Workbench.Configuration
       {
          if (IsAdmin)
          {
-            RightsType rtype = SecurityRight.GetSecurityType((int)right);
+            RightsType rtype = SecurityRight.GetSecurityType(right);
             switch( rtype )
             { 
             case RightsType.Project:

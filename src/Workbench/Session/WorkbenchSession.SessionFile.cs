@@ -115,7 +115,7 @@ namespace EVRALIX.Workbench.Session
             MlReader reader = null;
             // The session is created before the file is checked. A missing or invalid file
             // therefore still returns an empty session rather than null.
-            WorkbenchSession newSession = new WorkbenchSession(diagnostic, (EVRALIX.Project.Diagnostics.DiagnosticProcedure)null, true);
+            WorkbenchSession newSession = new WorkbenchSession(diagnostic, null, true);
 
             try
             {
@@ -218,7 +218,7 @@ namespace EVRALIX.Workbench.Session
 
         public void InitializeReader(MlReader reader)
         {
-            object[] parameters = (object[])reader.Parameters;
+            object[] parameters = reader.Parameters;
 
             Filename = ((string)parameters[0]);
             loadOnlyGuid = (bool)(parameters[1] ?? false);

@@ -241,7 +241,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 cellStrings.Add(objArray);
             }
 
-            this.PostFillAndSelect(grid, cellStrings, currentItem, index, (List<bool[]>)null);
+            this.PostFillAndSelect(grid, cellStrings, currentItem, index, null);
         }
 
         private int SortActionsByProbabilityDescending(MaintenanceAction a1, MaintenanceAction a2)

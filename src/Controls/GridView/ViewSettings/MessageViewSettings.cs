@@ -948,7 +948,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 		/// </summary>
 		private static void SetMessageDisplayStyleCells(DataGridViewCell cell, string value)
 		{
-			if (MessageDisplayStyleClass.TryParse((string)value, out MessageDisplayStyle result))
+			if (MessageDisplayStyleClass.TryParse(value, out MessageDisplayStyle result))
 			{
 				cell.Value = result;
 			}
@@ -958,7 +958,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
 
 		private static void SetTextJustificationCells(DataGridViewCell cell, string value)
 		{
-			if (TextJustificationExtensions.TryParse((string)value, out TextJustification result))
+			if (TextJustificationExtensions.TryParse(value, out TextJustification result))
 			{
 				cell.Value = result;
 			}

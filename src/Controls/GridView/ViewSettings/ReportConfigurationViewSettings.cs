@@ -176,7 +176,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                 // values start at slot 2, and the array is two longer than SelectedColumns.
                 var rowObject = new object[SelectedColumns.Count + 2];
                 rowObject[0] = obj;
-                rowObject[1] = (obj as INameChanged).Name;
+                rowObject[1] = obj.Name;
 
                 for (int minorIndex = 0; minorIndex < columnCount; minorIndex++)
                 {
@@ -256,7 +256,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                         break;
                     }
 
-                    return (group as INameChanged).Name.ToLower().Contains(stringValue);
+                    return group.Name.ToLower().Contains(stringValue);
                 }
                 case "Is Default":
                 {

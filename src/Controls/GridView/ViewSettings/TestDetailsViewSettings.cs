@@ -648,7 +648,7 @@ namespace EVRALIX.Controls.GridView.ViewSettings
                             // then the legacy format, and only then the stored ParameterBehavior.
                             // That path is shown not bold. With any other source the stored value
                             // is shown in bold.
-                            if ((int)testDefaults.ParameterBehaviorSource == 0)
+                            if (testDefaults.ParameterBehaviorSource == 0)
                             {
                                 Attr attr = test != null ? test.Attributes.FindByName(testDefaults.ParameterAttribute) : null;
                                 string attrText = string.Empty;

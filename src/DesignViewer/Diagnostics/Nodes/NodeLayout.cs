@@ -766,7 +766,7 @@ namespace DesignViewer.Diagnostics.Nodes
                             if (exec.FailSteps.Count > 1)
                             {
                                 NextTestStep failStep = exec.FailSteps.ElementAt(this.FailOutcome - 1);
-                                TestOutcome outcome = exec.Test.Procedure.Outcomes.GetItem(failStep.Outcome_ID) as TestOutcome;
+                                TestOutcome outcome = exec.Test.Procedure.Outcomes.GetItem(failStep.Outcome_ID);
 
                                 // Each outcome row of a multi-outcome test is labelled with its
                                 // own outcome name. For example, a step described as "Check

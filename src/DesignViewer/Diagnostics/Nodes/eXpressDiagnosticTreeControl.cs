@@ -132,8 +132,8 @@ namespace DesignViewer.Diagnostics.Nodes
             // LParam packs the client coordinates as two unsigned 16-bit words, x in the low word
             // and y in the high word.
             int lp      = (int)m.LParam;
-            int x       = (int)( (ushort)( lp & 0xFFFF ) );
-            int y       = (int)( (ushort)( ( lp & 0xFFFF0000 ) >> 16 ) );
+            int x       = (ushort)(lp & 0xFFFF);
+            int y       = (ushort)((lp & 0xFFFF0000) >> 16);
             Point loc   = new Point( x, y );
 
             // The search runs from the end of the list, so where bounds overlap, the node added

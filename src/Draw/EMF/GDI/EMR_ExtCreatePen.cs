@@ -17,10 +17,10 @@ namespace EVRALIX.Draw.EMF.GDI
         public EMR_ExtCreatePen(EMFReader es, int size)
         {
             Index = es.Read_UINT32();
-            int offBmi = (int)es.Read_UINT32();
-            int bmiSize = (int)es.Read_UINT32();
-            int offBits = (int)es.Read_UINT32();
-            int bitmapSize = (int)es.Read_UINT32();
+            int offBmi = es.Read_UINT32();
+            int bmiSize = es.Read_UINT32();
+            int offBits = es.Read_UINT32();
+            int bitmapSize = es.Read_UINT32();
             Pen = new LogPenEx(es);
             // The 28 bytes are the 8-byte header plus five 32-bit fields, so for example a 24-byte
             // pen gives position 52.

@@ -630,7 +630,7 @@ namespace EVRALIX.Project.Design.Suspects
                 }
                 else
                 {
-                    if (!(((object)list[i]) is ItemList))
+                    if (!(list[i] is ItemList))
                         continue;
                     ItemList lst = (ItemList)list[i];
 
@@ -657,14 +657,14 @@ namespace EVRALIX.Project.Design.Suspects
                     if (t.Children.Count > 0)
                         AddToNodeList(node.Nodes, t.Children);
                 }
-                else if (((object)list[i]) is ItemList)
+                else if (list[i] is ItemList)
                 {
                     ItemList lst = (ItemList)list[i];
                     node = nodes.Add(new object[] { lst.Item, "", "", "" });
                     node.ImageIndex = 0;
                     if (lst.Children.Count > 0) AddToNodeList(node.Nodes, lst.Children);
                 }
-                else if (((object)list[i]) is FailureMode)
+                else if (list[i] is FailureMode)
                 {
                     FailureMode fm = (FailureMode)list[i];
                     node = nodes.Add(new object[] { fm, "", "", "" });
@@ -673,7 +673,7 @@ namespace EVRALIX.Project.Design.Suspects
                         Colors.FailureModeLight.ToColor();
                     node.DefaultCellStyle.SelectionForeColor = node.DefaultCellStyle.BackColor;
                 }
-                else if (((object)list[i]) is Function)
+                else if (list[i] is Function)
                 {
                     Function f = (Function)list[i];
                     node = nodes.Add(new object[] { f, "", "", "" });

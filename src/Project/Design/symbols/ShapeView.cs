@@ -334,7 +334,7 @@ namespace EVRALIX.Project.Design.symbols
 
             // Height over width for an unrotated symbol, width over height once a rotation is set.
             // A zero divisor in double arithmetic gives infinity or NaN rather than an exception.
-            var aspectRatio = (rotationIsSet ? (double)appearance.Symbol.Width / (double)appearance.Symbol.Height : (double)appearance.Symbol.Height / (double)appearance.Symbol.Width);
+            var aspectRatio = (rotationIsSet ? appearance.Symbol.Width / (double)appearance.Symbol.Height : appearance.Symbol.Height / (double)appearance.Symbol.Width);
             aspectRatio *= Constants.ONE;
 
             if (type == SymbolFlagType.Shape)

@@ -14,8 +14,8 @@ namespace EVRALIX.Project.Design.symbols
     /// </summary>
     internal class SymbolShape : ShapeVector, IDSISerializer, IXmlReader, IDSIEmbeddedSerializer
     {
-        private static readonly short FILEVER = (short)1;
-        private static readonly short EmbeddedFILEVER = (short)1;
+        private static readonly short FILEVER = 1;
+        private static readonly short EmbeddedFILEVER = 1;
         public static Color DefaultFillColor = Color.White;
 
         public override bool IsImage
@@ -30,7 +30,7 @@ namespace EVRALIX.Project.Design.symbols
         {
             get
             {
-                return (VectorType)((byte)0);
+                return (byte)0;
             }
         }
 
@@ -55,8 +55,8 @@ namespace EVRALIX.Project.Design.symbols
         public override void InitializeCoordinates()
         {
             base.InitializeCoordinates();
-            this.OutlineType = (OutlineType)(byte)0;
-            this.FillType = (FillType)(byte)0;
+            this.OutlineType = 0;
+            this.FillType = 0;
             this.ShapeType = (ShapeType)(byte)1;
         }
 
@@ -153,11 +153,11 @@ namespace EVRALIX.Project.Design.symbols
                 Color foregroundColor = Appearance.ForegroundColor;
                 // Fill type 2 replaces the appearance colour with the shared static
                 // DefaultFillColor, so changing that field affects every symbol.
-                if ((byte)this.FillType == (byte)2)
+                if ((byte)this.FillType == 2)
                     foregroundColor = SymbolShape.DefaultFillColor;
                 // Both branches leave the outline black; only whether an outline is drawn depends
                 // on OutlineType.
-                if ((byte)this.OutlineType == (byte)1)
+                if ((byte)this.OutlineType == 1)
                     color = Color.Black;
                 switch (this.ShapeType)
                 {

@@ -13,7 +13,7 @@ namespace EVRALIX.Project.Design.symbols
                     return vectorType;
             }
             // Unknown names fall back to value 0 instead of throwing.
-            return (VectorType)(byte)0;
+            return 0;
         }
     }
 }

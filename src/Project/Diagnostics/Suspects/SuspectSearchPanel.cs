@@ -151,7 +151,7 @@ namespace EVRALIX.Project.Diagnostics.Suspects
                     itemList.Children.Add(source);
                 }
             }
-            return BuildFromParent((object)itemList, failures, requiredAttributes, isolated);
+            return BuildFromParent(itemList, failures, requiredAttributes, isolated);
         }
     }
 
@@ -173,7 +173,7 @@ namespace EVRALIX.Project.Diagnostics.Suspects
                     RootFailure current = enumerator.Current;
                     // A null result, such as a source that is neither a parent-aware object nor an
                     // ItemList, is skipped instead of merged.
-                    ItemList item = SuspectItem.BuildFromParent((object)data.FailureModes.Get(current.SuspectID), failures, new List<EVRALIX.Project.Types.ValueTemplate>(), ResourceArrays.GetInt32Element(0) != 0);
+                    ItemList item = SuspectItem.BuildFromParent(data.FailureModes.Get(current.SuspectID), failures, new List<EVRALIX.Project.Types.ValueTemplate>(), ResourceArrays.GetInt32Element(0) != 0);
                     if (item != null)
                     {
                         ItemListExtensions.MergeChildItems(item, suspects);
@@ -193,7 +193,7 @@ namespace EVRALIX.Project.Diagnostics.Suspects
                 while (enumerator.MoveNext())
                 {
                     RootFailure current = enumerator.Current;
-                    ItemList item = SuspectItem.BuildFromParent((object)data.Functions.Get(current.SuspectID), failures, new List<EVRALIX.Project.Types.ValueTemplate>(), ResourceArrays.GetInt32Element(0) != 0);
+                    ItemList item = SuspectItem.BuildFromParent(data.Functions.Get(current.SuspectID), failures, new List<EVRALIX.Project.Types.ValueTemplate>(), ResourceArrays.GetInt32Element(0) != 0);
                     if (item != null)
                     {
                         ItemListExtensions.MergeChildItems(item, suspects);

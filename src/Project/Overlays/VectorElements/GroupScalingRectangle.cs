@@ -106,7 +106,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
       {
          // Screen pixels are divided by the view scale so all following maths is in the same units
          // as rectangle and editPoint.
-         PointF deviceCoordPoint = new PointF( (float)p.X / scale.XScale, (float)p.Y / scale.YScale );
+         PointF deviceCoordPoint = new PointF(p.X / scale.XScale, p.Y / scale.YScale );
          RectangleF rectangleF = new RectangleF();
          bool resize = true;
          switch ( this.EditType )
@@ -265,13 +265,13 @@ namespace EVRALIX.Project.Overlays.VectorElements
          // The rectangle is scaled into screen units. Each point is then shifted by p. Handles are
          // painted at all four corners, and the outline is drawn only when fill is set.
          RectangleF rectangleF = new RectangleF( this.rectangle.X * scale.XScale, this.rectangle.Y * scale.YScale, this.rectangle.Width * scale.XScale, this.rectangle.Height * scale.YScale );
-         this.PaintSelectionPoint( g, new System.Drawing.PointF( rectangleF.Left + (float)p.X, rectangleF.Top + (float)p.Y ) );
-         this.PaintSelectionPoint( g, new System.Drawing.PointF( rectangleF.Right + (float)p.X, rectangleF.Top + (float)p.Y ) );
-         this.PaintSelectionPoint( g, new System.Drawing.PointF( rectangleF.Right + (float)p.X, rectangleF.Bottom + (float)p.Y ) );
-         this.PaintSelectionPoint( g, new System.Drawing.PointF( rectangleF.Left + (float)p.X, rectangleF.Bottom + (float)p.Y ) );
+         this.PaintSelectionPoint( g, new System.Drawing.PointF( rectangleF.Left + p.X, rectangleF.Top + p.Y) );
+         this.PaintSelectionPoint( g, new System.Drawing.PointF( rectangleF.Right + p.X, rectangleF.Top + p.Y) );
+         this.PaintSelectionPoint( g, new System.Drawing.PointF( rectangleF.Right + p.X, rectangleF.Bottom + p.Y) );
+         this.PaintSelectionPoint( g, new System.Drawing.PointF( rectangleF.Left + p.X, rectangleF.Bottom + p.Y) );
          if ( fill )
          {
-            WindowsFormsUtils.DrawDottedRectangle( g, WindowsFormsUtils.BluePen, rectangleF.Left + (float)p.X, rectangleF.Top + (float)p.Y, rectangleF.Width, rectangleF.Height );
+            WindowsFormsUtils.DrawDottedRectangle( g, WindowsFormsUtils.BluePen, rectangleF.Left + p.X, rectangleF.Top + p.Y, rectangleF.Width, rectangleF.Height );
          }
       }
 

@@ -78,10 +78,10 @@ namespace EVRALIX.Project.Overlays.VectorElements
         {
             // The version is written under its own name ahead of the four points.
             info.AddValue(StringResolver.GetString(88127), OverlayCubicBezier.SerializationVersion);
-            info.AddValue(StringResolver.GetString(87045), (object) this.point1);
-            info.AddValue(StringResolver.GetString(88166), (object) this.point2);
-            info.AddValue(StringResolver.GetString(88387), (object) this.point3);
-            info.AddValue(StringResolver.GetString(88093), (object) this.point4);
+            info.AddValue(StringResolver.GetString(87045), this.point1);
+            info.AddValue(StringResolver.GetString(88166), this.point2);
+            info.AddValue(StringResolver.GetString(88387), this.point3);
+            info.AddValue(StringResolver.GetString(88093), this.point4);
         }
 
         public override string ToString()

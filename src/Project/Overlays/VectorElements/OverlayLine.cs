@@ -215,8 +215,8 @@ namespace EVRALIX.Project.Overlays.VectorElements
         {
             // Handles are drawn at both ends whether or not the line is selected; the origin
             // offset is added after scaling to file coordinates.
-            this.PaintSelectionPoint(g, new PointF(this.point1.X * scale.XScale + (float)origin.X, this.point1.Y * scale.YScale + (float)origin.Y));
-            this.PaintSelectionPoint(g, new PointF(this.point2.X * scale.XScale + (float)origin.X, this.point2.Y * scale.YScale + (float)origin.Y));
+            this.PaintSelectionPoint(g, new PointF(this.point1.X * scale.XScale + origin.X, this.point1.Y * scale.YScale + origin.Y));
+            this.PaintSelectionPoint(g, new PointF(this.point2.X * scale.XScale + origin.X, this.point2.Y * scale.YScale + origin.Y));
 
             // The line itself is drawn only when selected.
             if (selected)

@@ -50,7 +50,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 		{
 		}
 
-		public OverlayRectangle(int x, int y, int width, int height) : this((float)x, (float)y, (float)width, (float)height)
+		public OverlayRectangle(int x, int y, int width, int height) : this(x, y, width, (float)height)
 		{
 		}
 
@@ -116,7 +116,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 		public override void HandleInput(System.Drawing.Point p, bool drag, Scale scale)
 		{
 			// Converts the screen point to design units; a zero XScale or YScale yields infinity.
-			PointF pointF = new PointF((float)p.X / scale.XScale, (float)p.Y / scale.YScale);
+			PointF pointF = new PointF(p.X / scale.XScale, p.Y / scale.YScale);
 			if (base.IsCreating)
 			{
 				// The first non-drag input fixes the anchor; drag events before it are ignored.
@@ -256,10 +256,10 @@ namespace EVRALIX.Project.Overlays.VectorElements
 			// Corner handles are painted at scaled positions plus offset, whether or not the
 			// element itself is drawn.
 			RectangleF rectangle = new RectangleF(this.rectangle.X * scale.XScale, this.rectangle.Y * scale.YScale, this.rectangle.Width * scale.XScale, this.rectangle.Height * scale.YScale);
-			base.PaintSelectionPoint(graphics, new PointF(rectangle.X + (float)offset.X, rectangle.Y + (float)offset.Y));
-			base.PaintSelectionPoint(graphics, new PointF(rectangle.Right + (float)offset.X, rectangle.Y + (float)offset.Y));
-			base.PaintSelectionPoint(graphics, new PointF(rectangle.Right + (float)offset.X, rectangle.Bottom + (float)offset.Y));
-			base.PaintSelectionPoint(graphics, new PointF(rectangle.X + (float)offset.X, rectangle.Bottom + (float)offset.Y));
+			base.PaintSelectionPoint(graphics, new PointF(rectangle.X + offset.X, rectangle.Y + offset.Y));
+			base.PaintSelectionPoint(graphics, new PointF(rectangle.Right + offset.X, rectangle.Y + offset.Y));
+			base.PaintSelectionPoint(graphics, new PointF(rectangle.Right + offset.X, rectangle.Bottom + offset.Y));
+			base.PaintSelectionPoint(graphics, new PointF(rectangle.X + offset.X, rectangle.Bottom + offset.Y));
 			if (drawElement)
 			{
 				base.Draw(graphics, scale, offset);
@@ -281,7 +281,7 @@ namespace EVRALIX.Project.Overlays.VectorElements
 			// The version short is read but not checked; Write always puts FILEVER before the
 			// struct, and both sides must keep this order.
 			reader.ReadShort();
-			this.rectangle = (RectangleF)reader.ReadStruct();
+			this.rectangle = reader.ReadStruct();
 		}
 
 		public int Write(ProjectWriter writer)

@@ -30,7 +30,7 @@ namespace EVRALIX.Project.Tests.Implement
         /// Binary format version written first by Write; Read branches on it, so raise it when the
         /// field layout changes.
         /// </summary>
-        private static readonly short FILEVER = (short)3;
+        private static readonly short FILEVER = 3;
 
         public Implementation()
         {

@@ -70,7 +70,7 @@ namespace EVRALIX.Project.Tests.Implement
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion IEnumerable Members

@@ -10,7 +10,7 @@ namespace EVRALIX.Project.Tests.Implement
     /// </summary>
     public class StimulusCollection : IEnumerable<Stimulus>, IDSISerializer
     {
-        private static readonly short FILEVER = (short)5;
+        private static readonly short FILEVER = 5;
 
         private List<Stimulus> _list;
 
@@ -64,7 +64,7 @@ namespace EVRALIX.Project.Tests.Implement
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion IEnumerable Members

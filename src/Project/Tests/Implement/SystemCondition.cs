@@ -55,7 +55,7 @@ namespace EVRALIX.Project.Tests.Implement
 
       // Older records stop after the single slot; only files at or above FILEVER carry the two
       // counted exclusion lists.
-      if (fileVer >= (short)FILEVER)
+      if (fileVer >= FILEVER)
       {
         int count = reader.ReadInt32();
         for (int i = 0; i < count; i++)

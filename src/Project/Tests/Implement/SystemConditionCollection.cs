@@ -206,7 +206,7 @@ namespace EVRALIX.Project.Tests.Implement
 
         public void Sort()
         {
-            _list.Sort((SystemCondition s1, SystemCondition s2) => (((int)s1.ID).CompareTo((int)s2.ID)));
+            _list.Sort((SystemCondition s1, SystemCondition s2) => (s1.ID.CompareTo(s2.ID)));
         }
 
         #endregion

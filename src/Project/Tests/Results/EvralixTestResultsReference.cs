@@ -18,8 +18,8 @@ namespace EVRALIX.Project.Tests.Results
             }
         }
 
-        private static readonly short FILEVER = (short)2;
-        private static readonly short EmbeddedFILEVER = (short)2;
+        private static readonly short FILEVER = 2;
+        private static readonly short EmbeddedFILEVER = 2;
 
         /// <summary>
         /// Whether or not the test results should use the Contains Passes, and Fails properties

@@ -57,7 +57,7 @@ namespace EVRALIX.Project.Tests.Results
                 }
             }
 
-            return ((PdelMultiOutcomeMatchType)(0));
+            return 0;
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace EVRALIX.Project.Tests.Results
                 }
             }
 
-            return ((PdelMultiOutcomeMatchType)(0));
+            return 0;
         }
     }
 

@@ -14,8 +14,8 @@ namespace EVRALIX.Project.Tests.Results
 		/// decides which bytes it reads.
 		/// </summary>
 		private List<ResultDatumDefinition> _list;
-		private static readonly Int16 FILEVER = (Int16) 0x5;
-		private static readonly Int16 EmbeddedFILEVER = (Int16) 0x5;
+		private static readonly Int16 FILEVER = 0x5;
+		private static readonly Int16 EmbeddedFILEVER = 0x5;
 
 		public int Count{ get{ return _list.Count; } }
 		public ResultDatumDefinition this[int index]{ get{ return _list[index]; } }

@@ -115,7 +115,7 @@ namespace EVRALIX.Project.Tests.Results
 					EventHandler newHandler = (EventHandler)Delegate.Combine(previousHandler, value);
 					currentHandler = Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, previousHandler);
 				}
-				while ((object)currentHandler != (object)previousHandler);
+				while (currentHandler != (object)previousHandler);
 			}
 			remove
 			{
@@ -127,7 +127,7 @@ namespace EVRALIX.Project.Tests.Results
 					EventHandler newHandler = (EventHandler)Delegate.Remove(previousHandler, value);
 					currentHandler = Interlocked.CompareExchange(ref UpdateStateChanged, newHandler, previousHandler);
 				}
-				while ((object)currentHandler != (object)previousHandler);
+				while (currentHandler != (object)previousHandler);
 			}
 		}
 

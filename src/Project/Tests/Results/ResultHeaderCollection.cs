@@ -68,8 +68,8 @@ namespace EVRALIX.Project.Tests.Results
                 }
             }
         }
-        private static readonly short FILEVER = (short)2;
-        private static readonly short EmbeddedFILEVER = (short)2;
+        private static readonly short FILEVER = 2;
+        private static readonly short EmbeddedFILEVER = 2;
 
         public bool UpdateRequired
         {

@@ -134,7 +134,7 @@ namespace EVRALIX.Project.Tests.Results
 		{
 			get
 			{
-				return (TestResultsReference)_list[index];
+				return _list[index];
 			}
 		}
 
@@ -284,7 +284,7 @@ namespace EVRALIX.Project.Tests.Results
 		/// <param name="index"></param>
 		public void RemoveAt(int index)
 		{
-			TestResultsReference reference = (TestResultsReference) _list[index];
+			TestResultsReference reference = _list[index];
 			_list.RemoveAt(index);
 			reference.StateChanged -= Reference_UpdateStateChanged;
 
@@ -523,7 +523,7 @@ namespace EVRALIX.Project.Tests.Results
 
 			for (int i = 0; i < referenceCount; ++i)
 			{
-				TestResultsReference reference = (TestResultsReference)_list[i];
+				TestResultsReference reference = _list[i];
 
 				TestResultsType type = reference.ResultsType;
 
@@ -671,7 +671,7 @@ namespace EVRALIX.Project.Tests.Results
 
 			for (int i = 0; i < referenceCount; ++i)
 			{
-				TestResultsReference reference = (TestResultsReference)tempList[i];
+				TestResultsReference reference = tempList[i];
 
 				TestResultsType type = reference.ResultsType;
 
@@ -724,7 +724,7 @@ namespace EVRALIX.Project.Tests.Results
 		{
 			for (int i = 0; i < _list.Count; ++i)
 			{
-				TestResultsReference reference = (TestResultsReference)_list[i];
+				TestResultsReference reference = _list[i];
 
 				if (reference == targetReference)
 				{

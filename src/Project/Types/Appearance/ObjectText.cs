@@ -171,7 +171,7 @@ namespace EVRALIX.Project.Types.Appearance
                 case "FontSize":
                     // Size, anchors and rotation come in through ReadShort, so XML values are
                     // limited to the Int16 range.
-                    this.FontSize = (int)reader.ReadShort(NodeName);
+                    this.FontSize = reader.ReadShort(NodeName);
                     break;
                 case "TextColor":
                     var colorText = reader.ReadString(NodeName);
@@ -195,13 +195,13 @@ namespace EVRALIX.Project.Types.Appearance
                         this.VAlignment = vAlignment;
                     break;
                 case "XAnchor":
-                    this.XAnchor = (int)reader.ReadShort(NodeName);
+                    this.XAnchor = reader.ReadShort(NodeName);
                     break;
                 case "YAnchor":
-                    this.YAnchor = (int)reader.ReadShort(NodeName);
+                    this.YAnchor = reader.ReadShort(NodeName);
                     break;
                 case "TextRotate":
-                    this.TextRotate = (int)reader.ReadShort(NodeName);
+                    this.TextRotate = reader.ReadShort(NodeName);
                     break;
                 default:
                     return false;

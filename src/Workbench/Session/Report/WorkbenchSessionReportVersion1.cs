@@ -355,7 +355,7 @@ namespace EVRALIX.Workbench.Session.Report
                     return;
                 }
 
-                TextControlExtensions.FillReportTable(textControl, records, (float) CommonConstants.HalfWidth);
+                TextControlExtensions.FillReportTable(textControl, records, CommonConstants.HalfWidth);
                 TextControlExtensions.RestoreSelection(textControl);
                 TextControlExtensions.WriteTextField(textControl, Translator.GetResourceString(StringConstants.TechnicianHeader),
                     false, TabHeader.FontSizes.Medium, HorizontalAlignment.Left, TabHeader.Fonts.Regular, Colors.Black);
@@ -367,7 +367,7 @@ namespace EVRALIX.Workbench.Session.Report
             // In the separate layout, the source records are always written. The UUT and
             // technician tables follow only when enabled, and the procedure table only when it is
             // not empty.
-            TextControlExtensions.FillReportTable(textControl, sourceRecords, (float) CommonConstants.HalfWidth);
+            TextControlExtensions.FillReportTable(textControl, sourceRecords, CommonConstants.HalfWidth);
 
             TextControlExtensions.RestoreSelection(textControl);
             TextControlExtensions.WriteTextField(textControl, Translator.GetResourceString(StringConstants.UUT),
@@ -377,7 +377,7 @@ namespace EVRALIX.Workbench.Session.Report
             if (options.GeneralOptions.DisplayUUT)
             {
                 TextControlExtensions.FillReportTable(textControl,
-                    session.UUT.UUTRecords(options, session.CollectedTestResults), (float) CommonConstants.HalfWidth);
+                    session.UUT.UUTRecords(options, session.CollectedTestResults), CommonConstants.HalfWidth);
                 TextControlExtensions.RestoreSelection(textControl);
                 TextControlExtensions.WriteTextField(textControl, Translator.GetResourceString(StringConstants.TechnicianHeader),
                     false, TabHeader.FontSizes.Medium, HorizontalAlignment.Left, TabHeader.Fonts.Regular, Colors.Black);
@@ -388,7 +388,7 @@ namespace EVRALIX.Workbench.Session.Report
             {
                 TextControlExtensions.FillReportTable(textControl,
                     session.Technician.TechnicianRecords(options, session.CollectedTestResults),
-                    (float) CommonConstants.HalfWidth);
+                     CommonConstants.HalfWidth);
                 TextControlExtensions.RestoreSelection(textControl);
             }
 
@@ -397,7 +397,7 @@ namespace EVRALIX.Workbench.Session.Report
                 return;
             }
 
-            TextControlExtensions.FillReportTable(textControl, repeatProcedureNames, (float) CommonConstants.HalfWidth);
+            TextControlExtensions.FillReportTable(textControl, repeatProcedureNames, CommonConstants.HalfWidth);
             TextControlExtensions.RestoreSelection(textControl);
         }
 
@@ -520,23 +520,23 @@ namespace EVRALIX.Workbench.Session.Report
             // The first column gets whatever width remains after the fixed columns. It is
             // textWidth minus the start-time and result widths, minus the optional source and
             // value widths. The value column also uses ResultColumn as its width.
-            var optionalWidth = (expectedValue ? (float) TableColumn.TestResultByColumn : 0f) +
-                                (resultValue ? (float) TableColumn.ResultColumn : 0f);
+            var optionalWidth = (expectedValue ? TableColumn.TestResultByColumn : 0f) +
+                                (resultValue ? TableColumn.ResultColumn : 0f);
 
             table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips(
                 (float) (textWidth - (TableColumn.TestNumberColumn + TableColumn.ResultColumn) - optionalWidth));
-            table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips((float) TableColumn.TestNumberColumn);
+            table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips(TableColumn.TestNumberColumn);
 
             if (expectedValue)
             {
-                table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips((float) TableColumn.TestResultByColumn);
+                table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips(TableColumn.TestResultByColumn);
             }
 
-            table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips((float) TableColumn.ResultColumn);
+            table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips(TableColumn.ResultColumn);
 
             if (resultValue)
             {
-                table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips((float) TableColumn.ResultColumn);
+                table.Columns.GetItem(column++).Width = TextControlExtensions.ToTwips(TableColumn.ResultColumn);
             }
 
             column = 1;
@@ -730,7 +730,7 @@ namespace EVRALIX.Workbench.Session.Report
 
             // The name column has a fixed width and the comment column takes the rest of the text
             // width.
-            table.Columns.GetItem(1).Width = TextControlExtensions.ToTwips((float) TableColumn.ResultRunColumn);
+            table.Columns.GetItem(1).Width = TextControlExtensions.ToTwips(TableColumn.ResultRunColumn);
             table.Columns.GetItem(2).Width =
                 TextControlExtensions.ToTwips((float) (textWidth - TableColumn.ResultRunColumn));
 
@@ -789,7 +789,7 @@ namespace EVRALIX.Workbench.Session.Report
                     // Comment rows are indented by the ExpectedResultColumn width so they read as
                     // belonging to the repair above.
                     cell.CellFormat.LeftTextDistance =
-                        TextControlExtensions.ToTwips((float) TableColumn.ExpectedResultColumn);
+                        TextControlExtensions.ToTwips(TableColumn.ExpectedResultColumn);
                 }
             }
 
@@ -853,7 +853,7 @@ namespace EVRALIX.Workbench.Session.Report
 
             table.Columns.GetItem(1).Width =
                 TextControlExtensions.ToTwips((float) (textWidth - TableColumn.IterationCountColumn));
-            table.Columns.GetItem(2).Width = TextControlExtensions.ToTwips((float) TableColumn.IterationCountColumn);
+            table.Columns.GetItem(2).Width = TextControlExtensions.ToTwips(TableColumn.IterationCountColumn);
 
             var row = 1;
 
@@ -914,7 +914,7 @@ namespace EVRALIX.Workbench.Session.Report
                     TextControlExtensions.WriteCellText(repairCell, repair.Name, textControl, HorizontalAlignment.Left,
                         false, VerticalAlignment.Center);
                     repairCell.CellFormat.LeftTextDistance =
-                        TextControlExtensions.ToTwips((float) TableColumn.ExpectedResultColumn);
+                        TextControlExtensions.ToTwips(TableColumn.ExpectedResultColumn);
                 }
             }
 
@@ -993,7 +993,7 @@ namespace EVRALIX.Workbench.Session.Report
 
             table.Columns.GetItem(1).Width =
                 TextControlExtensions.ToTwips((float) (textWidth - TableColumn.IterationCountColumn));
-            table.Columns.GetItem(2).Width = TextControlExtensions.ToTwips((float) TableColumn.IterationCountColumn);
+            table.Columns.GetItem(2).Width = TextControlExtensions.ToTwips(TableColumn.IterationCountColumn);
 
             var row = 1;
 
@@ -1047,7 +1047,7 @@ namespace EVRALIX.Workbench.Session.Report
                     TextControlExtensions.WriteCellText(repairCell, repair.Name, textControl, HorizontalAlignment.Left,
                         false, VerticalAlignment.Center);
                     repairCell.CellFormat.LeftTextDistance =
-                        TextControlExtensions.ToTwips((float) TableColumn.ExpectedResultColumn);
+                        TextControlExtensions.ToTwips(TableColumn.ExpectedResultColumn);
                 }
             }
 
@@ -1469,7 +1469,7 @@ namespace EVRALIX.Workbench.Session.Report
 
             if (options.GeneralOptions.DisplayCost)
             {
-                table.Columns.GetItem(column).Width = TextControlExtensions.ToTwips((float) TableColumn.ResultColumn);
+                table.Columns.GetItem(column).Width = TextControlExtensions.ToTwips(TableColumn.ResultColumn);
                 TextControlExtensions.WriteCellText(table.Cells.GetItem(1, column),
                     Translator.GetResourceString(StringConstants.TitleCost), textControl,
                     HorizontalAlignment.Center, true, VerticalAlignment.Top);
@@ -1478,7 +1478,7 @@ namespace EVRALIX.Workbench.Session.Report
 
             if (options.GeneralOptions.DisplayTime)
             {
-                table.Columns.GetItem(column).Width = TextControlExtensions.ToTwips((float) TableColumn.ResultColumn);
+                table.Columns.GetItem(column).Width = TextControlExtensions.ToTwips(TableColumn.ResultColumn);
                 TextControlExtensions.WriteCellText(table.Cells.GetItem(1, column),
                     Translator.GetResourceString(StringConstants.TitleTime), textControl,
                     HorizontalAlignment.Center, true, VerticalAlignment.Top);
@@ -1488,7 +1488,7 @@ namespace EVRALIX.Workbench.Session.Report
             if (options.GeneralOptions.DisplayProbability)
             {
                 table.Columns.GetItem(column).Width =
-                    TextControlExtensions.ToTwips((float) TableColumn.TestResultByColumn);
+                    TextControlExtensions.ToTwips(TableColumn.TestResultByColumn);
                 TextControlExtensions.WriteCellText(table.Cells.GetItem(1, column),
                     Translator.GetResourceString(StringConstants.TitleProbability), textControl,
                     HorizontalAlignment.Center, true, VerticalAlignment.Top);

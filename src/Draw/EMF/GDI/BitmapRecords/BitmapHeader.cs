@@ -80,7 +80,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
 			ImageSize = a.ReadInt32();
 			if (ImageSize == 0)
 			{
-				ImageSize = ((Width * (int)BitCount + 31 & -32) >> 3) * System.Math.Abs(Height);
+				ImageSize = ((Width * BitCount + 31 & -32) >> 3) * System.Math.Abs(Height);
 			}
 			XPelsPerMeter = a.ReadInt32();
 			YPelsPerMeter = a.ReadInt32();

@@ -87,7 +87,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
             name = reader.ReadTrimmedString(32);
             // The height is used directly as the em size because the font is created with
             // GraphicsUnit.Pixel.
-            pointSize = (float)height;
+            pointSize = height;
             // Only a value of exactly 2700 in the field stored as Weight turns on vertical text.
             verticalFont = this.Weight == 2700;
             this.font = new Font(name, pointSize, style, GraphicsUnit.Pixel, charSet, verticalFont);

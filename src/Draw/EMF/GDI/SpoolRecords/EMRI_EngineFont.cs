@@ -22,7 +22,7 @@ namespace EVRALIX.Draw.EMF.GDI.SpoolRecords
 		{
 			Type1ID = a.ReadUInt32();
 			uint fileCount = a.ReadUInt32();
-			if ((long)fileCount * 4L > d)
+			if (fileCount * 4L > d)
 			{
 				throw new InvalidDataException();
 			}
