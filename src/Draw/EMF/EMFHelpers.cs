@@ -5,7 +5,7 @@ using System.Diagnostics;
 
 namespace EVRALIX.Draw.EMF
 {
-    // One-line helpers the EMF records call; each hands on to the plain BCL call.
+    // Helpers the EMF records call.
 
     internal static class DRTConsoleApp { public static void DebugException(Exception ex) => Debug.WriteLine(ex); }
 
