@@ -138,7 +138,6 @@ namespace EVRALIX.DataConverters.DASH
         public const string Defined_as = "Defined as";
     }
 
-    internal static class StringEquality { public static bool AreDifferent(string a, string b) => !string.Equals(a, b); }
     internal static class ClauseWriter { public static void AppendClause(StringBuilder sb, string label, string value) => sb.Append(label).Append(value); }
 
     internal static class BoolParser

@@ -49,8 +49,8 @@ namespace EVRALIX.DataConverters.DASH
         /// change, and null on both sides does not.
         /// </summary>
         public override bool HasLimitedChange => base.HasLimitedChange
-            || StringEquality.AreDifferent(Function, OriginalFunction)
-            || StringEquality.AreDifferent(Time, OriginalTime)
+            || !string.Equals(Function, OriginalFunction)
+            || !string.Equals(Time, OriginalTime)
             || (Statement == null ? OriginalStatement != null : (OriginalStatement == null || !Equals(Statement, OriginalStatement)))
             || ProgressBar != OriginalProgressBar;
 

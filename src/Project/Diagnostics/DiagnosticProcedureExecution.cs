@@ -118,11 +118,11 @@ namespace EVRALIX.Project.Diagnostics
         {
             NextTestStep nts;
 
-            if (StringMatcher.AreEqual(NodeName, "Message"))
+            if (string.Equals(NodeName, "Message"))
                 Messages.Add(reader.ReadClassData<Message>(NodeName));
-            else if (StringMatcher.AreEqual(NodeName, "ID"))
+            else if (string.Equals(NodeName, "ID"))
                 ID = DiagStratIDs.StratIDs.GetIntID(reader.ElementValue());
-            else if (StringMatcher.AreEqual(NodeName, "NextStep"))
+            else if (string.Equals(NodeName, "NextStep"))
             {
                 // The ID element must be imported before any NextStep, because the procedure IDs
                 // passed on to each next step are looked up by the current ID; if no match is
@@ -134,7 +134,7 @@ namespace EVRALIX.Project.Diagnostics
 
                 NextSteps.Add(nts);
             }
-            else if (StringMatcher.AreEqual(NodeName, "TestID"))
+            else if (string.Equals(NodeName, "TestID"))
                 TestID = reader.ReadInt32(NodeName);
             else
                 return false;

@@ -101,11 +101,6 @@ namespace EVRALIX.Project.Diagnostics
     {
         public static int WriteMarker(ProjectWriter writer, int value) => writer.Write(value);
     }
-
-    internal static class StringMatcher
-    {
-        public static bool AreEqual(string a, string b) => string.Equals(a, b, StringComparison.Ordinal);
-    }
 }
 
 namespace EVRALIX.Project.Diagnostics

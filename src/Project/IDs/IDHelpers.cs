@@ -13,11 +13,6 @@ namespace EVRALIX.Project.IDs
         }
     }
 
-    internal static class StringChecker
-    {
-        public static bool IsBlank(string text) => string.IsNullOrWhiteSpace(text);
-    }
-
     internal static class StringHasher
     {
         /// <summary>Ordinal FNV-1a hash: the same text gives the same hash in every run.</summary>

@@ -150,7 +150,7 @@ namespace EVRALIX.Project.IDs
             // Receives the parsed value when the identifier is numeric.
             Int32 key = 0;
 
-            Boolean isXPath = !StringChecker.IsBlank(xPath);
+            Boolean isXPath = !string.IsNullOrWhiteSpace(xPath);
 
             if (!isXPath)
             {
@@ -246,7 +246,7 @@ namespace EVRALIX.Project.IDs
         /// </summary>
         public Int32 GetIndex(String xPath)
         {
-            Boolean isXPath = !StringChecker.IsBlank(xPath);
+            Boolean isXPath = !string.IsNullOrWhiteSpace(xPath);
 
             if (!isXPath)
             {
@@ -319,7 +319,7 @@ namespace EVRALIX.Project.IDs
 
         public ID GetID(String xPath)
         {
-            Boolean isXPath = !StringChecker.IsBlank(xPath);
+            Boolean isXPath = !string.IsNullOrWhiteSpace(xPath);
 
             if (!isXPath)
             {

@@ -121,24 +121,24 @@ namespace EVRALIX.Project.Types
 
 		public virtual bool Import(MlReader reader, string arg_BaseName)
 		{
-			if(XmlUtil.MatchNodeNam(arg_BaseName, MlKeys.Outcome_ID))
+			if(string.Equals(arg_BaseName, MlKeys.Outcome_ID))
 			{
 				// The XML holds an external id; the loader maps it to the integer ID.
 				ID = ProjectLoader.loader.FindTestOutcomeIntID(reader.ReadElementContent(arg_BaseName));
 			}
-			else if(XmlUtil.MatchNodeNam(arg_BaseName, MlKeys.Outcome_Value))
+			else if(string.Equals(arg_BaseName, MlKeys.Outcome_Value))
 			{
 				reader.ReadElement(new MlReader.Import(ImportValue), arg_BaseName, Error_ValueError);
 			}
-			else if(XmlUtil.MatchNodeNam(arg_BaseName, MlKeys.Outcome_Name))
+			else if(string.Equals(arg_BaseName, MlKeys.Outcome_Name))
 			{
 				Name = reader.ReadElementContent(arg_BaseName);
 			}
-			else if(XmlUtil.MatchNodeNam(arg_BaseName, MlKeys.Outcome_Description))
+			else if(string.Equals(arg_BaseName, MlKeys.Outcome_Description))
 			{
 				Description = reader.ReadElementContent(arg_BaseName);
 			}
-			else if(XmlUtil.MatchNodeNam(arg_BaseName, MlKeys.Outcome_InterpretationID))
+			else if(string.Equals(arg_BaseName, MlKeys.Outcome_InterpretationID))
 			{
 				Interpretation_ID = ProjectLoader.loader.FindInterpretationIntID(reader.ReadElementContent(arg_BaseName));
 			}
@@ -152,11 +152,11 @@ namespace EVRALIX.Project.Types
 
 		private bool ImportValue(MlReader reader, string NodeName)
 		{
-			if(XmlUtil.MatchNodeNam(NodeName, MlKeys.PrimitiveValue))
+			if(string.Equals(NodeName, MlKeys.PrimitiveValue))
 			{
 				this.Value = reader.ReadClassData<PrimitiveValue>(NodeName);
 			}
-			else if(XmlUtil.MatchNodeNam(NodeName, MlKeys.CustomValue))
+			else if(string.Equals(NodeName, MlKeys.CustomValue))
 			{
 				this.Value = reader.ReadClassData<CustomValue>(NodeName);
 			}

@@ -136,11 +136,6 @@ namespace EVRALIX.Project.Types
         public const string Outcome_InterpretationID = "InterpretationID", PrimitiveValue = "PrimitiveValue", CustomValue = "CustomValue";
     }
 
-    internal static class XmlUtil
-    {
-        public static bool MatchNodeNam(string nodeName, string key) => string.Equals(nodeName, key);
-    }
-
     internal static class OutcomeXmlWriterExtensions
     {
         public static void OpenNode(this System.Xml.XmlWriter writer, string name) => writer.WriteStartElement(name);

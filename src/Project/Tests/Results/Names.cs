@@ -76,12 +76,6 @@ namespace EVRALIX.Project.Tests.Results
         public static int WriteBool(ProjectWriter writer, bool value) => writer.Write(value);
     }
 
-    internal static class Str
-    {
-        public static bool Identical(string a, string b) => string.Equals(a, b, StringComparison.Ordinal);
-        public static bool NotEmpty(string s) => !string.IsNullOrEmpty(s);
-    }
-
     internal static class DXmlSerialize
     {
         public static string FilenameImport(MlReader reader, string element) => reader.ReadStringData(element);

@@ -134,7 +134,7 @@ namespace EVRALIX.Project.Tests.Results {
 			// The base class gets the first chance at each element; only elements it does not
 			// consume are handled here.
 			if (base.Import(reader, element)) { return true; }
-			if (Str.Identical(element, XmlConstants.PDEL_TEST_RESULTS) || Str.Identical(element, XmlConstants.PDEL_LIMITS)) {
+			if (string.Equals(element, XmlConstants.PDEL_TEST_RESULTS) || string.Equals(element, XmlConstants.PDEL_LIMITS)) {
 				try {
 					// A missing or unrecognised limits type is swallowed and the previous value
 					// kept, so the filename is still read.
@@ -148,20 +148,20 @@ namespace EVRALIX.Project.Tests.Results {
 				}
 				return true;
 			}
-			if (Str.Identical(element, XmlConstants.PDEL_TEST_RESULTS_TYPE)) {
+			if (string.Equals(element, XmlConstants.PDEL_TEST_RESULTS_TYPE)) {
 				// An unknown stored value parses to None, so BuildMatches then adds no matches.
 				_pdelTestResultsType = PdelTestResultsTypeClass.ParseTestResultsType(DXmlSerialize.FilenameImport(reader, element));
 				return true;
 			}
-			if (Str.Identical(element, XmlConstants.PDEL_RESULTS_ATTRIBUTE)) {
+			if (string.Equals(element, XmlConstants.PDEL_RESULTS_ATTRIBUTE)) {
 				_resultsAttribute = DXmlSerialize.FilenameImport(reader, element);
 				return true;
 			}
-			if (Str.Identical(element, XmlConstants.PDEL_RESULTS_EXTENSION)) {
+			if (string.Equals(element, XmlConstants.PDEL_RESULTS_EXTENSION)) {
 				_resultsExtension = DXmlSerialize.FilenameImport(reader, element);
 				return true;
 			}
-			if (Str.Identical(element, XmlConstants.PDEL_MULTI_OUTCOME_MATCH_TYPE)) {
+			if (string.Equals(element, XmlConstants.PDEL_MULTI_OUTCOME_MATCH_TYPE)) {
 				_multiOutcomeMatchType = PdelMultiOutcomeMatchTypeClass.FromStringValue(DXmlSerialize.FilenameImport(reader, element));
 				return true;
 			}
@@ -190,7 +190,7 @@ namespace EVRALIX.Project.Tests.Results {
 			writer.WriteElementString(XmlConstants.LIMITS_TYPE, _limitsType.ToString());
 			// With PdelCriteria limits the filename is never written, even if one is set.
 			if (_limitsType != LimitsType.PdelCriteria) {
-				if (Str.NotEmpty(_limitsFilename)) {
+				if (!string.IsNullOrEmpty(_limitsFilename)) {
 					writer.WriteCData(_limitsFilename);
 				}
 			}
@@ -230,7 +230,7 @@ namespace EVRALIX.Project.Tests.Results {
 							foreach (Test test in pd.Tests) {
 								Attr attr = test.Attributes.Get(AttributeName);
 								if (attr != null) {
-									if (Str.NotEmpty(attr.Value)) {
+									if (!string.IsNullOrEmpty(attr.Value)) {
 										string s = attr.Value;
 										if (UseMatchList) {
 											if (delimit) {
@@ -245,7 +245,7 @@ namespace EVRALIX.Project.Tests.Results {
 											// empty fields from doubled delimiters are skipped.
 											for (int i = fields.Length; --i >= 0; ) {
 												s = fields[i];
-												if (Str.NotEmpty(s)) { matches.Add(test, s); }
+												if (!string.IsNullOrEmpty(s)) { matches.Add(test, s); }
 											}
 										} else {
 											matches.Add(test, s);
@@ -262,7 +262,7 @@ namespace EVRALIX.Project.Tests.Results {
 					foreach (Test test in pd.Tests) {
 						Attr attr = test.Attributes.Get(_resultsAttribute);
 						if (attr != null) {
-							if (Str.NotEmpty(attr.Value)) {
+							if (!string.IsNullOrEmpty(attr.Value)) {
 								string s = attr.Value;
 								if (UseMatchList) {
 									if (delimit) {
@@ -271,7 +271,7 @@ namespace EVRALIX.Project.Tests.Results {
 									string[] fields = s.Split(delimeters, StringSplitOptions.None);
 									for (int i = fields.Length; --i >= 0; ) {
 										s = fields[i];
-										if (Str.NotEmpty(s)) { matches.Add(test, s); }
+										if (!string.IsNullOrEmpty(s)) { matches.Add(test, s); }
 									}
 								} else {
 									matches.Add(test, s);
@@ -293,7 +293,7 @@ namespace EVRALIX.Project.Tests.Results {
 							case IDMatchType.TestAttribute:
 								Attr attr = test.Attributes.Get(AttributeName);
 								if (attr != null) {
-									if (Str.NotEmpty(attr.Value)) {
+									if (!string.IsNullOrEmpty(attr.Value)) {
 										name = attr.Value;
 										if (UseMatchList) {
 											if (delimit) {
@@ -302,7 +302,7 @@ namespace EVRALIX.Project.Tests.Results {
 											string[] fields = name.Split(delimeters, StringSplitOptions.None);
 											for (int i = fields.Length; --i >= 0; ) {
 												name = fields[i];
-												if (Str.NotEmpty(name)) {
+												if (!string.IsNullOrEmpty(name)) {
 													// Each list entry gets the extension appended
 													// separately: "A;B" with ".txt" gives "B.txt" then
 													// "A.txt" when the delimiter is ";".
@@ -412,7 +412,7 @@ namespace EVRALIX.Project.Tests.Results {
 			// Returns the first member whose string value matches, falling back to None when none
 			// does.
 			foreach (PdelTestResultsType e in Enum.GetValues(typeof(PdelTestResultsType))) {
-				if (Str.Identical(e.GetStringValue(), a)) { return e; }
+				if (string.Equals(e.GetStringValue(), a)) { return e; }
 			}
 			return PdelTestResultsType.None;
 		}
@@ -426,7 +426,7 @@ namespace EVRALIX.Project.Tests.Results {
 			// Returns the first member whose description matches, falling back to None when none
 			// does.
 			foreach (PdelTestResultsType e in Enum.GetValues(typeof(PdelTestResultsType))) {
-				if (Str.Identical(e.GetDescription(), a)) { return e; }
+				if (string.Equals(e.GetDescription(), a)) { return e; }
 			}
 			return PdelTestResultsType.None;
 		}
