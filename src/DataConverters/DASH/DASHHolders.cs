@@ -131,7 +131,7 @@ namespace EVRALIX.DataConverters.DASH
     }
 
     /// <summary>Shorthand condition text: the separator between conditions and the "defined as" wording.</summary>
-    internal static class awspStringLiterals
+    internal static class ShorthandConditionText
     {
         public const string ConditionSeparator = "!";
         public const string Defined_as_ = "Defined as ";

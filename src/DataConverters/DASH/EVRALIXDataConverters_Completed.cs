@@ -343,7 +343,7 @@ namespace EVRALIX.DataConverters.DASH
                 // The separator is added whenever the builder already holds text, including text
                 // that was there before this call, not only between conditions of this collection.
                 if (sb.Length > 0)
-                    sb.Append(awspStringLiterals.ConditionSeparator);
+                    sb.Append(ShorthandConditionText.ConditionSeparator);
                 condition.AppendOperator(sb);
             }
         }
@@ -405,7 +405,7 @@ namespace EVRALIX.DataConverters.DASH
         {
             // Only the '!' separator splits the string, so other characters inside a condition
             // are kept whole.
-            string cond = sconditions.Replace(awspStringLiterals.Defined_as_, awspStringLiterals.Defined_as);
+            string cond = sconditions.Replace(ShorthandConditionText.Defined_as_, ShorthandConditionText.Defined_as);
             string[] fields = cond.Split(new char[] { '!' });
             TestConditionCollection conditions = new TestConditionCollection();
 
