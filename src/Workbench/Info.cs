@@ -462,25 +462,38 @@ namespace EVRALIX.Workbench
 
     private sealed class DiagnosticSerializationBinder : SerializationBinder
     {
+      // The framework types the diagnostic's serializable classes hold, besides primitives and enums.
+      private static readonly Type[] AllowedFrameworkTypes =
+      {
+        typeof(string), typeof(Guid), typeof(DateTime), typeof(List<>),
+        typeof(System.Drawing.Color), typeof(System.Drawing.Font), typeof(System.Drawing.Point),
+        typeof(System.Drawing.PointF), typeof(System.Drawing.Rectangle)
+      };
+
       public override Type BindToType(string assemblyName, string typeName)
       {
-        string name = new AssemblyName(assemblyName).Name;
+        Type type = Type.GetType(typeName + ", " + assemblyName);
 
-        bool allowed = name.StartsWith("EVRALIX", StringComparison.OrdinalIgnoreCase)
-                       || name == typeof(WorkbenchDiagnostic).Assembly.GetName().Name
-                       || name == "mscorlib"
-                       || name == "System"
-                       || name == "System.Drawing";
-
-        if (!allowed
-            || typeName.StartsWith("System.DelegateSerializationHolder", StringComparison.Ordinal)
-            || typeName.StartsWith("System.Security.", StringComparison.Ordinal)
-            || typeName.StartsWith("System.Reflection.", StringComparison.Ordinal))
+        if (type == null || !IsAllowed(type))
         {
           throw new SerializationException("The type " + typeName + " is not allowed in a diagnostic file.");
         }
 
-        return Type.GetType(typeName + ", " + assemblyName);
+        return type;
+      }
+
+      // Array elements and generic arguments are checked as well as the type itself.
+      private static bool IsAllowed(Type type)
+      {
+        if (type.HasElementType)
+          return IsAllowed(type.GetElementType());
+
+        if (type.IsGenericType && !type.IsGenericTypeDefinition)
+          return IsAllowed(type.GetGenericTypeDefinition()) && Array.TrueForAll(type.GetGenericArguments(), IsAllowed);
+
+        return type.Assembly == typeof(WorkbenchDiagnostic).Assembly
+               || type.Assembly.GetName().Name.StartsWith("EVRALIX", StringComparison.OrdinalIgnoreCase)
+               || type.IsPrimitive || type.IsEnum || Array.IndexOf(AllowedFrameworkTypes, type) >= 0;
       }
     }
   }

@@ -382,5 +382,18 @@ namespace DesignViewer.Tests
             Assert.Equal("Information Icon", converter.ConvertToString(MessageIcon.Info));
             Assert.Equal(MessageIcon.Gear, converter.ConvertFromString("Gear Icon"));
         }
+
+        // A legacy binary diagnostic binds only the diagnostic's own types and the framework data types they hold.
+        [Fact]
+        public void LegacyDiagnosticFileBindsNoOtherFrameworkTypes()
+        {
+            var binder = (System.Runtime.Serialization.SerializationBinder)Activator.CreateInstance(typeof(EVRALIX.Workbench.WorkbenchDiagnostic)
+                .GetNestedType("DiagnosticSerializationBinder", System.Reflection.BindingFlags.NonPublic));
+            Type Bind(Type type) => binder.BindToType(type.Assembly.FullName, type.FullName);
+            Assert.Equal(typeof(System.Collections.Generic.List<Color>), Bind(typeof(System.Collections.Generic.List<Color>)));
+            Assert.Equal(typeof(MessageSet[]), Bind(typeof(MessageSet[])));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => Bind(typeof(System.IO.FileInfo)));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => Bind(typeof(System.Collections.Generic.List<Padding>)));
+        }
     }
 }
