@@ -331,11 +331,11 @@ namespace EVRALIX.Workbench.Configuration
                 else
                     high = mid;
             }
-            // Grants by presence only. The entry's Value or Allowed state is not consulted.
+            // A stored right answers with its Allowed state; an absent right counts as denied.
             if (low < Count)
             {
                 if (_list[low].RightID == right_id)
-                    return true;
+                    return _list[low].Allowed;
             }
             return false;
         }
