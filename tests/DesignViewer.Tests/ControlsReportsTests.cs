@@ -151,6 +151,28 @@ namespace DesignViewer.Tests
             Assert.False((bool)t.GetProperty("UpdateRequired").GetValue(read)); // reading sets no change flag
         }
 
+        [Fact]
+        public void ASelectionThatGoesEmptyTellsItsListeners()
+        {
+            var fills = new Action<SelectedObjectCollection2>[]
+            {
+                s => s.Fill((SelectedNodeCollection)null, (EVRALIX.Workbench.WorkbenchDiagnostic)null),
+                s => s.Fill((SelectedTreeNodeCollection)null, (EVRALIX.Workbench.WorkbenchDiagnostic)null),
+                s => s.Fill((SelectedNodeCollection)null, (ProjectData)null),
+                s => s.Fill((SelectedTreeNodeCollection)null, (ProjectData)null),
+            };
+            foreach (var fill in fills)
+            {
+                var selected = new SelectedObjectCollection2();
+                selected.AddTestGroup(new TestGroup { ID = 4, Name = "Power" });
+                int changes = 0;
+                selected.ObjectsChanged += (sender, e) => changes++;
+                fill(selected);
+                Assert.Empty(selected.TestGroups);
+                Assert.Equal(1, changes);
+            }
+        }
+
         /// <summary>As the grid view joins them: the selection, the view settings' column tree (RadTreeView), the grid rows.</summary>
         [Fact]
         public void ASelectedTestGroupFillsTheGridWithTheColumnsTickedInATelerikTree()

@@ -310,12 +310,11 @@ namespace EVRALIX.Collections.SelectedObjects
                 objClear = true;
             }
 
-            // A null or empty selection raises ObjectsChanged only when nothing was cleared. When
-            // a non-empty selection goes empty, Clear runs but no event is raised, so listeners
-            // keep showing the old selection until the next non-empty Fill.
+            // A null or empty selection raises ObjectsChanged only when something was cleared, so
+            // listeners drop the old selection when a non-empty selection goes empty.
             if (nodeCollection == null || nodeCollection.Count == 0)
             {
-                if (!objClear)
+                if (objClear)
                 {
                     OnSelectedObjectsChanged(EventArgs.Empty);
                 }
@@ -435,7 +434,7 @@ namespace EVRALIX.Collections.SelectedObjects
 
             if (nodeCollection == null || nodeCollection.Count == 0)
             {
-                if (!objClear)
+                if (objClear)
                 {
                     OnSelectedObjectsChanged(EventArgs.Empty);
                 }
@@ -529,7 +528,7 @@ namespace EVRALIX.Collections.SelectedObjects
         {
             bool objClear = false;
             // Same rule as the workbench overloads: a non-empty selection that becomes empty is
-            // cleared without raising ObjectsChanged.
+            // cleared and raises ObjectsChanged.
             if (HasObjectsOrTypes)
             {
                 Clear();
@@ -538,7 +537,7 @@ namespace EVRALIX.Collections.SelectedObjects
 
             if (nodeCollection == null || nodeCollection.Count == 0)
             {
-                if (!objClear)
+                if (objClear)
                 {
                     OnSelectedObjectsChanged(EventArgs.Empty);
                 }
@@ -629,7 +628,7 @@ namespace EVRALIX.Collections.SelectedObjects
 
             if (nodeCollection == null || nodeCollection.Count == 0)
             {
-                if (!objClear)
+                if (objClear)
                 {
                     OnSelectedObjectsChanged(EventArgs.Empty);
                 }
