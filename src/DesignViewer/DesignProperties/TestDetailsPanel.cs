@@ -715,8 +715,8 @@ namespace DesignViewer.DesignProperties
             this.covrImages.Images.Add(Properties.Resources.FailureMode);
             this.covrImages.Images.Add(Properties.Resources.Function);
 
-            // The covImages list is filled in its own order and read by the same literal indexes
-            // as covrImages. Reordering either list changes which picture a coverage node shows.
+            // The covImages list is filled in the covrImages order and read by the same literal
+            // indexes. Reordering either list changes which picture a coverage node shows.
             using (var svgStream =
                 assembly.GetManifestResourceStream(
                     "DesignViewer.DesignPropertiesUI.Resources.FolderClosed.svg"))
@@ -731,6 +731,12 @@ namespace DesignViewer.DesignProperties
             }
             using (var svgStream =
                 assembly.GetManifestResourceStream(
+                    "DesignViewer.DesignPropertiesUI.Resources.Item.svg"))
+            {
+                this.covImages.Add(RadSvgImage.LoadFromStream(svgStream));
+            }
+            using (var svgStream =
+                assembly.GetManifestResourceStream(
                     "DesignViewer.DesignPropertiesUI.Resources.FailureMode.svg"))
             {
                 this.covImages.Add(RadSvgImage.LoadFromStream(svgStream));
@@ -738,12 +744,6 @@ namespace DesignViewer.DesignProperties
             using (var svgStream =
                 assembly.GetManifestResourceStream(
                     "DesignViewer.DesignPropertiesUI.Resources.Function.svg"))
-            {
-                this.covImages.Add(RadSvgImage.LoadFromStream(svgStream));
-            }
-            using (var svgStream =
-                assembly.GetManifestResourceStream(
-                    "DesignViewer.DesignPropertiesUI.Resources.Item.svg"))
             {
                 this.covImages.Add(RadSvgImage.LoadFromStream(svgStream));
             }
