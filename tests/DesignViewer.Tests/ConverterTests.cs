@@ -101,6 +101,21 @@ namespace DesignViewer.Tests
             }
         }
 
+        [Fact]
+        public void DashStepButtonsComeBackFromTheirXml()
+        {
+            Type type = typeof(DASHShape).Assembly.GetType("EVRALIX.DataConverters.DASH.ButtonsDisplay");
+            object buttons = Activator.CreateInstance(type, true);
+            type.GetMethod("LoadRows").Invoke(buttons, new object[] { new System.Collections.Generic.List<string[]> { new[] { "true", "true" }, new[] { "3", "Next" } } });
+            string xml = Write(w => type.GetMethod("WriteXml").Invoke(buttons, new object[] { w }));
+
+            using (MlReader reader = Open(xml))
+            {
+                object read = reader.ReadObjectData(Activator.CreateInstance(type, true), "Buttons");
+                Assert.Equal(1, ((System.Collections.IList)type.GetProperty("Buttons").GetValue(read)).Count);
+            }
+        }
+
         static string Temp(string extension) => Path.Combine(Path.GetTempPath(), "x9b-" + Guid.NewGuid() + extension);
 
         [Fact]

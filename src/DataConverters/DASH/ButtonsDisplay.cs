@@ -103,7 +103,7 @@ namespace EVRALIX.DataConverters.DASH
 		/// </summary>
 		public bool Import(MlReader reader, string tag)
 		{
-			if (tag.EqualsIgnoreCase("Button"))
+			if (tag.EqualsIgnoreCase("ButtonDisplay"))
 			{
 				var button = reader.ReadClassData<ButtonDisplay>(tag);
 
