@@ -101,6 +101,24 @@ namespace DesignViewer.Tests
             }
         }
 
+        [Theory]
+        [InlineData("ClearFaultsShape")]
+        [InlineData("ClearFaultFilters")]
+        public void DashClearFaultStepsKeepTheirOriginalCodesThroughXml(string name)
+        {
+            Type type = typeof(DASHShape).Assembly.GetType("EVRALIX.DataConverters.DASH." + name);
+            DASHShape shape;
+            using (MlReader reader = Open("<Shape><Nodes><OriginalFaultCode>F7</OriginalFaultCode></Nodes></Shape>"))
+                shape = reader.ReadObjectData((DASHShape)Activator.CreateInstance(type, true), "Shape");
+            string xml = Write(w => shape.CreateXML(w));
+
+            using (MlReader reader = Open(xml))
+            {
+                var read = reader.ReadObjectData((DASHShape)Activator.CreateInstance(type, true), "Shape");
+                Assert.Equal(new[] { "F7" }, type.GetField("OriginalFaultCodes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(read));
+            }
+        }
+
         [Fact]
         public void DashStepButtonsComeBackFromTheirXml()
         {

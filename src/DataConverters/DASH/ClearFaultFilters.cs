@@ -186,9 +186,7 @@ namespace EVRALIX.DataConverters.DASH
             base.WriteOriginalValues(writer);
             foreach (string faultCode in this.OriginalFaultCodes)
             {
-                // Written as "FaultCode", while NextNodesHandler only picks up
-                // "OriginalFaultCode".
-                writer.WriteElementString("FaultCode", faultCode);
+                writer.WriteElementString("OriginalFaultCode", faultCode);
             }
         }
 

@@ -155,14 +155,14 @@ namespace EVRALIX.DataConverters.DASH
         #region Serialization Methods
 
         /// <summary>
-        /// Written as "FaultCode"; NextNodesHandler only reads back "OriginalFaultCode".
+        /// Written as "OriginalFaultCode", the name NextNodesHandler reads back.
         /// </summary>
         protected override void WriteOriginalValues(XmlWriter writer)
         {
             base.WriteOriginalValues(writer);
             foreach (string faultCode in this.OriginalFaultCodes)
             {
-                writer.WriteElementString("FaultCode", faultCode);
+                writer.WriteElementString("OriginalFaultCode", faultCode);
             }
         }
 
