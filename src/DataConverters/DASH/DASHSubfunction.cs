@@ -462,7 +462,7 @@ namespace EVRALIX.DataConverters.DASH
                     // The subfunction built here is discarded; it is created only for what its
                     // constructor triggers. The procedure's own conversion data is produced by the
                     // converter call that follows.
-                    new DASHSubfunction(procedure.Test, TestShapeType.Uncertainty, Converter, Converter.GetNextPrefix(), out PathNode procPathNode);
+                    new DASHSubfunction(procedure, Converter, Converter.GetNextPrefix(), out PathNode procPathNode);
                     Converter.AddProcedure(procedure);
                     switch (detectionApproach)
                     {
