@@ -163,6 +163,22 @@ namespace DesignViewer.Tests
             finally { File.Delete(path); }
         }
 
+        [Theory]
+        [InlineData("Unit {A} of {B}.", "Unit 7 of Undefined.")]
+        [InlineData("Plain text", "Plain text")]
+        public void TrdFormattedTextFieldWritesItsFormatWithTheFieldsSubstituted(string format, string expected)
+        {
+            Assembly program = typeof(DataField).Assembly;
+            var field = (DataField)Activator.CreateInstance(program.GetType("EVRALIX.DataConverters.MSWordReports.DataFields.FormattedTextField"), "Line", string.Empty, format);
+            field.Fields.AddField((DataField)Activator.CreateInstance(program.GetType("EVRALIX.DataConverters.MSWordReports.DataFields.ExplicitDataField"), "7", "A", string.Empty));
+            object missing = Type.Missing;
+            FieldCollection report = new RangeSection().Documents.InvokeWithOptionalArgs(ref missing, ref missing, ref missing, ref missing);
+            EVRALIX.ITextContent range = ((IDocumentItem)report).Find(ref missing, ref missing);
+
+            Assert.True(field.Accepts(range));
+            Assert.Equal(expected, range.Text);
+        }
+
         [Fact]
         public void TrdScriptItemsMovedForwardTwiceKeepEveryItemOnce()
         {

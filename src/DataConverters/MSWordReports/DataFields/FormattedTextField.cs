@@ -163,9 +163,9 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
 
         #region ITextContent Members
         /// <summary>
-        /// Runs the same field alignment as the Format setter, then writes the builder text to the
-        /// target and always returns true. The builder gains text only when a placeholder is left
-        /// unclosed, which appends the rest of the format from currentPosition.
+        /// Runs the same field alignment as the Format setter, then writes the format to the target
+        /// with each placeholder replaced by the text its field writes into the target, and always
+        /// returns true. An unclosed placeholder and the rest of the format are copied as they are.
         /// </summary>
         public override bool Accepts(ITextContent target)
         {
@@ -187,6 +187,9 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                         s.Append(working.Substring(currentPosition));
                     break;
                 }
+
+                // copy the text before the placeholder
+                s.Append(working, currentPosition, nameStart - currentPosition);
 
                 // decode the name
                 string name = working.Substring(nameStart + 1, nameEnd - nameStart - 1);
@@ -232,9 +235,17 @@ namespace EVRALIX.DataConverters.MSWordReports.DataFields
                     }
                 }
 
+                // substitute the field's text
+                if (this.Fields.FindByName(name).Accepts(target))
+                    s.Append(target.Text);
+
                 substitutionFound++;
+                currentPosition = nameEnd + 1;
                 nameStart = working.IndexOf(TextExtractField.BeginSubstitutionCharacter, nameEnd + 1);
             }
+            // copy the text after the last placeholder
+            if (nameStart == -1)
+                s.Append(working.Substring(currentPosition));
             target.Text = s.ToString();
             return true;
         }
