@@ -779,7 +779,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 switch (s.GetDiagnosticStep().Execution.ExecutionKind)
                 {
                     case ExecutionType.Test:
-                        ExportTestIsolationStep(step, ws, ref currentRow, ref testnumber);
+                        ExportTestIsolationStep(s.GetDiagnosticStep(), ws, ref currentRow, ref testnumber);
                         break;
                 }
             }
@@ -793,7 +793,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 switch (pStep.GetDiagnosticStep().Execution.ExecutionKind)
                 {
                     case ExecutionType.Test:
-                        ExportTestIsolationStep(step, ws, ref currentRow, ref testnumber);
+                        ExportTestIsolationStep(pStep.GetDiagnosticStep(), ws, ref currentRow, ref testnumber);
                         break;
                 }
             }
