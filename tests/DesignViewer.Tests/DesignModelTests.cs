@@ -49,6 +49,31 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void FailureModeReadsBackItsRatesUnitAndSeverityAsWritten()
+        {
+            // Severity is found by value in the open project; new ProjectData() reads ResourceArrays.
+            var critical = new EndItemSeverity { Label = "Critical", Value = 0.5 };
+            var project = (EVRALIX.Project.ProjectData)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(EVRALIX.Project.ProjectData));
+            project.Severities = new List<EndItemSeverity> { critical };
+            EVRALIX.Project.ProjectData previous = EVRALIX.Project.ProjectData.project;
+            EVRALIX.Project.ProjectData.project = project;
+            try
+            {
+                var mode = new FailureMode { Name = "Open", Rate = 2.5, RawRate = 4.0, UnitType = (RateUnit)3, UnitDesignation = "FPMH", Severity = critical };
+                var stream = new MemoryStream();
+                mode.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+                stream.Position = 0;
+                var read = new FailureMode();
+                read.Read(new ProjectReader(stream, Encoding.UTF8));
+                Assert.Equal(new object[] { "Open", 2.5, 4.0, (RateUnit)3, "FPMH" }, new object[] { read.Name, read.Rate, read.RawRate, read.UnitType, read.UnitDesignation });
+                Assert.Same(critical, read.Severity);
+                Assert.Equal(stream.Length, stream.Position);
+            }
+            finally { EVRALIX.Project.ProjectData.project = previous; }
+        }
+
+        [Fact]
         public void FileAndGroupValuesReadBackAsWritten()
         {
             var stream = new MemoryStream();

@@ -78,7 +78,7 @@ namespace EVRALIX.Project.Design
             base.Read(reader);
             // Fields must be read in the same order Write emits them: version, rate, raw rate,
             // unit, designation, severity.
-            int version = reader.ReadByte();
+            int version = reader.ReadInt16();
             this.Rate = reader.ReadDouble();
             this.RawRate = reader.ReadDouble();
             this.UnitType = (RateUnit)reader.ReadByte();
@@ -160,7 +160,7 @@ namespace EVRALIX.Project.Design
             double severityValue;
             base.ReadEmbeddedFormat(reader);
             // The version is read only to advance the stream.
-            reader.ReadByte();
+            reader.ReadInt16();
             this.Rate = reader.ReadDouble();
             this.RawRate = reader.ReadDouble();
             severityValue = reader.ReadDouble();
