@@ -74,6 +74,21 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void SymbolWrittenToTheEmbeddedFormatReadsBackItsIdAndViews()
+        {
+            var symbol = new Symbol { ID = 7, Name = "TERMINATOR" };
+            symbol.Views.Add(new EVRALIX.Project.Design.symbols.ShapeView { ViewName = "Front" });
+            var stream = new MemoryStream();
+            symbol.WriteEmbeddedFormat(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new Symbol();
+            read.ReadEmbeddedFormat(new ProjectReader(stream, Encoding.UTF8));
+            Assert.Equal(new object[] { 7, "TERMINATOR", "Front" }, new object[] { read.ID, read.Name, Assert.Single(read.Views).ViewName });
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
         public void FileAndGroupValuesReadBackAsWritten()
         {
             var stream = new MemoryStream();

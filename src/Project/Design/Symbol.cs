@@ -193,11 +193,11 @@ namespace EVRALIX.Project.Design
         {
             R.Assert(R);
             Name = R.ReadString();
+            Views = R.ReadEmbeddedList<ShapeView>();
             // The flag byte stored by WriteEmbeddedFormat is skipped here; the kind is always
             // worked out again from Name by GetFlagType.
             R.ReadByte();
             ID = R.ReadInt32();
-            Views = R.ReadList<ShapeView>();
         }
 
         /// <summary>
