@@ -85,13 +85,13 @@ namespace EVRALIX.Project.Design.symbols
         {
             // Reads the leading version value before the fields.
             reader.CheckByte();
-            Y = reader.Integer();
-            TextStyle = (TextStyle)reader.Integer();
-            TextSize = reader.Integer();
-            Justification = (Justification)reader.Integer();
-            LabelText = reader.String();
-            X = reader.Integer();
+            TextStyle = (TextStyle)reader.ReadByte();
             FontType = reader.String();
+            Justification = (Justification)reader.ReadByte();
+            X = reader.Integer();
+            TextSize = reader.Integer();
+            LabelText = reader.String();
+            Y = reader.Integer();
         }
         /// <summary>
         /// Returns 1 for the version plus the counts reported for the two strings. The other fields
