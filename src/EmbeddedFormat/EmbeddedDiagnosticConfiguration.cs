@@ -537,10 +537,10 @@ namespace EVRALIX.EmbeddedFormat
             }
             else
             {
-                // Any other non-empty repair text is written as flag 0 with the "" literal, the
-                // same as an empty value.
-                writer.Write((byte)0);
-                size += writer.Write("\"\"");
+                // Any other non-empty repair text is written in full with flag 1, as the other
+                // names are.
+                writer.Write((byte)1);
+                size += writer.Write(_repairInstructionsAttribute);
             }
 
 

@@ -36,5 +36,24 @@ namespace DesignViewer.Tests
                 r.ReadClassDataWithCallBack((reader, name) => { read.Add(reader.ReadClassData<UserAgreement>(name)); return true; }, "UserAgreements", null);
             Assert.Equal(new[] { "Safety", "open sesame", "Export", "" }, new[] { read[0].Name, read[0].Passphrase, read[1].Name, read[1].Passphrase });
         }
+
+        [Fact]
+        public void EmbeddedConfigurationWritesASingleWordRepairInstructionsNameInFull()
+        {
+            var config = new EVRALIX.EmbeddedFormat.EmbeddedDiagnosticConfiguration { FaultCodeAttribute = "FaultCode", RepairInstructionsAttribute = "RepairText" };
+            var stream = new MemoryStream();
+            config.WriteEmbeddedFormat(new EVRALIX.Serialization.ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var r = new EVRALIX.Serialization.ProjectReader(stream, Encoding.UTF8);
+            r.ReadInt16();
+            r.ReadByte(); r.ReadString();   // context name
+            r.ReadString(); r.ReadString(); // delimiter, test context name
+            r.ReadByte(); r.ReadString();   // test code name
+            Assert.Equal(new object[] { (byte)1, "FaultCode" }, new object[] { r.ReadByte(), r.ReadString() });
+            r.ReadByte(); r.ReadString();   // test procedure name
+            Assert.Equal(new object[] { (byte)1, "RepairText" }, new object[] { r.ReadByte(), r.ReadString() });
+            Assert.Equal(stream.Length, stream.Position);
+        }
     }
 }
