@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 using DesignViewer.DesignProperties;
 using EVRALIX.Project.Types;
@@ -38,6 +39,23 @@ namespace DesignViewer.Tests
                 table.Attributes = new List<Attr> { new Attr { Template = new ValueTemplate(1, "Cost", "Cost") } };
                 Assert.Equal("Cost", table.Rows[0].Cells["Name"].Value);
                 Assert.Equal("(blank)", table.Rows[0].Cells["Value"].Value);
+            }
+        }
+
+        [Fact]
+        public void ThePropertiesPanelsExpanderButtonsCollapseAndExpandTheirSections()
+        {
+            using (DesignPropertiesPanel panel = new DesignPropertiesPanel())
+            {
+                foreach (string name in new[] { "Button_UUTExpander", "Button_AssemblyExpander" })
+                {
+                    Button expander = (Button)panel.Controls.Find(name, true)[0];
+                    expander.PerformClick();
+                    Image collapsed = expander.Image;
+                    expander.PerformClick();
+                    Assert.NotNull(collapsed);
+                    Assert.NotSame(collapsed, expander.Image);
+                }
             }
         }
 

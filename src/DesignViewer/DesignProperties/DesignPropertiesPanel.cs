@@ -242,8 +242,7 @@ namespace DesignViewer.DesignProperties
                 splitContainer2.SplitterWidth = 0;
                 splitContainer2.Splitters[0].Fixed = true;
                 splitContainer2.SplitterDistance = Label_UUT.Height;
-                using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(@"\Resources\^.png"))
-                using (Image image = Image.FromStream(stream))
+                using (Image image = Properties.Resources.ImageUp)
                 {
                     Button_UUTExpander.Image = new Bitmap(image);
                 }
@@ -273,8 +272,7 @@ namespace DesignViewer.DesignProperties
                 splitPanel3.SizeInfo.MaximumSize = new Size(0, uutOpenSize);
                 splitContainer2.SplitterDistance = uutOpenSize;
 
-                using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(@"\Resources\V.png"))
-                using (Image image = Image.FromStream(stream))
+                using (Image image = Properties.Resources.ImageDown)
                 {
                     Button_UUTExpander.Image = new Bitmap(image);
                 }
@@ -324,8 +322,7 @@ namespace DesignViewer.DesignProperties
                 // expanding unlocks it again only when the unit section is also open.
                 splitContainer2.Splitters[0].Fixed = true;
                 splitContainer2.SplitterWidth = 0;
-                using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(@"\Resources\^.png"))
-                using (Image image = Image.FromStream(stream))
+                using (Image image = Properties.Resources.ImageUp)
                 {
                     Button_AssemblyExpander.Image = new Bitmap(image);
                 }
@@ -348,8 +345,7 @@ namespace DesignViewer.DesignProperties
                 }
                 splitPanel4.SizeInfo.MaximumSize = new Size(0, asOpenSize);
 
-                using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(@"\Resources\V.png"))
-                using (Image image = Image.FromStream(stream))
+                using (Image image = Properties.Resources.ImageDown)
                 {
                     Button_AssemblyExpander.Image = new Bitmap(image);
                 }
