@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Draw;
@@ -242,10 +240,7 @@ namespace DesignViewer.DesignProperties
                 splitContainer2.SplitterWidth = 0;
                 splitContainer2.Splitters[0].Fixed = true;
                 splitContainer2.SplitterDistance = Label_UUT.Height;
-                using (Image image = Properties.Resources.ImageUp)
-                {
-                    Button_UUTExpander.Image = new Bitmap(image);
-                }
+                Button_UUTExpander.Image = Properties.Resources.ImageUp;
             }
             else
             {
@@ -272,10 +267,7 @@ namespace DesignViewer.DesignProperties
                 splitPanel3.SizeInfo.MaximumSize = new Size(0, uutOpenSize);
                 splitContainer2.SplitterDistance = uutOpenSize;
 
-                using (Image image = Properties.Resources.ImageDown)
-                {
-                    Button_UUTExpander.Image = new Bitmap(image);
-                }
+                Button_UUTExpander.Image = Properties.Resources.ImageDown;
             }
             ResumeLayout(true);
         }
@@ -322,10 +314,7 @@ namespace DesignViewer.DesignProperties
                 // expanding unlocks it again only when the unit section is also open.
                 splitContainer2.Splitters[0].Fixed = true;
                 splitContainer2.SplitterWidth = 0;
-                using (Image image = Properties.Resources.ImageUp)
-                {
-                    Button_AssemblyExpander.Image = new Bitmap(image);
-                }
+                Button_AssemblyExpander.Image = Properties.Resources.ImageUp;
             }
             else
             {
@@ -345,10 +334,7 @@ namespace DesignViewer.DesignProperties
                 }
                 splitPanel4.SizeInfo.MaximumSize = new Size(0, asOpenSize);
 
-                using (Image image = Properties.Resources.ImageDown)
-                {
-                    Button_AssemblyExpander.Image = new Bitmap(image);
-                }
+                Button_AssemblyExpander.Image = Properties.Resources.ImageDown;
             }
             ResumeLayout(true);
         }
