@@ -125,5 +125,17 @@ namespace DesignViewer.Tests
             Assert.Equal(DockState.FloatingAutoHiddenBottomRight, Call(ext, "GetDockState", DockLocation.MiddleRight, false));
             Assert.Equal(DockLocation.BottomLeft, Call("EVRALIX.Project.Views.DockLocationClass", "ParseDockLocation", "Bottom Left"));
         }
+
+        [Fact]
+        public void PolygonPromptReturnsTheChoiceOfTheButtonClicked()
+        {
+            Type type = typeof(Usage).Assembly.GetType("EVRALIX.Project.Overlays.VectorElements.CompletePolygonPrompt", true);
+            foreach (string choice in new[] { "CloseLine", "CloseCurve" })
+                using (var prompt = (System.Windows.Forms.Form)Activator.CreateInstance(type, true))
+                {
+                    type.GetMethod("Button_" + choice + "_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(prompt, new object[] { null, EventArgs.Empty });
+                    Assert.Equal(choice, type.GetProperty("PolygonCompletion").GetValue(prompt).ToString());
+                }
+        }
     }
 }

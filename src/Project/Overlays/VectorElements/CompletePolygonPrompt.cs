@@ -42,13 +42,13 @@ namespace EVRALIX.Project.Overlays.VectorElements
 
         private void Button_CloseLine_Click(object sender, EventArgs e)
         {
-            PolygonCompletion = PolygonCompletionChoice.CloseCurve;
+            PolygonCompletion = PolygonCompletionChoice.CloseLine;
             this.Close();
         }
 
         private void Button_CloseCurve_Click(object sender, EventArgs e)
         {
-            PolygonCompletion = PolygonCompletionChoice.CloseLine;
+            PolygonCompletion = PolygonCompletionChoice.CloseCurve;
             this.Close();
         }
 
