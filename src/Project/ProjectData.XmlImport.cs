@@ -136,14 +136,12 @@ namespace EVRALIX.Project
       if (NodeName.Equals("DesignAttributes"))
       {
         var DA = reader.ReadClassData<DesignAttributes>(NodeName);
+        if (DA == null) return false;
         // Each attribute template is tagged with the kind of record using it; Entity is OR-ed, so
         // one template shared by several kinds keeps every flag.
         foreach (var AT in DA.Attributes)
           if (AT.Template != null)
           AT.Template.Entity |= EntityType.Design;
-        // The attribute loop above has already read DA.Attributes, so this check comes after that
-        // use.
-        if (DA == null) return false;
         DesignAttributes.Add(DA);
       }
       else
