@@ -372,5 +372,19 @@ namespace DesignViewer.Tests
             using (MlReader reader = Open("<diagnosticStrategy><description>Power faults</description></diagnosticStrategy>"))
                 Assert.Equal("Power faults", reader.ReadClassData<DiagnosticStrategy>("diagnosticStrategy").Description);
         }
+
+        [Fact]
+        public void DashOptionsWrittenToXmlKeepTheirGlobalSubfunctionsInsideTheirElement()
+        {
+            Type type = typeof(ProjectData).Assembly.GetType("EVRALIX.Project.Publishing.DASHPublishingOptions", true);
+            object options = Activator.CreateInstance(type, true);
+            object subfunctions = type.GetProperty("GlobalSubfunctions").GetValue(options);
+            subfunctions.GetType().GetMethod("Add").Invoke(subfunctions, new object[] { new EVRALIX.DataConverters.DASH.DASHSubfunction { FunctionName = "Reset" } });
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb)) { w.WriteStartElement("Project"); type.GetMethod("WriteXml").Invoke(options, new object[] { w }); w.WriteEndElement(); }
+            var doc = new XmlDocument();
+            doc.LoadXml(sb.ToString());
+            Assert.NotNull(doc.SelectSingleNode("/Project/DASH_Publish_Options/Global_Subfunctions/Subfunction[@Name='Reset']"));
+        }
     }
 }

@@ -299,9 +299,9 @@ namespace EVRALIX.Project.Publishing
 
             _globalStatements.WriteXml(Writer, "Global_Statements");
 
-            Writer.WriteEndElement();
-
             _globalSubfunctions.WriteXml(Writer, "Global_Subfunctions");
+
+            Writer.WriteEndElement();
         }
 
         /// <summary>
