@@ -296,5 +296,20 @@ namespace DesignViewer.Tests
                 Assert.Equal(new[] { "ID=3", "Name=Daily", "Format:pdf" }, read.Log);
             }
         }
+
+        [Fact]
+        public void ImportedLayoutsWithoutAnIdAreAllKeptAndNumbered()
+        {
+            // As Import adds each layout read; new ViewPanelLayout() reads ResourceArrays.
+            var layouts = new EVRALIX.Project.Scripting.LayoutList();
+            foreach (int id in new[] { 0, 0, 5 })
+            {
+                var layout = (EVRALIX.Project.Scripting.ViewPanelLayout)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(EVRALIX.Project.Scripting.ViewPanelLayout));
+                layout.ID = id;
+                Assert.True(layouts.InsertLayout(layout, false));
+            }
+            layouts.ReaderPostProcessing(null);
+            Assert.Equal(new[] { 5, 6, 7 }, System.Linq.Enumerable.Select(layouts, l => l.ID));
+        }
     }
 }

@@ -222,9 +222,11 @@ namespace EVRALIX.Project.Scripting
             InsertLayout(info, true);
         }
         /// <summary>
-        /// Keeps the list sorted by ascending ID so FindById can binary-search it. Returns false
-        /// and leaves the list unchanged when the ID is already present. When doCheckForExisting is
-        /// false, as during Import, no LayoutsChanged is raised and UpdateRequired is not set.
+        /// Keeps the list sorted by ascending ID so FindById can binary-search it. When
+        /// doCheckForExisting is true, returns false and leaves the list unchanged if the ID is
+        /// already present. When it is false, as during Import, layouts sharing an ID (such as the
+        /// ID 0 that ReaderPostProcessing renumbers) are all kept, no LayoutsChanged is raised and
+        /// UpdateRequired is not set.
         /// </summary>
         public bool InsertLayout(ViewPanelLayout info, bool doCheckForExisting)
         {
@@ -239,7 +241,7 @@ namespace EVRALIX.Project.Scripting
                 else if (this[cur].ID >= id) { max = cur;     }
             }
             // The slot found holds an equal ID only when it is a duplicate.
-            if (min < Count && this[min].ID == id) { return false; }
+            if (doCheckForExisting && min < Count && this[min].ID == id) { return false; }
             list.Insert(min, info);
              info.StateChanged += new EventHandler(layout_UpdateStateChanged);
             if (doCheckForExisting)
