@@ -311,5 +311,21 @@ namespace DesignViewer.Tests
             layouts.ReaderPostProcessing(null);
             Assert.Equal(new[] { 5, 6, 7 }, System.Linq.Enumerable.Select(layouts, l => l.ID));
         }
+
+        [Fact]
+        public void PlusMinusLimitWrittenByWriteXmlReadsBackThatItIsNotInclusive()
+        {
+            // The class is internal, so it is built and read through its public base and properties.
+            System.Type type = typeof(EVRALIX.Project.Tests.Implement.LimitComparison).Assembly.GetType("EVRALIX.Project.Tests.Implement.ComparisonPlusMinus");
+            var written = (EVRALIX.Project.Tests.Implement.LimitComparison)System.Activator.CreateInstance(type, true);
+            type.GetProperty("Inclusive").SetValue(written, false);
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb)) written.WriteXml(w);
+            using (MlReader reader = Open(sb.ToString()))
+            {
+                object read = reader.ReadObjectData(System.Activator.CreateInstance(type, true), "TAG_REPORT_LIMIT_PM");
+                Assert.False((bool)type.GetProperty("Inclusive").GetValue(read));
+            }
+        }
     }
 }

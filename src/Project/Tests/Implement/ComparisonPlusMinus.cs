@@ -103,8 +103,7 @@ namespace EVRALIX.Project.Tests.Implement
 
         /// <summary>
         /// Returns true when the element was consumed, false for an unknown tag so the caller can
-        /// route it elsewhere. The inclusive flag written by WriteXml is not read here, so
-        /// Inclusive keeps its default of true on import.
+        /// route it elsewhere.
         /// </summary>
         public bool Import(MlReader reader, string localName)
         {
@@ -139,6 +138,12 @@ namespace EVRALIX.Project.Tests.Implement
             {
                 PlusMinusType = PlusMinusType.Percentage;
                 PlusMinus = reader.ReadStringElement(localName);
+                return true;
+            }
+
+            if (localName.Equals(Constants.TAG_REPORT_LIMIT_INCLUSIVE))
+            {
+                Inclusive = reader.ReadBoolElement(localName);
                 return true;
             }
 
