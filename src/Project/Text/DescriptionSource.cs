@@ -419,7 +419,7 @@ namespace EVRALIX.Project.Text
 						{
 							int filenameIndex = linkTarget.IndexOf("file://");
 
-							filename = linkTarget.Substring(filenameIndex + 1, linkTarget.Length - filenameIndex - 1);
+							filename = linkTarget.Substring(filenameIndex + "file://".Length);
 						}
 						else
 							filename = linkTarget;
