@@ -2,8 +2,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using EVRALIX.Collections;
+using EVRALIX.Project.Types.PrimitiveTypes;
 using EVRALIX.Serialization;
+using EVRALIX.Xml;
 using Xunit;
 
 namespace DesignViewer.Tests
@@ -81,6 +84,28 @@ namespace DesignViewer.Tests
             SortedIntList.Write(new ProjectWriter(stream, Encoding.UTF8), list);
             stream.Position = 0;
             Assert.Equal(list, SortedIntList.Read(new ProjectReader(stream, Encoding.UTF8)));
+        }
+
+        private static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
+
+        [Fact]
+        public void FileAndGroupValuesReportTheTagsTheyReadAsTakenAndOthersAsNot()
+        {
+            using (MlReader reader = Open("<Name>a.txt</Name>"))
+            {
+                reader.Reader.MoveToContent();
+                FileValue file = new FileValue();
+                Assert.True(file.Import(reader, "Name"));
+                Assert.Equal("a.txt", file.Name);
+                Assert.False(file.Import(reader, "Other"));
+            }
+            using (MlReader reader = Open("<String>b</String>"))
+            {
+                reader.Reader.MoveToContent();
+                IXmlReader group = new GroupValue();
+                Assert.True(group.Import(reader, "String"));
+                Assert.False(group.Import(reader, "Other"));
+            }
         }
     }
 }

@@ -209,12 +209,12 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
             }
             else
             {
-                // Returning true means the tag was not one of this value's fields; false means it
+                // Returning false means the tag was not one of this value's fields; true means it
                 // was consumed.
-                return true;
+                return false;
             }
 
-            return false;
+            return true;
         }
 
         /// <summary>

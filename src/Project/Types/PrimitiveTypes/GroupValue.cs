@@ -172,10 +172,10 @@ namespace EVRALIX.Project.Types.PrimitiveTypes
             }
             else
             {
-                return true;
+                return false;
             }
 
-            return false;
+            return true;
         }
 
         /// <summary>
