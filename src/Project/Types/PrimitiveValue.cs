@@ -440,7 +440,7 @@ namespace EVRALIX.Project.Types
         /// </summary>
         bool IXmlReader.Import(MlReader reader, string name)
         {
-            object val = null;
+            object val = reader.GetAttribute("Value");
             // The type is found from the element name, the same string that WriteXml uses as the
             // element name.
             PrimType pt = PrimTypeClass.FindByStringValue(name);
