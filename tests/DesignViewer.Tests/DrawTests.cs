@@ -183,5 +183,29 @@ namespace DesignViewer.Tests
                 Assert.Equal(Color.White.ToArgb(), hex.GetPixel(50, 5).ToArgb());
             }
         }
+
+        /// <summary>An image layout with no image file behind it.</summary>
+        sealed class ImagelessLayout : EVRALIX.Project.Layout.ImageViewLayout
+        {
+            public ImagelessLayout(object canvas)
+                : base(null, null, null, new EVRALIX.Project.Views.ViewDetails(), (EVRALIX.Project.Layout.IViewCanvas)canvas, EVRALIX.Project.Design.DesignViewMode.DesignView) { }
+            protected override void InitializeImageView() { }
+        }
+
+        [Fact]
+        public void CanvasTurnsARotatableLayoutTheWayItIsAsked()
+        {
+            Type type = App.GetType("EVRALIX.Project.Viewers.ViewCanvas", true);
+            using (var canvas = (System.Windows.Forms.Control)Activator.CreateInstance(type, true))
+            {
+                var layout = new ImagelessLayout(canvas);
+                type.GetProperty("ViewLayout").SetValue(canvas, layout);
+                type.GetMethod("RotateClockwise").Invoke(canvas, null);
+                Assert.Equal(EVRALIX.Project.Layout.Rotation.Rotate90, layout.Rotation);
+                type.GetMethod("RotateCounterClockwise").Invoke(canvas, null);
+                type.GetMethod("RotateCounterClockwise").Invoke(canvas, null);
+                Assert.Equal(EVRALIX.Project.Layout.Rotation.Rotate270, layout.Rotation);
+            }
+        }
     }
 }

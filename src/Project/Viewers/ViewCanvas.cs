@@ -690,7 +690,7 @@ namespace EVRALIX.Project.Viewers
 			{
 				return;
 			}
-			layout.RotateCounterclockwise();
+			layout.RotateClockwise();
 			ApplyZoom();
 			RefreshLayout();
 		}
@@ -702,7 +702,7 @@ namespace EVRALIX.Project.Viewers
 			{
 				return;
 			}
-			layout.RotateClockwise();
+			layout.RotateCounterclockwise();
 			ApplyZoom();
 			RefreshLayout();
 		}
