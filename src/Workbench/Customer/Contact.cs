@@ -95,8 +95,6 @@ namespace EVRALIX.Workbench.Customer
         {
             writer.WriteStartElement("Contact");
 
-            this.NameDetails.WriteXml(writer, "Details");
-
             {
                 bool isPrimary = this.IsPrimaryContact;
                 EVRALIX.Xml.ElementWriter.WriteAttribute(writer, "IsPrimaryContact", XmlConvert.ToString(isPrimary));
@@ -104,6 +102,8 @@ namespace EVRALIX.Workbench.Customer
             EVRALIX.Xml.ElementWriter.WriteAttribute(writer, "EmailAddress", this.EmailAddress);
             EVRALIX.Xml.ElementWriter.WriteAttribute(writer, "PhoneNumber", this.PhoneNumber);
             EVRALIX.Xml.ElementWriter.WriteAttribute(writer, "Comment", this.Comment);
+
+            this.NameDetails.WriteXml(writer, "Details");
 
             writer.WriteEndElement();
         }
