@@ -188,6 +188,15 @@ namespace DesignViewer.Tests
             Assert.NotEqual(records[2].Caption, records[3].Caption);
             Assert.Equal(3, clone.Address.Count);
         }
+
+        [Fact]
+        public void PanelsStartAtTheirOwnDefaultLocations()
+        {
+            var panels = new EVRALIX.Workbench.PanelDefaults.PanelDefaultsCollection();
+            Assert.Equal(EVRALIX.Project.Views.DockLocation.Bottom, panels.IsolationSequenceDefaults.DockLocation);
+            Assert.Equal(EVRALIX.Project.Views.DockLocation.Left, panels.ObjectPropertiesDefaults.DockLocation);
+            Assert.Equal(EVRALIX.Project.Views.DockLocation.Document, panels.ActionLogDefaults.DockLocation);
+        }
         static SystemInfo Uut() => new SystemInfo { Model = "M-7", Version = "2.1", UnitID = "SN42", Location = "Bay 3", Comment = "fan noise" };
 
         static void AssertUut(SystemInfo read)

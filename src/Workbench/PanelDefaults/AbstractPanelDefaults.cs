@@ -37,12 +37,12 @@ namespace EVRALIX.Workbench.PanelDefaults
         /// </summary>
         public AbstractPanelDefaults()
         {
-            // LocationKey is abstract, so a derived class's override runs here before that class's
-            // own constructor body has run.
+            // DefaultLocationKey is abstract, so a derived class's override runs here before that
+            // class's own constructor body has run.
             string dockLocationString;
-            // The format string uses only placeholder {0}, so the default location name is passed
-            // but not inserted. For example, LocationKey "Output" gives "Output.DockLocation".
-            dockLocationString = string.Format("{0}.DockLocation", LocationKey, DefaultLocationKey.GetDockLocationName());
+            // The panel starts at its default location; a location saved with the diagnostic
+            // replaces it through Import. For example, a Bottom default gives "Bottom".
+            dockLocationString = DefaultLocationKey.GetDockLocationName();
 
             // Set the local dock location
             this.DockLocation = DockLocationClass.ParseDockLocation(dockLocationString);
