@@ -197,6 +197,30 @@ namespace DesignViewer.Tests
             Assert.Equal(EVRALIX.Project.Views.DockLocation.Left, panels.ObjectPropertiesDefaults.DockLocation);
             Assert.Equal(EVRALIX.Project.Views.DockLocation.Document, panels.ActionLogDefaults.DockLocation);
         }
+
+        [Fact]
+        public void UserGuideIsStoredInTheRegistryByteForByte()
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "EVRALIX.Workbench\\User Data");
+            Directory.CreateDirectory(folder);
+            string guide = Path.Combine(folder, "DBUserGuide.chm");
+            byte[] bytes = { 0x49, 0x54, 0x53, 0x46, 0x03, 0x00, 0x00, 0x00, 0xE9, 0xFF, 0x80 };
+            File.WriteAllBytes(guide, bytes);
+            try
+            {
+                typeof(Contact).Assembly.GetType("EVRALIX.Workbench.RegistryKeys.WorkbenchKeys").GetMethod("InitializeUserFolder").Invoke(null, null);
+                using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\EVRALIX.Workbench\Capabilities", true))
+                {
+                    Assert.Equal(bytes, key.GetValue("InstallLocation") as byte[]);
+                    key.DeleteValue("InstallLocation");
+                }
+            }
+            finally
+            {
+                File.Delete(guide);
+            }
+        }
+
         static SystemInfo Uut() => new SystemInfo { Model = "M-7", Version = "2.1", UnitID = "SN42", Location = "Bay 3", Comment = "fan noise" };
 
         static void AssertUut(SystemInfo read)

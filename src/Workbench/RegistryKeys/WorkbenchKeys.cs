@@ -29,11 +29,11 @@ namespace EVRALIX.Workbench.RegistryKeys
 
             if (File.Exists(dbUserGuideLocation))
             {
-                // The guide's content is read as text and stored under the Capabilities key as the
-                // InstallLocation string value.
-                var guideData = File.ReadAllText(dbUserGuideLocation);
+                // The guide's bytes are stored unchanged under the Capabilities key as the
+                // InstallLocation binary value.
+                var guideData = File.ReadAllBytes(dbUserGuideLocation);
                 var keyWorkbenchCapabilities = Registry.CurrentUser.CreateSubKey(@"Software\EVRALIX.Workbench\Capabilities");
-                keyWorkbenchCapabilities.SetValue("InstallLocation", guideData, RegistryValueKind.String);
+                keyWorkbenchCapabilities.SetValue("InstallLocation", guideData, RegistryValueKind.Binary);
                 keyWorkbenchCapabilities.Close();
             }
         }
