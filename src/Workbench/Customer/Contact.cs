@@ -36,13 +36,13 @@ namespace EVRALIX.Workbench.Customer
         #region Overridden And Public Methods
 
         /// <summary>
-        /// The new contact receives the same NameDetails instance, not a new one.
+        /// The new contact receives its own copy of the NameDetails, not the same instance.
         /// </summary>
         public Contact Copy()
         {
             return new Contact
             {
-                NameDetails = this.NameDetails,
+                NameDetails = new ContactNameDetails { Title = this.NameDetails.Title, First = this.NameDetails.First, Middle = this.NameDetails.Middle, Last = this.NameDetails.Last, Suffix = this.NameDetails.Suffix },
                 IsPrimaryContact = this.IsPrimaryContact,
                 EmailAddress = this.EmailAddress,
                 PhoneNumber = this.PhoneNumber,

@@ -51,9 +51,8 @@ namespace EVRALIX.Workbench.Session
             Technician tech = new Technician();
 
             tech.ID = ID;
-            // The clone is given the same NameDetails instance, so editing the name details of one
-            // also changes the other.
-            tech.NameDetails = NameDetails;
+            // The clone gets its own copy of the name details, so editing one leaves the other alone.
+            tech.NameDetails = new ContactNameDetails { Title = NameDetails.Title, First = NameDetails.First, Middle = NameDetails.Middle, Last = NameDetails.Last, Suffix = NameDetails.Suffix };
             tech.Position = Position;
 
             return tech;
