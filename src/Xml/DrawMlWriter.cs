@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 using EVRALIX.Project;
@@ -15,10 +16,8 @@ namespace EVRALIX.Xml
         {
             writer.WriteStartElement(elementName);
 
-            // Values are written with the current culture's ToString, so a comma decimal separator
-            // can appear in the attribute; ReadScale parses them back the same way.
-            writer.WriteAttributeString("XScale", projectScale.XScale.ToString());
-            writer.WriteAttributeString("YScale", projectScale.YScale.ToString());
+            writer.WriteAttributeString("XScale", projectScale.XScale.ToString(CultureInfo.InvariantCulture));
+            writer.WriteAttributeString("YScale", projectScale.YScale.ToString(CultureInfo.InvariantCulture));
 
             writer.WriteEndElement();
         }

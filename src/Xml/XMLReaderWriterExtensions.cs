@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 using EVRALIX.Project;
@@ -28,8 +29,8 @@ namespace EVRALIX.Xml
                     {
                         // A missing or unparsable attribute leaves the value at 0, so a scale of 0
                         // means "not read" rather than an error.
-                        float.TryParse(reader.Reader[ "XScale" ], out xScale);
-                        float.TryParse(reader.Reader[ "YScale" ], out yScale);
+                        float.TryParse(reader.Reader[ "XScale" ], NumberStyles.Float, CultureInfo.InvariantCulture, out xScale);
+                        float.TryParse(reader.Reader[ "YScale" ], NumberStyles.Float, CultureInfo.InvariantCulture, out yScale);
                     }
                     catch (Exception e)
                     {
