@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -140,6 +141,37 @@ namespace DesignViewer.Tests
             Assert.False(suspects.HasSuspects);
             Assert.Equal(0, suspects.MaintenanceCount);
             Assert.Equal(1, copy.UpdstreamConnections.Count);
+        }
+
+        private class ErrorTrace : TraceListener
+        {
+            public readonly List<string> Errors = new List<string>();
+            public override void Write(string message) { }
+            public override void WriteLine(string message) { }
+            public override void TraceEvent(TraceEventCache cache, string source, TraceEventType type, int id, string format, params object[] args)
+            {
+                if (type == TraceEventType.Error) lock (Errors) Errors.Add(string.Format(format, args));
+            }
+        }
+
+        [Fact]
+        public void AFailedSuspectCalculationIsReportedAndListenersAreStillTold()
+        {
+            DiagnosticProcedureDiagnosis diagnosis = new DiagnosticProcedureDiagnosis(null, null);
+            bool told = false;
+            diagnosis.SuspectsChanged += (s, e) => told = true;
+            ErrorTrace trace = new ErrorTrace();
+            Trace.Listeners.Add(trace);
+            try
+            {
+                diagnosis.CalculateCurrentFaults(TestResults.NewManualEntry("M1", "B", "SN7", null));
+            }
+            finally
+            {
+                Trace.Listeners.Remove(trace);
+            }
+            Assert.True(told);
+            Assert.Contains(trace.Errors, e => e.Contains(nameof(System.NullReferenceException)));
         }
 
         private static int[] EnumerateIds(RootFailureCollection failures)

@@ -388,8 +388,9 @@ namespace EVRALIX.Project.Diagnostics
                 this.SuspectedFailures.UpdstreamConnections.Sort();
                 this.SuspectedFailures.DownstreamConnections.Sort();
             }
-            catch
+            catch (Exception ex)
             {
+                App.HandleException(ex);
             }
 
             // Listeners are notified even when the calculation stopped partway through.
