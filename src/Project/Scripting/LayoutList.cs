@@ -158,11 +158,12 @@ namespace EVRALIX.Project.Scripting
 
         #region IXmlReader
         /// <summary>
-        /// Accepts only the "layoutList" tag; returning false lets the caller try other handlers.
+        /// Takes each "viewpanellayout" element that SaveXml writes inside the list; returning
+        /// false lets the caller try other handlers.
         /// </summary>
         public bool Import(MlReader xr, string tag)
         {
-            if (tag == "layoutList")
+            if (tag == "viewpanellayout")
             {
                 InsertLayout(xr.ReadClassData<ViewPanelLayout>(tag), false);
             }
