@@ -721,7 +721,9 @@ namespace EVRALIX.Project.Types
                     // culture's format.
                     output.WriteAttributeString("Value", val.ToString());
                 }
-                output.WriteEndElement();
+                // FileValue and GroupValue close the entry's element themselves.
+                if (pt != PrimType.File && pt != PrimType.Group)
+                    output.WriteEndElement();
             }
 
             output.WriteEndElement();
