@@ -95,8 +95,8 @@ namespace EVRALIX.Workbench.Session
         public void WriteXml(XmlWriter writer, string tag)
         {
             writer.WriteStartElement(tag);
-            writer.WriteElementString("EmployeeID", ID);
             NameDetails.WriteFullName(writer, "ContactNameDetails");
+            writer.WriteElementString("EmployeeID", ID);
             writer.WriteElementString("Position", Position);
             writer.WriteEndElement();
         }
