@@ -365,8 +365,8 @@ namespace EVRALIX.Project
                         // The version is read only to advance past it; the value is not used here.
                         ProjectWriter.GetDBVersion(reader);
 
-                        // The encoding string is read right after the version, which skips the
-                        // encoding value written in between; the reader must stay in step with the
+                        // GetDBVersion also reads the encoding value written after the version, so
+                        // the encoding string comes next; the reader must stay in step with the
                         // writer's header layout.
                         var encoding = ProjectWriter.ParseEncoding(reader.ReadString());
                         if (encoding == null)
