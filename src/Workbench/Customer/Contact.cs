@@ -42,7 +42,7 @@ namespace EVRALIX.Workbench.Customer
         {
             return new Contact
             {
-                NameDetails = new ContactNameDetails { Title = this.NameDetails.Title, First = this.NameDetails.First, Middle = this.NameDetails.Middle, Last = this.NameDetails.Last, Suffix = this.NameDetails.Suffix },
+                NameDetails = this.NameDetails.Copy(),
                 IsPrimaryContact = this.IsPrimaryContact,
                 EmailAddress = this.EmailAddress,
                 PhoneNumber = this.PhoneNumber,
@@ -263,6 +263,14 @@ namespace EVRALIX.Workbench.Customer
             this.Middle = string.Empty;
             this.Last = string.Empty;
             this.Suffix = string.Empty;
+        }
+
+        /// <summary>
+        /// A new instance with the same five name parts.
+        /// </summary>
+        public ContactNameDetails Copy()
+        {
+            return new ContactNameDetails { Title = this.Title, First = this.First, Middle = this.Middle, Last = this.Last, Suffix = this.Suffix };
         }
 
         #endregion

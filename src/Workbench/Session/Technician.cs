@@ -52,7 +52,7 @@ namespace EVRALIX.Workbench.Session
 
             tech.ID = ID;
             // The clone gets its own copy of the name details, so editing one leaves the other alone.
-            tech.NameDetails = new ContactNameDetails { Title = NameDetails.Title, First = NameDetails.First, Middle = NameDetails.Middle, Last = NameDetails.Last, Suffix = NameDetails.Suffix };
+            tech.NameDetails = NameDetails.Copy();
             tech.Position = Position;
 
             return tech;
