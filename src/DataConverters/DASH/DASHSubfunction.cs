@@ -724,7 +724,7 @@ namespace EVRALIX.DataConverters.DASH
 
                     // stepIdx holds the count and firstIdx runs from 0 up to it. Fail steps with
                     // no matching test fail step or outcome are skipped, but their index still
-                    // counts, so action set N stays aligned with fail step N.
+                    // counts, so fail step N keeps decision-switch action set N + 1.
                     for (int stepIdx = step.NextFailSteps.Count, firstIdx = 0; firstIdx < stepIdx; firstIdx++)
                     {
                         DiagnosticStep dstep = step.NextFailSteps[firstIdx].GetDiagnosticStep();
@@ -736,7 +736,7 @@ namespace EVRALIX.DataConverters.DASH
                         string outcomeDescription = outcome.Description;
                         nextNodePath = PathDecision.Parse('_', testOutcome, outcomeDescription);
                         shape.AddPathDecision((PathDecision)nextNodePath);
-                        DASHShapeCollection childCollection = pathActions.FindShape(PathType.FailPath, firstIdx);
+                        DASHShapeCollection childCollection = pathActions.FindShape(PathType.DecisionSwitchPath, firstIdx + 1);
                         subfunction.Shapes.AddAll(childCollection, ref subfunction._nextID, ref nextNodePath);
                         subfunction.ProcessDiagnosticStepForAmbiguityUpdates(dstep, ref nextNodePath, ReturnValue.Abort);
                     }
