@@ -134,6 +134,19 @@ namespace DesignViewer.Tests
             }
         }
 
+        [Fact]
+        public void DashReturnValuesReadBackFromTheLabelsTheyAreSavedUnder()
+        {
+            // ReturnShape writes GetStringValue(Value) and reads it back through TryParse.
+            Type type = typeof(DASHShape).Assembly.GetType("EVRALIX.DataConverters.DASH.ReturnValueClass");
+            foreach (ReturnValue value in new[] { ReturnValue.FRACASNumber, ReturnValue.ItemNameOrNumber, ReturnValue.Subsystem, ReturnValue.Pass, ReturnValue.Fail, ReturnValue.Abort })
+            {
+                object[] args = { type.GetMethod("GetStringValue").Invoke(null, new object[] { value }), null };
+                Assert.True((bool)type.GetMethod("TryParse").Invoke(null, args));
+                Assert.Equal(value, args[1]);
+            }
+        }
+
         static string Temp(string extension) => Path.Combine(Path.GetTempPath(), "x9b-" + Guid.NewGuid() + extension);
 
         [Fact]

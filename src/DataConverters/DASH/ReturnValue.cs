@@ -16,13 +16,16 @@ namespace EVRALIX.DataConverters.DASH
        /// <summary>
        /// a FRACAS number 
        /// </summary>
+       [StringValue("FRACAS #")]
        FRACASNumber,
 
        /// <summary>
        /// BAY 
        /// </summary>
+       [StringValue("BAY #")]
        ItemNameOrNumber,
 
+       [StringValue("SUB-SYSTEM")]
        Subsystem,
 
        [StringValue("YES")]
@@ -64,6 +67,18 @@ namespace EVRALIX.DataConverters.DASH
                case "SUB-SYSTEM":
                    result = ReturnValue.Subsystem;
                    break;
+
+               case "YES":
+                   result = ReturnValue.Pass;
+                   break;
+
+               case "NO":
+                   result = ReturnValue.Fail;
+                   break;
+
+               case "ABORT":
+                   result = ReturnValue.Abort;
+                   break;
                
                // Unknown text sets None and returns false, so callers can tell a failed parse from
                // a real value.
@@ -80,8 +95,8 @@ namespace EVRALIX.DataConverters.DASH
        /// </summary>
        public static string GetStringValue(this ReturnValue returnValue)
        {
-           // None of the ReturnValue members shown carries a StringValue attribute, so for them
-           // this returns the empty string.
+           // Members without a StringValue attribute (None, NotTestableSubfunction) give the empty
+           // string.
            StringValueAttribute[] attributes = (StringValueAttribute[])returnValue.GetType().GetField(returnValue.ToString()).GetCustomAttributes(typeof(StringValueAttribute), true);
            if (attributes.Length > 0)
            {
