@@ -147,6 +147,17 @@ namespace DesignViewer.Tests
             }
         }
 
+        [Fact]
+        public void DashSetAmbiguityShapesTakeNodeIdsOneAfterAnother()
+        {
+            MethodInfo create = typeof(DASHShape).Assembly.GetType("EVRALIX.DataConverters.DASH.SetAmbiguityShape").GetMethod("CreateShape");
+            var subfunction = new DASHSubfunction();
+            create.Invoke(null, new object[] { subfunction, new System.Collections.Generic.List<string> { "R1" }, "F1", null });
+            create.Invoke(null, new object[] { subfunction, new System.Collections.Generic.List<string> { "R2" }, "F2", null });
+            Assert.Equal(new[] { 0, 1 }, subfunction.Shapes.Select(s => s.NodeID));
+            Assert.Equal(2, subfunction.NextID);
+        }
+
         static string Temp(string extension) => Path.Combine(Path.GetTempPath(), "x9b-" + Guid.NewGuid() + extension);
 
         [Fact]

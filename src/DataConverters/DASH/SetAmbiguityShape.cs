@@ -123,8 +123,8 @@ namespace EVRALIX.DataConverters.DASH
             int nodeID = Subfunction.NextID;
             
             newShape = new SetAmbiguityShape(suspects, faultCode, nodeID);
-            Subfunction.NextID = nodeID;
             Subfunction.Shapes.Add(newShape, ref nodeID, ref TraversalPath);
+            Subfunction.NextID = nodeID;
         }
 
         #region Change History Methods
