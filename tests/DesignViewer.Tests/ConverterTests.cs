@@ -158,6 +158,16 @@ namespace DesignViewer.Tests
             Assert.Equal(2, subfunction.NextID);
         }
 
+        [Fact]
+        public void DashShapeAddedAfterTheStartShapeTakesTheNextNodeId()
+        {
+            int nodeID = 1;
+            var shapes = new DASHShapeCollection("P", new SubscriptionShapeCollection(), ref nodeID, out PathNode next);
+            var shape = (DASHShape)Activator.CreateInstance(typeof(DASHShape).Assembly.GetType("EVRALIX.DataConverters.DASH.AddFaultShape"), true);
+            shapes.AddShape(shape, ref nodeID, ref next);
+            Assert.Equal(shapes[0].NodeID + 1, shapes[1].NodeID);
+        }
+
         static string Temp(string extension) => Path.Combine(Path.GetTempPath(), "x9b-" + Guid.NewGuid() + extension);
 
         [Fact]

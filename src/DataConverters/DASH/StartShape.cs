@@ -191,13 +191,13 @@ namespace EVRALIX.DataConverters.DASH
         #region CreateStart
 
         /// <summary>
-        /// Unlike SubFunctionShape.Create, this does not advance nextNodeID and does not link it
-        /// from an earlier path node, because a start point opens a path.
+        /// Like SubFunctionShape.Create, this advances nextNodeID past the start's own ID; unlike
+        /// it, it does not link it from an earlier path node, because a start point opens a path.
         /// </summary>
         public static StartShape CreateStart(string prefix, SubscriptionShapeCollection subscriptions,
             ref int nextNodeID, out PathNode pathNode)
         {
-            StartShape node = new StartShape(prefix, subscriptions, nextNodeID);
+            StartShape node = new StartShape(prefix, subscriptions, nextNodeID++);
             pathNode = node.AddToPath(PathType.Sequential);
             return node;
         }
