@@ -801,7 +801,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
 
         /// <summary>
         /// Writes one isolation block. The factor text goes into column C of the current row. The
-        /// next row gets the grey header cells in A to G. The same row then starts the coloured
+        /// next row gets the grey header cells in A to G. The row after it starts the coloured
         /// test cells, which span extra rows for multi-outcome tests. Non-test executions and
         /// missing tests write nothing and leave the counters unchanged.
         /// </summary>
@@ -855,8 +855,8 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 SetCellBorder(c);
 
             Color lightGrey = Color.FromArgb(255, 217, 217, 217);
-            // From here on, rownumber points at the header row. The caller's row advances by
-            // exactly one per block, whatever count is.
+            // From here, rownumber points at the header row, and then at the first test row. The
+            // caller's row advances by exactly two per block, whatever count is.
             rownumber += 1;
             stepRange = rownumber.ToString();
             IWorkbookView xlrng = sheet["A" + stepRange, "A" + stepRange];
@@ -910,9 +910,11 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
             FullCellSet(xlrng, "The current ISOLATION step is not to be performed in this configuration", lightGrey,
                         32, true, true, StyleCode.xlHAlignCenter, PositionCode.xlVAlignCenter);
 
-            // A multi-outcome test reserves one extra row per fail step beneath the header row.
-            // With rownumber 11 and 2 fail steps, columns A to C span rows 11 to 13. A
-            // single-outcome test uses row 11 only.
+            // The coloured test cells start on the row beneath the header row, and a
+            // multi-outcome test reserves one extra row per fail step. With header row 11 and 2
+            // fail steps, columns A to C span rows 12 to 14. A single-outcome test uses row 12 only.
+            rownumber += 1;
+            stepRange = rownumber.ToString();
             int count = 0;
             if (test.IsMultiOutcomeTest)
                 count = tsStep.FailSteps.Count;
@@ -921,8 +923,6 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
             string stepRangeEnd = lastRow.ToString();
 
             Color stepColor = Color.FromArgb(255, 217, 152, 52);
-            // These ranges start on the header row, so the coloured cells overwrite the grey A, B
-            // and C header cells just written.
             xlrng = sheet["A" + stepRange, "A" + stepRangeEnd];
             xlrng.Apply(Type.Missing);
             FullCellSet(xlrng, testnumber.ToString(), stepColor, 32, false, false,
