@@ -855,8 +855,8 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
                 SetCellBorder(c);
 
             Color lightGrey = Color.FromArgb(255, 217, 217, 217);
-            // From here, rownumber points at the header row, and then at the first test row. The
-            // caller's row advances by exactly two per block, whatever count is.
+            // From here, rownumber points at the header row, and then at the first test row. It
+            // ends on the row after the block's last test row, where the next block starts.
             rownumber += 1;
             stepRange = rownumber.ToString();
             IWorkbookView xlrng = sheet["A" + stepRange, "A" + stepRange];
@@ -970,6 +970,7 @@ namespace EVRALIX.DataConverters.RALNERELDiagSheet
             FullCellSet(xlrng, strTitle, stepColor, 32, false, false,
                         StyleCode.xlHAlignCenter,
                         PositionCode.xlVAlignCenter);
+            rownumber = lastRow + 1;
         }
         #endregion
 
