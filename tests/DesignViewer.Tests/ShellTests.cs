@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using DesignViewer.Diagnostics.Nodes;
 using DesignViewer.HelpResources;
+using EVRALIX.Project.Diagnostics;
 using Microsoft.Win32;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
@@ -183,6 +185,26 @@ namespace DesignViewer.Tests
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", null);
             for (int i = 0; i < 50 && !File.Exists(shown); i++) { System.Threading.Thread.Sleep(100); }
             Assert.Equal("DesignViewer.chm", File.ReadAllText(shown).Trim());
+        }
+
+        [Fact]
+        public void SelectingAnotherDiagnosticNodeClearsTheOldSelectionAndPath()
+        {
+            using (eXpressDiagnosticTreeControl tree = new eXpressDiagnosticTreeControl())
+            {
+                // A test whose pass line leads to another test and whose fail line leads to a fault group.
+                NodeLayout root = new NodeLayout(tree, 0, 1, null, null, null, null, true) { SeqType = DiagSeqType.Test };
+                NodeLayout pass = new NodeLayout(tree, 0, 1, root, null, null, null, true) { SeqType = DiagSeqType.Test };
+                NodeLayout fail = new NodeLayout(tree, 1, 1, root, null, null, null, false);
+                tree.CurrentNodes.AddRange(new[] { root, pass, fail });
+
+                tree.CurrentNode = pass;
+                tree.CurrentNode = fail;
+                Assert.Equal(new[] { DiagSeqState.Success, DiagSeqState.TestStatic, DiagSeqState.FaultGroupSelected }, new[] { root.SeqState, pass.SeqState, fail.SeqState });
+
+                tree.CurrentNode = root;
+                Assert.Equal(new[] { DiagSeqState.Selected, DiagSeqState.TestStatic, DiagSeqState.FaultGroupStatic }, new[] { root.SeqState, pass.SeqState, fail.SeqState });
+            }
         }
 
         [Fact]

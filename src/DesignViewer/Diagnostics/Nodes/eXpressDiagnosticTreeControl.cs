@@ -1252,20 +1252,21 @@ namespace DesignViewer.Diagnostics.Nodes
             while(--i >= 0)
             {
                 var state = CurrentNodes[i].SeqState;
-                // Run and result states go back to their idle forms. Failed becomes Selected, and
-                // IsolationSuccess becomes DiagnosticProcedureStep.
+                // The selected and path states that CurrentNode sets go back to their static
+                // forms: a selected or path test becomes TestStatic, and a selected fault group or
+                // end becomes FaultGroupStatic or EndStatic.
                 switch (state)
 				{
                     case DiagSeqState.Success:
-					case DiagSeqState.Directive:
-                    case DiagSeqState.Unexecuted:
-                        CurrentNodes[i].SeqState = DiagSeqState.Default;
+					case DiagSeqState.Selected:
+                    case DiagSeqState.DiagnosticProcedureStep:
+                        CurrentNodes[i].SeqState = DiagSeqState.TestStatic;
                     break;
-					case DiagSeqState.Failed:
-                        CurrentNodes[i].SeqState = DiagSeqState.Selected;
+					case DiagSeqState.FaultGroupSelected:
+                        CurrentNodes[i].SeqState = DiagSeqState.FaultGroupStatic;
                     break;
-					case DiagSeqState.IsolationSuccess:
-						CurrentNodes[i].SeqState = DiagSeqState.DiagnosticProcedureStep;
+					case DiagSeqState.EndSelected:
+						CurrentNodes[i].SeqState = DiagSeqState.EndStatic;
 						break;
                     default:
                         break;
