@@ -124,6 +124,25 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void ExtendedLogFontCountsEveryByteItReads()
+        {
+            // LOGFONT (92 bytes: height 12, weight 400, face "Arial") and the full name, style and script of LOGFONTEX.
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            w.Write(12); w.Write(0); w.Write(0); w.Write(0); w.Write(400); w.Write(new byte[8]);
+            w.Write(System.Text.Encoding.Unicode.GetBytes("Arial".PadRight(32, '\0')));
+            w.Write(System.Text.Encoding.Unicode.GetBytes("Arial Bold".PadRight(64, '\0')));
+            w.Write(System.Text.Encoding.Unicode.GetBytes("Bold".PadRight(32, '\0')));
+            w.Write(System.Text.Encoding.Unicode.GetBytes("Western".PadRight(32, '\0')));
+            ms.Position = 0;
+            object reader = Activator.CreateInstance(App.GetType("EVRALIX.Draw.EMF.EMFReader", true), Any, null, new object[] { ms, null }, null);
+            object font = Activator.CreateInstance(App.GetType("EVRALIX.Draw.EMF.GDI.BitmapRecords.LogFontEx", true), Any, null, new[] { reader }, null);
+            Assert.Equal(new object[] { "Arial Bold", "Bold", "Western" }, new[] { Get(font, "FullName"), Get(font, "Style"), Get(font, "Script") });
+            Assert.Equal(348L, ms.Position);
+            Assert.Equal(348, Get(font, "size"));
+        }
+
+        [Fact]
         public void PaletteGivesStateColoursAndParsesNamesAndRgbText()
         {
             Type colors = App.GetType("EVRALIX.Draw.Colors", true);

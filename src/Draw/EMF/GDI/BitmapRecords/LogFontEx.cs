@@ -46,7 +46,8 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
             //ANSI String
             this.FullName = reader.ReadTrimmedString(64);
             // The loop only ever takes i = 0, 15 and 30. This reads Style and then Script, in that
-            // order, and then adds 52 to size. The order must follow the record layout.
+            // order, and then adds the 256 bytes of the three names (64 + 32 + 32 two-byte
+            // characters) to size. The order must follow the record layout.
             for (int i = 0; i < 31; i += 15)
             {
                 switch (i)
@@ -58,7 +59,7 @@ namespace EVRALIX.Draw.EMF.GDI.BitmapRecords
                         this.Script = reader.ReadTrimmedString(32);
                         break;
                     case 30://record size
-                        this.size = this.size + 52;
+                        this.size = this.size + 256;
                         break;
                     default:
                         break;
