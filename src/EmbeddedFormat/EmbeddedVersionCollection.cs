@@ -163,9 +163,9 @@ namespace EVRALIX.EmbeddedFormat
                 cnt += XW.WriteObject(_list[i]);
             }
 
-            // The returned size counts the two-byte version plus the object sizes, but not the
-            // four-byte count written before them.
-            return sizeof(short) + cnt;
+            // The returned size counts the two-byte version, the four-byte count and the object
+            // sizes.
+            return sizeof(short) + sizeof(int) + cnt;
         }
 
         public void ReadEmbeddedFormat(ProjectReader EXR)
@@ -196,7 +196,7 @@ namespace EVRALIX.EmbeddedFormat
                 cnt += EXW.WriteEmbeddedObject(_list[i]);
             }
 
-            return sizeof(short) + cnt;
+            return sizeof(short) + sizeof(int) + cnt;
         }
     }
 }

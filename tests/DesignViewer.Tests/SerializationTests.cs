@@ -86,6 +86,16 @@ namespace DesignViewer.Tests
             Assert.Equal(list, SortedIntList.Read(new ProjectReader(stream, Encoding.UTF8)));
         }
 
+        [Fact]
+        public void VersionHistoryWriteReturnsTheBytesItWrote()
+        {
+            EVRALIX.EmbeddedFormat.EmbeddedVersionCollection versions = new EVRALIX.EmbeddedFormat.EmbeddedVersionCollection();
+            MemoryStream stream = new MemoryStream();
+            Assert.Equal(6, versions.Write(new ProjectWriter(stream, Encoding.UTF8)));
+            Assert.Equal(6, versions.WriteEmbeddedFormat(new ProjectWriter(stream, Encoding.UTF8)));
+            Assert.Equal(12, stream.Length);
+        }
+
         private static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
 
         [Fact]
