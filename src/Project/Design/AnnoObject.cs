@@ -39,13 +39,13 @@ namespace EVRALIX.Project.Design {
 				} else if (NodeName == "AnnoOjbect_Ext_ID") {
 					AnnoOjbect_Ext_ID = reader.GetStringAttribute(NodeName);
 				} else {
-					// Returning true marks a node name that neither the base nor this class
-					// recognised; false means it was handled.
-					return(true);
+					// Returning false marks a node name that neither the base nor this class
+					// recognised; true means it was handled.
+					return(false);
 				}
 			}
 
-			return(false);
+			return(true);
 		}
 
 
