@@ -24,7 +24,7 @@ namespace EVRALIX.Project.Overlays
         private const string RELATED_PAGE = "page";
         private const string PATH_ELEMENT_NAME = "filename";
         private const string OverlayXConnection_SaveFileAs_4 = "Save overlay as";
-        private const string OverlayXConnection_SaveFileAs_5 = "Delete overlay";
+        private const string OverlayXConnection_SaveFileAs_5 = "Rename overlay";
 
         #region Private Fields
         /// <summary>
@@ -570,21 +570,21 @@ namespace EVRALIX.Project.Overlays
         }
 
         /// <summary>
-        /// This function deletes the file found by translating the stored filename.
+        /// This function replaces the stored filename with its translation.
         /// </summary>
         /// <param name="fix">Translates the stored filename.</param>
         public void TransformFilename(FilenameTransformer fix)
         {
             try
             {
-                // The delegate maps the stored name to the path to delete; the stored filename
-                // itself is not changed.
-                File.Delete(fix(Filename));
+                // Set through the property, so the hash, the update flag and ViewsChanged all
+                // follow the new name.
+                this.Filename = fix(Filename);
             }
             catch (Exception excep)
             {
-                // Any failure in the delegate or in the delete is shown to the user and not
-                // rethrown.
+                // Any failure in the delegate is shown to the user and not rethrown; the stored
+                // filename then stays unchanged.
                 MessageBox.Show(excep.Message, OverlayXConnection_SaveFileAs_5, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
