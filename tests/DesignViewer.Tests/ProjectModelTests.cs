@@ -179,6 +179,16 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void MenuBannerWithNullTextWritesAnEmptyElement()
+        {
+            var banner = new EVRALIX.Project.Banners.RtfProjectMenuBanner { RtF = null };
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                banner.WriteXml(w, "WB5_TopBanner");
+            Assert.Equal("<WB5_TopBanner />", sb.ToString());
+        }
+
+        [Fact]
         public void PublisherReadFromAProjectFileHearsItsNewLogo()
         {
             var stream = new MemoryStream();

@@ -109,9 +109,9 @@ public sealed partial class RtfProjectMenuBanner : IDSISerializer, IXmlReader, I
     public void WriteXml(System.Xml.XmlWriter writer, string nodeName)
     {
         writer.WriteStartElement(nodeName);
-        // A banner with empty text is saved as an empty element. On load, the loaded fields then
-        // keep their defaults.
-        if (_rtf.Length > 0)
+        // A banner with empty or null text is saved as an empty element. On load, the loaded fields
+        // then keep their defaults.
+        if (!string.IsNullOrEmpty(_rtf))
         {
             writer.WriteAttributeString(("VISIBLE"), _visibile.ToString());
             writer.WriteElementString("POSITION", BannerPositionExtensions.GetStringValue(_position));
