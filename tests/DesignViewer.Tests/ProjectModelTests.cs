@@ -265,6 +265,22 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void RemediationKindWrittenToXmlReadsBack()
+        {
+            AbstractInstructions remediation = NewInternal<AbstractInstructions>("RemediationInstructions");
+            System.Reflection.PropertyInfo kind = remediation.GetType().GetProperty("RemediationType");
+            kind.SetValue(remediation, Enum.Parse(kind.PropertyType, "Repair"));
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                remediation.WriteXml(w);
+
+            AbstractInstructions read = NewInternal<AbstractInstructions>("RemediationInstructions");
+            using (MlReader reader = Open(sb.ToString()))
+                reader.ReadObjectData(read, "XrsHeader");
+            Assert.Equal("Repair", kind.GetValue(read).ToString());
+        }
+
+        [Fact]
         public void RedlineEditedAfterLoadingMarksItsCollectionChanged()
         {
             var redlines = new RedlineCollection();

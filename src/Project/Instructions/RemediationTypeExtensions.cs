@@ -10,18 +10,18 @@ namespace EVRALIX.Project.Instructions
     internal static class RemediationTypeExtensions
     {
         /// <summary>
-        /// Gets the value from the DisplayValueAttribute.
+        /// Gets the value from the StringValueAttribute.
         /// </summary>
         /// <param name="remediation">This object instance.</param>
-        /// <returns>The value of the DisplayValueAttribute.</returns>
+        /// <returns>The value of the StringValueAttribute.</returns>
         public static string GetValue(this RemediationType remediation)
         {
             // The enum member is looked up by its name; a value with no named member returns null
             // from GetField.
-            var valueAttributes = (DisplayValueAttribute[])remediation.GetType().GetField(remediation.ToString()).GetCustomAttributes(typeof(DisplayValueAttribute), false);
+            var valueAttributes = (StringValueAttribute[])remediation.GetType().GetField(remediation.ToString()).GetCustomAttributes(typeof(StringValueAttribute), false);
             if (valueAttributes.Length == 0)
             {
-                // A member without DisplayValueAttribute is written to XML as an empty string.
+                // A member without StringValueAttribute is written to XML as an empty string.
                 return "";
             }
             return valueAttributes[0].Value;
