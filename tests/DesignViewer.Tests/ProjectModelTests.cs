@@ -281,6 +281,21 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void ReferencePageTopicWrittenToAProjectFileReadsBack()
+        {
+            var reference = new EVRALIX.Project.References.ObjectReference { Filename = "manual.pdf", PageTopic = "12" };
+            var stream = new MemoryStream();
+            reference.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+            stream.Position = 0;
+            var read = new EVRALIX.Project.References.ObjectReference();
+            read.Read(new ProjectReader(stream, Encoding.UTF8));
+            Assert.Equal("manual.pdf", read.Filename);
+            Assert.Equal("12", read.PageTopic);
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
         public void RedlineEditedAfterLoadingMarksItsCollectionChanged()
         {
             var redlines = new RedlineCollection();

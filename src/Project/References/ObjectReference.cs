@@ -14,7 +14,7 @@ namespace EVRALIX.Project.References
 
     public class ObjectReference : IDSISerializer, IXmlReader, IDisposable
     {
-        private static readonly short FILEVER = 5;
+        private static readonly short FILEVER = 6;
 
         private EventHandler UpdateStateChanged;
 
@@ -307,7 +307,7 @@ namespace EVRALIX.Project.References
 
         public void Read(ProjectReader Reader)
         {
-            Reader.ReadInt16();
+            short version = Reader.ReadInt16();
             this.type = (ReferenceObject)Reader.ReadByte();
             this.Hier_Ext_ItemID = Reader.ReadString();
             this.express_ID = Reader.ReadInt32();
@@ -316,6 +316,10 @@ namespace EVRALIX.Project.References
             this.filename = Reader.ReadString();
             this.name = Reader.ReadString();
             this.doctype = Reader.ReadString();
+            if (version >= 6)
+            {
+                this.pageTopic = Reader.ReadString();
+            }
         }
 
         public int Write(ProjectWriter Writer)
@@ -331,6 +335,7 @@ namespace EVRALIX.Project.References
                 rslt += Writer.Write(this.filename);
                 rslt += Writer.Write(this.name);
                 rslt += Writer.Write(this.doctype);
+                rslt += Writer.Write(this.pageTopic);
             }
             return 10 + rslt;
         }
