@@ -327,5 +327,20 @@ namespace DesignViewer.Tests
                 Assert.False((bool)type.GetProperty("Inclusive").GetValue(read));
             }
         }
+
+        [Fact]
+        public void PercentPlusMinusLimitAroundANegativeReferencePassesTheReference()
+        {
+            System.Type type = typeof(EVRALIX.Project.Tests.Implement.LimitComparison).Assembly.GetType("EVRALIX.Project.Tests.Implement.ComparisonPlusMinus");
+            var limit = (EVRALIX.Project.Tests.Implement.LimitComparison)System.Activator.CreateInstance(type, true);
+            type.GetProperty("CompareWith").SetValue(limit, "-200");
+            type.GetProperty("PlusMinusType").SetValue(limit, EVRALIX.Project.Tests.Implement.PlusMinusType.Percentage);
+            type.GetProperty("PlusMinus").SetValue(limit, "0.05");
+            bool error;
+            Assert.True(limit.Compare("-200", out error));
+            Assert.True(limit.Compare("-195", out error));
+            Assert.False(limit.Compare("-215", out error));
+            Assert.False(error);
+        }
     }
 }

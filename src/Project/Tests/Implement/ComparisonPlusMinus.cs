@@ -295,9 +295,9 @@ namespace EVRALIX.Project.Tests.Implement
                         return (comparisonDouble > (doubleManipulated - delta)) &&
                                 (comparisonDouble < (doubleManipulated + delta));
                 case PlusMinusType.Percentage:
-                    // The percentage band is the reference times the delta, so delta is a
-                    // fraction: 0.05 with a reference of 200 gives a band of ±10.
-                    double percentage = comparisonDouble * delta;
+                    // The percentage band is the size of the reference times the delta, so delta is
+                    // a fraction: 0.05 with a reference of 200 or -200 gives a band of ±10.
+                    double percentage = Math.Abs(comparisonDouble * delta);
 
                     if (Inclusive)
                         return (comparisonDouble >= (doubleManipulated - percentage)) &&
