@@ -405,7 +405,7 @@ namespace EVRALIX.EmbeddedFormat
             size += writer.WriteString(_name);
             size += writer.WriteString(_revision);
 
-            DateTime_Performer.Write(writer, _date);
+            size += DateTime_Performer.Write(writer, _date);
 
             size += writer.WriteString(_publisher);
 
@@ -429,7 +429,7 @@ namespace EVRALIX.EmbeddedFormat
             size += writer.WriteString(_name);
             size += writer.WriteString(_revision);
 
-            DateTime_Performer.Write(writer, _date);
+            size += DateTime_Performer.Write(writer, _date);
 
             size += writer.WriteString(_publisher);
 

@@ -94,6 +94,10 @@ namespace DesignViewer.Tests
             Assert.Equal(6, versions.Write(new ProjectWriter(stream, Encoding.UTF8)));
             Assert.Equal(6, versions.WriteEmbeddedFormat(new ProjectWriter(stream, Encoding.UTF8)));
             Assert.Equal(12, stream.Length);
+
+            MemoryStream one = new MemoryStream();
+            int size = new EVRALIX.EmbeddedFormat.EmbeddedVersion().Write(new ProjectWriter(one, Encoding.UTF8));
+            Assert.Equal(one.Length, size);
         }
 
         private static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
