@@ -186,6 +186,14 @@ namespace DesignViewer.Tests
             using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
                 banner.WriteXml(w, "WB5_TopBanner");
             Assert.Equal("<WB5_TopBanner />", sb.ToString());
+
+            Type type = typeof(ProjectData).Assembly.GetType("EVRALIX.Project.Banners.RtfDiagnosticBanner", true);
+            object diagnosticBanner = Activator.CreateInstance(type, true);
+            type.GetProperty("Rtf").SetValue(diagnosticBanner, null);
+            sb.Clear();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                type.GetMethod("WriteXml").Invoke(diagnosticBanner, new object[] { w, "Banner" });
+            Assert.DoesNotContain("RTF", sb.ToString());
         }
 
         [Fact]

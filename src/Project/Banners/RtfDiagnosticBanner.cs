@@ -344,7 +344,7 @@ internal sealed class RtfDiagnosticBanner : IDSISerializer, IXmlReader, IXmlRead
         writer.WriteElementString(EVRALIX.Reports.Strings.HEIGHT, XmlConvert.ToString(this._height));
         // An Rtf that is empty or only whitespace is left out of the XML. On import, _rtf then
         // keeps the value it already had, which is string.Empty after InitializeDefaults.
-        if (this._rtf.Trim().Length > 0)
+        if (!string.IsNullOrWhiteSpace(this._rtf))
         {
             writer.WriteElementString(EVRALIX.Report.Database.Strings.RTF, this._rtf);
         }
