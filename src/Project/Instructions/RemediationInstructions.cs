@@ -188,7 +188,7 @@ namespace EVRALIX.Project.Instructions
                 }
                 else if (NodeName == RIXmlTags.RemediationType)
                 {
-                    // The type is read back by its display name, the same string that GetValue
+                    // The type is read back by its name, the same string that GetValue
                     // writes.
                     this.RemediationType = RemediationTypeClass.FromName(reader.ReadString(NodeName));
                 }
