@@ -650,6 +650,10 @@ namespace EVRALIX.Project.Diagnostics
             // The header here includes the prior outcome ID, which the plain binary format does
             // not carry.
             _priorStepOutcomeID = reader.ReadString();
+            // The alternate outcome string is worked out from the prior step when written, so it
+            // is read only to move past it.
+            reader.ReadString();
+            _itemStatusData = reader.ReadObject<ItemStatusData>();
             if (StepType == EmbeddedStepType.ProcedureStep)
             {
                 ReadTestStepEmbeddedFormat(reader);
@@ -666,6 +670,8 @@ namespace EVRALIX.Project.Diagnostics
             // ID is kept.
             ProjectData Proj = ProjectData.project;
 
+            reader.ReadShort();
+
             // 4 bytes - execution with references and flags all contained within
             int TestID;
             TestExecution exe = new TestExecution();
@@ -678,9 +684,6 @@ namespace EVRALIX.Project.Diagnostics
             {
                 exe.Test = Proj.Tests.LookupTestByID(exe.ID);
             }
-            
-            // These four bytes are consumed only to keep the stream aligned.
-            reader.ReadInt(); // unused
 
             // pass step
             exe.PassStep = new NextTestStep();
@@ -717,6 +720,7 @@ namespace EVRALIX.Project.Diagnostics
         {
             // READ
             MaintenanceProcedureExecution mpexec = new MaintenanceProcedureExecution();
+            reader.ReadShort();
             // 4 bytes - fault group reference
             mpexec.ID = reader.ReadInt();
             // 4 bytes - execution with references contained within
