@@ -231,7 +231,7 @@ namespace EVRALIX.Project.Diagnostics
             writer.Write(count);
 
             for (var i = 0; i < count; i++)
-                size += ProjectWriter.WriteObject(writer, List[i] as DiagnosticStep);
+                size += ProjectWriter.WriteObject(writer, List[i].GetDiagnosticStep());
 
             return size;
         }
