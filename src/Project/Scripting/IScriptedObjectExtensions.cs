@@ -66,7 +66,6 @@ namespace EVRALIX.Project.Scripting
                 {
                     // next is the step just after prior on the path from the original step, so
                     // pass and fail branch checks compare against the branch actually taken.
-                    next = prior;
                     foreach (ObjectScript script in prior.Scripts)
                     {
                         // If one prior step holds several matching scripts, the last one that
@@ -105,6 +104,7 @@ namespace EVRALIX.Project.Scripting
                             }
                         }
                     }
+                    next = prior;
                     prior = prior.PriorStep;
                 }
             }
