@@ -749,10 +749,10 @@ namespace EVRALIX.Project.Scripting
                                         switch ( step.Execution.type)
                                         {
                                             case DiagnosticStep.ExecutionTypes.Action:
-                                                step.ExecuteScripts(myProc.Current, objectScripts, project, ScriptActionType.PassedAction);
+                                                step.ExecuteScripts(myProc.Current, tempDesc, project, ScriptActionType.PassedAction);
                                                 break;
                                             case DiagnosticStep.ExecutionTypes.Test:
-                                                step.ExecuteScripts(myProc.Current, objectScripts, project, ScriptActionType.PassedTest);
+                                                step.ExecuteScripts(myProc.Current, tempDesc, project, ScriptActionType.PassedTest);
                                                 break;
                                         }
                                     }
