@@ -95,7 +95,7 @@ namespace EVRALIX.Project.Scripting
                                 case ScriptScopeRule.FailingSteps:
                                     // A FailingSteps script applies when the path came down any of
                                     // the prior step's fail branches.
-                                    foreach (DiagnosticStep fail in prior.NextFailSteps)
+                                    foreach (AbstractStep fail in prior.NextFailSteps)
                                     {
                                         if (next == fail)
                                             action = script.ScriptAction;
