@@ -32,6 +32,15 @@ namespace DesignViewer.Tests
             }
         }
 
+        // Callers tell a fault-group step by its execution kind (isFaultGroupType, the step's kind byte).
+        [Fact]
+        public void AMaintenanceExecutionIsAFaultGroupStep()
+        {
+            var execution = (StepExecution)System.Activator.CreateInstance(typeof(StepExecution).Assembly.GetType("EVRALIX.Project.Diagnostics.MaintenanceProcedureExecution", true), true);
+            Assert.Equal(ExecutionType.MaintenanceProcedure, execution.ExecutionKind);
+            Assert.True(execution.isFaultGroupType);
+        }
+
         private static T RoundTrip<T>(T value) where T : IDSISerializer, new()
         {
             MemoryStream stream = new MemoryStream();

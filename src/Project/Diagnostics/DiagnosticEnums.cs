@@ -82,10 +82,10 @@ namespace EVRALIX.Project.Diagnostics
         MaintenanceProcedure = 2,
         [StringValue("End")]
         End = 3,
-        FAILURE_RESOLUTION, RECOMMENDED_ACTION, Scenario, SpecialProcedure, Unknown, Step, Measure, Init,
+        FAILURE_RESOLUTION, RECOMMENDED_ACTION, Scenario, Unknown, Step, Measure, Init,
         [StringValue("DiagnosticProcedure")] PROCEDURE_CALL = DiagnosticProcedure, [StringValue("Test")] TEST_EXEC = Test,
         [StringValue("Test")] Testing = Test, [StringValue("DiagnosticProcedure")] Procedure = DiagnosticProcedure, [StringValue("DiagnosticProcedure")] diagnosticprocedure = DiagnosticProcedure,
-        [StringValue("MaintenanceProcedure")] Maintenance = MaintenanceProcedure, [StringValue("MaintenanceProcedure")] maintenanceprocedure = MaintenanceProcedure,
+        [StringValue("MaintenanceProcedure")] Maintenance = MaintenanceProcedure, [StringValue("MaintenanceProcedure")] maintenanceprocedure = MaintenanceProcedure, [StringValue("MaintenanceProcedure")] SpecialProcedure = MaintenanceProcedure,
         RTU = Init + 1, LTP, Pass, Fail, [StringValue("MaintenanceProcedure")] Isolation = MaintenanceProcedure
     }
 
