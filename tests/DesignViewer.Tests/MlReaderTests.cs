@@ -10,7 +10,7 @@ namespace DesignViewer.Tests
 {
     public class MlReaderTests
     {
-        static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
+        internal static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
 
         [Fact]
         public void SessionHeaderOptionWrittenByWriteXmlReadsBackThroughMlReader()

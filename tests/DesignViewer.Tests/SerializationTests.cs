@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Xml;
 using EVRALIX.Collections;
 using EVRALIX.Project.Types.PrimitiveTypes;
 using EVRALIX.Serialization;
@@ -100,12 +99,10 @@ namespace DesignViewer.Tests
             Assert.Equal(one.Length, size);
         }
 
-        private static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
-
         [Fact]
         public void FileAndGroupValuesReportTheTagsTheyReadAsTakenAndOthersAsNot()
         {
-            using (MlReader reader = Open("<Name>a.txt</Name>"))
+            using (MlReader reader = MlReaderTests.Open("<Name>a.txt</Name>"))
             {
                 reader.Reader.MoveToContent();
                 FileValue file = new FileValue();
@@ -113,7 +110,7 @@ namespace DesignViewer.Tests
                 Assert.Equal("a.txt", file.Name);
                 Assert.False(file.Import(reader, "Other"));
             }
-            using (MlReader reader = Open("<String>b</String>"))
+            using (MlReader reader = MlReaderTests.Open("<String>b</String>"))
             {
                 reader.Reader.MoveToContent();
                 IXmlReader group = new GroupValue();
