@@ -360,9 +360,10 @@ namespace EVRALIX.Workbench
                             else if (reference.ItemType == ItemReferenceType.ItemAspect)
                             {
                                 // An item aspect lives in the workbench rather than the design, so
-                                // its reference is not relocated, and newLocalisedObject stays
-                                // null.
+                                // its reference is not relocated: it keeps pointing at the same
+                                // aspect.
                                 oldItem = workbenchDiagnostic.ItemAspects.GetByID(reference.express_ID);
+                                newLocalisedObject = oldItem;
                             }
                             // A null here leaves the reference unresolved so
                             // RemoveBrokenReferences can discard it.
