@@ -482,7 +482,7 @@ namespace EVRALIX.Workbench
                                 TestGroup newTestGroup = d.TestGroups.GetByID(newTest.TestGroup_ID);
                                 if (oldTestGroup != null && newTestGroup != null)
                                 {
-                                    if (string.Equals(oldTestGroup.Ext_ID, newTestGroup.Ext_ID))
+                                    if (!string.Equals(oldTestGroup.Ext_ID, newTestGroup.Ext_ID))
                                         newTest = null;
                                 }
                             }
