@@ -286,9 +286,10 @@ namespace EVRALIX.Workbench.Session
                 toReturn.Customer = Customer.Clone();
             }
 
-            // UUT is cloned without a null check, unlike Customer and Technician, so copying
-            // requires a UUT.
-            toReturn.UUT = UUT.Clone();
+            if (UUT != null)
+            {
+                toReturn.UUT = UUT.Clone();
+            }
 
             if (Technician != null)
             {
