@@ -221,6 +221,30 @@ namespace DesignViewer.Tests
             }
         }
 
+        [Fact]
+        public void UserGuideStoredInTheRegistryIsRestoredByteForByte()
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "EVRALIX.Workbench\\User Data");
+            Directory.CreateDirectory(folder);
+            string guide = Path.Combine(folder, "DBUserGuide.chm");
+            byte[] bytes = { 0x49, 0x54, 0x53, 0x46, 0x03, 0x00, 0x00, 0x00, 0xE9, 0xFF, 0x80 };
+            File.WriteAllBytes(guide, bytes);
+            Type keys = typeof(Contact).Assembly.GetType("EVRALIX.Workbench.RegistryKeys.WorkbenchKeys");
+            try
+            {
+                keys.GetMethod("InitializeUserFolder").Invoke(null, null);
+                File.Delete(guide);
+                keys.GetMethod("CleanUpRegistryFolder").Invoke(null, null);
+                Assert.Equal(bytes, File.ReadAllBytes(guide));
+            }
+            finally
+            {
+                File.Delete(guide);
+                using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\EVRALIX.Workbench\Capabilities", true))
+                    key.DeleteValue("InstallLocation", false);
+            }
+        }
+
         static SystemInfo Uut() => new SystemInfo { Model = "M-7", Version = "2.1", UnitID = "SN42", Location = "Bay 3", Comment = "fan noise" };
 
         static void AssertUut(SystemInfo read)

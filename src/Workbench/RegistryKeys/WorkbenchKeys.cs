@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.Win32;
 
 namespace EVRALIX.Workbench.RegistryKeys
@@ -45,9 +46,9 @@ namespace EVRALIX.Workbench.RegistryKeys
         {
             // CreateSubKey opens the key and creates it if missing, so this read can add an empty
             // key to the registry.
-            var keyWorkbenchExtensionsFileAssociation = Registry.CurrentUser.CreateSubKey(@"Software\EVRALIX.Workbench\Electronic Document Viewer\FileAssociations");
-            var storedValue = keyWorkbenchExtensionsFileAssociation.GetValue("CDSFileAssociation");
-            keyWorkbenchExtensionsFileAssociation.Close();
+            var keyWorkbenchCapabilities = Registry.CurrentUser.CreateSubKey(@"Software\EVRALIX.Workbench\Capabilities");
+            var storedValue = keyWorkbenchCapabilities.GetValue("InstallLocation") as byte[];
+            keyWorkbenchCapabilities.Close();
 
             // With no stored value nothing is created or written, not even the folder.
             if (storedValue == null)
@@ -64,12 +65,12 @@ namespace EVRALIX.Workbench.RegistryKeys
             }
 
             var dbUserGuideLocation = Path.Combine(keyUserGuideFolder, "DBUserGuide.chm");
-            var guideData = storedValue.ToString();
+            var guideData = storedValue;
 
             if (File.Exists(dbUserGuideLocation))
             {
                 //Nothing to do when the file already holds the stored content
-                if (File.ReadAllText(dbUserGuideLocation) == guideData)
+                if (File.ReadAllBytes(dbUserGuideLocation).SequenceEqual(guideData))
                 {
                     return;
                 }
@@ -77,7 +78,7 @@ namespace EVRALIX.Workbench.RegistryKeys
                 File.Delete(dbUserGuideLocation);
             }
 
-            File.WriteAllText(dbUserGuideLocation, guideData);
+            File.WriteAllBytes(dbUserGuideLocation, guideData);
         }
 
         /// <summary>
