@@ -199,30 +199,7 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
-        public void UserGuideIsStoredInTheRegistryByteForByte()
-        {
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "EVRALIX.Workbench\\User Data");
-            Directory.CreateDirectory(folder);
-            string guide = Path.Combine(folder, "DBUserGuide.chm");
-            byte[] bytes = { 0x49, 0x54, 0x53, 0x46, 0x03, 0x00, 0x00, 0x00, 0xE9, 0xFF, 0x80 };
-            File.WriteAllBytes(guide, bytes);
-            try
-            {
-                typeof(Contact).Assembly.GetType("EVRALIX.Workbench.RegistryKeys.WorkbenchKeys").GetMethod("InitializeUserFolder").Invoke(null, null);
-                using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\EVRALIX.Workbench\Capabilities", true))
-                {
-                    Assert.Equal(bytes, key.GetValue("InstallLocation") as byte[]);
-                    key.DeleteValue("InstallLocation");
-                }
-            }
-            finally
-            {
-                File.Delete(guide);
-            }
-        }
-
-        [Fact]
-        public void UserGuideStoredInTheRegistryIsRestoredByteForByte()
+        public void UserGuideIsStoredInTheRegistryAndRestoredByteForByte()
         {
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "EVRALIX.Workbench\\User Data");
             Directory.CreateDirectory(folder);
@@ -233,6 +210,8 @@ namespace DesignViewer.Tests
             try
             {
                 keys.GetMethod("InitializeUserFolder").Invoke(null, null);
+                using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\EVRALIX.Workbench\Capabilities"))
+                    Assert.Equal(bytes, key.GetValue("InstallLocation") as byte[]);
                 File.Delete(guide);
                 keys.GetMethod("CleanUpRegistryFolder").Invoke(null, null);
                 Assert.Equal(bytes, File.ReadAllBytes(guide));
