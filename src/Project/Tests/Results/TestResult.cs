@@ -7,6 +7,7 @@ namespace EVRALIX.Project.Tests.Results
     using EVRALIX.Utility;
     using EVRALIX.Xml;
     using System;
+    using System.Globalization;
     using System.Xml;
     
     public class TestResult : IDSISerializer, IXmlReader, IDisposable
@@ -514,10 +515,9 @@ namespace EVRALIX.Project.Tests.Results
             if( !string.IsNullOrEmpty(this.Comment) ) writer.WriteElementString( ResultsConstants.COMMENT, this.Comment );
             if( !string.IsNullOrEmpty(this.ErrorMessage) ) writer.WriteElementString( ResultsConstants.ERRORMESSAGE, this.ErrorMessage );
 
-            // Times are written with DateTime.ToString(), which uses the current culture, so
-            // reading them back relies on a matching culture in reader.GetDate.
-            writer.WriteElementString( ResultsConstants.STARTDATETIME, this.StartDateTime.ToString() );
-            if( EndDateTime != StartDateTime ) writer.WriteElementString( ResultsConstants.ENDDATETIME, this.EndDateTime.ToString() );
+            // Times are written in the invariant culture, which reader.GetDate parses on any machine.
+            writer.WriteElementString( ResultsConstants.STARTDATETIME, this.StartDateTime.ToString( CultureInfo.InvariantCulture ) );
+            if( EndDateTime != StartDateTime ) writer.WriteElementString( ResultsConstants.ENDDATETIME, this.EndDateTime.ToString( CultureInfo.InvariantCulture ) );
 
             writer.WriteEndElement();
         }
