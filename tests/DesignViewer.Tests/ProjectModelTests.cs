@@ -423,6 +423,21 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void ScriptActionsWrittenToXmlReadBackWithTheirType()
+        {
+            var actions = new EVRALIX.Project.Scripting.ScriptActionCollection();
+            actions.Add(new EVRALIX.Project.Scripting.DescriptionTypeAction(EVRALIX.Project.Scripting.ScriptActionType.FaultGroupDescriptionType));
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true })) { w.WriteStartElement("Actions"); actions.WriteActions(w); w.WriteEndElement(); }
+
+            var read = new EVRALIX.Project.Scripting.ScriptActionCollection();
+            using (MlReader reader = Open(sb.ToString()))
+                reader.ReadLists((r, name) => { read.ReadAction(r, name); return true; }, "Actions", null);
+            Assert.Equal(1, read.Count);
+            Assert.Equal(EVRALIX.Project.Scripting.ScriptActionType.FaultGroupDescriptionType, read[0].type);
+        }
+
+        [Fact]
         public void DashOptionsWrittenToXmlKeepTheirGlobalSubfunctionsInsideTheirElement()
         {
             Type type = typeof(ProjectData).Assembly.GetType("EVRALIX.Project.Publishing.DASHPublishingOptions", true);

@@ -91,7 +91,7 @@ namespace EVRALIX.Project.Scripting
 		/// <param name="name">The current xml element from within the given reader</param>
 		public void ReadAction(MlReader reader, string name)
 		{
-			ScriptActionType actionType = ScriptActionTypeClass.FromStringValue(reader.GetElementValue("ActionType"));
+			ScriptActionType actionType = ScriptActionTypeClass.FromStringValue(reader.GetAttribute("ActionType"));
 			ScriptAction item = null;
 
 			switch (actionType)
