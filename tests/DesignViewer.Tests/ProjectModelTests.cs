@@ -423,6 +423,13 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void DescriptionSourceOnTestConfigurationWithoutDefinitionResolvesNoPath()
+        {
+            var source = new EVRALIX.Project.Text.DescriptionSource { UseTestConfiguration = true };
+            Assert.Equal(string.Empty, source.ResolveFilePath(null));
+        }
+
+        [Fact]
         public void ScriptActionsWrittenToXmlReadBackWithTheirType()
         {
             var actions = new EVRALIX.Project.Scripting.ScriptActionCollection();

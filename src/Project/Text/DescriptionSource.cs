@@ -827,7 +827,7 @@ namespace EVRALIX.Project.Text
 			string filepath = null;
 			if (UseTestConfiguration)
 			{
-				TextSourceType textSource = Definition.SourceType.ToTextSourceType();
+				TextSourceType? textSource = Definition?.SourceType.ToTextSourceType();
 				if ((textSource == TextSourceType.DetectionReferenceDocument || textSource == TextSourceType.ReferenceDocument) &&
 					(diagnostic != null) && (Definition != null))
 				{
