@@ -445,6 +445,19 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void PanelScriptActionWrittenToXmlReadsBackAsAPanelReference()
+        {
+            var panel = NewInternal<EVRALIX.Project.Scripting.ScriptAction>("ScriptPanelReference");
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true })) { w.WriteStartElement("Script"); panel.WriteXml(w); w.WriteEndElement(); }
+
+            EVRALIX.Project.Scripting.ScriptAction read = null;
+            using (MlReader reader = Open(sb.ToString()))
+                reader.ReadLists((r, name) => { read = EVRALIX.Project.Scripting.ScriptAction.ReadFromXml(r, name); return true; }, "Script", null);
+            Assert.Equal(EVRALIX.Project.Scripting.ScriptActionType.Panel, read?.type);
+        }
+
+        [Fact]
         public void DashOptionsWrittenToXmlKeepTheirGlobalSubfunctionsInsideTheirElement()
         {
             Type type = typeof(ProjectData).Assembly.GetType("EVRALIX.Project.Publishing.DASHPublishingOptions", true);

@@ -167,7 +167,7 @@ namespace EVRALIX.Project.Scripting
           action = reader.ReadClassData<DescriptionTypeAction>(key);
           action.type = ScriptActionType.FaultGroupDescriptionType;
           break;
-        case ScriptActionType.ViewRule:
+        case ScriptActionType.Panel:
           action = reader.ReadClassData<ScriptPanelReference>(key);
           break;
         // Unknown or unsupported types yield null; callers must handle a null action.
