@@ -226,5 +226,20 @@ namespace DesignViewer.Tests
                 Assert.Equal(EVRALIX.Project.Layout.Rotation.Rotate270, layout.Rotation);
             }
         }
+
+        [Fact]
+        public void CanvasKeepsAPointInTheLeftHalfOfTheViewWhereItIs()
+        {
+            Type type = App.GetType("EVRALIX.Project.Viewers.ViewCanvas", true);
+            using (var canvas = (System.Windows.Forms.Control)Activator.CreateInstance(type, true))
+            {
+                canvas.Size = new Size(400, 200);
+                var layout = new ImagelessLayout(canvas) { Image = new Bitmap(300, 150) };
+                type.GetProperty("ViewLayout").SetValue(canvas, layout);
+                var inside = new Point(layout.ActualMargin.Left + 10, layout.ActualMargin.Top + 10);
+                Assert.Equal(inside, type.GetMethod("GetImagePoint", Any).Invoke(canvas, new object[] { inside }));
+                Assert.Equal(new Point(layout.ActualMargin.Left, inside.Y), type.GetMethod("GetImagePoint", Any).Invoke(canvas, new object[] { new Point(0, inside.Y) }));
+            }
+        }
     }
 }

@@ -1744,8 +1744,7 @@ namespace EVRALIX.Project.Viewers
 		}
 
 		/// <summary>
-		/// Clamps a mouse point into the margin-offset view area. The lower X bound is half the
-		/// client width plus the left margin, not the margin alone.
+		/// Clamps a mouse point into the margin-offset view area.
 		/// </summary>
 		private Point GetImagePoint( Point mousePoint )
 		{
@@ -1759,8 +1758,8 @@ namespace EVRALIX.Project.Viewers
 			var actualMargin = viewLayout.ActualMargin;
 			var viewSize = viewLayout.AdjustedViewSize;
 
-			if ( x < ClientSize.Width / 2 + actualMargin.Left ) 
-				x = ClientSize.Width / 2 + actualMargin.Left;
+			if ( x < actualMargin.Left ) 
+				x = actualMargin.Left;
 			else if ( x > viewSize.Width + actualMargin.Left )
 				x = viewSize.Width + actualMargin.Left;
 
