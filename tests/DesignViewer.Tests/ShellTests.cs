@@ -5,7 +5,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using DesignViewer.Diagnostics.Nodes;
 using DesignViewer.HelpResources;
+using EVRALIX.Collections.SelectedObjects;
 using EVRALIX.Project.Diagnostics;
+using EVRALIX.Project.Tests.Results;
 using Microsoft.Win32;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
@@ -204,6 +206,21 @@ namespace DesignViewer.Tests
 
                 tree.CurrentNode = root;
                 Assert.Equal(new[] { DiagSeqState.Selected, DiagSeqState.TestStatic, DiagSeqState.FaultGroupStatic }, new[] { root.SeqState, pass.SeqState, fail.SeqState });
+            }
+        }
+
+        [Fact]
+        public void ASelectionThatGoesEmptyDropsItsTestResultsReferences()
+        {
+            using (SelectedObjectCollection2 selected = new SelectedObjectCollection2())
+            {
+                // A test results reference is added only from a design's tree, which the hidden values stop; it is added as Fill adds it.
+                typeof(SelectedObjectCollection2).GetMethod("AddTestResultsReference", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(selected, new object[] { new FaultCodesReference() });
+                Assert.Equal(1, selected.TestResultsReferences.Count);
+
+                selected.Fill((EVRALIX.Controls.SelectedNodeCollection)null, (EVRALIX.Workbench.WorkbenchDiagnostic)null);
+
+                Assert.Empty(selected.TestResultsReferences);
             }
         }
 

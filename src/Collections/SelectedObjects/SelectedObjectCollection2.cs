@@ -211,9 +211,8 @@ namespace EVRALIX.Collections.SelectedObjects
     #region "Clearing"
         /// <summary>
         /// Empties every typed list and resets the grid flags through
-        /// GridContextTypes.InitializeFlags. TestResultsReferences is not emptied here, so its
-        /// entries carry over from one Fill to the next. No event is raised; the caller decides
-        /// whether to notify.
+        /// GridContextTypes.InitializeFlags. No event is raised; the caller decides whether to
+        /// notify.
         /// </summary>
         public void Clear()
         {
@@ -229,13 +228,13 @@ namespace EVRALIX.Collections.SelectedObjects
             ReportConfigurations.Clear();
             TestDetails.Clear();
             // The grid flags are reset along with the lists so that HasObjectsOrTypes reports
-            // false after a Clear. The only exception is a stale TestResultsReferences, which
-            // HasObjectsOrTypes does not check.
+            // false after a Clear.
             GridContextTypes.InitializeFlags();
             FailureModes.Clear();
             MaintenanceProcedures.Clear();
             Messages.Clear();
             OverlayReferences.ClearItems();
+            TestResultsReferences.ClearItems();
             RootFailureFaultGroups.Clear();
             ViewDetails.Clear();
             Tests.Clear();
