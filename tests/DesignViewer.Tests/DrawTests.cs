@@ -169,7 +169,7 @@ namespace DesignViewer.Tests
         }
 
         /// <summary>The shape of the given class read from XML (red solid fill, no outline) and drawn on white at the given zoom.</summary>
-        static Bitmap DrawShape(string type, string size, ShapeType expected, float zoom)
+        static Bitmap DrawShape(string type, string size, ShapeType expected, float zoom, bool selected = false)
         {
             string xml = "<_" + type + "><Size " + size + " /><Orientation><Rotation>0</Rotation></Orientation><Outline><Visible>false</Visible></Outline>"
                 + "<Fill><ShapeInteriorFill>true</ShapeInteriorFill><ShapeInteriorFillType>Solid</ShapeInteriorFillType>"
@@ -177,6 +177,7 @@ namespace DesignViewer.Tests
             MethodInfo read = typeof(MlReader).GetMethod("ReadClassData", new[] { typeof(string) }).MakeGenericMethod(App.GetType("EVRALIX.Draw.Shapes." + type, true));
             var shape = (Shape)read.Invoke(Xml(xml), new object[] { "_" + type });
             Assert.Equal(expected, shape.ShapeType);
+            shape.IsSelected = selected;
             var bmp = new Bitmap(80, 40);
             using (var g = Graphics.FromImage(bmp))
             {
@@ -200,6 +201,16 @@ namespace DesignViewer.Tests
                 Assert.Equal(Color.Red.ToArgb(), hex.GetPixel(17, 10).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), hex.GetPixel(1, 1).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), hex.GetPixel(50, 5).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ASelectedShapeIsDrawnWithItsCornerHandles()
+        {
+            using (Bitmap hex = DrawShape("ShapeHexagon", "X=\"0\" Y=\"0\" Width=\"35\" Height=\"20\"", ShapeType.Hexagon, 1f, true))
+            {
+                Assert.Equal(Color.Red.ToArgb(), hex.GetPixel(17, 10).ToArgb());
+                Assert.Equal(Color.FromArgb(246, 130, 206).ToArgb(), hex.GetPixel(1, 1).ToArgb());
             }
         }
 

@@ -127,7 +127,7 @@ namespace EVRALIX.Draw.Shapes
 			this.font = null;
 			this.verticalText = false;
 			this.textBox = Rectangle.Empty;
-			this.adjustmentPoints = null;
+			this.adjustmentPoints = new Point[0];
 			this.isSelected = false;
 			this.updateRequired = false;
 		}
