@@ -33,6 +33,9 @@ namespace EVRALIX.Controls.DiagnosticFlow
             if (layout.CurrentStep == null)
                 return null;
 
+            if (layout.CurrentStep.Execution.ExecutionKind != ExecutionType.MaintenanceProcedure)
+                return null;
+
             if (settings.Design == null)
                 return null;
 
