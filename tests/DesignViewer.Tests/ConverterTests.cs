@@ -263,6 +263,21 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void SavedDependencyMatrixWorkbookReadsBackItsDescription()
+        {
+            var matrix = new DependencyMatrixConverter(3, "Matrix", "traceability");
+            matrix.Filename = "matrix.xlsx";
+
+            using (MlReader reader = Open(Write(w => matrix.WriteXml(w))))
+            {
+                DependencyMatrixConverter read = reader.ReadClassData<DependencyMatrixConverter>("WORKBOOK");
+                Assert.Equal(3, read.ID);
+                Assert.Equal("traceability", read.Description);
+                Assert.Equal("matrix.xlsx", read.Filename);
+            }
+        }
+
+        [Fact]
         public void AteasyCdnProjectFileLoadsBackAndReportsItsConditionSet()
         {
             var converter = new ATEasyCDNConverter();

@@ -221,6 +221,9 @@ namespace EVRALIX.DataConverters.DependencyMatrix
         {
             // "filename" and "file" are both accepted for the source file and compared without
             // regard to case. A false return tells the reader the qualifier was not handled here.
+            if (String.Compare(qualifier, "description", true) == 0)
+                _description = reader.ReadString(qualifier);
+            else
             if (String.Compare(qualifier, "filename", true) == 0)
                 _filename = reader.ReadString(qualifier);
             else
