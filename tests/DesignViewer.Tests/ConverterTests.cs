@@ -263,7 +263,7 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
-        public void SavedDependencyMatrixWorkbookReadsBackItsDescription()
+        public void SavedDependencyMatrixWorkbookReadsBackItsNameAndDescription()
         {
             var matrix = new DependencyMatrixConverter(3, "Matrix", "traceability");
             matrix.Filename = "matrix.xlsx";
@@ -272,6 +272,7 @@ namespace DesignViewer.Tests
             {
                 DependencyMatrixConverter read = reader.ReadClassData<DependencyMatrixConverter>("WORKBOOK");
                 Assert.Equal(3, read.ID);
+                Assert.Equal("Matrix", read.Name);
                 Assert.Equal("traceability", read.Description);
                 Assert.Equal("matrix.xlsx", read.Filename);
             }

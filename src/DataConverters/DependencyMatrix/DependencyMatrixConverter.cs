@@ -214,7 +214,7 @@ namespace EVRALIX.DataConverters.DependencyMatrix
         public void InitializeReader(MlReader reader)
         {
             ID = reader.ReadAttributeInt("ID");
-            Name = reader.ReadAttribute("Name");
+            Name = reader.ReadAttribute("NAME");
         }
 
         public bool Import(MlReader reader, string qualifier)
