@@ -41,6 +41,19 @@ namespace DesignViewer.Tests
             Assert.True(execution.isFaultGroupType);
         }
 
+        // A procedure title has no step: the test's name fills the measure-name macro and the step-name macro stays empty.
+        // (The procedure is made bare: its constructor builds a FaultGroupCollection, which reads ResourceArrays.)
+        [Fact]
+        public void DiagnosticProcedureTitlePutsItsTestUnderTheMeasureName()
+        {
+            var names = new EVRALIX.Workbench.Defaults.DiagnosticDefaults().DefaultStepNames;
+            names.DiagnosticProcedureTitle = "{?PROCEDURE-NAME?}: {?NAME?}({?MEASURE-NAME?})";
+            var procedure = (DiagnosticProcedure)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(DiagnosticProcedure));
+            procedure.Name = "Align";
+            typeof(DiagnosticProcedure).GetProperty("Test").SetValue(procedure, new Test { ID = 4, Name = "Voltage" });
+            Assert.Equal("Align: (Voltage)", names.FormatDiagnosticProcedure(null, procedure));
+        }
+
         private static T RoundTrip<T>(T value) where T : IDSISerializer, new()
         {
             MemoryStream stream = new MemoryStream();

@@ -623,7 +623,7 @@ namespace EVRALIX.Workbench.Defaults
             string diagnosticProcedureName = procedure.Name;
             string diagnosticProcedureDescription = procedure.Description;
             // With no step, the test name also fills the measure description.
-            return FormatProcedureTitle(testName, name, testName, diagnosticProcedureName, diagnosticProcedureDescription);
+            return FormatProcedureTitle(name, testName, testName, diagnosticProcedureName, diagnosticProcedureDescription);
         }
         /// <summary>
         /// Gets the diagnostic procedure title. Replacing any macros that can be replaced. Runs the macro replacing on the value
