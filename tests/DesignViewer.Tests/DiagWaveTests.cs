@@ -5,7 +5,10 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using EVRALIX.Collections;
+using EVRALIX.Controls.DiagnosticFlow;
+using EVRALIX.Project;
 using EVRALIX.Project.Diagnostics;
+using EVRALIX.Project.Maintenance;
 using EVRALIX.Project.Tests.Results;
 using EVRALIX.Xml;
 using EVRALIX.Project.Tests;
@@ -52,6 +55,26 @@ namespace DesignViewer.Tests
             procedure.Name = "Align";
             typeof(DiagnosticProcedure).GetProperty("Test").SetValue(procedure, new Test { ID = 4, Name = "Voltage" });
             Assert.Equal("Align: (Voltage)", names.FormatDiagnosticProcedure(null, procedure));
+        }
+
+        // The size row of a flow node belongs to maintenance steps: a test step whose test ID equals a
+        // procedure's ID shows no size. (ProjectData, MaintenanceProcedure, its action list and DiagnosticStep
+        // are made bare: their constructors read ResourceArrays.)
+        [Fact]
+        public void FaultGroupSizeRowIsEmptyForATestStep()
+        {
+            var actions = (MaintenanceActionCollection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MaintenanceActionCollection));
+            typeof(MaintenanceActionCollection).GetField("_list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(actions, new List<MaintenanceAction>());
+            var procedure = (MaintenanceProcedure)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MaintenanceProcedure));
+            procedure.ID = 1;
+            procedure.Actions = actions;
+            var project = (ProjectData)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ProjectData));
+            project.MaintenanceProcedures = new List<MaintenanceProcedure> { procedure };
+            var step = (DiagnosticStep)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(DiagnosticStep));
+            step.SetExecution(new TestExecution { ID = 1 });
+            var settings = new NodeLayoutPaintSettings(project);
+            NodeLayoutItem size = settings.FaultGroupSettings.FaultGroupItems.Single(i => i.Name == "Maintenance Action Size");
+            Assert.Null(size.GetDisplayText(new NodeLayout(null, 0, 0, null, step, null, null, false), settings));
         }
 
         private static T RoundTrip<T>(T value) where T : IDSISerializer, new()
