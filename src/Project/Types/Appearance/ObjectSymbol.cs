@@ -224,12 +224,12 @@ namespace EVRALIX.Project.Types.Appearance
 			}
 			else
 			{
-				// Returning true signals that this node was not consumed here; false means the
+				// Returning false signals that this node was not consumed here; true means the
 				// element was read.
-				return true;
+				return false;
 			}
 
-			return false;
+			return true;
 		}
 
 		#endregion
