@@ -74,6 +74,30 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void NewFailureModeWithoutASeveritySavesAndReadsBackWithoutOne()
+        {
+            var project = (EVRALIX.Project.ProjectData)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(EVRALIX.Project.ProjectData));
+            project.Severities = new List<EndItemSeverity> { new EndItemSeverity { Label = "None", Value = 0.0 } };
+            EVRALIX.Project.ProjectData previous = EVRALIX.Project.ProjectData.project;
+            EVRALIX.Project.ProjectData.project = project;
+            try
+            {
+                var mode = new FailureMode { Name = "Short", Rate = 1.5 };
+                Assert.Null(mode.Severity);
+                var stream = new MemoryStream();
+                mode.Write(new ProjectWriter(stream, Encoding.UTF8));
+
+                stream.Position = 0;
+                var read = new FailureMode();
+                read.Read(new ProjectReader(stream, Encoding.UTF8));
+                Assert.Equal(new object[] { "Short", 1.5 }, new object[] { read.Name, read.Rate });
+                Assert.Null(read.Severity);
+                Assert.Equal(stream.Length, stream.Position);
+            }
+            finally { EVRALIX.Project.ProjectData.project = previous; }
+        }
+
+        [Fact]
         public void SymbolWrittenToTheEmbeddedFormatReadsBackItsIdAndViews()
         {
             var symbol = new Symbol { ID = 7, Name = "TERMINATOR" };

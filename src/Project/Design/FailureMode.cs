@@ -98,7 +98,7 @@ namespace EVRALIX.Project.Design
             writer.Write(this.RawRate);
             writer.Write((byte)this.UnitType);
             length += writer.Write(this.UnitDesignation);
-            writer.Write(this.Severity.Value);
+            writer.Write(this.Severity == null ? double.NaN : this.Severity.Value);
             return length + sizeof(short) + sizeof(double) * 3 + sizeof(byte);
         }
 
@@ -174,7 +174,7 @@ namespace EVRALIX.Project.Design
             writer.Write(EmbeddedFILEVER);
             writer.Write(this.Rate);
             writer.Write(this.RawRate);
-            writer.Write(this.Severity.Value);
+            writer.Write(this.Severity == null ? double.NaN : this.Severity.Value);
             length += writer.Write(this.Function_IDs);
             // Fixed part: a 2-byte version and three doubles, 2 + 3 × 8 = 26 bytes, on top of the
             // base and list lengths.
