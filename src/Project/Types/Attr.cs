@@ -104,9 +104,9 @@ namespace EVRALIX.Project.Types
             if (p.ReadBoolean())
             {
                 if (p.ReadByte() == 0)
-                    this.Value = p.ReadObject<PrimitiveValue>();
+                    this.Value = p.ReadEmbeddedObject<PrimitiveValue>();
                 else
-                    this.Value = p.ReadObject<CustomValue>();
+                    this.Value = p.ReadEmbeddedObject<CustomValue>();
             }
             else
                 this.Value = null;

@@ -259,9 +259,9 @@ namespace EVRALIX.Project.Types
                     case PrimType.Base64Binary: values.Add(reader.ReadString()); break;
                     case PrimType.ElaspedTime: values.Add(reader.ReadString()); break;
                     case PrimType.DateTime: values.Add(reader.ReadString()); break;
-                    case PrimType.File: values.Add(reader.ReadObject<FileValue>()); break;
-                    case PrimType.Array: values.Add(reader.ReadObject<ArrayValue>()); break;
-                    case PrimType.Group: values.Add(reader.ReadObject<GroupValue>()); break;
+                    case PrimType.File: values.Add(reader.ReadEmbeddedObject<FileValue>()); break;
+                    case PrimType.Array: values.Add(reader.ReadEmbeddedObject<ArrayValue>()); break;
+                    case PrimType.Group: values.Add(reader.ReadEmbeddedObject<GroupValue>()); break;
                 }
 
                 i += 1;
