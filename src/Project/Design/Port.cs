@@ -137,7 +137,7 @@ namespace EVRALIX.Project.Design
             NetID = proj_reader.ReadInt32();
             PortType = (PortType)proj_reader.ReadByte();
             Name = proj_reader.ReadString();
-            Appearance = proj_reader.ReadObject<PortAppearance>();
+            Appearance = proj_reader.ReadEmbeddedObject<PortAppearance>();
             int num_functions = proj_reader.ReadInt32();
             FunctionIDs = new List<int>(num_functions);
             for (int i = 0; i < num_functions; i++)
