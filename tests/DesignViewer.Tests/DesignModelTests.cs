@@ -98,6 +98,16 @@ namespace DesignViewer.Tests
         }
 
         [Fact]
+        public void FailureModeImportedFromXmlKeepsItsRatesAndUnitDesignation()
+        {
+            using (MlReader reader = Open("<FailureMode><Name>Open</Name><Failure_Rate>2.5</Failure_Rate><Raw_Failure_Rate>4</Raw_Failure_Rate><UnitDesignation>FPMH</UnitDesignation></FailureMode>"))
+            {
+                FailureMode read = reader.ReadClassData<FailureMode>("FailureMode");
+                Assert.Equal(new object[] { "Open", 2.5, 4.0, "FPMH" }, new object[] { read.Name, read.Rate, read.RawRate, read.UnitDesignation });
+            }
+        }
+
+        [Fact]
         public void SymbolWrittenToTheEmbeddedFormatReadsBackItsIdAndViews()
         {
             var symbol = new Symbol { ID = 7, Name = "TERMINATOR" };

@@ -103,12 +103,11 @@ namespace EVRALIX.Project.Design
         }
 
         /// <summary>
-        /// Returns false only when the base import rejects the element; names not handled here
-        /// still return true.
+        /// Returns true when the base import or this class takes the element, false for any other.
         /// </summary>
         public override bool Import(EVRALIX.Xml.MlReader reader, string listOrder)
         {
-            if (base.Import(reader, listOrder))
+            if (!base.Import(reader, listOrder))
             {
                 switch (listOrder)
                 {
@@ -116,20 +115,20 @@ namespace EVRALIX.Project.Design
                         // A unit type of 5 is kept and never replaced by the XML value.
                         if ((byte)this.UnitType == 5)
                             break;
-                        this.UnitType = RateUnitClass.GetFromName(reader.value);
+                        this.UnitType = RateUnitClass.GetFromName(reader.ReadString(listOrder));
                         break;
                     
                     case "UnitDesignation":
-                        this.UnitDesignation = reader.value;
+                        this.UnitDesignation = reader.ReadString(listOrder);
                         break;
                     
                     case "Failure_Rate":
                         // Parsed with the current culture; a value that does not parse throws.
-                        this.Rate = double.Parse(reader.value);
+                        this.Rate = double.Parse(reader.ReadString(listOrder));
                         break;
                     
                     case "Raw_Failure_Rate":
-                        this.RawRate = double.Parse(reader.value);
+                        this.RawRate = double.Parse(reader.ReadString(listOrder));
                         break;
                     
                     case "Attributes":
@@ -144,11 +143,11 @@ namespace EVRALIX.Project.Design
                         break;
                     
                     default:
-                        return true;
+                        return false;
                 }
                 return true;
             }
-            return false;
+            return true;
         }
         
         /// <summary>
