@@ -22,7 +22,7 @@ namespace DesignViewer.Tests
     {
         static MlReader Open(string xml) => new MlReader(XmlReader.Create(new StringReader(xml), new XmlReaderSettings { IgnoreWhitespace = true }));
 
-        static string Write(Action<XmlWriter> write)
+        internal static string Write(Action<XmlWriter> write)
         {
             var sb = new StringBuilder();
             using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true })) write(w);

@@ -182,18 +182,12 @@ namespace DesignViewer.Tests
         public void MenuBannerWithNullTextWritesAnEmptyElement()
         {
             var banner = new EVRALIX.Project.Banners.RtfProjectMenuBanner { RtF = null };
-            var sb = new StringBuilder();
-            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
-                banner.WriteXml(w, "WB5_TopBanner");
-            Assert.Equal("<WB5_TopBanner />", sb.ToString());
+            Assert.Equal("<WB5_TopBanner />", ConverterTests.Write(w => banner.WriteXml(w, "WB5_TopBanner")));
 
             Type type = typeof(ProjectData).Assembly.GetType("EVRALIX.Project.Banners.RtfDiagnosticBanner", true);
             object diagnosticBanner = Activator.CreateInstance(type, true);
             type.GetProperty("Rtf").SetValue(diagnosticBanner, null);
-            sb.Clear();
-            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
-                type.GetMethod("WriteXml").Invoke(diagnosticBanner, new object[] { w, "Banner" });
-            Assert.DoesNotContain("RTF", sb.ToString());
+            Assert.DoesNotContain("RTF", ConverterTests.Write(w => type.GetMethod("WriteXml").Invoke(diagnosticBanner, new object[] { w, "Banner" })));
         }
 
         [Fact]
@@ -278,12 +272,10 @@ namespace DesignViewer.Tests
             AbstractInstructions remediation = NewInternal<AbstractInstructions>("RemediationInstructions");
             System.Reflection.PropertyInfo kind = remediation.GetType().GetProperty("RemediationType");
             kind.SetValue(remediation, Enum.Parse(kind.PropertyType, "Repair"));
-            var sb = new StringBuilder();
-            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
-                remediation.WriteXml(w);
+            string xml = ConverterTests.Write(w => remediation.WriteXml(w));
 
             AbstractInstructions read = NewInternal<AbstractInstructions>("RemediationInstructions");
-            using (MlReader reader = Open(sb.ToString()))
+            using (MlReader reader = Open(xml))
                 reader.ReadObjectData(read, "XrsHeader");
             Assert.Equal("Repair", kind.GetValue(read).ToString());
         }
@@ -434,11 +426,10 @@ namespace DesignViewer.Tests
         {
             var actions = new EVRALIX.Project.Scripting.ScriptActionCollection();
             actions.Add(new EVRALIX.Project.Scripting.DescriptionTypeAction(EVRALIX.Project.Scripting.ScriptActionType.FaultGroupDescriptionType));
-            var sb = new StringBuilder();
-            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true })) { w.WriteStartElement("Actions"); actions.WriteActions(w); w.WriteEndElement(); }
+            string xml = ConverterTests.Write(w => { w.WriteStartElement("Actions"); actions.WriteActions(w); w.WriteEndElement(); });
 
             var read = new EVRALIX.Project.Scripting.ScriptActionCollection();
-            using (MlReader reader = Open(sb.ToString()))
+            using (MlReader reader = Open(xml))
                 reader.ReadLists((r, name) => { read.ReadAction(r, name); return true; }, "Actions", null);
             Assert.Equal(1, read.Count);
             Assert.Equal(EVRALIX.Project.Scripting.ScriptActionType.FaultGroupDescriptionType, read[0].type);
@@ -448,11 +439,10 @@ namespace DesignViewer.Tests
         public void PanelScriptActionWrittenToXmlReadsBackAsAPanelReference()
         {
             var panel = NewInternal<EVRALIX.Project.Scripting.ScriptAction>("ScriptPanelReference");
-            var sb = new StringBuilder();
-            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true })) { w.WriteStartElement("Script"); panel.WriteXml(w); w.WriteEndElement(); }
+            string xml = ConverterTests.Write(w => { w.WriteStartElement("Script"); panel.WriteXml(w); w.WriteEndElement(); });
 
             EVRALIX.Project.Scripting.ScriptAction read = null;
-            using (MlReader reader = Open(sb.ToString()))
+            using (MlReader reader = Open(xml))
                 reader.ReadLists((r, name) => { read = EVRALIX.Project.Scripting.ScriptAction.ReadFromXml(r, name); return true; }, "Script", null);
             Assert.Equal(EVRALIX.Project.Scripting.ScriptActionType.Panel, read?.type);
         }
